@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class SettingsTab : MonoBehaviour
+{
+    public abstract void ValueChanged();
+}
