@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.EventSystems.AbstractEventData: an event that a handler can mark as used.
+namespace UnityEngine.EventSystems
+{
+    public abstract class AbstractEventData
+    {
+        protected bool m_Used;
+
+        public virtual void Reset() { m_Used = false; }
+
+        public virtual void Use() { m_Used = true; }
+
+        public virtual bool used { get { return m_Used; } }
+    }
+}

@@ -1,0 +1,39 @@
+// Stand-in for UnityEngine.Events.UnityEventBase: the listener list shared by every UnityEvent form.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        private readonly List<Delegate> listeners = new List<Delegate>();
+
+        protected void AddDelegate(Delegate call)
+        {
+            if (call != null) listeners.Add(call);
+        }
+
+        protected void RemoveDelegate(Delegate call)
+        {
+            // Unity removes every registration of the same target and method.
+            listeners.RemoveAll(d => d.Equals(call));
+        }
+
+        /// <summary>Listeners as they were when the call started; changes during Invoke apply to the next one.</summary>
+        protected Delegate[] Snapshot()
+        {
+            return listeners.ToArray();
+        }
+
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
+        }
+
+        public override string ToString()
+        {
+            return base.ToString() + " " + GetType().FullName;
+        }
+    }
+}

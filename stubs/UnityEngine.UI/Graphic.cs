@@ -1,0 +1,71 @@
+// Stand-in for UnityEngine.UI.Graphic: a drawable UI element; keeps colour, material and raycast flag as state and draws nothing.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] private Color m_Color = Color.white;
+        [SerializeField] private bool m_RaycastTarget = true;
+        [SerializeField] protected Material m_Material;
+
+        public virtual Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+
+        public virtual bool raycastTarget
+        {
+            get { return m_RaycastTarget; }
+            set { m_RaycastTarget = value; }
+        }
+
+        public virtual Material material
+        {
+            get { return m_Material; }
+            set { m_Material = value; }
+        }
+
+        public RectTransform rectTransform
+        {
+            get { return transform as RectTransform; }
+        }
+
+        public Canvas canvas
+        {
+            get { return GetComponentInParent<Canvas>(); }
+        }
+
+        public CanvasRenderer canvasRenderer
+        {
+            get
+            {
+                CanvasRenderer r = GetComponent<CanvasRenderer>();
+                return r != null ? r : gameObject.AddComponent<CanvasRenderer>();
+            }
+        }
+
+        public virtual void SetAllDirty() { }
+
+        public virtual void SetVerticesDirty() { }
+
+        public virtual void SetNativeSize() { }
+
+        /// <summary>No fade is drawn: the alpha is set at once.</summary>
+        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            Color c = color;
+            c.a = alpha;
+            color = c;
+        }
+
+        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
+        {
+            Color c = targetColor;
+            if (!useAlpha) c.a = color.a;
+            color = c;
+        }
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in for UnityEngine.UI.HorizontalOrVerticalLayoutGroup: spacing and child-control settings of a row or column layout.
+namespace UnityEngine.UI
+{
+    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+        [SerializeField] protected float m_Spacing;
+        [SerializeField] protected bool m_ChildForceExpandWidth = true;
+        [SerializeField] protected bool m_ChildForceExpandHeight = true;
+        [SerializeField] protected bool m_ChildControlWidth = true;
+        [SerializeField] protected bool m_ChildControlHeight = true;
+
+        public float spacing { get { return m_Spacing; } set { m_Spacing = value; } }
+        public bool childForceExpandWidth { get { return m_ChildForceExpandWidth; } set { m_ChildForceExpandWidth = value; } }
+        public bool childForceExpandHeight { get { return m_ChildForceExpandHeight; } set { m_ChildForceExpandHeight = value; } }
+        public bool childControlWidth { get { return m_ChildControlWidth; } set { m_ChildControlWidth = value; } }
+        public bool childControlHeight { get { return m_ChildControlHeight; } set { m_ChildControlHeight = value; } }
+
+        /// <summary>A child's size along an axis: its preferred size when the group controls it, otherwise its rect.</summary>
+        protected float ChildSize(RectTransform child, int axis)
+        {
+            bool controlled = axis == 0 ? m_ChildControlWidth : m_ChildControlHeight;
+            return controlled ? LayoutUtility.GetPreferredSize(child, axis) : child.rect.size[axis];
+        }
+
+        protected float SumAlong(int axis)
+        {
+            float total = 0f;
+            int n = 0;
+            foreach (RectTransform child in rectChildren)
+            {
+                total += ChildSize(child, axis);
+                n++;
+            }
+            return n > 1 ? total + m_Spacing * (n - 1) : total;
+        }
+
+        protected float MaxAcross(int axis)
+        {
+            float best = 0f;
+            foreach (RectTransform child in rectChildren) best = Mathf.Max(best, ChildSize(child, axis));
+            return best;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.UI.LayoutElement: size overrides a layout group reads (-1 means not set).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class LayoutElement : UIBehaviour, ILayoutElement
+    {
+        [SerializeField] private bool m_IgnoreLayout;
+        [SerializeField] private float m_MinWidth = -1f;
+        [SerializeField] private float m_MinHeight = -1f;
+        [SerializeField] private float m_PreferredWidth = -1f;
+        [SerializeField] private float m_PreferredHeight = -1f;
+        [SerializeField] private float m_FlexibleWidth = -1f;
+        [SerializeField] private float m_FlexibleHeight = -1f;
+
+        public bool ignoreLayout { get { return m_IgnoreLayout; } set { m_IgnoreLayout = value; } }
+        public float minWidth { get { return m_MinWidth; } set { m_MinWidth = value; } }
+        public float minHeight { get { return m_MinHeight; } set { m_MinHeight = value; } }
+        public float preferredWidth { get { return m_PreferredWidth; } set { m_PreferredWidth = value; } }
+        public float preferredHeight { get { return m_PreferredHeight; } set { m_PreferredHeight = value; } }
+        public float flexibleWidth { get { return m_FlexibleWidth; } set { m_FlexibleWidth = value; } }
+        public float flexibleHeight { get { return m_FlexibleHeight; } set { m_FlexibleHeight = value; } }
+    }
+}

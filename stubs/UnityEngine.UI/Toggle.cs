@@ -1,0 +1,98 @@
+// Stand-in for UnityEngine.UI.Toggle: an on/off Selectable; a click flips isOn, a ToggleGroup keeps one on, onValueChanged fires on change.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        public enum ToggleTransition
+        {
+            None = 0,
+            Fade = 1
+        }
+
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleTransition toggleTransition = ToggleTransition.Fade;
+        public Graphic graphic;
+
+        [SerializeField] private ToggleGroup m_Group;
+        [SerializeField] private bool m_IsOn;
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set
+            {
+                SetToggleGroup(value, true);
+            }
+        }
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set { Set(value, true); }
+        }
+
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            Set(value, false);
+        }
+
+        private void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
+        {
+            if (m_Group != null) m_Group.UnregisterToggle(this);
+            if (setMemberValue) m_Group = newGroup;
+            if (newGroup != null && IsActive()) newGroup.RegisterToggle(this);
+            if (newGroup != null && m_IsOn && IsActive()) newGroup.NotifyToggleOn(this);
+        }
+
+        protected virtual void OnEnable()
+        {
+            SetToggleGroup(m_Group, false);
+        }
+
+        protected virtual void OnDisable()
+        {
+            if (m_Group != null) m_Group.UnregisterToggle(this);
+        }
+
+        private void Set(bool value, bool sendCallback)
+        {
+            if (m_IsOn == value) return;
+            m_IsOn = value;
+            if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
+            {
+                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                {
+                    m_IsOn = true;
+                    m_Group.NotifyToggleOn(this, sendCallback);
+                }
+            }
+            if (graphic != null) graphic.CrossFadeAlpha(m_IsOn ? 1f : 0f, 0f, true);
+            if (sendCallback) onValueChanged.Invoke(m_IsOn);
+        }
+
+        private void InternalToggle()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            isOn = !isOn;
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            InternalToggle();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            InternalToggle();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for UnityEngine.CanvasRenderer: the per-element renderer of a UI Graphic; keeps colour and alpha as state.
+namespace UnityEngine
+{
+    public sealed class CanvasRenderer : Component
+    {
+        private Color m_Color = Color.white;
+
+        public bool cull { get; set; }
+
+        public void SetColor(Color color) { m_Color = color; }
+
+        public Color GetColor() { return m_Color; }
+
+        public void SetAlpha(float alpha) { m_Color.a = alpha; }
+
+        public float GetAlpha() { return m_Color.a; }
+    }
+}
