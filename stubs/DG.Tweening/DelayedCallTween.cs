@@ -8,7 +8,7 @@ namespace DG.Tweening
             duration = delay;
             onComplete = callback;
             isIndependentUpdate = ignoreTimeScale;
-            easeType = Ease.Linear;
+            easeType = DG.Tweening.Ease.Linear;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace DG.Tweening
         /// <summary>Puts the target at the given eased progress (0 start, 1 end).</summary>
         internal virtual void Apply(float easedProgress) { }
 
-        internal float Ease(float t)
+        internal float Eased(float t)
         {
             if (customEase != null) return customEase.Evaluate(t);
             return EaseCurves.Evaluate(easeType, t);
@@ -73,7 +73,7 @@ namespace DG.Tweening
                 Finish(true);
                 return;
             }
-            Apply(Ease(duration > 0f ? elapsed / duration : 1f));
+            Apply(Eased(duration > 0f ? elapsed / duration : 1f));
         }
 
         /// <summary>Jumps to the end; with callback, runs OnComplete.</summary>
@@ -82,7 +82,7 @@ namespace DG.Tweening
             if (!active) return;
             EnsureStarted();
             elapsed = duration;
-            Apply(Ease(1f));
+            Apply(Eased(1f));
             DOTween.Remove(this);
             if (callback && onComplete != null) onComplete();
         }

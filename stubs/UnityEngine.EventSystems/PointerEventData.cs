@@ -33,6 +33,8 @@ namespace UnityEngine.EventSystems
         public InputButton button { get; set; }
         public Camera enterEventCamera { get; set; }
         public Camera pressEventCamera { get; set; }
+        public RaycastResult pointerCurrentRaycast { get; set; }
+        public RaycastResult pointerPressRaycast { get; set; }
 
         public override string ToString()
         {

@@ -19,11 +19,11 @@ namespace UnityEngine.UI
             get
             {
                 ColorBlock c = new ColorBlock();
-                c.normalColor = new Color32(255, 255, 255, 255);
-                c.highlightedColor = new Color32(245, 245, 245, 255);
-                c.pressedColor = new Color32(200, 200, 200, 255);
-                c.selectedColor = new Color32(245, 245, 245, 255);
-                c.disabledColor = new Color32(200, 200, 200, 128);
+                c.normalColor = new Color(1f, 1f, 1f, 1f);
+                c.highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f);
+                c.pressedColor = new Color(0.7843137f, 0.7843137f, 0.7843137f, 1f);
+                c.selectedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f);
+                c.disabledColor = new Color(0.7843137f, 0.7843137f, 0.7843137f, 0.5019608f);
                 c.colorMultiplier = 1f;
                 c.fadeDuration = 0.1f;
                 return c;

@@ -70,6 +70,7 @@ namespace UnityEngine.UI
         {
             if (input == m_Value || options.Count == 0) return;
             m_Value = Mathf.Clamp(input, 0, options.Count - 1);
+            IsExpanded = false;
             RefreshShownValue();
             if (sendCallback) m_OnValueChanged.Invoke(m_Value);
         }
@@ -110,9 +111,29 @@ namespace UnityEngine.UI
             RefreshShownValue();
         }
 
-        /// <summary>Opening the list is not drawn; a click only selects the control.</summary>
-        public virtual void OnPointerClick(PointerEventData eventData) { }
+        /// <summary>Whether the option list is open; nothing is drawn, a choice is made with UiInput.Set.</summary>
+        public bool IsExpanded { get; private set; }
 
-        public virtual void OnSubmit(BaseEventData eventData) { }
+        public void Show()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            IsExpanded = true;
+        }
+
+        public void Hide()
+        {
+            IsExpanded = false;
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsExpanded) Hide();
+            else Show();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            Show();
+        }
     }
 }

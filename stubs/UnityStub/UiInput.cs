@@ -55,6 +55,7 @@ namespace UnityStub
             data.pressPosition = data.position;
             data.clickTime = Time.unscaledTime;
             data.clickCount = 1;
+            data.pointerPressRaycast = data.pointerCurrentRaycast;
 
             EventSystem es = EventSystem.current;
             if (es != null && es.currentSelectedGameObject != ExecuteEvents.GetEventHandler<ISelectHandler>(go))
@@ -152,6 +153,10 @@ namespace UnityStub
             data.button = PointerEventData.InputButton.Left;
             data.pointerId = -1;
             data.position = ScreenPointOf(go);
+            RaycastResult hit = new RaycastResult();
+            hit.gameObject = go;
+            hit.screenPosition = data.position;
+            data.pointerCurrentRaycast = hit;
             Canvas canvas = go.GetComponentInParent<Canvas>();
             Camera cam = canvas != null && canvas.rootCanvas.renderMode != RenderMode.ScreenSpaceOverlay ? canvas.rootCanvas.worldCamera : null;
             data.enterEventCamera = cam;
