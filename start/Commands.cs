@@ -1,0 +1,257 @@
+// The start's command loop: one command a line (frames, key, axis, mouse, click, set, gui, show, quit).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityStub;
+using Object = UnityEngine.Object;
+
+public static class Commands
+{
+    static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+    static void Print(string line) { Engine.Log.WriteLine(line); }
+    static void Error(string message) { Print("error: " + message); }
+
+    // Runs one line; returns false when the run should stop (quit).
+    public static bool Execute(string line)
+    {
+        if (line == null) return true;
+        string text = line.Trim();
+        if (text.Length == 0 || text.StartsWith("#")) return true;
+        int sp = text.IndexOf(' ');
+        string cmd = sp < 0 ? text : text.Substring(0, sp);
+        string rest = sp < 0 ? "" : text.Substring(sp + 1).Trim();
+        try
+        {
+            switch (cmd)
+            {
+                case "frames": Frames(rest); break;
+                case "key": Key(rest); break;
+                case "axis": Axis(rest); break;
+                case "mouse": Mouse(rest); break;
+                case "click": Click(rest); break;
+                case "set": Set(rest); break;
+                case "gui": Gui(rest); break;
+                case "show": Show(rest); break;
+                case "quit": return false;
+                default: Error("unknown command '" + cmd + "'"); break;
+            }
+        }
+        catch (Exception e)
+        {
+            Error(e.GetType().Name + ": " + e.Message);
+        }
+        return !Engine.QuitRequested;
+    }
+
+    static bool TryInt(string s, out int n) { return int.TryParse(s, NumberStyles.Integer, Inv, out n); }
+    static bool TryFloat(string s, out float f) { return float.TryParse(s, NumberStyles.Float, Inv, out f); }
+
+    static void Frames(string rest)
+    {
+        int n;
+        if (!TryInt(rest, out n) || n < 0) { Error("frames needs a count: frames N"); return; }
+        Engine.Step(n);
+    }
+
+    static bool ParseKey(string name, out KeyCode key)
+    {
+        if (Enum.TryParse(name, true, out key) && Enum.IsDefined(typeof(KeyCode), key) && !int.TryParse(name, out _)) return true;
+        try { key = Engine.KeyFromName(name); return true; } catch (ArgumentException) { }
+        return false;
+    }
+
+    static void Key(string rest)
+    {
+        string[] p = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        int n = 1;
+        KeyCode key;
+        if (p.Length == 0) { Error("key needs a KeyCode name: key K [N]"); return; }
+        string name = p[0];
+        if (p.Length > 1)
+        {
+            if (!TryInt(p[p.Length - 1], out n) || n < 1) { n = 1; name = rest; }
+            else name = string.Join(" ", p, 0, p.Length - 1);
+        }
+        if (!ParseKey(name, out key)) { Error("unknown key '" + name + "'"); return; }
+        Engine.SetKey(key, true);
+        try { Engine.Step(n); }
+        finally { Engine.SetKey(key, false); }
+    }
+
+    static void Axis(string rest)
+    {
+        int sp = rest.LastIndexOf(' ');
+        float v;
+        if (sp < 0 || !TryFloat(rest.Substring(sp + 1), out v)) { Error("axis needs a name and a value: axis NAME V"); return; }
+        Engine.SetAxis(rest.Substring(0, sp).Trim(), v);
+    }
+
+    static void Mouse(string rest)
+    {
+        string[] p = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        float x, y;
+        int b = -1;
+        if (p.Length < 2 || p.Length > 3 || !TryFloat(p[0], out x) || !TryFloat(p[1], out y) || (p.Length == 3 && (!TryInt(p[2], out b) || b < 0 || b > 6)))
+        {
+            Error("mouse needs a point and maybe a button: mouse X Y [B]");
+            return;
+        }
+        Engine.SetMousePosition(new Vector3(x, y, 0f));
+        if (b < 0) return;
+        Engine.SetMouseButton(b, true);
+        try { Engine.Step(1); }
+        finally { Engine.SetMouseButton(b, false); }
+        Engine.Step(1);
+    }
+
+    // ---- UI (UnityStub.UiInput from the ui stand-in) ----
+    static MethodInfo UiMethod(string name)
+    {
+        Type t = typeof(Engine).Assembly.GetType("UnityStub.UiInput");
+        return t == null ? null : t.GetMethod(name, BindingFlags.Public | BindingFlags.Static);
+    }
+
+    static object CallUi(string name, params object[] args)
+    {
+        MethodInfo m = UiMethod(name);
+        if (m == null) { Error("not available"); return null; }
+        try { return m.Invoke(null, args); }
+        catch (TargetInvocationException e) { throw e.InnerException ?? e; }
+    }
+
+    static void Click(string rest)
+    {
+        GameObject g = FindOrError(rest);
+        if (g == null) return;
+        Report(CallUi("Click", g), "click", rest);
+    }
+
+    static void Set(string rest)
+    {
+        // the path is the longest leading part that names an object; the rest is the value
+        string path = null, value = null;
+        if (rest.StartsWith("\""))
+        {
+            int end = rest.IndexOf('"', 1);
+            if (end > 0) { path = rest.Substring(1, end - 1); value = rest.Substring(end + 1).Trim(); }
+        }
+        else
+        {
+            for (int i = rest.Length; i > 0; i = rest.LastIndexOf(' ', i - 1))
+            {
+                string candidate = rest.Substring(0, i).Trim();
+                if (Find(candidate) != null) { path = candidate; value = i < rest.Length ? rest.Substring(i).Trim() : ""; break; }
+                if (i <= 0) break;
+            }
+        }
+        if (path == null)
+        {
+            Error("no object at path '" + rest + "'");
+            return;
+        }
+        if (value.Length > 1 && value.StartsWith("\"") && value.EndsWith("\"")) value = value.Substring(1, value.Length - 2);
+        GameObject g = Find(path);
+        Report(CallUi("Set", g, value), "set", path);
+    }
+
+    static void Gui(string rest)
+    {
+        if (rest.Length == 0) { Error("gui needs a button label: gui LABEL"); return; }
+        if (rest.Length > 1 && rest.StartsWith("\"") && rest.EndsWith("\"")) rest = rest.Substring(1, rest.Length - 2);
+        Report(CallUi("PressGui", rest), "gui", rest);
+    }
+
+    static void Report(object result, string cmd, string what)
+    {
+        if (result is bool && !(bool)result) Error(cmd + " did nothing at '" + what + "'");
+        if (result is string && !string.IsNullOrEmpty((string)result)) Error((string)result);
+    }
+
+    // ---- paths ----
+    static GameObject FindOrError(string path)
+    {
+        if (path.Length > 1 && path.StartsWith("\"") && path.EndsWith("\"")) path = path.Substring(1, path.Length - 2);
+        if (path.Length == 0) { Error("a path is needed"); return null; }
+        GameObject g = Find(path);
+        if (g == null) Error("no object at path '" + path + "'");
+        return g;
+    }
+
+    // "Root/Child/Grandchild" from a scene root; inactive objects too.
+    public static GameObject Find(string path)
+    {
+        if (string.IsNullOrEmpty(path)) return null;
+        path = path.Trim().TrimStart('/');
+        foreach (GameObject root in Engine.Roots())
+        {
+            string n = root.name;
+            if (path == n) return root;
+            if (path.StartsWith(n + "/", StringComparison.Ordinal))
+            {
+                Transform t = root.transform.Find(path.Substring(n.Length + 1));
+                if (t != null) return t.gameObject;
+            }
+        }
+        return null;
+    }
+
+    public static string PathOf(GameObject g)
+    {
+        string p = g.name;
+        for (Transform t = g.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
+        return p;
+    }
+
+    // ---- show ----
+    static void Show(string rest)
+    {
+        if (rest.Length > 1 && rest.StartsWith("\"") && rest.EndsWith("\"")) rest = rest.Substring(1, rest.Length - 2);
+        if (rest.Length == 0)
+        {
+            foreach (GameObject root in Engine.Roots()) ShowTree(root, 0);
+            return;
+        }
+        GameObject g = FindOrError(rest);
+        if (g != null) ShowTree(g, 0);
+    }
+
+    static void ShowTree(GameObject g, int depth)
+    {
+        Print(Describe(g, depth));
+        foreach (Transform child in g.transform) ShowTree(child.gameObject, depth + 1);
+    }
+
+    public static string Describe(GameObject g, int depth)
+    {
+        StringBuilder sb = new StringBuilder();
+        sb.Append(' ', depth * 2);
+        sb.Append(g.name);
+        sb.Append(g.activeSelf ? " [on]" : " [off]");
+        Vector3 p = g.transform.position;
+        sb.Append(string.Format(Inv, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
+        List<string> names = new List<string>();
+        List<string> texts = new List<string>();
+        foreach (Component c in g.GetComponents<Component>())
+        {
+            if (c is Transform && c.GetType() == typeof(Transform)) continue;
+            Behaviour b = c as Behaviour;
+            names.Add(c.GetType().Name + (b != null && !b.enabled ? "(off)" : ""));
+            string t = TextOf(c);
+            if (t != null) texts.Add(t);
+        }
+        if (names.Count > 0) sb.Append(" ").Append(string.Join(" ", names));
+        foreach (string t in texts) sb.Append(" \"").Append(t.Replace("\n", "\\n")).Append("\"");
+        return sb.ToString();
+    }
+
+    static string TextOf(Component c)
+    {
+        PropertyInfo pi = c.GetType().GetProperty("text", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, typeof(string), Type.EmptyTypes, null);
+        if (pi == null || !pi.CanRead) return null;
+        try { return (string)pi.GetValue(c); } catch { return null; }
+    }
+}

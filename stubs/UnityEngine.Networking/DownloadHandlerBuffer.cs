@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.Networking.DownloadHandlerBuffer: keeps the response body in memory.
+namespace UnityEngine.Networking
+{
+    public class DownloadHandlerBuffer : DownloadHandler
+    {
+        public DownloadHandlerBuffer() { }
+        public static string GetContent(UnityWebRequest www) { return www.downloadHandler == null ? null : www.downloadHandler.text; }
+    }
+}
