@@ -68,7 +68,7 @@ namespace UnityEngine
             a = a % 360f;
             if (a < 0f) a += 360f;
             if (a >= 360f - 0.00001f && a < 360f + 0.00001f) a = 0f;
-            return a;
+            return a + 0f;
         }
 
         static Vector3 ToEuler(Quaternion q)
