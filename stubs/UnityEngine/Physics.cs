@@ -1,0 +1,176 @@
+// Stand-in for UnityEngine.Physics: ray, sphere and overlap queries over the live colliders' world shapes; hooks the physics step into the engine's fixed step.
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityStub;
+
+namespace UnityEngine
+{
+    public class Physics
+    {
+        public const int IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public const int AllLayers = ~0;
+
+        static Vector3 s_Gravity = new Vector3(0f, -9.81f, 0f);
+
+        public static Vector3 gravity { get { return s_Gravity; } set { s_Gravity = value; } }
+
+        /// <summary>Whether queries with QueryTriggerInteraction.UseGlobal report trigger colliders.</summary>
+        public static bool queriesHitTriggers { get; set; } = true;
+
+        [ModuleInitializer]
+        internal static void HookStep()
+        {
+            PhysicsWorld.Hook();
+        }
+
+        // ---------------------------------------------------------------- Raycast
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return PhysicsWorld.RaycastAll(origin, direction, maxDistance, layerMask, queryTriggerInteraction).Count > 0;
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return First(PhysicsWorld.RaycastAll(origin, direction, maxDistance, layerMask, queryTriggerInteraction), out hitInfo);
+        }
+
+        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return Raycast(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+        }
+
+        /// <summary>Every hit along the ray, nearest first.</summary>
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return PhysicsWorld.RaycastAll(origin, direction, maxDistance, layerMask, queryTriggerInteraction).ToArray();
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
+        }
+
+        public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return Fill(PhysicsWorld.RaycastAll(origin, direction, maxDistance, layerMask, queryTriggerInteraction), results);
+        }
+
+        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return RaycastNonAlloc(ray.origin, ray.direction, results, maxDistance, layerMask, queryTriggerInteraction);
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            RaycastHit hit;
+            return Linecast(start, end, out hit, layerMask, queryTriggerInteraction);
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            Vector3 d = end - start;
+            return Raycast(start, d, out hitInfo, d.magnitude, layerMask, queryTriggerInteraction);
+        }
+
+        // ---------------------------------------------------------------- SphereCast
+
+        /// <summary>The first collider a moving sphere hits; colliders it overlaps at the start are not reported (as Unity).</summary>
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return First(PhysicsWorld.SphereCastAll(origin, radius, direction, maxDistance, layerMask, queryTriggerInteraction, false), out hitInfo);
+        }
+
+        public static bool SphereCast(Ray ray, float radius, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            RaycastHit hit;
+            return SphereCast(ray.origin, radius, ray.direction, out hit, maxDistance, layerMask, queryTriggerInteraction);
+        }
+
+        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return SphereCast(ray.origin, radius, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+        }
+
+        /// <summary>Every collider a moving sphere hits, nearest first; ones overlapped at the start come at distance 0 with point zero.</summary>
+        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return PhysicsWorld.SphereCastAll(origin, radius, direction, maxDistance, layerMask, queryTriggerInteraction, true).ToArray();
+        }
+
+        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return SphereCastAll(ray.origin, radius, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
+        }
+
+        // ---------------------------------------------------------------- Overlap
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return PhysicsWorld.Overlap(PhysicsShape.Sphere(position, radius), layerMask, queryTriggerInteraction).ToArray();
+        }
+
+        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return Fill(PhysicsWorld.Overlap(PhysicsShape.Sphere(position, radius), layerMask, queryTriggerInteraction), results);
+        }
+
+        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)
+        {
+            return OverlapBox(center, halfExtents, Quaternion.identity, AllLayers, QueryTriggerInteraction.UseGlobal);
+        }
+
+        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return PhysicsWorld.Overlap(PhysicsShape.Box(center, orientation, halfExtents), layerMask, queryTriggerInteraction).ToArray();
+        }
+
+        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return PhysicsWorld.Overlap(PhysicsShape.Sphere(position, radius), layerMask, queryTriggerInteraction).Count > 0;
+        }
+
+        public static bool CheckBox(Vector3 center, Vector3 halfExtents)
+        {
+            return CheckBox(center, halfExtents, Quaternion.identity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
+        }
+
+        public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            return PhysicsWorld.Overlap(PhysicsShape.Box(center, orientation, halfExtents), layerMask, queryTriggerInteraction).Count > 0;
+        }
+
+        // ---------------------------------------------------------------- pairs
+
+        /// <summary>The two colliders neither touch in the step nor stop each other (queries still see both).</summary>
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+        {
+            PhysicsWorld.IgnoreCollision(collider1, collider2, ignore);
+        }
+
+        public static bool GetIgnoreCollision(Collider collider1, Collider collider2)
+        {
+            return PhysicsWorld.GetIgnoreCollision(collider1, collider2);
+        }
+
+        static bool First(List<RaycastHit> hits, out RaycastHit hitInfo)
+        {
+            hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
+            return hits.Count > 0;
+        }
+
+        static int Fill<T>(List<T> found, T[] results)
+        {
+            if (results == null) return 0;
+            int n = System.Math.Min(found.Count, results.Length);
+            for (int i = 0; i < n; i++) results[i] = found[i];
+            return n;
+        }
+    }
+}

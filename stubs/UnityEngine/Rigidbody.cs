@@ -1,0 +1,230 @@
+// Stand-in for UnityEngine.Rigidbody: moved by velocity, forces and gravity in the fixed step (no solver); sweeps its colliders' shapes.
+using System;
+using System.Collections.Generic;
+using UnityStub;
+
+namespace UnityEngine
+{
+    public class Rigidbody : Component
+    {
+        Vector3 m_Velocity;
+        Vector3 m_AngularVelocity;
+        float m_Mass = 1f;
+        bool m_Sleeping;
+        bool m_HasInertia;
+        Vector3 m_Inertia;
+        bool m_HasCenterOfMass;
+        Vector3 m_CenterOfMass;
+
+        // Accumulated until the next fixed step.
+        internal Vector3 pendingForce;          // ForceMode.Force (N)
+        internal Vector3 pendingAcceleration;   // ForceMode.Acceleration
+        internal Vector3 pendingImpulse;        // ForceMode.Impulse
+        internal Vector3 pendingVelocityChange; // ForceMode.VelocityChange
+        internal Vector3 pendingTorque;
+        internal Vector3 pendingAngularAcceleration;
+        internal Vector3 pendingAngularImpulse;
+        internal Vector3 pendingAngularVelocityChange;
+        internal bool hasMovePosition;
+        internal Vector3 movePosition;
+        internal bool hasMoveRotation;
+        internal Quaternion moveRotation;
+        // The velocity before this step's stop at a static collider (for collision messages).
+        internal Vector3 stepVelocity;
+
+        internal override void StubEnabled() { PhysicsWorld.AddBody(this); }
+        internal override void StubDisabled() { PhysicsWorld.RemoveBody(this); }
+        internal override void StubDestroyed() { PhysicsWorld.RemoveBody(this); }
+
+        public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; if (value.sqrMagnitude > 0f) m_Sleeping = false; } }
+        public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; if (value.sqrMagnitude > 0f) m_Sleeping = false; } }
+        public float mass { get { return m_Mass; } set { m_Mass = Math.Max(1e-7f, value); } }
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public float maxAngularVelocity { get; set; } = 7f;
+        public bool useGravity { get; set; } = true;
+        public bool isKinematic { get; set; }
+        public bool detectCollisions { get; set; } = true;
+        public RigidbodyConstraints constraints { get; set; }
+        public CollisionDetectionMode collisionDetectionMode { get; set; }
+
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+        /// <summary>Local centre of mass: the centre of the body's collider bounds unless set.</summary>
+        public Vector3 centerOfMass
+        {
+            get
+            {
+                if (m_HasCenterOfMass) return m_CenterOfMass;
+                Bounds b;
+                if (!PhysicsWorld.BodyBounds(this, out b)) return Vector3.zero;
+                return transform.InverseTransformPoint(b.center);
+            }
+            set { m_CenterOfMass = value; m_HasCenterOfMass = true; }
+        }
+
+        public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
+
+        public void ResetCenterOfMass() { m_HasCenterOfMass = false; }
+
+        /// <summary>Diagonal inertia: a solid box of the body's collider bounds and mass unless set.</summary>
+        public Vector3 inertiaTensor
+        {
+            get
+            {
+                if (m_HasInertia) return m_Inertia;
+                Bounds b;
+                Vector3 s = PhysicsWorld.BodyBounds(this, out b) ? b.size : Vector3.one;
+                float k = m_Mass / 12f;
+                return new Vector3(k * (s.y * s.y + s.z * s.z), k * (s.x * s.x + s.z * s.z), k * (s.x * s.x + s.y * s.y));
+            }
+            set { m_Inertia = value; m_HasInertia = true; }
+        }
+
+        public void ResetInertiaTensor() { m_HasInertia = false; }
+
+        /// <summary>Sets the mass from the density and the volume of the body's colliders.</summary>
+        public void SetDensity(float density)
+        {
+            float volume = PhysicsWorld.BodyVolume(this);
+            if (volume > 0f) mass = density * volume;
+        }
+
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            switch (mode)
+            {
+                case ForceMode.Acceleration: pendingAcceleration += force; break;
+                case ForceMode.Impulse: pendingImpulse += force; break;
+                case ForceMode.VelocityChange: pendingVelocityChange += force; break;
+                default: pendingForce += force; break;
+            }
+            m_Sleeping = false;
+        }
+
+        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
+        public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
+
+        public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
+        public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
+        public void AddRelativeForce(float x, float y, float z) { AddRelativeForce(new Vector3(x, y, z), ForceMode.Force); }
+        public void AddRelativeForce(float x, float y, float z, ForceMode mode) { AddRelativeForce(new Vector3(x, y, z), mode); }
+
+        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
+
+        public void AddTorque(Vector3 torque, ForceMode mode)
+        {
+            switch (mode)
+            {
+                case ForceMode.Acceleration: pendingAngularAcceleration += torque; break;
+                case ForceMode.Impulse: pendingAngularImpulse += torque; break;
+                case ForceMode.VelocityChange: pendingAngularVelocityChange += torque; break;
+                default: pendingTorque += torque; break;
+            }
+            m_Sleeping = false;
+        }
+
+        public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
+        public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
+
+        public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque), ForceMode.Force); }
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
+
+        public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
+
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
+        {
+            AddForce(force, mode);
+            AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
+        }
+
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
+        {
+            AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
+        }
+
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
+        {
+            AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force);
+        }
+
+        /// <summary>
+        /// As Unity: a push away from the explosion (its point moved down by upwardsModifier), falling off linearly
+        /// with the distance to the body's nearest surface point; nothing beyond the radius (a radius of 0 reaches everywhere).
+        /// </summary>
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
+        {
+            Vector3 center = worldCenterOfMass;
+            Vector3 nearest = PhysicsWorld.BodyClosestPoint(this, explosionPosition);
+            float distance = (nearest - explosionPosition).magnitude;
+            if (explosionRadius > 0f && distance > explosionRadius) return;
+            float falloff = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
+            Vector3 from = explosionPosition - Vector3.up * upwardsModifier;
+            Vector3 dir = center - from;
+            if (dir.sqrMagnitude < 1e-12f) dir = Vector3.up;
+            AddForce(dir.normalized * (explosionForce * falloff), mode);
+        }
+
+        public void MovePosition(Vector3 position)
+        {
+            hasMovePosition = true;
+            movePosition = position;
+            m_Sleeping = false;
+        }
+
+        public void MoveRotation(Quaternion rot)
+        {
+            hasMoveRotation = true;
+            moveRotation = rot;
+            m_Sleeping = false;
+        }
+
+        public void Sleep()
+        {
+            m_Sleeping = true;
+            m_Velocity = Vector3.zero;
+            m_AngularVelocity = Vector3.zero;
+        }
+
+        public void WakeUp() { m_Sleeping = false; }
+
+        public bool IsSleeping() { return m_Sleeping; }
+
+        /// <summary>Would the body's colliders hit anything when moved along direction? Colliders it already overlaps are not reported.</summary>
+        public bool SweepTest(Vector3 direction, out RaycastHit hitInfo)
+        {
+            return SweepTest(direction, out hitInfo, float.PositiveInfinity, QueryTriggerInteraction.UseGlobal);
+        }
+
+        public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        {
+            return SweepTest(direction, out hitInfo, maxDistance, QueryTriggerInteraction.UseGlobal);
+        }
+
+        public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float maxDistance, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            List<RaycastHit> hits = PhysicsWorld.SweepBody(this, direction, maxDistance, queryTriggerInteraction, false, true);
+            hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
+            return hits.Count > 0;
+        }
+
+        public RaycastHit[] SweepTestAll(Vector3 direction)
+        {
+            return SweepTestAll(direction, float.PositiveInfinity, QueryTriggerInteraction.UseGlobal);
+        }
+
+        public RaycastHit[] SweepTestAll(Vector3 direction, float maxDistance)
+        {
+            return SweepTestAll(direction, maxDistance, QueryTriggerInteraction.UseGlobal);
+        }
+
+        /// <summary>Every collider the body's colliders would hit along direction, nearest first; colliders already overlapped are not reported.</summary>
+        public RaycastHit[] SweepTestAll(Vector3 direction, float maxDistance, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            return PhysicsWorld.SweepBody(this, direction, maxDistance, queryTriggerInteraction, false, false).ToArray();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.SpringJoint: spring settings kept as state (no joint solving).
+namespace UnityEngine
+{
+    public class SpringJoint : Joint
+    {
+        public float spring { get; set; } = 10f;
+        public float damper { get; set; } = 0.2f;
+        public float minDistance { get; set; }
+        public float maxDistance { get; set; }
+        public float tolerance { get; set; } = 0.025f;
+    }
+}

@@ -1,0 +1,574 @@
+// Stand-in helper (not Unity API): the registry of live colliders and bodies, the queries over their world shapes,
+// and the fixed step (bodies move by velocity, forces and gravity, stop at immovable colliders; trigger/collision messages).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityStub
+{
+    internal static class PhysicsWorld
+    {
+        /// <summary>Colliders closer than this touch (Unity's default contact offset).</summary>
+        public const float ContactOffset = 0.01f;
+        /// <summary>How far a body stays off a collider it stops at.</summary>
+        const float StopBackoff = 1e-3f;
+
+        static readonly List<Collider> colliders = new List<Collider>();
+        static readonly HashSet<Collider> colliderSet = new HashSet<Collider>(ReferenceComparer<Collider>.Instance);
+        static readonly List<Rigidbody> bodies = new List<Rigidbody>();
+        static readonly HashSet<Rigidbody> bodySet = new HashSet<Rigidbody>(ReferenceComparer<Rigidbody>.Instance);
+        static readonly HashSet<long> ignored = new HashSet<long>();
+        static Dictionary<long, ContactState> contacts = new Dictionary<long, ContactState>();
+
+        // ---------------------------------------------------------------- registry
+
+        public static void AddCollider(Collider c)
+        {
+            if (colliderSet.Add(c)) colliders.Add(c);
+        }
+
+        public static void RemoveCollider(Collider c)
+        {
+            if (colliderSet.Remove(c)) colliders.Remove(c);
+        }
+
+        public static void AddBody(Rigidbody b)
+        {
+            if (bodySet.Add(b)) bodies.Add(b);
+        }
+
+        public static void RemoveBody(Rigidbody b)
+        {
+            if (bodySet.Remove(b)) bodies.Remove(b);
+        }
+
+        /// <summary>Forgets every collider, body, ignored pair and contact (a scene load).</summary>
+        public static void Clear()
+        {
+            colliders.Clear(); colliderSet.Clear();
+            bodies.Clear(); bodySet.Clear();
+            ignored.Clear();
+            contacts.Clear();
+        }
+
+        /// <summary>Alive, enabled and on an active object.</summary>
+        public static bool IsLive(Collider c)
+        {
+            if (!c || !c.enabledFlag) return false;
+            GameObject go = c.gameObject;
+            return go != null && go.activeInHierarchy;
+        }
+
+        static bool IsLive(Rigidbody b)
+        {
+            if (!b) return false;
+            GameObject go = b.gameObject;
+            return go != null && go.activeInHierarchy;
+        }
+
+        static List<Collider> LiveColliders()
+        {
+            List<Collider> list = new List<Collider>(colliders.Count);
+            foreach (Collider c in colliders)
+                if (IsLive(c)) list.Add(c);
+            return list;
+        }
+
+        /// <summary>The pair's key by instance ids, lower id first (ids stay unique after Destroy).</summary>
+        static long Key(Collider a, Collider b)
+        {
+            int x = a.GetInstanceID(), y = b.GetInstanceID();
+            if (x > y) { int s = x; x = y; y = s; }
+            return ((long)x << 32) | (uint)y;
+        }
+
+        public static void IgnoreCollision(Collider a, Collider b, bool ignore)
+        {
+            if (a == null || b == null) return;
+            if (ignore) ignored.Add(Key(a, b)); else ignored.Remove(Key(a, b));
+        }
+
+        public static bool GetIgnoreCollision(Collider a, Collider b)
+        {
+            return a != null && b != null && ignored.Contains(Key(a, b));
+        }
+
+        static bool Accepts(Collider c, int layerMask, QueryTriggerInteraction q)
+        {
+            if ((layerMask & (1 << c.gameObject.layer)) == 0) return false;
+            if (c.isTrigger)
+            {
+                bool hitTriggers = q == QueryTriggerInteraction.UseGlobal ? Physics.queriesHitTriggers : q == QueryTriggerInteraction.Collide;
+                if (!hitTriggers) return false;
+            }
+            return true;
+        }
+
+        // ---------------------------------------------------------------- queries
+
+        /// <summary>Every accepted collider the ray hits within maxDistance, nearest first. A ray starting inside a collider does not hit it.</summary>
+        public static List<RaycastHit> RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction q)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            if (direction.sqrMagnitude < 1e-12f || maxDistance < 0f || float.IsNaN(maxDistance)) return hits;
+            Vector3 dir = direction.normalized;
+            Ray ray = new Ray(origin, dir);
+            foreach (Collider c in LiveColliders())
+            {
+                if (!Accepts(c, layerMask, q)) continue;
+                PhysicsShape s = c.WorldShape();
+                float enter;
+                Bounds box = s.Aabb();
+                box.Expand(2e-3f);
+                if (!box.IntersectRay(ray, out enter) || enter > maxDistance) continue;
+                float t;
+                Vector3 n;
+                if (s.Ray(origin, dir, maxDistance, 0f, 0f, out t, out n) == 1)
+                    hits.Add(new RaycastHit(c, origin + dir * t, n, t));
+            }
+            SortByDistance(hits);
+            return hits;
+        }
+
+        /// <summary>
+        /// A sphere of radius moved along direction. With keepInitial, colliders it overlaps at the start are reported at
+        /// distance 0 with point zero and the normal against the direction (as Unity's *CastAll); without, they are left out.
+        /// </summary>
+        public static List<RaycastHit> SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction q, bool keepInitial)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            if (direction.sqrMagnitude < 1e-12f || maxDistance < 0f || float.IsNaN(maxDistance)) return hits;
+            Vector3 dir = direction.normalized;
+            PhysicsShape sphere = PhysicsShape.Sphere(origin, radius);
+            Bounds swept = SweptBounds(sphere.Aabb(), dir, maxDistance);
+            foreach (Collider c in LiveColliders())
+            {
+                if (!Accepts(c, layerMask, q)) continue;
+                PhysicsShape s = c.WorldShape();
+                if (!swept.Intersects(s.Aabb())) continue;
+                float t;
+                Vector3 n, p;
+                int r = PhysicsShape.Sweep(sphere, dir, maxDistance, s, out t, out n, out p);
+                if (r == 1) hits.Add(new RaycastHit(c, p, n, t));
+                else if (r == 2 && keepInitial) hits.Add(new RaycastHit(c, Vector3.zero, -dir, 0f));
+            }
+            SortByDistance(hits);
+            return hits;
+        }
+
+        /// <summary>Accepted colliders overlapping the shape (touching counts).</summary>
+        public static List<Collider> Overlap(PhysicsShape shape, int layerMask, QueryTriggerInteraction q)
+        {
+            List<Collider> found = new List<Collider>();
+            Bounds box = shape.Aabb();
+            box.Expand(2e-3f);
+            foreach (Collider c in LiveColliders())
+            {
+                if (!Accepts(c, layerMask, q)) continue;
+                PhysicsShape s = c.WorldShape();
+                if (!box.Intersects(s.Aabb())) continue;
+                Vector3 n, p;
+                if (PhysicsShape.Gap(shape, s, out n, out p) <= 0f) found.Add(c);
+            }
+            return found;
+        }
+
+        static Bounds SweptBounds(Bounds start, Vector3 dir, float distance)
+        {
+            Bounds b = start;
+            if (float.IsInfinity(distance) || distance > 1e6f) distance = 1e6f;
+            b.Encapsulate(new Bounds(start.center + dir * distance, start.size));
+            b.Expand(2e-3f);
+            return b;
+        }
+
+        static void SortByDistance(List<RaycastHit> hits)
+        {
+            // stable, so equal distances keep registry order
+            RaycastHit[] arr = hits.ToArray();
+            int[] idx = new int[arr.Length];
+            for (int i = 0; i < idx.Length; i++) idx[i] = i;
+            Array.Sort(idx, (x, y) => { int c = arr[x].distance.CompareTo(arr[y].distance); return c != 0 ? c : x.CompareTo(y); });
+            hits.Clear();
+            foreach (int i in idx) hits.Add(arr[i]);
+        }
+
+        // ---------------------------------------------------------------- bodies
+
+        /// <summary>The live colliders that belong to the body (its own object and children without a Rigidbody of their own).</summary>
+        static List<Collider> BodyColliders(Rigidbody body, bool includeTriggers)
+        {
+            List<Collider> list = new List<Collider>();
+            foreach (Collider c in body.GetComponentsInChildren<Collider>())
+            {
+                if (!IsLive(c)) continue;
+                if (!includeTriggers && c.isTrigger) continue;
+                if (!ReferenceEquals(c.attachedRigidbody, body)) continue;
+                list.Add(c);
+            }
+            return list;
+        }
+
+        public static bool BodyBounds(Rigidbody body, out Bounds bounds)
+        {
+            bounds = new Bounds();
+            bool any = false;
+            if (body.gameObject == null) return false;
+            foreach (Collider c in BodyColliders(body, false))
+            {
+                Bounds b = c.WorldShape().Aabb();
+                if (!any) { bounds = b; any = true; }
+                else bounds.Encapsulate(b);
+            }
+            return any;
+        }
+
+        public static float BodyVolume(Rigidbody body)
+        {
+            float volume = 0f;
+            foreach (Collider c in BodyColliders(body, false))
+            {
+                PhysicsShape s = c.WorldShape();
+                float r = s.radius;
+                if (s.kind == ShapeKind.Sphere) volume += 4f / 3f * Mathf.PI * r * r * r;
+                else if (s.kind == ShapeKind.Capsule) volume += 4f / 3f * Mathf.PI * r * r * r + Mathf.PI * r * r * (s.p1 - s.p0).magnitude;
+                else volume += 8f * s.half.x * s.half.y * s.half.z;
+            }
+            return volume;
+        }
+
+        public static Vector3 BodyClosestPoint(Rigidbody body, Vector3 point)
+        {
+            float best = float.PositiveInfinity;
+            Vector3 result = body.transform.position;
+            foreach (Collider c in BodyColliders(body, false))
+            {
+                Vector3 p = c.WorldShape().ClosestPoint(point);
+                float d = (p - point).sqrMagnitude;
+                if (d < best) { best = d; result = p; }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Sweeps the body's non-trigger colliders along direction: every other accepted collider they would hit, nearest first
+        /// (one hit per collider). Colliders overlapped at the start are not reported. immovableOnly keeps colliders without a
+        /// Rigidbody or with a kinematic or position-frozen one.
+        /// </summary>
+        public static List<RaycastHit> SweepBody(Rigidbody body, Vector3 direction, float maxDistance, QueryTriggerInteraction q, bool immovableOnly, bool nearestOnly)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            if (direction.sqrMagnitude < 1e-12f || maxDistance < 0f || float.IsNaN(maxDistance) || !body || body.gameObject == null) return hits;
+            Vector3 dir = direction.normalized;
+            List<Collider> own = BodyColliders(body, false);
+            if (own.Count == 0) return hits;
+            List<PhysicsShape> shapes = new List<PhysicsShape>();
+            Bounds swept = new Bounds();
+            for (int i = 0; i < own.Count; i++)
+            {
+                PhysicsShape s = own[i].WorldShape();
+                shapes.Add(s);
+                Bounds sb = SweptBounds(s.Aabb(), dir, maxDistance);
+                if (i == 0) swept = sb; else swept.Encapsulate(sb);
+            }
+            Dictionary<Collider, RaycastHit> best = new Dictionary<Collider, RaycastHit>(ReferenceComparer<Collider>.Instance);
+            List<Collider> order = new List<Collider>();
+            foreach (Collider c in LiveColliders())
+            {
+                if (!Accepts(c, Physics.AllLayers, q)) continue;
+                Rigidbody other = c.attachedRigidbody;
+                if (ReferenceEquals(other, body)) continue;
+                if (immovableOnly)
+                {
+                    if (c.isTrigger) continue;
+                    if (other != null && !other.isKinematic && (other.constraints & RigidbodyConstraints.FreezePosition) != RigidbodyConstraints.FreezePosition) continue;
+                }
+                PhysicsShape s = c.WorldShape();
+                if (!swept.Intersects(s.Aabb())) continue;
+                for (int i = 0; i < shapes.Count; i++)
+                {
+                    if (ignored.Count > 0 && ignored.Contains(Key(own[i], c))) continue;
+                    float t;
+                    Vector3 n, p;
+                    if (PhysicsShape.Sweep(shapes[i], dir, maxDistance, s, out t, out n, out p) != 1) continue;
+                    RaycastHit prev;
+                    if (best.TryGetValue(c, out prev))
+                    {
+                        if (t < prev.distance) best[c] = new RaycastHit(c, p, n, t);
+                    }
+                    else
+                    {
+                        best[c] = new RaycastHit(c, p, n, t);
+                        order.Add(c);
+                    }
+                }
+            }
+            foreach (Collider c in order) hits.Add(best[c]);
+            SortByDistance(hits);
+            if (nearestOnly && hits.Count > 1) hits.RemoveRange(1, hits.Count - 1);
+            return hits;
+        }
+
+        // ---------------------------------------------------------------- step
+
+        static bool hooked;
+
+        /// <summary>Called once from Physics' module initializer: runs Step on every fixed step of the engine.</summary>
+        public static void Hook()
+        {
+            if (hooked) return;
+            hooked = true;
+            Engine.FixedStepped += Step;
+            Engine.Resetting += Reset;
+        }
+
+        /// <summary>Engine.Reset: no colliders, bodies or contacts, and Unity's default settings.</summary>
+        static void Reset()
+        {
+            Clear();
+            Physics.gravity = new Vector3(0f, -9.81f, 0f);
+            Physics.queriesHitTriggers = true;
+        }
+
+        public static void Step(float dt)
+        {
+            if (dt <= 0f) return;
+            foreach (Rigidbody body in bodies.ToArray())
+            {
+                if (!IsLive(body)) continue;
+                Integrate(body, dt);
+            }
+            UpdateContacts();
+        }
+
+        static void Integrate(Rigidbody body, float dt)
+        {
+            Transform t = body.transform;
+            RigidbodyConstraints cons = body.constraints;
+            if (body.isKinematic || body.IsSleeping())
+            {
+                ClearPending(body);
+                body.stepVelocity = Vector3.zero;
+                ApplyMoves(body, t);
+                return;
+            }
+            float invMass = 1f / body.mass;
+            Vector3 v = body.velocity;
+            v += (body.pendingForce * invMass + body.pendingAcceleration) * dt + body.pendingImpulse * invMass + body.pendingVelocityChange;
+            if (body.useGravity) v += Physics.gravity * dt;
+            if (body.drag > 0f) v *= Math.Max(0f, 1f - body.drag * dt);
+
+            Vector3 w = body.angularVelocity;
+            Vector3 inertia = body.inertiaTensor;
+            Vector3 invI = new Vector3(InvOr0(inertia.x), InvOr0(inertia.y), InvOr0(inertia.z));
+            Vector3 torque = body.pendingTorque * dt + body.pendingAngularImpulse;
+            // torque about world axes; the body's inertia taken along the same axes
+            w += Vector3.Scale(torque, invI) + body.pendingAngularAcceleration * dt + body.pendingAngularVelocityChange;
+            if (body.angularDrag > 0f) w *= Math.Max(0f, 1f - body.angularDrag * dt);
+            float maxW = body.maxAngularVelocity;
+            if (w.sqrMagnitude > maxW * maxW) w = w.normalized * maxW;
+            ClearPending(body);
+
+            if ((cons & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+            if ((cons & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+            if ((cons & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+            if ((cons & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
+            if ((cons & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
+            if ((cons & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
+
+            body.stepVelocity = v;
+            if (body.hasMovePosition || body.hasMoveRotation)
+            {
+                ApplyMoves(body, t);
+            }
+            Vector3 move = v * dt;
+            if (move.sqrMagnitude > 0f)
+            {
+                if (body.detectCollisions) v = MoveWithStops(body, t, v, move);
+                else t.position += move;
+            }
+            if (w.sqrMagnitude > 1e-12f)
+            {
+                float angle = w.magnitude * dt * Mathf.Rad2Deg;
+                t.rotation = Quaternion.AngleAxis(angle, w.normalized) * t.rotation;
+            }
+            // velocities set without waking (the body is awake here)
+            body.velocity = v;
+            body.angularVelocity = w;
+        }
+
+        static float InvOr0(float x) { return x > 1e-9f ? 1f / x : 0f; }
+
+        static void ApplyMoves(Rigidbody body, Transform t)
+        {
+            if (body.hasMovePosition) { t.position = body.movePosition; body.hasMovePosition = false; }
+            if (body.hasMoveRotation) { t.rotation = body.moveRotation; body.hasMoveRotation = false; }
+        }
+
+        static void ClearPending(Rigidbody body)
+        {
+            body.pendingForce = Vector3.zero;
+            body.pendingAcceleration = Vector3.zero;
+            body.pendingImpulse = Vector3.zero;
+            body.pendingVelocityChange = Vector3.zero;
+            body.pendingTorque = Vector3.zero;
+            body.pendingAngularAcceleration = Vector3.zero;
+            body.pendingAngularImpulse = Vector3.zero;
+            body.pendingAngularVelocityChange = Vector3.zero;
+        }
+
+        /// <summary>Moves the body by move, stopping at immovable colliders and sliding along them; returns the velocity left.</summary>
+        static Vector3 MoveWithStops(Rigidbody body, Transform t, Vector3 v, Vector3 move)
+        {
+            for (int iter = 0; iter < 3; iter++)
+            {
+                float dist = move.magnitude;
+                if (dist < 1e-7f) break;
+                Vector3 dir = move / dist;
+                List<RaycastHit> hit = SweepBody(body, dir, dist, QueryTriggerInteraction.Ignore, true, true);
+                if (hit.Count == 0)
+                {
+                    t.position += move;
+                    break;
+                }
+                float go = Math.Max(0f, hit[0].distance - StopBackoff);
+                t.position += dir * go;
+                Vector3 n = hit[0].normal;
+                float vn = Vector3.Dot(v, n);
+                if (vn < 0f) v -= n * vn;
+                move = dir * (dist - go);
+                float mn = Vector3.Dot(move, n);
+                if (mn < 0f) move -= n * mn;
+            }
+            return v;
+        }
+
+        // ---------------------------------------------------------------- contacts and messages
+
+        sealed class Entry
+        {
+            public Collider collider;
+            public Rigidbody body;
+            public PhysicsShape shape;
+            public Bounds box;
+        }
+
+        static void UpdateContacts()
+        {
+            List<Entry> entries = new List<Entry>();
+            foreach (Collider c in LiveColliders())
+            {
+                Entry e = new Entry();
+                e.collider = c;
+                e.body = c.attachedRigidbody;
+                if (e.body != null && (!e.body.detectCollisions || !IsLive(e.body))) continue;
+                e.shape = c.WorldShape();
+                e.box = e.shape.Aabb();
+                e.box.Expand(2f * ContactOffset);
+                entries.Add(e);
+            }
+            // sweep and prune along x
+            entries.Sort((p, q) => p.box.min.x.CompareTo(q.box.min.x));
+            Dictionary<long, ContactState> now = new Dictionary<long, ContactState>();
+            for (int i = 0; i < entries.Count; i++)
+            {
+                Entry a = entries[i];
+                float maxX = a.box.max.x;
+                for (int j = i + 1; j < entries.Count; j++)
+                {
+                    Entry b = entries[j];
+                    if (b.box.min.x > maxX) break;
+                    if (a.body == null && b.body == null) continue;
+                    if (ReferenceEquals(a.body, b.body)) continue;
+                    if (!a.box.Intersects(b.box)) continue;
+                    bool trigger = a.collider.isTrigger || b.collider.isTrigger;
+                    if (!trigger)
+                    {
+                        bool dynA = a.body != null && !a.body.isKinematic;
+                        bool dynB = b.body != null && !b.body.isKinematic;
+                        if (!dynA && !dynB) continue;
+                    }
+                    var key = Key(a.collider, b.collider);
+                    if (ignored.Contains(key)) continue;
+                    Vector3 n, p;
+                    float gap = PhysicsShape.Gap(a.shape, b.shape, out n, out p);
+                    if (trigger ? gap >= 0f : gap >= ContactOffset) continue;
+                    ContactState st = new ContactState();
+                    bool aFirst = a.collider.GetInstanceID() < b.collider.GetInstanceID();
+                    Entry first = aFirst ? a : b, second = aFirst ? b : a;
+                    st.a = first.collider;
+                    st.b = second.collider;
+                    st.bodyA = first.body;
+                    st.bodyB = second.body;
+                    st.trigger = trigger;
+                    st.normal = aFirst ? n : -n;
+                    st.point = p;
+                    st.separation = gap;
+                    st.velocityA = VelocityOf(first.body);
+                    st.velocityB = VelocityOf(second.body);
+                    now[key] = st;
+                }
+            }
+            Dictionary<long, ContactState> before = contacts;
+            contacts = now;
+            foreach (var kv in now)
+            {
+                ContactState old;
+                bool had = before.TryGetValue(kv.Key, out old) && old.trigger == kv.Value.trigger;
+                Notify(kv.Value, had ? "Stay" : "Enter");
+            }
+            foreach (var kv in before)
+            {
+                ContactState cur;
+                if (now.TryGetValue(kv.Key, out cur) && cur.trigger == kv.Value.trigger) continue;
+                // as Unity: no exit message for a collider that was destroyed, disabled or deactivated
+                if (!IsLive(kv.Value.a) || !IsLive(kv.Value.b)) continue;
+                Notify(kv.Value, "Exit");
+            }
+        }
+
+        static Vector3 VelocityOf(Rigidbody body)
+        {
+            if (body == null || body.isKinematic) return Vector3.zero;
+            return body.stepVelocity;
+        }
+
+        static void Notify(ContactState st, string phase)
+        {
+            if (st.trigger)
+            {
+                SendBoth(st.a, st.bodyA, "OnTrigger" + phase, st.b);
+                if (!IsLive(st.a) || !IsLive(st.b)) return;
+                SendBoth(st.b, st.bodyB, "OnTrigger" + phase, st.a);
+                return;
+            }
+            Vector3 impulse = Impulse(st);
+            ContactPoint[] forA = { new ContactPoint(st.point, st.normal, st.a, st.b, st.separation) };
+            ContactPoint[] forB = { new ContactPoint(st.point, -st.normal, st.b, st.a, st.separation) };
+            Collision toA = new Collision(st.b, st.velocityB - st.velocityA, impulse, forA);
+            Collision toB = new Collision(st.a, st.velocityA - st.velocityB, -impulse, forB);
+            SendBoth(st.a, st.bodyA, "OnCollision" + phase, toA);
+            if (!IsLive(st.a) || !IsLive(st.b)) return;
+            SendBoth(st.b, st.bodyB, "OnCollision" + phase, toB);
+        }
+
+        /// <summary>The impulse on a that stops the approach along the normal (inelastic): effective mass times closing speed.</summary>
+        static Vector3 Impulse(ContactState st)
+        {
+            float closing = -Vector3.Dot(st.velocityA - st.velocityB, st.normal);
+            if (closing <= 0f) return Vector3.zero;
+            float invA = st.bodyA != null && !st.bodyA.isKinematic ? 1f / st.bodyA.mass : 0f;
+            float invB = st.bodyB != null && !st.bodyB.isKinematic ? 1f / st.bodyB.mass : 0f;
+            if (invA + invB <= 0f) return Vector3.zero;
+            return st.normal * (closing / (invA + invB));
+        }
+
+        /// <summary>The message goes to the collider's object, and to its Rigidbody's object when that is another one.</summary>
+        static void SendBoth(Collider c, Rigidbody body, string message, object arg)
+        {
+            GameObject go = c.gameObject;
+            if (go != null) Engine.Send(go, message, arg);
+            if (body != null && body.gameObject != null && !ReferenceEquals(body.gameObject, go)) Engine.Send(body.gameObject, message, arg);
+        }
+    }
+}
