@@ -386,52 +386,53 @@ namespace UnityStub
         /// <summary>
         /// Moves <paramref name="a"/> along unit <paramref name="dir"/> up to <paramref name="maxDist"/> against <paramref name="b"/>.
         /// Returns 0 for a miss, 1 for a hit (distance, b's surface normal facing a, contact point), 2 when they overlap at the start.
-        /// Touching within Skin is not overlapping.
+        /// Shapes touching side by side (within Skin) never meet. Shapes touching face on along the motion count as overlapping
+        /// at the start, unless <paramref name="touchingIsHit"/>, which reports them at distance 0.
         /// </summary>
-        public static int Sweep(PhysicsShape a, Vector3 dir, float maxDist, PhysicsShape b, out float distance, out Vector3 normal, out Vector3 point)
+        public static int Sweep(PhysicsShape a, Vector3 dir, float maxDist, PhysicsShape b, bool touchingIsHit, out float distance, out Vector3 normal, out Vector3 point)
         {
             distance = 0f;
             normal = Vector3.zero;
             point = Vector3.zero;
+            int r;
             if (a.kind == ShapeKind.Sphere)
             {
-                int r = b.Ray(a.center, dir, maxDist, a.radius, Skin, out distance, out normal);
+                r = b.Ray(a.center, dir, maxDist, a.radius, Skin, out distance, out normal);
                 if (r == 1) point = b.ClosestPoint(a.center + dir * distance);
-                return r;
             }
-            if (b.kind == ShapeKind.Sphere)
+            else if (b.kind == ShapeKind.Sphere)
             {
                 Vector3 n;
-                int r = a.Ray(b.center, -dir, maxDist, b.radius, Skin, out distance, out n);
+                r = a.Ray(b.center, -dir, maxDist, b.radius, Skin, out distance, out n);
                 if (r == 1)
                 {
                     normal = -n;
                     point = b.center + normal * b.radius;
                 }
-                return r;
             }
-            if (a.kind == ShapeKind.Capsule && b.kind == ShapeKind.Capsule)
+            else if (a.kind == ShapeKind.Capsule && b.kind == ShapeKind.Capsule)
             {
                 // b grown by a's radius against a's segment, sampled at its ends and middle
                 PhysicsShape grown = b;
                 grown.radius += a.radius;
-                int result = 0;
+                r = 0;
                 float best = float.PositiveInfinity;
                 Vector3 mid = (a.p0 + a.p1) * 0.5f;
                 foreach (Vector3 o in new[] { a.p0, mid, a.p1 })
                 {
                     float t; Vector3 n;
-                    int r = grown.Ray(o, dir, maxDist, 0f, Skin, out t, out n);
-                    if (r == 2) return 2;
-                    if (r == 1 && t < best) { best = t; normal = n; result = 1; point = b.ClosestPoint(o + dir * t); }
+                    int k = grown.Ray(o, dir, maxDist, 0f, Skin, out t, out n);
+                    if (k == 2) return 2;
+                    if (k == 1 && t < best) { best = t; normal = n; r = 1; point = b.ClosestPoint(o + dir * t); }
                 }
                 distance = best;
-                return result;
             }
-            return SweepBoxes(a.AsBox(), dir, maxDist, b.AsBox(), out distance, out normal, out point);
+            else return SweepBoxes(a.AsBox(), dir, maxDist, b.AsBox(), touchingIsHit, out distance, out normal, out point);
+            if (r == 1 && !touchingIsHit && distance <= Skin) return 2;
+            return r;
         }
 
-        static int SweepBoxes(PhysicsShape a, Vector3 dir, float maxDist, PhysicsShape b, out float distance, out Vector3 normal, out Vector3 point)
+        static int SweepBoxes(PhysicsShape a, Vector3 dir, float maxDist, PhysicsShape b, bool touchingIsHit, out float distance, out Vector3 normal, out Vector3 point)
         {
             distance = 0f;
             normal = Vector3.zero;
@@ -439,7 +440,6 @@ namespace UnityStub
             Vector3 d = b.center - a.center;
             float tEnter = float.NegativeInfinity, tExit = float.PositiveInfinity;
             Vector3 enterAxis = -dir;
-            float enterContact = 0f;
             for (int i = 0; i < 15; i++)
             {
                 Vector3 L = SatAxis(a, b, i);
@@ -448,30 +448,30 @@ namespace UnityStub
                 L /= (float)Math.Sqrt(len2);
                 float D = Vector3.Dot(d, L);
                 float R = a.ProjectRadius(L) + b.ProjectRadius(L);
-                float Rs = R - Skin;
                 float v = Vector3.Dot(dir, L);
-                if (Math.Abs(v) < 1e-7f)
+                if (Math.Abs(v) < 1e-6f)
                 {
-                    if (Math.Abs(D) >= Rs) return 0;
+                    // no motion along this axis: apart or touching side by side stays so
+                    if (Math.Abs(D) >= R - Skin) return 0;
                     continue;
                 }
-                float t1 = (D - Rs) / v, t2 = (D + Rs) / v;
-                float c1 = (D - R) / v, c2 = (D + R) / v;
-                if (t1 > t2) { float x = t1; t1 = t2; t2 = x; x = c1; c1 = c2; c2 = x; }
+                float t1 = (D - R) / v, t2 = (D + R) / v;
+                if (t1 > t2) { float x = t1; t1 = t2; t2 = x; }
                 if (t1 > tEnter)
                 {
                     tEnter = t1;
-                    enterContact = c1;
                     // b's face normal points back against the motion on this axis
                     enterAxis = v > 0f ? -L : L;
                 }
                 if (t2 < tExit) tExit = t2;
                 if (tEnter > tExit) return 0;
             }
-            if (tExit <= 0f) return 0;
-            if (tEnter < 0f) return 2;
+            // moving apart (or only grazing)
+            if (tExit <= Skin) return 0;
+            if (tEnter < -Skin) return 2;
+            if (tEnter <= Skin && !touchingIsHit) return 2;
             if (tEnter > maxDist) return 0;
-            distance = Math.Max(0f, Math.Min(enterContact, tEnter));
+            distance = Math.Max(0f, tEnter);
             normal = enterAxis;
             PhysicsShape moved = a;
             moved.center = a.center + dir * distance;

@@ -148,7 +148,7 @@ namespace UnityStub
                 if (!swept.Intersects(s.Aabb())) continue;
                 float t;
                 Vector3 n, p;
-                int r = PhysicsShape.Sweep(sphere, dir, maxDistance, s, out t, out n, out p);
+                int r = PhysicsShape.Sweep(sphere, dir, maxDistance, s, true, out t, out n, out p);
                 if (r == 1) hits.Add(new RaycastHit(c, p, n, t));
                 else if (r == 2 && keepInitial) hits.Add(new RaycastHit(c, Vector3.zero, -dir, 0f));
             }
@@ -290,7 +290,7 @@ namespace UnityStub
                     if (ignored.Count > 0 && ignored.Contains(Key(own[i], c))) continue;
                     float t;
                     Vector3 n, p;
-                    if (PhysicsShape.Sweep(shapes[i], dir, maxDistance, s, out t, out n, out p) != 1) continue;
+                    if (PhysicsShape.Sweep(shapes[i], dir, maxDistance, s, immovableOnly, out t, out n, out p) != 1) continue;
                     RaycastHit prev;
                     if (best.TryGetValue(c, out prev))
                     {
