@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.Light: type, colour, intensity, range, spot angle and shadows of a light, kept as state; lights nothing.
+namespace UnityEngine
+{
+    [DisallowMultipleComponent]
+    public class Light : Behaviour
+    {
+        public LightType type = LightType.Point;
+        public Color color = Color.white;
+        public float intensity = 1f;
+        public float range = 10f;
+        public float spotAngle = 30f;
+        public LightShadows shadows = LightShadows.None;
+    }
+}

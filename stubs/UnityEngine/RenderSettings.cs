@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.RenderSettings: ambient light, fog and skybox of the scene, kept as state.
+namespace UnityEngine
+{
+    public static class RenderSettings
+    {
+        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+        public static Material skybox;
+        public static bool fog;
+        public static Color fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+        public static float fogDensity = 0.01f;
+        public static float fogStartDistance = 0f;
+        public static float fogEndDistance = 300f;
+    }
+}

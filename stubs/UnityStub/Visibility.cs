@@ -1,0 +1,54 @@
+// Host-side helper of the stand-in (not Unity API): once a frame, marks which renderers lie in the main camera's view frustum and sends OnBecameVisible / OnBecameInvisible to their objects on a change.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityStub
+{
+    public static class Visibility
+    {
+        private static readonly List<Renderer> visible = new List<Renderer>();
+
+        /// <summary>Run after LateUpdate each frame, where Unity renders.</summary>
+        public static void Update()
+        {
+            Camera cam = Camera.main;
+            List<Renderer> now = new List<Renderer>();
+            if (cam != null)
+            {
+                foreach (Renderer r in Object.FindObjectsOfType<Renderer>())
+                {
+                    Bounds local;
+                    if (!r.enabled || !r.TryGetLocalBounds(out local)) continue;
+                    if (cam.IntersectsFrustum(r.ToWorld(local))) now.Add(r);
+                }
+            }
+
+            HashSet<Renderer> nowSet = new HashSet<Renderer>(now, ReferenceEqualityComparer.Instance);
+            HashSet<Renderer> beforeSet = new HashSet<Renderer>(visible, ReferenceEqualityComparer.Instance);
+            foreach (Renderer r in visible)
+            {
+                if (nowSet.Contains(r)) continue;
+                if (r == null) continue; // destroyed: no message
+                r.visibleValue = false;
+                if (r.gameObject.activeInHierarchy)
+                    r.gameObject.SendMessage("OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+            }
+            visible.Clear();
+            visible.AddRange(now);
+            foreach (Renderer r in now)
+            {
+                r.visibleValue = true;
+                if (!beforeSet.Contains(r))
+                    r.gameObject.SendMessage("OnBecameVisible", SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
+        /// <summary>Forgets all renderers (a new scene starts with none visible).</summary>
+        public static void Reset()
+        {
+            foreach (Renderer r in visible)
+                if (!ReferenceEquals(r, null)) r.visibleValue = false;
+            visible.Clear();
+        }
+    }
+}
