@@ -7,12 +7,8 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic, ILayoutElement
     {
         [SerializeField] protected string m_text = string.Empty;
-        [SerializeField] protected TMP_FontAsset m_fontAsset;
         [SerializeField] protected float m_fontSize = 36f;
-        [SerializeField] protected FontStyles m_fontStyle = FontStyles.Normal;
         [SerializeField] protected TextAlignmentOptions m_textAlignment = TextAlignmentOptions.TopLeft;
-        [SerializeField] protected bool m_isRichText = true;
-        [SerializeField] protected bool m_enableWordWrapping = true;
 
         public virtual string text
         {
@@ -25,40 +21,16 @@ namespace TMPro
             text = sourceText;
         }
 
-        public TMP_FontAsset font
-        {
-            get { return m_fontAsset; }
-            set { m_fontAsset = value; }
-        }
-
         public float fontSize
         {
             get { return m_fontSize; }
             set { m_fontSize = value; }
         }
 
-        public FontStyles fontStyle
-        {
-            get { return m_fontStyle; }
-            set { m_fontStyle = value; }
-        }
-
         public TextAlignmentOptions alignment
         {
             get { return m_textAlignment; }
             set { m_textAlignment = value; }
-        }
-
-        public bool richText
-        {
-            get { return m_isRichText; }
-            set { m_isRichText = value; }
-        }
-
-        public bool enableWordWrapping
-        {
-            get { return m_enableWordWrapping; }
-            set { m_enableWordWrapping = value; }
         }
 
         /// <summary>The alpha of the vertex colour.</summary>

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.EventSystems.BaseEventData: event data tied to an event system and its selection.
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData : AbstractEventData
+    public class BaseEventData
     {
         private readonly EventSystem m_EventSystem;
 

@@ -21,18 +21,6 @@ namespace UnityEngine.Localization.Tables
             return key != null && entries.TryGetValue(key, out entry) ? entry : null;
         }
 
-        public bool RemoveEntry(string key)
-        {
-            return entries.Remove(key);
-        }
 
-        public StringTableEntry this[string key]
-        {
-            get { return GetEntry(key); }
-        }
-
-        public ICollection<StringTableEntry> Values { get { return entries.Values; } }
-
-        public int Count { get { return entries.Count; } }
     }
 }

@@ -11,12 +11,6 @@ namespace UnityEngine.Localization
             set { m_Identifier = value; }
         }
 
-        public string LocaleName
-        {
-            get { return name; }
-            set { name = value; }
-        }
-
         public static Locale CreateLocale(string code)
         {
             Locale locale = CreateInstance<Locale>();

@@ -37,15 +37,12 @@ namespace UnityEngine.UI
         [SerializeField] private Text m_CaptionText;
         [SerializeField] private Image m_CaptionImage;
         [SerializeField] private Text m_ItemText;
-        [SerializeField] private Image m_ItemImage;
         [SerializeField] private int m_Value;
         [SerializeField] private OptionDataList m_Options = new OptionDataList();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
         public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public Image captionImage { get { return m_CaptionImage; } set { m_CaptionImage = value; RefreshShownValue(); } }
         public Text itemText { get { return m_ItemText; } set { m_ItemText = value; } }
-        public Image itemImage { get { return m_ItemImage; } set { m_ItemImage = value; } }
 
         public List<OptionData> options
         {

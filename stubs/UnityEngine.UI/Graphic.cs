@@ -38,18 +38,6 @@ namespace UnityEngine.UI
             get { return GetComponentInParent<Canvas>(); }
         }
 
-        public CanvasRenderer canvasRenderer
-        {
-            get
-            {
-                CanvasRenderer r = GetComponent<CanvasRenderer>();
-                return r != null ? r : gameObject.AddComponent<CanvasRenderer>();
-            }
-        }
-
-        public virtual void SetAllDirty() { }
-
-        public virtual void SetVerticesDirty() { }
 
         public virtual void SetNativeSize() { }
 

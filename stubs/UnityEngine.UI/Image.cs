@@ -11,22 +11,10 @@ namespace UnityEngine.UI
             Filled = 3
         }
 
-        public enum FillMethod
-        {
-            Horizontal = 0,
-            Vertical = 1,
-            Radial90 = 2,
-            Radial180 = 3,
-            Radial360 = 4
-        }
-
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Type m_Type = Type.Simple;
-        [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
         [SerializeField] private float m_FillAmount = 1f;
         [SerializeField] private bool m_PreserveAspect;
-        [SerializeField] private bool m_FillClockwise = true;
-        [SerializeField] private int m_FillOrigin;
         private Sprite m_OverrideSprite;
 
         public Sprite sprite
@@ -47,28 +35,10 @@ namespace UnityEngine.UI
             set { m_Type = value; }
         }
 
-        public FillMethod fillMethod
-        {
-            get { return m_FillMethod; }
-            set { m_FillMethod = value; }
-        }
-
         public float fillAmount
         {
             get { return m_FillAmount; }
             set { m_FillAmount = Mathf.Clamp01(value); }
-        }
-
-        public bool fillClockwise
-        {
-            get { return m_FillClockwise; }
-            set { m_FillClockwise = value; }
-        }
-
-        public int fillOrigin
-        {
-            get { return m_FillOrigin; }
-            set { m_FillOrigin = value; }
         }
 
         public bool preserveAspect

@@ -6,10 +6,6 @@ namespace UnityEngine.UI
 {
     public abstract class LayoutGroup : UIBehaviour, ILayoutElement
     {
-        [SerializeField] protected TextAnchor m_ChildAlignment = TextAnchor.UpperLeft;
-
-        public TextAnchor childAlignment { get { return m_ChildAlignment; } set { m_ChildAlignment = value; } }
-
         public virtual float minWidth { get { return 0f; } }
         public virtual float minHeight { get { return 0f; } }
         public virtual float preferredWidth { get { return 0f; } }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Selectable: a UI control that can be interactable, hovered, pressed and selected; tracks those states and tints its target graphic.
+// Stand-in for UnityEngine.UI.Selectable: a UI control that can be interactable, hovered, pressed and selected; tracks those states (no tint is drawn).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -6,16 +6,7 @@ namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition
-        {
-            None = 0,
-            ColorTint = 1,
-            SpriteSwap = 2,
-            Animation = 3
-        }
-
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Transition m_Transition = Transition.ColorTint;
         [SerializeField] private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
         [SerializeField] private Graphic m_TargetGraphic;
 
@@ -27,12 +18,6 @@ namespace UnityEngine.UI
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
-        }
-
-        public Transition transition
-        {
-            get { return m_Transition; }
-            set { m_Transition = value; }
         }
 
         public ColorBlock colors

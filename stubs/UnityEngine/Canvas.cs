@@ -6,9 +6,6 @@ namespace UnityEngine
         public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-        public float planeDistance { get; set; } = 100f;
 
         public bool isRootCanvas
         {

@@ -5,14 +5,8 @@ namespace UnityEngine
     {
         private Color m_Color = Color.white;
 
-        public bool cull { get; set; }
-
         public void SetColor(Color color) { m_Color = color; }
 
         public Color GetColor() { return m_Color; }
-
-        public void SetAlpha(float alpha) { m_Color.a = alpha; }
-
-        public float GetAlpha() { return m_Color.a; }
     }
 }

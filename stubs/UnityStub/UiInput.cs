@@ -51,7 +51,6 @@ namespace UnityStub
             bool any = EnterChain(go, data);
 
             data.eligibleForClick = true;
-            data.delta = Vector2.zero;
             data.pressPosition = data.position;
             data.clickTime = Time.unscaledTime;
             data.clickCount = 1;
