@@ -16,6 +16,7 @@ namespace UnityStub
         private static bool pendingArmed;
         private static List<string> guiCurrent = new List<string>();
         private static List<string> guiLast = new List<string>();
+        private static int guiPass;
 
         static UiInput()
         {
@@ -321,6 +322,7 @@ namespace UnityStub
 
         private static void OnGuiPass(int pass)
         {
+            guiPass = pass;
             if (pass != 0) return;
             guiCurrent = new List<string>();
             if (pendingGui != null) pendingArmed = true;
@@ -339,7 +341,8 @@ namespace UnityStub
 
         internal static void GuiDrawn(string kind, string text)
         {
-            guiCurrent.Add(kind + ": " + text);
+            // Recorded once a frame, even when the frame has several GUI passes.
+            if (guiPass == 0) guiCurrent.Add(kind + ": " + text);
         }
 
         internal static bool TakeGuiPress(string label)
