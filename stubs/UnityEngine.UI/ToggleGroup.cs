@@ -16,6 +16,36 @@ namespace UnityEngine.UI
             set { m_AllowSwitchOff = value; }
         }
 
+        protected virtual void Start()
+        {
+            EnsureValidState();
+        }
+
+        protected virtual void OnEnable()
+        {
+            EnsureValidState();
+        }
+
+        /// <summary>Without allowSwitchOff one toggle must be on (the first registered one is turned on); never more than one.</summary>
+        public void EnsureValidState()
+        {
+            if (!m_AllowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0)
+            {
+                m_Toggles[0].isOn = true;
+                NotifyToggleOn(m_Toggles[0]);
+            }
+            List<Toggle> active = ActiveToggles().ToList();
+            if (active.Count > 1)
+            {
+                Toggle first = active[0];
+                foreach (Toggle t in active)
+                {
+                    if (t == first) continue;
+                    t.isOn = false;
+                }
+            }
+        }
+
         public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
         {
             foreach (Toggle t in m_Toggles.ToArray())

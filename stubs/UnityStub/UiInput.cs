@@ -81,7 +81,7 @@ namespace UnityStub
             return any;
         }
 
-        /// <summary>Moves the pointer onto go: exit for what it leaves, enter for go and its parents. Returns whether any handler received it.</summary>
+        /// <summary>Moves the pointer onto go: exit for what it leaves, enter for go and its parents, then a move for them. Returns whether any handler received it.</summary>
         public static bool Hover(GameObject go)
         {
             if (!Reachable(go)) return false;
@@ -118,6 +118,11 @@ namespace UnityStub
                 if (hovered.Contains(g)) continue;
                 hovered.Add(g);
                 if (ExecuteEvents.Execute(g, data, ExecuteEvents.pointerEnterHandler)) any = true;
+            }
+            // The pointer arrived by moving, so everything under it hears the move.
+            foreach (GameObject g in chain)
+            {
+                if (ExecuteEvents.Execute(g, data, ExecuteEvents.pointerMoveHandler)) any = true;
             }
             return any;
         }
