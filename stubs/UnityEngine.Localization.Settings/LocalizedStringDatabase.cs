@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Localization.Settings.LocalizedStringDatabase: looks texts up in string tables (from the custom TableProvider, else the in-memory store the start fills), caches the tables, and gives the key back when an entry is missing.
+// Stand-in for UnityEngine.Localization.Settings.LocalizedStringDatabase: looks texts up in string tables (from the custom TableProvider, else the in-memory store the start fills), caches the tables, falls back to the first locale, and gives the key back when an entry is missing.
 using System.Collections.Generic;
 using UnityEngine.Localization.SmartFormat;
 using UnityEngine.Localization.SmartFormat.PersistentVariables;
@@ -53,10 +53,23 @@ namespace UnityEngine.Localization.Settings
 
         internal string GetLocalizedString(TableReference tableReference, TableEntryReference tableEntryReference, IDictionary<string, IVariable> variables, IList<object> arguments, Locale locale)
         {
+            if (locale == null) locale = LocalizationSettings.SelectedLocale;
+            StringTableEntry entry = FindEntry(tableReference, tableEntryReference, locale);
+            // As with a fallback locale: the first available locale fills a gap in the selected one.
+            if (entry == null && LocalizationSettings.AvailableLocales.Locales.Count > 0)
+            {
+                Locale fallback = LocalizationSettings.AvailableLocales.Locales[0];
+                if (!ReferenceEquals(fallback, locale)) entry = FindEntry(tableReference, tableEntryReference, fallback);
+            }
+            if (entry == null) return tableEntryReference.Key;
+            return Smart.Format(entry.Value, variables, arguments);
+        }
+
+        private StringTableEntry FindEntry(TableReference tableReference, TableEntryReference tableEntryReference, Locale locale)
+        {
             StringTable table = GetTable(tableReference, locale);
             StringTableEntry entry = table != null ? table.GetEntry(tableEntryReference.Key) : null;
-            if (entry == null || entry.Value == null) return tableEntryReference.Key;
-            return Smart.Format(entry.Value, variables, arguments);
+            return entry != null && entry.Value != null ? entry : null;
         }
 
         /// <summary>Drops the cached table, so the next look-up asks the provider again.</summary>
