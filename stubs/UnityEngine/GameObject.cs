@@ -210,6 +210,26 @@ namespace UnityEngine
             return any;
         }
 
+        // A GameObject with MeshFilter, MeshRenderer and the matching collider (those stand-ins are found by name).
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            GameObject g = new GameObject(type.ToString());
+            string collider;
+            switch (type)
+            {
+                case PrimitiveType.Sphere: collider = "SphereCollider"; break;
+                case PrimitiveType.Capsule: case PrimitiveType.Cylinder: collider = "CapsuleCollider"; break;
+                case PrimitiveType.Cube: collider = "BoxCollider"; break;
+                default: collider = "MeshCollider"; break;
+            }
+            foreach (string n in new[] { "MeshFilter", "MeshRenderer", collider })
+            {
+                Type t = typeof(GameObject).Assembly.GetType("UnityEngine." + n);
+                if (t != null) g.AddComponent(t);
+            }
+            return g;
+        }
+
         // ---- find ----
         public static GameObject Find(string name) { return Engine.FindGameObject(name); }
         public static GameObject FindWithTag(string tag)

@@ -147,9 +147,10 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
         public int childCount { get { return children.Count; } }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform parent) { SetParent(parent, true); }
+        public void SetParent(Transform parent, bool worldPositionStays)
         {
+            Transform p = parent;
             if (p == parentTr && !(ReferenceEquals(p, null) && !ReferenceEquals(parentTr, null))) return;
             if (!ReferenceEquals(p, null) && (p == this || p.IsChildOf(this))) return;
             Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
