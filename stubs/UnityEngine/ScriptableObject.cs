@@ -15,6 +15,7 @@ namespace UnityEngine
         {
             ScriptableObject so = (ScriptableObject)Engine.NewObject(type);
             so.name = "";
+            Engine.RegisterAsset(so);
             Engine.CallMessage(so, "Awake", null);
             Engine.CallMessage(so, "OnEnable", null);
             return so;

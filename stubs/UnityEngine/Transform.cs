@@ -155,7 +155,7 @@ namespace UnityEngine
             if (!ReferenceEquals(p, null) && (p == this || p.IsChildOf(this))) return;
             Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
             bool wasActive = go.activeInHierarchy;
-            if (!ReferenceEquals(parentTr, null)) parentTr.children.Remove(this);
+            if (!ReferenceEquals(parentTr, null)) Lists.RemoveRef(parentTr.children, this);
             parentTr = ReferenceEquals(p, null) || p.isDestroyed ? null : p;
             if (parentTr != null) parentTr.children.Add(this);
             if (worldPositionStays)
@@ -199,12 +199,12 @@ namespace UnityEngine
             return false;
         }
 
-        public int GetSiblingIndex() { return parentTr == null ? Engine.RootIndex(go) : parentTr.children.IndexOf(this); }
+        public int GetSiblingIndex() { return parentTr == null ? Engine.RootIndex(go) : Lists.IndexOfRef(parentTr.children, this); }
         public void SetSiblingIndex(int index)
         {
             if (parentTr == null) { Engine.SetRootIndex(go, index); return; }
             List<Transform> l = parentTr.children;
-            l.Remove(this);
+            Lists.RemoveRef(l, this);
             if (index < 0) index = 0;
             if (index > l.Count) index = l.Count;
             l.Insert(index, this);
