@@ -349,7 +349,8 @@ namespace UnityStub
             Vector3 d = a.center - b.center;
             float best = float.NegativeInfinity;
             Vector3 bestAxis = Vector3.up;
-            for (int i = 0; i < 15; i++)
+            int axes = SameFrame(a, b) ? 3 : 15;
+            for (int i = 0; i < axes; i++)
             {
                 Vector3 L = SatAxis(a, b, i);
                 float len2 = L.sqrMagnitude;
@@ -366,6 +367,17 @@ namespace UnityStub
             normal = bestAxis;
             point = (a.ClosestPoint(b.center) + b.ClosestPoint(a.center)) * 0.5f;
             return best;
+        }
+
+        /// <summary>Both boxes have the same axes (up to sign), so their own three axes decide.</summary>
+        static bool SameFrame(PhysicsShape a, PhysicsShape b)
+        {
+            return Parallel(a.ax, b.ax) && Parallel(a.ay, b.ay) && Parallel(a.az, b.az);
+        }
+
+        static bool Parallel(Vector3 u, Vector3 v)
+        {
+            return Math.Abs(Math.Abs(Vector3.Dot(u, v)) - 1f) < 1e-6f;
         }
 
         static Vector3 SatAxis(PhysicsShape a, PhysicsShape b, int i)
@@ -440,7 +452,8 @@ namespace UnityStub
             Vector3 d = b.center - a.center;
             float tEnter = float.NegativeInfinity, tExit = float.PositiveInfinity;
             Vector3 enterAxis = -dir;
-            for (int i = 0; i < 15; i++)
+            int axes = SameFrame(a, b) ? 3 : 15;
+            for (int i = 0; i < axes; i++)
             {
                 Vector3 L = SatAxis(a, b, i);
                 float len2 = L.sqrMagnitude;

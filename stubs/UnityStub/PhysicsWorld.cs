@@ -17,8 +17,8 @@ namespace UnityStub
         static readonly HashSet<Collider> colliderSet = new HashSet<Collider>(ReferenceComparer<Collider>.Instance);
         static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         static readonly HashSet<Rigidbody> bodySet = new HashSet<Rigidbody>(ReferenceComparer<Rigidbody>.Instance);
-        static readonly HashSet<long> ignored = new HashSet<long>();
-        static Dictionary<long, ContactState> contacts = new Dictionary<long, ContactState>();
+        static readonly HashSet<long> ignored = new HashSet<long>(PairKeyComparer.Instance);
+        static Dictionary<long, ContactState> contacts = new Dictionary<long, ContactState>(PairKeyComparer.Instance);
 
         // ---------------------------------------------------------------- registry
 
@@ -359,11 +359,14 @@ namespace UnityStub
             if (body.drag > 0f) v *= Math.Max(0f, 1f - body.drag * dt);
 
             Vector3 w = body.angularVelocity;
-            Vector3 inertia = body.inertiaTensor;
-            Vector3 invI = new Vector3(InvOr0(inertia.x), InvOr0(inertia.y), InvOr0(inertia.z));
             Vector3 torque = body.pendingTorque * dt + body.pendingAngularImpulse;
-            // torque about world axes; the body's inertia taken along the same axes
-            w += Vector3.Scale(torque, invI) + body.pendingAngularAcceleration * dt + body.pendingAngularVelocityChange;
+            if (torque.sqrMagnitude > 0f)
+            {
+                // torque about world axes; the body's inertia taken along the same axes
+                Vector3 inertia = body.inertiaTensor;
+                w += Vector3.Scale(torque, new Vector3(InvOr0(inertia.x), InvOr0(inertia.y), InvOr0(inertia.z)));
+            }
+            w += body.pendingAngularAcceleration * dt + body.pendingAngularVelocityChange;
             if (body.angularDrag > 0f) w *= Math.Max(0f, 1f - body.angularDrag * dt);
             float maxW = body.maxAngularVelocity;
             if (w.sqrMagnitude > maxW * maxW) w = w.normalized * maxW;
@@ -449,47 +452,58 @@ namespace UnityStub
         {
             public Collider collider;
             public Rigidbody body;
+            public bool dynamic;
+            public bool trigger;
             public PhysicsShape shape;
-            public Bounds box;
+            public float min0, max0, min1, max1, min2, max2;
         }
 
         static void UpdateContacts()
         {
-            List<Entry> entries = new List<Entry>();
-            foreach (Collider c in LiveColliders())
+            List<Entry> entries = new List<Entry>(colliders.Count);
+            Vector3 lo = Vector3.positiveInfinity, hi = Vector3.negativeInfinity;
+            foreach (Collider c in colliders)
             {
+                if (!IsLive(c)) continue;
                 Entry e = new Entry();
                 e.collider = c;
                 e.body = c.attachedRigidbody;
                 if (e.body != null && (!e.body.detectCollisions || !IsLive(e.body))) continue;
+                e.dynamic = e.body != null && !e.body.isKinematic;
+                e.trigger = c.isTrigger;
                 e.shape = c.WorldShape();
-                e.box = e.shape.Aabb();
-                e.box.Expand(2f * ContactOffset);
+                Bounds box = e.shape.Aabb();
+                Vector3 bmin = box.min, bmax = box.max;
+                e.min0 = bmin.x - ContactOffset; e.max0 = bmax.x + ContactOffset;
+                e.min1 = bmin.y - ContactOffset; e.max1 = bmax.y + ContactOffset;
+                e.min2 = bmin.z - ContactOffset; e.max2 = bmax.z + ContactOffset;
+                lo = Vector3.Min(lo, box.center); hi = Vector3.Max(hi, box.center);
                 entries.Add(e);
             }
-            // sweep and prune along x
-            entries.Sort((p, q) => p.box.min.x.CompareTo(q.box.min.x));
-            Dictionary<long, ContactState> now = new Dictionary<long, ContactState>();
+            // sweep and prune along the axis the colliders spread most on
+            Vector3 spread = hi - lo;
+            int axis = spread.x >= spread.y && spread.x >= spread.z ? 0 : (spread.y >= spread.z ? 1 : 2);
+            foreach (Entry e in entries)
+            {
+                if (axis == 1) { Swap(ref e.min0, ref e.min1); Swap(ref e.max0, ref e.max1); }
+                else if (axis == 2) { Swap(ref e.min0, ref e.min2); Swap(ref e.max0, ref e.max2); }
+            }
+            entries.Sort((p, q) => p.min0.CompareTo(q.min0));
+            Dictionary<long, ContactState> now = new Dictionary<long, ContactState>(contacts.Count, PairKeyComparer.Instance);
             for (int i = 0; i < entries.Count; i++)
             {
                 Entry a = entries[i];
-                float maxX = a.box.max.x;
                 for (int j = i + 1; j < entries.Count; j++)
                 {
                     Entry b = entries[j];
-                    if (b.box.min.x > maxX) break;
-                    if (a.body == null && b.body == null) continue;
-                    if (ReferenceEquals(a.body, b.body)) continue;
-                    if (!a.box.Intersects(b.box)) continue;
-                    bool trigger = a.collider.isTrigger || b.collider.isTrigger;
-                    if (!trigger)
-                    {
-                        bool dynA = a.body != null && !a.body.isKinematic;
-                        bool dynB = b.body != null && !b.body.isKinematic;
-                        if (!dynA && !dynB) continue;
-                    }
-                    var key = Key(a.collider, b.collider);
-                    if (ignored.Contains(key)) continue;
+                    if (b.min0 > a.max0) break;
+                    // a trigger pair needs a Rigidbody on one side, a collision pair a non-kinematic one
+                    bool trigger = a.trigger || b.trigger;
+                    if (trigger ? a.body == null && b.body == null : !a.dynamic && !b.dynamic) continue;
+                    if (b.min1 > a.max1 || b.max1 < a.min1 || b.min2 > a.max2 || b.max2 < a.min2) continue;
+                    if (a.body != null && ReferenceEquals(a.body, b.body)) continue;
+                    long key = Key(a.collider, b.collider);
+                    if (ignored.Count > 0 && ignored.Contains(key)) continue;
                     Vector3 n, p;
                     float gap = PhysicsShape.Gap(a.shape, b.shape, out n, out p);
                     if (trigger ? gap >= 0f : gap >= ContactOffset) continue;
@@ -515,7 +529,7 @@ namespace UnityStub
             {
                 ContactState old;
                 bool had = before.TryGetValue(kv.Key, out old) && old.trigger == kv.Value.trigger;
-                Notify(kv.Value, had ? "Stay" : "Enter");
+                Notify(kv.Value, had ? 1 : 0);
             }
             foreach (var kv in before)
             {
@@ -523,9 +537,11 @@ namespace UnityStub
                 if (now.TryGetValue(kv.Key, out cur) && cur.trigger == kv.Value.trigger) continue;
                 // as Unity: no exit message for a collider that was destroyed, disabled or deactivated
                 if (!IsLive(kv.Value.a) || !IsLive(kv.Value.b)) continue;
-                Notify(kv.Value, "Exit");
+                Notify(kv.Value, 2);
             }
         }
+
+        static void Swap(ref float x, ref float y) { float t = x; x = y; y = t; }
 
         static Vector3 VelocityOf(Rigidbody body)
         {
@@ -533,23 +549,49 @@ namespace UnityStub
             return body.stepVelocity;
         }
 
-        static void Notify(ContactState st, string phase)
+        static readonly string[] TriggerMessages = { "OnTriggerEnter", "OnTriggerStay", "OnTriggerExit" };
+        static readonly string[] CollisionMessages = { "OnCollisionEnter", "OnCollisionStay", "OnCollisionExit" };
+
+        /// <summary>phase: 0 enter, 1 stay, 2 exit.</summary>
+        static void Notify(ContactState st, int phase)
         {
             if (st.trigger)
             {
-                SendBoth(st.a, st.bodyA, "OnTrigger" + phase, st.b);
+                string msg = TriggerMessages[phase];
+                if (Listens(st.a, st.bodyA, msg)) SendBoth(st.a, st.bodyA, msg, st.b);
                 if (!IsLive(st.a) || !IsLive(st.b)) return;
-                SendBoth(st.b, st.bodyB, "OnTrigger" + phase, st.a);
+                if (Listens(st.b, st.bodyB, msg)) SendBoth(st.b, st.bodyB, msg, st.a);
                 return;
             }
+            string cmsg = CollisionMessages[phase];
+            bool toA = Listens(st.a, st.bodyA, cmsg), toB = Listens(st.b, st.bodyB, cmsg);
+            if (!toA && !toB) return;
             Vector3 impulse = Impulse(st);
-            ContactPoint[] forA = { new ContactPoint(st.point, st.normal, st.a, st.b, st.separation) };
-            ContactPoint[] forB = { new ContactPoint(st.point, -st.normal, st.b, st.a, st.separation) };
-            Collision toA = new Collision(st.b, st.velocityB - st.velocityA, impulse, forA);
-            Collision toB = new Collision(st.a, st.velocityA - st.velocityB, -impulse, forB);
-            SendBoth(st.a, st.bodyA, "OnCollision" + phase, toA);
+            if (toA)
+            {
+                ContactPoint[] forA = { new ContactPoint(st.point, st.normal, st.a, st.b, st.separation) };
+                SendBoth(st.a, st.bodyA, cmsg, new Collision(st.b, st.velocityB - st.velocityA, impulse, forA));
+            }
             if (!IsLive(st.a) || !IsLive(st.b)) return;
-            SendBoth(st.b, st.bodyB, "OnCollision" + phase, toB);
+            if (toB)
+            {
+                ContactPoint[] forB = { new ContactPoint(st.point, -st.normal, st.b, st.a, st.separation) };
+                SendBoth(st.b, st.bodyB, cmsg, new Collision(st.a, st.velocityA - st.velocityB, -impulse, forB));
+            }
+        }
+
+        /// <summary>Whether a MonoBehaviour on the collider's or its Rigidbody's object has the message.</summary>
+        static bool Listens(Collider c, Rigidbody body, string message)
+        {
+            return Listens(c.gameObject, message) || (body != null && Listens(body.gameObject, message));
+        }
+
+        static bool Listens(GameObject go, string message)
+        {
+            if (go == null) return false;
+            foreach (Component comp in go.components)
+                if (comp is MonoBehaviour && Messages.Has(comp.GetType(), message)) return true;
+            return false;
         }
 
         /// <summary>The impulse on a that stops the approach along the normal (inelastic): effective mass times closing speed.</summary>
