@@ -1,6 +1,4 @@
 // Stand-in helper (not Unity API): the project's layer-name table that LayerMask reads; the start fills it.
-using System.Collections.Generic;
-
 namespace UnityStub
 {
     public static class Layers
@@ -24,6 +22,12 @@ namespace UnityStub
         public static void Set(int layer, string name)
         {
             names[layer] = name ?? "";
+        }
+
+        /// <summary>Same as Set.</summary>
+        public static void Define(int layer, string name)
+        {
+            Set(layer, name);
         }
 
         /// <summary>The layer's name, or "" when unnamed.</summary>
