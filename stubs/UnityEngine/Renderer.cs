@@ -74,6 +74,11 @@ namespace UnityEngine
             return copy;
         }
 
+        internal override void StubCloned(Component source)
+        {
+            visibleValue = false; // a copy is seen only once the next frame's check finds it in view
+        }
+
         /// <summary>World-space axis-aligned box around what this renderer shows.</summary>
         public Bounds bounds
         {
