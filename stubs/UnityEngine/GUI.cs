@@ -7,6 +7,12 @@ namespace UnityEngine
     {
         public delegate void WindowFunction(int id);
 
+        static GUI()
+        {
+            // The host side resets GUI state and records items per frame.
+            UnityStub.UiInput.Hook();
+        }
+
         /// <summary>While false, controls are shown but cannot be pressed.</summary>
         public static bool enabled { get; set; } = true;
 

@@ -25,6 +25,9 @@ namespace UnityStub
             Engine.Resetting += Reset;
         }
 
+        /// <summary>Makes sure the frame hooks are in place (they are set up on first use).</summary>
+        internal static void Hook() { }
+
         /// <summary>Forgets hover, pending IMGUI presses and recorded IMGUI items.</summary>
         public static void Reset()
         {
@@ -328,6 +331,8 @@ namespace UnityStub
         private static void OnGuiPass(int pass)
         {
             guiPass = pass;
+            // Each GUI pass starts with the default GUI state, as in Unity.
+            GUI.enabled = true;
             if (pass != 0) return;
             guiCurrent = new List<string>();
             if (pendingGui != null) pendingArmed = true;
