@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem: the current event system and the selected UI object.
+// Stand-in for UnityEngine.EventSystems.EventSystem: the current event system, the selected UI object, and each frame the mouse's UI events (as its input module would send them).
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -31,6 +31,13 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDisable()
         {
             systems.Remove(this);
+        }
+
+        /// <summary>Runs the input module: the mouse drives enter/exit, down, up and click on the UI under it.</summary>
+        protected virtual void Update()
+        {
+            if (current != this) return;
+            UnityStub.UiInput.ProcessMouse(this);
         }
 
         public void SetSelectedGameObject(GameObject selected)

@@ -32,6 +32,8 @@ namespace UnityStub
         public static void Reset()
         {
             hovered.Clear();
+            mouseHovered.Clear();
+            mousePress = null;
             pendingGui = null;
             pendingArmed = false;
             guiCurrent = new List<string>();
@@ -206,9 +208,12 @@ namespace UnityStub
             return Vector2.zero;
         }
 
-        /// <summary>A raycast-target UI graphic under the screen point (on an active canvas, not under a CanvasGroup that blocks no raycasts), or null.</summary>
+        /// <summary>The topmost raycast-target UI graphic under the screen point (on an active canvas, not under a CanvasGroup that blocks no raycasts), or null. Higher sorting order, then later in the hierarchy, is on top.</summary>
         public static GameObject UiObjectAt(Vector2 screenPoint)
         {
+            Graphic best = null;
+            int bestOrder = 0;
+            List<int> bestPath = null;
             foreach (Graphic g in Engine.Components<Graphic>())
             {
                 if (!g.isActiveAndEnabled || !g.raycastTarget) continue;
@@ -218,9 +223,98 @@ namespace UnityStub
                 Canvas root = canvas.rootCanvas;
                 Camera cam = root.renderMode == RenderMode.ScreenSpaceOverlay ? null : root.worldCamera;
                 RectTransform rt = g.transform as RectTransform;
-                if (rt != null && RectTransformUtility.RectangleContainsScreenPoint(rt, screenPoint, cam)) return g.gameObject;
+                if (rt == null || !RectTransformUtility.RectangleContainsScreenPoint(rt, screenPoint, cam)) continue;
+                int order = canvas.sortingOrder;
+                List<int> path = HierarchyPath(g.transform);
+                if (best == null || order > bestOrder || (order == bestOrder && ComparePaths(path, bestPath) > 0))
+                {
+                    best = g;
+                    bestOrder = order;
+                    bestPath = path;
+                }
             }
-            return null;
+            return best != null ? best.gameObject : null;
+        }
+
+        private static List<int> HierarchyPath(Transform t)
+        {
+            List<int> path = new List<int>();
+            for (; t != null; t = t.parent) path.Insert(0, t.GetSiblingIndex());
+            return path;
+        }
+
+        private static int ComparePaths(List<int> a, List<int> b)
+        {
+            for (int i = 0; i < a.Count && i < b.Count; i++)
+            {
+                if (a[i] != b[i]) return a[i].CompareTo(b[i]);
+            }
+            return a.Count.CompareTo(b.Count);
+        }
+
+        // ---------------------------------------------------------------- the mouse, through the event system
+
+        private static readonly List<GameObject> mouseHovered = new List<GameObject>();
+        private static PointerEventData mousePress;
+
+        /// <summary>
+        /// One frame of the input module that an enabled EventSystem runs: the UI object under the mouse gets
+        /// enter/exit as the mouse moves, and the left button's press and release there give down, up and click,
+        /// as with a real mouse. (UiInput.Click and Hover keep their own pointer and do not move the mouse.)
+        /// </summary>
+        internal static void ProcessMouse(EventSystem es)
+        {
+            Vector2 pos = Input.mousePosition;
+            GameObject over = UiObjectAt(pos);
+            PointerEventData data = new PointerEventData(es);
+            data.button = PointerEventData.InputButton.Left;
+            data.position = pos;
+            RaycastResult hit = new RaycastResult();
+            hit.gameObject = over;
+            hit.screenPosition = pos;
+            data.pointerCurrentRaycast = hit;
+
+            List<GameObject> chain = new List<GameObject>();
+            for (Transform t = over != null ? over.transform : null; t != null; t = t.parent) chain.Add(t.gameObject);
+            foreach (GameObject old in mouseHovered.ToArray())
+            {
+                if (old != null && chain.Contains(old)) continue;
+                if (old != null) ExecuteEvents.Execute(old, data, ExecuteEvents.pointerExitHandler);
+                mouseHovered.Remove(old);
+            }
+            data.pointerEnter = over;
+            foreach (GameObject g in chain)
+            {
+                if (mouseHovered.Contains(g)) continue;
+                mouseHovered.Add(g);
+                ExecuteEvents.Execute(g, data, ExecuteEvents.pointerEnterHandler);
+            }
+
+            if (Input.GetMouseButtonDown(0) && over != null)
+            {
+                data.eligibleForClick = true;
+                data.pressPosition = pos;
+                data.clickTime = Time.unscaledTime;
+                data.clickCount = 1;
+                data.pointerPressRaycast = hit;
+                if (es.currentSelectedGameObject != ExecuteEvents.GetEventHandler<ISelectHandler>(over)) es.SetSelectedGameObject(null, data);
+                GameObject press = ExecuteEvents.ExecuteHierarchy(over, data, ExecuteEvents.pointerDownHandler);
+                data.pointerClick = ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
+                data.pointerPress = press != null ? press : data.pointerClick;
+                data.rawPointerPress = over;
+                mousePress = data;
+            }
+            if (Input.GetMouseButtonUp(0) && mousePress != null)
+            {
+                PointerEventData p = mousePress;
+                mousePress = null;
+                p.position = pos;
+                p.pointerCurrentRaycast = hit;
+                if (p.pointerPress != null) ExecuteEvents.Execute(p.pointerPress, p, ExecuteEvents.pointerUpHandler);
+                GameObject clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
+                if (p.pointerClick != null && p.pointerClick == clickHandler && p.eligibleForClick)
+                    ExecuteEvents.Execute(p.pointerClick, p, ExecuteEvents.pointerClickHandler);
+            }
         }
 
         /// <summary>
