@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.ScrollRect: a viewport over a content rect; the normalized scroll position moves the content by plain rect math.
+// Stand-in for UnityEngine.UI.ScrollRect: a viewport over a content rect; the normalized scroll position (set directly or by its scrollbars) moves the content by plain rect math.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -16,17 +16,33 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_Vertical = true;
         [SerializeField] private Scrollbar m_HorizontalScrollbar;
         [SerializeField] private Scrollbar m_VerticalScrollbar;
-        [SerializeField] private float m_ScrollSensitivity = 1f;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
         public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-        public Scrollbar horizontalScrollbar { get { return m_HorizontalScrollbar; } set { m_HorizontalScrollbar = value; } }
-        public Scrollbar verticalScrollbar { get { return m_VerticalScrollbar; } set { m_VerticalScrollbar = value; } }
-        public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
-        public Vector2 velocity { get; set; }
+        public Scrollbar horizontalScrollbar
+        {
+            get { return m_HorizontalScrollbar; }
+            set
+            {
+                if (m_HorizontalScrollbar != null) m_HorizontalScrollbar.onValueChanged.RemoveListener(SetHorizontalNormalizedPosition);
+                m_HorizontalScrollbar = value;
+                if (m_HorizontalScrollbar != null && isActiveAndEnabled) m_HorizontalScrollbar.onValueChanged.AddListener(SetHorizontalNormalizedPosition);
+            }
+        }
+
+        public Scrollbar verticalScrollbar
+        {
+            get { return m_VerticalScrollbar; }
+            set
+            {
+                if (m_VerticalScrollbar != null) m_VerticalScrollbar.onValueChanged.RemoveListener(SetVerticalNormalizedPosition);
+                m_VerticalScrollbar = value;
+                if (m_VerticalScrollbar != null && isActiveAndEnabled) m_VerticalScrollbar.onValueChanged.AddListener(SetVerticalNormalizedPosition);
+            }
+        }
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
         private RectTransform viewRect
@@ -34,10 +50,30 @@ namespace UnityEngine.UI
             get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; }
         }
 
-        public void StopMovement()
+        // Unity's ScrollRect follows its scrollbars: moving one scrolls the content.
+        protected virtual void OnEnable()
         {
-            velocity = Vector2.zero;
+            if (m_HorizontalScrollbar != null) m_HorizontalScrollbar.onValueChanged.AddListener(SetHorizontalNormalizedPosition);
+            if (m_VerticalScrollbar != null) m_VerticalScrollbar.onValueChanged.AddListener(SetVerticalNormalizedPosition);
         }
+
+        protected virtual void OnDisable()
+        {
+            if (m_HorizontalScrollbar != null) m_HorizontalScrollbar.onValueChanged.RemoveListener(SetHorizontalNormalizedPosition);
+            if (m_VerticalScrollbar != null) m_VerticalScrollbar.onValueChanged.RemoveListener(SetVerticalNormalizedPosition);
+        }
+
+        // As in Unity, the scrollbars are brought in line with the content after each frame's updates.
+        protected virtual void LateUpdate()
+        {
+            if (m_Content == null) return;
+            if (m_HorizontalScrollbar != null) m_HorizontalScrollbar.SetValueWithoutNotify(horizontalNormalizedPosition);
+            if (m_VerticalScrollbar != null) m_VerticalScrollbar.SetValueWithoutNotify(verticalNormalizedPosition);
+        }
+
+        private void SetHorizontalNormalizedPosition(float value) { SetNormalizedPosition(value, 0); }
+
+        private void SetVerticalNormalizedPosition(float value) { SetNormalizedPosition(value, 1); }
 
         public Vector2 normalizedPosition
         {
