@@ -37,23 +37,5 @@ namespace UnityEngine.UI
         {
             get { return GetComponentInParent<Canvas>(); }
         }
-
-
-        public virtual void SetNativeSize() { }
-
-        /// <summary>No fade is drawn: the alpha is set at once.</summary>
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            Color c = color;
-            c.a = alpha;
-            color = c;
-        }
-
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            Color c = targetColor;
-            if (!useAlpha) c.a = color.a;
-            color = c;
-        }
     }
 }

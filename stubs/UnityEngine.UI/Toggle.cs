@@ -7,17 +7,8 @@ namespace UnityEngine.UI
 {
     public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
-        public enum ToggleTransition
-        {
-            None = 0,
-            Fade = 1
-        }
-
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
-
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
-        public Graphic graphic;
 
         [SerializeField] private ToggleGroup m_Group;
         [SerializeField] private bool m_IsOn;
@@ -74,7 +65,6 @@ namespace UnityEngine.UI
                     m_Group.NotifyToggleOn(this, sendCallback);
                 }
             }
-            if (graphic != null) graphic.CrossFadeAlpha(m_IsOn ? 1f : 0f, 0f, true);
             if (sendCallback) onValueChanged.Invoke(m_IsOn);
         }
 
