@@ -1,4 +1,4 @@
-// Stand-in for DG.Tweening.DOTween: the list of running tweens, advanced once a frame from the engine's frame loop (or by ManualUpdate), and Kill by target or id.
+// Stand-in for DG.Tweening.DOTween: the list of running tweens, advanced once a frame from the engine's frame loop (or by ManualUpdate), and Kill by target.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -27,11 +27,6 @@ namespace DG.Tweening
             tweens.Remove(t);
         }
 
-        public static int TotalPlayingTweens()
-        {
-            return tweens.Count;
-        }
-
         /// <summary>Advances every running tween; tweens made during the pass start next time.</summary>
         public static void ManualUpdate(float deltaTime, float unscaledDeltaTime)
         {
@@ -47,20 +42,7 @@ namespace DG.Tweening
             foreach (Tween t in tweens.ToArray())
             {
                 if (!t.active) continue;
-                if (!Equals(t.target, targetOrId) && !Equals(t.id, targetOrId)) continue;
-                if (complete) t.Finish(true);
-                else Remove(t);
-                n++;
-            }
-            return n;
-        }
-
-        public static int KillAll(bool complete = false)
-        {
-            int n = 0;
-            foreach (Tween t in tweens.ToArray())
-            {
-                if (!t.active) continue;
+                if (!Equals(t.target, targetOrId)) continue;
                 if (complete) t.Finish(true);
                 else Remove(t);
                 n++;

@@ -6,8 +6,6 @@ namespace DG.Tweening
     public abstract class Tween
     {
         public object target;
-        public object id;
-        public float timeScale = 1f;
         public TweenCallback onComplete;
 
         internal float delay;
@@ -59,7 +57,6 @@ namespace DG.Tweening
         {
             if (!active) return;
             if (TargetGone) { DOTween.Remove(this); return; }
-            dt *= timeScale;
             if (elapsedDelay < delay)
             {
                 elapsedDelay += dt;

@@ -1,4 +1,4 @@
-// Stand-in for DG.Tweening.TweenExtensions: control calls on a tween (IsActive, Kill, Complete).
+// Stand-in for DG.Tweening.TweenExtensions: control calls on a tween (IsActive, Kill).
 namespace DG.Tweening
 {
     public static class TweenExtensions
@@ -13,12 +13,6 @@ namespace DG.Tweening
             if (t == null || !t.active) return;
             if (complete) t.Finish(true);
             else DOTween.Remove(t);
-        }
-
-        public static void Complete(this Tween t)
-        {
-            if (t == null || !t.active) return;
-            t.Finish(true);
         }
     }
 }

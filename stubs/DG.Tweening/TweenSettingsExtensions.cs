@@ -42,13 +42,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetId<T>(this T t, object objectId) where T : Tween
-        {
-            if (t == null || !t.active) return t;
-            t.id = objectId;
-            return t;
-        }
-
         /// <summary>The tween runs from the given value to the current one; the target jumps to the given value now.</summary>
         public static T From<T>(this T t) where T : Tweener
         {

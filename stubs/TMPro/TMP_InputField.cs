@@ -1,4 +1,4 @@
-// Stand-in for TMPro.TMP_InputField: an editable TextMeshPro text; setting text fires onValueChanged and updates the shown text; onEndEdit/onSubmit fire when editing ends.
+// Stand-in for TMPro.TMP_InputField: an editable TextMeshPro text; setting text fires onValueChanged and updates the shown text and placeholder; onEndEdit fires when editing ends (UiInput.Set).
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_InputField : Selectable, ISubmitHandler
+    public class TMP_InputField : Selectable
     {
         [Serializable]
         public class SubmitEvent : UnityEvent<string> { }
@@ -17,21 +17,14 @@ namespace TMPro
 
         [SerializeField] protected TMP_Text m_TextComponent;
         [SerializeField] protected Graphic m_Placeholder;
-        [SerializeField] private int m_CharacterLimit;
-        [SerializeField] private bool m_ReadOnly;
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
         public TMP_Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
         public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); SetText(m_Text, true); } }
-        public bool readOnly { get { return m_ReadOnly; } set { m_ReadOnly = value; } }
         public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-        public SubmitEvent onSubmit { get { return m_OnSubmit; } set { m_OnSubmit = value; } }
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public bool isFocused { get; private set; }
 
         public string text
         {
@@ -39,16 +32,9 @@ namespace TMPro
             set { SetText(value, true); }
         }
 
-        public void SetTextWithoutNotify(string input)
-        {
-            SetText(input, false);
-        }
-
         private void SetText(string value, bool sendCallback)
         {
             if (value == null) value = "";
-            value = value.Replace("\0", string.Empty);
-            if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
             if (m_Text == value) return;
             m_Text = value;
             UpdateLabel();
@@ -61,22 +47,10 @@ namespace TMPro
             if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
         }
 
+        /// <summary>Focusing the field selects it; typing is done with UiInput.Set.</summary>
         public void ActivateInputField()
         {
-            if (IsActive() && IsInteractable()) isFocused = true;
-        }
-
-        public void DeactivateInputField()
-        {
-            if (!isFocused) return;
-            isFocused = false;
-            m_OnEndEdit.Invoke(m_Text);
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            m_OnSubmit.Invoke(m_Text);
+            if (IsActive() && IsInteractable()) Select();
         }
     }
 }

@@ -59,11 +59,6 @@ namespace UnityEngine.Localization.Settings
             }
         }
 
-        public static AsyncOperationHandle<Locale> SelectedLocaleAsync
-        {
-            get { return new ResourceManager().CreateCompletedOperation(SelectedLocale, null); }
-        }
-
         /// <summary>Back to a fresh start: locales rebuilt from the store, nothing selected, no provider, no cached tables.</summary>
         internal static void ResetState()
         {

@@ -36,11 +36,6 @@ namespace UnityEngine.Localization.Settings
             return table;
         }
 
-        public AsyncOperationHandle<StringTable> GetTableAsync(TableReference tableReference, Locale locale = null)
-        {
-            return new ResourceManagement.ResourceManager().CreateCompletedOperation(GetTable(tableReference, locale), null);
-        }
-
         public string GetLocalizedString(TableReference tableReference, TableEntryReference tableEntryReference, Locale locale = null)
         {
             return GetLocalizedString(tableReference, tableEntryReference, null, null, locale);
@@ -85,11 +80,6 @@ namespace UnityEngine.Localization.Settings
             {
                 if (k.StartsWith(name + "\n")) cache.Remove(k);
             }
-        }
-
-        public void ReleaseAllTables()
-        {
-            cache.Clear();
         }
     }
 }

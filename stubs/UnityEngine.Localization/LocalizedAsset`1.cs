@@ -9,7 +9,7 @@ namespace UnityEngine.Localization
         public TObject LoadAsset()
         {
             if (IsEmpty) return null;
-            Locale locale = LocaleOverride ?? Settings.LocalizationSettings.SelectedLocale;
+            Locale locale = Settings.LocalizationSettings.SelectedLocale;
             return UnityStub.LocalizationStore.GetAsset(TableReference.TableCollectionName, TableEntryReference.Key, locale != null ? locale.Identifier.Code : null) as TObject;
         }
     }

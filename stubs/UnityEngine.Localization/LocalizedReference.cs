@@ -22,18 +22,9 @@ namespace UnityEngine.Localization
             set { m_TableEntryReference = value; ForceUpdate(); }
         }
 
-        public Locale LocaleOverride { get; set; }
-
         public bool IsEmpty
         {
             get { return m_TableReference.IsEmpty || m_TableEntryReference.IsEmpty; }
-        }
-
-        public void SetReference(TableReference table, TableEntryReference entry)
-        {
-            m_TableReference = table;
-            m_TableEntryReference = entry;
-            ForceUpdate();
         }
 
         protected virtual void ForceUpdate() { }

@@ -20,7 +20,8 @@ namespace UnityEngine.Localization
 
         public LocalizedString(TableReference tableReference, TableEntryReference entryReference)
         {
-            SetReference(tableReference, entryReference);
+            TableReference = tableReference;
+            TableEntryReference = entryReference;
         }
 
         /// <summary>Positional arguments for "{0}" style placeholders.</summary>
@@ -43,8 +44,6 @@ namespace UnityEngine.Localization
                 if (changeHandler == null) LocalizationSettings.SelectedLocaleChanged -= OnLocaleChanged;
             }
         }
-
-        public bool HasChangeHandler { get { return changeHandler != null; } }
 
         private void OnLocaleChanged(Locale locale)
         {
@@ -71,13 +70,13 @@ namespace UnityEngine.Localization
         public string GetLocalizedString()
         {
             if (IsEmpty) return string.Empty;
-            return LocalizationSettings.StringDatabase.GetLocalizedString(TableReference, TableEntryReference, variables, Arguments, LocaleOverride);
+            return LocalizationSettings.StringDatabase.GetLocalizedString(TableReference, TableEntryReference, variables, Arguments, null);
         }
 
         public string GetLocalizedString(params object[] arguments)
         {
             if (IsEmpty) return string.Empty;
-            return LocalizationSettings.StringDatabase.GetLocalizedString(TableReference, TableEntryReference, variables, arguments, LocaleOverride);
+            return LocalizationSettings.StringDatabase.GetLocalizedString(TableReference, TableEntryReference, variables, arguments, null);
         }
 
         // ---- local variables ----

@@ -24,30 +24,19 @@ namespace UnityEngine.UI
         }
 
         [Serializable]
-        public class OptionDataList
-        {
-            [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
-
-            public List<OptionData> options { get { return m_Options; } set { m_Options = value; } }
-        }
-
-        [Serializable]
         public class DropdownEvent : UnityEvent<int> { }
 
         [SerializeField] private Text m_CaptionText;
-        [SerializeField] private Image m_CaptionImage;
-        [SerializeField] private Text m_ItemText;
         [SerializeField] private int m_Value;
-        [SerializeField] private OptionDataList m_Options = new OptionDataList();
+        [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
         public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public Text itemText { get { return m_ItemText; } set { m_ItemText = value; } }
 
         public List<OptionData> options
         {
-            get { return m_Options.options; }
-            set { m_Options.options = value; RefreshShownValue(); }
+            get { return m_Options; }
+            set { m_Options = value; RefreshShownValue(); }
         }
 
         public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
@@ -56,11 +45,6 @@ namespace UnityEngine.UI
         {
             get { return m_Value; }
             set { Set(value, true); }
-        }
-
-        public void SetValueWithoutNotify(int input)
-        {
-            Set(input, false);
         }
 
         private void Set(int input, bool sendCallback)
@@ -76,11 +60,6 @@ namespace UnityEngine.UI
         {
             OptionData data = options.Count > 0 ? options[Mathf.Clamp(m_Value, 0, options.Count - 1)] : null;
             if (m_CaptionText != null) m_CaptionText.text = data != null && data.text != null ? data.text : "";
-            if (m_CaptionImage != null)
-            {
-                m_CaptionImage.sprite = data != null ? data.image : null;
-                m_CaptionImage.enabled = m_CaptionImage.sprite != null;
-            }
         }
 
         public void AddOptions(List<OptionData> options)
@@ -92,12 +71,6 @@ namespace UnityEngine.UI
         public void AddOptions(List<string> options)
         {
             foreach (string s in options) this.options.Add(new OptionData(s));
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<Sprite> options)
-        {
-            foreach (Sprite s in options) this.options.Add(new OptionData(s));
             RefreshShownValue();
         }
 

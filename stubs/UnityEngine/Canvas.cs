@@ -7,15 +7,6 @@ namespace UnityEngine
         public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
 
-        public bool isRootCanvas
-        {
-            get
-            {
-                Transform p = transform.parent;
-                return p == null || p.GetComponentInParent<Canvas>() == null;
-            }
-        }
-
         public Canvas rootCanvas
         {
             get

@@ -3,14 +3,6 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3
-        }
-
         public enum Axis
         {
             Horizontal = 0,
@@ -148,21 +140,6 @@ namespace UnityEngine
             Vector2 sd = m_SizeDelta;
             sd[i] = size - parentSize[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
             m_SizeDelta = sd;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = (edge == Edge.Top || edge == Edge.Bottom) ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchorValue = end ? 1f : 0f;
-            Vector2 min = m_AnchorMin; min[axis] = anchorValue;
-            Vector2 max = m_AnchorMax; max[axis] = anchorValue;
-            m_AnchorMin = min;
-            m_AnchorMax = max;
-            Vector2 sd = m_SizeDelta; sd[axis] = size; m_SizeDelta = sd;
-            Vector2 ap = anchoredPosition;
-            ap[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            anchoredPosition = ap;
         }
 
         /// <summary>Corners in local space: bottom left, top left, top right, bottom right.</summary>

@@ -356,7 +356,6 @@ namespace UnityStub
                 InputField input = go.GetComponent<InputField>();
                 if (input != null)
                 {
-                    if (input.readOnly) return false;
                     input.text = value;
                     input.onEndEdit.Invoke(input.text);
                     return true;
@@ -364,7 +363,6 @@ namespace UnityStub
                 TMP_InputField tmpInput = go.GetComponent<TMP_InputField>();
                 if (tmpInput != null)
                 {
-                    if (tmpInput.readOnly) return false;
                     tmpInput.text = value;
                     tmpInput.onEndEdit.Invoke(tmpInput.text);
                     return true;
