@@ -34,6 +34,7 @@ namespace UnityStub
             hovered.Clear();
             mouseHovered.Clear();
             mousePress = null;
+            lastMouse = new Vector2(float.NaN, float.NaN);
             pendingGui = null;
             pendingArmed = false;
             guiCurrent = new List<string>();
@@ -256,6 +257,7 @@ namespace UnityStub
 
         private static readonly List<GameObject> mouseHovered = new List<GameObject>();
         private static PointerEventData mousePress;
+        private static Vector2 lastMouse = new Vector2(float.NaN, float.NaN);
 
         /// <summary>
         /// One frame of the input module that an enabled EventSystem runs: the UI object under the mouse gets
@@ -265,6 +267,10 @@ namespace UnityStub
         internal static void ProcessMouse(EventSystem es)
         {
             Vector2 pos = Input.mousePosition;
+            bool down = Input.GetMouseButtonDown(0), up = Input.GetMouseButtonUp(0);
+            // The UI under a still mouse is looked up again only when a button changes.
+            if (pos == lastMouse && !down && !up) return;
+            lastMouse = pos;
             GameObject over = UiObjectAt(pos);
             PointerEventData data = new PointerEventData(es);
             data.button = PointerEventData.InputButton.Left;
@@ -290,7 +296,7 @@ namespace UnityStub
                 ExecuteEvents.Execute(g, data, ExecuteEvents.pointerEnterHandler);
             }
 
-            if (Input.GetMouseButtonDown(0) && over != null)
+            if (down && over != null)
             {
                 data.eligibleForClick = true;
                 data.pressPosition = pos;
@@ -304,7 +310,7 @@ namespace UnityStub
                 data.rawPointerPress = over;
                 mousePress = data;
             }
-            if (Input.GetMouseButtonUp(0) && mousePress != null)
+            if (up && mousePress != null)
             {
                 PointerEventData p = mousePress;
                 mousePress = null;
