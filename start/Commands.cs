@@ -109,25 +109,11 @@ public static class Commands
     }
 
     // ---- UI (UnityStub.UiInput from the ui stand-in) ----
-    static MethodInfo UiMethod(string name)
-    {
-        Type t = typeof(Engine).Assembly.GetType("UnityStub.UiInput");
-        return t == null ? null : t.GetMethod(name, BindingFlags.Public | BindingFlags.Static);
-    }
-
-    static object CallUi(string name, params object[] args)
-    {
-        MethodInfo m = UiMethod(name);
-        if (m == null) { Error("not available"); return null; }
-        try { return m.Invoke(null, args); }
-        catch (TargetInvocationException e) { throw e.InnerException ?? e; }
-    }
-
     static void Click(string rest)
     {
         GameObject g = FindOrError(rest);
         if (g == null) return;
-        Report(CallUi("Click", g), "click", rest);
+        if (!UiInput.Click(g)) Error("click at '" + rest + "' reached no handler");
     }
 
     static void Set(string rest)
@@ -155,20 +141,14 @@ public static class Commands
         }
         if (value.Length > 1 && value.StartsWith("\"") && value.EndsWith("\"")) value = value.Substring(1, value.Length - 2);
         GameObject g = Find(path);
-        Report(CallUi("Set", g, value), "set", path);
+        if (!UiInput.Set(g, value)) Error("cannot set '" + path + "' to '" + value + "'");
     }
 
     static void Gui(string rest)
     {
         if (rest.Length == 0) { Error("gui needs a button label: gui LABEL"); return; }
         if (rest.Length > 1 && rest.StartsWith("\"") && rest.EndsWith("\"")) rest = rest.Substring(1, rest.Length - 2);
-        Report(CallUi("PressGui", rest), "gui", rest);
-    }
-
-    static void Report(object result, string cmd, string what)
-    {
-        if (result is bool && !(bool)result) Error(cmd + " did nothing at '" + what + "'");
-        if (result is string && !string.IsNullOrEmpty((string)result)) Error((string)result);
+        UiInput.PressGui(rest);
     }
 
     // ---- paths ----

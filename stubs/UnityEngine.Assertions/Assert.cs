@@ -1,52 +1,15 @@
 // Stand-in for UnityEngine.Assertions.Assert: failed checks log an assertion line (Unity's default behaviour).
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine.Assertions
 {
     public static class Assert
     {
-        public static bool raiseExceptions = false;
-
-        static void Fail(string message, string userMessage)
-        {
-            string text = "Assertion failed. " + message + (string.IsNullOrEmpty(userMessage) ? "" : "\n" + userMessage);
-            if (raiseExceptions) throw new AssertionException(message, userMessage);
-            Debug.LogAssertion(text);
-        }
-
         public static void IsTrue(bool condition) { IsTrue(condition, null); }
-        public static void IsTrue(bool condition, string message) { if (!condition) Fail("Value was False", message); }
-        public static void IsFalse(bool condition) { IsFalse(condition, null); }
-        public static void IsFalse(bool condition, string message) { if (condition) Fail("Value was True", message); }
-        public static void IsNull<T>(T value) where T : class { IsNull(value, null); }
-        public static void IsNull<T>(T value, string message) where T : class
+        public static void IsTrue(bool condition, string message) { if (!condition) Debug.LogAssertion("Assertion failed. Value was False" + (message == null ? "" : " " + message)); }
+        public static void IsNotNull(object value) { IsNotNull(value, null); }
+        public static void IsNotNull(object value, string message)
         {
-            bool isNull = value is Object ? !(Object)(object)value : value == null;
-            if (!isNull) Fail("Value was not Null", message);
-        }
-        public static void IsNotNull<T>(T value) where T : class { IsNotNull(value, null); }
-        public static void IsNotNull<T>(T value, string message) where T : class
-        {
-            bool isNull = value is Object ? !(Object)(object)value : value == null;
-            if (isNull) Fail("Value was Null", message);
-        }
-        public static void AreEqual<T>(T expected, T actual) { AreEqual(expected, actual, null); }
-        public static void AreEqual<T>(T expected, T actual, string message)
-        {
-            if (!EqualityComparer<T>.Default.Equals(expected, actual)) Fail("Values are not equal.\nExpected: " + expected + " == " + actual, message);
-        }
-        public static void AreNotEqual<T>(T expected, T actual) { AreNotEqual(expected, actual, null); }
-        public static void AreNotEqual<T>(T expected, T actual, string message)
-        {
-            if (EqualityComparer<T>.Default.Equals(expected, actual)) Fail("Values are equal.\nExpected: " + expected + " != " + actual, message);
-        }
-        public static void AreApproximatelyEqual(float expected, float actual) { AreApproximatelyEqual(expected, actual, 0.00001f, null); }
-        public static void AreApproximatelyEqual(float expected, float actual, string message) { AreApproximatelyEqual(expected, actual, 0.00001f, message); }
-        public static void AreApproximatelyEqual(float expected, float actual, float tolerance) { AreApproximatelyEqual(expected, actual, tolerance, null); }
-        public static void AreApproximatelyEqual(float expected, float actual, float tolerance, string message)
-        {
-            if (Math.Abs(expected - actual) > tolerance) Fail("Values are not close enough.\nExpected: " + expected + " == " + actual, message);
+            bool isNull = value is Object ? !(Object)value : value == null;
+            if (isNull) Debug.LogAssertion("Assertion failed. Value was Null" + (message == null ? "" : " " + message));
         }
     }
 }

@@ -32,13 +32,10 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; } = true;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
         public static string absoluteURL { get { return ""; } }
 
         public static event Action quitting;
         public static event Action<bool> focusChanged;
-        public static event Action<string, string, LogType> logMessageReceived;
 
         public static void Quit() { Quit(0); }
         public static void Quit(int exitCode)
@@ -51,6 +48,5 @@ namespace UnityEngine
         public static void OpenURL(string url) { Engine.Log.WriteLine("Application.OpenURL " + url); }
         public static bool CanStreamedLevelBeLoaded(string levelName) { return Engine.HasScene(levelName); }
         public static bool CanStreamedLevelBeLoaded(int levelIndex) { return levelIndex >= 0 && levelIndex < Engine.SceneNames.Count; }
-        public static bool HasUserAuthorization(UserAuthorization mode) { return true; }
     }
 }

@@ -32,9 +32,6 @@ namespace UnityEngine
         public static bool touchSupported { get { return false; } }
         public static bool multiTouchEnabled { get; set; }
         public static bool simulateMouseWithTouches { get; set; }
-        public static string compositionString { get { return ""; } }
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static Vector2 compositionCursorPos { get; set; }
         public static Vector3 acceleration { get { return Vector3.zero; } }
         public static void ResetInputAxes() { InputState.ResetAxes(); }
         public static string[] GetJoystickNames() { return new string[0]; }

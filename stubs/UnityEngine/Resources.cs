@@ -10,15 +10,6 @@ namespace UnityEngine
         public static Object Load(string path) { return Engine.LoadResource(path, null); }
         public static Object Load(string path, Type systemTypeInstance) { return Engine.LoadResource(path, systemTypeInstance); }
         public static T Load<T>(string path) where T : Object { return (T)Engine.LoadResource(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            ResourceRequest r = new ResourceRequest();
-            r.loaded = Engine.LoadResource(path, type);
-            r.Complete();
-            return r;
-        }
         public static Object[] LoadAll(string path) { return Engine.LoadAllResources(path, null).ToArray(); }
         public static Object[] LoadAll(string path, Type systemTypeInstance) { return Engine.LoadAllResources(path, systemTypeInstance).ToArray(); }
         public static T[] LoadAll<T>(string path) where T : Object

@@ -8,7 +8,6 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier { get { return "0123456789abcdef0123456789abcdef"; } }
         public static string deviceName { get { return Environment.MachineName; } }
         public static string deviceModel { get { return "PC"; } }
-        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static int systemMemorySize { get { return 16384; } }
         public static int graphicsMemorySize { get { return 4096; } }

@@ -1,5 +1,0 @@
-// Stand-in for UnityEngine.ThreadPriority: background loading priority (kept only).
-namespace UnityEngine
-{
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-}
