@@ -212,7 +212,7 @@ public static class Commands
         sb.Append(g.name);
         sb.Append(g.activeSelf ? " [on]" : " [off]");
         Vector3 p = g.transform.position;
-        sb.Append(string.Format(Inv, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
+        sb.Append(string.Format(Inv, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x + 0f, p.y + 0f, p.z + 0f));
         List<string> names = new List<string>();
         List<string> texts = new List<string>();
         foreach (Component c in g.GetComponents<Component>())

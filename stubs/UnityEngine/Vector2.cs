@@ -105,7 +105,7 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(format)) format = "F2";
             if (formatProvider == null) formatProvider = CultureInfo.InvariantCulture.NumberFormat;
-            return "(" + x.ToString(format, formatProvider) + ", " + y.ToString(format, formatProvider) + ")";
+            return "(" + (x + 0f).ToString(format, formatProvider) + ", " + (y + 0f).ToString(format, formatProvider) + ")";
         }
     }
 }
