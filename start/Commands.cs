@@ -212,7 +212,7 @@ public static class Commands
         sb.Append(g.name);
         sb.Append(g.activeSelf ? " [on]" : " [off]");
         Vector3 p = g.transform.position;
-        sb.Append(string.Format(Inv, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x + 0f, p.y + 0f, p.z + 0f));
+        sb.Append(string.Format(Inv, " ({0:0.##}, {1:0.##}, {2:0.##})", Round(p.x), Round(p.y), Round(p.z)));
         List<string> names = new List<string>();
         List<string> texts = new List<string>();
         foreach (Component c in g.GetComponents<Component>())
@@ -227,6 +227,8 @@ public static class Commands
         foreach (string t in texts) sb.Append(" \"").Append(t.Replace("\n", "\\n")).Append("\"");
         return sb.ToString();
     }
+
+    static double Round(float v) { double r = Math.Round(v, 2); return r == 0 ? 0 : r; }
 
     static string TextOf(Component c)
     {
