@@ -31,9 +31,10 @@ public class Host
     {
         Engine.Log = output;
         int start = output.GetStringBuilder().Length;
+        bool go = true;
         foreach (string text in commandLines)
             foreach (string line in text.Split('\n'))
-                if (!Commands.Execute(line)) break;
+                if (go) go = Commands.Execute(line);
         return output.GetStringBuilder().ToString(start, output.GetStringBuilder().Length - start);
     }
 
