@@ -1,4 +1,14 @@
-// The start's command loop: one command a line (frames, key, axis, mouse, click, set, gui, show, quit).
+// The start's command loop, one command a line (blank lines and # comments skipped):
+//   frames N          run N frames
+//   key K [N]         hold the key (KeyCode name like Space, LeftShift, A, or Input name like "left shift") for N frames (default 1); released after
+//   axis NAME V       set an input axis (Horizontal, Mouse X, Mouse ScrollWheel, ...) until changed
+//   mouse X Y [B]     move the mouse to screen point X,Y; with B press button B there (one frame down, one frame up)
+//   click PATH        click the UI element at scene path Root/Child/... (UnityStub.UiInput.Click)
+//   set PATH VALUE    set a slider, input field, dropdown or toggle, firing its change event (UiInput.Set)
+//   gui LABEL         press the IMGUI button with that label in the next OnGUI pass (UiInput.PressGui)
+//   show [PATH]       print the objects under PATH (or every root): name, [on]/[off], position, components, "text"
+//   quit              stop
+// A mistyped command or path prints "error: ..." and the run goes on.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
