@@ -257,6 +257,14 @@ namespace UnityStub
         /// </summary>
         public static List<RaycastHit> SweepBody(Rigidbody body, Vector3 direction, float maxDistance, QueryTriggerInteraction q, bool immovableOnly, bool nearestOnly)
         {
+            bool embedded;
+            return SweepBody(body, direction, maxDistance, q, immovableOnly, nearestOnly, out embedded);
+        }
+
+        /// <summary>embedded: the body already overlaps one of the colliders looked at.</summary>
+        static List<RaycastHit> SweepBody(Rigidbody body, Vector3 direction, float maxDistance, QueryTriggerInteraction q, bool immovableOnly, bool nearestOnly, out bool embedded)
+        {
+            embedded = false;
             List<RaycastHit> hits = new List<RaycastHit>();
             if (direction.sqrMagnitude < 1e-12f || maxDistance < 0f || float.IsNaN(maxDistance) || !body || body.gameObject == null) return hits;
             Vector3 dir = direction.normalized;
@@ -290,7 +298,9 @@ namespace UnityStub
                     if (ignored.Count > 0 && ignored.Contains(Key(own[i], c))) continue;
                     float t;
                     Vector3 n, p;
-                    if (PhysicsShape.Sweep(shapes[i], dir, maxDistance, s, immovableOnly, out t, out n, out p) != 1) continue;
+                    int r = PhysicsShape.Sweep(shapes[i], dir, maxDistance, s, immovableOnly, out t, out n, out p);
+                    if (r == 2) embedded = true;
+                    if (r != 1) continue;
                     RaycastHit prev;
                     if (best.TryGetValue(c, out prev))
                     {
@@ -420,15 +430,29 @@ namespace UnityStub
             body.pendingAngularVelocityChange = Vector3.zero;
         }
 
-        /// <summary>Moves the body by move, stopping at immovable colliders and sliding along them; returns the velocity left.</summary>
+        /// <summary>
+        /// Moves the body by move, stopping at immovable colliders and sliding along them; returns the velocity left.
+        /// A body already sunk into an immovable collider sinks no further along gravity (it may still move across or up).
+        /// </summary>
         static Vector3 MoveWithStops(Rigidbody body, Transform t, Vector3 v, Vector3 move)
         {
-            for (int iter = 0; iter < 3; iter++)
+            Vector3 down = Physics.gravity.sqrMagnitude > 0f ? Physics.gravity.normalized : Vector3.down;
+            bool unsunk = false;
+            for (int iter = 0; iter < 4; iter++)
             {
                 float dist = move.magnitude;
                 if (dist < 1e-7f) break;
                 Vector3 dir = move / dist;
-                List<RaycastHit> hit = SweepBody(body, dir, dist, QueryTriggerInteraction.Ignore, true, true);
+                bool embedded;
+                List<RaycastHit> hit = SweepBody(body, dir, dist, QueryTriggerInteraction.Ignore, true, true, out embedded);
+                if (embedded && !unsunk && Vector3.Dot(move, down) > 0f)
+                {
+                    unsunk = true;
+                    move -= down * Vector3.Dot(move, down);
+                    float vd = Vector3.Dot(v, down);
+                    if (vd > 0f) v -= down * vd;
+                    continue;
+                }
                 if (hit.Count == 0)
                 {
                     t.position += move;
