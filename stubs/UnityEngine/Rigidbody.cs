@@ -31,6 +31,8 @@ namespace UnityEngine
         internal Quaternion moveRotation;
         // The velocity before this step's stop at a static collider (for collision messages).
         internal Vector3 stepVelocity;
+        // Fixed steps in a row spent below sleepThreshold.
+        internal int calmSteps;
 
         internal override void StubEnabled() { PhysicsWorld.AddBody(this); }
         internal override void StubDisabled() { PhysicsWorld.RemoveBody(this); }
@@ -45,6 +47,9 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public bool detectCollisions { get; set; } = true;
+
+        /// <summary>Mass-normalised kinetic energy below which the body falls asleep after a while (as Unity, 0.4 s).</summary>
+        public float sleepThreshold { get; set; } = 0.005f;
         public RigidbodyConstraints constraints { get; set; }
         public CollisionDetectionMode collisionDetectionMode { get; set; }
 
@@ -185,11 +190,12 @@ namespace UnityEngine
         public void Sleep()
         {
             m_Sleeping = true;
+            calmSteps = 0;
             m_Velocity = Vector3.zero;
             m_AngularVelocity = Vector3.zero;
         }
 
-        public void WakeUp() { m_Sleeping = false; }
+        public void WakeUp() { m_Sleeping = false; calmSteps = 0; }
 
         public bool IsSleeping() { return m_Sleeping; }
 

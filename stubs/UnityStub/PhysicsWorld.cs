@@ -405,10 +405,18 @@ namespace UnityStub
                 float angle = w.magnitude * dt * Mathf.Rad2Deg;
                 t.rotation = Quaternion.AngleAxis(angle, w.normalized) * t.rotation;
             }
-            // velocities set without waking (the body is awake here)
             body.velocity = v;
             body.angularVelocity = w;
+            // as Unity: a body that stays calm for a while falls asleep
+            if (0.5f * (v.sqrMagnitude + w.sqrMagnitude) < body.sleepThreshold)
+            {
+                if (++body.calmSteps >= StepsToSleep) body.Sleep();
+            }
+            else body.calmSteps = 0;
         }
+
+        /// <summary>Fixed steps (of 0.02 s) a calm body takes to fall asleep.</summary>
+        const int StepsToSleep = 20;
 
         static float InvOr0(float x) { return x > 1e-9f ? 1f / x : 0f; }
 
@@ -553,16 +561,40 @@ namespace UnityStub
             {
                 ContactState old;
                 bool had = before.TryGetValue(kv.Key, out old) && old.trigger == kv.Value.trigger;
+                // a sleeping body touched anew by a moving one wakes up
+                if (!had && !kv.Value.trigger) WakeByContact(kv.Value);
                 Notify(kv.Value, had ? 1 : 0);
             }
             foreach (var kv in before)
             {
                 ContactState cur;
                 if (now.TryGetValue(kv.Key, out cur) && cur.trigger == kv.Value.trigger) continue;
+                // a sleeping body that loses a contact (its support moved or went) wakes up
+                if (!kv.Value.trigger)
+                {
+                    Wake(kv.Value.bodyA);
+                    Wake(kv.Value.bodyB);
+                }
                 // as Unity: no exit message for a collider that was destroyed, disabled or deactivated
                 if (!IsLive(kv.Value.a) || !IsLive(kv.Value.b)) continue;
                 Notify(kv.Value, 2);
             }
+        }
+
+        static void Wake(Rigidbody body)
+        {
+            if (body != null && body && !body.isKinematic && body.IsSleeping()) body.WakeUp();
+        }
+
+        static bool Moving(Rigidbody body)
+        {
+            return body != null && !body.isKinematic && !body.IsSleeping() && body.stepVelocity.sqrMagnitude > 1e-6f;
+        }
+
+        static void WakeByContact(ContactState st)
+        {
+            if (Moving(st.bodyA)) Wake(st.bodyB);
+            if (Moving(st.bodyB)) Wake(st.bodyA);
         }
 
         static void Swap(ref float x, ref float y) { float t = x; x = y; y = t; }
