@@ -44,13 +44,18 @@ namespace UnityEngine
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public float maxAngularVelocity { get; set; } = 7f;
-        public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
+        bool m_UseGravity = true;
+        bool m_IsKinematic;
+        RigidbodyConstraints m_Constraints;
+
+        // Changing these wakes the body, so it follows the new settings at once.
+        public bool useGravity { get { return m_UseGravity; } set { if (m_UseGravity != value) WakeUp(); m_UseGravity = value; } }
+        public bool isKinematic { get { return m_IsKinematic; } set { if (m_IsKinematic != value) WakeUp(); m_IsKinematic = value; } }
+        public RigidbodyConstraints constraints { get { return m_Constraints; } set { if (m_Constraints != value) WakeUp(); m_Constraints = value; } }
         public bool detectCollisions { get; set; } = true;
 
         /// <summary>Mass-normalised kinetic energy below which the body falls asleep after a while (as Unity, 0.4 s).</summary>
         public float sleepThreshold { get; set; } = 0.005f;
-        public RigidbodyConstraints constraints { get; set; }
         public CollisionDetectionMode collisionDetectionMode { get; set; }
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
