@@ -22,31 +22,50 @@ namespace UnityStub
 
         // ---------------------------------------------------------------- registry
 
+        // Removals only leave the sets; the lists drop them on their next use.
+        static bool collidersDirty, bodiesDirty;
+
         public static void AddCollider(Collider c)
         {
+            Compact();
             if (colliderSet.Add(c)) colliders.Add(c);
         }
 
         public static void RemoveCollider(Collider c)
         {
-            if (colliderSet.Remove(c)) colliders.Remove(c);
+            if (colliderSet.Remove(c)) collidersDirty = true;
         }
 
         public static void AddBody(Rigidbody b)
         {
+            Compact();
             if (bodySet.Add(b)) bodies.Add(b);
         }
 
         public static void RemoveBody(Rigidbody b)
         {
-            if (bodySet.Remove(b)) bodies.Remove(b);
+            if (bodySet.Remove(b)) bodiesDirty = true;
+        }
+
+        static void Compact()
+        {
+            if (collidersDirty)
+            {
+                colliders.RemoveAll(c => !colliderSet.Contains(c));
+                collidersDirty = false;
+            }
+            if (bodiesDirty)
+            {
+                bodies.RemoveAll(b => !bodySet.Contains(b));
+                bodiesDirty = false;
+            }
         }
 
         /// <summary>Forgets every collider, body, ignored pair and contact (a scene load).</summary>
         public static void Clear()
         {
-            colliders.Clear(); colliderSet.Clear();
-            bodies.Clear(); bodySet.Clear();
+            colliders.Clear(); colliderSet.Clear(); collidersDirty = false;
+            bodies.Clear(); bodySet.Clear(); bodiesDirty = false;
             ignored.Clear();
             contacts.Clear();
         }
@@ -68,6 +87,7 @@ namespace UnityStub
 
         static List<Collider> LiveColliders()
         {
+            Compact();
             List<Collider> list = new List<Collider>(colliders.Count);
             foreach (Collider c in colliders)
                 if (IsLive(c)) list.Add(c);
@@ -343,6 +363,7 @@ namespace UnityStub
         public static void Step(float dt)
         {
             if (dt <= 0f) return;
+            Compact();
             foreach (Rigidbody body in bodies.ToArray())
             {
                 if (!IsLive(body)) continue;
