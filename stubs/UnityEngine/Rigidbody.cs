@@ -33,6 +33,9 @@ namespace UnityEngine
         internal Vector3 stepVelocity;
         // Fixed steps in a row spent below sleepThreshold.
         internal int calmSteps;
+        // The pose it fell asleep in: moved by a script, it wakes.
+        internal Vector3 sleepPosition;
+        internal Quaternion sleepRotation;
 
         internal override void StubEnabled() { PhysicsWorld.AddBody(this); }
         internal override void StubDisabled() { PhysicsWorld.RemoveBody(this); }
@@ -196,6 +199,11 @@ namespace UnityEngine
         {
             m_Sleeping = true;
             calmSteps = 0;
+            if (gameObject != null)
+            {
+                sleepPosition = transform.position;
+                sleepRotation = transform.rotation;
+            }
             m_Velocity = Vector3.zero;
             m_AngularVelocity = Vector3.zero;
         }

@@ -16,5 +16,7 @@ namespace UnityStub
         public Vector3 velocityB;
         public Rigidbody bodyA;
         public Rigidbody bodyB;
+        // Kept from an earlier step because no body of the pair is awake.
+        public bool asleep;
     }
 }

@@ -376,6 +376,8 @@ namespace UnityStub
         {
             Transform t = body.transform;
             RigidbodyConstraints cons = body.constraints;
+            // as Unity: a sleeping body moved by a script wakes up
+            if (body.IsSleeping() && !body.isKinematic && (t.position != body.sleepPosition || t.rotation != body.sleepRotation)) body.WakeUp();
             if (body.isKinematic || body.IsSleeping())
             {
                 ClearPending(body);
@@ -506,6 +508,7 @@ namespace UnityStub
             public Collider collider;
             public Rigidbody body;
             public bool dynamic;
+            public bool awake;
             public bool trigger;
             public PhysicsShape shape;
             public float min0, max0, min1, max1, min2, max2;
@@ -523,6 +526,7 @@ namespace UnityStub
                 e.body = c.attachedRigidbody;
                 if (e.body != null && (!e.body.detectCollisions || !IsLive(e.body))) continue;
                 e.dynamic = e.body != null && !e.body.isKinematic;
+                e.awake = e.body != null && (e.body.isKinematic || !e.body.IsSleeping());
                 e.trigger = c.isTrigger;
                 e.shape = c.WorldShape();
                 Bounds box = e.shape.Aabb();
@@ -557,6 +561,13 @@ namespace UnityStub
                     if (a.body != null && ReferenceEquals(a.body, b.body)) continue;
                     long key = Key(a.collider, b.collider);
                     if (ignored.Count > 0 && ignored.Contains(key)) continue;
+                    if (!a.awake && !b.awake)
+                    {
+                        // as Unity: pairs of sleeping bodies (and the static colliders they rest on) keep their state, without stay messages
+                        ContactState kept;
+                        if (contacts.TryGetValue(key, out kept)) { now[key] = kept; kept.asleep = true; }
+                        continue;
+                    }
                     Vector3 n, p;
                     float gap = PhysicsShape.Gap(a.shape, b.shape, out n, out p);
                     if (trigger ? gap >= 0f : gap >= ContactOffset) continue;
@@ -581,6 +592,7 @@ namespace UnityStub
             foreach (var kv in now)
             {
                 ContactState old;
+                if (kv.Value.asleep) continue;
                 bool had = before.TryGetValue(kv.Key, out old) && old.trigger == kv.Value.trigger;
                 // a sleeping body touched anew by a moving one wakes up
                 if (!had && !kv.Value.trigger) WakeByContact(kv.Value);
