@@ -688,10 +688,17 @@ namespace UnityStub
         {
             float closing = -Vector3.Dot(st.velocityA - st.velocityB, st.normal);
             if (closing <= 0f) return Vector3.zero;
-            float invA = st.bodyA != null && !st.bodyA.isKinematic ? 1f / st.bodyA.mass : 0f;
-            float invB = st.bodyB != null && !st.bodyB.isKinematic ? 1f / st.bodyB.mass : 0f;
+            float invA = InverseMass(st.bodyA), invB = InverseMass(st.bodyB);
             if (invA + invB <= 0f) return Vector3.zero;
             return st.normal * (closing / (invA + invB));
+        }
+
+        /// <summary>0 for no body, a kinematic one or one frozen in place (they do not give way).</summary>
+        static float InverseMass(Rigidbody body)
+        {
+            if (body == null || !body || body.isKinematic) return 0f;
+            if ((body.constraints & RigidbodyConstraints.FreezePosition) == RigidbodyConstraints.FreezePosition) return 0f;
+            return 1f / body.mass;
         }
 
         /// <summary>The message goes to the collider's object, and to its Rigidbody's object when that is another one.</summary>
