@@ -26,27 +26,6 @@ namespace UnityEngine
             }
         }
 
-        public int length { get { return keyList.Count; } }
-
-        public Keyframe this[int index] { get { return keyList[index]; } }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-        public int AddKey(Keyframe key)
-        {
-            for (int i = 0; i < keyList.Count; i++)
-            {
-                if (keyList[i].time == key.time) return -1;
-                if (keyList[i].time > key.time)
-                {
-                    keyList.Insert(i, key);
-                    return i;
-                }
-            }
-            keyList.Add(key);
-            return keyList.Count - 1;
-        }
-
         public float Evaluate(float time)
         {
             int n = keyList.Count;
@@ -66,17 +45,6 @@ namespace UnityEngine
             float h01 = -2f * t3 + 3f * t2;
             float h11 = t3 - t2;
             return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
     }
 }

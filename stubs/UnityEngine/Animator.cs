@@ -52,8 +52,6 @@ namespace UnityEngine
             states[layer < 0 ? 0 : layer] = stateName;
         }
 
-        public void Play(string stateName, int layer, float normalizedTime) { Play(stateName, layer); }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             string s;

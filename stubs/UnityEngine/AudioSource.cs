@@ -94,19 +94,8 @@ namespace UnityEngine
             paused = true;
         }
 
-        public void UnPause()
-        {
-            if (!playing || !paused) return;
-            paused = false;
-            startedAt = Time.time;
-        }
-
+        /// <summary>Plays the clip once beside the source's own clip; playing while it lasts.</summary>
         public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             if (clip == null || !CanPlay()) return;
             if (clip.length > 0f)

@@ -52,8 +52,6 @@ namespace UnityEngine
             }
         }
 
-        public static int allCamerasCount { get { return allCameras.Length; } }
-
         /// <summary>Viewport rectangle in normalised (0..1) screen coordinates.</summary>
         public Rect rect
         {
@@ -62,7 +60,7 @@ namespace UnityEngine
         }
 
         /// <summary>Viewport rectangle in pixels of the screen or the target texture.</summary>
-        public Rect pixelRect
+        internal Rect pixelRect
         {
             get
             {
@@ -77,7 +75,7 @@ namespace UnityEngine
         public int pixelWidth { get { return Mathf.RoundToInt(pixelRect.width); } }
         public int pixelHeight { get { return Mathf.RoundToInt(pixelRect.height); } }
 
-        /// <summary>Width over height; the viewport's unless set (ResetAspect returns to that).</summary>
+        /// <summary>Width over height; the viewport's unless set.</summary>
         public float aspect
         {
             get
@@ -88,8 +86,6 @@ namespace UnityEngine
             }
             set { aspectValue = value; }
         }
-
-        public void ResetAspect() { aspectValue = -1f; }
 
         /// <summary>Leaves the cleared colour in the target texture; nothing is drawn.</summary>
         public void Render()
@@ -160,13 +156,13 @@ namespace UnityEngine
             return CameraToWorld(ViewportToCamera(position));
         }
 
-        public Vector3 ViewportToScreenPoint(Vector3 position)
+        internal Vector3 ViewportToScreenPoint(Vector3 position)
         {
             Rect p = pixelRect;
             return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
+        internal Vector3 ScreenToViewportPoint(Vector3 position)
         {
             Rect p = pixelRect;
             return new Vector3(p.width > 0f ? (position.x - p.x) / p.width : 0f,

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public static class Gizmos
     {
-        public static Color color = Color.white;
-
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 }

@@ -56,11 +56,6 @@ namespace UnityEngine
         /// <summary>Decodes a PNG into the texture, resizing it; false (texture unchanged) for anything but an 8-bit RGB/RGBA non-interlaced PNG.</summary>
         public static bool LoadImage(this Texture2D tex, byte[] data)
         {
-            return LoadImage(tex, data, false);
-        }
-
-        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable)
-        {
             if (tex == null || data == null || data.Length < Signature.Length + 25) return false;
             for (int i = 0; i < Signature.Length; i++)
                 if (data[i] != Signature[i]) return false;

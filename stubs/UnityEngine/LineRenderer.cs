@@ -29,13 +29,6 @@ namespace UnityEngine
             for (int i = 0; i < newPositions.Length && i < positions.Length; i++) positions[i] = newPositions[i];
         }
 
-        public int GetPositions(Vector3[] result)
-        {
-            int n = Mathf.Min(result.Length, positions.Length);
-            for (int i = 0; i < n; i++) result[i] = positions[i];
-            return n;
-        }
-
         internal override bool TryGetLocalBounds(out Bounds local)
         {
             local = new Bounds(Vector3.zero, Vector3.zero);

@@ -10,7 +10,6 @@ namespace UnityEngine
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         private readonly Dictionary<string, Vector2> textureScales = new Dictionary<string, Vector2>();
-        private readonly Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
         private readonly HashSet<string> keywords = new HashSet<string>();
 
         /// <summary>The renderer that made this material as its own instance (Renderer.material), or null.</summary>
@@ -31,7 +30,6 @@ namespace UnityEngine
             foreach (KeyValuePair<string, float> p in source.floats) floats[p.Key] = p.Value;
             foreach (KeyValuePair<string, Texture> p in source.textures) textures[p.Key] = p.Value;
             foreach (KeyValuePair<string, Vector2> p in source.textureScales) textureScales[p.Key] = p.Value;
-            foreach (KeyValuePair<string, Vector2> p in source.textureOffsets) textureOffsets[p.Key] = p.Value;
             foreach (string k in source.keywords) keywords.Add(k);
         }
 
@@ -59,12 +57,6 @@ namespace UnityEngine
             set { textureScales["_MainTex"] = value; }
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get { Vector2 v; return textureOffsets.TryGetValue("_MainTex", out v) ? v : new Vector2(0f, 0f); }
-            set { textureOffsets["_MainTex"] = value; }
-        }
-
         public bool HasProperty(string propertyName)
         {
             return (shaderValue != null && shaderValue.HasProperty(propertyName))
@@ -81,24 +73,14 @@ namespace UnityEngine
 
         public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
 
-        public float GetFloat(string propertyName)
-        {
-            float f;
-            return floats.TryGetValue(propertyName, out f) ? f : 0f;
-        }
-
         public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
 
-        public Texture GetTexture(string propertyName)
+        internal Texture GetTexture(string propertyName)
         {
             Texture t;
             return textures.TryGetValue(propertyName, out t) ? t : null;
         }
 
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-
-        public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
     }
 }

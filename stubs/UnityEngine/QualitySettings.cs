@@ -8,23 +8,17 @@ namespace UnityEngine
 
         public static int GetQualityLevel() { return level; }
 
-        public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
+        public static void SetQualityLevel(int index)
         {
             level = Mathf.Clamp(index, 0, names.Length - 1);
         }
 
-        public static void IncreaseLevel() { IncreaseLevel(false); }
-
-        public static void IncreaseLevel(bool applyExpensiveChanges)
+        public static void IncreaseLevel()
         {
             if (level < names.Length - 1) level++;
         }
 
-        public static void DecreaseLevel() { DecreaseLevel(false); }
-
-        public static void DecreaseLevel(bool applyExpensiveChanges)
+        public static void DecreaseLevel()
         {
             if (level > 0) level--;
         }

@@ -7,8 +7,5 @@ namespace UnityEngine
         public static Material skybox;
         public static bool fog;
         public static Color fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static float fogDensity = 0.01f;
-        public static float fogStartDistance = 0f;
-        public static float fogEndDistance = 300f;
     }
 }

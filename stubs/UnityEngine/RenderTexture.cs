@@ -8,17 +8,10 @@ namespace UnityEngine
         /// <summary>The colour the last Camera.Render into this texture cleared it to.</summary>
         internal Color clearColor = new Color(0f, 0f, 0f, 0f);
 
-        public int depth;
-
         public RenderTexture(int width, int height, int depth)
         {
             widthValue = width;
             heightValue = height;
-            this.depth = depth;
         }
-
-        public bool Create() { return true; }
-
-        public void Release() { }
     }
 }

@@ -35,7 +35,7 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
+        internal Material[] sharedMaterials
         {
             get { return (Material[])sharedMaterialsValue.Clone(); }
             set { sharedMaterialsValue = value != null ? (Material[])value.Clone() : new Material[0]; }

@@ -5,16 +5,12 @@ namespace UnityEngine
     {
         private Texture2D textureValue;
         private Rect rectValue;
-        private Vector2 pivotValue;
+        private Vector2 pivotValue; // in pixels from the rect's bottom-left corner
         private float pixelsPerUnitValue;
 
         private Sprite() { }
 
         public Texture2D texture { get { return textureValue; } }
-        public Rect rect { get { return rectValue; } }
-        /// <summary>Pivot in pixels from the rect's bottom-left corner, as Unity reports it.</summary>
-        public Vector2 pivot { get { return pivotValue; } }
-        public float pixelsPerUnit { get { return pixelsPerUnitValue; } }
 
         /// <summary>Size in world units at scale 1, centred as the pivot puts it.</summary>
         public Bounds bounds
@@ -26,11 +22,6 @@ namespace UnityEngine
                     (rectValue.height / 2f - pivotValue.y) / pixelsPerUnitValue, 0f);
                 return new Bounds(center, size);
             }
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return Create(texture, rect, pivot, 100f);
         }
 
         /// <summary>pivot is normalised (0..1) over rect, as in Unity.</summary>

@@ -3,11 +3,8 @@ namespace UnityEngine
 {
     public class SpriteMask : Renderer
     {
-        public Sprite sprite;
         public bool isCustomRangeActive;
         public int frontSortingLayerID;
         public int frontSortingOrder;
-        public int backSortingLayerID;
-        public int backSortingOrder;
     }
 }

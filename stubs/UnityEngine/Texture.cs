@@ -6,16 +6,8 @@ namespace UnityEngine
         internal int widthValue;
         internal int heightValue;
 
-        public virtual int width
-        {
-            get { return widthValue; }
-            set { widthValue = value; }
-        }
+        public int width { get { return widthValue; } }
 
-        public virtual int height
-        {
-            get { return heightValue; }
-            set { heightValue = value; }
-        }
+        public int height { get { return heightValue; } }
     }
 }
