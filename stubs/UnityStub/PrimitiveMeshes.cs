@@ -27,7 +27,7 @@ namespace UnityStub
         public static Mesh Get(string kind)
         {
             Mesh m;
-            if (meshes.TryGetValue(kind, out m)) return m;
+            if (meshes.TryGetValue(kind, out m) && m != null) return m; // a destroyed one is made anew
             switch (kind)
             {
                 case "Cube": m = Cube(); break;
