@@ -225,7 +225,10 @@ namespace UnityEngine
             foreach (string n in new[] { "MeshFilter", "MeshRenderer", collider })
             {
                 Type t = typeof(GameObject).Assembly.GetType("UnityEngine." + n);
-                if (t != null) g.AddComponent(t);
+                Component c = t != null ? g.AddComponent(t) : null;
+                // As Unity: the primitive's mesh and the shared Default-Material.
+                if (c is MeshFilter) ((MeshFilter)c).sharedMesh = UnityStub.PrimitiveMeshes.Get(type.ToString());
+                if (c is MeshRenderer) ((MeshRenderer)c).sharedMaterial = UnityStub.PrimitiveMeshes.DefaultMaterial;
             }
             return g;
         }
