@@ -1,0 +1,18 @@
+using UnityEngine;
+
+// Moves the Player on the ground plane by the direction PlayerInput reads.
+[RequireComponent(typeof(PlayerInput))]
+public class PlayerMover : MonoBehaviour {
+  public float speed = 4;
+
+  private PlayerInput input;
+
+  void Start() {
+    input = GetComponent<PlayerInput>();
+  }
+
+  void Update() {
+    var direction = input.Inputs.direction;
+    transform.position += new Vector3(direction.x, 0, direction.y) * speed * Time.deltaTime;
+  }
+}

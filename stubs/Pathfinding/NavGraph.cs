@@ -1,0 +1,8 @@
+// Stand-in for Pathfinding.NavGraph: base of the graph kinds.
+namespace Pathfinding
+{
+    public abstract class NavGraph
+    {
+        public string name;
+    }
+}
