@@ -39,7 +39,6 @@ public static class GameScene
 
             nothing = new GameObject("Nothing");
             deathfx = new GameObject("Death FX");
-            deathfx.AddComponent<ParticleSystem>();
 
             endcap = new GameObject("Endcap");
             endcap.layer = LayerMask.NameToLayer("PieceWall");
@@ -96,7 +95,6 @@ public static class GameScene
         // Backed off along the view direction of Euler(60, 45, 0).
         cameraObject.transform.localPosition = new Vector3(-7.07f, 17.32f, -7.07f);
         cameraObject.AddComponent<Camera>();
-        cameraObject.AddComponent<AudioListener>();
         var iso = cameraObject.AddComponent<IsoCamera>();
         iso.tilt = 60;
         iso.distance = 8;
@@ -126,7 +124,6 @@ public static class GameScene
         gc.throwSound = gcObject.AddComponent<AudioSource>();
         gc.connectSound = gcObject.AddComponent<AudioSource>();
         gc.endcapSound = gcObject.AddComponent<AudioSource>();
-        foreach (var source in gcObject.GetComponents<AudioSource>()) source.playOnAwake = false;
         gc.drainRate = 0.05f;
         gc.deathfx = deathfx;
         gc.sun = sun;
