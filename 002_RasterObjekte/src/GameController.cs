@@ -93,9 +93,9 @@ public class GameController : MonoBehaviour {
 		dt = dt.AddMinutes(Time.deltaTime);
 
 		if (IsNight) {
-			// Charge keeps falling below zero. The headlamp stays off once the charge is not
-			// positive.
-			batteryCharge -= drainRate * Time.deltaTime;
+			// Charge stops at zero, so a battery found later still gives its 0.30. The headlamp
+			// stays off once the charge is not positive.
+			batteryCharge = Mathf.Max(batteryCharge - drainRate * Time.deltaTime, 0);
 			if (batteryCharge > 0) {
 				player.EnableHeadlamp();
 			} else {

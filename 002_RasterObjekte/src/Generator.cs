@@ -102,7 +102,7 @@ public class Generator : MonoBehaviour {
 
 		var def = SelectSpawnDefinition();
 		if (def != null) {
-			Debug.Log("Selected " + def.objectToSpawn.name);
+			Debug.Log("Selected " + (def.empty ? "nothing" : def.objectToSpawn.name));
 			if (!def.empty) {
 				var pos = piece.SpawnPoint.transform.position;
 				if (def.spawnInFinalPosition) {

@@ -58,6 +58,7 @@ public class Player : MonoBehaviour {
   }
 
   public void DisableHeadlamp() {
+    headlampLight.SetActive(false);
   }
 
   public bool TryPickupItem(Pickup p) {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,12 +16,12 @@ public class UIController : MonoBehaviour {
   public GameObject deathScreen;
 
   public void UpdateTime(DateTime time) {
-    timeText.text = time.ToString("HH:mm");
+    // A 12-hour face without am/pm: the day runs up to 8:00 in the evening.
+    timeText.text = time.ToString("h:mm", CultureInfo.InvariantCulture);
   }
 
   public void UpdateBattery(float charge) {
-    // The charge can fall below zero at night; the display stops at empty.
-    batteryText.text = Mathf.RoundToInt(Mathf.Clamp01(charge) * 100) + "%";
+    batteryText.text = Mathf.RoundToInt(charge * 100) + "%";
   }
 
   public void SetExploredAmount(float amount) {

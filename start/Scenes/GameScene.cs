@@ -19,7 +19,7 @@ public static class GameScene
         Layers.Define(11, "Obstacles");
         Layers.Define(12, "ObstaclesHidden");
 
-        GameObject battery, ball, thrownBall, dog, nothing, endcap, deathfx;
+        GameObject battery, ball, thrownBall, dog, endcap, deathfx;
         Piece crossing, crossingRocks, goal;
         using (Engine.Prefabs())
         {
@@ -37,7 +37,6 @@ public static class GameScene
             dogCollider.isTrigger = true;
             dogCollider.radius = 0.5f;
 
-            nothing = new GameObject("Nothing");
             deathfx = new GameObject("Death FX");
 
             endcap = new GameObject("Endcap");
@@ -163,7 +162,7 @@ public static class GameScene
             new Generator.SpawnDefinition { guaranteeFirst = true, objectToSpawn = battery, weight = 1 },
             new Generator.SpawnDefinition { objectToSpawn = ball, weight = 1 },
             new Generator.SpawnDefinition { objectToSpawn = dog, weight = 1 },
-            new Generator.SpawnDefinition { empty = true, objectToSpawn = nothing, weight = 2 },
+            new Generator.SpawnDefinition { empty = true, weight = 2 },
         };
     }
 

@@ -1,0 +1,124 @@
+// The day/night game, scene "Game", through the start's host and commands.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class DayNightTests
+{
+    // One piece north: the walk reaches the next connection and the centre, then the generator settles.
+    const string Step = "key W 60\nframes 60";
+
+    static Host Game(string onlySpawn = null)
+    {
+        var h = new Host("Game");
+        // Pins what the pieces after the guaranteed first one spawn (null = the scene's weights).
+        if (onlySpawn != null)
+            foreach (var def in h.Any<Generator>().spawnDefinitions)
+                def.weight = (def.objectToSpawn == null ? "nothing" : def.objectToSpawn.name) == onlySpawn ? 1 : 0;
+        return h;
+    }
+
+    static string Text(Host h, string name) { return h.Get<Text>("Canvas/" + name).text; }
+
+    static Piece[] Pieces(Host h) { return h.Find("Generator").GetComponentsInChildren<Piece>().Where(p => p.name.StartsWith("World Piece")).ToArray(); }
+
+    static Piece PieceAt(Host h, float z) { return Pieces(h).Single(p => Mathf.Abs(p.transform.position.x) < 0.1f && Mathf.Abs(p.transform.position.z - z) < 0.1f); }
+
+    [Fact]
+    public void RoundStartsWithClockAndBatteryShown()
+    {
+        var h = Game();
+        h.Run("frames 5");
+        Assert.Equal("7:00", Text(h, "Time"));
+        Assert.Equal("0%", Text(h, "Battery"));
+        Assert.True(h.Find("Player").activeInHierarchy);
+        h.Run("frames 600");
+        Assert.Equal("7:10", Text(h, "Time"));
+    }
+
+    [Fact]
+    public void WorldGrowsFromOriginAndCapsDeadEnds()
+    {
+        var h = Game("nothing");
+        h.Run("frames 5");
+        Assert.Equal(4, Pieces(h).Length);
+        Assert.All(Pieces(h), p => Assert.Equal(-Piece.pieceHiddenDepth, p.transform.position.y, 3));
+        Assert.Equal("25% explored", Text(h, "Explored"));
+
+        h.Run(Step);
+        var north = PieceAt(h, 4);
+        Assert.Equal(0, north.transform.position.y, 3);
+        Assert.Equal(-Piece.pieceHiddenDepth, PieceAt(h, 8).transform.position.y, 3);
+        Assert.Equal(5, Pieces(h).Length);
+        // East and west would overlap the origin's neighbours: end caps.
+        Assert.Equal(2, north.GetComponentsInChildren<Connection>().Count(c => c.DeadEnd));
+        Assert.Equal(2, north.transform.Cast<Transform>().Count(t => t.name == "Endcap(Clone)"));
+        Assert.Equal("50% explored", Text(h, "Explored"));
+    }
+
+    [Fact]
+    public void BatteryChargesAndBallIsPickedUpAndThrown()
+    {
+        var h = Game("Ball");
+        var player = h.Get<Player>("Player");
+        h.Run(Step);
+        Assert.Equal("30%", Text(h, "Battery"));
+
+        h.Run(Step);
+        Assert.Equal(Pickup.Type.BALL, player.pickup);
+        Assert.True(h.Find("Canvas/Ball Icon").activeSelf);
+        Assert.True(h.Find("Player/Throw Indicator").activeSelf);
+
+        h.Run("mouse 1200 540 0");
+        Assert.Equal(Pickup.Type.EMPTY, player.pickup);
+        Assert.False(h.Find("Canvas/Ball Icon").activeSelf);
+        var ball = h.Find("Thrown Ball(Clone)");
+        Assert.NotNull(ball);
+        Assert.True(ball.GetComponent<Rigidbody>().velocity.magnitude > 1);
+    }
+
+    [Fact]
+    public void NightFallsAndBatteryDrainsWithHeadlamp()
+    {
+        var h = Game();
+        var gc = h.Any<GameController>();
+        h.Run("key W 60", "frames 3530");
+        Assert.Equal("7:59", Text(h, "Time"));
+        Assert.Equal("30%", Text(h, "Battery"));
+        Assert.Equal(gc.dayColor, RenderSettings.ambientLight);
+        Assert.False(h.Find("Player/Headlamp").activeSelf);
+
+        h.Run("frames 180");
+        Assert.True(h.Find("Player/Headlamp").activeSelf);
+        Assert.Equal("26%", Text(h, "Battery"));
+        Assert.Equal("8:02", Text(h, "Time"));
+
+        h.Run("frames 360");
+        Assert.Equal(gc.nightColor.ToString(), RenderSettings.ambientLight.ToString());
+        Assert.Equal("0%", Text(h, "Battery"));
+        Assert.False(h.Find("Player/Headlamp").activeSelf);
+    }
+
+    [Fact]
+    public void EnemyKillsAndSceneReloadsThenWinPieceWins()
+    {
+        var h = Game("Dog");
+        h.Run(Step, Step);
+        Assert.False(h.Find("Player").activeSelf);
+        Assert.NotNull(h.Find("Death FX(Clone)"));
+        h.Run("frames 130");
+        Assert.True(h.Find("Canvas/Death Screen").activeSelf);
+
+        h.Run("frames 120");
+        Assert.True(h.Find("Player").activeSelf);
+        Assert.False(h.Find("Canvas/Death Screen").activeSelf);
+        Assert.Equal(4, Pieces(h).Length);
+
+        // The new round spawns by the scene's weights again; its dogs must not end the walk.
+        h.Get<Player>("Player").killable = false;
+        for (int i = 0; i < 8 && !h.Find("Canvas/Win Screen").activeSelf; i++) h.Run(Step);
+        Assert.True(h.Find("Canvas/Win Screen").activeSelf);
+        Assert.False(h.Find("Player").activeSelf);
+    }
+}
