@@ -121,4 +121,27 @@ public class DayNightTests
         Assert.True(h.Find("Canvas/Win Screen").activeSelf);
         Assert.False(h.Find("Player").activeSelf);
     }
+
+    // Faults in the rules the jobs rest on.
+
+    [Fact]
+    public void PieceWithEmptySpawnStillRises()
+    {
+        // An empty spawn definition names no object; the piece it is drawn for must still rise.
+        var h = Game("nothing");
+        h.Run(Step, Step);
+        Assert.Equal(0, PieceAt(h, 8).transform.position.y, 3);
+        Assert.Equal("75% explored", Text(h, "Explored"));
+    }
+
+    [Fact]
+    public void BatteryFoundAfterFlatChargeStillLights()
+    {
+        var h = Game();
+        h.Run("frames 4500");
+        Assert.Equal("0%", Text(h, "Battery"));
+        h.Run("key W 60");
+        Assert.True(h.Find("Player/Headlamp").activeSelf);
+        Assert.Equal("29%", Text(h, "Battery"));
+    }
 }
