@@ -8,13 +8,11 @@ namespace Pathfinding
         public int width;
         public int depth;
         public float nodeSize = 1;
-        public float aspectRatio = 1;
-        public float isometricAngle;
         public Vector3 center;
-        public Vector3 rotation;
+        public Quaternion rotation = Quaternion.identity;
 
-        public int Width { get { return width; } set { width = value; } }
-        public int Depth { get { return depth; } set { depth = value; } }
+        public int Width { get { return width; } }
+        public int Depth { get { return depth; } }
 
         public void SetDimensions(int width, int depth, float nodeSize)
         {
@@ -26,10 +24,8 @@ namespace Pathfinding
         public void RelocateNodes(Vector3 center, Quaternion rotation, float nodeSize, float aspectRatio = 1, float isometricAngle = 0)
         {
             this.center = center;
-            this.rotation = rotation.eulerAngles;
+            this.rotation = rotation;
             this.nodeSize = nodeSize;
-            this.aspectRatio = aspectRatio;
-            this.isometricAngle = isometricAngle;
         }
     }
 }

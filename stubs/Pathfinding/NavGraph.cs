@@ -3,6 +3,5 @@ namespace Pathfinding
 {
     public abstract class NavGraph
     {
-        public string name;
     }
 }

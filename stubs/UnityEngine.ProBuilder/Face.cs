@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.ProBuilder.Face: the triangle indexes of one face.
+// Stand-in for UnityEngine.ProBuilder.Face: the vertex indexes of one face's triangles.
 using System.Collections.Generic;
 
 namespace UnityEngine.ProBuilder
@@ -6,8 +6,5 @@ namespace UnityEngine.ProBuilder
     public class Face
     {
         public List<int> indexes = new List<int>();
-
-        public Face() { }
-        public Face(IEnumerable<int> indexes) { this.indexes = new List<int>(indexes); }
     }
 }

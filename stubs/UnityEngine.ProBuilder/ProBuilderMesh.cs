@@ -8,13 +8,8 @@ namespace UnityEngine.ProBuilder
         public List<Vector3> positions = new List<Vector3>();
         public List<Face> faces = new List<Face>();
 
-        public Vertex[] GetVertices(IList<int> indexes = null)
+        public Vertex[] GetVertices(IList<int> indexes)
         {
-            if (indexes == null)
-            {
-                indexes = new List<int>();
-                for (int i = 0; i < positions.Count; i++) indexes.Add(i);
-            }
             var result = new Vertex[indexes.Count];
             for (int i = 0; i < result.Length; i++) result[i] = new Vertex { position = positions[indexes[i]] };
             return result;
