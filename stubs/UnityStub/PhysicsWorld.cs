@@ -22,31 +22,50 @@ namespace UnityStub
 
         // ---------------------------------------------------------------- registry
 
+        // Removals only leave the sets; the lists drop them on their next use.
+        static bool collidersDirty, bodiesDirty;
+
         public static void AddCollider(Collider c)
         {
+            Compact();
             if (colliderSet.Add(c)) colliders.Add(c);
         }
 
         public static void RemoveCollider(Collider c)
         {
-            if (colliderSet.Remove(c)) colliders.Remove(c);
+            if (colliderSet.Remove(c)) collidersDirty = true;
         }
 
         public static void AddBody(Rigidbody b)
         {
+            Compact();
             if (bodySet.Add(b)) bodies.Add(b);
         }
 
         public static void RemoveBody(Rigidbody b)
         {
-            if (bodySet.Remove(b)) bodies.Remove(b);
+            if (bodySet.Remove(b)) bodiesDirty = true;
+        }
+
+        static void Compact()
+        {
+            if (collidersDirty)
+            {
+                colliders.RemoveAll(c => !colliderSet.Contains(c));
+                collidersDirty = false;
+            }
+            if (bodiesDirty)
+            {
+                bodies.RemoveAll(b => !bodySet.Contains(b));
+                bodiesDirty = false;
+            }
         }
 
         /// <summary>Forgets every collider, body, ignored pair and contact (a scene load).</summary>
         public static void Clear()
         {
-            colliders.Clear(); colliderSet.Clear();
-            bodies.Clear(); bodySet.Clear();
+            colliders.Clear(); colliderSet.Clear(); collidersDirty = false;
+            bodies.Clear(); bodySet.Clear(); bodiesDirty = false;
             ignored.Clear();
             contacts.Clear();
         }
@@ -68,6 +87,7 @@ namespace UnityStub
 
         static List<Collider> LiveColliders()
         {
+            Compact();
             List<Collider> list = new List<Collider>(colliders.Count);
             foreach (Collider c in colliders)
                 if (IsLive(c)) list.Add(c);
@@ -257,6 +277,14 @@ namespace UnityStub
         /// </summary>
         public static List<RaycastHit> SweepBody(Rigidbody body, Vector3 direction, float maxDistance, QueryTriggerInteraction q, bool immovableOnly, bool nearestOnly)
         {
+            bool embedded;
+            return SweepBody(body, direction, maxDistance, q, immovableOnly, nearestOnly, out embedded);
+        }
+
+        /// <summary>embedded: the body already overlaps one of the colliders looked at.</summary>
+        static List<RaycastHit> SweepBody(Rigidbody body, Vector3 direction, float maxDistance, QueryTriggerInteraction q, bool immovableOnly, bool nearestOnly, out bool embedded)
+        {
+            embedded = false;
             List<RaycastHit> hits = new List<RaycastHit>();
             if (direction.sqrMagnitude < 1e-12f || maxDistance < 0f || float.IsNaN(maxDistance) || !body || body.gameObject == null) return hits;
             Vector3 dir = direction.normalized;
@@ -290,7 +318,9 @@ namespace UnityStub
                     if (ignored.Count > 0 && ignored.Contains(Key(own[i], c))) continue;
                     float t;
                     Vector3 n, p;
-                    if (PhysicsShape.Sweep(shapes[i], dir, maxDistance, s, immovableOnly, out t, out n, out p) != 1) continue;
+                    int r = PhysicsShape.Sweep(shapes[i], dir, maxDistance, s, immovableOnly, out t, out n, out p);
+                    if (r == 2) embedded = true;
+                    if (r != 1) continue;
                     RaycastHit prev;
                     if (best.TryGetValue(c, out prev))
                     {
@@ -333,6 +363,7 @@ namespace UnityStub
         public static void Step(float dt)
         {
             if (dt <= 0f) return;
+            Compact();
             foreach (Rigidbody body in bodies.ToArray())
             {
                 if (!IsLive(body)) continue;
@@ -345,6 +376,8 @@ namespace UnityStub
         {
             Transform t = body.transform;
             RigidbodyConstraints cons = body.constraints;
+            // as Unity: a sleeping body moved by a script wakes up
+            if (body.IsSleeping() && !body.isKinematic && (t.position != body.sleepPosition || t.rotation != body.sleepRotation)) body.WakeUp();
             if (body.isKinematic || body.IsSleeping())
             {
                 ClearPending(body);
@@ -395,10 +428,18 @@ namespace UnityStub
                 float angle = w.magnitude * dt * Mathf.Rad2Deg;
                 t.rotation = Quaternion.AngleAxis(angle, w.normalized) * t.rotation;
             }
-            // velocities set without waking (the body is awake here)
             body.velocity = v;
             body.angularVelocity = w;
+            // as Unity: a body that stays calm for a while falls asleep
+            if (0.5f * (v.sqrMagnitude + w.sqrMagnitude) < body.sleepThreshold)
+            {
+                if (++body.calmSteps >= StepsToSleep) body.Sleep();
+            }
+            else body.calmSteps = 0;
         }
+
+        /// <summary>Fixed steps (of 0.02 s) a calm body takes to fall asleep.</summary>
+        const int StepsToSleep = 20;
 
         static float InvOr0(float x) { return x > 1e-9f ? 1f / x : 0f; }
 
@@ -420,15 +461,29 @@ namespace UnityStub
             body.pendingAngularVelocityChange = Vector3.zero;
         }
 
-        /// <summary>Moves the body by move, stopping at immovable colliders and sliding along them; returns the velocity left.</summary>
+        /// <summary>
+        /// Moves the body by move, stopping at immovable colliders and sliding along them; returns the velocity left.
+        /// A body already sunk into an immovable collider sinks no further along gravity (it may still move across or up).
+        /// </summary>
         static Vector3 MoveWithStops(Rigidbody body, Transform t, Vector3 v, Vector3 move)
         {
-            for (int iter = 0; iter < 3; iter++)
+            Vector3 down = Physics.gravity.sqrMagnitude > 0f ? Physics.gravity.normalized : Vector3.down;
+            bool unsunk = false;
+            for (int iter = 0; iter < 4; iter++)
             {
                 float dist = move.magnitude;
                 if (dist < 1e-7f) break;
                 Vector3 dir = move / dist;
-                List<RaycastHit> hit = SweepBody(body, dir, dist, QueryTriggerInteraction.Ignore, true, true);
+                bool embedded;
+                List<RaycastHit> hit = SweepBody(body, dir, dist, QueryTriggerInteraction.Ignore, true, true, out embedded);
+                if (embedded && !unsunk && Vector3.Dot(move, down) > 0f)
+                {
+                    unsunk = true;
+                    move -= down * Vector3.Dot(move, down);
+                    float vd = Vector3.Dot(v, down);
+                    if (vd > 0f) v -= down * vd;
+                    continue;
+                }
                 if (hit.Count == 0)
                 {
                     t.position += move;
@@ -453,6 +508,7 @@ namespace UnityStub
             public Collider collider;
             public Rigidbody body;
             public bool dynamic;
+            public bool awake;
             public bool trigger;
             public PhysicsShape shape;
             public float min0, max0, min1, max1, min2, max2;
@@ -470,6 +526,7 @@ namespace UnityStub
                 e.body = c.attachedRigidbody;
                 if (e.body != null && (!e.body.detectCollisions || !IsLive(e.body))) continue;
                 e.dynamic = e.body != null && !e.body.isKinematic;
+                e.awake = e.body != null && (e.body.isKinematic || !e.body.IsSleeping());
                 e.trigger = c.isTrigger;
                 e.shape = c.WorldShape();
                 Bounds box = e.shape.Aabb();
@@ -504,6 +561,13 @@ namespace UnityStub
                     if (a.body != null && ReferenceEquals(a.body, b.body)) continue;
                     long key = Key(a.collider, b.collider);
                     if (ignored.Count > 0 && ignored.Contains(key)) continue;
+                    if (!a.awake && !b.awake)
+                    {
+                        // as Unity: pairs of sleeping bodies (and the static colliders they rest on) keep their state, without stay messages
+                        ContactState kept;
+                        if (contacts.TryGetValue(key, out kept)) { now[key] = kept; kept.asleep = true; }
+                        continue;
+                    }
                     Vector3 n, p;
                     float gap = PhysicsShape.Gap(a.shape, b.shape, out n, out p);
                     if (trigger ? gap >= 0f : gap >= ContactOffset) continue;
@@ -528,17 +592,42 @@ namespace UnityStub
             foreach (var kv in now)
             {
                 ContactState old;
+                if (kv.Value.asleep) continue;
                 bool had = before.TryGetValue(kv.Key, out old) && old.trigger == kv.Value.trigger;
+                // a sleeping body touched anew by a moving one wakes up
+                if (!had && !kv.Value.trigger) WakeByContact(kv.Value);
                 Notify(kv.Value, had ? 1 : 0);
             }
             foreach (var kv in before)
             {
                 ContactState cur;
                 if (now.TryGetValue(kv.Key, out cur) && cur.trigger == kv.Value.trigger) continue;
+                // a sleeping body that loses a contact (its support moved or went) wakes up
+                if (!kv.Value.trigger)
+                {
+                    Wake(kv.Value.bodyA);
+                    Wake(kv.Value.bodyB);
+                }
                 // as Unity: no exit message for a collider that was destroyed, disabled or deactivated
                 if (!IsLive(kv.Value.a) || !IsLive(kv.Value.b)) continue;
                 Notify(kv.Value, 2);
             }
+        }
+
+        static void Wake(Rigidbody body)
+        {
+            if (body != null && body && !body.isKinematic && body.IsSleeping()) body.WakeUp();
+        }
+
+        static bool Moving(Rigidbody body)
+        {
+            return body != null && !body.isKinematic && !body.IsSleeping() && body.stepVelocity.sqrMagnitude > 1e-6f;
+        }
+
+        static void WakeByContact(ContactState st)
+        {
+            if (Moving(st.bodyA)) Wake(st.bodyB);
+            if (Moving(st.bodyB)) Wake(st.bodyA);
         }
 
         static void Swap(ref float x, ref float y) { float t = x; x = y; y = t; }
@@ -599,10 +688,17 @@ namespace UnityStub
         {
             float closing = -Vector3.Dot(st.velocityA - st.velocityB, st.normal);
             if (closing <= 0f) return Vector3.zero;
-            float invA = st.bodyA != null && !st.bodyA.isKinematic ? 1f / st.bodyA.mass : 0f;
-            float invB = st.bodyB != null && !st.bodyB.isKinematic ? 1f / st.bodyB.mass : 0f;
+            float invA = InverseMass(st.bodyA), invB = InverseMass(st.bodyB);
             if (invA + invB <= 0f) return Vector3.zero;
             return st.normal * (closing / (invA + invB));
+        }
+
+        /// <summary>0 for no body, a kinematic one or one frozen in place (they do not give way).</summary>
+        static float InverseMass(Rigidbody body)
+        {
+            if (body == null || !body || body.isKinematic) return 0f;
+            if ((body.constraints & RigidbodyConstraints.FreezePosition) == RigidbodyConstraints.FreezePosition) return 0f;
+            return 1f / body.mass;
         }
 
         /// <summary>The message goes to the collider's object, and to its Rigidbody's object when that is another one.</summary>
