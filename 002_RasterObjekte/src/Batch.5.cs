@@ -1,4 +1,3 @@
-using Enums;
 using RasterObjekte;
 using System;
 using System.Collections;

@@ -5,7 +5,6 @@ using System.IO;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
-using BatchMethoden;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using System.Linq;

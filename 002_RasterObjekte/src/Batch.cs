@@ -1,4 +1,3 @@
-using protobuf_plane;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,8 +7,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using System.Xml.Linq;
-using static RasterObjekte;
-using Dummiesman;
+using RasterObjekte;
 
 
 [System.Serializable]

@@ -6,9 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Xml;
 using System.Xml.Linq;
-using StructrVar;
 using System.Linq;
-using static Main;
 using RasterObjekte;
 using UnityEngine.Networking;
 

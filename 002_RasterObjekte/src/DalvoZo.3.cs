@@ -5,7 +5,6 @@ using System;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.AI;
-using Data.Base;
 using RasterObjekte;
 using UnityEngine.SceneManagement;
 

@@ -4,12 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
-using myDefinitions;
-using myControls;
 using UnityEngine.EventSystems;
-using RayCastClickAndDrag;
-using static RasterObjekte.RasterObjekt;
-using myUtilities;
 using RasterObjekte;
 
 public partial class DalvoZo : MonoBehaviour

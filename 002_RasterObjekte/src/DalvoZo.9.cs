@@ -2,12 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Excavator;
 using RasterObjekte;
 using UnityEngine.AI;
 using System;
 using UnityEngine.SceneManagement;
-using static UnityEngine.GraphicsBuffer;
 
 public partial class DalvoZo : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ObjektBedienung;
 
 /// <summary>
 /// Shared scenario menu host: it binds the common buttons, and scenario scripts on child objects

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using rObsInfo;
 using RasterObjekte;
 using System;
 using System.Globalization;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ObjektBedienung;
 
 /// <summary>
 /// Menu script for the flying scenario; it must sit on a child of the EmptySzenario object and adds

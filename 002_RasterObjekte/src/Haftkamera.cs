@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ObjektBedienung;
+using static ObjektBedienung;
 
 /// <summary>
 /// Follow camera that orbits the target taken each fixed step from the standstill camera. It eases

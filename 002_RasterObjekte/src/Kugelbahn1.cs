@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ObjektBedienung;
+using static ObjektBedienung;
 
 /// <summary>
 /// Menu for the marble-run scenario: follows a marble, shifts the seven track groups and sets the

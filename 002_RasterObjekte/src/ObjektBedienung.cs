@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using RasterObjekte;
 using UnityEngine.UI;
-using ZappoTools;
 /// <summary>
 /// Context menu for the selected scene object. It shows type-specific edit buttons and keeps only
 /// one editor open at a time. It also handles the highlight, the camera toggle and the grid steps

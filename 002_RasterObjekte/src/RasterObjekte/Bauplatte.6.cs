@@ -10,7 +10,6 @@ using System.ComponentModel;
 
 
 using UnityEngine.EventSystems;
-using UnityEngine.SocialPlatforms;
 using Random = System.Random;
 
 ///Klasse_Bauplatte

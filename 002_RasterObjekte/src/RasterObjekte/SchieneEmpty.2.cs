@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using static RasterObjekte.SchienePrefab;
 
 // Skript verwaltet dden Schienenpfad der im Train Station Maker gelegt wird
 

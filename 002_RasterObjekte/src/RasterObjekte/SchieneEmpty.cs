@@ -3,7 +3,6 @@ namespace RasterObjekte
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using UIFramework;
     using UnityEngine;
     using UnityEngine.AI;
     using UnityEngine.Events;

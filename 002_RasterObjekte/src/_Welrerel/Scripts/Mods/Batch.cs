@@ -5,8 +5,6 @@ using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
 
-namespace _Welrerel.Scripts.Mods
-{
     public partial class Batch : MonoBehaviour
     {
         /// <summary>
@@ -748,4 +746,3 @@ namespace _Welrerel.Scripts.Mods
             return iDCopy;
         }
     }
-}
