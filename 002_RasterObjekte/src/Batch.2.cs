@@ -206,7 +206,7 @@ public partial class Batch : MonoBehaviour
 	}
 
 
-	public void deleteStep(int iDent, string myDelTyp)
+	public void deleteStep(int iDent, string myDelTyp = "")
 	{
 		// ID 0 means no step, so nothing is deleted.
 		if (iDent == 0)
@@ -379,7 +379,7 @@ public partial class Batch : MonoBehaviour
 	/// Records the deletion of a modelled object as a "Dmo" step, at level 1 or, when bSpChan is
 	/// set, level 2.
 	/// </summary>
-	public void deleteMod(GameObject myGame, bool bSpChan, string myDelTyp, int myIdBPL)
+	public void deleteMod(GameObject myGame, bool bSpChan = false, string myDelTyp = "", int myIdBPL = 0)
 	{
 
 		int myBasisT = getID (myGame);

@@ -17,7 +17,7 @@ public partial class Batch : MonoBehaviour
     /// <param name="bBasisSperre">Flag, ob Basissstep für Änderung gesperrt ist</param>
     /// <param name="bBasisU"><b>true</b> - Gameobjekt-ID als Unterschritt in chan, <b>false</b> - als Basissschritt </param>
     /// <returns> ID des Änderungsschrittes</returns>
-    public int beginChan(int iDChanNeu, int iDChanAlt, int iDAltSuch, bool bBasisSperre, bool bBasisU)
+    public int beginChan(int iDChanNeu, int iDChanAlt, int iDAltSuch, bool bBasisSperre, bool bBasisU = false)
     {
         // finden des zu ändernden Änderungsschrittes, Hinzufügen des «chan»-Elementes (IDchan, Type, Mart=chan)
         if (iDChanAlt < 0)

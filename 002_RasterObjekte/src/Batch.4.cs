@@ -178,7 +178,7 @@ public partial class Batch : MonoBehaviour {
 				setBasisChangedNeu (myIdScript.iD); // kann entfallen
 				// Only when bChan is false is a change begun on the existing ID; with bChan set,
 				// just the material parameter is appended to the step that is already open.
-				IdCopyAct = beginChan (myIdScript.iD, myIdScript.iDalt, bHatNeuesObjektErzeugt:true); // kann entfallen
+				IdCopyAct = beginChan (myIdScript.iD, myIdScript.iDalt, myIdScript.iDalt, true); // kann entfallen
 				addParameter ("Material", myMat);
 			}
 			else {
@@ -204,7 +204,7 @@ public partial class Batch : MonoBehaviour {
 			if (sType == "Alg") { // myAllgemein Operationen sind immer möglich, deshalb immer operieren
 				// The Alg type is always registered with inum 1; any other type without an ID is
 				// registered with inum 2.
-				iNeu = beginModAlg (myGame, inum: 1, "Alg"); // hiermit wird es eingetragen
+				iNeu = beginModAlg (myGame, level: 1, "Alg"); // hiermit wird es eingetragen
 			} else { // das hier ist das Objekt hat noch keine ID
 				iNeu = beginMod (myGame, 2, sType); // hiermit wird es eingetragen
 			}
@@ -257,7 +257,7 @@ public partial class Batch : MonoBehaviour {
 			// d.h. das soll bei diesem Setzen geschehen
 			// in jedem Fall aber muss setBasis() vorher ausgeführt werden.
 			setBasis(); // kann immer gemacht werden
-			idAllgemein = beginStep ("Allgemein", inum: 1, "Alg");
+			idAllgemein = beginStep ("Allgemein", level: 1, "Alg");
 			IdCopyAct = idAllgemein;
 			storeIDscript (myAllgemein, idAllgemein, 0); // IdCopyAct kann entfallen
 			setBasis (idAllgemein); // kann auch entfallen; endgültige Langstopplösung
@@ -563,7 +563,7 @@ public partial class Batch : MonoBehaviour {
 		if (myInaktivScript.PlatformSwitcher () == iX) {
 			// Play
 			PlayerPrefs.SetString("AktuelleBatchdatei.xml", xdoc [iWP].ToString());
-			StartCoroutine (WebDateiSchreiben (sName:"AktuelleBatchdatei.xml", xdoc [iWP].ToString()));
+			StartCoroutine (WebDateiSchreiben (Dateiname:"AktuelleBatchdatei.xml", xdoc [iWP].ToString()));
 		}
 		else {
 			File.WriteAllText (path:"AktuelleBatchdatei.xml", contents:xdoc [iWP].ToString()); // notfalls wird hier alte Datei ueberschrieben
@@ -583,7 +583,7 @@ public partial class Batch : MonoBehaviour {
 		if (myInaktivScript.PlatformSwitcher () == iX) {
 			// Play
 			PlayerPrefs.SetString("HintergrundBatchdatei.xml", xdoc [iHin].ToString());
-			StartCoroutine (WebDateiSchreiben (sName:"HintergrundBatchdatei.xml", xdoc [iHin].ToString()));
+			StartCoroutine (WebDateiSchreiben (Dateiname:"HintergrundBatchdatei.xml", xdoc [iHin].ToString()));
 		}
 		else {
 			File.WriteAllText (path:"HintergrundBatchdatei.xml", contents:xdoc [iHin].ToString()); // notfalls wird hier alte Datei ueberschrieben
@@ -706,7 +706,7 @@ public partial class Batch : MonoBehaviour {
 				// erstmals eingebaut Juni16
 				myButtonStepOver.interactable = false;
 			}
-			naechstenSchrittAnzeigen ("letzterSchritt", inum: 0);
+			naechstenSchrittAnzeigen ("letzterSchritt", ID: 0);
 			// im allgemeinen bleibt bAntwortSperre = true gesetzt,
 			// im Fall, dass der letzte Teil nocheinmal aufgelesen wird sollte die Zeile aber freigegeben werden, da gerade gelöschte und geänderte Objekte wieder auftreten
 			bStepRunning = false;

@@ -769,7 +769,7 @@ public partial class Batch : MonoBehaviour
 	/// every emergency exit. myChangeList is built only when it is null and is reset to null at the
 	/// end.
 	/// </summary>
-	public IEnumerator batchCopy(int iDCopyU, Vector3 posDiffKopU, KopieFertig kopFertig, GameObject myGruppeTemp)
+	public IEnumerator batchCopy(int iDCopyU, Vector3 posDiffKopU, KopieFertig kopFertig, GameObject myGruppeTemp = null)
 	{
 		bStepRunning = true;
 		iDCopy = iDCopyU;

@@ -366,7 +366,7 @@ public partial class Batch : MonoBehaviour
     /// Overload for callers that do not need to know whether the base entry was met on the shared
     /// path.
     /// </summary>
-    public int setBasisChangedNeu (int myIdBasis, bool bCopy, bool bBasisU)
+    public int setBasisChangedNeu (int myIdBasis, bool bCopy = false, bool bBasisU = false)
     {
         bool bBasisUbernommen = false;
         return setBasisChangedNeu(myIdBasis, bCopy, bBasisU, ref bBasisUbernommen);

@@ -580,7 +580,7 @@ public partial class DalvoZo : MonoBehaviour
         // Velocity speichern, auf 0 setzen
         try
         {
-            if (myInactiveScript.eSpielstatus == Inaktiv.enSpielstatus.laufend)
+            if (myInactiveScript.eSpielstatus == spStatus.Fliegen)
             {
                 autopilot.saveVelocity();
             }
@@ -594,7 +594,7 @@ public partial class DalvoZo : MonoBehaviour
             myInactiveScript = myInactive.GetComponent<Inaktiv>();
             autopilot = Oberflieger.GetComponent<Autopilot>();
             //          Prüfung myInactiveScript.eSpielstatus
-            if (myInactiveScript.eSpielstatus == Inaktiv.enSpielstatus.laufend)
+            if (myInactiveScript.eSpielstatus == spStatus.Fliegen)
             {
                 autopilot.saveVelocity();
             }

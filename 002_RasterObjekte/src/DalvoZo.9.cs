@@ -351,7 +351,7 @@ public partial class DalvoZo : MonoBehaviour
      * wenn nicht dann nehme 90° Schritte.
      * Typischerweise sollte bei der Schiene nur 45° Schritte zulässig sein, bei Wand und Häuser immer 45° Schritte
      */
-    public bool getRotation(GameObject myGame, bool b45, bool bNull)
+    public bool getRotation(GameObject myGame, bool b45 = false, bool bNull = false)
     {
         // An object with no parent gets the standard rotation.
         if (myGame.transform.parent == null) return true;

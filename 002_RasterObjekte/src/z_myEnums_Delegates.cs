@@ -51,6 +51,9 @@ public enum myMenue
 
 public enum spStatus { Fliegen, Bauen, Fahren }
 
+// Schrittebene (Level) eines Batch-Schritts; ein vollständig definiertes Objekt ist ein Hauptschritt.
+public enum enumSBstep { none, completeDefine }
+
 /// <summary>
 /// Answer callback for yes/no boxes, such as the one CheckBox receives in Wuerfel2.
 /// </summary>

@@ -306,7 +306,7 @@ namespace RasterObjekte
 		public void OnButtonTreppeNeuPressed () {
 			OnButtonTreppeNeuPressed(false,false,Vector3.zero,0);
 		}
-		public void OnButtonTreppeNeuPressed (bool bBatch, bool bCopy, Vector3 pDiffKop, int iDOri) {
+		public void OnButtonTreppeNeuPressed (bool bBatch, bool bCopy, Vector3 pDiffKop, int iDOri = 0) {
 			if (myVorlagen==null)
 				myVorlagen = GameObject.Find("Vorlagen");
 			// This message is only a notice. The stair is still created, and the pointer has no

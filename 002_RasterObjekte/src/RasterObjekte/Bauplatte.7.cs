@@ -601,7 +601,7 @@ namespace RasterObjekte
             }
 
             matTyp myMat = myBatchScript.getParameterMaterial();
-            if (myMat != matTyp.undefined)
+            if (myMat != matTyp.none)
             {
                 bChan = true;
                 myMatScript.ChangeMaterial(myMat);

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System;
 using System.Linq;
+using scriptRasterObjekte = RasterObjekte;
 
 namespace RasterObjekte {
   public partial class SchieneEmpty :MonoBehaviour {

@@ -17,6 +17,7 @@ namespace RasterObjekte
         private bool myFocusActive = true;
         private Vector3 myDirection = Vector3.forward;
         private float fWertNeigungStandard=3.0f;
+        private float fWinkelbogen = 22.5f;    // Bogenwinkel eines Bogenstücks, wie beim Legen vorwärts
         private Vector3 posKorrekturRechts = 0.1f*Vector3.up;
         private Vector3 posKorrekturLinks = -0.1f*Vector3.up;
         private Vector3 posKorrekturGeradeaus=0.07f*Vector3.up;
