@@ -635,7 +635,7 @@ public class Wagen : MonoBehaviour
 				mWeiche = mySchiene.gameObject;
 				Weiche weiche = mySchiene.GetComponent<Weiche>();
 				// The leading car locks every switch it enters.
-				weiche.SetWeicheGesperrt(bWerteSetzen: true);
+				weiche.SetWeicheGesperrt(true);
 				if (!bFahrwegGesetzt || myLokScript.GetHandbedienungWeiche())
 				{
 					if (weiche.myStatus == statusWeiche.none)
@@ -671,7 +671,7 @@ public class Wagen : MonoBehaviour
 									mLinks = true;
 									mRechts = false;
 									myLokScript.nWLoeschen();
-									weiche.setQuer(bWert: true);
+									weiche.setQuer(true);
 									if (myZugsteuerung != null)
 									{
 										myZugsteuerung.resetNWeiche();
@@ -696,7 +696,7 @@ public class Wagen : MonoBehaviour
 								mLinks = false;
 								mRechts = true;
 								myLokScript.nWLoeschen();
-								weiche.setQuer(bWert: true);
+								weiche.setQuer(true);
 								if (myZugsteuerung != null)
 								{
 									myZugsteuerung.resetNWeiche();
@@ -738,7 +738,7 @@ public class Wagen : MonoBehaviour
 					}
 					else if (bSetQuer)
 					{
-						weiche.setQuer(bWert: true);
+						weiche.setQuer(true);
 					}
 					else
 					{
@@ -812,7 +812,7 @@ public class Wagen : MonoBehaviour
 			Weiche weiche = mySchieneVorVorher.GetComponent<Weiche>();
 			if (weiche != null)
 			{
-				weiche.SetWeicheGesperrtBlock(bWert: false);
+				weiche.SetWeicheGesperrtBlock(false);
 			}
 		}
 	}
@@ -845,15 +845,15 @@ public class Wagen : MonoBehaviour
 					{
 						signalMerk = signalVorne;
 						bBremsenSignal = (bBremsenSignalVerzoegert = true);
-						myLokScript.BremseSignal(bWert: true);
+						myLokScript.BremseSignal(true);
 						mySchieneStillstand = block.mySchieneVorne;
 					}
 					else if (signalVorne.myStatus == enumSig.gruen)
 					{
 						// Chained assignment: all three flags become false on green.
 						bBremsenSignal = (bSperreRichtung = (bStehtVorSignal = false));
-						myZugScript.SetZugSteht(bVZugSteht: false);
-						myLokScript.BremseSignal(bWert: false);
+						myZugScript.SetZugSteht(false);
+						myLokScript.BremseSignal(false);
 						mySchieneStillstand = null;
 					}
 				}
@@ -864,14 +864,14 @@ public class Wagen : MonoBehaviour
 					{
 						signalMerk = signalHinten;
 						bBremsenSignal = (bBremsenSignalVerzoegert = true);
-						myLokScript.BremseSignal(bWert: true);
+						myLokScript.BremseSignal(true);
 						mySchieneStillstand = block.mySchieneHinten;
 					}
 					else if (signalHinten.myStatus == enumSig.gruen)
 					{
 						bBremsenSignal = (bSperreRichtung = (bStehtVorSignal = false));
-						myZugScript.SetZugSteht(bVZugSteht: false);
-						myLokScript.BremseSignal(bWert: false);
+						myZugScript.SetZugSteht(false);
+						myLokScript.BremseSignal(false);
 						mySchieneStillstand = null;
 					}
 				}
@@ -911,7 +911,7 @@ public class Wagen : MonoBehaviour
 					}
 					myRigid.drag = 100f;
 					bStehtVorSignal = true;
-					myZugScript.SetZugSteht(bVZugSteht: true);
+					myZugScript.SetZugSteht(true);
 				}
 				else
 				{
@@ -993,7 +993,7 @@ public class Wagen : MonoBehaviour
 			bBremsenSignal = (bBremsenSignalAlt = false);
 			myRigid.drag = myRigidDragIni;
 			bBremsenSignalVerzoegert = false;
-			myLokScript.BremseSignal(bWert: false);
+			myLokScript.BremseSignal(false);
 		}
 	}
 
@@ -1332,7 +1332,7 @@ public class Wagen : MonoBehaviour
 					if (myLokScript != null)
 					{
 						bSperreFahrtrichtungsumkehr = true;
-						myLokScript.FahrtrichtungUmdrehen(bMitTakt: true);
+						myLokScript.FahrtrichtungUmdrehen(true);
 						StartCoroutine(ResetSperreFahrtrichtungsumkehr());
 					}
 					mWeicheAlt = null;
@@ -1895,7 +1895,7 @@ public class Wagen : MonoBehaviour
 		{
 			if (myLokScript != null && !bSperreAnhaengenU)
 			{
-				myLokScript.letzterWagenAngehaengt(base.gameObject, bUmWert: true);
+				myLokScript.letzterWagenAngehaengt(base.gameObject, true);
 			}
 		}
 		else if (myPufferVorne.GetComponent<SpringJoint>() != null && !(myLokScript2.getRueckwaerts() ^ (myPufferVorne.GetComponent<SpringJoint>().connectedBody.transform.parent.parent == myLokScript2.transform)))
@@ -2280,15 +2280,15 @@ public class Wagen : MonoBehaviour
 				}
 				if (bPufferHerkunftVorneLok)
 				{
-					aktWagen.myLokScript.ersterWagenAngehaengt(aktWagen.gameObject, bUmWert: false);
+					aktWagen.myLokScript.ersterWagenAngehaengt(aktWagen.gameObject, false);
 				}
 				else
 				{
-					aktWagen.myLokScript.letzterWagenAngehaengt(aktWagen.gameObject, bUmWert: false);
+					aktWagen.myLokScript.letzterWagenAngehaengt(aktWagen.gameObject, false);
 				}
 				if (aktWagen.bStehtVorSignal)
 				{
-					aktWagen.myLokScript.BremseSignal(bWert: true);
+					aktWagen.myLokScript.BremseSignal(true);
 				}
 				// Set after the end car is registered, so the later Kollision callbacks skip a
 				// second WagenAngehaengt for the same attachment.
@@ -2320,15 +2320,15 @@ public class Wagen : MonoBehaviour
 				}
 				if (bPufferHerkunftVorneLok)
 				{
-					aktWagen.myLokScript.ersterWagenAngehaengt(aktWagen.gameObject, bUmWert: false);
+					aktWagen.myLokScript.ersterWagenAngehaengt(aktWagen.gameObject, false);
 				}
 				else
 				{
-					aktWagen.myLokScript.letzterWagenAngehaengt(aktWagen.gameObject, bUmWert: false);
+					aktWagen.myLokScript.letzterWagenAngehaengt(aktWagen.gameObject, false);
 				}
 				if (aktWagen.bStehtVorSignal)
 				{
-					aktWagen.myLokScript.BremseSignal(bWert: true);
+					aktWagen.myLokScript.BremseSignal(true);
 				}
 				bSperreAnhaengen = true;
 			}
