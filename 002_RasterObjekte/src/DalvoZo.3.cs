@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.AI;
 using RasterObjekte;
 using UnityEngine.SceneManagement;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using RasterObjekte;
-using UnityEngine.AI;
 using System;
 using UnityEngine.SceneManagement;
 

@@ -4,7 +4,6 @@ namespace RasterObjekte
     using System.Collections;
     using System.Collections.Generic;
     using UnityEngine;
-    using UnityEngine.AI;
     using UnityEngine.Events;
     using UnityEngine.EventSystems;
     using UnityEngine.UI;
