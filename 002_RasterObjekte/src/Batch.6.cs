@@ -223,7 +223,7 @@ public partial class Batch : MonoBehaviour
         // Any sub step carrying a known material is repainted first. The type-specific branches
         // below still run afterwards for the same sub step.
         matTyp myMat = getParameterMaterial(mySub);   //Sonderfall: Deleted hier wird myMat nicht verwendet
-        if (myMat != matTyp.unknown)    
+        if (myMat != matTyp.none)    
         {
             // iDalt is changed for the lookups below and is restored only on the MatScript path.
             int iDaltSave = iDalt;

@@ -33,7 +33,7 @@ public partial class Batch : MonoBehaviour
         bBemalt = false;
         IdCopyAct = 0;
          matTyp matTypTmp = getParameterMaterial(xElementCopy);
-         if (matTypTmp != matTyp.non)
+         if (matTypTmp != matTyp.none)
         {
             IdOriMalen = getAttributInt("ID");
            

@@ -400,7 +400,7 @@ public class Bombe : MonoBehaviour
             }
             else
             {
-                if (myBatchScript.getParameterBombenTyp() != bombenTyp.undef)
+                if (myBatchScript.getParameterBombenTyp() != bombenTyp.none)
                 {
                     myLastEventUebergeben.myDatensatz.myEventdatensatz.myBombendatensatz.myTyp = myTyp;
                 }
@@ -493,7 +493,7 @@ public class Bombe : MonoBehaviour
                     myLastEventUebergeben.myDatensatz.myEventdatensatz.myBombendatensatz.pos = transform.position;
                 }
                 myTyp = myBatchScript.getParameterBombenTyp();
-                if (myTyp != bombenTyp.undef)
+                if (myTyp != bombenTyp.none)
                 {
                     myLastEventUebergeben.myDatensatz.myEventdatensatz.myBombendatensatz.myTyp = myTyp;
                 }

@@ -52,7 +52,7 @@ public partial class DalvoZo : MonoBehaviour
         OnButtonMakeDachPressed(bBatch, false, Vector3.zero, null);
     }
 
-    public void OnButtonMakeDachPressed(bool bBatch, bool bCopy, Vector3 pDiffKop, GameObject myBauplatteU)
+    public void OnButtonMakeDachPressed(bool bBatch, bool bCopy, Vector3 pDiffKop, GameObject myBauplatteU = null)
     {
         // Batch calls can arrive before the scene references are set, so they are fetched by name
         // on first use.

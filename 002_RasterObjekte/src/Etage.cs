@@ -1248,7 +1248,6 @@ public class Etage : MonoBehaviour
 						myBatchScript.storeIDscript (myLampeKop.gameObject, iDLampe,iStore);
 						myiDscript.iDobs = 0;
 						myBatchScript.addParameter ("IdOri2", myLampe.GetComponent<iDscript> ().iD);
-						kopierschrittEtage schrittEtage;
 						schrittEtage = new kopierschrittEtage ();
 						// kopierZaehler is raised before it is stored, so every copied object gets
 						// its own step number, in the same order as on the first copy; a replayed

@@ -1158,7 +1158,7 @@ public class Haus : MonoBehaviour
 			return;
 		}
 		myHausTemp.name = "HausTemp";
-        int actGruppe = myInactiveScript.GetActGruppe();
+        GameObject actGruppe = myInactiveScript.GetActGruppe();
         Haus1 myHaus1 = myVorlagen.transform.Find("Haeuser/Haus1").gameObject.GetComponent<Haus1>();
 		GameObject myGameBasis;
 		if (myHausTemp.transform.Find("Fundament").GetChild(0).name.Contains("Container"))

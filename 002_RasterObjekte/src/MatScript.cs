@@ -36,12 +36,12 @@ public class MatScript : MonoBehaviour
 
 
     /// <summary>
-    /// Applies startMatTyp to the renderer; does nothing for keinMatTyp or when the object has no
+    /// Applies startMatTyp to the renderer; does nothing for matTyp.none or when the object has no
     /// Renderer.
     /// </summary>
     public void persistMat()
     {
-        if (startMatTyp == matTyp.keinMatTyp)
+        if (startMatTyp == matTyp.none)
         {
             //	default
             return;
@@ -65,7 +65,7 @@ public class MatScript : MonoBehaviour
 
     public Material getMaterial(matTyp myMatTyp)
     {
-        if (myMatTyp == matTyp.keinMatTyp)
+        if (myMatTyp == matTyp.none)
         {
             return null;
 
@@ -148,7 +148,7 @@ public class MatScript : MonoBehaviour
 
 
     /// <summary>
-    /// Same lookup as getMat without the keinMatTyp check; keinMatTyp falls to default and returns
+    /// Same lookup as getMat without the none check; none falls to default and returns
     /// null.
     /// </summary>
     public Material getMatX(matTyp myMatTyp)
@@ -226,7 +226,7 @@ public class MatScript : MonoBehaviour
     /// </summary>
     public matTyp getMatAct()
     {
-        if (myMatTypAct == matTyp.keinMatTyp)
+        if (myMatTypAct == matTyp.none)
         {
             return startMatTyp;
         }
@@ -239,7 +239,7 @@ public class MatScript : MonoBehaviour
 
     public void ChangeMaterial(matTyp myMatTyp)
     {
-        if (myMatTyp == matTyp.keinMatTyp)
+        if (myMatTyp == matTyp.none)
         {
             return;
 
@@ -271,7 +271,7 @@ public class MatScript : MonoBehaviour
     /// </summary>
     public void ChangeMaterialTemp(matTyp myMatTyp)
     {
-        if (myMatTyp == matTyp.keinMatTyp)
+        if (myMatTyp == matTyp.none)
         {
             return;
 

@@ -326,7 +326,7 @@ namespace RasterObjekte
         }
 
         public bool alignMeWuerfelR(ref Transform myTransform, bool geRastert, out bool rasterGefunden,
-            int mRaster, bool halbRaster, bool wKorr, out GameObject gameFound, bool bIsInHaus)
+            int mRaster, bool halbRaster, bool wKorr, out GameObject gameFound, bool bIsInHaus = false)
         {
             // Ausrichten an Umgebung sowie Raster
 

@@ -25,7 +25,7 @@ namespace RasterObjekte {
             int folgeSchienenNummer = 0;
             bool abbruch = false;
             Vector3 posAktEnde = Vector3.negativeInfinity;
-            float winkelAktEnde = Mathf.NaN;
+            float winkelAktEnde = float.NaN;
             while (!gefunden) {
                 if (count >= maxCount) {
                     myScript.MessageBox("10000 bei suche Strangende erreicht. Abbruch.");
