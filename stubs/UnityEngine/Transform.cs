@@ -180,6 +180,15 @@ namespace UnityEngine
         {
             if (n == null) return null;
             Transform cur = this;
+            // a leading '/' searches from the scene roots, like Unity
+            if (n.StartsWith("/"))
+            {
+                string[] p = n.Substring(1).Split(new[] { '/' }, 2);
+                cur = null;
+                foreach (GameObject r in Engine.Roots()) if (r.name == p[0]) { cur = r.transform; break; }
+                if (cur == null) return null;
+                n = p.Length > 1 ? p[1] : "";
+            }
             foreach (string part in n.Split('/'))
             {
                 if (part.Length == 0) continue;
