@@ -22,31 +22,50 @@ namespace UnityStub
 
         // ---------------------------------------------------------------- registry
 
+        // Removals only leave the sets; the lists drop them on their next use.
+        static bool collidersDirty, bodiesDirty;
+
         public static void AddCollider(Collider c)
         {
+            Compact();
             if (colliderSet.Add(c)) colliders.Add(c);
         }
 
         public static void RemoveCollider(Collider c)
         {
-            if (colliderSet.Remove(c)) colliders.Remove(c);
+            if (colliderSet.Remove(c)) collidersDirty = true;
         }
 
         public static void AddBody(Rigidbody b)
         {
+            Compact();
             if (bodySet.Add(b)) bodies.Add(b);
         }
 
         public static void RemoveBody(Rigidbody b)
         {
-            if (bodySet.Remove(b)) bodies.Remove(b);
+            if (bodySet.Remove(b)) bodiesDirty = true;
+        }
+
+        static void Compact()
+        {
+            if (collidersDirty)
+            {
+                colliders.RemoveAll(c => !colliderSet.Contains(c));
+                collidersDirty = false;
+            }
+            if (bodiesDirty)
+            {
+                bodies.RemoveAll(b => !bodySet.Contains(b));
+                bodiesDirty = false;
+            }
         }
 
         /// <summary>Forgets every collider, body, ignored pair and contact (a scene load).</summary>
         public static void Clear()
         {
-            colliders.Clear(); colliderSet.Clear();
-            bodies.Clear(); bodySet.Clear();
+            colliders.Clear(); colliderSet.Clear(); collidersDirty = false;
+            bodies.Clear(); bodySet.Clear(); bodiesDirty = false;
             ignored.Clear();
             contacts.Clear();
         }
@@ -68,6 +87,7 @@ namespace UnityStub
 
         static List<Collider> LiveColliders()
         {
+            Compact();
             List<Collider> list = new List<Collider>(colliders.Count);
             foreach (Collider c in colliders)
                 if (IsLive(c)) list.Add(c);
@@ -257,6 +277,14 @@ namespace UnityStub
         /// </summary>
         public static List<RaycastHit> SweepBody(Rigidbody body, Vector3 direction, float maxDistance, QueryTriggerInteraction q, bool immovableOnly, bool nearestOnly)
         {
+            bool embedded;
+            return SweepBody(body, direction, maxDistance, q, immovableOnly, nearestOnly, out embedded);
+        }
+
+        /// <summary>embedded: the body already overlaps one of the colliders looked at.</summary>
+        static List<RaycastHit> SweepBody(Rigidbody body, Vector3 direction, float maxDistance, QueryTriggerInteraction q, bool immovableOnly, bool nearestOnly, out bool embedded)
+        {
+            embedded = false;
             List<RaycastHit> hits = new List<RaycastHit>();
             if (direction.sqrMagnitude < 1e-12f || maxDistance < 0f || float.IsNaN(maxDistance) || !body || body.gameObject == null) return hits;
             Vector3 dir = direction.normalized;
@@ -290,7 +318,9 @@ namespace UnityStub
                     if (ignored.Count > 0 && ignored.Contains(Key(own[i], c))) continue;
                     float t;
                     Vector3 n, p;
-                    if (PhysicsShape.Sweep(shapes[i], dir, maxDistance, s, immovableOnly, out t, out n, out p) != 1) continue;
+                    int r = PhysicsShape.Sweep(shapes[i], dir, maxDistance, s, immovableOnly, out t, out n, out p);
+                    if (r == 2) embedded = true;
+                    if (r != 1) continue;
                     RaycastHit prev;
                     if (best.TryGetValue(c, out prev))
                     {
@@ -333,6 +363,7 @@ namespace UnityStub
         public static void Step(float dt)
         {
             if (dt <= 0f) return;
+            Compact();
             foreach (Rigidbody body in bodies.ToArray())
             {
                 if (!IsLive(body)) continue;
@@ -395,10 +426,18 @@ namespace UnityStub
                 float angle = w.magnitude * dt * Mathf.Rad2Deg;
                 t.rotation = Quaternion.AngleAxis(angle, w.normalized) * t.rotation;
             }
-            // velocities set without waking (the body is awake here)
             body.velocity = v;
             body.angularVelocity = w;
+            // as Unity: a body that stays calm for a while falls asleep
+            if (0.5f * (v.sqrMagnitude + w.sqrMagnitude) < body.sleepThreshold)
+            {
+                if (++body.calmSteps >= StepsToSleep) body.Sleep();
+            }
+            else body.calmSteps = 0;
         }
+
+        /// <summary>Fixed steps (of 0.02 s) a calm body takes to fall asleep.</summary>
+        const int StepsToSleep = 20;
 
         static float InvOr0(float x) { return x > 1e-9f ? 1f / x : 0f; }
 
@@ -420,15 +459,29 @@ namespace UnityStub
             body.pendingAngularVelocityChange = Vector3.zero;
         }
 
-        /// <summary>Moves the body by move, stopping at immovable colliders and sliding along them; returns the velocity left.</summary>
+        /// <summary>
+        /// Moves the body by move, stopping at immovable colliders and sliding along them; returns the velocity left.
+        /// A body already sunk into an immovable collider sinks no further along gravity (it may still move across or up).
+        /// </summary>
         static Vector3 MoveWithStops(Rigidbody body, Transform t, Vector3 v, Vector3 move)
         {
-            for (int iter = 0; iter < 3; iter++)
+            Vector3 down = Physics.gravity.sqrMagnitude > 0f ? Physics.gravity.normalized : Vector3.down;
+            bool unsunk = false;
+            for (int iter = 0; iter < 4; iter++)
             {
                 float dist = move.magnitude;
                 if (dist < 1e-7f) break;
                 Vector3 dir = move / dist;
-                List<RaycastHit> hit = SweepBody(body, dir, dist, QueryTriggerInteraction.Ignore, true, true);
+                bool embedded;
+                List<RaycastHit> hit = SweepBody(body, dir, dist, QueryTriggerInteraction.Ignore, true, true, out embedded);
+                if (embedded && !unsunk && Vector3.Dot(move, down) > 0f)
+                {
+                    unsunk = true;
+                    move -= down * Vector3.Dot(move, down);
+                    float vd = Vector3.Dot(v, down);
+                    if (vd > 0f) v -= down * vd;
+                    continue;
+                }
                 if (hit.Count == 0)
                 {
                     t.position += move;
@@ -529,16 +582,40 @@ namespace UnityStub
             {
                 ContactState old;
                 bool had = before.TryGetValue(kv.Key, out old) && old.trigger == kv.Value.trigger;
+                // a sleeping body touched anew by a moving one wakes up
+                if (!had && !kv.Value.trigger) WakeByContact(kv.Value);
                 Notify(kv.Value, had ? 1 : 0);
             }
             foreach (var kv in before)
             {
                 ContactState cur;
                 if (now.TryGetValue(kv.Key, out cur) && cur.trigger == kv.Value.trigger) continue;
+                // a sleeping body that loses a contact (its support moved or went) wakes up
+                if (!kv.Value.trigger)
+                {
+                    Wake(kv.Value.bodyA);
+                    Wake(kv.Value.bodyB);
+                }
                 // as Unity: no exit message for a collider that was destroyed, disabled or deactivated
                 if (!IsLive(kv.Value.a) || !IsLive(kv.Value.b)) continue;
                 Notify(kv.Value, 2);
             }
+        }
+
+        static void Wake(Rigidbody body)
+        {
+            if (body != null && body && !body.isKinematic && body.IsSleeping()) body.WakeUp();
+        }
+
+        static bool Moving(Rigidbody body)
+        {
+            return body != null && !body.isKinematic && !body.IsSleeping() && body.stepVelocity.sqrMagnitude > 1e-6f;
+        }
+
+        static void WakeByContact(ContactState st)
+        {
+            if (Moving(st.bodyA)) Wake(st.bodyB);
+            if (Moving(st.bodyB)) Wake(st.bodyA);
         }
 
         static void Swap(ref float x, ref float y) { float t = x; x = y; y = t; }
