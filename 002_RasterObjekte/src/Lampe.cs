@@ -22,7 +22,7 @@ public class Lampe : MonoBehaviour
     public bool bCopy;
     public int IdOri;
     public float hoehe;
-    public bool bOn = true;
+    private bool bOn = true;
 
     private bool isAngelaufen = false;
     private Inaktiv myInactiveScript;
@@ -485,7 +485,7 @@ public class Lampe : MonoBehaviour
     /// Finishes a new or changed event into its record and the batch ("Evt" step), then puts the
     /// lamp back into its state from before; without an event it records the lamp's own changes.
     /// </summary>
-    public void OnButtonMenueSchliessenPressed(bool bBatch)
+    private void OnButtonMenueSchliessenPressed(bool bBatch)
     {
         if (bCreateEventRunning || bChangeEventRunning)
         {
@@ -702,7 +702,7 @@ public class Lampe : MonoBehaviour
     /// Order matters: the batch entry is removed while the id component still exists, links are
     /// cleared before the object is destroyed.
     /// </summary>
-    public void OnButtonDeletePressed()
+    private void OnButtonDeletePressed()
     {
         iDscript myIdS = gameObject.GetComponent<iDscript>();
         if (myIdS != null)
