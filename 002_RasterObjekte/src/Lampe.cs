@@ -168,13 +168,23 @@ public class Lampe : MonoBehaviour
                 lightOff();
                 break;
             case StModus.sporadisch:
-                StartCoroutine(mySporadic());
+                // Bauplatte starts a new lamp by hand while it is still inactive; the flicker
+                // then begins in OnEnable.
+                if (gameObject.activeInHierarchy) StartCoroutine(mySporadic());
                 break;
             case StModus.an:
             case StModus.none:
             case StModus.keine:
                 lightOn();
                 break;
+        }
+    }
+
+    void OnEnable()
+    {
+        if (isAngelaufen && myModus == StModus.sporadisch)
+        {
+            StartCoroutine(mySporadic());
         }
     }
 
@@ -619,7 +629,7 @@ public class Lampe : MonoBehaviour
         if (myToggleSporadisch != null) myToggleSporadisch.onValueChanged.AddListener(delegate (bool b) { if (b) modusSetzen(StModus.sporadisch); });
         if (myToggleDaemmerung != null) myToggleDaemmerung.onValueChanged.AddListener(delegate (bool b) { if (b) modusSetzen(StModus.Daemmerung); });
         if (myToggleBewegung != null) myToggleBewegung.onValueChanged.AddListener(delegate (bool b) { if (b) modusSetzen(StModus.Bewegungsmelder); });
-        if (myButtonLampeObjektG != null)
+        if (myButtonLampeObjektG != null && gameObject.activeInHierarchy)
         {
             StartCoroutine(setPos());
         }
