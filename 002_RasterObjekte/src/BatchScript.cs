@@ -6,9 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Xml;
 using System.Xml.Linq;
-using StructrVar;
 using System.Linq;
-using static Main;
 using RasterObjekte;
 using UnityEngine.Networking;
 
@@ -35,7 +33,7 @@ public partial class Batch : MonoBehaviour
         bBemalt = false;
         IdCopyAct = 0;
          matTyp matTypTmp = getParameterMaterial(xElementCopy);
-         if (matTypTmp != matTyp.non)
+         if (matTypTmp != matTyp.none)
         {
             IdOriMalen = getAttributInt("ID");
            

@@ -4,8 +4,6 @@ using System.Diagnostics;
 using System;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.AI;
-using Data.Base;
 using RasterObjekte;
 using UnityEngine.SceneManagement;
 

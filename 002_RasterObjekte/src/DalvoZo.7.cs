@@ -52,7 +52,7 @@ public partial class DalvoZo : MonoBehaviour
         OnButtonMakeDachPressed(bBatch, false, Vector3.zero, null);
     }
 
-    public void OnButtonMakeDachPressed(bool bBatch, bool bCopy, Vector3 pDiffKop, GameObject myBauplatteU)
+    public void OnButtonMakeDachPressed(bool bBatch, bool bCopy, Vector3 pDiffKop, GameObject myBauplatteU = null)
     {
         // Batch calls can arrive before the scene references are set, so they are fetched by name
         // on first use.
@@ -580,7 +580,7 @@ public partial class DalvoZo : MonoBehaviour
         // Velocity speichern, auf 0 setzen
         try
         {
-            if (myInactiveScript.eSpielstatus == Inaktiv.enSpielstatus.laufend)
+            if (myInactiveScript.eSpielstatus == spStatus.Fliegen)
             {
                 autopilot.saveVelocity();
             }
@@ -594,7 +594,7 @@ public partial class DalvoZo : MonoBehaviour
             myInactiveScript = myInactive.GetComponent<Inaktiv>();
             autopilot = Oberflieger.GetComponent<Autopilot>();
             //          Prüfung myInactiveScript.eSpielstatus
-            if (myInactiveScript.eSpielstatus == Inaktiv.enSpielstatus.laufend)
+            if (myInactiveScript.eSpielstatus == spStatus.Fliegen)
             {
                 autopilot.saveVelocity();
             }

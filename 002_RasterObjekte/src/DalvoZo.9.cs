@@ -2,12 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Excavator;
 using RasterObjekte;
-using UnityEngine.AI;
 using System;
 using UnityEngine.SceneManagement;
-using static UnityEngine.GraphicsBuffer;
 
 public partial class DalvoZo : MonoBehaviour
 {
@@ -353,7 +350,7 @@ public partial class DalvoZo : MonoBehaviour
      * wenn nicht dann nehme 90° Schritte.
      * Typischerweise sollte bei der Schiene nur 45° Schritte zulässig sein, bei Wand und Häuser immer 45° Schritte
      */
-    public bool getRotation(GameObject myGame, bool b45, bool bNull)
+    public bool getRotation(GameObject myGame, bool b45 = false, bool bNull = false)
     {
         // An object with no parent gets the standard rotation.
         if (myGame.transform.parent == null) return true;

@@ -3,9 +3,7 @@ namespace RasterObjekte
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using UIFramework;
     using UnityEngine;
-    using UnityEngine.AI;
     using UnityEngine.Events;
     using UnityEngine.EventSystems;
     using UnityEngine.UI;
