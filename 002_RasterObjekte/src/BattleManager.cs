@@ -556,12 +556,12 @@ public class BattleManager : MonoBehaviour, IWindow
             foreach (var item in leftTeam.placementPoints)
             {
                 item.gameObject.SetActive(true);
-                item.unitOnBattleboard?.SetMode(UnitOnBattleboard.Mode.show);
+                item.unitOnBattleboard?.SetMode(E_PlaceUnitMode.FightSelection);
             }
             foreach (var item in rightTeam.placementPoints)
             {
                 item.gameObject.SetActive(true);
-                item.unitOnBattleboard?.SetMode(UnitOnBattleboard.Mode.show);
+                item.unitOnBattleboard?.SetMode(E_PlaceUnitMode.FightSelection);
             }
             leftTeam.currentActionPointsText.gameObject.SetActive(true);
             rightTeam.currentActionPointsText.gameObject.SetActive(true);

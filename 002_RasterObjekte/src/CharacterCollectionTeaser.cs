@@ -1,5 +1,4 @@
 using UnityEngine;
-using Va;
 using TMPro;
 using UnityEngine.UI;
 

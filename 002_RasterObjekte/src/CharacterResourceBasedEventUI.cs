@@ -38,7 +38,7 @@ public class CharacterResourceBasedEventUI : MonoBehaviour
 
         // Any leader other than None means the hero went to a rival, shown in red with that
         // leader's name.
-        if (eventInfo.LatestOccurrenceReport.benefitedleader != Leader.None)
+        if (eventInfo.LatestOccurrenceReport.benefitedleader != E_Leader.None)
         {
             resultHintText.color = Color.red;
             resultHintText.text = new LocalizedString("UI", "A character joins another leader!")

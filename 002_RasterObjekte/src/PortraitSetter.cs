@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Va;
 using TMPro;
 using Slider = UnityEngine.UI.Slider;
 

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Outdated.Actions;
+using Outdated.Characters;
 using UnityEngine;
 
 /// <summary>

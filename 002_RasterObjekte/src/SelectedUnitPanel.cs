@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Va;
 using TMPro;
 
 public class SelectedUnitPanel : MonoBehaviour

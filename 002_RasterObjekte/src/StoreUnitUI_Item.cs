@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Va;
 
 public class StoreUnitUI_Item : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Va;
 using TMPro;
 using System.Security;
 using UnityEngine.Playables;

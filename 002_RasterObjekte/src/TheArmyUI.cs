@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using static ArmyUnitUI_Item;
-using Video;
 using System.Collections.Generic;
 using UnityEngine.Events;
 

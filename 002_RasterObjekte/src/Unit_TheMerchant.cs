@@ -56,11 +56,11 @@ public class Unit_TheMerchant : Unit
 
 				battleManager.GetCurrentUnit().ShowEffectText("+" + gold.ToString() + " " +
 															new UnityEngine.Localization.LocalizedString("Names_and_Terms", "Gold").GetLocalizedString(),
-															Color.yellow, UnitOnBattleboard.E_Corner.middle);
+															Color.yellow, E_Corner.middle);
 
 				target.ShowEffectText("-" + gold.ToString() + " " +
 															new UnityEngine.Localization.LocalizedString("Names_and_Terms", "Gold").GetLocalizedString(),
-															Color.red, UnitOnBattleboard.E_Corner.middle);
+															Color.red, E_Corner.middle);
 			}
 			else
 			{

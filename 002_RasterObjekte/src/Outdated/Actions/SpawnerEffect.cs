@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Outdated.Ability;
 using UnityEngine;
 
 namespace Outdated.Actions

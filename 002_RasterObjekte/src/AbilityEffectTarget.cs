@@ -1,0 +1,9 @@
+public enum AbilityEffectTarget
+{
+    SelectedAbilityTarget,
+    Caster,
+    AllAllies,
+    RandomAllies,
+    AllEnemies,
+    RandomEnemies,
+}

@@ -1,0 +1,6 @@
+public enum CharacterRegionAssignment
+{
+    Governor,
+    Searcher,
+    Hospital,
+}

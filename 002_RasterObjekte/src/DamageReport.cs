@@ -1,0 +1,6 @@
+public class DamageReport
+{
+    public float factialDamageRecieved;
+    public bool hasDied;
+    public bool healthHasBeenLost;
+}

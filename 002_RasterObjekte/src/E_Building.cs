@@ -1,0 +1,6 @@
+public enum E_Building
+{
+    None,
+    BonusProduction,
+    CentralRegion,
+}

@@ -1,0 +1,9 @@
+public enum E_Corner
+{
+    random,
+    middle,
+    middleLeft,
+    topLeft,
+    bottomLeft,
+    topRight,
+}

@@ -1,0 +1,8 @@
+public enum E_Leader
+{
+    None,
+    Player,
+    TheCollector,
+    TheConqueror,
+    TheUniter,
+}

@@ -1,0 +1,6 @@
+public enum E_Resource
+{
+    Gold,
+    VictoryPoints,
+    Nothing,
+}

@@ -1,0 +1,6 @@
+public enum E_UnitClassification
+{
+    Unit,
+    Hero,
+    Leader,
+}

@@ -1,0 +1,4 @@
+public interface IGameIdProvider
+{
+    GameId Id { get; }
+}

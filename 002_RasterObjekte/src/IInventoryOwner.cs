@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks what can hold an Inventory: a Unit or a Country.
+/// </summary>
+public interface IInventoryOwner
+{
+}

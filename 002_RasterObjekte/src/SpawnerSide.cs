@@ -1,0 +1,5 @@
+public enum SpawnerSide
+{
+    Own,
+    Enemy,
+}
