@@ -1,4 +1,3 @@
-using Rowlan.DeckCard;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Localization;

@@ -1,4 +1,3 @@
-using Rowlan.DeckCard;
 using UnityEngine;
 using UnityEngine.Localization;
 using UnityEngine.Localization.SmartFormat.PersistentVariables;

@@ -1,4 +1,3 @@
-using DanielLochner.Assets.SimpleScrollSnap;
 using System;
 using System.Collections.Generic;
 using System.Linq;

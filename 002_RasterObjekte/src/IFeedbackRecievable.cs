@@ -36,7 +36,7 @@ public interface IFeedbackRecievable
         }
     }
 
-    public static void SendFeedback<T>(T eventData) where T : Event
+    public static void SendFeedback<T>(T eventData) where T : Unity.Services.Analytics.Event
     {
         AnalyticsService.Instance.RecordEvent(eventData);
     }
@@ -44,7 +44,7 @@ public interface IFeedbackRecievable
     /// <summary>
     /// Always saves locally; the analytics event is sent only when dataToSend is given.
     /// </summary>
-    public static void SaveAndSendFeedback<F, T>(F dataToSave, string fileName = "ai-feedback.txt", string separator = "\n;\n", T dataToSend = default) where T : Event
+    public static void SaveAndSendFeedback<F, T>(F dataToSave, string fileName = "ai-feedback.txt", string separator = "\n;\n", T dataToSend = default) where T : Unity.Services.Analytics.Event
     {
         SaveFeedback(dataToSave, fileName, separator);
         if (dataToSend != null)

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DG.Tweening;
-using EAnomalies.Simulation;
-using Localization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

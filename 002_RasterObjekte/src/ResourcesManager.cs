@@ -4,13 +4,6 @@ using UnityEngine;
 
 #region Helper Classes
 [System.Serializable]
-public class enum_string_image<TEnum> where TEnum : System.Enum
-{
-    public TEnum enumVariable;
-    public string stringVariable;
-    public Sprite spriteVariable;
-}
-[System.Serializable]
 public class enum_localizedString<TEnum> where TEnum : System.Enum
 {
     public TEnum enumVariable;

@@ -8,7 +8,6 @@ using UnityEngine.Networking;
 using Newtonsoft.Json.Linq;
 using UnityEngine.Localization.Settings;
 using UnityEngine.Localization;
-using UnityEngine.ResourceManagement.AsyncOperations;
 using Object = UnityEngine.Object;
 using System;
 
