@@ -119,9 +119,8 @@ public class CharacterItemEffect
 
     public void Deactivate(Unit character)
     {
-        // Unlike Activate, there is no CanApplyTo check, so the satisfaction bonus is subtracted
-        // even if the unit no longer passes the constraints.
-        if (character == null) return;
+        // The same CanApplyTo check as Activate, so only a bonus that was added is taken back.
+        if (character == null || !CanApplyTo(character)) return;
         character.SatisfactionLevel -= satisfactionLevelBonusOnActivation;
         character.CurrentDefPoints = Mathf.Clamp(character.CurrentDefPoints, 0, character.MaxDefPoints);
         character.CurrentDeaths = Mathf.Clamp(character.CurrentDeaths, 0, character.MaxHealthPoints);

@@ -35,9 +35,9 @@ public class CharacterResourceBasedEventUI : MonoBehaviour
         ResourcesManager resMan = ResourcesManager.Instance;
         UnitInfo hero = resMan.GetUnitInfo(eventInfo.HeroInQuestion);
 
-        // Any leader other than None means the hero went to a rival, shown in red with that
+        // Any leader other than the player means the hero went to a rival, shown in red with that
         // leader's name.
-        if (eventInfo.LatestOccurrenceReport.benefitedleader != Leader.None)
+        if (eventInfo.LatestOccurrenceReport.benefitedleader != E_Leader.Player)
         {
             resultHintText.color = Color.red;
             resultHintText.text = new LocalizedString("UI", "A character joins another leader!")

@@ -38,8 +38,8 @@ public class FancyButtonEffect : MonoBehaviour, IPointerEnterHandler, IPointerEx
         isHovered = true;
         UpdateCenter();
 
-        // Unlike the exit and move handlers, this line has no null check on backgroundImage.
-        backgroundImage.gameObject.SetActive(true);
+        // Guarded like the exit and move handlers, so a button without a background still works.
+        if (backgroundImage != null) backgroundImage.gameObject.SetActive(true);
     }
 
     public void OnPointerExit(PointerEventData eventData)

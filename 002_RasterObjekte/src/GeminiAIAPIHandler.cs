@@ -96,9 +96,8 @@ public class GeminiAIAPIHandler : AIAPIHandler
             // На всякий случай чистим "[" и "]", если есть
             if (answer.StartsWith("[") && answer.EndsWith("]"))
             {
-                // Trim removes every leading and trailing bracket, so a JSON array becomes its
-                // bare item list.
-                answer = answer.Trim('[').Trim(']');
+                // Only the outer pair is removed, so brackets inside the object stay.
+                answer = answer.Substring(1, answer.Length - 2);
             }
 
             answerRecieved(false, answer);

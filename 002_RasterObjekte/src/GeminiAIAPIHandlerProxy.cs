@@ -84,8 +84,8 @@ public class GeminiAIAPIHandlerProxy : AIAPIHandler
             // На всякий случай чистим "[" и "]", если есть
             if (answer.StartsWith("[") && answer.EndsWith("]"))
             {
-                // Every leading and trailing bracket is removed, not just one pair.
-                answer = answer.Trim('[').Trim(']');
+                // Only the outer pair is removed, so brackets inside the object stay.
+                answer = answer.Substring(1, answer.Length - 2);
             }
 
             answerRecieved(false, answer);

@@ -68,8 +68,8 @@ public class OpenAILikeAPIHandler : AIAPIHandler
         };
         req.SetRequestHeader("Content-Type", "application/json");
         // The header is sent even though IsAPIKeySet always reports true, so an empty key yields
-        // "Bearer " with nothing after it.
-        req.SetRequestHeader("Authorization", "Bearer " + apiKey);
+        // "Bearer " with nothing after it. ApiKey also finds a key kept out of the save.
+        req.SetRequestHeader("Authorization", "Bearer " + ApiKey);
 
         yield return req.SendWebRequest();
 
@@ -83,9 +83,9 @@ public class OpenAILikeAPIHandler : AIAPIHandler
             yield break;
         }
         
-        // If the body is not a JSON object, JObject.Parse throws here and the callback is never
-        // invoked.
-        string generatedText = ExtractOpenAIText(req.downloadHandler.text);
+        // If the body is not a JSON object, the text stays null and the error callback below runs.
+        string generatedText = null;
+        try { generatedText = ExtractOpenAIText(req.downloadHandler.text); } catch (JsonException) { }
         // =========================================================================
         // START: REASONING MODEL FILTER LOGIC
         // This detects models like gpt-oss:20b that output their thoughts in the

@@ -43,8 +43,7 @@ public class RandomRegionHeroEvent : IngameEvent
         }
 
         RandomRegionHeroEventState state = GetOrCreateState();
-        // A regionId below zero means no free region was found when the state was created; the
-        // event then never occurs, because the state is reused and no new pick is made.
+        // A regionId below zero means no free region was found yet; the next check picks again.
         if (state == null || state.regionId < 0)
             return false;
 
@@ -72,7 +71,11 @@ public class RandomRegionHeroEvent : IngameEvent
             .OfType<RandomRegionHeroEventState>()
             .FirstOrDefault(item => item.eventId == EventId);
         if (state != null)
+        {
+            // A state made while no region was free picks again, so the event can still happen.
+            if (state.regionId < 0) state.regionId = FindRegion();
             return state;
+        }
 
         state = new RandomRegionHeroEventState
         {

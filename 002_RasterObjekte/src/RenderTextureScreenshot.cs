@@ -28,6 +28,8 @@ public class RenderTextureScreenshot : MonoBehaviour
         RenderTexture renderTexture = new RenderTexture(width, height, 24);
 
         // Назначаем RenderTexture в качестве целевой текстуры для камеры
+        RenderTexture previousTargetTexture = targetCamera.targetTexture;
+        bool cameraWasEnabled = targetCamera.enabled;
         targetCamera.targetTexture = renderTexture;
 
         // Camera.Render still draws a disabled camera, so the capture comes from the explicit call
@@ -51,6 +53,9 @@ public class RenderTextureScreenshot : MonoBehaviour
 
         // Сбрасываем активную RenderTexture
         RenderTexture.active = null;
+        // The camera gets its own target and state back before the render texture is destroyed.
+        targetCamera.targetTexture = previousTargetTexture;
+        targetCamera.enabled = cameraWasEnabled;
 
         // Удаляем временную RenderTexture
         Destroy(renderTexture);

@@ -40,8 +40,9 @@ public class SimpleMusicTrack : MusicTrack
         // Repeated stop calls do not restart the fade or replay the stinger.
         if (fadeOutCoroutine != null) return;
 
-        // Cancels only coroutines, not the pending Invoke callback.
+        // The pending end callback is cancelled too, so a stopped track never starts the next one.
         StopAllCoroutines();
+        CancelInvoke("MusicTrackEnded");
         PlayEndStinger();
         fadeOutCoroutine = StartCoroutine(FadeOutAndStop(currentAudioSource, fadeDuration));
     }

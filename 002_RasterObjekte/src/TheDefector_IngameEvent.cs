@@ -37,9 +37,9 @@ public class TheDefector_IngameEvent : IngameEvent
             Debug.LogWarning("Пособник погиб и не может дезертировать");
             return false;
         }
-        // The relationship list is filtered in place, so after RemoveAll it holds only wars; the
-        // list may belong to the session, in which case the session's data changes too.
-        List<Relationship> empireRelationships = GameManager.Instance.gameSession.FindCountryRelationships((int)E_Country.TheWarTribe);
+        // A copy of the relationship list is filtered, so after RemoveAll it holds only wars and
+        // the session's own data stays whole.
+        List<Relationship> empireRelationships = new List<Relationship>(GameManager.Instance.gameSession.FindCountryRelationships((int)E_Country.TheWarTribe));
         List<Relationship> countriesAtPeace = new List<Relationship>();
         for (int i = 0; i < empireRelationships.Count; i++)
         {

@@ -23,9 +23,10 @@ public abstract class TooltipTriggerBase : MonoBehaviour, IPointerEnterHandler, 
 
     void AbortTooltip()
     {
-        // StopAllCoroutines does not cancel Invoke; the stillWaitingForTooltip flag is what stops
-        // a late ReadyToShow.
+        // StopAllCoroutines does not cancel Invoke, so the pending ReadyToShow is cancelled too;
+        // a quick leave and re-enter then waits the full delay again.
         StopAllCoroutines();
+        CancelInvoke("ReadyToShow");
         stillWaitingForTooltip = false;
         Tooltip.Hide();
     }
