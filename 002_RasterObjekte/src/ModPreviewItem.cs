@@ -56,7 +56,7 @@ public class ModPreviewItem : MonoBehaviour
         {
             // With an error tooltip present the toggle is hidden entirely, not just disabled.
             activateModToggle.gameObject.SetActive(false);
-            errorIconTooltip.InitializeRaw($"<color=red><b>{discoveredMod.ErrorMessage}</color></b>", modErrorTitle.GetLocalizedString());
+            errorIconTooltip.InitializeRaw($"<color=red><b>{discoveredMod.ErrorMessage}</b></color>", modErrorTitle.GetLocalizedString());
         }
 
         detailsTooltip.Initialize(detailsTitle.GetLocalizedString(), BuildDiscoveredModDetails(discoveredMod));
