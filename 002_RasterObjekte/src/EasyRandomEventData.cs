@@ -1,27 +1,25 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// A country's random AI events: the ones waiting for the player's answer and the answered ones.
+/// A country's random events: those waiting to be shown and those already answered.
 /// </summary>
+[Serializable]
 public class EasyRandomEventData
 {
-    public List<EasyIngameEvent> OccuredEasyRandomEvents = new List<EasyIngameEvent>();
     public List<EasyIngameEvent> PendingEasyRandomEvents = new List<EasyIngameEvent>();
+    public List<EasyIngameEvent> OccuredEasyRandomEvents = new List<EasyIngameEvent>();
 
     /// <summary>
-    /// The fallback event indexes of the answered and the waiting events (AI-generated ones have none),
-    /// so a fallback event is not offered twice.
+    /// Fallback indexes of the answered events; AI-generated events have none and are left out.
     /// </summary>
     public List<int> GetAllOccuredFallbackEventIds()
     {
         List<int> ids = new List<int>();
-        foreach (EasyIngameEvent item in OccuredEasyRandomEvents)
+        for (int i = 0; i < OccuredEasyRandomEvents.Count; i++)
         {
-            if (!item.IsRuntimeAIGenerated) ids.Add(item.FallbackEventIndex);
-        }
-        foreach (EasyIngameEvent item in PendingEasyRandomEvents)
-        {
-            if (!item.IsRuntimeAIGenerated) ids.Add(item.FallbackEventIndex);
+            if (!OccuredEasyRandomEvents[i].IsRuntimeAIGenerated)
+                ids.Add(OccuredEasyRandomEvents[i].FallbackEventIndex);
         }
         return ids;
     }

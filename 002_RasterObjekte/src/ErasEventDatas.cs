@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The session's record of the era events: which have occurred, and the extra state some keep.
+/// The session's era events: who got each event and when, and the extra state some events keep.
 /// </summary>
+[Serializable]
 public class ErasEventDatas
 {
     public List<OccurredErasEventReport> OccurredErasEventReports = new List<OccurredErasEventReport>();
