@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.Localization;
 
 /// <summary>
 /// Runs a game on the map (the scene object "GameManager"): creates the world for a new game or
@@ -42,7 +43,10 @@ public class GameManager : MonoBehaviour
     [SerializeField] private RenderTextureScreenshot screenshotMaker;
     [SerializeField] private ArtifactSearchCompletedWindow artifactSearchCompletedWindowPrefab;
     [SerializeField] private ItemDiscoveryToast itemDiscoveryToast;
-    [SerializeField] private InventoryWindowUI inventoryWindow;
+    [SerializeField] private StandartWindow inventoryWindow;
+    [SerializeField] private InventoryWindowUI inventoryWindowUI;
+    [SerializeField] private InventoryUI characterInventoryUI;
+    [SerializeField] private InventoryUI countryInventoryUI;
     public DistrictUI districtUI;
 
     [Header("New game")]
@@ -201,7 +205,8 @@ public class GameManager : MonoBehaviour
 
     private static string GetCountryName(E_Country countryType)
     {
-        string name = ResourcesManager.Instance != null ? ResourcesManager.Instance.GetCountryInfo(countryType)?.stringVariable : null;
+        LocalizedString localizedName = ResourcesManager.Instance != null ? ResourcesManager.Instance.GetCountryInfo(countryType).localizedString : null;
+        string name = localizedName != null && !localizedName.IsEmpty ? localizedName.GetLocalizedString() : null;
         return string.IsNullOrEmpty(name) ? countryType.ToString() : name;
     }
 
@@ -390,9 +395,9 @@ public class GameManager : MonoBehaviour
             Attack(player, district);
             return;
         }
-        if (districtUI is IWindow window)
+        if (districtUI != null && district.districtInfo.holder == player)
         {
-            window.RegionPressed(district, player);
+            districtUI.Open(district);
         }
     }
 
@@ -509,10 +514,18 @@ public class GameManager : MonoBehaviour
         return country != null ? country.Leader.LeaderName : leaderType.ToString();
     }
 
+    /// <summary>
+    /// Opens the inventory window with the character's items and those of its country (the
+    /// player's country when none is given), each offered to the other.
+    /// </summary>
     public void OpenCharacterInventory(Unit unit, Country country = null)
     {
         if (inventoryWindow == null) return;
-        inventoryWindow.Open(unit, country ?? gameSession.GetSingleplayerPlayerCountry());
+        country ??= gameSession.GetSingleplayerPlayerCountry();
+        if (characterInventoryUI != null) characterInventoryUI.Show(unit, unit.Inventory, country, inventoryWindowUI);
+        if (countryInventoryUI != null) countryInventoryUI.Show(country, country.Inventory, unit, inventoryWindowUI);
+        if (inventoryWindowUI != null) inventoryWindowUI.SelectItem(null);
+        inventoryWindow.Open();
     }
 
     /// <summary>

@@ -64,11 +64,12 @@ public class GameSession
     /// <summary>
     /// The living character of that definition in any country's army, or null.
     /// </summary>
-    public Unit GetCharacter(GameId definitionId)
+    public Unit GetCharacter(GameId? definitionId)
     {
+        if (!definitionId.HasValue) return null;
         foreach (Country country in Countries)
         {
-            Unit unit = country.Army.FindSpecificCharacter(definitionId);
+            Unit unit = country.Army.FindSpecificCharacter(definitionId.Value);
             if (unit != null) return unit;
         }
         return null;
