@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 /// <summary>
 /// Everything a saved game holds: the countries with their leaders and armies, the districts,
@@ -42,8 +43,10 @@ public class GameSession
     public HashSet<string> GameSessionSpecificCodeRedeemptions = new HashSet<string>();
     public ErasEventDatas erasEventDatas = new ErasEventDatas();
 
+    [JsonIgnore]
     public Country GetCurrentCountry => Countries[CurrentCountry];
 
+    [JsonIgnore]
     public IEnumerable<DistrictInfo> DistrictsInfos => Districts;
 
     public Country GetSingleplayerPlayerCountry()

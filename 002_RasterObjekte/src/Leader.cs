@@ -45,17 +45,10 @@ public class Leader
     }
 
     /// <summary>
-    /// The name of the leader's own character.
+    /// The leader's name as the game's texts give it.
     /// </summary>
     [JsonIgnore]
-    public virtual string LeaderName
-    {
-        get
-        {
-            UnitInfo info = ResourcesManager.Instance != null ? ResourcesManager.Instance.GetUnitInfo(LeaderUnitType) : null;
-            return info != null ? info.UnitName : LeaderType.ToString();
-        }
-    }
+    public virtual string LeaderName => ResourcesManager.Instance != null ? ResourcesManager.Instance.GetLeaderName(LeaderType) : LeaderType.ToString();
 
     [JsonIgnore]
     public GameId LeaderUnitType => GetLeaderUnitType();
