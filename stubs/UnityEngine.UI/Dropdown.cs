@@ -37,15 +37,12 @@ namespace UnityEngine.UI
         [SerializeField] private Text m_CaptionText;
         [SerializeField] private Image m_CaptionImage;
         [SerializeField] private Text m_ItemText;
-        [SerializeField] private Image m_ItemImage;
         [SerializeField] private int m_Value;
         [SerializeField] private OptionDataList m_Options = new OptionDataList();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
         public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public Image captionImage { get { return m_CaptionImage; } set { m_CaptionImage = value; RefreshShownValue(); } }
         public Text itemText { get { return m_ItemText; } set { m_ItemText = value; } }
-        public Image itemImage { get { return m_ItemImage; } set { m_ItemImage = value; } }
 
         public List<OptionData> options
         {
@@ -70,6 +67,7 @@ namespace UnityEngine.UI
         {
             if (input == m_Value || options.Count == 0) return;
             m_Value = Mathf.Clamp(input, 0, options.Count - 1);
+            IsExpanded = false;
             RefreshShownValue();
             if (sendCallback) m_OnValueChanged.Invoke(m_Value);
         }
@@ -110,9 +108,29 @@ namespace UnityEngine.UI
             RefreshShownValue();
         }
 
-        /// <summary>Opening the list is not drawn; a click only selects the control.</summary>
-        public virtual void OnPointerClick(PointerEventData eventData) { }
+        /// <summary>Whether the option list is open; nothing is drawn, a choice is made with UiInput.Set.</summary>
+        public bool IsExpanded { get; private set; }
 
-        public virtual void OnSubmit(BaseEventData eventData) { }
+        public void Show()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            IsExpanded = true;
+        }
+
+        public void Hide()
+        {
+            IsExpanded = false;
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsExpanded) Hide();
+            else Show();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            Show();
+        }
     }
 }

@@ -16,6 +16,7 @@ namespace UnityStub
         private static bool pendingArmed;
         private static List<string> guiCurrent = new List<string>();
         private static List<string> guiLast = new List<string>();
+        private static int guiPass;
 
         static UiInput()
         {
@@ -51,10 +52,10 @@ namespace UnityStub
             bool any = EnterChain(go, data);
 
             data.eligibleForClick = true;
-            data.delta = Vector2.zero;
             data.pressPosition = data.position;
             data.clickTime = Time.unscaledTime;
             data.clickCount = 1;
+            data.pointerPressRaycast = data.pointerCurrentRaycast;
 
             EventSystem es = EventSystem.current;
             if (es != null && es.currentSelectedGameObject != ExecuteEvents.GetEventHandler<ISelectHandler>(go))
@@ -80,7 +81,7 @@ namespace UnityStub
             return any;
         }
 
-        /// <summary>Moves the pointer onto go: exit for what it leaves, enter for go and its parents. Returns whether any handler received it.</summary>
+        /// <summary>Moves the pointer onto go: exit for what it leaves, enter for go and its parents, then a move for them. Returns whether any handler received it.</summary>
         public static bool Hover(GameObject go)
         {
             if (!Reachable(go)) return false;
@@ -118,6 +119,11 @@ namespace UnityStub
                 hovered.Add(g);
                 if (ExecuteEvents.Execute(g, data, ExecuteEvents.pointerEnterHandler)) any = true;
             }
+            // The pointer arrived by moving, so everything under it hears the move.
+            foreach (GameObject g in chain)
+            {
+                if (ExecuteEvents.Execute(g, data, ExecuteEvents.pointerMoveHandler)) any = true;
+            }
             return any;
         }
 
@@ -152,6 +158,10 @@ namespace UnityStub
             data.button = PointerEventData.InputButton.Left;
             data.pointerId = -1;
             data.position = ScreenPointOf(go);
+            RaycastResult hit = new RaycastResult();
+            hit.gameObject = go;
+            hit.screenPosition = data.position;
+            data.pointerCurrentRaycast = hit;
             Canvas canvas = go.GetComponentInParent<Canvas>();
             Camera cam = canvas != null && canvas.rootCanvas.renderMode != RenderMode.ScreenSpaceOverlay ? canvas.rootCanvas.worldCamera : null;
             data.enterEventCamera = cam;
@@ -317,6 +327,7 @@ namespace UnityStub
 
         private static void OnGuiPass(int pass)
         {
+            guiPass = pass;
             if (pass != 0) return;
             guiCurrent = new List<string>();
             if (pendingGui != null) pendingArmed = true;
@@ -335,7 +346,8 @@ namespace UnityStub
 
         internal static void GuiDrawn(string kind, string text)
         {
-            guiCurrent.Add(kind + ": " + text);
+            // Recorded once a frame, even when the frame has several GUI passes.
+            if (guiPass == 0) guiCurrent.Add(kind + ": " + text);
         }
 
         internal static bool TakeGuiPress(string label)
