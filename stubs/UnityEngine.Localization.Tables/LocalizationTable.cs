@@ -12,6 +12,8 @@ namespace UnityEngine.Localization.Tables
             set { m_LocaleId = value; }
         }
 
+        public SharedTableData SharedData { get; set; }
+
         public string TableCollectionName
         {
             get { return m_TableCollectionName; }
