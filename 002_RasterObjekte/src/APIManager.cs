@@ -13,8 +13,7 @@ public class APIManager : MonoBehaviour
 {
 
     /// <summary>
-    /// The instance is assigned in Start, so any call to Instance before the first frame returns
-    /// null.
+    /// The instance is assigned in Awake, so other objects' Awake and Start calls already find it.
     /// </summary>
     static APIManager instance;
 
@@ -26,11 +25,11 @@ public class APIManager : MonoBehaviour
     
     void Start()
     {
-        instance = this;
     }
 
     private void Awake()
     {
+        instance = this;
     }
 
 
