@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using System.Security;
-using UnityEngine.Playables;
 
 public class BattleStartingScreen : MonoBehaviour
 {

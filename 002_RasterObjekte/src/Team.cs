@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using System.Security;
-using UnityEngine.Playables;
 
 [System.Serializable]
 public class Team
