@@ -58,7 +58,7 @@ public static class StrategyKit
 
     static bool IsSerialized(FieldInfo f)
     {
-        if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+        if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(HideInInspector), false)) return false;
         return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
     }
 
@@ -78,6 +78,7 @@ public static class StrategyKit
         {
             foreach (FieldInfo f in t.GetFields(Instance | BindingFlags.DeclaredOnly))
             {
+                if (f.Name.Contains("k__BackingField")) continue;
                 if (!IsSerialized(f) || skip.Contains(f.Name) || f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) continue;
                 Type ft = f.FieldType;
                 object value = f.GetValue(target);
@@ -103,11 +104,11 @@ public static class StrategyKit
                 {
                     if (value == null) f.SetValue(target, Activator.CreateInstance(ft));
                 }
-                else if (ft.IsClass && ft.Assembly == typeof(GameManager).Assembly && ft.IsDefined(typeof(SerializableAttribute), false)
+                else if (depth < 3 && ft.IsClass && ft.Assembly == typeof(GameManager).Assembly && ft.IsDefined(typeof(SerializableAttribute), false)
                          && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
                 {
                     if (value == null) { value = Activator.CreateInstance(ft); f.SetValue(target, value); }
-                    WireObject(value, owner, skip, depth);
+                    WireObject(value, owner, skip, depth + 1);
                 }
             }
         }

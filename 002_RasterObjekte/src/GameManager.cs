@@ -51,6 +51,7 @@ public class GameManager : MonoBehaviour
 
     [Header("New game")]
     [SerializeField] private int startingGold = 30;
+    [SerializeField] private int startingGoldLimit = 100;
     /// <summary>
     /// The first district of each country, indexed by country id; empty spreads the countries over the map.
     /// </summary>
@@ -150,6 +151,7 @@ public class GameManager : MonoBehaviour
         {
             Leader leader = CreateStartingLeader(countryType);
             Country country = new Country(countryType, GetCountryName(countryType), leader);
+            country.Resources[E_Resource.Gold].Limit = startingGoldLimit;
             country.Resources[E_Resource.Gold] += startingGold;
             Unit leaderUnit = ResourcesManager.Instance != null ? ResourcesManager.Instance.CreateUnit(leader.LeaderUnitType) : null;
             if (leaderUnit != null)

@@ -103,7 +103,7 @@ public static class StrategyMapScene
         ConfirmBox confirmBox;
         using (Engine.Prefabs())
         {
-            confirmBox = Wire(Add<ConfirmBox>("ConfirmBox"));
+            confirmBox = Wire(Add<ConfirmBox>("ConfirmBox"), "standartWindow");
             Set(confirmBox, "standartWindow", Set(confirmBox.gameObject.AddComponent<StandartWindow>(), "destroyOnClose", true));
             Button("Confirm", confirmBox.transform, confirmBox.Confirm);
             Button("Cancel", confirmBox.transform, confirmBox.Cancel);
@@ -117,10 +117,16 @@ public static class StrategyMapScene
         LeaderMonoBehaviour leader = Add<LeaderMonoBehaviour>(name, parent);
         leader.lines = MakeLeaderLines(linesOf);
         leader.Animator = leader.gameObject.AddComponent<Animator>();
-        Wire(leader, "lines");
-        Button("Declare war", leader.transform, leader.DeclareWarButton);
-        Button("Propose peace", leader.transform, leader.ProposePeaceButton);
-        Get<GameObject>(leader, "dialogWindow").SetActive(false);
+        Wire(leader, "lines", "declareWarButton", "proposePeaceButton");
+        StandartWindow dialog = Get<StandartWindow>(leader, "dialogWindow");
+        Transform buttons = Get<GameObject>(leader, "diplomacyButtons").transform;
+        Set(leader, "declareWarButton", Button("Declare war", buttons, leader.DeclareWarButton));
+        Set(leader, "proposePeaceButton", Button("Propose peace", buttons, leader.ProposePeaceButton));
+        Button("Close", dialog.transform, dialog.CloseRequest);
+        Button("Talk", leader.transform, leader.OpenDialogUI);
+        foreach (string field in new[] { "leaderNameText", "lineText", "leaderIcon" }) Get<Component>(leader, field).transform.SetParent(dialog.transform, false);
+        buttons.SetParent(dialog.transform, false);
+        dialog.gameObject.SetActive(false);
         return leader;
     }
 
@@ -129,7 +135,6 @@ public static class StrategyMapScene
         BattleManager battleManager = Add<BattleManager>("BattleManager", canvas, false);
 
         UnitOnBattleboard boardUnit;
-        SelectedUnitPanel panelTemplate;
         AbilityUIitem abilityItem;
         AbilityPassiveUIitem passiveItem;
         StorySequencePlayer instruction;
@@ -150,7 +155,7 @@ public static class StrategyMapScene
             abilityItem = Add<AbilityUIitem>("Ability");
             Set(abilityItem, "holdable", abilityItem.gameObject.AddComponent<Holdable>());
             Wire(abilityItem);
-            Set(abilityItem, "actionPointsSpendingItemPrefab", Go("Action point"));
+            Set(abilityItem, "actionPointsSpendingItemPrefab", Add<Image>("Action point").gameObject);
             passiveItem = Add<AbilityPassiveUIitem>("Passive ability");
             Set(passiveItem, "holdable", passiveItem.gameObject.AddComponent<Holdable>());
             Wire(passiveItem);
