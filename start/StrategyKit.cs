@@ -129,6 +129,32 @@ public static class StrategyKit
         return button;
     }
 
+    // What a fresh run of the game starts with: the static state of the strategy game's classes.
+    public static void ResetStatics()
+    {
+        UnitOnBattleboard.nextTurnUnitEvent.RemoveAllListeners();
+        ((UnityEngine.Events.UnityEvent)typeof(UnitBattlePlace).GetField("expectedUnitChanged", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).RemoveAllListeners();
+        typeof(UnitBattlePlace).GetField("expectedUnitPlacement", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        BattleManager.abilitySelected.RemoveAllListeners();
+        TheArmyUI.armyChanged.RemoveAllListeners();
+        BattleReport.playerInvolved = false;
+        Unit.BattleManager = null;
+        SelectedUnitPanel.battleManager = null;
+        GameManager.districts = new List<District>();
+    }
+
+    static string profilesLoadedFrom;
+
+    // The profiles of the run's data folder; a new data folder (a new run of the program) starts
+    // without a session to load and reads its own profiles.
+    public static void EnsureProfiles()
+    {
+        if (profilesLoadedFrom == Application.persistentDataPath && MainMenuManager.currentProfile != null) return;
+        profilesLoadedFrom = Application.persistentDataPath;
+        MainMenuManager.sessionToLoad = null;
+        MainMenuManager.LoadProfiles();
+    }
+
     public static LocalizedString Loc(string table, string entry)
     {
         return new LocalizedString(table, entry);

@@ -16,7 +16,8 @@ public static class StrategyMapScene
     [Scene("StrategyMap")]
     static void Build()
     {
-        MainMenuManager.LoadProfiles();
+        ResetStatics();
+        EnsureProfiles();
 
         GameManager gameManager = Add<GameManager>("GameManager", null, false);
         BuildResources();
