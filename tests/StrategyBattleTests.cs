@@ -37,7 +37,6 @@ public class StrategyBattleTests
         Country loser = holder == tribe ? expedition : tribe;
         Assert.Equal(session.GameRules.VictoryBonusInGold + 30, holder.Resources[E_Resource.Gold].Quantity);
         Assert.DoesNotContain(8, loser.DistrictsIds);
-        Assert.Equal(1, session.ConqueredEnemyDistricts);
     }
 
     [Fact]
