@@ -31,6 +31,11 @@ namespace UnityEngine
         internal Quaternion moveRotation;
         // The velocity before this step's stop at a static collider (for collision messages).
         internal Vector3 stepVelocity;
+        // Fixed steps in a row spent below sleepThreshold.
+        internal int calmSteps;
+        // The pose it fell asleep in: moved by a script, it wakes.
+        internal Vector3 sleepPosition;
+        internal Quaternion sleepRotation;
 
         internal override void StubEnabled() { PhysicsWorld.AddBody(this); }
         internal override void StubDisabled() { PhysicsWorld.RemoveBody(this); }
@@ -42,10 +47,18 @@ namespace UnityEngine
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public float maxAngularVelocity { get; set; } = 7f;
-        public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
+        bool m_UseGravity = true;
+        bool m_IsKinematic;
+        RigidbodyConstraints m_Constraints;
+
+        // Changing these wakes the body, so it follows the new settings at once.
+        public bool useGravity { get { return m_UseGravity; } set { if (m_UseGravity != value) WakeUp(); m_UseGravity = value; } }
+        public bool isKinematic { get { return m_IsKinematic; } set { if (m_IsKinematic != value) WakeUp(); m_IsKinematic = value; } }
+        public RigidbodyConstraints constraints { get { return m_Constraints; } set { if (m_Constraints != value) WakeUp(); m_Constraints = value; } }
         public bool detectCollisions { get; set; } = true;
-        public RigidbodyConstraints constraints { get; set; }
+
+        /// <summary>Mass-normalised kinetic energy below which the body falls asleep after a while (as Unity, 0.4 s).</summary>
+        public float sleepThreshold { get; set; } = 0.005f;
         public CollisionDetectionMode collisionDetectionMode { get; set; }
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
@@ -185,11 +198,17 @@ namespace UnityEngine
         public void Sleep()
         {
             m_Sleeping = true;
+            calmSteps = 0;
+            if (gameObject != null)
+            {
+                sleepPosition = transform.position;
+                sleepRotation = transform.rotation;
+            }
             m_Velocity = Vector3.zero;
             m_AngularVelocity = Vector3.zero;
         }
 
-        public void WakeUp() { m_Sleeping = false; }
+        public void WakeUp() { m_Sleeping = false; calmSteps = 0; }
 
         public bool IsSleeping() { return m_Sleeping; }
 
