@@ -25,6 +25,8 @@ public static class StrategyMapScene
         Add<InputManager>("InputManager");
         Wire(Add<SubtitlesManager>("SubtitlesManager"));
         CameraController camera = Add<CameraController>("CameraController");
+        RenderTextureScreenshot screenshotMaker = Add<RenderTextureScreenshot>("Screenshot camera");
+        screenshotMaker.targetCamera = screenshotMaker.gameObject.AddComponent<Camera>();
 
         GameObject map = Go("World_map");
         List<District> districts = new List<District>();
@@ -58,6 +60,7 @@ public static class StrategyMapScene
         Set(gameManager, "worldMap", map);
         Set(gameManager, "battleManager", battleManager);
         Set(gameManager, "cameraController", camera);
+        Set(gameManager, "screenshotMaker", screenshotMaker);
         Set(gameManager, "leaderMonoBehaviours", leaderMonoBehaviours);
         Set(gameManager, "youngAdultUniterMonoBehaviour", youngAdultUniter);
         Set(gameManager, "capitalDistrictIds", new List<int> { 0, 3, 6, 9 });
