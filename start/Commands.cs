@@ -1,4 +1,14 @@
-// The start's command loop: one command a line (frames, key, axis, mouse, click, set, gui, show, quit).
+// The start's command loop, one command a line (blank lines and # comments skipped):
+//   frames N          run N frames
+//   key K [N]         hold the key (KeyCode name like Space, LeftShift, A, or Input name like "left shift") for N frames (default 1); released after
+//   axis NAME V       set an input axis (Horizontal, Mouse X, Mouse ScrollWheel, ...) until changed
+//   mouse X Y [B]     move the mouse to screen point X,Y; with B press button B there (one frame down, one frame up)
+//   click PATH        click the UI element at scene path Root/Child/... (UnityStub.UiInput.Click)
+//   set PATH VALUE    set a slider, input field, dropdown or toggle, firing its change event (UiInput.Set)
+//   gui LABEL         press the IMGUI button with that label in the next OnGUI pass (UiInput.PressGui)
+//   show [PATH]       print the objects under PATH (or every root): name, [on]/[off], position, components, "text"
+//   quit              stop
+// A mistyped command or path prints "error: ..." and the run goes on.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -212,7 +222,7 @@ public static class Commands
         sb.Append(g.name);
         sb.Append(g.activeSelf ? " [on]" : " [off]");
         Vector3 p = g.transform.position;
-        sb.Append(string.Format(Inv, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
+        sb.Append(string.Format(Inv, " ({0:0.##}, {1:0.##}, {2:0.##})", Round(p.x), Round(p.y), Round(p.z)));
         List<string> names = new List<string>();
         List<string> texts = new List<string>();
         foreach (Component c in g.GetComponents<Component>())
@@ -227,6 +237,8 @@ public static class Commands
         foreach (string t in texts) sb.Append(" \"").Append(t.Replace("\n", "\\n")).Append("\"");
         return sb.ToString();
     }
+
+    static double Round(float v) { double r = Math.Round(v, 2); return r == 0 ? 0 : r; }
 
     static string TextOf(Component c)
     {
