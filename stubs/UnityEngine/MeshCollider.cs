@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MeshCollider: collides as the oriented box of its mesh's bounds (a unit box when it has no mesh).
+// Stand-in for UnityEngine.MeshCollider: collides as the oriented box of its mesh's bounds (else its MeshFilter's mesh, else the transform's unit box).
 namespace UnityEngine
 {
     public class MeshCollider : Collider
@@ -21,9 +21,16 @@ namespace UnityEngine
         {
             Transform t = transform;
             Vector3 center = Vector3.zero, size = Vector3.one;
-            if (m_Mesh != null)
+            Mesh mesh = m_Mesh;
+            if (mesh == null)
             {
-                Bounds b = m_Mesh.bounds;
+                // without its own mesh: the object's MeshFilter mesh, else the transform's unit box
+                MeshFilter filter = GetComponent<MeshFilter>();
+                if (filter != null) mesh = filter.sharedMesh;
+            }
+            if (mesh != null)
+            {
+                Bounds b = mesh.bounds;
                 if (b.size.sqrMagnitude > 0f)
                 {
                     center = b.center;
