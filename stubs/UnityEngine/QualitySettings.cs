@@ -4,7 +4,10 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static readonly string[] names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        private static int level = 3;
+        private const int DefaultLevel = 3;
+        private static int level = DefaultLevel;
+
+        internal static void ResetLevel() { level = DefaultLevel; }
 
         public static int GetQualityLevel() { return level; }
 

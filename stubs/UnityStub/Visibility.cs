@@ -1,6 +1,5 @@
 // Host-side helper of the stand-in (not Unity API): once a frame, marks which renderers lie in the main camera's view frustum and sends OnBecameVisible / OnBecameInvisible to their objects on a change.
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace UnityStub
@@ -8,17 +7,6 @@ namespace UnityStub
     public static class Visibility
     {
         private static readonly List<Renderer> visible = new List<Renderer>();
-        private static bool hooked;
-
-        /// <summary>Runs Update at the end of every engine frame and Reset when the engine resets.</summary>
-        [ModuleInitializer]
-        internal static void Hook()
-        {
-            if (hooked) return;
-            hooked = true;
-            Engine.FrameEnd += Update;
-            Engine.Resetting += Reset;
-        }
 
         /// <summary>Runs at the end of each frame (after LateUpdate, where Unity renders).</summary>
         public static void Update()
