@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Va;
 using TMPro;
 using System.Security;
-using UnityEngine.Playables;
 
 public class BattleStartingScreen : MonoBehaviour
 {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Va;
 using TMPro;
 using System.Security;
-using UnityEngine.Playables;
 
 [System.Serializable]
 public class Team
