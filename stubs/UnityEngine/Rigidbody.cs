@@ -41,6 +41,19 @@ namespace UnityEngine
         internal override void StubDisabled() { PhysicsWorld.RemoveBody(this); }
         internal override void StubDestroyed() { PhysicsWorld.RemoveBody(this); }
 
+        // As Unity: a copy starts at rest and awake (motion is not part of the copied settings).
+        internal override void StubCloned(Component source)
+        {
+            m_Velocity = Vector3.zero;
+            m_AngularVelocity = Vector3.zero;
+            m_Sleeping = false;
+            calmSteps = 0;
+            hasMovePosition = false;
+            hasMoveRotation = false;
+            stepVelocity = Vector3.zero;
+            PhysicsWorld.ClearPending(this);
+        }
+
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; if (value.sqrMagnitude > 0f) m_Sleeping = false; } }
         public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; if (value.sqrMagnitude > 0f) m_Sleeping = false; } }
         public float mass { get { return m_Mass; } set { m_Mass = Math.Max(1e-7f, value); } }

@@ -449,7 +449,7 @@ namespace UnityStub
             if (body.hasMoveRotation) { t.rotation = body.moveRotation; body.hasMoveRotation = false; }
         }
 
-        static void ClearPending(Rigidbody body)
+        public static void ClearPending(Rigidbody body)
         {
             body.pendingForce = Vector3.zero;
             body.pendingAcceleration = Vector3.zero;
