@@ -503,25 +503,14 @@ namespace UnityStub
 
         // ---------------------------------------------------------------- contacts and messages
 
-        sealed class Entry
-        {
-            public Collider collider;
-            public Rigidbody body;
-            public bool dynamic;
-            public bool awake;
-            public bool trigger;
-            public PhysicsShape shape;
-            public float min0, max0, min1, max1, min2, max2;
-        }
-
         static void UpdateContacts()
         {
-            List<Entry> entries = new List<Entry>(colliders.Count);
+            List<ColliderEntry> entries = new List<ColliderEntry>(colliders.Count);
             Vector3 lo = Vector3.positiveInfinity, hi = Vector3.negativeInfinity;
             foreach (Collider c in colliders)
             {
                 if (!IsLive(c)) continue;
-                Entry e = new Entry();
+                ColliderEntry e = new ColliderEntry();
                 e.collider = c;
                 e.body = c.attachedRigidbody;
                 if (e.body != null && (!e.body.detectCollisions || !IsLive(e.body))) continue;
@@ -540,7 +529,7 @@ namespace UnityStub
             // sweep and prune along the axis the colliders spread most on
             Vector3 spread = hi - lo;
             int axis = spread.x >= spread.y && spread.x >= spread.z ? 0 : (spread.y >= spread.z ? 1 : 2);
-            foreach (Entry e in entries)
+            foreach (ColliderEntry e in entries)
             {
                 if (axis == 1) { Swap(ref e.min0, ref e.min1); Swap(ref e.max0, ref e.max1); }
                 else if (axis == 2) { Swap(ref e.min0, ref e.min2); Swap(ref e.max0, ref e.max2); }
@@ -549,10 +538,10 @@ namespace UnityStub
             Dictionary<long, ContactState> now = new Dictionary<long, ContactState>(contacts.Count, PairKeyComparer.Instance);
             for (int i = 0; i < entries.Count; i++)
             {
-                Entry a = entries[i];
+                ColliderEntry a = entries[i];
                 for (int j = i + 1; j < entries.Count; j++)
                 {
-                    Entry b = entries[j];
+                    ColliderEntry b = entries[j];
                     if (b.min0 > a.max0) break;
                     // a trigger pair needs a Rigidbody on one side, a collision pair a non-kinematic one
                     bool trigger = a.trigger || b.trigger;
@@ -573,7 +562,7 @@ namespace UnityStub
                     if (trigger ? gap >= 0f : gap >= ContactOffset) continue;
                     ContactState st = new ContactState();
                     bool aFirst = a.collider.GetInstanceID() < b.collider.GetInstanceID();
-                    Entry first = aFirst ? a : b, second = aFirst ? b : a;
+                    ColliderEntry first = aFirst ? a : b, second = aFirst ? b : a;
                     st.a = first.collider;
                     st.b = second.collider;
                     st.bodyA = first.body;
