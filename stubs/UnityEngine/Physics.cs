@@ -18,11 +18,13 @@ namespace UnityEngine
         /// <summary>Whether queries with QueryTriggerInteraction.UseGlobal report trigger colliders.</summary>
         public static bool queriesHitTriggers { get; set; } = true;
 
+#pragma warning disable CA2255 // the stand-in hooks its step into the engine when the assembly loads
         [ModuleInitializer]
         internal static void HookStep()
         {
             PhysicsWorld.Hook();
         }
+#pragma warning restore CA2255
 
         // ---------------------------------------------------------------- Raycast
 
