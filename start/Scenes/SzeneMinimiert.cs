@@ -5,25 +5,34 @@ using UnityEngine;
 using UnityEngine.UI;
 using RasterObjekte;
 
-public static class SzeneMinimiert
+public static partial class SzeneMinimiert
 {
+    // The roots, for the parts' builders below (one file each: SzeneMinimiert.<Teil>.cs).
+    static GameObject versionen, terrain, instObjekte, vorlagen, szenarios, oberflieger, stillstand, inaktiv;
+
+    // Each part of the sandbox adds what its jobs need before the roots are switched on.
+    static partial void BatchUndKamera();   // issue 3: menus, batch, build camera, scenarios, events
+    static partial void RasterUndPlatten(); // issue 4: grid, plates, tracks, wall stones
+    static partial void ZuegeUndFlug();     // issue 5: trains, track diagram, flight, marble run
+    static partial void HaeuserUndBau();    // issue 6: houses, walls, roofs, groups, bombs
+
     [Scene("SzeneMinimiert")]
     static void Build()
     {
         // Every root is built inactive and switched on at the end in the order Unity's scene load
         // gives: all objects exist before the first Awake runs.
-        GameObject versionen = Root("Versionen");
+        versionen = Root("Versionen");
         versionen.AddComponent<VersionenSpiel>();
 
         // The ground: terrain 1000 x 1000 with a flat collider at y = 0.
-        GameObject terrain = Root("Terrain");
+        terrain = Root("Terrain");
         terrain.AddComponent<Terrain>();
         BoxCollider boden = terrain.AddComponent<BoxCollider>();
         boden.center = new Vector3(500f, -0.5f, 500f);
         boden.size = new Vector3(1000f, 1f, 1000f);
 
         // The built objects and their folders.
-        GameObject instObjekte = Root("InstObjekte");
+        instObjekte = Root("InstObjekte");
         Child(instObjekte, "Gruppen");
         GameObject pflanzen = Child(instObjekte, "Pflanzen");
         Child(pflanzen, "Baeume");
@@ -36,14 +45,14 @@ public static class SzeneMinimiert
             Child(objekteEvent, ordner).AddComponent<LLink>();
         objekteEvent.AddComponent<Eventsteuerung>();
         // Templates: inactive children of Vorlagen, cloned by the code.
-        GameObject vorlagen = Root("Vorlagen");
+        vorlagen = Root("Vorlagen");
         Vorlage(vorlagen, "GLink").AddComponent<GLink>();
         Vorlage(vorlagen, "LLink").AddComponent<LLink>();
-        GameObject szenarios = Root("Szenarios");
+        szenarios = Root("Szenarios");
         szenarios.AddComponent<Szenarios>();
 
         // The plane with its cameras and flight instruments.
-        GameObject oberflieger = Root("Oberflieger");
+        oberflieger = Root("Oberflieger");
         oberflieger.AddComponent<Rigidbody>();
         oberflieger.AddComponent<Animator>();
         Child(oberflieger, "Main Camera").AddComponent<Camera>();
@@ -56,16 +65,21 @@ public static class SzeneMinimiert
         hoehe.AddComponent<Hoehe>();
         oberflieger.AddComponent<Autopilot>();
 
-        GameObject stillstand = Root("Stillstandskamera");
+        stillstand = Root("Stillstandskamera");
         stillstand.AddComponent<Camera>();
         stillstand.AddComponent<MouseLook2>();
         stillstand.AddComponent<DalvoZo>();
 
-        GameObject inaktiv = Root("InaktivierbareObjekte");
+        inaktiv = Root("InaktivierbareObjekte");
         Child(inaktiv, "Lichtraumprofil").AddComponent<Materialien>();
         inaktiv.AddComponent<Inaktiv>();
         inaktiv.AddComponent<Batch>();
         inaktiv.AddComponent<Flusssteuerung>();
+
+        BatchUndKamera();
+        RasterUndPlatten();
+        ZuegeUndFlug();
+        HaeuserUndBau();
 
         foreach (GameObject g in new[] { versionen, terrain, vorlagen, instObjekte, szenarios, oberflieger, stillstand, inaktiv })
             g.SetActive(true);
