@@ -145,9 +145,9 @@ public class ArmyUnitUI_Item : MonoBehaviour
                 if (info.HealingCostPerDefPoint.Count > 0) hpCost = info.HealingCostPerDefPoint[0].changesQuantity * (int)unit.CurrentDefPointsLost;
                 if (info.FixedHealingCost.Count > 0) fixedCost = info.FixedHealingCost[0].changesQuantity;
                 // The costs are shown with Mathf.Abs, so negative quantities display as positive
-                // amounts. The fixed part and " + " appear only when the fixed cost is above zero,
+                // amounts. The fixed part and " + " appear only when there is a fixed cost,
                 // e.g. "(5 + 12 Gold)"; otherwise it is just "(12 Gold)".
-                buttonHealText.text += " (" + (fixedCost > 0 ? Mathf.Abs(fixedCost).ToString() + " + " : "") + Mathf.Abs(hpCost).ToString() + " " +
+                buttonHealText.text += " (" + (fixedCost != 0 ? Mathf.Abs(fixedCost).ToString() + " + " : "") + Mathf.Abs(hpCost).ToString() + " " +
                     ResourcesManager.Instance.GetResourceInfo(E_Resource.Gold).LocalizedString + ")";
 
                 Debug.LogWarning("Only [0] heal cost considered!");

@@ -89,6 +89,7 @@ public class CharacterDialogView : MonoBehaviour, IAIAnswerRecievable
         }
         
         pendingPlayerMessage = option3CustomText.text;
+        pendingPlayerMessageTurnNumber = GameManager.Instance.gameSession.CurrentMove;
         goodbyeButton.interactable = false;
         // Closing and further input stay blocked until AnswerRecieved runs, which it does once on
         // both success and error.
@@ -115,8 +116,6 @@ public class CharacterDialogView : MonoBehaviour, IAIAnswerRecievable
                 CharacterMessage playerMessage = new CharacterMessage();
                 playerMessage.characterName = GameManager.Instance.GetLeaderDisplayName(E_Leader.Player);
                 playerMessage.characterMessage = pendingPlayerMessage;
-                // This turn number is never set anywhere other than its reset, so player messages
-                // are stored with turn -1.
                 playerMessage.occuranceTurn = pendingPlayerMessageTurnNumber;
                 
                 playerMessage.isMessageFromPlayer = true;

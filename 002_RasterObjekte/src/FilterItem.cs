@@ -17,7 +17,7 @@ public abstract class FilterItem : MonoBehaviour
 
 public class RegionBonusFilter : FilterItem
 {
-    public float alphaActive = 100;
+    public float alphaActive = 1;
     public float alphaNotActive = 0.45f;
     public override void Delete()
     {
@@ -32,12 +32,12 @@ public class RegionBonusFilter : FilterItem
     public override void Refresh(District region)
     {
         GetComponent<SpriteRenderer>().sprite = region.districtInfo.RegionBonusInfo.GetRegionBonusSprite;
-        // The colour changes only when the bonus is active; otherwise the renderer keeps its
-        // current colour.
+        // An active bonus is drawn at alphaActive, an inactive one at alphaNotActive.
         if (region.districtInfo.RegionBonusInfo.CheckActiveState(region.districtInfo))
         {
             GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, alphaActive);
         }
+        else GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, alphaNotActive);
     }
 }
 

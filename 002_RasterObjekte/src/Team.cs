@@ -142,10 +142,9 @@ public class Team
 
     public void UpdateCurrentActionPointsText()
     {
-        // The denominator is fixed at 5 and does not follow MaxActionPoints; pips past
-        // actionPoints are drawn inactive.
+        // The denominator follows MaxActionPoints; pips past actionPoints are drawn inactive.
         currentActionPointsText.text = ResourcesManager.Instance.GetLocilizedString("UI", "The Army's Action Points") +
-            ": " + actionPoints.ToString() + "/5";
+            ": " + actionPoints.ToString() + "/" + battleManager.MaxActionPoints;
         for (int i = 0; i < actionPointImages.Count; i++)
         {
             if (i < actionPoints) { actionPointImages[i].color = battleManager.ActiveActionPointsColor; }

@@ -326,13 +326,14 @@ public class Unit : IInventoryOwner
     public virtual float RecieveHeal(float heal, UnitOnBattleboard healDealer = null)
     {
         // Heal restores defence points only, capped at MaxDefPoints; the returned value is the
-        // requested amount, not the amount actually restored.
+        // amount actually restored.
+        float before = CurrentDefPoints;
         CurrentDefPoints += heal;
         if(CurrentDefPoints >= MaxDefPoints)
         {
             CurrentDefPoints = MaxDefPoints;
         }
-        return heal;
+        return CurrentDefPoints - before;
     }
     /// <summary>
     /// Unit heal option that ONLY for map interface. Automatically updates all possible interface infos

@@ -17,10 +17,11 @@ public class Unit_SecretPoliceAgent : Unit
         {
             Debug.Log("Агентура совершает ошибку. probabilityOfMistake = " + probabilityOfMistake.ToString());
             // The shield is dropped so the mistake damage (variable 2) always lands, then set back
-            // to true whatever its earlier state.
+            // to its earlier state.
+            bool wasShielded = target.IsShielded;
             target.IsShielded = false;
             target.RecieveDamage(GetUnitInfo().Abilities[0].Variables[2].variable, battleManager.GetCurrentUnit(), true);
-            target.IsShielded = true;
+            target.IsShielded = wasShielded;
             battleManager.GetCurrentUnit().ShowEffectText(new LocalizedString("Names_and_Terms", "Mistake").GetLocalizedString(), Color.red, E_Corner.middle);
         }
         else
