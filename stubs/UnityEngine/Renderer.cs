@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Renderer: materials (reading `material`/`materials` gives this renderer its own copies, as Unity does), enabled, world bounds from the mesh and transform, and visibility to the main camera; draws nothing.
+// Stand-in for UnityEngine.Renderer: materials (reading `material`/`materials` gives this renderer its own copies, as Unity does), enabled, world bounds from the mesh and transform, and visibility to the cameras; draws nothing.
 using System;
 using UnityEngine.Rendering;
 
@@ -9,7 +9,7 @@ namespace UnityEngine
         private Material[] sharedMaterialsValue = new Material[0];
         private bool enabledValue = true;
 
-        /// <summary>Set once a frame by UnityStub.Visibility: inside the main camera's view frustum.</summary>
+        /// <summary>Set once a frame by UnityStub.Visibility: inside an enabled camera's view frustum.</summary>
         internal bool visibleValue;
 
         public bool enabled
@@ -22,7 +22,7 @@ namespace UnityEngine
         public string sortingLayerName = "Default";
         public int sortingOrder;
 
-        /// <summary>True while the renderer is enabled, active and inside the main camera's view (checked once a frame).</summary>
+        /// <summary>True while the renderer is enabled, active and inside some enabled camera's view (checked once a frame).</summary>
         public bool isVisible { get { return visibleValue; } }
 
         public Material sharedMaterial
@@ -106,12 +106,12 @@ namespace UnityEngine
         internal Bounds ToWorld(Bounds local)
         {
             Vector3 min = local.min, max = local.max;
-            Vector3 first = transform.TransformPoint(min);
-            Bounds world = new Bounds(first, Vector3.zero);
+            Matrix4x4 m = transform.localToWorldMatrix;
+            Bounds world = new Bounds(m.MultiplyPoint3x4(min), Vector3.zero);
             for (int i = 1; i < 8; i++)
             {
                 Vector3 corner = new Vector3((i & 1) != 0 ? max.x : min.x, (i & 2) != 0 ? max.y : min.y, (i & 4) != 0 ? max.z : min.z);
-                world.Encapsulate(transform.TransformPoint(corner));
+                world.Encapsulate(m.MultiplyPoint3x4(corner));
             }
             return world;
         }

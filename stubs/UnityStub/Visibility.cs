@@ -1,4 +1,4 @@
-// Host-side helper of the stand-in (not Unity API): once a frame, marks which renderers lie in the main camera's view frustum and sends OnBecameVisible / OnBecameInvisible to their objects on a change.
+// Host-side helper of the stand-in (not Unity API): once a frame, marks which renderers lie in the view frustum of an enabled camera (as Unity: seen by any camera) and sends OnBecameVisible / OnBecameInvisible to their objects on a change.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,15 +11,21 @@ namespace UnityStub
         /// <summary>Runs at the end of each frame (after LateUpdate, where Unity renders).</summary>
         public static void Update()
         {
-            Camera cam = Camera.main;
+            Camera[] cams = Camera.allCameras;
             List<Renderer> now = new List<Renderer>();
-            if (cam != null)
+            if (cams.Length > 0)
             {
                 foreach (Renderer r in Object.FindObjectsOfType<Renderer>())
                 {
                     Bounds local;
                     if (!r.enabled || !r.TryGetLocalBounds(out local)) continue;
-                    if (cam.IntersectsFrustum(r.ToWorld(local))) now.Add(r);
+                    Bounds world = r.ToWorld(local);
+                    foreach (Camera cam in cams)
+                    {
+                        if (!cam.IntersectsFrustum(world)) continue;
+                        now.Add(r);
+                        break;
+                    }
                 }
             }
 
