@@ -19,8 +19,7 @@ public class Host
         Engine.Reset();
         Scene = scene;
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N").Substring(0, 12));
-        Directory.CreateDirectory(DataDir);
-        Engine.DataPath = DataDir;
+        RunFolder.Prepare(DataDir);
         Engine.Log = output;
         if (!Engine.HasScene(scene)) throw new ArgumentException("unknown scene '" + scene + "'");
         Engine.LoadScene(scene);

@@ -32,8 +32,7 @@ public static class Program
         Engine.Reset();
         Engine.Log = Console.Out;
         string data = Environment.GetEnvironmentVariable("GAME_DATA");
-        Engine.DataPath = Path.GetFullPath(string.IsNullOrEmpty(data) ? Path.Combine(".run", scene) : data);
-        Directory.CreateDirectory(Engine.DataPath);
+        RunFolder.Prepare(Path.GetFullPath(string.IsNullOrEmpty(data) ? Path.Combine(".run", scene) : data));
         Engine.LoadScene(scene);
 
         string line;
