@@ -5,6 +5,7 @@ using UnityStub;
 
 namespace UnityEngine
 {
+    [DisallowMultipleComponent] // as Unity: a second Rigidbody is refused, AddComponent gives null
     public class Rigidbody : Component
     {
         Vector3 m_Velocity;
