@@ -15,9 +15,14 @@ public static partial class SzeneMinimiert
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
         DalvoZo dalvo = stillstand.GetComponent<DalvoZo>();
 
+        // The UI's event system (a clicked button is the selected object the handlers read).
+        bool ereignisse = false;
+        foreach (EventSystem e in UnityStub.Engine.Components<EventSystem>(true)) ereignisse = true;
+        if (!ereignisse) new GameObject("EventSystem").AddComponent<EventSystem>();
+
         // The main menu: "Bauen" switches to the build camera (inspector listener).
         GameObject haupt = Menue("MenueHauptmenue");
-        Ctl<EventTrigger>(haupt, "ButtonEinstellungen");
+        Teile(haupt, "", "ButtonEinstellungen:E");
         Ctl<Button>(haupt, "ButtonSzenario");
         Ctl<Button>(haupt, "ButtonBauen").onClick.AddListener(autopilot.OnHauptmenueBauen);
         Ctl<Text>(Menue("MenuePositionsanzeige"), "VerschiebbarerBereich/GruppeQuality/WertFrames");
@@ -42,8 +47,12 @@ public static partial class SzeneMinimiert
             }
 
         // Message boxes and the busy panel of Inaktiv.
-        Ctl<MBScript>(Menue("MessageBoxUI"), "");
-        Ctl<MBScriptScroll>(Menue("MessageBoxUIScroll"), "");
+        GameObject mb = Menue("MessageBoxUI");
+        Teile(mb, "VerschiebbarerBereich/", "Infotext:T", "MBButton:B");
+        Ctl<MBScript>(mb, "");
+        GameObject mbs = Menue("MessageBoxUIScroll");
+        Teile(mbs, "VerschiebbarerBereich/", "Rahmen2/Infotext2:T", "MBButton:B");
+        Ctl<MBScriptScroll>(mbs, "");
         GameObject check = Menue("CheckBoxUI");
         Ctl<Text>(check, "VerschiebbarerBereich/Rahmen/Rahmen2/Infotext2");
         Ctl<Button>(check, "VerschiebbarerBereich/MBButtonJa");
@@ -61,7 +70,7 @@ public static partial class SzeneMinimiert
         GameObject bauen = Menue("MenueBauen");
         Ctl<RectTransform>(bauen, "Verschiebebereich");
         foreach (string b in new[] { "ButtonBauplatte", "ButtonEinstellungen", "ButtonFertigbau", "ButtonMauerBauen", "ButtonGruppen", "ButtonBatch", "ButtonAktoren" })
-            Ctl<EventTrigger>(bauen, "Verschiebebereich/" + b);
+            Teile(bauen, "Verschiebebereich/", b + ":E");
         foreach (string b in new[] { "ButtonSchienenLegen", "ButtonSzenarios", "ButtonKopieren" })
             Ctl<Button>(bauen, "Verschiebebereich/" + b);
         GameObject knoepfe = Menue("Verschiebeknoepfe");
@@ -90,7 +99,7 @@ public static partial class SzeneMinimiert
         GameObject wuerfel = Vorlage("EmptyWuerfel", typeof(Wuerfel));
         Teile(wuerfel, "", "LOD1Wand:-");
         Pfad(vorlagen, "Haeuser");
-        Vorlage("Haeuser/Haus1", typeof(Haus1));
+        Vorlage("Haeuser/Haus1", typeof(Haus1), typeof(MeshGenerieren));
         GameObject haus = Vorlage("Haeuser/HausEmpty", typeof(Haus), typeof(LLink));
         Ctl<Container>(haus, "Fundament");
         Teile(haus, "", "Etagen:-", "Decken:L", "Daecher:-");
@@ -102,6 +111,16 @@ public static partial class SzeneMinimiert
         // A storey's clone starts active: its template is on, its folder off.
         etage.transform.parent.gameObject.SetActive(false);
         etage.SetActive(true);
+        Pfad(vorlagen, "Hausteile/Daecher/Dachteile");
+        // A roof's clone starts active, as a storey's.
+        Vorlage("Hausteile/Daecher/EmptyDach", typeof(Dach), typeof(LLink), typeof(MeshGenerieren)).SetActive(true);
+        Pfad(vorlagen, "Hausteile/Daecher").SetActive(false);
+        GameObject stuhl = Vorlage("Hausteile/Daecher/Dachteile/DachstuhlTemplate", typeof(MeshFilter), typeof(MeshRenderer), typeof(CorrectMesh));
+        Ctl<BoxCollider>(stuhl, "Kollider1");
+        Ctl<BoxCollider>(stuhl, "Kollider2");
+        foreach (string teil in new[] { "Dachflaeche1", "Schornstein" })
+            Vorlage("Hausteile/Daecher/Dachteile/" + teil, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider)).tag = "Dachteil";
+        stuhl.tag = "Dachteil";
         Vorlage("Hausteile/EmptyDecke", typeof(Etage), typeof(Container), typeof(BoxCollider), typeof(MeshRenderer), typeof(MatScript));
     }
 
@@ -131,7 +150,7 @@ public static partial class SzeneMinimiert
                 case "S": Ctl<Slider>(root, path); break;
                 case "G": Ctl<Toggle>(root, path); break;
                 case "D": Ctl<Dropdown>(root, path); break;
-                case "E": Ctl<EventTrigger>(root, path); break;
+                case "E": Ctl<Button>(root, path); Ctl<EventTrigger>(root, path); break;
                 case "R": Ctl<RectTransform>(root, path); break;
                 case "L": Ctl<LLink>(root, path); break;
                 default: Pfad(root, path); break;
