@@ -10,6 +10,7 @@ namespace UnityEngine
         internal GameObject go;
         // lifecycle state kept by UnityStub.Engine
         internal bool awoken;
+        internal bool farewellSaid;     // OnDestroy was called
         internal bool enableCalled;
         internal bool started;
         internal bool startQueued;

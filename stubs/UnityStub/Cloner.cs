@@ -110,6 +110,8 @@ namespace UnityStub
                 return boxed;
             }
             Array arr = v as Array;
+            // Unity serializes no multi-dimensional array: the clone's field stays null.
+            if (arr != null && arr.Rank > 1) return null;
             if (arr != null)
             {
                 Array na = Array.CreateInstance(t.GetElementType(), arr.Length);
