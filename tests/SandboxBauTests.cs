@@ -25,6 +25,23 @@ public class SandboxBauTests
             "click " + fertigbau + "/HaeuserUebersicht/VerschiebbarerBereichHaeuser/ButtonHaus1", "frames 3");
     }
 
+    // A house of one storey, built with the menu's defaults.
+    internal static Host MitHaus()
+    {
+        Host host = Bauen();
+        HausAnfangen(host);
+        host.Run("click " + HausMenue + "ButtonFertig", "frames 120");
+        return host;
+    }
+
+    // Look down from above the new house, pick through roof and ceiling to the foundation slab
+    // (right clicks), then open its object menu (left click).
+    internal static string FundamentMenue(Host host)
+    {
+        return host.Run("axis Mouse Y -10", "frames 10", "axis Mouse Y 0",
+            "mouse 0 0 1", "mouse 0 0 1", "mouse 0 0 1", "mouse 0 0 0", "frames 2");
+    }
+
     [Fact]
     public void HouseMenuBuildsStoreysWallsCeilingsAndRoof()
     {
@@ -40,14 +57,36 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void PlacedHouseMovesTurnsAndIsCopiedEast()
+    {
+        Host host = MitHaus();
+        string bearbeiten = Menues + "MenueHausBearbeiten/VerschiebbarerBereichHaus/";
+        Transform haus = host.Find("InstObjekte/Haeuser/Haus1").transform;
+        Vector3 vorher = haus.position;
+        string output = FundamentMenue(host);
+        output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonHaus", "frames 2",
+            "click " + bearbeiten + "GruppeDrehen/VBGruppeDrehen/ButtonWinkel+", "frames 2",
+            "set " + bearbeiten + "GruppeKopieren/GruppeKopierrichtung/ToggleOst true",
+            "click " + bearbeiten + "GruppeKopieren/ButtonKopieren", "frames 2",
+            "click " + bearbeiten + "GruppeKopieren/ButtonFertig", "frames 200",
+            "click " + bearbeiten + "GruppeVerschieben/ButtonVerschiebenNord", "frames 2",
+            "click " + bearbeiten + "ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(haus.position.z > vorher.z);
+        Assert.NotEqual(0f, haus.eulerAngles.y);
+        Transform kopie = host.Find("InstObjekte/Haeuser/Haus2").transform;
+        Assert.Equal(vorher.x + 100f, kopie.position.x, 2);
+        Assert.Equal(4, kopie.Find("Etagen/Etage1/Waende").childCount);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
-        Host host = Bauen();
-        HausAnfangen(host);
+        Host host = MitHaus();
         string einst = Menues + "MenueEinstellungen/VerschiebbarerBereich/GruppeGravitation/GrEin";
         string decke = "InstObjekte/Haeuser/Haus1/Etagen/Etage1/Decke1/BauplatteDecke1";
-        string output = host.Run("click " + HausMenue + "ButtonFertig", "frames 120",
-            "click " + Menues + "MenueBauen/Verschiebebereich/ButtonEinstellungen", "frames 2",
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonEinstellungen", "frames 2",
             "set " + einst + " true", "frames 2");
 
         Assert.NotNull(host.Find(decke).GetComponent<Rigidbody>());

@@ -12,6 +12,8 @@ public static partial class SzeneMinimiert
     static partial void HaeuserUndBau()
     {
         MenueHaus();
+        ObjektMenue();
+        MenueHausBearbeiten();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
         DalvoZo dalvo = stillstand.GetComponent<DalvoZo>();
 
@@ -97,7 +99,9 @@ public static partial class SzeneMinimiert
         GameObject stein = Vorlage("Wuerfel", typeof(Wuerfel2), typeof(BoxCollider), typeof(Rigidbody), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript));
         stein.tag = "wandwuerfel";
         GameObject wuerfel = Vorlage("EmptyWuerfel", typeof(Wuerfel));
-        Teile(wuerfel, "", "LOD1Wand:-");
+        GameObject lod = Pfad(wuerfel, "LOD1Wand");
+        foreach (System.Type t in new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(UnSichtbar) })
+            if (lod.GetComponent(t) == null) lod.AddComponent(t);
         Pfad(vorlagen, "Haeuser");
         Vorlage("Haeuser/Haus1", typeof(Haus1), typeof(MeshGenerieren));
         GameObject haus = Vorlage("Haeuser/HausEmpty", typeof(Haus), typeof(LLink));
@@ -116,8 +120,8 @@ public static partial class SzeneMinimiert
         Vorlage("Hausteile/Daecher/EmptyDach", typeof(Dach), typeof(LLink), typeof(MeshGenerieren)).SetActive(true);
         Pfad(vorlagen, "Hausteile/Daecher").SetActive(false);
         GameObject stuhl = Vorlage("Hausteile/Daecher/Dachteile/DachstuhlTemplate", typeof(MeshFilter), typeof(MeshRenderer), typeof(CorrectMesh));
-        Ctl<BoxCollider>(stuhl, "Kollider1");
-        Ctl<BoxCollider>(stuhl, "Kollider2");
+        Ctl<BoxCollider>(stuhl, "Kollider1").gameObject.tag = "Dachteil";
+        Ctl<BoxCollider>(stuhl, "Kollider2").gameObject.tag = "Dachteil";
         foreach (string teil in new[] { "Dachflaeche1", "Schornstein" })
             Vorlage("Hausteile/Daecher/Dachteile/" + teil, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider)).tag = "Dachteil";
         stuhl.tag = "Dachteil";
@@ -141,7 +145,7 @@ public static partial class SzeneMinimiert
         foreach (string teil in teile)
         {
             int i = teil.LastIndexOf(':');
-            string path = prefix + teil.Substring(0, i);
+            string path = (prefix + teil.Substring(0, i)).TrimEnd('/');
             switch (teil.Substring(i + 1))
             {
                 case "B": Ctl<Button>(root, path); break;
@@ -155,6 +159,55 @@ public static partial class SzeneMinimiert
                 case "L": Ctl<LLink>(root, path); break;
                 default: Pfad(root, path); break;
             }
+        }
+    }
+
+    static void MenueHausBearbeiten()
+    {
+        GameObject m = Menue("MenueHausBearbeiten");
+        Teile(m, "VerschiebbarerBereichHaus/", "ButtonFertig:B", "ButtonFertig/Text:T", "ButtonAllesLoeschen:B", "ButtonHelp:B",
+            "GruppeGraviation/ToggleGravEin:G", "GruppeAussenanstrich:-",
+            "GruppeVerschieben/ButtonVerschiebenNord:B", "GruppeVerschieben/ButtonVerschiebenSued:B",
+            "GruppeVerschieben/ButtonVerschiebenOst:B", "GruppeVerschieben/ButtonVerschiebenWest:B",
+            "GruppeDrehen/VBGruppeDrehen/ButtonWinkel+:B", "GruppeDrehen/VBGruppeDrehen/ButtonWinkel-:B",
+            "GruppeDrehen/VBGruppeDrehen/RasterPanel/WertWinkel:T",
+            "GruppeFenster/FensterAufZu/ToggleFensterAuf:G", "GruppeTueren/TuerenAufZu/ToggleTuerenAuf:G",
+            "GruppeKopieren/ButtonAbbrechen:B", "GruppeKopieren/ButtonFertig:B", "GruppeKopieren/ButtonKopieren:B",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/AbstandPanel/WertAbstand:T",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand+:B",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand-:B",
+            "UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B", "UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B",
+            "UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T");
+        foreach (string r in new[] { "Nord", "NordOst", "NordWest", "Ost", "Sued", "SuedOst", "SuedWest", "West" })
+            Teile(m, "VerschiebbarerBereichHaus/GruppeKopieren/GruppeKopierrichtung/", "Toggle" + r + ":G");
+        foreach (string t in new[] { "AussenAnstrich", "Verschieben", "Drehen", "Kopieren", "Tueren", "Fenster" })
+            Teile(m, "VerschiebbarerBereichHaus/ToggleGruppeAuswahl/", "Toggle" + t + ":G");
+    }
+
+    // The object menu: fixed buttons, and per object kind a switched-off group of button templates
+    // that ObjektBedienung clones into the horizontal or vertical row.
+    static void ObjektMenue()
+    {
+        GameObject m = Menue("ObjektMenue");
+        Teile(m, "VerschiebbarerBereich/", "ButtonMouseRel:B", "ButtonHorizontal:B", "ButtonVertikal:B", "ButtonDetails:B",
+            "ButtonZeiger:B", "ButtonReset:B", "GruppeHorizontal:-", "GruppeVertikal:-", "ToggleKamera:G",
+            "Aufblendgruppe/Rahmen2/AnzeigeAuswahl/Panel/TextAuswahlObjekt:T", "Aufblendgruppe/Rahmen2/Sperrtext:-");
+        Ctl<Image>(m, "VerschiebbarerBereich/ToggleKamera/Background");
+        foreach (string unter in new[] { "Bauplatte", "Wand" })
+        {
+            GameObject u = Pfad(m, "VerschiebbarerBereich/Untermenue" + unter);
+            Teile(u, "VBUntermenue" + unter + "/", ":B", "RasterPanel/Wert:T", "ButtonDelete:B", "ButtonModify:B",
+                "ButtonRaster+:B", "ButtonRaster-:B", "ButtonRotate:B", "ButtonTranslate:B", "Objekttext:T");
+            u.SetActive(false);
+        }
+        string[] knoepfe = { "Bauplatte", "BombeAendern", "Container", "Dach", "Dachteil", "Etage", "Eventsteuerung", "Fenster",
+            "Gelaender", "Gruppe", "Haus", "Kugelgenerator", "Kugelgeneratoren", "Lampe", "Lok", "Lokteil", "Pflanze", "Schiene",
+            "Schienensystem", "Signal", "Treppe", "Treppenstufe", "Tuer", "Wagen", "Wagenteil", "Wand", "Wuerfel", "Zug" };
+        foreach (string gruppe in new[] { "Bauplatte", "Bombe", "Dachteil", "Kugelgenerator", "Lokteil", "Pflanze", "Schiene", "Wagenteil", "Wuerfel" })
+        {
+            GameObject g = Pfad(m, "VerschiebbarerBereich/Gruppe" + gruppe);
+            foreach (string k in knoepfe) Teile(g, "", "Button" + k + ":B");
+            g.SetActive(false);
         }
     }
 
