@@ -24,12 +24,13 @@ public static partial class SzeneMinimiert
         versionen = Root("Versionen");
         versionen.AddComponent<VersionenSpiel>();
 
-        // The ground: terrain 1000 x 1000 with a flat collider at y = 0.
+        // The ground: a flat collider at y = 0, 4000 x 4000 round the terrain, so the ground is below
+        // the circle the plane flies after take-off (where the build camera starts).
         terrain = Root("Terrain");
         terrain.AddComponent<Terrain>();
         BoxCollider boden = terrain.AddComponent<BoxCollider>();
         boden.center = new Vector3(500f, -0.5f, 500f);
-        boden.size = new Vector3(1000f, 1f, 1000f);
+        boden.size = new Vector3(4000f, 1f, 4000f);
 
         // The built objects and their folders.
         instObjekte = Root("InstObjekte");
