@@ -34,12 +34,11 @@ public class SandboxBauTests
         return host;
     }
 
-    // Look down from above the new house, pick through roof and ceiling to the foundation slab
-    // (right clicks), then open its object menu (left click).
-    internal static string FundamentMenue(Host host)
+    // The camera looks at what was just built: tilt it down a few frames, pick the first object on
+    // its line of sight (right click) and open that object's menu (left click).
+    internal static string Anwaehlen(Host host, int neigen)
     {
-        return host.Run("axis Mouse Y -10", "frames 10", "axis Mouse Y 0",
-            "mouse 0 0 1", "mouse 0 0 1", "mouse 0 0 1", "mouse 0 0 0", "frames 2");
+        return host.Run("axis Mouse Y -1", "frames " + neigen, "axis Mouse Y 0", "mouse 0 0 1", "mouse 0 0 0", "frames 2");
     }
 
     [Fact]
@@ -63,7 +62,7 @@ public class SandboxBauTests
         string bearbeiten = Menues + "MenueHausBearbeiten/VerschiebbarerBereichHaus/";
         Transform haus = host.Find("InstObjekte/Haeuser/Haus1").transform;
         Vector3 vorher = haus.position;
-        string output = FundamentMenue(host);
+        string output = Anwaehlen(host, 2);
         output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonHaus", "frames 2",
             "click " + bearbeiten + "GruppeDrehen/VBGruppeDrehen/ButtonWinkel+", "frames 2",
             "set " + bearbeiten + "GruppeKopieren/GruppeKopierrichtung/ToggleOst true",
@@ -78,6 +77,28 @@ public class SandboxBauTests
         Transform kopie = host.Find("InstObjekte/Haeuser/Haus2").transform;
         Assert.Equal(vorher.x + 100f, kopie.position.x, 2);
         Assert.Equal(4, kopie.Find("Etagen/Etage1/Waende").childCount);
+    }
+
+    [Fact]
+    public void WallFromTheBuildMenuTakesAWindowCutIntoItsStones()
+    {
+        Host host = Bauen();
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonMauerBauen", "frames 2",
+            "click " + Menues + "UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 5",
+            "click " + Menues + "MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 120");
+        Transform wand = host.Find("InstObjekte/Wand2").transform;
+        int steine = wand.GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length;
+
+        output += Anwaehlen(host, 5);
+        output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonWand", "frames 2",
+            "click " + Menues + "UntermenueWandObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonFenster", "frames 2",
+            "click " + Menues + "MenueFensterUebersicht/VerschiebbarerBereich/RahmenVerschiebebereich/VerschiebbarerBereichFenster/ButtonFenster1", "frames 3",
+            "click " + Menues + "MenueFenster/VerschiebbarerBereich/ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(steine > 100);
+        Assert.NotNull(wand.Find("Fenster/Fenster1"));
+        Assert.True(wand.GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length < steine);
     }
 
     [Fact]

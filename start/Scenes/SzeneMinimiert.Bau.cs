@@ -14,8 +14,13 @@ public static partial class SzeneMinimiert
         MenueHaus();
         ObjektMenue();
         MenueHausBearbeiten();
+        MenuesWand();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
         DalvoZo dalvo = stillstand.GetComponent<DalvoZo>();
+
+        // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
+        if (LayerMask.NameToLayer("Floor") < 0) UnityStub.Layers.Define(8, "Floor");
+        terrain.layer = LayerMask.NameToLayer("Floor");
 
         // The UI's event system (a clicked button is the selected object the handlers read).
         bool ereignisse = false;
@@ -98,17 +103,28 @@ public static partial class SzeneMinimiert
         platte.tag = "Bauplatte";
         GameObject stein = Vorlage("Wuerfel", typeof(Wuerfel2), typeof(BoxCollider), typeof(Rigidbody), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript));
         stein.tag = "wandwuerfel";
+        // A wall stone is 20 units; Wuerfel scales its clones by fSize / 20.
+        if (stein.transform.localScale == Vector3.one) stein.transform.localScale = 20f * Vector3.one;
         GameObject wuerfel = Vorlage("EmptyWuerfel", typeof(Wuerfel));
         GameObject lod = Pfad(wuerfel, "LOD1Wand");
         foreach (System.Type t in new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(UnSichtbar) })
             if (lod.GetComponent(t) == null) lod.AddComponent(t);
+        Farbe(lod);
+        Vorlage("WandSchablone", typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody));
         Pfad(vorlagen, "Haeuser");
         Vorlage("Haeuser/Haus1", typeof(Haus1), typeof(MeshGenerieren));
         GameObject haus = Vorlage("Haeuser/HausEmpty", typeof(Haus), typeof(LLink));
         Ctl<Container>(haus, "Fundament");
         Teile(haus, "", "Etagen:-", "Decken:L", "Daecher:-");
         Pfad(vorlagen, "Hausteile/Waende");
-        Vorlage("Hausteile/Waende/EmptyWand", typeof(Wand), typeof(LLink));
+        Teile(Vorlage("Hausteile/Waende/EmptyWand", typeof(Wand), typeof(LLink)), "", "Fenster:-", "Tueren:-");
+        foreach (string art in new[] { "Fenster", "Tueren" })
+        {
+            Pfad(vorlagen, "Hausteile/" + art);
+            System.Type typ = art == "Fenster" ? typeof(Fenster) : typeof(Tuer);
+            Vorlage("Hausteile/" + art + "/Empty" + (art == "Fenster" ? "Fenster" : "Tuer"), typ, typeof(MeshGenerieren), typeof(MeshFilter),
+                typeof(MeshRenderer), typeof(MeshCollider), typeof(BoxCollider), typeof(MatScript));
+        }
         Pfad(vorlagen, "Hausteile/Etagen");
         GameObject etage = Vorlage("Hausteile/Etagen/EmptyEtage", typeof(Etage), typeof(LLink));
         Teile(etage, "", "Waende:-", "Innenausbau:-");
@@ -135,7 +151,15 @@ public static partial class SzeneMinimiert
         g.SetActive(false);
         foreach (System.Type t in typen)
             if (g.GetComponent(t) == null) g.AddComponent(t);
+        Farbe(g);
         return g;
+    }
+
+    // A renderer of a template gets a material, as in the editor.
+    static void Farbe(GameObject g)
+    {
+        MeshRenderer r = g.GetComponent<MeshRenderer>();
+        if (r != null && r.sharedMaterial == null) r.sharedMaterial = new Material(Shader.Find("Standard")) { name = "weiss" };
     }
 
     // Controls below root: "path:K" with K one of B Button, I InputField, T Text, S Slider, G Toggle,
@@ -182,6 +206,45 @@ public static partial class SzeneMinimiert
             Teile(m, "VerschiebbarerBereichHaus/GruppeKopieren/GruppeKopierrichtung/", "Toggle" + r + ":G");
         foreach (string t in new[] { "AussenAnstrich", "Verschieben", "Drehen", "Kopieren", "Tueren", "Fenster" })
             Teile(m, "VerschiebbarerBereichHaus/ToggleGruppeAuswahl/", "Toggle" + t + ":G");
+    }
+
+    static void MenuesWand()
+    {
+        GameObject auswahl = Menue("UntermenueAuswahl");
+        Teile(auswahl, "VerschiebbarerBereich/", "ButtonNeu:B", "ButtonSelect:B", "ButtonList:B", "ButtonLeer:B", "ButtonRaster+:B", "ButtonRaster-:B", "RasterPanel/Wert:T");
+        Teile(Menue("MenueBauen"), "Verschiebebereich/", "ButtonAendern:B", "ButtonAendern/Text:T");
+
+        GameObject m = Menue("MenueWand");
+        Teile(m, "VerschiebbarerBereichWand/", "ButtonAllesLoeschen:B", "ButtonFertig:B",
+            "GruppeBreite/ButtonBreite+:B", "GruppeBreite/ButtonBreite-:B", "GruppeBreite/InputField:I", "GruppeBreite/InputField/Text:T",
+            "GruppeHoehe/InputField:I", "GruppeHoehe/InputField/Text:T", "GruppeHoehe/InputFieldEtage:I", "GruppeHoehe/TextHoeheEtage:-",
+            "GruppeDrehen/SliderRotate:S", "GruppeDrehen/SliderRotate/Panel/Wert:T",
+            "GruppeHinten/ButtonHintenKameraDrehen:B", "GruppeHinten/ButtonHintenVerschieben:B",
+            "GruppeLinks/ButtonLinksAndocken:B", "GruppeLinks/ButtonLinksKameraDrehen:B", "GruppeLinks/ButtonLinksVerschieben:B",
+            "GruppeOben/ButtonOben+:B", "GruppeOben/ButtonOben-:B", "GruppeOben/ButtonObenAndocken:B", "GruppeOben/ButtonObenKameraDrehen:B",
+            "GruppeRechts/ButtonRechtsAndocken:B", "GruppeRechts/ButtonRechtsKameraDrehen:B", "GruppeRechts/ButtonRechtsVerschieben:B",
+            "GruppeUnten/ButtonUntenKameraDrehen:B", "GruppeVorne/ButtonVorneKameraDrehen:B", "GruppeVorne/ButtonVorneVerschieben:B",
+            "TextAktWandart:T", "WertAktWand:T", "WertRaster:T", "ToggleRaster:G", "ToggleSenkrecht:G", "ToggleUmrastern:G");
+        Ctl<Image>(m, "VerschiebbarerBereichWand/GruppeHoehe/InputField");
+
+        foreach (string name in new[] { "UntermenueWandBearbeiten", "UntermenueWandObjektBearbeiten" })
+            Teile(Menue(name), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/VerschiebbarerBereich/ButtonFenster:B",
+                "Bedienungselemente/VerschiebbarerBereich/ButtonTueren:B", "Bedienungselemente/VerschiebbarerBereich/ButtonLoeschen:B",
+                "Bedienungselemente/VerschiebbarerBereich/ButtonMalen:B");
+        Teile(Menue("MenueFensterUebersicht"), "VerschiebbarerBereich/", "RahmenVerschiebebereich/VerschiebbarerBereichFenster/ButtonFenster1:B");
+        Teile(Menue("MenueTuerenUebersicht"), "VerschiebbarerBereich/", "RahmenVerschiebebereich/VerschiebbarerBereichTueren/ButtonTuer1:B");
+        Teile(Menue("UntermenueAuswahlObjektBearbeiten"), "VerschiebbarerBereich/", "ButtonPSelektObj:B");
+
+        // Window and door: size and place (buttons found by name), then their edit menus.
+        foreach (string art in new[] { "Fenster", "Tuer" })
+        {
+            Teile(Menue("Menue" + art), "VerschiebbarerBereich/", "ButtonFertig:B", "ButtonAllesLoeschen:B", "GruppeVerschieben/ButtonLinks:B",
+                "GruppeVerschieben/ButtonRechts:B", "GruppeVerschieben/ButtonHoch:B", "GruppeVerschieben/ButtonRunter:B",
+                "GruppeBreite/ButtonBreite+:B", "GruppeBreite/ButtonBreite-:B", "GruppeHoehe/ButtonHoehe+:B", "GruppeHoehe/ButtonHoehe-:B",
+                "GruppeAnzeigen/Breite/InputField/Placeholder:T", "GruppeAnzeigen/Hoehe/InputField/Placeholder:T");
+            Teile(Menue("Untermenue" + art + "ObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/ButtonMalen:B",
+                "GruppeMalenAbschliessen/ButtonMalenAbschliessen:B", "Bedienungselemente/Toggles" + art + "AufZu/Toggle" + art + "Auf:G");
+        }
     }
 
     // The object menu: fixed buttons, and per object kind a switched-off group of button templates
