@@ -1378,8 +1378,8 @@ public class Dach : MonoBehaviour
         // independent of the cursor fields.
         myMesh = myMeshScript.DachMeshVerwaltung(fRaster, BreiteUnten + xBreiteUnten, BreiteOben + xBreiteOben, LaengeUnten + xLaengeUnten, Hoehe + xHoehe, bLaengs, verschiebenRechts);
         MeshFilter myMeshFilter = null;
-        // AddComponent returns null instead of throwing when a MeshFilter already exists. In that
-        // case the catch branch is not reached, so myMeshFilter can stay null on a second finish.
+        // AddComponent returns null instead of throwing when a MeshFilter already exists (a second
+        // finish), so the existing one is taken then.
         try
         {
             myMeshFilter = gameObject.AddComponent<MeshFilter>();
@@ -1388,6 +1388,7 @@ public class Dach : MonoBehaviour
         {
             myMeshFilter = gameObject.GetComponent<MeshFilter>();
         }
+        if (myMeshFilter == null) myMeshFilter = gameObject.GetComponent<MeshFilter>();
         myMeshFilter.sharedMesh = myMesh;
         // The renderer must have at least three materials: index 0 for the sloped faces, index 1
         // for the second face and index 2 for the bottom. Reading .material and .materials creates
