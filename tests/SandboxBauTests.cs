@@ -102,6 +102,33 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void RoofComesOffAStoreyIsCopiedOnTopAndARoofGoesOnAPlate()
+    {
+        Host host = MitHaus();
+        string objekt = Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/";
+        string etage = Menues + "UntermenueEtageObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/";
+        string platte = Menues + "UntermenueBauplatteObjektBearbeiten/VerschiebbarerBereich/";
+        string output = Anwaehlen(host, 1); // the roof
+        output += host.Run("click " + objekt + "ButtonDach", "frames 2",
+            "click " + Menues + "MenueDachBearbeiten/VerschiebbarerBereich/ButtonAllesLoeschen", "frames 5", "key UpArrow 30");
+        Transform haus = host.Find("InstObjekte/Haeuser/Haus1").transform;
+        Assert.Equal(0, haus.Find("Daecher").childCount);
+
+        output += Anwaehlen(host, 1); // now the ceiling below
+        output += host.Run("click " + objekt + "ButtonEtage", "frames 2", "click " + etage + "ButtonCopy", "frames 5",
+            "click " + etage + "ButtonAbschliessen", "frames 200",
+            "click " + objekt + "ButtonBauplatte", "frames 130", // its buttons come free after 2 s
+            "click " + platte + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu", "frames 2",
+            "click " + platte + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonDachNeu", "frames 3",
+            "click " + Menues + "MenueDach/VerschiebbarerBereich/ButtonFertig", "frames 10");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal(4, haus.Find("Etagen/Etage2/Waende").childCount);
+        Assert.True(haus.Find("Etagen/Etage2/Decke2").GetChild(0).position.y > haus.Find("Etagen/Etage1/Decke1").GetChild(0).position.y + 10f);
+        Assert.NotNull(haus.Find("Daecher").GetChild(0).GetComponent<MeshFilter>().sharedMesh);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

@@ -106,6 +106,7 @@ public static partial class SzeneMinimiert
         // A wall stone is 20 units; Wuerfel scales its clones by fSize / 20.
         if (stein.transform.localScale == Vector3.one) stein.transform.localScale = 20f * Vector3.one;
         GameObject wuerfel = Vorlage("EmptyWuerfel", typeof(Wuerfel));
+        wuerfel.tag = "wandwuerfel";
         GameObject lod = Pfad(wuerfel, "LOD1Wand");
         foreach (System.Type t in new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(UnSichtbar) })
             if (lod.GetComponent(t) == null) lod.AddComponent(t);
@@ -133,7 +134,11 @@ public static partial class SzeneMinimiert
         etage.SetActive(true);
         Pfad(vorlagen, "Hausteile/Daecher/Dachteile");
         // A roof's clone starts active, as a storey's.
-        Vorlage("Hausteile/Daecher/EmptyDach", typeof(Dach), typeof(LLink), typeof(MeshGenerieren)).SetActive(true);
+        // The roof adds its own MeshFilter when finished; its renderer has the slope, gable and bottom materials.
+        GameObject dach = Vorlage("Hausteile/Daecher/EmptyDach", typeof(Dach), typeof(LLink), typeof(MeshGenerieren), typeof(MeshRenderer));
+        dach.GetComponent<MeshRenderer>().materials = new[] { Stoff("Holz"), Stoff("rot"), Stoff("weiss") };
+        dach.GetComponent<Dach>().selfInit = true; // set in the prefab; the house builder clears it by hand
+        dach.SetActive(true);
         Pfad(vorlagen, "Hausteile/Daecher").SetActive(false);
         GameObject stuhl = Vorlage("Hausteile/Daecher/Dachteile/DachstuhlTemplate", typeof(MeshFilter), typeof(MeshRenderer), typeof(CorrectMesh));
         Ctl<BoxCollider>(stuhl, "Kollider1").gameObject.tag = "Dachteil";
@@ -141,7 +146,7 @@ public static partial class SzeneMinimiert
         foreach (string teil in new[] { "Dachflaeche1", "Schornstein" })
             Vorlage("Hausteile/Daecher/Dachteile/" + teil, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider)).tag = "Dachteil";
         stuhl.tag = "Dachteil";
-        Vorlage("Hausteile/EmptyDecke", typeof(Etage), typeof(Container), typeof(BoxCollider), typeof(MeshRenderer), typeof(MatScript));
+        Vorlage("Hausteile/EmptyDecke");
     }
 
     // The template at path below Vorlagen, switched off, with those components (made where missing).
@@ -154,6 +159,8 @@ public static partial class SzeneMinimiert
         Farbe(g);
         return g;
     }
+
+    static Material Stoff(string name) { return new Material(Shader.Find("Standard")) { name = name }; }
 
     // A renderer of a template gets a material, as in the editor.
     static void Farbe(GameObject g)
@@ -234,6 +241,33 @@ public static partial class SzeneMinimiert
         Teile(Menue("MenueFensterUebersicht"), "VerschiebbarerBereich/", "RahmenVerschiebebereich/VerschiebbarerBereichFenster/ButtonFenster1:B");
         Teile(Menue("MenueTuerenUebersicht"), "VerschiebbarerBereich/", "RahmenVerschiebebereich/VerschiebbarerBereichTueren/ButtonTuer1:B");
         Teile(Menue("UntermenueAuswahlObjektBearbeiten"), "VerschiebbarerBereich/", "ButtonPSelektObj:B");
+
+        // Roof: shape and place; edit. Buttons and toggles are found by name.
+        foreach (string name in new[] { "MenueDach", "MenueDachBearbeiten" })
+        {
+            GameObject dach = Menue(name);
+            foreach (string k in new[] { "AllesLoeschen", "AndockenHinten", "AndockenLinks", "AndockenRechts", "AndockenVorne", "BreiteOben+",
+                "BreiteOben-", "BreiteUnten+", "BreiteUnten-", "Fertig", "Hoehe+", "Hoehe-", "Laenge+", "Laenge-", "MenueSchliessen",
+                "SenkrechtLinks", "SenkrechtRechts", "VerschiebenHinten", "VerschiebenLinks", "VerschiebenRechts", "VerschiebenVorne" })
+                Teile(dach, "VerschiebbarerBereich/", "Button" + k + ":B", "Button" + k + "/Text:T");
+            Teile(dach, "VerschiebbarerBereich/", "ToggleLaengs:G", "ToggleQuer:G", "ToggleSpitz:G");
+            foreach (string a in new[] { "BreiteOben", "BreiteUnten", "Hoehe", "Laenge" })
+                Teile(dach, "VerschiebbarerBereich/GruppeAnzeigen/", a + "/InputField/Placeholder:T");
+        }
+
+        // A plate's object menu (issue 4's plate code hangs its buttons here): new roof, stair, wall ...
+        GameObject platte = Menue("UntermenueBauplatteObjektBearbeiten");
+        Teile(platte, "VerschiebbarerBereich/GruppeOben/", "Objekttext:T");
+        foreach (string k in new[] { "Menue", "Neu", "BauplatteEinpassen", "Malen", "BauplatteAndocken", "BauplatteAndockenV" })
+            Teile(platte, "VerschiebbarerBereich/GruppeOben/Bedienungselemente/VerschiebbarerBereich/", "Button" + k + ":B");
+        foreach (string k in new[] { "TreppeNeu", "LampeNeu", "WandNeu", "DachNeu", "Blume1Neu", "Strauch1Neu", "Baum1Neu", "KugelgeneratorNeu", "HausNeu", "SchienensystemNeu" })
+            Teile(platte, "VerschiebbarerBereich/GruppeNeu/Bedienungselemente/VerschiebbarerBereich/", "Button" + k + ":B");
+
+        // The storey's menu: copy on top, finish, undo.
+        Teile(Menue("UntermenueEtageObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T",
+            "Bedienungselemente/VerschiebbarerBereich/ButtonAbschliessen:B", "Bedienungselemente/VerschiebbarerBereich/ButtonCopy:B",
+            "Bedienungselemente/VerschiebbarerBereich/ButtonLoeschen:B", "Bedienungselemente/VerschiebbarerBereich/ButtonMalen:B",
+            "Bedienungselemente/VerschiebbarerBereich/ButtonRuecksetzen:B", "Bedienungselemente/VerschiebbarerBereich/TextLaeuft:-");
 
         // Window and door: size and place (buttons found by name), then their edit menus.
         foreach (string art in new[] { "Fenster", "Tuer" })
