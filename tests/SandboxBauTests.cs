@@ -129,6 +129,33 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void ObjectMenuOfAStoneThenTheWallIsPaintedAndTheStoneClearedAway()
+    {
+        Host host = MitHaus();
+        string bauen = "click " + Menues + "MenueBauen/Verschiebebereich/";
+        string auswahl = "click " + Menues + "UntermenueAuswahlBearbeiten/VerschiebbarerBereich/";
+        string output = Anwaehlen(host, 2);
+        Transform knoepfe = host.Find(Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal").transform;
+        Assert.Equal(new[] { "ButtonWuerfel", "ButtonWand", "ButtonEtage", "ButtonHaus" },
+            new[] { knoepfe.GetChild(0).name, knoepfe.GetChild(1).name, knoepfe.GetChild(2).name, knoepfe.GetChild(3).name });
+        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
+        Physics.Raycast(kamera.transform.position, kamera.transform.forward, out RaycastHit blick);
+        GameObject stein = blick.collider.gameObject;
+        Transform wand = stein.transform.parent;
+
+        output += host.Run(bauen + "ButtonMalen", "frames 2", auswahl + "ButtonSelect", "frames 2",
+            "click " + Menues + "MenueFarbauswahl/VerschiebbarerBereichMalen/ButtonRot", "frames 2", auswahl + "ButtonPRelatedObj", "frames 3");
+        foreach (RasterObjekte.Wuerfel2 w in wand.GetComponentsInChildren<RasterObjekte.Wuerfel2>())
+            Assert.Equal("rot", w.GetComponent<Renderer>().sharedMaterial.name);
+
+        // the shared selection menu is still open from painting: the first press closes it
+        output += host.Run(bauen + "ButtonAufraeumen", "frames 2", bauen + "ButtonAufraeumen", "frames 2",
+            auswahl + "ButtonSelect", "frames 2", auswahl + "ButtonPSelektObj", "frames 3");
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(stein == null);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

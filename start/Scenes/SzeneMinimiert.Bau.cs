@@ -11,12 +11,13 @@ public static partial class SzeneMinimiert
 {
     static partial void HaeuserUndBau()
     {
+        DalvoZo dalvo = stillstand.GetComponent<DalvoZo>();
         MenueHaus();
         ObjektMenue();
         MenueHausBearbeiten();
         MenuesWand();
+        MenuesAuswahl(dalvo);
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
-        DalvoZo dalvo = stillstand.GetComponent<DalvoZo>();
 
         // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
         if (LayerMask.NameToLayer("Floor") < 0) UnityStub.Layers.Define(8, "Floor");
@@ -279,6 +280,24 @@ public static partial class SzeneMinimiert
             Teile(Menue("Untermenue" + art + "ObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/ButtonMalen:B",
                 "GruppeMalenAbschliessen/ButtonMalenAbschliessen:B", "Bedienungselemente/Toggles" + art + "AufZu/Toggle" + art + "Auf:G");
         }
+    }
+
+    // Clear up and paint from the build menu: pick (camera's line of sight), then act on the selection
+    // (inspector listeners on the camera's DalvoZo).
+    static void MenuesAuswahl(DalvoZo dalvo)
+    {
+        GameObject bauen = Menue("MenueBauen");
+        Ctl<Button>(bauen, "Verschiebebereich/ButtonAufraeumen").onClick.AddListener(dalvo.OnButtonAufraeumenPressed);
+        Ctl<Button>(bauen, "Verschiebebereich/ButtonMalen").onClick.AddListener(dalvo.OnButtonMalenPressed);
+        GameObject m = Menue("UntermenueAuswahlBearbeiten");
+        Teile(m, "VerschiebbarerBereich/", "Auswahltext:T");
+        Ctl<Button>(m, "VerschiebbarerBereich/ButtonSelect").onClick.AddListener(dalvo.OnButtonABSelectPressed);
+        Ctl<Button>(m, "VerschiebbarerBereich/ButtonBack").onClick.AddListener(dalvo.OnButtonABBackPressed);
+        Ctl<Button>(m, "VerschiebbarerBereich/ButtonPSelektObj").onClick.AddListener(dalvo.OnButtonABDoSelectPressed);
+        Ctl<Button>(m, "VerschiebbarerBereich/ButtonPRelatedObj").onClick.AddListener(dalvo.OnButtonABDoAllRelatedPressed);
+        GameObject farben = Menue("MenueFarbauswahl");
+        foreach (string f in new[] { "Bunt", "Weiss", "Schwarz", "Rot", "Blau", "Gruen", "Gelb", "Holz", "Rosa", "Stein", "Gras" })
+            Teile(farben, "VerschiebbarerBereichMalen/", "Button" + f + ":B");
     }
 
     // The object menu: fixed buttons, and per object kind a switched-off group of button templates
