@@ -156,6 +156,30 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void NewGroupTakesTheNextHouseAndMovesAndTurnsWithIt()
+    {
+        Host host = Bauen();
+        string gr = Menues + "MenueGruppen/VerschiebbarerBereichGR/";
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonGruppen", "frames 2",
+            "click " + Menues + "UntermenueGruppenAuswahl/VerschiebbarerBereich/ButtonGRNeu", "frames 5");
+        output += HausAnfangen(host);
+        output += host.Run("click " + HausMenue + "ButtonFertig", "frames 120");
+        Transform haus = host.Find("InstObjekte/Gruppen/Gruppe1/Haeuser/Haus1").transform;
+        Vector3 vorher = haus.position;
+
+        output += Anwaehlen(host, 2);
+        output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonGruppe", "frames 2",
+            "click " + gr + "GruppeVorne/ButtonVorneVerschieben", "click " + gr + "GruppeHoch/ButtonHochVerschieben", "frames 2",
+            "set " + gr + "GruppeDrehen/SliderRotate 90", "frames 2", "click " + gr + "ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal("Gruppe1", host.Get<Inaktiv>("InaktivierbareObjekte").GetActGruppe().name);
+        Assert.True(haus.position.y > vorher.y);
+        Assert.NotEqual(vorher.z, haus.position.z);
+        Assert.Equal(90f, host.Find("InstObjekte/Gruppen/Gruppe1").transform.eulerAngles.y, 1);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

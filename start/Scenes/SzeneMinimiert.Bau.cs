@@ -17,6 +17,7 @@ public static partial class SzeneMinimiert
         MenueHausBearbeiten();
         MenuesWand();
         MenuesAuswahl(dalvo);
+        MenuesGruppen();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
 
         // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
@@ -94,6 +95,12 @@ public static partial class SzeneMinimiert
         Ctl<Button>(haeuser, "VerschiebbarerBereichHaeuser/ButtonHausRumpf").onClick.AddListener(dalvo.OnButtonHausRumpfPressed);
         haeuser.SetActive(false);
 
+        // The scene's first plate, which a copy's batch lowers with the terrain (issue 4 owns plates;
+        // only its name is needed here when it is missing).
+        bool bauplatte1 = false;
+        foreach (GameObject g in UnityStub.Engine.LiveGameObjects()) if (g.name == "Bauplatte1") bauplatte1 = true;
+        if (!bauplatte1) Child(instObjekte, "Bauplatte1").tag = "Bauplatte";
+
         // Folders of placed building parts.
         Ctl<LLink>(instObjekte, "Haeuser");
         Ctl<LLink>(instObjekte, "Hausteile/Waende");
@@ -113,6 +120,9 @@ public static partial class SzeneMinimiert
             if (lod.GetComponent(t) == null) lod.AddComponent(t);
         Farbe(lod);
         Vorlage("WandSchablone", typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody));
+        // A group: its own folders for what is built while it is the active group.
+        GameObject gruppe = Vorlage("EmptyGruppe", typeof(Gruppen), typeof(LLink));
+        Teile(gruppe, "", "Haeuser:L", "Pflanzen/Baeume:-", "Pflanzen/Straeucher:-", "Pflanzen/Blumen:-", "Hausteile/Waende:L", "Hausteile/Daecher:L");
         Pfad(vorlagen, "Haeuser");
         Vorlage("Haeuser/Haus1", typeof(Haus1), typeof(MeshGenerieren));
         GameObject haus = Vorlage("Haeuser/HausEmpty", typeof(Haus), typeof(LLink));
@@ -234,6 +244,7 @@ public static partial class SzeneMinimiert
             "GruppeUnten/ButtonUntenKameraDrehen:B", "GruppeVorne/ButtonVorneKameraDrehen:B", "GruppeVorne/ButtonVorneVerschieben:B",
             "TextAktWandart:T", "WertAktWand:T", "WertRaster:T", "ToggleRaster:G", "ToggleSenkrecht:G", "ToggleUmrastern:G");
         Ctl<Image>(m, "VerschiebbarerBereichWand/GruppeHoehe/InputField");
+        Winkel(Ctl<Slider>(m, "VerschiebbarerBereichWand/GruppeDrehen/SliderRotate"));
 
         foreach (string name in new[] { "UntermenueWandBearbeiten", "UntermenueWandObjektBearbeiten" })
             Teile(Menue(name), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/VerschiebbarerBereich/ButtonFenster:B",
@@ -280,6 +291,45 @@ public static partial class SzeneMinimiert
             Teile(Menue("Untermenue" + art + "ObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/ButtonMalen:B",
                 "GruppeMalenAbschliessen/ButtonMalenAbschliessen:B", "Bedienungselemente/Toggles" + art + "AufZu/Toggle" + art + "Auf:G");
         }
+    }
+
+    // Groups: the build menu's group choice, and the group menu (move, turn, copy, repeat).
+    static void MenuesGruppen()
+    {
+        Teile(Menue("UntermenueGruppenAuswahl"), "VerschiebbarerBereich/", "ButtonGRNeu:B", "ButtonGRSelect:B", "ButtonGRList:B", "ButtonGRSchliessen:B", "ButtonGRList/Auswahlliste/Eintrag:B");
+        Teile(Menue("MenueGruppen"), "VerschiebbarerBereichGR/",
+            "ButtonAllesLoeschen:B", "ButtonFertig:B", "ButtonMehr:B", "GruppeDrehen/SliderRotate:S", "GruppeDrehen/SliderRotate/InputField:I",
+            "GruppeGravitationGruppen/ToggleGravAn:G", "GruppeHinten/ButtonHintenKameraDrehen:B", "GruppeHinten/ButtonHintenVerschieben:B",
+            "GruppeHoch/ButtonHochKameraDrehen:B", "GruppeHoch/ButtonHochVerschieben:B", "GruppeLinks/ButtonLinksKameraDrehen:B",
+            "GruppeLinks/ButtonLinksVerschieben:B", "GruppeRechts/ButtonRechtsKameraDrehen:B", "GruppeRechts/ButtonRechtsVerschieben:B",
+            "GruppeRunter/ButtonRunterKameraDrehen:B", "GruppeRunter/ButtonRunterVerschieben:B", "GruppeVorne/ButtonVorneKameraDrehen:B",
+            "GruppeVorne/ButtonVorneVerschieben:B", "WertAktGR:T",
+            "GruppeKopieren/ButtonAbbrechen:B", "GruppeKopieren/ButtonFertig:B", "GruppeKopieren/ButtonKopieren:B", "GruppeKopieren/ButtonMehrKop:B",
+            "GruppeKopieren/ButtonMehrKop/Text:T",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/AbstandPanel/WertAbstand:T", "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand+:B",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand-:B", "GruppeKopieren/GruppeKopWiederholen/ButtonWiederholen:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/VBUntermenueHoehe/ButtonHoehe+:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/VBUntermenueHoehe/ButtonHoehe-:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/VBUntermenueHoehe/HoehePanel/WertHoehe:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeLinear/AbstandPanel/WertAbstand:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeRotation/InputFieldWinkelZ/Text:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeRotation/WinkelPanelN/WertWinkel:T",
+            "GruppeKopieren/GruppeKopWiederholen/ToggleLinear:G", "GruppeKopieren/GruppeKopWiederholen/ToggleRot:G",
+            "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B", "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B",
+            "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T");
+        foreach (string r in new[] { "Nord", "NordOst", "NordWest", "Ost", "Sued", "SuedOst", "SuedWest", "West" })
+            Teile(Menue("MenueGruppen"), "VerschiebbarerBereichGR/GruppeKopieren/GruppeKopierrichtung/", "Toggle" + r + ":G");
+        Winkel(Ctl<Slider>(Menue("MenueGruppen"), "VerschiebbarerBereichGR/GruppeDrehen/SliderRotate"));
+    }
+
+    // A turn slider runs from -180 to 180 degrees.
+    static void Winkel(Slider s)
+    {
+        s.minValue = -180f;
+        s.maxValue = 180f;
     }
 
     // Clear up and paint from the build menu: pick (camera's line of sight), then act on the selection
