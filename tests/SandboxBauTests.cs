@@ -180,6 +180,26 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void TreeAndFlowerArePlantedOnTheGroundInTheirFolders()
+    {
+        Host host = Bauen();
+        string pflanzen = "click " + Menues + "UntermenueFertigbau/VerschiebbarerBereich/ButtonPflanzen";
+        string fertigbau = "click " + Menues + "MenueBauen/Verschiebebereich/ButtonFertigbau";
+        string output = host.Run(fertigbau, "frames 2", pflanzen, "frames 2",
+            pflanzen + "/PflanzenUebersicht/VerschiebbarerBereichPflanzen/ButtonBaum1", "frames 30",
+            fertigbau, "frames 2", pflanzen, "frames 2",
+            pflanzen + "/PflanzenUebersicht/VerschiebbarerBereichPflanzen/ButtonBlume1", "frames 30");
+
+        Assert.DoesNotContain("exception:", output);
+        Transform baum = host.Find("InstObjekte/Pflanzen/Baeume").transform.GetChild(0);
+        Transform blume = host.Find("InstObjekte/Pflanzen/Blumen").transform.GetChild(0);
+        Assert.Equal(0f, baum.position.y, 1);
+        Assert.Equal(0f, blume.position.y, 1);
+        Assert.Equal("Baum1", baum.name);
+        Assert.Equal("Blume1", blume.name);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

@@ -94,6 +94,11 @@ public static partial class SzeneMinimiert
         Ctl<Button>(haeuser, "VerschiebbarerBereichHaeuser/ButtonHaus1").onClick.AddListener(dalvo.OnButtonHaus1Pressed);
         Ctl<Button>(haeuser, "VerschiebbarerBereichHaeuser/ButtonHausRumpf").onClick.AddListener(dalvo.OnButtonHausRumpfPressed);
         haeuser.SetActive(false);
+        GameObject pflanzen = Pfad(fertigbau, "VerschiebbarerBereich/ButtonPflanzen/PflanzenUebersicht");
+        Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBaum1").onClick.AddListener(dalvo.OnButtonBaum1Pressed);
+        Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBusch1").onClick.AddListener(dalvo.OnButtonBusch1Pressed);
+        Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBlume1").onClick.AddListener(dalvo.OnButtonBlume1Pressed);
+        pflanzen.SetActive(false);
 
         // The scene's first plate, which a copy's batch lowers with the terrain (issue 4 owns plates;
         // only its name is needed here when it is missing).
@@ -123,6 +128,14 @@ public static partial class SzeneMinimiert
         // A group: its own folders for what is built while it is the active group.
         GameObject gruppe = Vorlage("EmptyGruppe", typeof(Gruppen), typeof(LLink));
         Teile(gruppe, "", "Haeuser:L", "Pflanzen/Baeume:-", "Pflanzen/Straeucher:-", "Pflanzen/Blumen:-", "Hausteile/Waende:L", "Hausteile/Daecher:L");
+        // Plants: a trunk or stem with a collider, under their kind's folder.
+        foreach (string[] p in new[] { new[] { "Baeume", "Baum1" }, new[] { "Straeucher", "Busch1" }, new[] { "Blumen", "Blume1" } })
+        {
+            Pfad(vorlagen, "Pflanzen/" + p[0]);
+            GameObject pflanze = Vorlage("Pflanzen/" + p[0] + "/" + p[1], typeof(Pflanze), typeof(CapsuleCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript));
+            pflanze.tag = "Pflanze";
+            pflanze.GetComponent<Pflanze>().sBaumStrauch = p[0];
+        }
         Pfad(vorlagen, "Haeuser");
         Vorlage("Haeuser/Haus1", typeof(Haus1), typeof(MeshGenerieren));
         GameObject haus = Vorlage("Haeuser/HausEmpty", typeof(Haus), typeof(LLink));
