@@ -22,9 +22,17 @@ namespace UnityEngine.UI
             set { m_RaycastTarget = value; }
         }
 
+        static Material s_DefaultUI;
+
+        // As Unity: with no material set, the shared default UI material.
+        public virtual Material defaultMaterial
+        {
+            get { return s_DefaultUI != null ? s_DefaultUI : (s_DefaultUI = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" }); }
+        }
+
         public virtual Material material
         {
-            get { return m_Material; }
+            get { return m_Material != null ? m_Material : defaultMaterial; }
             set { m_Material = value; }
         }
 
