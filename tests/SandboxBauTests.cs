@@ -200,6 +200,23 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void BombFiredNowCountsDownAndLoosensTheCeiling()
+    {
+        Host host = MitHaus();
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonAktoren", "frames 2",
+            "click " + Menues + "UntermenueAktoren/VerschiebbarerBereich/ButtonBombe", "frames 5");
+        Transform bomben = host.Find("InstObjekte/ObjekteEventsteuerung/Bomben").transform;
+        Assert.Equal(1, bomben.childCount);
+        Transform decke = host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage1/Decke1/BauplatteDecke1").transform;
+        Assert.Null(decke.GetComponent<Rigidbody>());
+
+        output += host.Run("click " + Menues + "MenueBombe/VerschiebbarerBereich/ButtonBombeVerzoegert", "frames 420");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal(0, bomben.childCount);
+        Assert.NotNull(decke.GetComponent<Rigidbody>());
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

@@ -18,6 +18,7 @@ public static partial class SzeneMinimiert
         MenuesWand();
         MenuesAuswahl(dalvo);
         MenuesGruppen();
+        MenuesBombe();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
 
         // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
@@ -136,6 +137,16 @@ public static partial class SzeneMinimiert
             pflanze.tag = "Pflanze";
             pflanze.GetComponent<Pflanze>().sBaumStrauch = p[0];
         }
+        // Bombs: the placed bomb, the counting one that fires, and the blast (its first child carries
+        // the standard-assets explosion force).
+        Vorlage("TemplateBombe", typeof(Bombe), typeof(SphereCollider), typeof(MeshFilter), typeof(MeshRenderer));
+        GameObject zaehler = Vorlage("BombeVerzoegert", typeof(BombenscriptVerzoegert));
+        GameObject zahl = Pfad(zaehler, "Zaehler");
+        if (zahl.GetComponent<TextMesh>() == null) { zahl.AddComponent<TextMesh>(); zahl.AddComponent<BombCounter>(); }
+        GameObject knall = Vorlage("Bombe", typeof(Bombenscript), typeof(MeshRenderer));
+        GameObject wirkung = Pfad(knall, "Explosion");
+        foreach (System.Type t in new[] { typeof(UnityStandardAssets.Effects.ExplosionPhysicsForce), typeof(UnityStandardAssets.Effects.ParticleSystemMultiplier), typeof(AudioSource) })
+            if (wirkung.GetComponent(t) == null) wirkung.AddComponent(t);
         Pfad(vorlagen, "Haeuser");
         Vorlage("Haeuser/Haus1", typeof(Haus1), typeof(MeshGenerieren));
         GameObject haus = Vorlage("Haeuser/HausEmpty", typeof(Haus), typeof(LLink));
@@ -343,6 +354,23 @@ public static partial class SzeneMinimiert
     {
         s.minValue = -180f;
         s.maxValue = 180f;
+    }
+
+    // Bombs: the build menu's actors, and the bomb's menu (force, grid, move, fire now or on an event).
+    static void MenuesBombe()
+    {
+        Teile(Menue("UntermenueAktoren"), "VerschiebbarerBereich/", "ButtonBombe:B", "ButtonKugelgenerator:B", "ButtonSelect:B");
+        GameObject m = Menue("MenueBombe");
+        Teile(m, "VerschiebbarerBereich/", "GruppeRaster/RasterPanel/Wert:T", "GruppeSprengkraft/SliderSprengkraft:S");
+        Ctl<Image>(m, "VerschiebbarerBereich/Rahmen");
+        Ctl<Image>(m, "VerschiebbarerBereich/TextEventbearbeitungLaeuft");
+        foreach (string k in new[] { "AllesLoeschen", "BombeEvent", "BombeVerzoegert", "Fertig", "MenueSchliessen", "Zuenden" })
+            Teile(m, "VerschiebbarerBereich/", "Button" + k + ":B");
+        foreach (string k in new[] { "Hoch", "Runter", "Nord", "Ost", "Sued", "West", "Raster+", "Raster-" })
+            Teile(m, "VerschiebbarerBereich/GruppeVerschieben/", "Button" + k + ":B");
+        Slider kraft = Ctl<Slider>(m, "VerschiebbarerBereich/GruppeSprengkraft/SliderSprengkraft");
+        kraft.minValue = 1f;
+        kraft.maxValue = 10f;
     }
 
     // Clear up and paint from the build menu: pick (camera's line of sight), then act on the selection
