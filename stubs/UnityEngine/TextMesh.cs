@@ -4,8 +4,15 @@ namespace UnityEngine
     [DisallowMultipleComponent]
     public class TextMesh : Component
     {
-        public string text = "Hello World";
-        public Color color = Color.white;
-        public int fontSize;
+        private string textValue = "";
+
+        public string text
+        {
+            get { return textValue; }
+            set { textValue = value; }
+        }
+
+        public Color color { get; set; } = Color.white;
+        public int fontSize { get; set; }
     }
 }
