@@ -112,12 +112,6 @@ namespace UnityEngine
             return (int[])subMeshes[submesh].Clone();
         }
 
-        public void GetVertices(List<Vector3> vertices)
-        {
-            vertices.Clear();
-            vertices.AddRange(verticesValue);
-        }
-
         public void Clear()
         {
             verticesValue = new Vector3[0];
