@@ -3,14 +3,11 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        private Texture2D textureValue;
         private Rect rectValue;
         private Vector2 pivotValue; // in pixels from the rect's bottom-left corner
         private float pixelsPerUnitValue;
 
         private Sprite() { }
-
-        public Texture2D texture { get { return textureValue; } }
 
         /// <summary>Size in world units at scale 1, centred as the pivot puts it.</summary>
         public Bounds bounds
@@ -28,7 +25,6 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
             Sprite s = new Sprite();
-            s.textureValue = texture;
             s.rectValue = rect;
             s.pivotValue = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
             s.pixelsPerUnitValue = pixelsPerUnit;
