@@ -1,10 +1,10 @@
-// Stand-in for UnityEngine.QualitySettings: the quality level as an index into the default six level names.
+// Stand-in for UnityEngine.QualitySettings: the quality level as an index into the six default level names (starting at the top one, Ultra).
 namespace UnityEngine
 {
     public static class QualitySettings
     {
         public static readonly string[] names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        private const int DefaultLevel = 3;
+        private const int DefaultLevel = 5; // "Ultra", the standalone default of a new project
         private static int level = DefaultLevel;
 
         internal static void ResetLevel() { level = DefaultLevel; }
