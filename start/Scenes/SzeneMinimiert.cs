@@ -21,6 +21,8 @@ public static partial class SzeneMinimiert
     {
         // Every root is built inactive and switched on at the end in the order Unity's scene load
         // gives: all objects exist before the first Awake runs.
+        GameObject eventSystem = Root("EventSystem");
+        eventSystem.AddComponent<UnityEngine.EventSystems.EventSystem>();
         versionen = Root("Versionen");
         versionen.AddComponent<VersionenSpiel>();
 
@@ -65,24 +67,154 @@ public static partial class SzeneMinimiert
         hoehe.AddComponent<Hoehe>();
         oberflieger.AddComponent<Autopilot>();
 
+        // The build camera: its scripts, its mouse look, the projectors and the cursor.
         stillstand = Root("Stillstandskamera");
         stillstand.AddComponent<Camera>();
         stillstand.AddComponent<MouseLook2>();
+        stillstand.AddComponent<Auswahl>();
+        stillstand.AddComponent<malen>();
+        stillstand.AddComponent<Raster>();
+        stillstand.AddComponent<ObjektBedienung>();
+        stillstand.AddComponent<LadenSpeichern>();
         stillstand.AddComponent<DalvoZo>();
+        Child(stillstand, "ProjektorStillstandskamera");
+        Child(stillstand, "ProjektorKopStillstandskamera");
+        GameObject cursor = Child(stillstand, "Cursor");
+        cursor.AddComponent<MeshRenderer>();
+        cursor.AddComponent<CursorStillstand>();
 
         inaktiv = Root("InaktivierbareObjekte");
-        Child(inaktiv, "Lichtraumprofil").AddComponent<Materialien>();
+        Materialien mat = Child(inaktiv, "Lichtraumprofil").AddComponent<Materialien>();
+        foreach (System.Reflection.FieldInfo f in typeof(Materialien).GetFields())
+        {
+            // the material slots, named as Inaktiv.GetMaterial asks for them (matTyp names)
+            string n = f.Name == "holz" || f.Name == "leinen" || f.Name == "stein" || f.Name == "gras" ? char.ToUpper(f.Name[0]) + f.Name.Substring(1) : f.Name;
+            f.SetValue(mat, new Material(Shader.Find("Standard")) { name = n });
+        }
+        Child(inaktiv, "CursorNachladen").SetActive(false);
         inaktiv.AddComponent<Inaktiv>();
         inaktiv.AddComponent<Batch>();
         inaktiv.AddComponent<Flusssteuerung>();
+        Menues();
 
         BatchUndKamera();
         RasterUndPlatten();
         ZuegeUndFlug();
         HaeuserUndBau();
 
-        foreach (GameObject g in new[] { versionen, terrain, vorlagen, instObjekte, szenarios, oberflieger, stillstand, inaktiv })
+        foreach (GameObject g in new[] { eventSystem, versionen, terrain, vorlagen, instObjekte, oberflieger, stillstand, inaktiv, szenarios })
             g.SetActive(true);
+    }
+
+    // The shared menus: canvases under InaktivierbareObjekte that Inaktiv registers by name, each
+    // with the controls the code finds by path. Buttons that only the inspector wires get their
+    // listener here.
+    static void Menues()
+    {
+        Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
+        DalvoZo dalvozo = stillstand.GetComponent<DalvoZo>();
+
+        GameObject haupt = Menue("MenueHauptmenue", "ButtonEinstellungen:EventTrigger+Button", "ButtonSzenario:Button",
+            "ButtonBauen:Button", "ButtonFliegen:Button", "ButtonAusblenden:Button");
+        Klick(haupt, "ButtonBauen", autopilot.OnHauptmenueBauen);
+        Klick(haupt, "ButtonFliegen", autopilot.OnHauptmenueFliegen);
+        Klick(haupt, "ButtonAusblenden", autopilot.OnHauptmenueAusblenden);
+
+        GameObject bauen = Menue("MenueBauen", "Verschiebebereich/ButtonBauplatte:EventTrigger+Button",
+            "Verschiebebereich/ButtonEinstellungen:EventTrigger+Button", "Verschiebebereich/ButtonFertigbau:EventTrigger+Button",
+            "Verschiebebereich/ButtonMauerBauen:EventTrigger+Button", "Verschiebebereich/ButtonGruppen:EventTrigger+Button",
+            "Verschiebebereich/ButtonBatch:EventTrigger+Button", "Verschiebebereich/ButtonAktoren:EventTrigger+Button",
+            "Verschiebebereich/ButtonSchienenLegen:Button", "Verschiebebereich/ButtonSzenarios:Button",
+            "Verschiebebereich/ButtonKopieren:Button", "Verschiebebereich/ButtonSpeichern:Button",
+            "Verschiebebereich/ButtonLaden:Button", "Verschiebebereich/ButtonTest:Button",
+            "Verschiebebereich/ButtonZurueck:Button");
+        Klick(bauen, "Verschiebebereich/ButtonSpeichern", dalvozo.OnButtonSpeichernPressed);
+        Klick(bauen, "Verschiebebereich/ButtonLaden", dalvozo.OnButtonLadenPressed);
+        Klick(bauen, "Verschiebebereich/ButtonTest", dalvozo.OnButtonTestPressed);
+        Klick(bauen, "Verschiebebereich/ButtonZurueck", autopilot.OnHauptmenueZurueck);
+        Menue("Verschiebeknoepfe", "VerschiebeknopfLinks:Button", "VerschiebeknopfRechts:Button");
+        Menue("MenuePositionsanzeige", "VerschiebbarerBereich");
+
+        string e = "VerschiebbarerBereich/";
+        Menue("ObjektMenue", "VerschiebbarerBereich/ButtonMouseRel:Button", "VerschiebbarerBereich/ButtonHorizontal:Button",
+            "VerschiebbarerBereich/ButtonVertikal:Button", "VerschiebbarerBereich/ButtonDetails:Button",
+            "VerschiebbarerBereich/ButtonZeiger:Button", "VerschiebbarerBereich/GruppeHorizontal",
+            "VerschiebbarerBereich/GruppeVertikal", "VerschiebbarerBereich/ToggleKamera:Toggle",
+            "VerschiebbarerBereich/ToggleKamera/Background:Image",
+            "VerschiebbarerBereich/Aufblendgruppe/Rahmen2/AnzeigeAuswahl/Panel/TextAuswahlObjekt:Text",
+            "VerschiebbarerBereich/Aufblendgruppe/Rahmen2/Sperrtext:Text", "VerschiebbarerBereich/ButtonReset:Button",
+            "VerschiebbarerBereich/GruppeBauplatte", "VerschiebbarerBereich/GruppeWuerfel", "VerschiebbarerBereich/GruppeDachteil",
+            "VerschiebbarerBereich/GruppePflanze", "VerschiebbarerBereich/GruppeLokteil", "VerschiebbarerBereich/GruppeWagenteil",
+            "VerschiebbarerBereich/GruppeSchiene", "VerschiebbarerBereich/GruppeKugelgenerator", "VerschiebbarerBereich/GruppeBombe");
+
+        // The batch menu (Batch.BatchmenueEinhaengen).
+        Menue("MenueBatch", e + "ButtonAnzeigen:Button", e + "ButtonAnzeigen/Anzeigefenster:off", e + "ButtonAnzeigen/Anzeigefenster/Text:Text",
+            e + "ButtonSchreiben:Button", e + "ButtonReset:Button", e + "ButtonStepForward:Button", e + "ButtonStepOver:Button",
+            e + "ButtonStepBack:Button", e + "ButtonFertig:Button", e + "GruppeNaechsterSchritt/ScrollX/Viewport/Anzeige/Text:Text");
+
+        Menue("MenueEinstellungen", e + "ButtonLicht:Button", e + "ButtonLicht/SliderLight:Slider", e + "ButtonLicht/SliderLight/Panel/Wert:Text",
+            e + "ButtonLautstaerke:Button", e + "ButtonLautstaerke/SliderSound:Slider", e + "ButtonLautstaerke/SliderSound/Panel/Wert:Text",
+            e + "ButtonRaster:Button", e + "ButtonRaster/SliderRaster:Slider", e + "ButtonRaster/SliderRaster/Panel/Wert:Text",
+            e + "ButtonGeschwindigkeit:Button", e + "ButtonSpeichern:Button",
+            e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/ButtonTasten:Button",
+            e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/ButtonZeit:Button",
+            e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeTasten/SliderGeschwindigkeit:Slider",
+            e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeTasten/Panel/Wert:Text",
+            e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/ButtonPlus:Button",
+            e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/ButtonMinus:Button",
+            e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField:InputField",
+            e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField/Placeholder:Text",
+            e + "GruppeGravitation/GrEin:Toggle", e + "GruppeGravitation/GrAus:Toggle");
+
+        Menue("MessageBoxUI", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScript>();
+        Menue("MessageBoxUIScroll", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScriptScroll>();
+        Menue("CheckBoxUI", e + "Rahmen/Rahmen2/Infotext2:Text", e + "MBButtonJa:Button", e + "MBButtonNein:Button");
+        Menue("BlipBlop", e + "Infotext:Text").AddComponent<Animator>();
+    }
+
+    // A canvas named name under InaktivierbareObjekte with children along the given paths
+    // ("A/B/C:Button+Text" adds the components to C).
+    static GameObject Menue(string name, params string[] teile)
+    {
+        GameObject menue = Child(inaktiv, name);
+        menue.AddComponent<Canvas>();
+        foreach (string teil in teile) Ui(menue, teil);
+        return menue;
+    }
+
+    static GameObject Ui(GameObject parent, string teil)
+    {
+        string[] pk = teil.Split(':');
+        GameObject g = parent;
+        foreach (string n in pk[0].Split('/'))
+        {
+            Transform t = g.transform.Find(n);
+            g = t != null ? t.gameObject : Child(g, n);
+        }
+        if (pk.Length > 1)
+            foreach (string k in pk[1].Split('+'))
+                switch (k)
+                {
+                    case "Button": g.AddComponent<Button>(); break;
+                    case "EventTrigger": g.AddComponent<UnityEngine.EventSystems.EventTrigger>(); break;
+                    case "Text": g.AddComponent<Text>(); break;
+                    case "Image": g.AddComponent<Image>(); break;
+                    case "Slider": g.AddComponent<Slider>(); break;
+                    case "Toggle": g.AddComponent<Toggle>(); break;
+                    case "InputField": g.AddComponent<InputField>(); break;
+                    case "Dropdown": g.AddComponent<Dropdown>(); break;
+                    case "Scrollbar": g.AddComponent<Scrollbar>(); break;
+                    case "ScrollRect": g.AddComponent<ScrollRect>(); break;
+                    case "off": g.SetActive(false); break;
+                    default: throw new System.ArgumentException("unknown UI part " + k);
+                }
+        return g;
+    }
+
+    // A listener the inspector would set on a button.
+    static void Klick(GameObject menue, string pfad, UnityEngine.Events.UnityAction aktion)
+    {
+        menue.transform.Find(pfad).GetComponent<Button>().onClick.AddListener(aktion);
     }
 
     static GameObject Root(string name)
