@@ -503,7 +503,7 @@ public partial class Batch : MonoBehaviour
         bAbbruchVonUnten = false;
     }
     /// <summary>
-    /// An empty text skips parsing, leaving the read slot and its ID and step maxima as they were.
+    /// An empty text skips parsing, leaving the read slot (an empty one if there is none) and its ID and step maxima as they were.
     /// </summary>
     private void initDateien(string text)
     {
@@ -537,6 +537,7 @@ public partial class Batch : MonoBehaviour
                 }
             }
         }
+        else if (xdoc[iRP] == null) xdoc[iRP] = XDocument.Parse(header2); // a reloaded scene has no read document yet: read an empty one
         // The write document is always rebuilt from header1, so anything written to this slot
         // before is dropped.
         xdoc[iWP] = new XDocument();
