@@ -133,7 +133,14 @@ public static partial class SzeneMinimiert
         Klick(bauen, "Verschiebebereich/ButtonTest", dalvozo.OnButtonTestPressed);
         Klick(bauen, "Verschiebebereich/ButtonZurueck", autopilot.OnHauptmenueZurueck);
         Menue("Verschiebeknoepfe", "VerschiebeknopfLinks:Button", "VerschiebeknopfRechts:Button");
-        Menue("MenuePositionsanzeige", "VerschiebbarerBereich");
+        string p = "VerschiebbarerBereich/";
+        Menue("MenuePositionsanzeige", p + "GruppeAuswahl/ToggleKamera:Toggle", p + "GruppeAuswahl/ToggleQuality:Toggle",
+            p + "GruppeAuswahl/ToggleObjekt/Label:Text", p + "GruppeAuswahl/ToggleObjekt/Label/TooltipName/Text:Text",
+            p + "GruppeX/WertX:Text", p + "GruppeY/Kamera/WertY:Text", p + "GruppeY/Objekt/WertYo:Text", p + "GruppeY/Objekt/WertYu:Text",
+            p + "GruppeZ/WertZ:Text", p + "GruppeRichtung/WertRichtung:Text", p + "GruppeNeigung/WertNeigung:Text",
+            p + "Gruppenanzeige/NameGruppe:Text", p + "GruppeQuality/WertQuality:Text", p + "GruppeQuality/WertSichtweite:Text",
+            p + "GruppeQuality/WertRigidbodies:Text", p + "GruppeQuality/WertKugeln:Text", p + "GruppeQuality/WertFrames:Text")
+            .transform.Find("VerschiebbarerBereich").gameObject.AddComponent<Positionsanzeige>();
 
         string e = "VerschiebbarerBereich/";
         Menue("ObjektMenue", "VerschiebbarerBereich/ButtonMouseRel:Button", "VerschiebbarerBereich/ButtonHorizontal:Button",
@@ -164,7 +171,8 @@ public static partial class SzeneMinimiert
             e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/ButtonMinus:Button",
             e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField:InputField",
             e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField/Placeholder:Text",
-            e + "GruppeGravitation/GrEin:Toggle", e + "GruppeGravitation/GrAus:Toggle");
+            e + "GruppeGravitation/GrEin:Toggle", e + "GruppeGravitation/GrAus:Toggle")
+            .transform.Find(e + "GruppeGravitation/GrEin").GetComponent<Toggle>().isOn = true; // gravity is on at the start
 
         Menue("MessageBoxUI", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScript>();
         Menue("MessageBoxUIScroll", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScriptScroll>();
@@ -177,6 +185,7 @@ public static partial class SzeneMinimiert
     static GameObject Menue(string name, params string[] teile)
     {
         GameObject menue = Child(inaktiv, name);
+        menue.AddComponent<RectTransform>();
         menue.AddComponent<Canvas>();
         foreach (string teil in teile) Ui(menue, teil);
         return menue;
@@ -189,7 +198,9 @@ public static partial class SzeneMinimiert
         foreach (string n in pk[0].Split('/'))
         {
             Transform t = g.transform.Find(n);
-            g = t != null ? t.gameObject : Child(g, n);
+            if (t != null) { g = t.gameObject; continue; }
+            g = Child(g, n);
+            g.AddComponent<RectTransform>();
         }
         if (pk.Length > 1)
             foreach (string k in pk[1].Split('+'))
