@@ -1,6 +1,7 @@
 // The start's command loop, one command a line (blank lines and # comments skipped):
 //   frames N          run N frames
-//   key K [N]         hold the key (KeyCode name like Space, LeftShift, A, or Input name like "left shift") for N frames (default 1); released after
+//   key K [N]         hold the key (KeyCode name like Space, LeftShift, A, or Input name like "left shift") for N frames (default 1); released after;
+//                     K+K2 holds several together (LeftShift+UpArrow)
 //   axis NAME V       set an input axis (Horizontal, Mouse X, Mouse ScrollWheel, ...) until changed
 //   mouse X Y [B]     move the mouse to screen point X,Y; with B press button B there (one frame down, one frame up)
 //   click PATH        click the UI element at scene path Root/Child/... (UnityStub.UiInput.Click)
@@ -86,10 +87,16 @@ public static class Commands
             if (!TryInt(p[p.Length - 1], out n) || n < 1) { n = 1; name = rest; }
             else name = string.Join(" ", p, 0, p.Length - 1);
         }
-        if (!ParseKey(name, out key)) { Error("unknown key '" + name + "'"); return; }
-        Engine.SetKey(key, true);
+        // "A+B" holds several keys together (e.g. LeftShift+UpArrow)
+        List<KeyCode> keys = new List<KeyCode>();
+        foreach (string part in name.Length > 1 ? name.Split('+') : new[] { name })
+        {
+            if (!ParseKey(part, out key)) { Error("unknown key '" + part + "'"); return; }
+            keys.Add(key);
+        }
+        foreach (KeyCode k in keys) Engine.SetKey(k, true);
         try { Engine.Step(n); }
-        finally { Engine.SetKey(key, false); }
+        finally { foreach (KeyCode k in keys) Engine.SetKey(k, false); }
     }
 
     static void Axis(string rest)
