@@ -27,7 +27,9 @@ public static partial class SzeneMinimiert
         versionen.AddComponent<VersionenSpiel>();
 
         // The ground: terrain 1000 x 1000 with a flat collider at y = 0.
+        UnityStub.Layers.Set(8, "Floor");
         terrain = Root("Terrain");
+        terrain.layer = 8;
         terrain.AddComponent<Terrain>();
         BoxCollider boden = terrain.AddComponent<BoxCollider>();
         boden.center = new Vector3(500f, -0.5f, 500f);
@@ -127,7 +129,12 @@ public static partial class SzeneMinimiert
             "Verschiebebereich/ButtonSchienenLegen:Button", "Verschiebebereich/ButtonSzenarios:Button",
             "Verschiebebereich/ButtonKopieren:Button", "Verschiebebereich/ButtonSpeichern:Button",
             "Verschiebebereich/ButtonLaden:Button", "Verschiebebereich/ButtonTest:Button",
-            "Verschiebebereich/ButtonZurueck:Button");
+            "Verschiebebereich/ButtonZurueck:Button", "Verschiebebereich/ButtonAusblenden:Button",
+            "Verschiebebereich/ButtonHilfe:Button", "Verschiebebereich/ButtonFahren:Button", "Verschiebebereich/ButtonBeenden:Button");
+        Klick(bauen, "Verschiebebereich/ButtonAusblenden", dalvozo.OnButtonAusblendenPressed);
+        Klick(bauen, "Verschiebebereich/ButtonHilfe", dalvozo.OnButtonHelpPressed);
+        Klick(bauen, "Verschiebebereich/ButtonFahren", dalvozo.OnButtonFahrenPressed);
+        Klick(bauen, "Verschiebebereich/ButtonBeenden", dalvozo.OnEndPressed);
         Klick(bauen, "Verschiebebereich/ButtonSpeichern", dalvozo.OnButtonSpeichernPressed);
         Klick(bauen, "Verschiebebereich/ButtonLaden", dalvozo.OnButtonLadenPressed);
         Klick(bauen, "Verschiebebereich/ButtonTest", dalvozo.OnButtonTestPressed);
