@@ -10,11 +10,11 @@ public static class Sandbox
     public const string Batch = "InaktivierbareObjekte/MenueBatch/VerschiebbarerBereich/";
     public const string Einst = "InaktivierbareObjekte/MenueEinstellungen/VerschiebbarerBereich/";
 
-    // Boots, waits for the take-off to end and enters build mode from the main menu.
+    // Boots, waits for the take-off to end and enters build mode from the main menu (the mouse rests at 100,100).
     public static Host Baumodus(string dir = null)
     {
         Host h = new Host("SzeneMinimiert", dir);
-        h.Run("frames 3000", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 2");
+        h.Run("mouse 100 100", "frames 3000", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 2");
         return h;
     }
 
