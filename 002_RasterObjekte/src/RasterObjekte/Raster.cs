@@ -204,16 +204,14 @@ namespace RasterObjekte
             float diff = myTransform.position.x % iBauplatteRaster;
             if (diff > 0)
             {
-                // iBauplatteRaster is an int, so iBauplatteRaster / 2 is integer division: a step
-                // of 5 gives a threshold of 2, not 2.5.
-                if (diff > (iBauplatteRaster / 2))
+                if (diff > (iBauplatteRaster / 2f))
                 {
                     diff -= iBauplatteRaster;
                 }
             }
             else
             {
-                if (diff < -(iBauplatteRaster / 2))
+                if (diff < -(iBauplatteRaster / 2f))
                 {
                     diff += iBauplatteRaster;
                 }
@@ -222,14 +220,14 @@ namespace RasterObjekte
             float diffz = myTransform.position.z % iBauplatteRaster;
             if (diffz > 0)
             {
-                if (diffz > (iBauplatteRaster / 2))
+                if (diffz > (iBauplatteRaster / 2f))
                 {
                     diffz -= iBauplatteRaster;
                 }
             }
             else
             {
-                if (diffz < -(iBauplatteRaster / 2))
+                if (diffz < -(iBauplatteRaster / 2f))
                 {
                     diffz += iBauplatteRaster;
                 }
@@ -739,17 +737,14 @@ namespace RasterObjekte
                 diff = myTransform.position.x % iRaster;
                 if (diff > 0)
                 {
-                    // iRaster is an int, so the threshold truncates: with step 5 it is 2, so a
-                    // remainder of 2.3 already folds to -2.7 and the object moves up to the next
-                    // line.
-                    if (diff > (iRaster / 2))
+                    if (diff > (iRaster / 2f))
                     {
                         diff -= iRaster;
                     }
                 }
                 else
                 {
-                    if (diff < -(iRaster / 2))
+                    if (diff < -(iRaster / 2f))
                     {
                         diff += iRaster;
                     }
@@ -758,14 +753,14 @@ namespace RasterObjekte
                 diffz = myTransform.position.z % iRaster;
                 if (diffz > 0)
                 {
-                    if (diffz > (iRaster / 2))
+                    if (diffz > (iRaster / 2f))
                     {
                         diffz -= iRaster;
                     }
                 }
                 else
                 {
-                    if (diffz < -(iRaster / 2))
+                    if (diffz < -(iRaster / 2f))
                     {
                         diffz += iRaster;
                     }
