@@ -34,4 +34,36 @@ public class SandboxRasterTests
         host.Run("click " + Platte + "ButtonMehr", "click " + Platte + "GruppeDrehen/VBGruppeDrehen/ButtonWinkel+", "click " + Platte + "GruppeDrehen/VBGruppeDrehen/ButtonWinkel+");
         Assert.Equal(45f, platte.eulerAngles.y, 2);
     }
+
+    static Transform NeuePlatte(Host host)
+    {
+        host.Run("click " + Auswahl + "ButtonNeu", "frames 2");
+        return host.Find("InstObjekte").GetComponentInChildren<RasterObjekte.Bauplatte>().transform;
+    }
+
+    // Job 3: a plate picked by look docks a second plate beside it; the plate menu moves, widens and
+    // turns that one and turns the camera onto it.
+    [Fact]
+    public void PlateGetsANeighbourThatMovesResizesAndTurns()
+    {
+        Host host = ImBaumodus();
+        Transform platte = NeuePlatte(host);
+        host.Run("click " + Platte + "ButtonFertig", "frames 2", "click " + Bauen + "ButtonBauplatte", "click " + Auswahl + "ButtonSelect", "frames 2",
+            "click InaktivierbareObjekte/UntermenueBauplatteBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonBauplatteAndocken");
+        RasterObjekte.Bauplatte[] platten = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>();
+        Assert.Equal(2, platten.Length);
+        Transform nachbar = platten[1].transform;
+        Assert.Equal(20f, Vector3.Distance(platte.position, nachbar.position), 3);
+        Assert.Equal(platte.position.y, nachbar.position.y, 3);
+
+        Vector3 pos = nachbar.position;
+        host.Run("click " + Platte + "GruppeHoch/ButtonHochVerschieben", "click " + Platte + "GruppeLinks/ButtonLinks+", "click " + Platte + "ButtonDrehen90");
+        Assert.Equal(pos.y + 20f, nachbar.position.y, 3);
+        Assert.Equal(40f, nachbar.localScale.x, 3);
+        Assert.Equal(90f, nachbar.eulerAngles.y, 2);
+        host.Run("click " + Platte + "GruppeRunter/ButtonRunterKameraDrehen");
+        Transform kamera = host.Find("Stillstandskamera").transform;
+        Assert.Equal(nachbar.position.x, kamera.position.x, 2);
+        Assert.True(kamera.position.y > nachbar.position.y + 50f);
+    }
 }

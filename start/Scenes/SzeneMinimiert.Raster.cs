@@ -38,7 +38,16 @@ public static partial class SzeneMinimiert
             "VerschiebbarerBereichBPL/GruppeAnzeige/{Breite,Laenge,Dicke,Raster}:I", "VerschiebbarerBereichBPL/GruppeAnzeige/MultiplikationsFaktor/ButtonMult:B",
             "VerschiebbarerBereichBPL/GruppeAnzeige/MultiplikationsFaktor/ButtonMult/Text:X", "VerschiebbarerBereichBPL/GruppeDrehen/VBGruppeDrehen/ButtonWinkel{+,-}:B",
             "VerschiebbarerBereichBPL/GruppeDrehen/VBGruppeDrehen/RasterPanel/WertWinkel:X");
-        VorlageAn("Hausteile/EmptyContainer");
+        Menue("UntermenueBauplatteBearbeiten", "VerschiebbarerBereich/Objekttext:X",
+            "VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/Button{Menue,TreppeNeu,TreppeAuswaehlen,BauplatteAndocken,TeilLoeschen,ContainerLoeschen,Malen}:B");
+        Menue("UntermenueBauplatteObjektBearbeiten", "VerschiebbarerBereich/GruppeOben/Objekttext:X",
+            "VerschiebbarerBereich/GruppeOben/Bedienungselemente/VerschiebbarerBereich/Button{Menue,Neu,BauplatteEinpassen,Malen,BauplatteAndocken,BauplatteAndockenV}:B",
+            "VerschiebbarerBereich/GruppeNeu/Bedienungselemente/VerschiebbarerBereich/Button{TreppeNeu,LampeNeu,WandNeu,DachNeu,Blume1Neu,Strauch1Neu,Baum1Neu,KugelgeneratorNeu,HausNeu,SchienensystemNeu}:B");
+        Menue("UntermenueHaeuseruebersicht", "VerschiebbarerBereich/HaeuserUebersicht/VerschiebbarerBereichHaeuser/Button{Haus1,HausRumpf,Burg,Kapelle,HausAbbruch}:B");
+        Menue("UntermenueSchienensystem", "VerschiebbarerBereich/SchienensystemUebersicht/VerschiebbarerBereichSchienensystem/Button{GeradeSchiene,GebogeneSchiene,SchienenbauFortsetzen,Abbruch}:B");
+        GameObject container = VorlageAn("Hausteile/EmptyContainer");
+        Teil<Container>(container);
+        Pfad(container, "SicherungUrsprung").SetActive(false);
         VorlageAn("Hausteile/EmptyDecke");
     }
 
@@ -55,7 +64,7 @@ public static partial class SzeneMinimiert
     {
         g.transform.localScale = size;
         g.AddComponent<MeshFilter>().sharedMesh = UnityStub.PrimitiveMeshes.Get("Cube");
-        g.AddComponent<MeshRenderer>();
+        g.AddComponent<MeshRenderer>().sharedMaterial = UnityStub.PrimitiveMeshes.DefaultMaterial;
         g.AddComponent<BoxCollider>();
         return g;
     }
