@@ -7,6 +7,7 @@ public class SandboxRasterTests
     const string Bauen = "InaktivierbareObjekte/MenueBauen/Verschiebebereich/";
     const string Auswahl = "InaktivierbareObjekte/UntermenueAuswahl/VerschiebbarerBereich/";
     const string Platte = "InaktivierbareObjekte/MenueBauplatte/VerschiebbarerBereichBPL/";
+    const string Batch = "InaktivierbareObjekte/MenueBatch/VerschiebbarerBereich/";
 
     // After take-off: build mode, the plate submenu of the build menu open.
     static Host ImBaumodus()
@@ -39,6 +40,23 @@ public class SandboxRasterTests
     {
         host.Run("click " + Auswahl + "ButtonNeu", "frames 2");
         return host.Find("InstObjekte").GetComponentInChildren<RasterObjekte.Bauplatte>().transform;
+    }
+
+    // Job 2: a plate made from the build menu becomes a batch step; after a reset the step rebuilds it.
+    [Fact]
+    public void PlateFromTheBuildMenuIsRebuiltFromTheBatchLog()
+    {
+        Host host = ImBaumodus();
+        Transform platte = NeuePlatte(host);
+        host.Run("click " + Platte + "GruppeLinks/ButtonLinks+", "click " + Platte + "ButtonFertig", "frames 2");
+        Vector3 pos = platte.position;
+        host.Run("click " + Bauen + "ButtonBatch", "click " + Batch + "ButtonReset", "frames 10");
+        Assert.Null(host.Find("InstObjekte").GetComponentInChildren<RasterObjekte.Bauplatte>(true));
+
+        host.Run("click " + Batch + "ButtonStepForward", "frames 2");
+        Transform neu = host.Find("InstObjekte").GetComponentInChildren<RasterObjekte.Bauplatte>(true).transform;
+        Assert.Equal(pos, neu.position);
+        Assert.Equal(40f, neu.localScale.x, 3);
     }
 
     // Job 3: a plate picked by look docks a second plate beside it; the plate menu moves, widens and
