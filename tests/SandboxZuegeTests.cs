@@ -28,4 +28,23 @@ public class SandboxZuegeTests
         Assert.Equal(RigidbodyConstraints.None, body.constraints);
         Assert.True(host.Find("Zeppeline").transform.childCount >= 3);
     }
+
+    // Job 10: in build mode a ball launcher is placed on the ground (the build menu's handler);
+    // its menu picks red and shoots a test ball into the launcher's "Kugeln".
+    [Fact]
+    public void BallLauncherShootsARedTestBall()
+    {
+        Host host = new Host("SzeneMinimiert");
+        host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5");
+        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
+        kamera.transform.position = new Vector3(100f, 20f, 100f);
+        kamera.OnButtonKugelgeneratorPressed();
+        host.Run("frames 5");
+        string menue = "InaktivierbareObjekte/MenueKugelgenerator/VerschiebbarerBereich/";
+        host.Run("set " + menue + "GruppeFarbe/ToggleRot true", "click " + menue + "ButtonTestkugel", "frames 30");
+
+        GameObject kugeln = host.Find("InstObjekte/ObjekteEventsteuerung/Kugelgeneratoren/Kugelgenerator1/Kugeln");
+        Assert.Equal(1, kugeln.transform.childCount);
+        Assert.Equal(Color.red, kugeln.transform.GetChild(0).GetComponent<Light>().color);
+    }
 }

@@ -65,7 +65,62 @@ public static partial class SzeneMinimiert
             "GruppeQuality/WertRigidbodies", "GruppeQuality/WertKugeln", "GruppeQuality/WertFrames" })
             ZPfad(pos, t).AddComponent<Text>();
         pos.AddComponent<Positionsanzeige>();
-        if (stillstand.transform.Find("Cursor") == null) ZKind(stillstand, "Cursor");
+        foreach (string kind in new[] { "Cursor", "ProjektorStillstandskamera", "ProjektorKopStillstandskamera" })
+            if (stillstand.transform.Find(kind) == null) ZKind(stillstand, kind);
+
+        KugelbahnBauen();
+    }
+
+    // The ball launcher: its template (a launcher ball with three lines, the folder for shot
+    // balls), the ball template, and the launcher's menu and edit submenu.
+    static void KugelbahnBauen()
+    {
+        GameObject generator = Vorlage(vorlagen, "Kugelgenerator");
+        GameObject rigid = ZKind(generator, "RigidObjekt");
+        rigid.AddComponent<Rigidbody>().isKinematic = true;
+        rigid.AddComponent<SphereCollider>();
+        GameObject sphere = ZKind(rigid, "Sphere");
+        sphere.AddComponent<MeshRenderer>();
+        foreach (string linie in new[] { "Line1", "Line2", "Line3" }) ZKind(sphere, linie).AddComponent<LineRenderer>();
+        ZKind(generator, "Kugeln");
+        ZKind(generator, "Objekttext").AddComponent<TextMesh>();
+        generator.AddComponent<iDscript>();
+        generator.AddComponent<Kugelgenerator>();
+
+        GameObject kugel = Vorlage(vorlagen, "Kugel");
+        kugel.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+        kugel.AddComponent<SphereCollider>().radius = 0.5f;
+        kugel.AddComponent<Rigidbody>();
+        kugel.AddComponent<Light>();
+        kugel.AddComponent<AudioSource>();
+        kugel.AddComponent<AudioSource>();
+        kugel.AddComponent<KugelScript2>();
+
+        GameObject menue = ZMenue("MenueKugelgenerator");
+        GameObject vb = ZPfad(menue, "VerschiebbarerBereich");
+        vb.AddComponent<RectTransform>();
+        ZKind(vb, "Rahmen").AddComponent<Image>();
+        ZKind(vb, "TextEventbearbeitungLaeuft").AddComponent<Text>();
+        foreach (string knopf in new[] { "ButtonStart", "ButtonStop", "ButtonAllesLoeschen", "ButtonOst", "ButtonWest", "ButtonNord", "ButtonSued", "ButtonTestkugel", "ButtonMenueSchliessen" })
+            ZKnopf(vb, knopf, knopf.Substring(6));
+        foreach (string regler in new[] { "SliderRichtung", "SliderWinkel", "SliderGeschwindigkeit", "SliderLautstaerke", "SliderHelligkeit" })
+            ZKind(vb, regler).AddComponent<Slider>();
+        GameObject farben = ZKind(vb, "GruppeFarbe");
+        ToggleGroup farbGruppe = farben.AddComponent<ToggleGroup>();
+        foreach (string farbe in new[] { "ToggleWeiss", "ToggleBunt", "ToggleRot", "ToggleBlau", "ToggleGruen" })
+            ZKind(farben, farbe).AddComponent<Toggle>().group = farbGruppe;
+        GameObject tueren = ZKind(vb, "GruppeTueren");
+        ToggleGroup tuerGruppe = tueren.AddComponent<ToggleGroup>();
+        foreach (string tuer in new[] { "TuerenAuf", "TuerenZu" })
+            ZKind(tueren, tuer).AddComponent<Toggle>().group = tuerGruppe;
+
+        GameObject unter = ZMenue("UntermenueKugelgeneratorObjektBearbeiten");
+        GameObject uvb = ZPfad(unter, "VerschiebbarerBereich");
+        uvb.AddComponent<RectTransform>();
+        GameObject bed = ZPfad(uvb, "Bedienungselemente/VerschiebbarerBereich");
+        ZKnopf(bed, "ButtonMenue", "Menü");
+        ZKnopf(bed, "ButtonMalen", "Malen");
+        ZKnopf(ZKind(uvb, "GruppeMalenAbschliessen"), "ButtonMalenAbschliessen", "Malen abschließen");
     }
 
     // The object at path "a/b/c" under parent, made where missing.
