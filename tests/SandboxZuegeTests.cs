@@ -1,9 +1,84 @@
 // The sandbox's trains, track diagram, flight and marble run (issue 5), through the start's commands.
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class SandboxZuegeTests
 {
+    const string Abbild = "InstObjekte/SchienenNetz1/MenueSchienensystem/VerschiebbarerBereich/";
+    const string Bilder = Abbild + "GruppeInteraktivesSchienenabbild/Scroll View/Viewport/VerschiebbarerBereich/";
+
+    // In build mode a straight network is started (the build camera's "Gerade Schiene legen")
+    // and extended by clicking the direction toggles; "Mehr" then "Signal vorwärts" sets a signal.
+    static Host MitGleisen(int stuecke, bool signal = false)
+    {
+        Host host = new Host("SzeneMinimiert");
+        host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5");
+        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
+        kamera.transform.SetPositionAndRotation(new Vector3(0f, 20f, 0f), Quaternion.identity);
+        kamera.schienenSystemNeu(Object.Instantiate(host.Find("Vorlagen/EmptySchiene")), RasterObjekte.schieneTyp.gerade, false);
+        host.Run("frames 5", "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonSchieneLegen", "frames 2");
+        for (int i = 0; i < stuecke; i++)
+            host.Run("click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3");
+        if (signal)
+            host.Run("click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr", "frames 3",
+                "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonSignalVorwaerts", "frames 3");
+        return host;
+    }
+
+    // Closed, laying interrupted and resumed: the diagram comes back with every image clickable.
+    static Host MitAbbild(int stuecke, bool signal = false)
+    {
+        Host host = MitGleisen(stuecke, signal);
+        host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen",
+            "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonUnterbrechen", "frames 2");
+        host.Get<RasterObjekte.SchieneEmpty>("InstObjekte/SchienenNetz1").Fortsetzen(); // the build camera's "Schienenbau fortsetzen"
+        host.Run("frames 2");
+        return host;
+    }
+
+    // Job 1: laying track opens the diagram; it is made big, scaled, focused, switched between
+    // all and single levels, and closed.
+    [Fact]
+    public void TrackDiagramOpensBrowsesAndCloses()
+    {
+        Host host = MitGleisen(2);
+        Assert.True(host.Find("InstObjekte/SchienenNetz1/MenueSchienensystem").activeSelf);
+        Assert.NotNull(host.Find(Bilder + "Schiene12Bild"));
+
+        host.Run("click " + Abbild + "ButtonGrossKlein");
+        Assert.True(host.Find(Abbild + "GruppeGross").activeSelf);
+        Transform inhalt = host.Find(Bilder.TrimEnd('/')).transform;
+        host.Run("set " + Abbild + "GruppeInteraktivesSchienenabbild/SliderSkalierung 2");
+        Assert.Equal(2f, inhalt.localScale.x);
+        host.Run("click " + Abbild + "GruppeInteraktivesSchienenabbild/ButtonFocus");
+        Assert.Equal(1f, inhalt.localScale.x);
+        host.Run("click " + Abbild + "GruppeGross/GruppeEbene/ButtonAllesAufblenden");
+        Assert.Equal("alles aufblenden", host.Get<Text>(Abbild + "GruppeGross/GruppeEbene/ButtonAllesAufblenden/Text").text);
+
+        host.Run("click " + Abbild + "GruppeGross/ButtonMenueSchliessen");
+        Assert.False(host.Find("InstObjekte/SchienenNetz1/MenueSchienensystem").activeSelf);
+    }
+
+    // Job 2: a click on a track image marks it red, the next its block orange; a click on the
+    // signal image turns the signal green.
+    [Fact]
+    public void DiagramSelectsTrackThenBlockAndTogglesSignal()
+    {
+        Host host = MitAbbild(2, true);
+        Bilderauswahl gerade = host.Get<Bilderauswahl>("Bilderspeicher/SchieneGeradeMenue");
+        Image bild = host.Get<Image>(Bilder + "Schiene11Bild");
+        host.Run("click " + Bilder + "Schiene11Bild");
+        Assert.Same(gerade.BildRot, bild.sprite);
+        host.Run("click " + Bilder + "Schiene11Bild");
+        Assert.Same(gerade.BildOrange, host.Get<Image>(Bilder + "Schiene1OriBild").sprite);
+
+        Signal signal = host.Get<Signal>("InstObjekte/ObjekteEventsteuerung/Signale/Signal1");
+        Assert.Equal(enumSig.rot, signal.myStatus);
+        host.Run("click " + Bilder + "Signal1Bild");
+        Assert.Equal(enumSig.gruen, signal.myStatus);
+    }
+
     // Job 9: the plane takes off by itself, turns on the arrow keys, P freezes it in build mode
     // and lets it go again; the main menu hangs in; zeppelins multiply every 10 s.
     [Fact]
@@ -37,7 +112,7 @@ public class SandboxZuegeTests
         Host host = new Host("SzeneMinimiert");
         host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5");
         DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
-        kamera.transform.position = new Vector3(100f, 20f, 100f);
+        kamera.transform.position = new Vector3(300f, 20f, 300f);
         kamera.OnButtonKugelgeneratorPressed();
         host.Run("frames 5");
         string menue = "InaktivierbareObjekte/MenueKugelgenerator/VerschiebbarerBereich/";

@@ -69,6 +69,168 @@ public static partial class SzeneMinimiert
             if (stillstand.transform.Find(kind) == null) ZKind(stillstand, kind);
 
         KugelbahnBauen();
+        SchienenVorlagen();
+        SchienenabbildBauen();
+    }
+
+    // A template under Vorlagen, unless the track part of the scene (issue 4) made it already.
+    static GameObject ZVorlage(string name, out bool neu)
+    {
+        Transform t = vorlagen.transform.Find(name);
+        neu = t == null;
+        return neu ? Vorlage(vorlagen, name) : t.gameObject;
+    }
+
+    // What laying track needs where the track part has not put it yet: a base plate, the track
+    // pieces, their diagram images, the block template, and the laying menus (a direction
+    // toggle reports its direction to the ClickRegister, as wired in the inspector).
+    static void SchienenVorlagen()
+    {
+        bool neu;
+        if (GameObject.Find("Bauplatte1") == null)
+        {
+            GameObject platte = ZKind(instObjekte, "Bauplatte1");
+            platte.transform.position = new Vector3(0f, 0.5f, 0f);
+            platte.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f);
+        }
+        foreach (string name in new[] { "SchieneGerade", "SchieneGeradeV", "SchieneBogen", "SchienePrellbock" })
+        {
+            GameObject stueck = ZVorlage(name, out neu);
+            if (!neu) continue;
+            stueck.tag = "Schiene";
+            stueck.AddComponent<MeshFilter>();
+            stueck.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+            stueck.AddComponent<BoxCollider>().size = new Vector3(3f, 0.4f, 9.6f);
+            stueck.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, 5f);
+            RasterObjekte.Schiene schiene = stueck.AddComponent<RasterObjekte.Schiene>();
+            schiene.typSchiene = name == "SchieneBogen" ? RasterObjekte.schieneTyp.gebogen : name == "SchieneGerade" ? RasterObjekte.schieneTyp.gerade
+                : name == "SchieneGeradeV" ? RasterObjekte.schieneTyp.geradeV : RasterObjekte.schieneTyp.Prellbock;
+            schiene.laengeSchiene = name == "SchieneGeradeV" ? 12f : name == "SchienePrellbock" ? 3f : 10f;
+        }
+        foreach (string name in new[] { "SchieneGeradeMenue", "SchieneBogenMenue", "SchienePrellbockMenue", "SignalMenue" })
+        {
+            GameObject bild = ZVorlage(name, out neu);
+            if (!neu) continue;
+            bild.AddComponent<Image>();
+            bild.AddComponent<GO>();
+            bild.AddComponent<EventTrigger>();
+        }
+        // The clearance profile swept along a new piece.
+        GameObject lichtraum = inaktiv.transform.Find("Lichtraumprofil").gameObject;
+        if (lichtraum.GetComponent<Rigidbody>() == null)
+        {
+            lichtraum.AddComponent<Rigidbody>().isKinematic = true;
+            BoxCollider profil = lichtraum.AddComponent<BoxCollider>();
+            profil.size = new Vector3(3f, 4f, 1f);
+            profil.center = new Vector3(0f, 2.5f, 0f);
+        }
+        GameObject block = ZVorlage("TemplateBlock", out neu);
+        if (neu) block.AddComponent<Block>();
+
+        // The signal: a housing with a red and a green lamp; its menu.
+        GameObject signal = Vorlage(vorlagen, "TemplateSignal");
+        signal.AddComponent<Rigidbody>();
+        signal.AddComponent<BoxCollider>().size = new Vector3(1f, 6f, 1f);
+        signal.AddComponent<LLink>();
+        signal.AddComponent<iDscript>();
+        foreach (string licht in new[] { "Gehaeuse/LichtRot", "Gehaeuse/LichtGruen" })
+        {
+            GameObject lampe = ZPfad(signal, licht);
+            lampe.AddComponent<Light>();
+            lampe.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+            lampe.AddComponent<EventTrigger>();
+        }
+        signal.AddComponent<Signal>();
+        GameObject signalMenue = ZPfad(ZMenue("MenueSignal"), "VerschiebbarerBereich");
+        signalMenue.AddComponent<RectTransform>();
+        ZKind(signalMenue, "Rahmen").AddComponent<Image>();
+        ZKind(signalMenue, "TextEventbearbeitungLaeuft").AddComponent<Text>();
+        foreach (string knopf in new[] { "ButtonRot", "ButtonGruen", "ButtonAus", "ButtonSchliessen", "ButtonLoeschen" })
+            ZKnopf(signalMenue, knopf, knopf.Substring(6));
+
+        if (inaktiv.transform.Find("MenueSchienenLegen") == null)
+        {
+            GameObject legen = ZPfad(ZMenue("MenueSchienenLegen"), "VerschiebbarerBereich");
+            foreach (string knopf in new[] { "ButtonUnterbrechen", "ButtonLoeschen", "ButtonSchieneLegen", "ButtonZurueck", "ButtonFertig", "ButtonMehr" })
+                ZKnopf(legen, knopf, knopf.Substring(6));
+            GameObject fortsetzen = ZMenue("MenueSchieneFortsetzen");
+            ClickRegister register = fortsetzen.AddComponent<ClickRegister>();
+            GameObject richtungen = ZPfad(fortsetzen, "VerschiebbarerBereich");
+            foreach (RasterObjekte.schieneRichtung r in new[] { RasterObjekte.schieneRichtung.nachLinksOben, RasterObjekte.schieneRichtung.hoch, RasterObjekte.schieneRichtung.nachRechtsOben,
+                RasterObjekte.schieneRichtung.nachLinks, RasterObjekte.schieneRichtung.geradeaus, RasterObjekte.schieneRichtung.nachRechts,
+                RasterObjekte.schieneRichtung.nachLinksUnten, RasterObjekte.schieneRichtung.runter, RasterObjekte.schieneRichtung.nachRechtsUnten })
+            {
+                int wert = (int)r;
+                ZKind(richtungen, r.ToString()).AddComponent<Toggle>().onValueChanged.AddListener(an => register.OnClick(wert));
+            }
+            GameObject mehr = ZPfad(ZMenue("MenueSchieneMehr"), "VerschiebbarerBereich");
+            foreach (string knopf in new[] { "ButtonAbschliessen", "ButtonAuswaehlenOffen", "ButtonAuswaehlenGeschlossen", "ButtonAbbruch", "ButtonWeicheLinks", "ButtonWeicheRechts",
+                "ButtonWeicheLinksR", "ButtonWeicheRechtsR", "ButtonWeicheKLinks", "ButtonWeicheKRechts", "ButtonSignalRueckwaerts", "ButtonSignalVorwaerts" })
+                ZKnopf(mehr, knopf, knopf.Substring(6));
+        }
+    }
+
+    // The track diagram: sprite sets in "Bilderspeicher" and, on the network template, the
+    // diagram menu with its scrollable image area, and the folder of blocks.
+    static void SchienenabbildBauen()
+    {
+        GameObject speicher = Root("Bilderspeicher");
+        foreach (string satz in new[] { "SchieneGeradeMenue", "SchieneBogenMenue", "SchieneWeicheMenue", "SignalMenue", "SchienePrellbockMenue" })
+        {
+            Bilderauswahl b = ZKind(speicher, satz).AddComponent<Bilderauswahl>();
+            foreach (System.Reflection.FieldInfo f in typeof(Bilderauswahl).GetFields())
+                f.SetValue(b, Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero, 100f));
+            foreach (System.Reflection.FieldInfo f in typeof(Bilderauswahl).GetFields())
+                ((Sprite)f.GetValue(b)).name = satz + f.Name;
+        }
+        speicher.SetActive(true);
+
+        bool neu;
+        GameObject netz = ZVorlage("EmptySchiene", out neu);
+        if (neu)
+        {
+            netz.tag = "SchienenNetz";
+            netz.AddComponent<iDscript>();
+            netz.AddComponent<RasterObjekte.SchieneEmpty>().enabled = false;
+        }
+        if (netz.transform.Find("Bloecke") == null) ZKind(netz, "Bloecke");
+        netz.AddComponent<Schienenabbild>();
+        GameObject menue = ZKind(netz, "MenueSchienensystem");
+        menue.AddComponent<Canvas>();
+        menue.AddComponent<ScrollRect>();
+        menue.SetActive(false);
+        GameObject vb = ZKind(menue, "VerschiebbarerBereich");
+        vb.AddComponent<RectTransform>();
+        ZKind(vb, "TextMenueSchienensystem").AddComponent<Text>();
+        ZKnopf(vb, "ButtonGrossKlein", ">");
+        GameObject gross = ZKind(vb, "GruppeGross");
+        ZKnopf(gross, "ButtonMenueSchliessen", "X");
+        ZKnopf(gross, "ButtonTestanzeige", "Testanzeige\nein");
+        GameObject test = ZKind(gross, "GruppeTest");
+        foreach (string panel in new[] { "PanelBlocknummerVorne", "PanelBlocknummerHinten", "PanelSelObj", "PanelStatus", "PanelFahrweg" })
+            ZPfad(test, panel + "/Text").AddComponent<Text>();
+        ZKind(test, "ToggleBlockanzeigeDynamisch").AddComponent<Toggle>();
+        test.SetActive(false);
+        GameObject auswahl = ZKind(gross, "GruppeAuswahl");
+        foreach (string knopf in new[] { "ButtonSchieneAuswahl", "ButtonBlockAuswahl", "ButtonFahrwegStarten", "ButtonFahrwegFortsetzen", "ButtonFahrwegLoeschen", "ButtonFahrwegAuswaehlen" })
+            ZKnopf(auswahl, knopf, knopf.Substring(6));
+        ZKind(auswahl, "ToggleFuerLok").AddComponent<Toggle>();
+        ZKind(auswahl, "ToggleRueckwaerts").AddComponent<Toggle>();
+        GameObject ebene = ZKind(gross, "GruppeEbene");
+        ZPfad(ebene, "AnzeigeAktuelleEbene/Text").AddComponent<Text>();
+        ZPfad(ebene, "AnzeigeZahlEbenen/Text").AddComponent<Text>();
+        ZKnopf(ebene, "ButtonPlus", "+");
+        ZKnopf(ebene, "ButtonMinus", "-");
+        ZKnopf(ebene, "ButtonAllesAufblenden", "alles aufblenden");
+        GameObject abbild = ZKind(vb, "GruppeInteraktivesSchienenabbild");
+        ZKnopf(abbild, "ButtonFocus", "Focus");
+        Slider skalierung = ZKind(abbild, "SliderSkalierung").AddComponent<Slider>();
+        skalierung.minValue = 0.1f;
+        skalierung.maxValue = 3f;
+        skalierung.value = 1f;
+        GameObject view = ZPfad(abbild, "Scroll View/Viewport");
+        view.AddComponent<RectTransform>().sizeDelta = new Vector2(400f, 300f);
+        ZKind(view, "VerschiebbarerBereich").AddComponent<RectTransform>();
     }
 
     // The ball launcher: its template (a launcher ball with three lines, the folder for shot
