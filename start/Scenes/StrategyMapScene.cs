@@ -9,9 +9,12 @@ using UnityEngine.UI;
 using UnityStub;
 using static StrategyKit;
 
-public static class StrategyMapScene
+public static partial class StrategyMapScene
 {
     public const int DistrictCount = 12;
+
+    // Each part of the strategy game adds what its jobs need before the GameManager wakes (one file each: StrategyMapScene.<Part>.cs).
+    static partial void UnitsAndBattles(GameManager gameManager, BattleManager battleManager, Transform canvas); // issue 7
 
     [Scene("StrategyMap")]
     static void Build()
@@ -65,6 +68,7 @@ public static class StrategyMapScene
         Set(gameManager, "youngAdultUniterMonoBehaviour", youngAdultUniter);
         Set(gameManager, "capitalDistrictIds", new List<int> { 0, 3, 6, 9 });
         Button endTurn = Button("End turn", canvas.transform, gameManager.EndTurn);
+        UnitsAndBattles(gameManager, battleManager, canvas.transform);
         gameManager.gameObject.SetActive(true);
     }
 
