@@ -1,0 +1,52 @@
+// The strategy map's part for units and battles (issue 7): the buttons of the army and store rows,
+// the unit info window and what the battle board's rows open.
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStub;
+using static StrategyKit;
+
+public static partial class StrategyMapScene
+{
+    static partial void UnitsAndBattles(GameManager gameManager, BattleManager battleManager, Transform canvas)
+    {
+        // The rows of the army and the store are prefabs: their buttons call the row's methods.
+        ArmyUnitUI_Item armyItem = Get<GameObject>(battleManager.leftTeam.armyUI, "armyUnitPrefab").GetComponent<ArmyUnitUI_Item>();
+        Get<Button>(armyItem, "buttonFire").onClick.AddListener(armyItem.FireButton);
+        Get<Button>(armyItem, "buttonHeal").onClick.AddListener(armyItem.HealButton);
+        Get<Button>(armyItem, "buttonChooseForBattle").onClick.AddListener(armyItem.ChooseForBattleButton);
+        Get<Button>(armyItem, "buttonPlaceInRegion").onClick.AddListener(armyItem.ChooseForRegionPlacement);
+        Get<Button>(armyItem, "buttonDialog").onClick.AddListener(armyItem.OpenDialog);
+        StoreUnitUI_Item storeItem = Get<GameObject>(battleManager.leftTeam.armyUI, "storeUnitPrefab").GetComponent<StoreUnitUI_Item>();
+        Get<Button>(storeItem, "button").onClick.AddListener(storeItem.BuyButtonPressed);
+        using (Engine.Prefabs())
+        {
+            Button("Inventory", armyItem.transform, armyItem.OpenInventory);
+            foreach (Component row in new Component[] { armyItem, storeItem })
+            {
+                UnitInfoOpener opener = Get<UnitInfoOpener>(row, "unitInfoOpener");
+                Button("Info", opener.transform, opener.OpenUnit);
+            }
+        }
+
+        ResourcesManager.Instance.unitInfoPrefab = BuildUnitInfoWindow(battleManager);
+    }
+
+    // The unit info window: name, lore, tags, abilities; a StandartWindow destroyed on close.
+    static GameObject BuildUnitInfoWindow(BattleManager battleManager)
+    {
+        SelectedUnitPanel panel = battleManager.leftTeam.selectedUnitUI;
+        UnitInfoUI window;
+        using (Engine.Prefabs())
+        {
+            Tag tag = Wire(Add<Tag>("Tag"));
+            window = Wire(Add<UnitInfoUI>("Unit info"), "abilityPrefab", "abilityPassivePrefab", "tagPrefab", "tagWithImagePrefab");
+            StandartWindow standartWindow = Set(window.gameObject.AddComponent<StandartWindow>(), "destroyOnClose", true);
+            Button("Close", window.transform, standartWindow.CloseRequest);
+            Set(window, "abilityPrefab", Get<GameObject>(panel, "abilityPrefab"));
+            Set(window, "abilityPassivePrefab", Get<GameObject>(panel, "abilityPassivePrefab"));
+            Set(window, "tagPrefab", tag);
+            Set(window, "tagWithImagePrefab", tag);
+        }
+        return window.gameObject;
+    }
+}
