@@ -1,0 +1,62 @@
+// Strategy game, issue 7 jobs 2-5: placing units and playing turns, the battle's consequences, the
+// army and store album, the unit info window.
+using UnityEngine;
+using UnityStub;
+using Xunit;
+
+public class StrategyUnitsTests
+{
+    const string Board = "Canvas/BattleManager/";
+    const string Unit = "/Unit on battleboard(Clone)";
+
+    // The player attacks the Uniter's district 2 and accepts the battle: the placement opens.
+    static Host PlayerAttacks()
+    {
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2",
+            "click \"Leaders/Leader TheUnifiedKingdom/Talk\"",
+            "click \"Leaders/Leader TheUnifiedKingdom/dialogWindow/diplomacyButtons/Declare war\"",
+            "click \"World_map/District 2\"", "frames 2",
+            "click \"" + Board + "battlePreviewScreen/Start battle\"", "frames 2");
+        return host;
+    }
+
+    static UnitOnBattleboard OnPlace(Host host, string team, int place)
+    {
+        return host.Get<UnitOnBattleboard>(Board + team + "/" + place + Unit);
+    }
+
+    [Fact]
+    public void UnitsArePlacedAndTurnsPlayedWithAbilities()
+    {
+        Host host = PlayerAttacks();
+        // Chosen and placed, clicked again to withdraw, then placed by the auto placement; ready.
+        host.Run("click \"" + Board + "Left team/Army/Army UI/theArmyContentPanel/Army unit(Clone)/buttonChooseForBattle\"",
+            "click \"" + Board + "Left team/2\"");
+        Assert.NotNull(OnPlace(host, "Left team", 2));
+        host.Run("click \"" + Board + "Left team/2" + Unit + "\"", "frames 1");
+        Assert.Null(OnPlace(host, "Left team", 2));
+        host.Run("click \"" + Board + "Left team/Army/Auto placement\"", "frames 1", "click \"" + Board + "Left team/Ready\"", "frames 1");
+        UnitOnBattleboard leader = OnPlace(host, "Left team", 0);
+        Assert.Equal("The Shadow Leader", leader.unit.GetUnitInfo().UnitName);
+
+        // The AI placed its leader and the soldiers it bought; the player's turn: the Shadow Leader
+        // freezes the Uniter (third ability, a target, pressed again), which costs an action point.
+        UnitOnBattleboard uniter = OnPlace(host, "Right team", 0);
+        Assert.NotNull(OnPlace(host, "Right team", 3));
+        Transform abilities = host.Find(Board + "Left team/Selected unit/abilitiesContainer").transform;
+        Assert.Equal(3, abilities.childCount);
+        UiInput.Click(abilities.GetChild(2).gameObject);
+        host.Run("click \"" + Board + "Right team/0" + Unit + "\"");
+        UiInput.Click(abilities.GetChild(2).gameObject);
+        Assert.True(uniter.IsFreezed);
+        Assert.Equal(2, host.Any<BattleManager>().leftTeam.ActionPoints);
+
+        // The frozen Uniter loses his turn; the player skips the next one, and a soldier strikes.
+        host.Run("frames 240");
+        Assert.False(uniter.IsFreezed);
+        Assert.Equal(6f, leader.unit.CurrentDefPoints);
+        host.Run("click \"" + Board + "Left team/Buttons/Skip turn\"", "frames 250");
+        Assert.Equal(3f, leader.unit.CurrentDefPoints);
+    }
+}
