@@ -59,4 +59,35 @@ public class StrategyUnitsTests
         host.Run("click \"" + Board + "Left team/Buttons/Skip turn\"", "frames 250");
         Assert.Equal(3f, leader.unit.CurrentDefPoints);
     }
+
+    [Fact]
+    public void LostDefenceMovesTheDistrictAndChargesTheLoserOnce()
+    {
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2");
+        GameManager gameManager = host.Any<GameManager>();
+        GameSession session = gameManager.gameSession;
+        Country player = session.GetSingleplayerPlayerCountry(), uniter = session.GetCountry(E_Country.TheUnifiedKingdom);
+        player.Resources[E_Resource.VictoryPoints] += 20;
+        gameManager.DeclareWar(uniter, player);
+        gameManager.Attack(uniter, GameManager.districts[1]);
+
+        // The player defends alone and lets the Uniter's army strike until his leader falls.
+        host.Run("click \"" + Board + "battlePreviewScreen/Start battle\"", "frames 1",
+            "click \"" + Board + "Right team/Army/Auto placement\"", "click \"" + Board + "Right team/Ready\"");
+        GameObject over = host.Find(Board + "battleOverScreen");
+        for (int turn = 0; turn < 12 && !over.activeSelf; turn++) host.Run("click \"" + Board + "Right team/Buttons/Skip turn\"", "frames 200");
+        Assert.Contains("Defeat", host.Run("show \"" + Board + "battleOverScreen/VerdictText\""));
+
+        // The district goes to the Uniter; the player pays the defeat fine and the lost district once.
+        GameRules rules = session.GameRules;
+        Assert.Same(uniter, GameManager.districts[1].districtInfo.holder);
+        Assert.DoesNotContain(1, player.DistrictsIds);
+        Assert.Equal(20 + rules.DefeatFineInVictoryPoints + rules.DistrictLostInCombat, player.Resources[E_Resource.VictoryPoints].Quantity);
+        Assert.Equal(rules.VictoryBonusInVictoryPoints, uniter.Resources[E_Resource.VictoryPoints].Quantity);
+        Assert.Equal(0, session.ConqueredEnemyDistricts);
+        Assert.Null(host.Any<UnitOnBattleboard>());
+        host.Run("click \"" + Board + "battleOverScreen/Close\"", "frames 2");
+        Assert.False(gameManager.IsInBattleMode);
+    }
 }

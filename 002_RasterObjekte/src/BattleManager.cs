@@ -841,13 +841,14 @@ public class BattleManager : MonoBehaviour, IWindow
         }
         else if (br.loosingSideWasDefending)//если есть проигравший-защищающийся, то передаем ему тренчу
         {
-            regionAtStake.holder.Resources[E_Resource.VictoryPoints] += GameManager.Instance.gameSession.GameRules.DistrictLostInCombat;
+            // RemoveDistrict charges the holder DistrictLostInCombat (DistrictInfo.LooseRegion).
             br.winner.enemyTeam.country.RemoveDistrict(regionAtStake.districtFunc);
             br.winner.country.AddNewDistrict(regionAtStake.districtFunc);
         }
 
         GameSession gameSession = GameManager.Instance.gameSession;
-        // This counter goes up after every battle, whatever the outcome.
+        // This counter goes up when the player took a defended district.
+        if (br.winner.isPlayer && br.loosingSideWasDefending)
         gameSession.ConqueredEnemyDistricts = gameSession.ConqueredEnemyDistricts + 1;
 
 
