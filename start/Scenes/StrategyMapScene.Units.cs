@@ -29,6 +29,22 @@ public static partial class StrategyMapScene
         }
 
         ResourcesManager.Instance.unitInfoPrefab = BuildUnitInfoWindow(battleManager);
+        BuildArmyAlbum(battleManager, canvas);
+    }
+
+    // The army and store album of the player's country, opened from the map.
+    static void BuildArmyAlbum(BattleManager battleManager, Transform canvas)
+    {
+        StandartWindow album = Add<StandartWindow>("Army album", canvas, false);
+        TheArmyUI armyUI = Wire(Add<TheArmyUI>("Army UI", album.transform));
+        foreach (string prefab in new[] { "armyUnitPrefab", "armyUnitWithAdditionalTextPrefab", "storeUnitPrefab" })
+            Set(armyUI, prefab, Get<GameObject>(battleManager.leftTeam.armyUI, prefab));
+        Button("Close", album.transform, album.CloseRequest);
+        Button("Army", canvas, () =>
+        {
+            armyUI.Initialize(GameManager.Instance.gameSession.GetSingleplayerPlayerCountry());
+            album.Open();
+        });
     }
 
     // The unit info window: name, lore, tags, abilities; a StandartWindow destroyed on close.
