@@ -90,4 +90,36 @@ public class StrategyUnitsTests
         host.Run("click \"" + Board + "battleOverScreen/Close\"", "frames 2");
         Assert.False(gameManager.IsInBattleMode);
     }
+
+    [Fact]
+    public void AlbumBuysFiresHealsAndWithdrawsFromARegion()
+    {
+        const string Rows = "Canvas/Army album/Army UI/theArmyContentPanel/";
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2", "click Canvas/Army");
+        Country player = host.Any<GameManager>().gameSession.GetSingleplayerPlayerCountry();
+        Resource gold = player.Resources[E_Resource.Gold];
+        int start = gold.Quantity;
+
+        // Hired for 10 gold; fired unwounded, the cost comes back.
+        host.Run("click \"Canvas/Army album/Army UI/storeContentPanel/Store unit(Clone)/button\"", "frames 1");
+        Assert.Equal(2, player.Army.Units.Count);
+        Assert.Equal(start - 10, gold.Quantity);
+        Transform rows = host.Find(Rows).transform;
+        UiInput.Click(rows.GetChild(1).Find("buttonFire").gameObject);
+        Assert.Single(player.Army.Units);
+        Assert.Equal(start, gold.Quantity);
+
+        // The wounded leader is healed for a gold a point; as governor of district 0 he resigns.
+        Unit leader = player.Army.Units[0];
+        leader.CurrentDefPoints = 2;
+        GameManager.districts[0].districtInfo.AssignedGovernor = leader.DefinitionId;
+        TheArmyUI.armyChanged.Invoke();
+        Assert.Contains("Heal (4 Gold)", host.Run("frames 1", "show \"" + Rows + "Army unit(Clone)/buttonHealText\""));
+        host.Run("click \"" + Rows + "Army unit(Clone)/buttonHeal\"", "click \"" + Rows + "Army unit(Clone)/buttonPlaceInRegion\"", "frames 1");
+        Assert.Equal(6f, leader.CurrentDefPoints);
+        Assert.Equal(start - 4, gold.Quantity);
+        Assert.Null(GameManager.districts[0].districtInfo.AssignedGovernor);
+        Assert.False(host.Find(Rows + "Army unit(Clone)/buttonPlaceInRegion").activeSelf);
+    }
 }
