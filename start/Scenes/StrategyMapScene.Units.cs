@@ -29,6 +29,10 @@ public static partial class StrategyMapScene
         }
 
         ResourcesManager.Instance.unitInfoPrefab = BuildUnitInfoWindow(battleManager);
+        // The soldier's tags: his class and one more.
+        UnitInfo soldier = ResourcesManager.Instance.GetUnitInfo(new GameId("core.unit.soldier"));
+        Set(soldier, "characterClassTag", MakeTag<ClassificationTagSO>("Infantry"));
+        soldier.CharacterTags.Add(MakeTag<CharacterTagSO>("Human"));
         BuildArmyAlbum(battleManager, canvas);
     }
 
@@ -45,6 +49,15 @@ public static partial class StrategyMapScene
             armyUI.Initialize(GameManager.Instance.gameSession.GetSingleplayerPlayerCountry());
             album.Open();
         });
+    }
+
+    static T MakeTag<T>(string name) where T : TagSO
+    {
+        T tag = ScriptableObject.CreateInstance<T>();
+        tag.name = name;
+        Set(tag, "tagName", Loc("Names_and_Terms", name));
+        Set(tag, "tagDescription", Loc("Descriptions", name));
+        return tag;
     }
 
     // The unit info window: name, lore, tags, abilities; a StandartWindow destroyed on close.
