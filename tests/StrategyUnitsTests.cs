@@ -122,4 +122,19 @@ public class StrategyUnitsTests
         Assert.Null(GameManager.districts[0].districtInfo.AssignedGovernor);
         Assert.False(host.Find(Rows + "Army unit(Clone)/buttonPlaceInRegion").activeSelf);
     }
+
+    [Fact]
+    public void UnitInfoWindowShowsTagsAndAbilities()
+    {
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2", "click Canvas/Army", "click \"Canvas/Army album/Army UI/storeContentPanel/Store unit(Clone)/unitInfoOpener/Info\"");
+        string shown = host.Run("show \"Unit info(Clone)\"");
+        Assert.Contains("unitNameText [on] (0, 0, 0) RectTransform TextMeshProUGUI \"A Soldier\"", shown);
+        Assert.Contains("maxHealthText [on] (0, 0, 0) RectTransform TextMeshProUGUI \"4\"", shown);
+        Assert.Contains("\"Infantry\"", host.Run("show \"Unit info(Clone)/essentialTagContainer\""));
+        Assert.Contains("\"Human\"", host.Run("show \"Unit info(Clone)/tagContainer\""));
+        Assert.Equal(1, host.Find("Unit info(Clone)/abilityContainer").transform.childCount);
+        host.Run("click \"Unit info(Clone)/Close\"", "frames 1");
+        Assert.Null(host.Find("Unit info(Clone)"));
+    }
 }
