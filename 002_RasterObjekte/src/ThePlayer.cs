@@ -4,7 +4,7 @@
 /// </summary>
 public class ThePlayer : Leader
 {
-    public CustomLeaderInfo customLeaderInfo;
+    public CustomLeaderInfo customLeaderInfo = new CustomLeaderInfo();
 
     public ThePlayer()
     {
