@@ -34,6 +34,7 @@ public static partial class StrategyMapScene
         Set(soldier, "characterClassTag", MakeTag<ClassificationTagSO>("Infantry"));
         soldier.CharacterTags.Add(MakeTag<CharacterTagSO>("Human"));
         BuildArmyAlbum(battleManager, canvas);
+        BuildCharacters(gameManager, canvas);
     }
 
     // The army and store album of the player's country, opened from the map.
