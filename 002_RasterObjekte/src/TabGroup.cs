@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// A row of tabs: each tab button calls SelectTab with its index, which shows that tab's page,
-/// hides the others and reports the index.
+/// A row of tabs: each tab button calls SelectTab with its index, which reports the index, then
+/// shows that tab's page and hides the others (a page shown reads what the report chose).
 /// </summary>
 public class TabGroup : MonoBehaviour
 {
@@ -13,10 +13,10 @@ public class TabGroup : MonoBehaviour
 
     public void SelectTab(int index)
     {
+        tabSelected.Invoke(index);
         for (int i = 0; i < tabPages.Count; i++)
         {
             if (tabPages[i] != null) tabPages[i].SetActive(i == index);
         }
-        tabSelected.Invoke(index);
     }
 }
