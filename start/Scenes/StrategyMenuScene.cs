@@ -60,6 +60,7 @@ public static class StrategyMenuScene
             pages.Add(Go(ProviderTabs[i] + " page", tabs.transform, false));
         }
         Set(tabs, "tabPages", pages);
+        StrategyAISettings.Build(tab, pages);
         tabs.tabSelected.AddListener(tab.AIAPIProviderChanged);
         Set(tab, "tabGroup", tabs);
         tab.gameObject.SetActive(true);
