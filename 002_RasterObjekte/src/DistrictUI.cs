@@ -3,7 +3,8 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// The region panel: the district's name, its bonus and one production item per building type.
+/// The region panel: the district's name, its bonus, one production item per building type and the
+/// district's character slots (governor, searcher, hospital).
 /// </summary>
 public class DistrictUI : MonoBehaviour
 {
@@ -11,6 +12,7 @@ public class DistrictUI : MonoBehaviour
     [SerializeField] private TMP_Text regionBonusText;
     [SerializeField] private DistrictProductionItem productionItemPrefab;
     [SerializeField] private Transform productionItemsParent;
+    [SerializeField] private List<AssignCharacterRegionUI> assignmentSlots = new List<AssignCharacterRegionUI>();
 
     private readonly List<DistrictProductionItem> productionItems = new List<DistrictProductionItem>();
     private District district;
@@ -22,6 +24,7 @@ public class DistrictUI : MonoBehaviour
         this.district = district;
         gameObject.SetActive(true);
         Refresh();
+        foreach (AssignCharacterRegionUI slot in assignmentSlots) slot.Open(district);
     }
 
     public void Close()
