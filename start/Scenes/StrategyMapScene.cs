@@ -65,6 +65,7 @@ public static class StrategyMapScene
         Set(gameManager, "youngAdultUniterMonoBehaviour", youngAdultUniter);
         Set(gameManager, "capitalDistrictIds", new List<int> { 0, 3, 6, 9 });
         Button endTurn = Button("End turn", canvas.transform, gameManager.EndTurn);
+        StrategyWorld.Build(gameManager, map, canvas.transform);
         gameManager.gameObject.SetActive(true);
     }
 
@@ -113,6 +114,7 @@ public static class StrategyMapScene
             Button("Cancel", confirmBox.transform, confirmBox.Cancel);
         }
         Set(resources, "confirmBoxPrefab", confirmBox);
+        StrategyWorld.Resources(resources);
         resources.gameObject.SetActive(true);
     }
 
