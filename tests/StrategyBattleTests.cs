@@ -43,23 +43,24 @@ public class StrategyBattleTests
     public void PlayerRetreatsOrAccepts()
     {
         Host host = StartWarWithUniter();
-        host.Run("click \"World_map/District 2\"", "frames 2");
+        host.Run("click \"World_map/Cinder Vale\"", "frames 2");
         GameManager gameManager = host.Any<GameManager>();
         Assert.True(host.Find(Preview).activeSelf);
         Assert.True(gameManager.IsInBattleMode);
-        Assert.Contains("District 2", host.Run("show \"" + Preview + "/regionAtStakeText\""));
+        Assert.Contains("Cinder Vale", host.Run("show \"" + Preview + "/regionAtStakeText\""));
 
         // Retreat asks first; confirmed, the defender keeps the district and gets the victory bonus.
         Country uniter = gameManager.gameSession.GetCountry(E_Country.TheUnifiedKingdom);
+        int victoryPoints = uniter.Resources[E_Resource.VictoryPoints].Quantity;
         host.Run("click \"" + Preview + "/Retreat\"", "frames 2", "click \"ConfirmBox(Clone)/Confirm\"", "frames 2");
         Assert.Contains("Defeat", host.Run("show \"Canvas/BattleManager/battleOverScreen/VerdictText\""));
         Assert.Equal(uniter, GameManager.districts[2].districtInfo.holder);
-        Assert.Equal(gameManager.gameSession.GameRules.VictoryBonusInVictoryPoints, uniter.Resources[E_Resource.VictoryPoints].Quantity);
+        Assert.Equal(victoryPoints + gameManager.gameSession.GameRules.VictoryBonusInVictoryPoints, uniter.Resources[E_Resource.VictoryPoints].Quantity);
         host.Run("click \"Canvas/BattleManager/battleOverScreen/Close\"", "frames 2");
         Assert.False(gameManager.IsInBattleMode);
 
         // Attacking again and accepting opens the placement with the player's army.
-        host.Run("click \"World_map/District 2\"", "frames 2", "click \"" + Preview + "/Start battle\"", "frames 2");
+        host.Run("click \"World_map/Cinder Vale\"", "frames 2", "click \"" + Preview + "/Start battle\"", "frames 2");
         Assert.False(host.Find(Preview).activeSelf);
         Assert.True(host.Find("Canvas/BattleManager/Left team/Army").activeSelf);
         Assert.Contains("The Shadow Leader", host.Run("show \"Canvas/BattleManager/Left team/Army\""));
