@@ -1,0 +1,45 @@
+// Strategy game, issue 8 job 4: a region of the player's: its panel (bonus text, buildings), a governor
+// put in through the army picker, building there, and the turn upkeep that the income forecast foretells.
+using System.Linq;
+using Xunit;
+
+public class StrategyRegionsTests
+{
+    const string Panel = "Canvas/District panel";
+
+    static int Forecast(Country country)
+    {
+        return country.Regions.Sum(r => r.GetResourceIncomeValuePerTurns(E_Resource.Gold));
+    }
+
+    [Fact]
+    public void GovernorAndBuildingPayAtTheUpkeepAsForecast()
+    {
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2", "click World_map/Ashmoor");
+        Country player = GameManager.Instance.gameSession.GetSingleplayerPlayerCountry();
+        DistrictInfo ashmoor = GameManager.districts[0].districtInfo;
+        Assert.Contains("Place Region Bonus Production to receive", host.Run("show \"" + Panel + "/regionBonusText\""));
+
+        int gold = player.Resources[E_Resource.Gold].Quantity;
+        host.Run("click \"" + Panel + "/Governor/addCharacterButton\"",
+            "click \"Canvas/Army picker/theArmyContentPanel/Army unit(Clone)/buttonPlaceInRegion\"",
+            "click \"" + Panel + "/Buildings/Building(Clone)/button\"");
+        Assert.False(host.Find("Canvas/Army picker").activeSelf);
+        Assert.Equal(CoreUnitIds.ShadowLeaderCustom, ashmoor.AssignedGovernor);
+        Assert.True(ashmoor.CheckForBuilding(E_Building.BonusProduction));
+        Assert.Equal(gold - 10, player.Resources[E_Resource.Gold].Quantity);
+        Assert.Contains("Bonus is Active", host.Run("show \"" + Panel + "/regionBonusText\""));
+
+        // The first upkeep waits out the governor's delay; the second pays him too.
+        for (int turn = 0; turn < 2; turn++)
+        {
+            gold = player.Resources[E_Resource.Gold].Quantity;
+            int forecast = Forecast(player);
+            host.Run("click \"Canvas/End turn\"", "frames 1");
+            Assert.Same(player, GameManager.Instance.gameSession.GetCurrentCountry);
+            Assert.Equal(gold + forecast, player.Resources[E_Resource.Gold].Quantity);
+        }
+        Assert.Equal(GameManager.Instance.gameSession.GameRules.DistrictMaintenance + 1 + 4, ashmoor.GetResourceIncomeValuePerTurns(E_Resource.Gold));
+    }
+}
