@@ -152,7 +152,8 @@ namespace UnityStub
                     return n;
                 }
             }
-            if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(IEnumerable).IsAssignableFrom(t))
+            // a LocalizedString is serialized by its table and entry, though it is also a dictionary of variables
+            if (t.IsDefined(typeof(SerializableAttribute), false) && (!typeof(IEnumerable).IsAssignableFrom(t) || v is UnityEngine.Localization.LocalizedReference))
             {
                 object n = RuntimeCopy(v);
                 map[v] = n;
