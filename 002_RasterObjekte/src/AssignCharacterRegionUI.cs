@@ -92,9 +92,8 @@ public class AssignCharacterRegionUI : MonoBehaviour
     {
         // A completed artifact search blocks any new assignment, so the picker never opens.
         if (!CanAssignInCurrentMode()) return;
-        // The current character is cleared before the picker opens. The slot stays empty even if
-        // the picker is closed without a choice.
-        RemoveCurrentCharacter();
+        // The current character stays until the picker assigns another, so closing it without a
+        // choice keeps the slot as it was.
         TheArmyUI.Initialize(GameManager.Instance.gameSession.GetCurrentCountry, null, this);
     }
     /// <summary>
