@@ -546,7 +546,8 @@ public class DistrictInfo
     {
         holder.Resources[E_Resource.VictoryPoints] +=
             GameManager.Instance.gameSession.GameRules.DistrictLostInCombat;
-        for (int i = 0; i < Buildings.Count; i++)
+        // Backwards, as a deactivated building may leave the list.
+        for (int i = Buildings.Count - 1; i >= 0; i--)
         {
             Buildings[i].Deactivate(this);
         }
