@@ -42,4 +42,47 @@ public class StrategyRegionsTests
         }
         Assert.Equal(GameManager.Instance.gameSession.GameRules.DistrictMaintenance + 1 + 4, ashmoor.GetResourceIncomeValuePerTurns(E_Resource.Gold));
     }
+
+    static Host AssignLeader(string slot)
+    {
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2", "click World_map/Ashmoor", "click \"" + Panel + "/" + slot + "/addCharacterButton\"",
+            "click \"Canvas/Army picker/theArmyContentPanel/Army unit(Clone)/buttonPlaceInRegion\"");
+        return host;
+    }
+
+    [Fact]
+    public void SearcherFindsTheItemsAndTheResultIsShown()
+    {
+        Host host = AssignLeader("Searcher");
+        host.Run("click \"Canvas/End turn\"", "frames 1", "click \"Canvas/End turn\"", "frames 1");
+        Country player = GameManager.Instance.gameSession.GetSingleplayerPlayerCountry();
+        Assert.Equal(StrategyWorld.HerbsId, Assert.Single(player.Inventory.Entries).ItemId);
+        Assert.Null(GameManager.districts[0].districtInfo.AssignedSearcher);
+        Assert.Contains("\"Healing herbs\"", host.Run("show \"Canvas/Item found\""));
+        Assert.Contains("\"Nothing found\"", host.Run("show \"Artifact search completed(Clone)\""));
+    }
+
+    [Fact]
+    public void PickerClosedWithoutAChoiceKeepsTheGovernor()
+    {
+        Host host = AssignLeader("Governor");
+        host.Run("click \"" + Panel + "/Governor/addCharacterButton\"", "click \"Canvas/Army picker/Close\"");
+        Assert.Equal(CoreUnitIds.ShadowLeaderCustom, GameManager.districts[0].districtInfo.AssignedGovernor);
+    }
+
+    [Fact]
+    public void ALostRegionTakesEveryBuildingsEffectAlong()
+    {
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2", "click World_map/Ashmoor", "click \"" + Panel + "/Buildings/Building(Clone)/button\"");
+        Country player = GameManager.Instance.gameSession.GetSingleplayerPlayerCountry();
+        player.Resources[E_Resource.Gold] += 20;
+        Building.Build(E_Building.CentralRegion, GameManager.districts[0].districtInfo);
+        Assert.Equal(120, player.Resources[E_Resource.Gold].Limit);
+
+        player.RemoveDistrict(GameManager.districts[0]);
+        Assert.Equal(100, player.Resources[E_Resource.Gold].Limit);
+        Assert.Equal(new[] { E_Building.CentralRegion }, GameManager.districts[0].districtInfo.Buildings.Select(b => b.buildingType));
+    }
 }

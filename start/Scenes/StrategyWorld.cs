@@ -100,7 +100,7 @@ public static class StrategyWorld
         UnitInfo leader = ResourcesManager.Instance.GetUnitInfo(CoreUnitIds.ShadowLeaderCustom);
         Set(leader, "isAssignableInRegions", true);
         Set(leader, "resourseChangesEveryTurnOnRegionAssign", new List<enum_quantity<E_Resource>> { Quantity(E_Resource.Gold, 4) });
-        Set(leader, "artifactSearchSpeed", 125f);
+        Set(leader, "artifactSearchSpeed", 250f);
 
         DistrictUI districtUI = Wire(Add<DistrictUI>("District panel", canvas, false), "productionItemsParent");
         Set(districtUI, "productionItemsParent", Go("Buildings", districtUI.transform).transform);
