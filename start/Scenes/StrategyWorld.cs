@@ -39,6 +39,9 @@ public static class StrategyWorld
             MakeItem(HerbsId, "Healing herbs", false, new CharacterItemEffect { defencePointsRestoreBonusOnSpend = 2 }, null),
             MakeItem(PurseId, "Gold purse", false, null, new CountryItemEffect { resourceChangesEveryTurn = new List<enum_quantity<E_Resource>> { Quantity(E_Resource.Gold, 1) } }),
         });
+        ItemDefinition purse = Get<List<ItemSO>>(resources, "itemInfos")[1].itemDefinition;
+        purse.hasInfiniteIntegrity = false;
+        purse.maxIntegrity = 120;
         Get<List<ItemSO>>(resources, "artifactsInfos").Add(MakeItem(CrownId, "Old crown", true, null,
             new CountryItemEffect { resourceLimitChangesOnActivation = new List<enum_quantity<E_Resource>> { Quantity(E_Resource.Gold, 50) } }));
         List<RegionTagSO> tags = Get<List<RegionTagSO>>(resources, "regionTagInfos");
@@ -115,6 +118,7 @@ public static class StrategyWorld
             productionItem.Button.onClick.AddListener(productionItem.ButtonPressed);
             armyItem = Wire(Add<ArmyUnitUI_Item>("Army unit"));
             Get<Button>(armyItem, "buttonPlaceInRegion").onClick.AddListener(armyItem.ChooseForRegionPlacement);
+            Button("Inventory", armyItem.transform, armyItem.OpenInventory);
         }
         Set(districtUI, "productionItemPrefab", productionItem);
 
@@ -161,5 +165,45 @@ public static class StrategyWorld
         Wire(toast);
         Get<GameObject>(toast, "root").SetActive(false);
         Set(gameManager, "itemDiscoveryToast", toast);
+        BuildInventory(gameManager, canvas);
+
+        StatsContainer hud = Add<StatsContainer>("Resources", canvas);
+        ResStatContainer counter;
+        using (Engine.Prefabs())
+        {
+            counter = Wire(Add<ResStatContainer>("Counter"));
+            Get<List<Sprite>>(counter, "stats_status_images").AddRange(new[] { Sprite("Stagnation"), Sprite("Falling"), Sprite("Rising") });
+        }
+        Set(hud, "resStatPrefab", counter);
+    }
+
+    static Sprite Sprite(string name)
+    {
+        Sprite sprite = UnityEngine.Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero, 100f);
+        sprite.name = name;
+        return sprite;
+    }
+
+    // The inventory window: the character's items and the country's, and the selected item's text.
+    static void BuildInventory(GameManager gameManager, Transform canvas)
+    {
+        StandartWindow window = Add<StandartWindow>("Inventory", canvas, false);
+        InventoryWindowUI windowUI = Wire(window.gameObject.AddComponent<InventoryWindowUI>());
+        Button("Close", window.transform, window.CloseRequest);
+        InventoryItemUI slot;
+        using (Engine.Prefabs())
+        {
+            slot = Wire(Add<InventoryItemUI>("Item"), "tooltip");
+            Set(slot, "tooltip", slot.gameObject.AddComponent<TooltipTriggerSimpleString>());
+        }
+        foreach (string owner in new[] { "characterInventoryUI", "countryInventoryUI" })
+        {
+            InventoryUI inventory = Add<InventoryUI>(owner == "characterInventoryUI" ? "Character items" : "Country items", window.transform);
+            Set(inventory, "itemPrefab", slot);
+            Set(inventory, "itemsParent", inventory.transform);
+            Set(gameManager, owner, inventory);
+        }
+        Set(gameManager, "inventoryWindow", window);
+        Set(gameManager, "inventoryWindowUI", windowUI);
     }
 }

@@ -1,0 +1,42 @@
+// Strategy game, issue 8 job 6: items found by the country work on it (the crown's limit while held,
+// the purse's gold each turn), show in the inventory window (slot, integrity, selection); the HUD counter
+// shows the gold with its limit and the regions' forecast; the resources keep their limits through JSON.
+using System.Linq;
+using Newtonsoft.Json;
+using Xunit;
+
+public class StrategyItemsTests
+{
+    [Fact]
+    public void CountryItemsWorkAndShowAndResourcesKeepTheirLimits()
+    {
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2");
+        Country player = GameManager.Instance.gameSession.GetSingleplayerPlayerCountry();
+        Assert.True(player.Inventory.TryAdd(StrategyWorld.CrownId, 1, player, out _));
+        Assert.True(player.Inventory.TryAdd(StrategyWorld.PurseId, 1, player, out _));
+        Resource gold = player.Resources[E_Resource.Gold];
+        Assert.Equal(150, gold.Limit);
+
+        int expected = gold.Quantity + player.Regions.Sum(r => r.GetResourceIncomeValuePerTurns(E_Resource.Gold)) + 1;
+        host.Run("click \"Canvas/End turn\"", "frames 1");
+        Assert.Equal(expected, gold.Quantity);
+        string hud = host.Run("show Canvas/Resources");
+        Assert.Contains("\"" + expected + "/150\"", hud);
+        Assert.Contains("\"+" + player.Regions.Sum(r => r.GetResourceIncomeValuePerTurns(E_Resource.Gold)) + "\"", hud);
+
+        host.Run("click World_map/Ashmoor", "click \"Canvas/District panel/Governor/addCharacterButton\"",
+            "click \"Canvas/Army picker/theArmyContentPanel/Army unit(Clone)/Inventory\"", "click \"Canvas/Inventory/Country items/Item(Clone)\"");
+        string window = host.Run("show Canvas/Inventory");
+        Assert.Contains("selectedItemName [on] (0, 0, 0) RectTransform TextMeshProUGUI \"Old crown\"", window);
+        Assert.Contains("Resource limit while active: +50 Gold", window);
+        Assert.Contains("\"100/120\"", window);
+
+        ResourcesDictinary copy = JsonConvert.DeserializeObject<ResourcesDictinary>(JsonConvert.SerializeObject(player.Resources));
+        Assert.Equal(150, copy[E_Resource.Gold].Limit);
+        copy[E_Resource.Gold] += 1000;
+        Assert.Equal(150, copy[E_Resource.Gold].Quantity);
+        copy[E_Resource.VictoryPoints] += -5;
+        Assert.Equal(0, copy[E_Resource.VictoryPoints].Quantity);
+    }
+}
