@@ -39,18 +39,21 @@ public class InputManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Drops the top window (and any destroyed ones) and resumes the window below it.
+    /// Drops the closed window (the top one when none is named) and any destroyed ones; when it was
+    /// the top one, the window below it resumes.
     /// </summary>
-    public void currentWindowClosed()
+    public void currentWindowClosed(GameObject closedWindow = null)
     {
-        if (openWindows.Count > 0)
+        int index = closedWindow != null ? openWindows.LastIndexOf(closedWindow) : openWindows.Count - 1;
+        bool wasTop = index >= 0 && index == openWindows.Count - 1;
+        if (index >= 0)
         {
-            openWindows.RemoveAt(openWindows.Count - 1);
+            openWindows.RemoveAt(index);
         }
         openWindows.RemoveAll(window => window == null);
         if (openWindows.Count > 0)
         {
-            openWindows[openWindows.Count - 1].GetComponent<IWindow>()?.Resume();
+            if (wasTop) openWindows[openWindows.Count - 1].GetComponent<IWindow>()?.Resume();
         }
         else
         {

@@ -33,7 +33,7 @@ public class StandartWindow : MonoBehaviour, IWindow
     public void ForceClose()
     {
         gameObject.SetActive(false);
-        InputManager.Instance?.currentWindowClosed();
+        InputManager.Instance?.currentWindowClosed(gameObject);
         if (destroyOnClose)
         {
             Destroy(gameObject);
