@@ -166,6 +166,7 @@ public static class StrategyWorld
         Get<GameObject>(toast, "root").SetActive(false);
         Set(gameManager, "itemDiscoveryToast", toast);
         BuildInventory(gameManager, canvas);
+        StrategyStory.Build(gameManager, canvas);
 
         StatsContainer hud = Add<StatsContainer>("Resources", canvas);
         ResStatContainer counter;
