@@ -69,6 +69,7 @@ public static partial class StrategyMapScene
         Set(gameManager, "capitalDistrictIds", new List<int> { 0, 3, 6, 9 });
         Button endTurn = Button("End turn", canvas.transform, gameManager.EndTurn);
         UnitsAndBattles(gameManager, battleManager, canvas.transform);
+        StrategyWorld.Build(gameManager, map, canvas.transform);
         gameManager.gameObject.SetActive(true);
     }
 
@@ -117,6 +118,7 @@ public static partial class StrategyMapScene
             Button("Cancel", confirmBox.transform, confirmBox.Cancel);
         }
         Set(resources, "confirmBoxPrefab", confirmBox);
+        StrategyWorld.Resources(resources);
         resources.gameObject.SetActive(true);
     }
 
