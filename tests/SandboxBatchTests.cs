@@ -18,9 +18,9 @@ public static class Sandbox
         return h;
     }
 
-    // Settings: light to 0.5 and gravity off, saved (two steps: Licht, Gravitation).
+    // Settings: light to 0.5 and gravity on, saved (two steps: Licht, Gravitation).
     public const string LichtUndSchwerkraft = "click " + Bauen + "ButtonEinstellungen\nclick " + Einst + "ButtonLicht\nset "
-        + Einst + "ButtonLicht/SliderLight 0.5\nclick " + Einst + "ButtonSpeichern\nset " + Einst + "GruppeGravitation/GrEin false\nframes 2";
+        + Einst + "ButtonLicht/SliderLight 0.5\nclick " + Einst + "ButtonSpeichern\nset " + Einst + "GruppeGravitation/GrEin true\nframes 2";
 
     public static string Text(Host h, string path) { return h.Get<Text>(path).text; }
 }
@@ -38,26 +38,26 @@ public class SandboxBatchTests
 
         h.Run("click " + Sandbox.Batch + "ButtonSchreiben", "click " + Sandbox.Batch + "ButtonReset", "frames 10");
         Assert.Contains("Type=\"Gravitation\"", File.ReadAllText(Path.Combine(h.DataDir, "AktuelleBatchdatei.xml")));
-        Assert.True(h.Get<Toggle>(Sandbox.Einst + "GruppeGravitation/GrEin").isOn);
+        Assert.False(h.Get<Toggle>(Sandbox.Einst + "GruppeGravitation/GrEin").isOn);
 
         h.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 2");
         Assert.Equal("0.5", Sandbox.Text(h, Sandbox.Einst + "ButtonLicht/SliderLight/Panel/Wert"));
         h.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 2");
-        Assert.False(h.Get<Toggle>(Sandbox.Einst + "GruppeGravitation/GrEin").isOn);
-        Assert.True(h.Get<Toggle>(Sandbox.Einst + "GruppeGravitation/GrAus").isOn);
+        Assert.True(h.Get<Toggle>(Sandbox.Einst + "GruppeGravitation/GrEin").isOn);
+        Assert.False(h.Get<Toggle>(Sandbox.Einst + "GruppeGravitation/GrAus").isOn);
     }
 
     [Fact]
     public void LayoutIsSavedToTestXmlAndLoadedBack()
     {
         Host h = Sandbox.Baumodus();
-        h.Run(Sandbox.LichtUndSchwerkraft, "click " + Sandbox.Bauen + "ButtonSpeichern", "click " + Sandbox.Einst + "GruppeGravitation/GrEin", "frames 2");
+        h.Run(Sandbox.LichtUndSchwerkraft, "click " + Sandbox.Bauen + "ButtonSpeichern", "set " + Sandbox.Einst + "GruppeGravitation/GrEin false", "frames 2");
         Assert.Contains("Type=\"Licht\"", File.ReadAllText(Path.Combine(h.DataDir, "Test.xml")));
 
         string output = h.Run("click " + Sandbox.Bauen + "ButtonLaden", "frames 30");
         Assert.DoesNotContain("exception:", output);
         Assert.Equal("Fertig", Sandbox.Text(h, "InaktivierbareObjekte/MessageBoxUI/VerschiebbarerBereich/Infotext"));
         Assert.Equal("0.5", Sandbox.Text(h, Sandbox.Einst + "ButtonLicht/SliderLight/Panel/Wert"));
-        Assert.False(h.Get<Toggle>(Sandbox.Einst + "GruppeGravitation/GrEin").isOn);
+        Assert.True(h.Get<Toggle>(Sandbox.Einst + "GruppeGravitation/GrEin").isOn);
     }
 }

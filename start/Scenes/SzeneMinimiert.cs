@@ -179,7 +179,7 @@ public static partial class SzeneMinimiert
             e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField:InputField",
             e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField/Placeholder:Text",
             e + "GruppeGravitation/GrEin:Toggle", e + "GruppeGravitation/GrAus:Toggle")
-            .transform.Find(e + "GruppeGravitation/GrEin").GetComponent<Toggle>().isOn = true; // gravity is on at the start
+            .transform.Find(e + "GruppeGravitation/GrAus").GetComponent<Toggle>().isOn = true; // gravity starts off
 
         Menue("MessageBoxUI", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScript>();
         Menue("MessageBoxUIScroll", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScriptScroll>();
