@@ -427,7 +427,7 @@ public partial class DalvoZo : MonoBehaviour
     {
         bool bMouseOn = false;
 
-        if (myMouse.enabled == true)
+        if (myMouse != null && myMouse.enabled == true) // myMouse is set in Start, which has not run while only flying
             bMouseOn = true;
         if (myInactiveScript == null)
         {

@@ -337,7 +337,7 @@ public partial class DalvoZo : MonoBehaviour
         counterBack = 0;
 		bAuswahlSelect = false;
 		iInside = 2;
-		myMouse = transform.GetComponentInChildren<MouseLook2>();
+		myMouse = transform.GetComponentInChildren<MouseLook2>(true); // Start is also called on the inactive camera (Szenarios)
 		// Limits the vertical look angle of the mouse look to between -60 and +60 degrees.
 		myMouse.maximumY = 60e0f;
 		myMouse.minimumY = -60e0f;
