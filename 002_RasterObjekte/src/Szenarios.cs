@@ -209,7 +209,7 @@ public class Szenarios : MonoBehaviour
 
         // Szenario.txt is emptied and the key removed so the same scenario is not resumed on the
         // next launch.
-        StartCoroutine(myBatchScript.WebDateiSchreiben("Szenario.txt", ""));
+        if (myInaktivScript.PlatformSwitcher() == 1) File.WriteAllText("Szenario.txt", ""); else StartCoroutine(myBatchScript.WebDateiSchreiben("Szenario.txt", "")); // read locally on platform 1 (Start), so emptied there too
         ResetSzenario();
 
         Time.timeScale = 1f;
@@ -265,7 +265,7 @@ public class Szenarios : MonoBehaviour
         myEmptySzenario.gameObject.transform.GetChild(0).gameObject.SetActive(true);
         myInaktivScript.Blop();
         
-        StartCoroutine(myBatchScript.WebDateiSchreiben("Szenario.txt", ""));
+        if (myInaktivScript.PlatformSwitcher() == 1) File.WriteAllText("Szenario.txt", ""); else StartCoroutine(myBatchScript.WebDateiSchreiben("Szenario.txt", "")); // read locally on platform 1 (Start), so emptied there too
         myFlusssteuerung.enabled = true;
         Time.timeScale = 1f;
     }
