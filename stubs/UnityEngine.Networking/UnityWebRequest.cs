@@ -138,7 +138,7 @@ namespace UnityEngine.Networking
                     msg.Content.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
                 }
                 cancel = new CancellationTokenSource();
-                task = client.SendAsync(msg, cancel.Token);
+                task = (UnityStub.WebServer.Client ?? client).SendAsync(msg, cancel.Token);
                 Engine.pendingWork.Add(new Pending(this));
             }
             catch (Exception e)
