@@ -20,6 +20,7 @@ public static class RunFolder
                 File.Copy(f, target);
             }
         Engine.DataPath = dir;
+        WebServer.Handler = new Spielserver(Path.Combine(dir, "Spielserver")); // the sandbox's web server, on this machine
         Directory.SetCurrentDirectory(dir);
     }
 
