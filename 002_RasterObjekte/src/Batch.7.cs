@@ -591,8 +591,7 @@ public partial class Batch : MonoBehaviour
 			}
 			else
 			{
-				// bytes.ToString() prints the type name, not the content.
-				myInaktivScript.MessageBoxScroll("WebDateiGeschrieben: " + Dateiname + "Binär =\n" + bytes.ToString());
+				myInaktivScript.MessageBoxScroll("WebDateiGeschrieben: " + Dateiname + "Binär =\n" + BitConverter.ToString(bytes));
 			}
 		}
 		myInaktivScript.Blop();
