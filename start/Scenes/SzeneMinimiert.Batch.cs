@@ -37,6 +37,22 @@ public static partial class SzeneMinimiert
         platte.myScale = new Vector3(20f, 10f, 20f);
         platte.myPosOri = new Vector3(40f, 245f, 1420f);
 
+        // The debug menu (Fehler, opened by the build menu's test button) and the bug report form
+        // (Fehlermeldung; the registered menu is the template the debug menu copies).
+        string t = v + "GruppeTest/", i = v + "GruppeInfo/VerschiebbarerBereich/";
+        Menue("MenueFehler", v + "ButtonAllesLoeschen:Button", v + "ButtonFehlermeldung:Button", v + "ButtonInfo:Button",
+            t + "ButtonPrefabs:Button", t + "ButtonLOD0sperren:Button", t + "ButtonLOD0sperren/Text:Text", t + "ButtonTest:Button",
+            t + "ButtonInkr:Button", t + "ButtonTestfunktionenEinAus:Button", t + "ButtonTestfunktionenEinAus/Text:Text",
+            t + "ToggleFrameSuperv:Toggle", t + "InputFieldCounterMax:InputField", t + "InputFieldCounterMax/Placeholder:Text",
+            v + "GruppeInfo:ScrollRect+off", i + "WertVersionSzene:Text", i + "WertPlattform:Text", i + "WertDatumBereitstellung:Text",
+            i + "WertVersionUnity:Text", i + "WertVersionBatchdatei:Text", i + "Rahmen").AddComponent<Fehler>();
+        GameObject meldung = Menue("MenueFehlermeldung", v + "Scroll View/Viewport/InputField:InputField", v + "Scroll View/Viewport/InputField/Text:Text",
+            v + "Scroll View/Scrollbar Vertical:Scrollbar", v + "GruppeFehlerklasse/Dropdown:Dropdown", v + "GruppeFehlerklasse/Dropdown/Label:Text",
+            v + "GruppeFehlernummer/TextFehlernummerAusgabe:Text", v + "ButtonAllesLoeschen:Button", v + "ButtonFertig:Button");
+        meldung.transform.Find(v + "Scroll View/Viewport/InputField").GetComponent<InputField>().textComponent =
+            meldung.transform.Find(v + "Scroll View/Viewport/InputField/Text").GetComponent<Text>();
+        meldung.AddComponent<Fehlermeldung>();
+
         // The scenarios: Szenarios/<category>/<name> with EmptySzenario and its description; child 0
         // is the scenario's menu (the parts EmptySzenario.MenueSzenarioEinhaengen wires).
         // Beleuchtung/Nacht replays Szenariodateien/Beleuchtung/Nacht.xml (the light set to night).
