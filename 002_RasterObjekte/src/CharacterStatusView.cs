@@ -83,32 +83,32 @@ public class CharacterStatusView : MonoBehaviour
 
     public void Initialize(CharacterCollectionData characterCollectionData, string leaderName)
     {
+        var colors = colorData.Find(item => item.x == characterCollectionData);
         switch (characterCollectionData)
         {
             case CharacterCollectionData.Collected:
                 verdictText.text = collectedLS.GetLocalizedString();
                 hintText.text = collectedHintLS.GetLocalizedString();
-                // colorData is indexed by a fixed slot (1, 2, 3), not by each entry's enum field
-                // x, so the list needs at least four entries in that order.
-                verdictText.color = colorData[1].z;
-                hintText.color = colorData[1].z;
-                backgroundImage.color = colorData[1].y;
+                // The colours are the colorData entry whose enum field x is the state.
+                verdictText.color = colors.z;
+                hintText.color = colors.z;
+                backgroundImage.color = colors.y;
                 break;
             case CharacterCollectionData.Missed:
                 verdictText.text = missedLS.GetLocalizedString();
                 // Fills the {0} placeholder of the missed hint with the leader's name.
                 missedHintLS["0"] = new StringVariable() { Value = leaderName };
                 hintText.text = missedHintLS.GetLocalizedString();
-                verdictText.color = colorData[2].z;
-                hintText.color = colorData[2].z;
-                backgroundImage.color = colorData[2].y;
+                verdictText.color = colors.z;
+                hintText.color = colors.z;
+                backgroundImage.color = colors.y;
                 break;
             case CharacterCollectionData.Died:
                 verdictText.text = diedLS.GetLocalizedString();
                 hintText.text = diedHintLS.GetLocalizedString();
-                verdictText.color = colorData[3].z;
-                hintText.color = colorData[3].z;
-                backgroundImage.color = colorData[3].y;
+                verdictText.color = colors.z;
+                hintText.color = colors.z;
+                backgroundImage.color = colors.y;
                 break;
         }
     }
