@@ -41,6 +41,9 @@ public static partial class StrategyMapScene
         UnitInfo shadowLeader = ResourcesManager.Instance.GetUnitInfo(CoreUnitIds.ShadowLeaderCustom);
         Set(shadowLeader, "allowDialogView", true);
         Set(shadowLeader, "allowTypingInDialogView", true);
+        Sprite icon = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f), 100);
+        icon.name = "The Shadow Leader icon";
+        Set(shadowLeader, "icon", icon);
         Set(ResourcesManager.Instance, "characterDialogView", BuildCharacterDialog());
 
         BuildPlayerLeader(canvas);

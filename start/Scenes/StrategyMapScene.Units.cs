@@ -35,6 +35,7 @@ public static partial class StrategyMapScene
         soldier.CharacterTags.Add(MakeTag<CharacterTagSO>("Human"));
         BuildArmyAlbum(battleManager, canvas);
         BuildCharacters(gameManager, canvas);
+        BuildMapViews(gameManager, canvas);
     }
 
     // The army and store album of the player's country, opened from the map.
@@ -44,6 +45,7 @@ public static partial class StrategyMapScene
         TheArmyUI armyUI = Wire(Add<TheArmyUI>("Army UI", album.transform));
         foreach (string prefab in new[] { "armyUnitPrefab", "armyUnitWithAdditionalTextPrefab", "storeUnitPrefab" })
             Set(armyUI, prefab, Get<GameObject>(battleManager.leftTeam.armyUI, prefab));
+        AddCollectionTeasers(armyUI);
         Button("Close", album.transform, album.CloseRequest);
         Button("Army", canvas, () =>
         {
