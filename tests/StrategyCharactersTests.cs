@@ -2,6 +2,7 @@
 // through the AI service (the local stand-in behind the OpenAI-like provider); the map's portraits,
 // overlays and characters.
 using System.Collections.Generic;
+using UnityStub;
 using Xunit;
 
 public class StrategyCharactersTests
@@ -42,5 +43,45 @@ public class StrategyCharactersTests
         Assert.Equal("Mara", player.LeaderName);
         Assert.Equal("A quiet general from the northern hills", player.customLeaderInfo.lore);
         Assert.Equal("Mara", host.Get<TooltipTriggerLocalizedString>("Canvas/Player leader/Leader name tooltip").ContentText["playerName"].GetSourceValue(null));
+    }
+
+    [Fact]
+    public void MapShowsPortraitsOverlaysCollectionAndTheUniterGrowingUp()
+    {
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2");
+        GameSession session = host.Any<GameManager>().gameSession;
+        Country player = session.GetSingleplayerPlayerCountry(), uniter = session.GetCountry(E_Country.TheUnifiedKingdom);
+
+        // The Uniter's portrait opens his dialog; declaring war there turns his art to war.
+        UnityEngine.Transform uniterPortrait = host.Find("Canvas/Leader portraits").transform.GetChild(1 + uniter.CountryId);
+        UiInput.Click(uniterPortrait.Find("button").gameObject);
+        host.Run("click \"Leaders/Leader TheUnifiedKingdom/dialogWindow/diplomacyButtons/Declare war\"", "frames 1");
+        Assert.Equal(1, host.Get<UnityEngine.Animator>("Leaders/Leader TheUnifiedKingdom").GetInteger("State"));
+
+        // The governors' overlay: one marker a district, the player's governor shows after a change.
+        host.Run("click \"Canvas/View filters/Toggle Governor icon\"");
+        GameManager.districts[0].districtInfo.AssignedGovernor = player.Army.Units[0].DefinitionId;
+        host.Any<GameManager>().mainInfoChanged.Invoke();
+        UnityEngine.Transform icons = host.Find("Overlays/Governor icons").transform;
+        Assert.Equal(GameManager.districts.Count, icons.childCount);
+        Assert.True(icons.GetChild(0).Find("IconRoot").gameObject.activeSelf);
+        Assert.False(icons.GetChild(1).Find("IconRoot").gameObject.activeSelf);
+
+        // The store's collection: the player's leader collected, the Conqueror missed, the Explorer died.
+        session.GetCountry(E_Country.Expedition).Army.DiedHeroes.Add(session.GetCountry(E_Country.Expedition).Army.Units[0]);
+        session.GetCountry(E_Country.Expedition).Army.Units.Clear();
+        host.Run("click Canvas/Army");
+        CharacterStatusView[] status = host.Find("Canvas/Army album/Army UI/storeContentPanel").GetComponentsInChildren<CharacterStatusView>();
+        Assert.Equal(new[] { UnityEngine.Color.green, UnityEngine.Color.yellow, UnityEngine.Color.gray },
+            System.Array.ConvertAll(status, item => StrategyKit.Get<UnityEngine.UI.Image>(item, "backgroundImage").color));
+
+        // On move 10 the Teen Uniter grows up: a new leader, his grown-up art and army character.
+        session.CurrentMove = 9;
+        host.Run("click \"Canvas/Army album/Close\"", "click \"Canvas/End turn\"", "frames 2");
+        Assert.Equal(typeof(TheUniter), uniter.Leader.GetType());
+        Assert.True(host.Find("Leaders/Leader TheUnifiedKingdom YA").activeSelf);
+        Assert.Equal(CoreUnitIds.UniterYoungAdult, uniter.Army.Units[0].DefinitionId);
+        Assert.NotNull(host.Find("The Uniter has grown up(Clone)"));
     }
 }
