@@ -16,10 +16,26 @@ public class MainMenuManager : MonoBehaviour
     public static GameSession sessionToLoad;
 
     [SerializeField] private string mapSceneName = "StrategyMap";
+    [SerializeField] private Transform modList;
+    [SerializeField] private ModPreviewItem modPreviewItemPrefab;
 
     private void Awake()
     {
         LoadProfiles();
+        ModManager.CleanupUnusedModCache(saveData);
+    }
+
+    /// <summary>
+    /// UI button: lists the archives of the Mods folder for the next new game, the chosen ones ticked.
+    /// </summary>
+    public void ShowMods()
+    {
+        ClearPhysicalList<ModPreviewItem>(modList.gameObject);
+        List<string> selected = ModManager.GetSelectedModsForNextNewSession();
+        foreach (DiscoveredMod mod in ModManager.DiscoverModsForSelection())
+        {
+            Instantiate(modPreviewItemPrefab, modList).Create(mod, selected.Contains(mod.ModId));
+        }
     }
 
     /// <summary>

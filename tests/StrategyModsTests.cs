@@ -1,0 +1,41 @@
+// Strategy game, issue 9 job 2: the mod list of the menu shows the installed mod, the chosen one goes
+// with the new game (cached, its hero with text, art, voice and ability in the player's army, its
+// banter registered), and the next menu start cleans the cache of what no save names.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StrategyModsTests
+{
+    [Fact]
+    public void ChosenModJoinsTheNewGameAndTheCacheIsCleaned()
+    {
+        Host menu = new Host("StrategyMenu");
+        File.WriteAllText(Path.Combine(menu.DataDir, "Mods", "broken.zip"), "not a zip");
+        menu.Run("click Canvas/Open mods");
+        ModPreviewItem[] rows = menu.Find("Canvas/Mods/List").GetComponentsInChildren<ModPreviewItem>();
+        Assert.Equal(new[] { StrategyExampleMod.DisplayName, "broken" }, rows.Select(r => StrategyKit.Get<TMPro.TMP_Text>(r, "modName").text));
+        Assert.True(StrategyKit.Get<GameObject>(rows[1], "errorIcon").activeSelf);
+
+        menu.Run("set \"Canvas/Mods/List/Mod(Clone)/activateModToggle\" true", "click Canvas/New game", "frames 2");
+        GameSession session = GameManager.Instance.gameSession;
+        ActiveModReference mod = Assert.Single(session.ActiveMods);
+        Assert.True(File.Exists(mod.cachedArchivePath));
+        Unit hero = session.GetSingleplayerPlayerCountry().Army.Units.Single(u => u.DefinitionId == ModManager.FormCharacterDefinitionId("book", "hero"));
+        UnitInfo info = hero.GetUnitInfo();
+        Assert.Equal(StrategyExampleMod.HeroName, info.UnitName);
+        Assert.Equal(4, info.Icon.texture.width);
+        Assert.Equal(0.5f, info.UniversalAudioLines[0].SelectAudioClip().length);
+        Assert.Equal("Page cut", info.Abilities[0].AbilityName);
+        Assert.Contains(ResourcesManager.Instance.StartBanters, b => b.name == "mod.book.banter.greeting");
+
+        SaveArchiveStorage.FlushPendingSaves();
+        string stray = Path.Combine(menu.DataDir, "ModCache", "old.zip");
+        File.WriteAllText(stray, "left over");
+        new Host("StrategyMenu", menu.DataDir);
+        Assert.False(File.Exists(stray));
+        Assert.True(File.Exists(mod.cachedArchivePath));
+        ModManager.SetSelectedModsForNextNewSession(null);
+    }
+}
