@@ -32,6 +32,7 @@ public static class StrategyMenuScene
         Button("Close settings", settings.transform, () => settings.SetActive(false));
         BuildSoundTab(settings.transform);
         BuildAITab(settings.transform);
+        StrategyMeta.Menu(menu, canvas.transform);
     }
 
     static void BuildSoundTab(Transform parent)
