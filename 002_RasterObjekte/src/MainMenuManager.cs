@@ -25,6 +25,11 @@ public class MainMenuManager : MonoBehaviour
         ModManager.CleanupUnusedModCache(saveData);
     }
 
+    private void Start()
+    {
+        MusicManager.Instance.RequestMusic(MusicManager.Instance.mainMenuMusic);
+    }
+
     /// <summary>
     /// UI button: lists the archives of the Mods folder for the next new game, the chosen ones ticked.
     /// </summary>

@@ -197,9 +197,10 @@ public class MusicManager : MonoBehaviour
         FocusVolume = 1f;
     }
 
-    void Start()
+    void Awake()
     {
-        // The first instance persists across scenes; later copies destroy themselves.
+        // The first instance persists across scenes; later copies destroy themselves. Set on waking,
+        // so other objects' Start (the main menu's music) finds it.
         if (Instance == null)
         {
             Instance = this;
