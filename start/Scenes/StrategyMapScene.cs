@@ -21,7 +21,7 @@ public static class StrategyMapScene
 
         GameManager gameManager = Add<GameManager>("GameManager", null, false);
         BuildResources();
-        Add<MusicManager>("MusicManager");
+        StrategyMeta.Music(Add<MusicManager>("MusicManager"));
         Add<InputManager>("InputManager");
         Wire(Add<SubtitlesManager>("SubtitlesManager"));
         CameraController camera = Add<CameraController>("CameraController");

@@ -15,7 +15,7 @@ public static class StrategyMenuScene
     {
         MainMenuManager menu = Add<MainMenuManager>("MainMenuManager");
         StrategyAIService.PointOpenAILikeHandlerAt();
-        Add<MusicManager>("MusicManager");
+        StrategyMeta.Music(Add<MusicManager>("MusicManager"));
 
         APIManager api = Add<APIManager>("APIManager", null, false);
         GameObject canvas = Go("Canvas");
