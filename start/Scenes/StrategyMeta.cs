@@ -40,7 +40,7 @@ public static class StrategyMeta
         Button("Stop ambience", ambience.transform, ambience.StopAmbience);
     }
 
-    // The music of both scenes: two menu themes (2 s, the first with an end stinger), one track for
+    // The music of both scenes: two menu themes (2 s, with an end stinger), one track for
     // each other list, and the ticking-clock ambience (a main loop and one layer).
     public static void Music(MusicManager music)
     {
@@ -52,7 +52,7 @@ public static class StrategyMeta
             layered = Add<LayeredAmbience>("Ambience track");
         }
         Set(music, "sharedAudioSource", music.gameObject.AddComponent<AudioSource>());
-        music.mainMenuMusic = new List<MusicTrackSO> { Track(simple, "Menu theme A", 2f, Clip("Menu sting", 0.5f)), Track(simple, "Menu theme B", 2f, null) };
+        music.mainMenuMusic = new List<MusicTrackSO> { Track(simple, "Menu theme A", 2f, Clip("Menu sting", 0.5f)), Track(simple, "Menu theme B", 2f, Clip("Menu sting", 0.5f)) };
         music.gamePeaceMusic = new List<MusicTrackSO> { Track(simple, "Peace theme", 60f, null) };
         music.battleMusic = new List<MusicTrackSO> { Track(simple, "Battle theme", 60f, null) };
         music.idleMusic = new List<MusicTrackSO> { Track(simple, "Idle theme", 60f, null) };
