@@ -270,6 +270,7 @@ namespace UnityStub
             bool down = Input.GetMouseButtonDown(0), up = Input.GetMouseButtonUp(0);
             // The UI under a still mouse is looked up again only when a button changes.
             if (pos == lastMouse && !down && !up) return;
+            bool moved = pos != lastMouse;
             lastMouse = pos;
             GameObject over = UiObjectAt(pos);
             PointerEventData data = new PointerEventData(es);
@@ -295,6 +296,9 @@ namespace UnityStub
                 mouseHovered.Add(g);
                 ExecuteEvents.Execute(g, data, ExecuteEvents.pointerEnterHandler);
             }
+            // A mouse that moved is heard as a move by everything under it.
+            if (moved)
+                foreach (GameObject g in chain) ExecuteEvents.Execute(g, data, ExecuteEvents.pointerMoveHandler);
 
             if (down && over != null)
             {
