@@ -65,6 +65,7 @@ public static class StrategyMapScene
         Set(gameManager, "youngAdultUniterMonoBehaviour", youngAdultUniter);
         Set(gameManager, "capitalDistrictIds", new List<int> { 0, 3, 6, 9 });
         Button endTurn = Button("End turn", canvas.transform, gameManager.EndTurn);
+        StrategyMeta.Map(gameManager);
         gameManager.gameObject.SetActive(true);
     }
 
