@@ -25,7 +25,7 @@ public class StrategyModsTests
         Unit hero = session.GetSingleplayerPlayerCountry().Army.Units.Single(u => u.DefinitionId == ModManager.FormCharacterDefinitionId("book", "hero"));
         UnitInfo info = hero.GetUnitInfo();
         Assert.Equal(StrategyExampleMod.HeroName, info.UnitName);
-        Assert.Equal(4, info.Icon.texture.width);
+        Assert.Equal(0.04f, info.Icon.bounds.size.x, 3);
         Assert.Equal(0.5f, info.UniversalAudioLines[0].SelectAudioClip().length);
         Assert.Equal("Page cut", info.Abilities[0].AbilityName);
         Assert.Contains(ResourcesManager.Instance.StartBanters, b => b.name == "mod.book.banter.greeting");

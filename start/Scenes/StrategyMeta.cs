@@ -80,4 +80,85 @@ public static class StrategyMeta
     {
         return AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false);
     }
+
+    // The map's overlay (a screen canvas; x, y from the screen centre): the gold counter with its
+    // tooltip, a holdable card, the right screen edge that scrolls the camera, the first-message hint,
+    // the pause screen with the session name, a journal window and a "quit?" box opened from prefabs.
+    public static void Map(GameManager gameManager)
+    {
+        new GameObject("Persistent Audio Source").AddComponent<AudioSource>();
+        GameObject overlay = new GameObject("Overlay", typeof(RectTransform), typeof(Canvas));
+        overlay.SetActive(false);
+        Transform root = overlay.transform;
+
+        Tooltip tooltip = Ui<Tooltip>("Tooltip", root, 0, 0, 200, 60);
+        tooltip.gameObject.AddComponent<CanvasGroup>();
+        Set(tooltip, "rectTransform", tooltip.transform);
+        Set(tooltip, "canvasRectTransform", root);
+        Set(tooltip, "canvas", overlay.GetComponent<Canvas>());
+        Set(tooltip, "layoutElement", tooltip.gameObject.AddComponent<LayoutElement>());
+        Set(tooltip, "headerText", Text("Header", tooltip.transform));
+        Set(tooltip, "contentText", Text("Content", tooltip.transform));
+        Add<TooltipManager>("TooltipManager", root);
+        Set(root.Find("TooltipManager").GetComponent<TooltipManager>(), "standartTooltip", tooltip);
+
+        TooltipTriggerSimpleString gold = Ui<TooltipTriggerSimpleString>("Gold", root, -800, 400, 100, 100);
+        gold.Initialize("Gold", "Pays for units and healing.");
+        Set(gold, "delay", 0.5f);
+
+        Set(Ui<Holdable>("Card", root, -800, 200, 100, 140), "holdDuration", 0.5f);
+
+        CameraController camera = Get<CameraController>(gameManager, "cameraController");
+        ScreenSideCameraMover edge = Ui<ScreenSideCameraMover>("Right edge", root, 935, 0, 50, 1080);
+        VirtualInputButton right = edge.gameObject.AddComponent<VirtualInputButton>();
+        right.inputRecieved.AddListener(() => camera.transform.position += Vector3.right * 10f * Time.deltaTime);
+        Set(edge, "virtualInputButton", right);
+
+        GameObject hint = Go("Hint", root);
+        LittleHintKiller killer = Add<LittleHintKiller>("Got it", hint.transform);
+        Set(killer, "hintToDisable", hint);
+        Set(killer, "instruction", E_IngameInstruction.mapFirstMessage);
+        Button("Got it", killer.transform, killer.Run);
+
+        StandartWindow pause = Add<StandartWindow>("Pause", root, false);
+        Set(pause.gameObject.AddComponent<FileSaveExtractor>(), "sessionNamePauseUI", Text("Session name", pause.transform));
+        CanvasGroupAppearance fade = pause.gameObject.AddComponent<CanvasGroupAppearance>();
+        Set(fade, "canvasGroup", pause.gameObject.AddComponent<CanvasGroup>());
+        Button("Close", pause.transform, pause.CloseRequest);
+        Button open = Ui<Button>("Open pause", root, 800, 450, 160, 60);
+        open.onClick.AddListener(pause.Open);
+        Set(open.gameObject.AddComponent<ClickableSound>(), "audioClips", new List<AudioClip> { Clip("Click", 0.1f) });
+        FancyButtonEffect fancy = open.gameObject.AddComponent<FancyButtonEffect>();
+        Set(fancy, "backgroundImage", Ui<Image>("Glow", open.transform, 0, 0, 160, 60).rectTransform);
+        ButtonHoverEffect hover = Ui<ButtonHoverEffect>("Journal button", root, 800, 350, 160, 60);
+        Set(hover, "backgroundRect", Ui<Image>("Background", hover.transform, 0, 0, 160, 60).rectTransform);
+        Set(hover, "contentRect", Ui<Image>("Content", hover.transform, 0, 0, 160, 60).rectTransform);
+
+        StandartWindow journal;
+        ConfirmBox quit;
+        using (UnityStub.Engine.Prefabs())
+        {
+            journal = Set(Add<StandartWindow>("Journal"), "destroyOnClose", true);
+            Button("Close", journal.transform, journal.CloseRequest);
+            quit = Wire(Add<ConfirmBox>("Quit box"), "standartWindow");
+            Set(quit, "standartWindow", Set(quit.gameObject.AddComponent<StandartWindow>(), "destroyOnClose", true));
+            Button("Confirm", quit.transform, quit.Confirm);
+            Button("Cancel", quit.transform, quit.Cancel);
+        }
+        Set(hover.gameObject.AddComponent<PrefabWindowOpener>(), "standartWindowToOpen", journal);
+        Button("Open journal", hover.transform, hover.GetComponent<PrefabWindowOpener>().Open);
+        UIPrefabOpener ask = Add<UIPrefabOpener>("Quit", root);
+        Set(ask, "standartWindowToOpen", quit.gameObject);
+        Button("Ask", ask.transform, ask.Open);
+        overlay.SetActive(true);
+    }
+
+    // A UI element with a raycast target, its rect at x, y from the parent's centre.
+    static T Ui<T>(string name, Transform parent, float x, float y, float width, float height) where T : Component
+    {
+        Image image = Add<Image>(name, parent);
+        image.rectTransform.anchoredPosition = new Vector2(x, y);
+        image.rectTransform.sizeDelta = new Vector2(width, height);
+        return typeof(T) == typeof(Image) ? (T)(Component)image : image.gameObject.AddComponent<T>();
+    }
 }

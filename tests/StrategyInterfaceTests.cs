@@ -1,0 +1,53 @@
+// Strategy game, issue 9 job 5, on the map's overlay with the mouse: the gold tooltip after its delay,
+// a click and a hold on a card, the right screen edge scrolling the camera, the button effects, the
+// pause screen with the session name, a window and a yes/no box opened from prefabs, and the
+// first-message hint that stays hidden once dismissed.
+using UnityEngine;
+using Xunit;
+
+public class StrategyInterfaceTests
+{
+    [Fact]
+    public void TooltipHoldEdgeEffectsWindowsAndHint()
+    {
+        Host map = new Host("StrategyMap");
+        map.Run("frames 2", "mouse 160 940", "frames 20");
+        Assert.False(map.Find("Overlay/Tooltip").activeSelf);
+        map.Run("frames 20");
+        Assert.Equal("Pays for units and healing.", map.Get<TMPro.TMP_Text>("Overlay/Tooltip/Content").text);
+        Assert.True(map.Find("Overlay/Tooltip").activeSelf);
+
+        string heard = "";
+        Holdable card = map.Get<Holdable>("Overlay/Card");
+        card.OnClickRelease += () => heard += "click ";
+        card.OnHold += () => heard += "hold ";
+        card.OnHoldRelease += () => heard += "release";
+        map.Run("mouse 160 740 0", "key Mouse0 40", "frames 1");
+        Assert.Equal("click hold release", heard);
+        Assert.False(map.Find("Overlay/Tooltip").activeSelf);
+
+        map.Run("mouse 1910 540", "frames 30", "mouse 960 540", "frames 10");
+        Assert.Equal(5f, map.Find("CameraController").transform.position.x, 1);
+
+        RectTransform button = (RectTransform)map.Find("Overlay/Open pause").transform;
+        map.Run("mouse 1820 1000", "frames 1");
+        Assert.True(map.Find("Overlay/Open pause/Glow").activeSelf);
+        Assert.Equal(803.75f, button.anchoredPosition.x, 2);
+        map.Run("mouse 960 540", "frames 1", "click Overlay/Open pause", "frames 1");
+        Assert.Equal(new Vector2(800, 450), button.anchoredPosition);
+        Assert.Equal(GameManager.Instance.gameSession.SessionName, map.Get<TMPro.TMP_Text>("Overlay/Pause/Session name").text);
+        Assert.True(GameObject.Find("Persistent Audio Source").GetComponent<AudioSource>().isPlaying);
+
+        map.Run("click \"Overlay/Journal button/Open journal\"", "click Journal(Clone)/Close", "click Overlay/Quit/Ask", "frames 1");
+        Assert.Null(map.Find("Journal(Clone)"));
+        Assert.True(map.Find("Quit box(Clone)").activeSelf);
+        map.Run("click \"Quit box(Clone)/Cancel\"", "frames 30");
+        Assert.Null(map.Find("Quit box(Clone)"));
+
+        map.Run("click \"Overlay/Hint/Got it/Got it\"");
+        Assert.False(map.Find("Overlay/Hint").activeSelf);
+        Host again = new Host("StrategyMap", map.DataDir);
+        again.Run("frames 1");
+        Assert.False(again.Find("Overlay/Hint").activeSelf);
+    }
+}
