@@ -8,6 +8,8 @@ using static StrategyKit;
 
 public static class StrategyMeta
 {
+    public const string NewsLink = "https://example.org/news";
+
     public static void Menu(MainMenuManager menu, Transform canvas)
     {
         StrategyExampleMod.Install(ModManager.ModsFolderPath);
@@ -34,6 +36,16 @@ public static class StrategyMeta
             int index = i;
             Button(languages[i], language.transform, () => { language.ChangeLocale(index); LocalizationManager.Instance.ChangeLanguage(index); });
         }
+
+        // Analytics (the stand-in records in memory), with the privacy buttons of the settings; the
+        // update check at start (its request fails without a network and is only logged); the news link.
+        Add<AnalyticsManager>("AnalyticsManager");
+        GameObject privacy = Go("Privacy", canvas.Find("Settings"));
+        Button("Stop analytics", privacy.transform, () => AnalyticsManager.Instance.StopAnalyticsDataCollection());
+        Button("Delete analytics data", privacy.transform, () => AnalyticsManager.Instance.DeleteAnalyticsDataCollection());
+        Add<VersionChecker>("VersionChecker");
+        WebLinkOpener news = Set(Add<WebLinkOpener>("News", canvas), "link", NewsLink);
+        Button("Open", news.transform, news.OpenLink);
 
         AmbiencePlayer ambience = Add<AmbiencePlayer>("Ambience", canvas);
         Button("Play ambience", ambience.transform, ambience.PlayAmbience);
