@@ -119,6 +119,14 @@ public class GameManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A save still being written when the game closes is finished first, so it stays loadable.
+    /// </summary>
+    private void OnApplicationQuit()
+    {
+        SaveArchiveStorage.FlushPendingSaves();
+    }
+
     private void CollectDistricts()
     {
         districts = worldMap != null
