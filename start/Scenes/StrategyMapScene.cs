@@ -24,7 +24,7 @@ public static partial class StrategyMapScene
 
         GameManager gameManager = Add<GameManager>("GameManager", null, false);
         BuildResources();
-        Add<MusicManager>("MusicManager");
+        StrategyMeta.Music(Add<MusicManager>("MusicManager"));
         Add<InputManager>("InputManager");
         Wire(Add<SubtitlesManager>("SubtitlesManager"));
         CameraController camera = Add<CameraController>("CameraController");
@@ -70,6 +70,7 @@ public static partial class StrategyMapScene
         Button endTurn = Button("End turn", canvas.transform, gameManager.EndTurn);
         UnitsAndBattles(gameManager, battleManager, canvas.transform);
         StrategyWorld.Build(gameManager, map, canvas.transform);
+        StrategyMeta.Map(gameManager);
         gameManager.gameObject.SetActive(true);
     }
 
