@@ -24,7 +24,7 @@ public static partial class StrategyMapScene
 
         GameManager gameManager = Add<GameManager>("GameManager", null, false);
         BuildResources();
-        Add<MusicManager>("MusicManager");
+        StrategyMeta.Music(Add<MusicManager>("MusicManager"));
         Add<InputManager>("InputManager");
         Wire(Add<SubtitlesManager>("SubtitlesManager"));
         CameraController camera = Add<CameraController>("CameraController");
@@ -69,6 +69,8 @@ public static partial class StrategyMapScene
         Set(gameManager, "capitalDistrictIds", new List<int> { 0, 3, 6, 9 });
         Button endTurn = Button("End turn", canvas.transform, gameManager.EndTurn);
         UnitsAndBattles(gameManager, battleManager, canvas.transform);
+        StrategyWorld.Build(gameManager, map, canvas.transform);
+        StrategyMeta.Map(gameManager);
         gameManager.gameObject.SetActive(true);
     }
 
@@ -117,6 +119,7 @@ public static partial class StrategyMapScene
             Button("Cancel", confirmBox.transform, confirmBox.Cancel);
         }
         Set(resources, "confirmBoxPrefab", confirmBox);
+        StrategyWorld.Resources(resources);
         resources.gameObject.SetActive(true);
     }
 
