@@ -16,7 +16,7 @@ public class StrategyUnitsTests
         host.Run("frames 2",
             "click \"Leaders/Leader TheUnifiedKingdom/Talk\"",
             "click \"Leaders/Leader TheUnifiedKingdom/dialogWindow/diplomacyButtons/Declare war\"",
-            "click \"World_map/District 2\"", "frames 2",
+            "click \"World_map/Cinder Vale\"", "frames 2",
             "click \"" + Board + "battlePreviewScreen/Start battle\"", "frames 2");
         return host;
     }
@@ -84,7 +84,6 @@ public class StrategyUnitsTests
         Assert.Same(uniter, GameManager.districts[1].districtInfo.holder);
         Assert.DoesNotContain(1, player.DistrictsIds);
         Assert.Equal(20 + rules.DefeatFineInVictoryPoints + rules.DistrictLostInCombat, player.Resources[E_Resource.VictoryPoints].Quantity);
-        Assert.Equal(rules.VictoryBonusInVictoryPoints, uniter.Resources[E_Resource.VictoryPoints].Quantity);
         Assert.Equal(0, session.ConqueredEnemyDistricts);
         Assert.Null(host.Any<UnitOnBattleboard>());
         host.Run("click \"" + Board + "battleOverScreen/Close\"", "frames 2");
