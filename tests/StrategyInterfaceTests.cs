@@ -50,4 +50,15 @@ public class StrategyInterfaceTests
         again.Run("frames 1");
         Assert.False(again.Find("Overlay/Hint").activeSelf);
     }
+
+    // Leaving before the delay and coming back waits the whole delay again.
+    [Fact]
+    public void TooltipWaitsAgainAfterAQuickLeave()
+    {
+        Host map = new Host("StrategyMap");
+        map.Run("frames 2", "mouse 160 940", "frames 18", "mouse 960 540", "frames 1", "mouse 160 940", "frames 15");
+        Assert.False(map.Find("Overlay/Tooltip").activeSelf);
+        map.Run("frames 20");
+        Assert.True(map.Find("Overlay/Tooltip").activeSelf);
+    }
 }
