@@ -110,6 +110,8 @@ namespace UnityStub
                 return boxed;
             }
             Array arr = v as Array;
+            // Unity serializes no multi-dimensional array: the clone's field stays null.
+            if (arr != null && arr.Rank > 1) return null;
             if (arr != null)
             {
                 Array na = Array.CreateInstance(t.GetElementType(), arr.Length);
@@ -152,7 +154,8 @@ namespace UnityStub
                     return n;
                 }
             }
-            if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(IEnumerable).IsAssignableFrom(t))
+            // a LocalizedString is serialized by its table and entry, though it is also a dictionary of variables
+            if (t.IsDefined(typeof(SerializableAttribute), false) && (!typeof(IEnumerable).IsAssignableFrom(t) || v is UnityEngine.Localization.LocalizedReference))
             {
                 object n = RuntimeCopy(v);
                 map[v] = n;
