@@ -80,4 +80,17 @@ public class StrategyModsTests
         Assert.Equal(SaveGameAvailabilityError.AdditionalContentLost, save.Error);
         Assert.False(save.IsLoadable);
     }
+
+    // A mod's texts follow the chosen language; a text the mod gives only in English stays English.
+    [Fact]
+    public void ModTextsFollowTheLanguage()
+    {
+        Host menu = new Host("StrategyMenu");
+        ModManager.SetModSelectedForNextNewSession(StrategyExampleMod.ModId, true);
+        menu.Run("click Canvas/Open settings", "click Canvas/Settings/Language/Russian", "frames 2", "click Canvas/New game", "frames 2");
+        ModManager.SetSelectedModsForNextNewSession(null);
+        UnitInfo info = ResourcesManager.Instance.CreateUnit(ModManager.FormCharacterDefinitionId("book", "hero")).GetUnitInfo();
+        Assert.Equal("Переплётчик", info.UnitName);
+        Assert.Equal("Binds what was torn.", info.Lore);
+    }
 }
