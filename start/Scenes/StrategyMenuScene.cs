@@ -15,7 +15,7 @@ public static class StrategyMenuScene
     {
         MainMenuManager menu = Add<MainMenuManager>("MainMenuManager");
         StrategyAIService.PointOpenAILikeHandlerAt();
-        Add<MusicManager>("MusicManager");
+        StrategyMeta.Music(Add<MusicManager>("MusicManager"));
 
         APIManager api = Add<APIManager>("APIManager", null, false);
         GameObject canvas = Go("Canvas");
@@ -32,6 +32,7 @@ public static class StrategyMenuScene
         Button("Close settings", settings.transform, () => settings.SetActive(false));
         BuildSoundTab(settings.transform);
         BuildAITab(settings.transform);
+        StrategyMeta.Menu(menu, canvas.transform);
     }
 
     static void BuildSoundTab(Transform parent)
