@@ -50,9 +50,6 @@ public class MivevoLampenKamera : MonoBehaviour
 
             Debug.Log("Escape gedrückt");
 
-            transform.position = sPosition;
-            transform.rotation = sRotation;
-
             Cursor.visible = true;
         }
     }
@@ -88,8 +85,7 @@ public class MivevoLampenKamera : MonoBehaviour
                 AppHelper.Quit();
             }
 
-            // Unlike "zum Anfang", resuming keeps the pose, but Escape in Update has already reset
-            // it while the menu opened.
+            // Unlike "zum Anfang", resuming keeps the pose.
             if (GUILayout.Button("Weiter")) {
                 menu = false;
                 myMouse.enabled = true;
