@@ -59,6 +59,29 @@ public static partial class SzeneMinimiert
         Szenario("Beleuchtung", "Nacht", "Die Welt bei Nacht: das Licht ist auf 0.1 gedimmt.");
     }
 
+    // The early prototype's cameras (switched on after InaktivierbareObjekte, so Inaktiv leaves them
+    // alone): the main camera with MivevoErstesScript, read by the light (HelligkeitsScript) and the
+    // spot (SpotScript), and the lamp camera with MivevoLampenKamera.
+    static GameObject Prototyp()
+    {
+        GameObject prototyp = Root("Prototyp");
+        prototyp.transform.position = new Vector3(500f, 20f, 500f);
+        GameObject kamera = Child(prototyp, "Main Camera");
+        kamera.tag = "MainCamera";
+        kamera.AddComponent<Camera>();
+        kamera.AddComponent<MouseLook>();
+        kamera.AddComponent<MivevoErstesScript>();
+        Child(prototyp, "Licht").AddComponent<Light>().gameObject.AddComponent<HelligkeitsScript>();
+        GameObject spot = Child(prototyp, "Spot");
+        spot.AddComponent<Light>().type = LightType.Spot;
+        spot.AddComponent<SpotScript>();
+        GameObject lampenkamera = Child(prototyp, "Lampenkamera");
+        lampenkamera.AddComponent<Camera>();
+        lampenkamera.AddComponent<MouseLook>();
+        lampenkamera.AddComponent<MivevoLampenKamera>();
+        return prototyp;
+    }
+
     static GameObject Szenario(string kategorie, string name, string beschreibung)
     {
         Transform k = szenarios.transform.Find(kategorie);

@@ -108,7 +108,7 @@ public static partial class SzeneMinimiert
         DirektUndSzenarien();
         HaftkameraUndFruehe();
 
-        foreach (GameObject g in new[] { eventSystem, versionen, terrain, vorlagen, instObjekte, oberflieger, stillstand, inaktiv, szenarios })
+        foreach (GameObject g in new[] { eventSystem, versionen, terrain, vorlagen, instObjekte, oberflieger, stillstand, inaktiv, szenarios, Prototyp() })
             g.SetActive(true);
     }
 
