@@ -92,6 +92,10 @@ public class Haftkamera : MonoBehaviour
                 else { iUntersetzungAct = 0; fAbstandAct--; }
             }
         } 
+    }
+
+    // Key presses are read once per frame (in FixedUpdate a press could be missed or counted twice).
+    void Update() {
         // Bedienung
         if (Input.GetKeyDown(KeyCode.LeftArrow)) {
             // Shift turns the arrow keys from pushing the object to orbiting the camera.
