@@ -164,6 +164,21 @@ public static partial class SzeneMinimiert
             "VerschiebbarerBereich/GruppeBauplatte", "VerschiebbarerBereich/GruppeWuerfel", "VerschiebbarerBereich/GruppeDachteil",
             "VerschiebbarerBereich/GruppePflanze", "VerschiebbarerBereich/GruppeLokteil", "VerschiebbarerBereich/GruppeWagenteil",
             "VerschiebbarerBereich/GruppeSchiene", "VerschiebbarerBereich/GruppeKugelgenerator", "VerschiebbarerBereich/GruppeBombe");
+        // The object menu's button templates, one group per kind of object; ObjektBedienung clones
+        // the ones that fit the picked object into the horizontal or vertical row.
+        GameObject objektMenue = inaktiv.transform.Find("ObjektMenue").gameObject;
+        foreach (string gruppe in new[] {
+            "GruppeBauplatte:Treppenstufe,Treppe,Gelaender,Lampe,Eventsteuerung,Bauplatte,Etage,Haus,Gruppe,Container",
+            "GruppeWuerfel:Fenster,Tuer,Wuerfel,Wand,Etage,Haus,Gruppe", "GruppeDachteil:Dachteil,Dach,Etage,Haus,Gruppe",
+            "GruppePflanze:Pflanze,Gruppe", "GruppeLokteil:Lokteil,Lok,Zug,Schienensystem,Gruppe",
+            "GruppeWagenteil:Wagenteil,Wagen,Zug,Schienensystem,Gruppe", "GruppeSchiene:Schiene,Signal,Schienensystem,Gruppe",
+            "GruppeKugelgenerator:Kugelgenerator,Kugelgeneratoren,Eventsteuerung,Gruppe", "GruppeBombe:BombeAendern,Eventsteuerung" })
+        {
+            string[] gk = gruppe.Split(':');
+            foreach (string knopf in gk[1].Split(','))
+                Ui(objektMenue, "VerschiebbarerBereich/" + gk[0] + "/Button" + knopf + ":Button");
+            objektMenue.transform.Find("VerschiebbarerBereich/" + gk[0]).gameObject.SetActive(false);
+        }
 
         // The batch menu (Batch.BatchmenueEinhaengen).
         Menue("MenueBatch", e + "ButtonAnzeigen:Button", e + "ButtonAnzeigen/Anzeigefenster:off", e + "ButtonAnzeigen/Anzeigefenster/Text:Text",
