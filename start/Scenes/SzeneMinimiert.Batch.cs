@@ -53,6 +53,20 @@ public static partial class SzeneMinimiert
             meldung.transform.Find(v + "Scroll View/Viewport/InputField/Text").GetComponent<Text>();
         meldung.AddComponent<Fehlermeldung>();
 
+        // The follow camera: registered by Inaktiv with the other cameras (child 0 is its spot light),
+        // and its menu.
+        GameObject haft = Child(oberflieger, "Haftkamera");
+        haft.AddComponent<Camera>();
+        Child(haft, "Spot").AddComponent<Light>().type = LightType.Spot;
+        haft.AddComponent<Haftkamera>();
+        string k = v + "GruppeKamerasteuerung/";
+        Menue("MenueHaftkamera", v + "ButtonMenueSchliessen:Button", v + "ButtonFertig:Button", v + "Rahmen:Image",
+            v + "GruppePosition/ButtonVor:Button", v + "GruppePosition/ButtonZurueck:Button", v + "GruppePosition/ButtonRechts:Button",
+            v + "GruppePosition/ButtonLinks:Button", v + "GruppeDrehen/ButtonRechts:Button", v + "GruppeDrehen/ButtonLinks:Button",
+            k + "SliderHorizontal:Slider", k + "SliderVertikal:Slider", k + "ButtonZielFixieren:Button", v + "GruppeGroesse/SliderGroesse:Slider");
+        // the object menu's camera toggle is on: the fixed camera
+        inaktiv.transform.Find("ObjektMenue/VerschiebbarerBereich/ToggleKamera").GetComponent<Toggle>().isOn = true;
+
         // The scenarios: Szenarios/<category>/<name> with EmptySzenario and its description; child 0
         // is the scenario's menu (the parts EmptySzenario.MenueSzenarioEinhaengen wires).
         // Beleuchtung/Nacht replays Szenariodateien/Beleuchtung/Nacht.xml (the light set to night).
