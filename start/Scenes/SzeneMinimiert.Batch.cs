@@ -67,6 +67,46 @@ public static partial class SzeneMinimiert
         // the object menu's camera toggle is on: the fixed camera
         inaktiv.transform.Find("ObjektMenue/VerschiebbarerBereich/ToggleKamera").GetComponent<Toggle>().isOn = true;
 
+        // Events and keys (Eventsteuerung): the lamp template the plates place, the lamp's menu,
+        // the event control menu and the templates of a new event and key.
+        GameObject lampen = Child(vorlagen, "Lampen");
+        GameObject lampe = Vorlage(lampen, "Lampe");
+        lampe.tag = "Lampe";
+        lampe.AddComponent<LLink>();
+        GameObject kugel = Child(Child(lampe, "Lampe1"), "Sphere");
+        kugel.tag = "Lampe";
+        kugel.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+        kugel.AddComponent<SphereCollider>().radius = 0.5f;
+        kugel.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+        kugel.AddComponent<Light>().type = LightType.Point;
+        lampe.AddComponent<Lampe>();
+        Menue("MenueLampe", v + "ButtonMenueSchliessen:Button", v + "ButtonLoeschen:Button", v + "SliderFarbe:Slider",
+            v + "SliderSaettigung:Slider", v + "SliderHelligkeit:Slider", v + "ToggleAn:Toggle", v + "ToggleAus:Toggle",
+            v + "ToggleSporadisch:Toggle", v + "ToggleDaemmerung:Toggle", v + "ToggleBewegung:Toggle", v + "Anzeigefeld:Image",
+            v + "TextEventbearbeitungLaeuft:Text");
+        GameObject ereignis = Menue("MenueEventsteuerung", v + "ButtonMenueSchliessen:Button", v + "ButtonZeitsteuerungAnAus:Button",
+            v + "ButtonEventNeu:Button", v + "ButtonEventNeu/GruppeEventart/ButtonEventSel:Button", v + "ButtonKeyNeu:Button",
+            v + "ButtonKeyNeu/GruppeKeyBeschreibung/InputField:InputField", v + "ButtonKeyNeu/GruppeKeyBeschreibung/InputField/Text:Text",
+            v + "ButtonKamerafahrt:Button", v + "ButtonDirektsteuerungAn:Button", v + "ButtonAendern:Button", v + "ButtonLoeschen:Button",
+            v + "GruppeKeyAendern/ButtonKeyAendernFertig:Button", v + "GruppeKeyAendern/DropdownEventLoeschen:Dropdown+EventTrigger",
+            v + "GruppeKeyAendern/DropdownEventLoeschen/Label:Text", v + "GruppeKeyAendern/DropdownEventHinzufuegen:Dropdown+EventTrigger",
+            v + "GruppeKeyAendern/DropdownEventHinzufuegen/Label:Text", v + "GruppeAnzeigenSelect/TextObjektname:Text",
+            v + "GruppeLampe/SliderFarbe:Slider", v + "GruppeLampe/SliderSaettigung:Slider", v + "GruppeLampe/SliderHelligkeit:Slider",
+            v + "GruppeLampe/ToggleStehend:Toggle", v + "GruppeLampe/ToggleHaengend:Toggle", v + "GruppeLampe/ToggleAn:Toggle",
+            v + "GruppeLampe/ToggleAus:Toggle", v + "GruppeLampe/ToggleSporadisch:Toggle", v + "GruppeLampe/ToggleDaemmerung:Toggle",
+            v + "GruppeLampe/ToggleBewegung:Toggle");
+        foreach (string liste in new[] { "Lampenauswahl", "Kugelgeneratoren", "Bomben", "Signale", "Weichen", "Events", "Keys" })
+        {
+            Ui(ereignis, v + "GruppeAuswahl/Dropdown" + liste + ":Dropdown+EventTrigger");
+            Ui(ereignis, v + "GruppeAuswahl/Dropdown" + liste + "/Label:Text");
+        }
+        GameObject ev = Vorlage(vorlagen, "EmptyEvent");
+        ev.AddComponent<LLink>();
+        ev.AddComponent<Event>();
+        GameObject key = Vorlage(vorlagen, "EmptyKey");
+        key.AddComponent<LLink>();
+        key.AddComponent<Key>();
+
         // The scenarios: Szenarios/<category>/<name> with EmptySzenario and its description; child 0
         // is the scenario's menu (the parts EmptySzenario.MenueSzenarioEinhaengen wires).
         // Beleuchtung/Nacht replays Szenariodateien/Beleuchtung/Nacht.xml (the light set to night).

@@ -164,9 +164,17 @@ public static partial class SzeneMinimiert
             "VerschiebbarerBereich/GruppeBauplatte", "VerschiebbarerBereich/GruppeWuerfel", "VerschiebbarerBereich/GruppeDachteil",
             "VerschiebbarerBereich/GruppePflanze", "VerschiebbarerBereich/GruppeLokteil", "VerschiebbarerBereich/GruppeWagenteil",
             "VerschiebbarerBereich/GruppeSchiene", "VerschiebbarerBereich/GruppeKugelgenerator", "VerschiebbarerBereich/GruppeBombe");
+        // The object menu's grid submenus for plates and walls (hidden until a plate or wall is edited).
+        foreach (string art in new[] { "Bauplatte", "Wand" })
+        {
+            string u = "VerschiebbarerBereich/Untermenue" + art + "/VBUntermenue" + art + "/";
+            Menue("ObjektMenue", u + "ButtonRaster+:Button", u + "ButtonRaster-:Button", u + "RasterPanel/Wert:Text");
+        }
         // The object menu's button templates, one group per kind of object; ObjektBedienung clones
         // the ones that fit the picked object into the horizontal or vertical row.
         GameObject objektMenue = inaktiv.transform.Find("ObjektMenue").gameObject;
+        foreach (string art in new[] { "Bauplatte", "Wand" })
+            objektMenue.transform.Find("VerschiebbarerBereich/Untermenue" + art).gameObject.SetActive(false);
         foreach (string gruppe in new[] {
             "GruppeBauplatte:Treppenstufe,Treppe,Gelaender,Lampe,Eventsteuerung,Bauplatte,Etage,Haus,Gruppe,Container",
             "GruppeWuerfel:Fenster,Tuer,Wuerfel,Wand,Etage,Haus,Gruppe", "GruppeDachteil:Dachteil,Dach,Etage,Haus,Gruppe",
@@ -206,13 +214,13 @@ public static partial class SzeneMinimiert
         Menue("BlipBlop", e + "Infotext:Text").AddComponent<Animator>();
     }
 
-    // A canvas named name under InaktivierbareObjekte with children along the given paths
-    // ("A/B/C:Button+Text" adds the components to C).
+    // The canvas named name under InaktivierbareObjekte (made if missing) with children along the
+    // given paths ("A/B/C:Button+Text" adds the components to C).
     static GameObject Menue(string name, params string[] teile)
     {
-        GameObject menue = Child(inaktiv, name);
-        menue.AddComponent<RectTransform>();
-        menue.AddComponent<Canvas>();
+        Transform da = inaktiv.transform.Find(name);
+        GameObject menue = da != null ? da.gameObject : Child(inaktiv, name);
+        if (da == null) { menue.AddComponent<RectTransform>(); menue.AddComponent<Canvas>(); }
         foreach (string teil in teile) Ui(menue, teil);
         return menue;
     }
