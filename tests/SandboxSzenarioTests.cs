@@ -35,4 +35,20 @@ public class SandboxSzenarioTests
         Assert.True(h.Find("Szenarios/Beleuchtung/Nacht/MenueNacht").activeSelf);
         Assert.Equal("", File.ReadAllText(Path.Combine(dir, "Szenario.txt")));
     }
+
+    [Fact]
+    public void ScenarioWhoseReplayFailsDoesNotOpenItsMenu()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N").Substring(0, 12));
+        Directory.CreateDirectory(Path.Combine(dir, "Szenariodateien", "Beleuchtung"));
+        File.WriteAllText(Path.Combine(dir, "Szenario.txt"), "Beleuchtung/Nacht");
+        // a step that deletes an object that is not there: the replay stops and never clears the scenario key
+        File.WriteAllText(Path.Combine(dir, "Szenariodateien", "Beleuchtung", "Nacht.xml"), "<Batch><Header/><Body><Step ID=\"2\" Type=\"Dmo\" " +
+            "MArt=\"neu\" Status=\"active\" Level1=\"1\">Weg;<Pfad ID=\"3\">InstObjekte/Nichts;</Pfad><IdBasis ID=\"4\">0;</IdBasis><DelTyp ID=\"5\">Wand;</DelTyp></Step></Body></Batch>");
+
+        Host h = new Host("SzeneMinimiert", dir);
+        h.Run("frames 10010");
+        Assert.Equal("Fehler bei Warten auf Einlesen Szenario", h.Get<MBScript>("InaktivierbareObjekte/MessageBoxUI").text);
+        Assert.False(h.Find("Szenarios/Beleuchtung/Nacht/MenueNacht").activeSelf);
+    }
 }

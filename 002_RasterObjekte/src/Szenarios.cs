@@ -236,13 +236,12 @@ public class Szenarios : MonoBehaviour
 
             i++;
         }
-        // On timeout only a message is shown; "yield return 0" does not end the coroutine, so the
-        // scenario setup below still runs.
+        // On timeout the message is shown and the scenario setup below is skipped.
         if (i == iMax)
         {
             myInaktivScript.MessageBox("Fehler bei Warten auf Einlesen Szenario");
             myInaktivScript.Blop();
-            yield return 0;
+            yield break;
 
         }
 
