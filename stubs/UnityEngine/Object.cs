@@ -88,7 +88,15 @@ namespace UnityEngine
             return list.ToArray();
         }
         public static Object[] FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) { return new List<Object>(Engine.FindObjects(type, includeInactive)).ToArray(); }
+        // The array has the requested element type, as Unity's (so "as Lampe[]" works).
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
+        {
+            List<Object> found = new List<Object>(Engine.FindObjects(type, includeInactive));
+            if (!typeof(Object).IsAssignableFrom(type)) return found.ToArray();
+            Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
+        }
         public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object { return FindObjectsOfType<T>(false); }
         public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object { return FindObjectsOfType<T>(findObjectsInactive == FindObjectsInactive.Include); }
         public static Object[] FindObjectsByType(Type type, FindObjectsSortMode sortMode) { return FindObjectsOfType(type, false); }
