@@ -1,0 +1,50 @@
+// Events and keys (issue 3, job 7) and the two-way links (job 8): a lamp on a plate gets an event
+// ("off") and a key from the event control menu; event and lamp link each other; after a reset the
+// batch replay rebuilds lamp, event and key.
+using UnityEngine;
+using Xunit;
+
+public class SandboxEventTests
+{
+    const string Platte = "InaktivierbareObjekte/UntermenueBauplatteObjektBearbeiten/VerschiebbarerBereich/";
+    const string Objekt = "InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/";
+    const string Steuerung = "InaktivierbareObjekte/MenueEventsteuerung/VerschiebbarerBereich/";
+    const string LampenMenue = "InaktivierbareObjekte/MenueLampe/VerschiebbarerBereich/";
+    const string Events = "InstObjekte/ObjekteEventsteuerung/";
+
+    [Fact]
+    public void LampEventAndKeyAreDefinedLinkedAndReplayed()
+    {
+        // a plate ahead of the camera; its object menu places a lamp on it
+        Host h = Sandbox.Baumodus();
+        h.Run("click " + Sandbox.Bauen + "ButtonBauplatte", "click InaktivierbareObjekte/UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 2",
+            "click InaktivierbareObjekte/MenueBauplatte/VerschiebbarerBereichBPL/ButtonFertig", "frames 2", "mouse 100 100 1", "mouse 100 100 0",
+            "click " + Objekt + "GruppeVertikal/ButtonBauplatte", "click " + Platte + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu",
+            "click " + Platte + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonLampeNeu", "frames 2", "click " + LampenMenue + "ButtonMenueSchliessen");
+        Lampe lampe = h.Find("InstObjekte/Bauplatte2/Lampe1").GetComponent<Lampe>();
+
+        // free the mouse, rise to the lamp's height, pick it and open the event control from its object menu
+        float hoch = h.Find("InstObjekte/Bauplatte2/Lampe1/Lampe1/Sphere").transform.position.y - h.Find("Stillstandskamera").transform.position.y;
+        h.Run("click " + Objekt + "ButtonMouseRel", "frames 1", "key LeftShift+UpArrow " + Mathf.RoundToInt(hoch * 20f), "mouse 100 100 1", "mouse 100 100 0",
+            "click " + Objekt + "GruppeVertikal/ButtonEventsteuerung", "frames 1");
+        Assert.True(h.Find("InaktivierbareObjekte/MenueEventsteuerung").activeSelf);
+
+        // a new event on the lamp: the lamp menu records "off"; then a key for it
+        h.Run("set " + Steuerung + "GruppeAuswahl/DropdownLampenauswahl 1", "click " + Steuerung + "ButtonEventNeu", "click " + Steuerung + "ButtonEventNeu/GruppeEventart/ButtonEventSel",
+            "set " + LampenMenue + "ToggleAus true", "click " + LampenMenue + "ButtonMenueSchliessen", "click " + Steuerung + "ButtonKeyNeu", "frames 1");
+        Event ereignis = h.Get<Event>(Events + "Events/Event1");
+        Assert.Equal(Lampe.StModus.aus, ereignis.myDatensatz.myEventdatensatz.myLampendatensatz.lModus);
+        Assert.Equal(Lampe.StModus.an, lampe.myModus); // the lamp itself is back as it was
+        Assert.NotNull(h.Find(Events + "Keys/Key1"));
+        Assert.Equal(lampe.gameObject, ereignis.GetComponent<LLink>().getLinkObject(0));
+        Assert.Equal(ereignis.gameObject, lampe.GetComponent<LLink>().getLinkObject(0));
+
+        // reset and replay: plate with lamp, event, key
+        h.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");
+        Assert.Null(h.Find(Events + "Events/Event1"));
+        for (int i = 0; i < 4; i++) h.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
+        Assert.Equal(Lampe.StModus.aus, h.Get<Event>(Events + "Events/Event1").myDatensatz.myEventdatensatz.myLampendatensatz.lModus);
+        Assert.NotNull(h.Find("InstObjekte/Bauplatte2/Lampe1"));
+        Assert.NotNull(h.Find(Events + "Keys/Key1"));
+    }
+}
