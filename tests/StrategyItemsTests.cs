@@ -19,7 +19,8 @@ public class StrategyItemsTests
         Assert.Equal(150, gold.Limit);
 
         int expected = gold.Quantity + player.Regions.Sum(r => r.GetResourceIncomeValuePerTurns(E_Resource.Gold)) + 1;
-        host.Run("click \"Canvas/End turn\"", "frames 1");
+        StrategyTurns.QuietStart();
+        StrategyTurns.EndTurn(host);
         Assert.Equal(expected, gold.Quantity);
         string hud = host.Run("show Canvas/Resources");
         Assert.Contains("\"" + expected + "/150\"", hud);

@@ -32,11 +32,12 @@ public class StrategyRegionsTests
         Assert.Contains("Bonus is Active", host.Run("show \"" + Panel + "/regionBonusText\""));
 
         // The first upkeep waits out the governor's delay; the second pays him too.
+        StrategyTurns.QuietStart();
         for (int turn = 0; turn < 2; turn++)
         {
             gold = player.Resources[E_Resource.Gold].Quantity;
             int forecast = Forecast(player);
-            host.Run("click \"Canvas/End turn\"", "frames 1");
+            StrategyTurns.EndTurn(host);
             Assert.Same(player, GameManager.Instance.gameSession.GetCurrentCountry);
             Assert.Equal(gold + forecast, player.Resources[E_Resource.Gold].Quantity);
         }
@@ -55,7 +56,9 @@ public class StrategyRegionsTests
     public void SearcherFindsTheItemsAndTheResultIsShown()
     {
         Host host = AssignLeader("Searcher");
-        host.Run("click \"Canvas/End turn\"", "frames 1", "click \"Canvas/End turn\"", "frames 1");
+        StrategyTurns.QuietStart();
+        StrategyTurns.EndTurn(host);
+        StrategyTurns.EndTurn(host);
         Country player = GameManager.Instance.gameSession.GetSingleplayerPlayerCountry();
         Assert.Equal(StrategyWorld.HerbsId, Assert.Single(player.Inventory.Entries).ItemId);
         Assert.Null(GameManager.districts[0].districtInfo.AssignedSearcher);

@@ -167,6 +167,7 @@ public static class StrategyWorld
         Set(gameManager, "itemDiscoveryToast", toast);
         BuildInventory(gameManager, canvas);
         StrategyStory.Build(gameManager, canvas);
+        StrategyAIEvents.Build(gameManager, canvas);
 
         StatsContainer hud = Add<StatsContainer>("Resources", canvas);
         ResStatContainer counter;
