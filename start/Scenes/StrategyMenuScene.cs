@@ -32,6 +32,7 @@ public static class StrategyMenuScene
         Button("Close settings", settings.transform, () => settings.SetActive(false));
         BuildSoundTab(settings.transform);
         BuildAITab(settings.transform);
+        StrategyStory.BuildMenu(settings.transform);
     }
 
     static void BuildSoundTab(Transform parent)
