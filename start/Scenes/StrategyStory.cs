@@ -1,5 +1,6 @@
 // The strategy map's story parts (issue 8): the new-game window (lore, the leader made by the AI or
-// skipped, viewed and edited, the welcome story).
+// skipped, viewed and edited, the welcome story); in the menu's settings, the button that shows the
+// one-time instructions again.
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -70,5 +71,11 @@ public static class StrategyStory
         Set(setUp, "leaderSequencePlayer", story);
 
         Set(gameManager, "newGameStartedSetUp", setUp);
+    }
+
+    public static void BuildMenu(Transform settings)
+    {
+        InstructionsResetter resetter = Add<InstructionsResetter>("Tutorials", settings);
+        Button("Reset tutorials", settings, resetter.ResetInstructions);
     }
 }

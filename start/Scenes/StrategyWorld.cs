@@ -44,6 +44,7 @@ public static class StrategyWorld
         purse.maxIntegrity = 120;
         Get<List<ItemSO>>(resources, "artifactsInfos").Add(MakeItem(CrownId, "Old crown", true, null,
             new CountryItemEffect { resourceLimitChangesOnActivation = new List<enum_quantity<E_Resource>> { Quantity(E_Resource.Gold, 50) } }));
+        StrategyEras.Resources(resources);
         List<RegionTagSO> tags = Get<List<RegionTagSO>>(resources, "regionTagInfos");
         foreach (GameId id in new[] { ForestId, HillsId })
         {
@@ -168,6 +169,7 @@ public static class StrategyWorld
         BuildInventory(gameManager, canvas);
         StrategyStory.Build(gameManager, canvas);
         StrategyAIEvents.Build(gameManager, canvas);
+        StrategyEras.Build(gameManager, canvas);
 
         StatsContainer hud = Add<StatsContainer>("Resources", canvas);
         ResStatContainer counter;
