@@ -14,20 +14,27 @@ public static class StrategyAIEvents
 
     public static void Build(GameManager gameManager, Transform canvas)
     {
+        // The AI service and the prompt context are shared with the other parts of the map: made here
+        // when no part has made them yet.
         StrategyAIService.PointOpenAILikeHandlerAt();
-        APIManager api = Add<APIManager>("APIManager", null, false);
-        GameObject errorMessage = Go("AI error", canvas, false);
-        Set(api, "errorMessage", errorMessage);
-        Set(api, "errorText", Text("Text", errorMessage.transform));
-        api.gameObject.SetActive(true);
-
-        ContextManager context = Add<ContextManager>("ContextManager", null, false);
-        Set(context, "gameManager", gameManager);
+        if (Object.FindAnyObjectByType<APIManager>(FindObjectsInactive.Include) == null)
+        {
+            APIManager api = Add<APIManager>("APIManager", null, false);
+            GameObject errorMessage = Go("AI error", canvas, false);
+            Set(api, "errorMessage", errorMessage);
+            Set(api, "errorText", Text("Text", errorMessage.transform));
+            api.gameObject.SetActive(true);
+        }
+        ContextManager context = Object.FindAnyObjectByType<ContextManager>(FindObjectsInactive.Include);
+        if (context == null)
+        {
+            context = Add<ContextManager>("ContextManager");
+            Set(context, "gameManager", gameManager);
+        }
         Set(context, "resValuesInformal", new List<ResourceQuantityReportTemplate>
         {
             new ResourceQuantityReportTemplate { resource = E_Resource.Gold, maxValueString = new List<int_string> { new int_string { value = 0, name = "poor" }, new int_string { value = 50, name = "rich" } } },
         });
-        context.gameObject.SetActive(true);
         UnityStub.LocalizationStore.Set("en", "Prompts", "playerLore", "The land of {countryName} is ruled by {leaderName}. {leaderLore}");
 
         EasyRandomAIEventManager events = Add<EasyRandomAIEventManager>("EasyRandomAIEventManager", null, false);

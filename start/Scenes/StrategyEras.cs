@@ -36,12 +36,22 @@ public static class StrategyEras
 
     public static void Build(GameManager gameManager, Transform canvas)
     {
-        RedDotsManager dots = Add<RedDotsManager>("Red dots", canvas);
-        Set(dots, "armyDot", Go("Army dot", dots.transform));
-        Set(dots, "inventoryDot", Go("Inventory dot", dots.transform));
-
-        IngameEventsManager events = Add<IngameEventsManager>("Era events", null, false);
-        Set(events, "ingameEventsParentObject", events.gameObject);
+        // The red dots and the events' manager are shared with the other parts of the map: made here
+        // when no part has made them yet.
+        if (Object.FindAnyObjectByType<RedDotsManager>(FindObjectsInactive.Include) == null)
+        {
+            RedDotsManager dots = Add<RedDotsManager>("Red dots", canvas);
+            Set(dots, "armyDot", Go("Army dot", dots.transform));
+            Set(dots, "inventoryDot", Go("Inventory dot", dots.transform));
+        }
+        IngameEventsManager events = Object.FindAnyObjectByType<IngameEventsManager>(FindObjectsInactive.Include);
+        if (events == null)
+        {
+            events = Add<IngameEventsManager>("Ingame events");
+            Set(events, "ingameEventsParentObject", events.gameObject);
+            Set(gameManager, "ingameEventsManager", events);
+        }
+        Transform eras = Get<GameObject>(events, "ingameEventsParentObject").transform;
         events.canvas = canvas.gameObject.GetComponent<Canvas>();
         if (events.canvas == null) events.canvas = canvas.gameObject.AddComponent<Canvas>();
         using (Engine.Prefabs())
@@ -54,23 +64,23 @@ public static class StrategyEras
             events.characterEventPrefab = window.gameObject;
         }
         // the wanderer joins the first to make a region without a bonus produce
-        ResourseBasedHero_IngameEvent wanderer = Event<ResourseBasedHero_IngameEvent>(events, "The wanderer joins", "era1.wanderer");
+        ResourseBasedHero_IngameEvent wanderer = Event<ResourseBasedHero_IngameEvent>(eras, "The wanderer joins", "era1.wanderer");
         Set(wanderer, "heroInQuestion", WandererId);
         Set(wanderer, "joiningLine", Loc("Lines", "Your lands are worth walking."));
         Set(wanderer, "neededActivatedRegionBonuses", new List<enum_quantity<E_RegionBonus>> { new enum_quantity<E_RegionBonus> { resourceToChange = E_RegionBonus.None, changesQuantity = 1 } });
         // the general serves the conqueror once he has 30 victory points; the minister comes by the promo code only
-        ResourseBasedHero_IngameEvent general = Event<ResourseBasedHero_IngameEvent>(events, "The general serves", GeneralEvent);
+        ResourseBasedHero_IngameEvent general = Event<ResourseBasedHero_IngameEvent>(eras, "The general serves", GeneralEvent);
         Set(general, "heroInQuestion", CoreUnitIds.AccompliceGeneral);
         Set(general, "joiningLine", Loc("Lines", "I serve the strongest."));
         Set(general, "neededUnits", new List<GameIdQuantity> { new GameIdQuantity { id = CoreUnitIds.Conqueror, quantity = 1 } });
         Set(general, "neededResources", new List<enum_quantity<E_Resource>> { Quantity(E_Resource.VictoryPoints, 30) });
-        ResourseBasedHero_IngameEvent minister = Event<ResourseBasedHero_IngameEvent>(events, "The minister of secrets", MinisterEvent);
+        ResourseBasedHero_IngameEvent minister = Event<ResourseBasedHero_IngameEvent>(eras, "The minister of secrets", MinisterEvent);
         Set(minister, "heroInQuestion", MinisterId);
         Set(minister, "joiningLine", Loc("Lines", "Secrets are my coin."));
         Set(minister, "neededResources", new List<enum_quantity<E_Resource>> { Quantity(E_Resource.VictoryPoints, 100000) });
-        TheDefector_IngameEvent defector = Event<TheDefector_IngameEvent>(events, "The defector", DefectorEvent);
+        TheDefector_IngameEvent defector = Event<TheDefector_IngameEvent>(eras, "The defector", DefectorEvent);
         defector.JoiningLine = Loc("Lines", "The tribe fights too many wars.");
-        RandomRegionHeroEvent hermitEvent = Event<RandomRegionHeroEvent>(events, "The hermit", "era1.hermit");
+        RandomRegionHeroEvent hermitEvent = Event<RandomRegionHeroEvent>(eras, "The hermit", "era1.hermit");
         Set(hermitEvent, "heroInQuestion", hermit);
         Set(hermitEvent, "joiningLine", Loc("Lines", "You found my hut."));
         Set(hermitEvent, "previewVisibilityMode", RandomRegionHeroEventPreviewVisibility.AlwaysShow);
@@ -80,8 +90,6 @@ public static class StrategyEras
             Wire(marker);
             Set(hermitEvent, "characterMapPrefab", marker.gameObject);
         }
-        events.gameObject.SetActive(true);
-        Set(gameManager, "ingameEventsManager", events);
 
         LimitedTimeBonusesManager gifts = Add<LimitedTimeBonusesManager>("Gifted heroes");
         Set(gifts, "listOfHeroes", new List<LimitedTimeHeroSetting>
@@ -94,9 +102,9 @@ public static class StrategyEras
         BuildInstructions(gameManager, canvas);
     }
 
-    static T Event<T>(IngameEventsManager events, string name, string id) where T : IngameEvent
+    static T Event<T>(Transform events, string name, string id) where T : IngameEvent
     {
-        T e = Add<T>(name, events.transform);
+        T e = Wire(Add<T>(name, events));
         e.EventId = id;
         return e;
     }
