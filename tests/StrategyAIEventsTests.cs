@@ -65,5 +65,10 @@ public class StrategyAIEventsTests
         for (int i = 0; i < 3000 && player.easyRandomEventData.PendingEasyRandomEvents.Count == 0; i++) { host.Run("frames 1"); System.Threading.Thread.Sleep(2); }
         Assert.Equal(0, player.easyRandomEventData.PendingEasyRandomEvents.Single().FallbackEventIndex);
         Assert.True(host.Find("Canvas/AI error").activeSelf);
+
+        // With no provider selected the request fails at once, and the fallback comes as well.
+        MainMenuManager.currentProfile.settings.AISettings.SelectedAIAPIHandler = 0;
+        EasyRandomAIEventManager.Instance.RequestAPI();
+        Assert.Equal(2, player.easyRandomEventData.PendingEasyRandomEvents.Count);
     }
 }
