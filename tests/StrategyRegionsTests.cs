@@ -67,6 +67,22 @@ public class StrategyRegionsTests
     }
 
     [Fact]
+    public void HospitalHealsThePatientAndLetsHimGo()
+    {
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2");
+        Unit leader = GameManager.Instance.gameSession.GetSingleplayerPlayerCountry().Army.Units[0];
+        leader.CurrentDefPoints = leader.MaxDefPoints - 1;
+        host.Run("click World_map/Ashmoor", "click \"" + Panel + "/Hospital/addCharacterButton\"",
+            "click \"Canvas/Army picker/theArmyContentPanel/Army unit(Clone)/buttonPlaceInRegion\"");
+        Assert.Equal(CoreUnitIds.ShadowLeaderCustom, GameManager.districts[0].districtInfo.AssignedHospitalResident);
+        StrategyTurns.QuietStart();
+        StrategyTurns.EndTurn(host);
+        Assert.Equal(leader.MaxDefPoints, leader.CurrentDefPoints);
+        Assert.Null(GameManager.districts[0].districtInfo.AssignedHospitalResident);
+    }
+
+    [Fact]
     public void PickerClosedWithoutAChoiceKeepsTheGovernor()
     {
         Host host = AssignLeader("Governor");
