@@ -1,6 +1,7 @@
-// Strategy game, issue 8 job 6: items found by the country work on it (the crown's limit while held,
-// the purse's gold each turn), show in the inventory window (slot, integrity, selection); the HUD counter
-// shows the gold with its limit and the regions' forecast; the resources keep their limits through JSON.
+// Strategy game, issue 8 job 6: items work on their holder (the crown's limit while the country holds
+// it, the purse's gold and the herbs' healing of a unit each turn), show in the inventory window (slot,
+// integrity, selection); the HUD counter shows the gold with its limit and the regions' forecast; the
+// resources keep their limits through JSON.
 using System.Linq;
 using Newtonsoft.Json;
 using Xunit;
@@ -17,11 +18,15 @@ public class StrategyItemsTests
         Assert.True(player.Inventory.TryAdd(StrategyWorld.PurseId, 1, player, out _));
         Resource gold = player.Resources[E_Resource.Gold];
         Assert.Equal(150, gold.Limit);
+        Unit leader = player.Army.Units[0];
+        leader.CurrentDefPoints -= 2;
+        Assert.True(leader.Inventory.TryAdd(StrategyWorld.HerbsId, 1, leader, out _));
 
         int expected = gold.Quantity + player.Regions.Sum(r => r.GetResourceIncomeValuePerTurns(E_Resource.Gold)) + 1;
         StrategyTurns.QuietStart();
         StrategyTurns.EndTurn(host);
         Assert.Equal(expected, gold.Quantity);
+        Assert.Equal(leader.MaxDefPoints - 1, leader.CurrentDefPoints);
         string hud = host.Run("show Canvas/Resources");
         Assert.Contains("\"" + expected + "/150\"", hud);
         Assert.Contains("\"+" + player.Regions.Sum(r => r.GetResourceIncomeValuePerTurns(E_Resource.Gold)) + "\"", hud);
@@ -32,6 +37,7 @@ public class StrategyItemsTests
         Assert.Contains("selectedItemName [on] (0, 0, 0) RectTransform TextMeshProUGUI \"Old crown\"", window);
         Assert.Contains("Resource limit while active: +50 Gold", window);
         Assert.Contains("\"100/120\"", window);
+        Assert.NotNull(host.Find("Canvas/Inventory/Character items/Item(Clone)"));
 
         ResourcesDictinary copy = JsonConvert.DeserializeObject<ResourcesDictinary>(JsonConvert.SerializeObject(player.Resources));
         Assert.Equal(150, copy[E_Resource.Gold].Limit);

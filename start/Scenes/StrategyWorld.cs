@@ -36,7 +36,7 @@ public static class StrategyWorld
         });
         Get<List<ItemSO>>(resources, "itemInfos").AddRange(new[]
         {
-            MakeItem(HerbsId, "Healing herbs", false, new CharacterItemEffect { defencePointsRestoreBonusOnSpend = 2 }, null),
+            MakeItem(HerbsId, "Healing herbs", false, new CharacterItemEffect { defencePointsRestoreBonusPerTurn = 1, defencePointsRestoreBonusOnSpend = 2 }, null),
             MakeItem(PurseId, "Gold purse", false, null, new CountryItemEffect { resourceChangesEveryTurn = new List<enum_quantity<E_Resource>> { Quantity(E_Resource.Gold, 1) } }),
         });
         ItemDefinition purse = Get<List<ItemSO>>(resources, "itemInfos")[1].itemDefinition;
