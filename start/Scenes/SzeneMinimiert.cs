@@ -16,6 +16,7 @@ public static partial class SzeneMinimiert
     static partial void ZuegeUndFlug();     // issue 5: trains, track diagram, flight, marble run
     static partial void HaeuserUndBau();    // issue 6: houses, walls, roofs, groups, bombs
     static partial void HaftkameraUndFruehe(); // issue 3: follow camera, two-way links, the early camera scripts
+    static partial void BombenUndPflanzen(); // issue 6: plants, bombs, Beleuchtung1/Tuerme1, instruments
     static partial void DirektUndSzenarien(); // issue 5: Direktsteuerung panel, railway/flight/marble scenarios
 
     [Scene("SzeneMinimiert")]
@@ -106,6 +107,7 @@ public static partial class SzeneMinimiert
         ZuegeUndFlug();
         HaeuserUndBau();
         DirektUndSzenarien();
+        BombenUndPflanzen();
         HaftkameraUndFruehe();
 
         foreach (GameObject g in new[] { eventSystem, versionen, terrain, vorlagen, instObjekte, oberflieger, stillstand, inaktiv, szenarios })
