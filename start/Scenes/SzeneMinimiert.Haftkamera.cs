@@ -1,7 +1,5 @@
-// The follow camera and the early camera scripts in the sandbox scene (issue 3): the camera
-// "Haftkamera" with its spotlight and its menu "MenueHaftkamera" (ObjektBedienung, Kugelbahn1 and
-// EmptySzenario start it through Inaktiv); the prototype's arrow-key cameras on the plane's two
-// cameras, MivevoErstesScript on the main camera with the lights that read it there.
+// The follow camera in the sandbox scene (issue 3): the camera "Haftkamera" with its spotlight and
+// its menu "MenueHaftkamera" (ObjektBedienung, Kugelbahn1 and EmptySzenario start it through Inaktiv).
 using UnityEngine;
 
 public static partial class SzeneMinimiert
@@ -35,19 +33,5 @@ public static partial class SzeneMinimiert
         // The object menu's camera toggle is on while the build camera looks; switched off, the follow camera starts.
         inaktiv.transform.Find("ObjektMenue/" + v + "ToggleKamera").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
 
-        // The main camera carries MivevoErstesScript (read by HelligkeitsScript and SpotScript on the
-        // main camera) with its mouse look; the lights hang on it, so they start when it is on.
-        GameObject main = oberflieger.transform.Find("Main Camera").gameObject;
-        main.tag = "MainCamera";
-        main.AddComponent<MouseLook>();
-        main.AddComponent<MivevoErstesScript>();
-        Child(main, "Licht").AddComponent<Light>().type = LightType.Directional;
-        main.transform.Find("Licht").gameObject.AddComponent<HelligkeitsScript>();
-        Child(main, "Spot").AddComponent<Light>().type = LightType.Spot;
-        main.transform.Find("Spot").gameObject.AddComponent<SpotScript>();
-        // The other plane camera has the lamp camera (the same plus zoom and volume).
-        GameObject camera2 = oberflieger.transform.Find("Camera2").gameObject;
-        camera2.AddComponent<MouseLook>();
-        camera2.AddComponent<MivevoLampenKamera>();
     }
 }
