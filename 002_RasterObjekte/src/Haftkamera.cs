@@ -92,6 +92,12 @@ public class Haftkamera : MonoBehaviour
                 else { iUntersetzungAct = 0; fAbstandAct--; }
             }
         } 
+    }
+
+    // The keys are read in Update: FixedUpdate runs no or several times a frame, so a GetKeyDown
+    // there is lost or counted twice.
+    void Update() {
+        if (myObjectToFollow == null) return; // FixedUpdate ends the follow camera
         // Bedienung
         if (Input.GetKeyDown(KeyCode.LeftArrow)) {
             // Shift turns the arrow keys from pushing the object to orbiting the camera.
@@ -106,8 +112,7 @@ public class Haftkamera : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.DownArrow)) OnButtonZurueckPressed();
         if (Input.GetKeyDown(KeyCode.Space)) OnButtonZielFixierenPressed();
         if (Input.GetKeyDown(KeyCode.Escape)) OnButtonFertigPressed();
-        // The spotlight is on only while the brightness is below 0.2. It is evaluated every fixed
-        // step.
+        // The spotlight is on only while the brightness is below 0.2. It is evaluated every frame.
         if (myStillstandskamera.fHelligkeit < 0.2f) mySpotLight.SetActive(true);
         else mySpotLight.SetActive(false);
     }

@@ -32,6 +32,5 @@ public static partial class SzeneMinimiert
         s.value = Mathf.Log(10f); // fGroesse = 0.1 * e^value starts at 1
         // The object menu's camera toggle is on while the build camera looks; switched off, the follow camera starts.
         inaktiv.transform.Find("ObjektMenue/" + v + "ToggleKamera").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
-
     }
 }
