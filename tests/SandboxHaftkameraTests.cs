@@ -7,6 +7,7 @@ using Xunit;
 public class SandboxHaftkameraTests
 {
     const string Haft = "InaktivierbareObjekte/MenueHaftkamera/VerschiebbarerBereich/";
+    const string Toggle = "InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/ToggleKamera";
 
     [Fact]
     public void FollowCameraBacksOffTakesEveryKeyAndReturns()
@@ -18,7 +19,7 @@ public class SandboxHaftkameraTests
         h.Run("click " + Sandbox.Bauen + "ButtonBauplatte", a, a, a, a, "click InaktivierbareObjekte/UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu",
             "frames 2", "click InaktivierbareObjekte/MenueBauplatte/VerschiebbarerBereichBPL/ButtonFertig", "frames 2",
             "axis Mouse Y 0.2", "frames 1", "axis Mouse Y 0", "mouse 100 100 1", "mouse 100 100 0",
-            "set InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/ToggleKamera false", "frames 600");
+            "set " + Toggle + " false", "frames 600");
         Transform haft = h.Find("Haftkamera").transform, platte = h.Find("InstObjekte/Bauplatte2").transform;
         Transform bau = h.Find("Stillstandskamera").transform;
         Assert.True(h.Find("InaktivierbareObjekte/MenueHaftkamera").activeSelf);
@@ -41,6 +42,12 @@ public class SandboxHaftkameraTests
         Assert.False(haft.gameObject.activeSelf);
         Assert.False(h.Find("InaktivierbareObjekte/MenueHaftkamera").activeSelf);
         Assert.NotEqual(p, bau.position);
+
+        // the toggle on and off again: the follow camera is back and the build camera locked again
+        p = bau.position;
+        h.Run("set " + Toggle + " true", "set " + Toggle + " false", "frames 1", "key UpArrow 10");
+        Assert.True(haft.gameObject.activeSelf);
+        Assert.Equal(p, bau.position);
     }
 
     [Fact]

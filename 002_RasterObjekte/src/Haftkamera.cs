@@ -59,6 +59,11 @@ public class Haftkamera : MonoBehaviour
         mySpotLight = transform.GetChild(0).gameObject;
   }
 
+    // Start runs only on the first activation; each later one locks the standstill camera here.
+    void OnEnable() {
+        if (myStillstandskamera != null) myStillstandskamera.SperreBedienung();
+    }
+
     // Note: FixedUpdate is called on all compatible systems, regardless of frame speed
     void FixedUpdate() {
         myObjectToFollow = myStillstandskamera.getLookObj();
