@@ -32,11 +32,12 @@ public class StrategyRegionsTests
         Assert.Contains("Bonus is Active", host.Run("show \"" + Panel + "/regionBonusText\""));
 
         // The first upkeep waits out the governor's delay; the second pays him too.
+        StrategyTurns.QuietStart();
         for (int turn = 0; turn < 2; turn++)
         {
             gold = player.Resources[E_Resource.Gold].Quantity;
             int forecast = Forecast(player);
-            host.Run("click \"Canvas/End turn\"", "frames 1");
+            StrategyTurns.EndTurn(host);
             Assert.Same(player, GameManager.Instance.gameSession.GetCurrentCountry);
             Assert.Equal(gold + forecast, player.Resources[E_Resource.Gold].Quantity);
         }
@@ -55,12 +56,30 @@ public class StrategyRegionsTests
     public void SearcherFindsTheItemsAndTheResultIsShown()
     {
         Host host = AssignLeader("Searcher");
-        host.Run("click \"Canvas/End turn\"", "frames 1", "click \"Canvas/End turn\"", "frames 1");
+        StrategyTurns.QuietStart();
+        StrategyTurns.EndTurn(host);
+        StrategyTurns.EndTurn(host);
         Country player = GameManager.Instance.gameSession.GetSingleplayerPlayerCountry();
         Assert.Equal(StrategyWorld.HerbsId, Assert.Single(player.Inventory.Entries).ItemId);
         Assert.Null(GameManager.districts[0].districtInfo.AssignedSearcher);
         Assert.Contains("\"Healing herbs\"", host.Run("show \"Canvas/Item found\""));
         Assert.Contains("\"Nothing found\"", host.Run("show \"Artifact search completed(Clone)\""));
+    }
+
+    [Fact]
+    public void HospitalHealsThePatientAndLetsHimGo()
+    {
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2");
+        Unit leader = GameManager.Instance.gameSession.GetSingleplayerPlayerCountry().Army.Units[0];
+        leader.CurrentDefPoints = leader.MaxDefPoints - 1;
+        host.Run("click World_map/Ashmoor", "click \"" + Panel + "/Hospital/addCharacterButton\"",
+            "click \"Canvas/Army picker/theArmyContentPanel/Army unit(Clone)/buttonPlaceInRegion\"");
+        Assert.Equal(CoreUnitIds.ShadowLeaderCustom, GameManager.districts[0].districtInfo.AssignedHospitalResident);
+        StrategyTurns.QuietStart();
+        StrategyTurns.EndTurn(host);
+        Assert.Equal(leader.MaxDefPoints, leader.CurrentDefPoints);
+        Assert.Null(GameManager.districts[0].districtInfo.AssignedHospitalResident);
     }
 
     [Fact]
