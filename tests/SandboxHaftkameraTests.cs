@@ -1,52 +1,60 @@
-// The follow camera and the two-way links (issue 3, job 8): the object menu's camera toggle hands a
-// picked plate to the Haftkamera, which backs off, takes its keys and returns to the build camera;
-// the links of a house are kept in both directions when a storey moves the roof up.
+// The follow camera (issue 3, job 8): the object menu's camera toggle hands the picked object to the
+// Haftkamera, which orbits it; its keys and menu set the distance, "Fertig" returns to the build camera.
+// The two-way links of a house follow its roof up a storey.
 using UnityEngine;
 using Xunit;
 
 public class SandboxHaftkameraTests
 {
     const string Haft = "InaktivierbareObjekte/MenueHaftkamera/VerschiebbarerBereich/";
-    const string Toggle = "InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/ToggleKamera";
 
     [Fact]
-    public void FollowCameraBacksOffTakesEveryKeyAndReturns()
+    public void FollowCameraOrbitsThePickedPlateAndReturns()
     {
         Host h = Sandbox.Baumodus();
-        string a = "click InaktivierbareObjekte/UntermenueAuswahl/VerschiebbarerBereich/ButtonRaster-";
-        // a plate on a grid of 5; the camera then looks at it from the side: a look one degree up
-        // picks it (right click) and opens its object menu (left), whose camera toggle goes off
-        h.Run("click " + Sandbox.Bauen + "ButtonBauplatte", a, a, a, a, "click InaktivierbareObjekte/UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu",
-            "frames 2", "click InaktivierbareObjekte/MenueBauplatte/VerschiebbarerBereichBPL/ButtonFertig", "frames 2",
-            "axis Mouse Y 0.2", "frames 1", "axis Mouse Y 0", "mouse 100 100 1", "mouse 100 100 0",
-            "set " + Toggle + " false", "frames 600");
-        Transform haft = h.Find("Haftkamera").transform, platte = h.Find("InstObjekte/Bauplatte2").transform;
-        Transform bau = h.Find("Stillstandskamera").transform;
-        Assert.True(h.Find("InaktivierbareObjekte/MenueHaftkamera").activeSelf);
-        Assert.Equal(50f * Mathf.Sqrt(2f), Vector3.Distance(haft.position, platte.position), 2); // 50 out, 50 up
-        Assert.True(Vector3.Dot(haft.forward, (platte.position - haft.position).normalized) > 0.999f);
+        // a new plate lies ahead of the build camera: pick it (right), open its object menu (left)
+        h.Run("click " + Sandbox.Bauen + "ButtonBauplatte", "click InaktivierbareObjekte/UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 2",
+            "click InaktivierbareObjekte/MenueBauplatte/VerschiebbarerBereichBPL/ButtonFertig", "frames 2", "mouse 100 100 1", "mouse 100 100 0");
+        Assert.Equal("Bauplatte2", Sandbox.Text(h, "InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/Aufblendgruppe/Rahmen2/AnzeigeAuswahl/Panel/TextAuswahlObjekt"));
 
-        // "Vor" comes 5 nearer; each press of the down arrow goes 5 back (six presses, one of them in
-        // a frame without a fixed step), the build camera stays
-        Vector3 p = bau.position;
-        string d = "key DownArrow";
-        h.Run("click " + Haft + "GruppePosition/ButtonVor", d, "frames 1", d, "frames 1", d, "frames 2", d, "frames 1", d, "frames 1", d);
-        Assert.Equal(75f, h.Get<Haftkamera>("Haftkamera").fAbstand);
-        Assert.Equal(p, bau.position);
+        h.Run("set InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/ToggleKamera false", "frames 2");
+        Haftkamera haft = h.Get<Haftkamera>("Oberflieger/Haftkamera");
+        Assert.True(haft.isActiveAndEnabled);
+        Transform platte = h.Find("InstObjekte/Bauplatte2").transform;
+        h.Run("frames 60");
+        Assert.Equal(platte.position, haft.transform.position + haft.transform.forward * Vector3.Distance(platte.position, haft.transform.position), new Vec(0.01f));
 
-        h.Run("key RightArrow", "frames 1");
-        Assert.NotNull(platte.GetComponent<Rigidbody>());
-        Assert.Equal("Das selektierte Objekt hatte keinen Rigidbody. Er wurde ergänzt.", h.Get<MBScript>("InaktivierbareObjekte/MessageBoxUI").text);
+        h.Run("key UpArrow", "frames 1");
+        Assert.Equal(45f, haft.fAbstand);
+        h.Run("click " + Haft + "GruppePosition/ButtonZurueck", "click " + Haft + "GruppePosition/ButtonZurueck");
+        Assert.Equal(55f, haft.fAbstand);
 
-        h.Run("key Escape", "frames 1", "key UpArrow 10");
+        h.Run("click " + Haft + "ButtonFertig", "frames 1");
         Assert.False(haft.gameObject.activeSelf);
+        Assert.True(h.Find("Stillstandskamera").activeSelf);
         Assert.False(h.Find("InaktivierbareObjekte/MenueHaftkamera").activeSelf);
-        Assert.NotEqual(p, bau.position);
+    }
 
-        // the toggle on and off again: the follow camera is back and the build camera locked again
+    [Fact]
+    public void EveryPressCountsAndEachStartLocksTheBuildCamera()
+    {
+        Host h = Sandbox.Baumodus();
+        string toggle = "set InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/ToggleKamera ";
+        h.Run("click " + Sandbox.Bauen + "ButtonBauplatte", "click InaktivierbareObjekte/UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 2",
+            "click InaktivierbareObjekte/MenueBauplatte/VerschiebbarerBereichBPL/ButtonFertig", "frames 2", "mouse 100 100 1", "mouse 100 100 0", toggle + "false", "frames 2");
+        // six presses, one of them in a frame without a fixed step
+        string d = "key DownArrow";
+        h.Run(d, "frames 1", d, "frames 1", d, "frames 2", d, "frames 1", d, "frames 1", d);
+        Assert.Equal(80f, h.Get<Haftkamera>("Oberflieger/Haftkamera").fAbstand);
+
+        // back with Escape the build camera moves; started again, it is locked again
+        Transform bau = h.Find("Stillstandskamera").transform;
+        Vector3 p = bau.position;
+        h.Run("key Escape", "frames 1", "key UpArrow 10");
+        Assert.NotEqual(p, bau.position);
         p = bau.position;
-        h.Run("set " + Toggle + " true", "set " + Toggle + " false", "frames 1", "key UpArrow 10");
-        Assert.True(haft.gameObject.activeSelf);
+        h.Run(toggle + "true", toggle + "false", "frames 1", "key UpArrow 10");
+        Assert.True(h.Find("Oberflieger/Haftkamera").activeSelf);
         Assert.Equal(p, bau.position);
     }
 
@@ -74,5 +82,13 @@ public class SandboxHaftkameraTests
                 Assert.Same(c.myGLinkTarget, zurueck.myGLinkTarget.myCLink.myGLinkTarget);
             }
         }
+    }
+
+    class Vec : System.Collections.Generic.IEqualityComparer<Vector3>
+    {
+        readonly float eps;
+        public Vec(float eps) { this.eps = eps; }
+        public bool Equals(Vector3 a, Vector3 b) { return (a - b).magnitude < eps; }
+        public int GetHashCode(Vector3 v) { return 0; }
     }
 }

@@ -99,10 +99,8 @@ public class Haftkamera : MonoBehaviour
         } 
     }
 
-    // The keys are read in Update: FixedUpdate runs no or several times a frame, so a GetKeyDown
-    // there is lost or counted twice.
+    // Key presses are read once per frame (in FixedUpdate a press could be missed or counted twice).
     void Update() {
-        if (myObjectToFollow == null) return; // FixedUpdate ends the follow camera
         // Bedienung
         if (Input.GetKeyDown(KeyCode.LeftArrow)) {
             // Shift turns the arrow keys from pushing the object to orbiting the camera.
