@@ -217,6 +217,25 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void ScenarioBeleuchtung1SwitchesOffOneLampAndMovesTheOther()
+    {
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N").Substring(0, 12));
+        System.IO.Directory.CreateDirectory(dir);
+        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "Szenario.txt"), "Beleuchtung/Beleuchtung1");
+        Host host = new Host("SzeneMinimiert", dir);
+        string menue = "Szenarios/Beleuchtung/Beleuchtung1/MenueBeleuchtung1/VerschiebbarerBereich/MenueGross/";
+        string output = host.Run("frames 30"); // the scenario file builds the plate with two lamps
+        Assert.True(host.Find("Szenarios/Beleuchtung/Beleuchtung1/MenueBeleuchtung1").activeSelf);
+
+        output += host.Run("click " + menue + "GruppeLampe1/ButtonLampe", "set " + menue + "GruppeLampe2/Slider -0.5", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Assert.False(host.Get<Light>("InstObjekte/Bauplatte2/Lampe1/Lampe1/Sphere").enabled);
+        Assert.True(host.Get<Light>("InstObjekte/Bauplatte2/Lampe2/Lampe1/Sphere").enabled);
+        Assert.Equal(35f, host.Find("InstObjekte/Bauplatte2/Lampe2").transform.position.x, 2);
+        Assert.Equal("ein", host.Get<UnityEngine.UI.Text>(menue + "GruppeLampe1/ButtonLampe/Text").text);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

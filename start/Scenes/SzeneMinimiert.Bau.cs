@@ -19,6 +19,7 @@ public static partial class SzeneMinimiert
         MenuesAuswahl(dalvo);
         MenuesGruppen();
         MenuesBombe();
+        SzenarioBeleuchtung1();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
 
         // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
@@ -354,6 +355,21 @@ public static partial class SzeneMinimiert
     {
         s.minValue = -180f;
         s.maxValue = 180f;
+    }
+
+    // Scenario Beleuchtung/Beleuchtung1: its file (recorded with the game) builds the plate Bauplatte2
+    // with two lamps; the scenario's menu switches and moves them.
+    static void SzenarioBeleuchtung1()
+    {
+        GameObject menue = Szenario("Beleuchtung", "Beleuchtung1", "Zwei Lampen auf einer Platte: an, aus und verschieben.").transform.GetChild(0).gameObject;
+        Teile(menue, "VerschiebbarerBereich/MenueGross/", "ButtonNaechstesSzenario:B", "ButtonNachladen:B", "ButtonSichtPlus:B", "ToggleTime:G",
+            "GruppeZeit/ButtonPlus:B", "GruppeZeit/ButtonMinus:B", "GruppeZeit/InputField/Placeholder:T");
+        foreach (string n in new[] { "1", "2" })
+        {
+            Teile(menue, "VerschiebbarerBereich/MenueGross/GruppeLampe" + n + "/", "ButtonLampe:B", "ButtonLampe/Text:T", "Slider:S");
+            Ctl<Slider>(menue, "VerschiebbarerBereich/MenueGross/GruppeLampe" + n + "/Slider").minValue = -1f;
+        }
+        menue.AddComponent<Beleuchtung1>();
     }
 
     // Bombs: the build menu's actors, and the bomb's menu (force, grid, move, fire now or on an event).
