@@ -236,6 +236,19 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void StoreyIsNotCopiedThroughARoof()
+    {
+        Host host = MitHaus();
+        string etage = Menues + "UntermenueEtageObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/";
+        Anwaehlen(host, 2); // a wall stone
+        host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonEtage", "frames 2", "click " + etage + "ButtonCopy", "frames 5");
+
+        Assert.Equal("Dach in oberster Etage gefunden. Bitte erst Dach löschen.", host.Get<MBScript>(Menues + "MessageBoxUI").text);
+        Assert.Null(host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage2"));
+        Assert.False(host.Find(Menues + "UntermenueEtageObjektBearbeiten").activeSelf);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

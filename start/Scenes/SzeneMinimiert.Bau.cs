@@ -198,9 +198,11 @@ public static partial class SzeneMinimiert
 
     static Material Stoff(string name) { return new Material(Shader.Find("Standard")) { name = name }; }
 
-    // A renderer of a template gets a material, as in the editor.
+    // A renderer of a template gets a material, and its mesh filter a cube, as in the editor.
     static void Farbe(GameObject g)
     {
+        MeshFilter f = g.GetComponent<MeshFilter>();
+        if (f != null && f.sharedMesh == null) f.sharedMesh = UnityStub.PrimitiveMeshes.Get("Cube");
         MeshRenderer r = g.GetComponent<MeshRenderer>();
         if (r != null && r.sharedMaterial == null) r.sharedMaterial = new Material(Shader.Find("Standard")) { name = "weiss" };
     }
