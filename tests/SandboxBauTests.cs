@@ -249,6 +249,23 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void PickedObjectsAreMovedWithTheCopyTool()
+    {
+        Host host = MitHaus();
+        Transform haus = host.Find("InstObjekte/Haeuser/Haus1").transform;
+        Vector3 vorher = haus.position;
+        string aus = "click " + Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/";
+        string output = host.Run("axis Mouse Y -1", "frames 2", "axis Mouse Y 0", // a wall stone of the house in sight
+            "click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2", aus + "ButtonSelect", "frames 2",
+            aus + "ButtonVerschieben", "frames 2", "click " + Menues + "MenueKopieren/VerschiebbarerBereich/GruppeVorne/ButtonVorneVerschieben", "frames 2",
+            "click " + Menues + "MenueKopieren/VerschiebbarerBereich/ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(haus.position.z > vorher.z);
+        Assert.False(host.Find(Menues + "MenueKopieren").activeSelf);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

@@ -19,6 +19,7 @@ public static partial class SzeneMinimiert
         MenuesAuswahl(dalvo);
         MenuesGruppen();
         MenuesBombe();
+        MenuesKopieren();
         SzenarioBeleuchtung1();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
 
@@ -130,6 +131,8 @@ public static partial class SzeneMinimiert
         // A group: its own folders for what is built while it is the active group.
         GameObject gruppe = Vorlage("EmptyGruppe", typeof(Gruppen), typeof(LLink));
         Teile(gruppe, "", "Haeuser:L", "Pflanzen/Baeume:-", "Pflanzen/Straeucher:-", "Pflanzen/Blumen:-", "Hausteile/Waende:L", "Hausteile/Daecher:L");
+        Vorlage("Kopierobjekt", typeof(Kopieren));
+
         // Plants: a trunk or stem with a collider, under their kind's folder.
         foreach (string[] p in new[] { new[] { "Baeume", "Baum1" }, new[] { "Straeucher", "Busch1" }, new[] { "Blumen", "Blume1" } })
         {
@@ -207,6 +210,18 @@ public static partial class SzeneMinimiert
         if (r != null && r.sharedMaterial == null) r.sharedMaterial = new Material(Shader.Find("Standard")) { name = "weiss" };
     }
 
+    // The kind of control a name tells (for "path:A").
+    static string Art(string name)
+    {
+        if (name.StartsWith("Button")) return "B";
+        if (name.StartsWith("Toggle")) return "G";
+        if (name.StartsWith("Slider")) return "S";
+        if (name.StartsWith("InputField")) return "I";
+        if (name.StartsWith("Dropdown")) return "D";
+        if (name.StartsWith("Wert") || name.StartsWith("Text") || name == "Label" || name == "Auswahltext" || name == "RasterWert") return "T";
+        return "-";
+    }
+
     // Controls below root: "path:K" with K one of B Button, I InputField, T Text, S Slider, G Toggle,
     // D Dropdown, E EventTrigger, R RectTransform, L LLink, - a plain object.
     static void Teile(GameObject root, string prefix, params string[] teile)
@@ -226,6 +241,7 @@ public static partial class SzeneMinimiert
                 case "E": Ctl<Button>(root, path); Ctl<EventTrigger>(root, path); break;
                 case "R": Ctl<RectTransform>(root, path); break;
                 case "L": Ctl<LLink>(root, path); break;
+                case "A": Teile(root, "", path + ":" + Art(path.Substring(path.LastIndexOf('/') + 1))); break;
                 default: Pfad(root, path); break;
             }
         }
@@ -372,6 +388,33 @@ public static partial class SzeneMinimiert
             Ctl<Slider>(menue, "VerschiebbarerBereich/MenueGross/GruppeLampe" + n + "/Slider").minValue = -1f;
         }
         menue.AddComponent<Beleuchtung1>();
+    }
+
+    // Copying several picked objects: the pick menu and the copy menu (move, turn, copy, repeat).
+    static void MenuesKopieren()
+    {
+        GameObject aus = Menue("UntermenueKopierenAuswaehlen");
+        Teile(aus, "VerschiebbarerBereich/", "Auswahltext:A", "ButtonSelect:A", "ButtonBack:A", "ButtonHelp:A", "ButtonAbbruch:A", "ButtonKopieren:A",
+            "ButtonVerschieben:A", "ButtonDrehen:A", "ButtonPivot:A", "DropdownList:E", "DropdownList/Label:T");
+        Ctl<Dropdown>(aus, "VerschiebbarerBereich/DropdownList");
+        string g = "GruppeKopieren/", w = g + "GruppeKopWiederholen/";
+        Teile(Menue("MenueKopieren"), "VerschiebbarerBereich/", "ButtonAllesLoeschen:A", "ButtonBack:A", "ButtonFertig:A", "ButtonMehr:A", "ButtonMehr/Text:T",
+            "GruppeDrehen/SliderRotate:A", "GruppeDrehen/SliderRotate/InputField:A", "GruppeGravitationKopieren/ToggleGravAn:A",
+            "GruppeHinten/ButtonHintenKameraDrehen:A", "GruppeHinten/ButtonHintenVerschieben:A", "GruppeHoch/ButtonHochKameraDrehen:A", "GruppeHoch/ButtonHochVerschieben:A",
+            "GruppeLinks/ButtonLinksKameraDrehen:A", "GruppeLinks/ButtonLinksVerschieben:A", "GruppeRechts/ButtonRechtsKameraDrehen:A", "GruppeRechts/ButtonRechtsVerschieben:A",
+            "GruppeRunter/ButtonRunterKameraDrehen:A", "GruppeRunter/ButtonRunterVerschieben:A", "GruppeVorne/ButtonVorneKameraDrehen:A", "GruppeVorne/ButtonVorneVerschieben:A",
+            "GruppeOriginal/ToggleKopie:A", "GruppeOriginal/ToggleOriginal:A", "UntermenueRaster/VBUntermenueRaster/ButtonRaster+:A",
+            "UntermenueRaster/VBUntermenueRaster/ButtonRaster-:A", "UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:A",
+            g + "ButtonAbbrechen:A", g + "ButtonFertig:A", g + "ButtonKopieren:A", g + "ButtonMehrKop:A", g + "ButtonMehrKop/Text:T", g + "ToggleGruppeAnlegen:A",
+            g + "GruppeAbstand/VBUntermenueAbstand/AbstandPanel/WertAbstand:A", g + "GruppeAbstand/VBUntermenueAbstand/ButtonAbstand+:A",
+            g + "GruppeAbstand/VBUntermenueAbstand/ButtonAbstand-:A", w + "ButtonWiederholen:A", w + "GruppeHoehe/UntermenueRaster/VBUntermenueRaster/ButtonRaster+:A",
+            w + "GruppeHoehe/UntermenueRaster/VBUntermenueRaster/ButtonRaster-:A", w + "GruppeHoehe/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:A",
+            w + "GruppeHoehe/VBUntermenueHoehe/ButtonHoehe+:A", w + "GruppeHoehe/VBUntermenueHoehe/ButtonHoehe-:A", w + "GruppeHoehe/VBUntermenueHoehe/HoehePanel/WertHoehe:A",
+            w + "GruppeLinear/AbstandPanel/WertAbstand:A", w + "GruppeRotation/InputFieldWinkelZ/Text:T", w + "GruppeRotation/WinkelPanelN/WertWinkel:A",
+            w + "ToggleLinear:A", w + "ToggleRot:A");
+        foreach (string r in new[] { "Nord", "NordOst", "NordWest", "Ost", "Sued", "SuedOst", "SuedWest", "West" })
+            Teile(Menue("MenueKopieren"), "VerschiebbarerBereich/" + g + "GruppeKopierrichtung/", "Toggle" + r + ":G");
+        Winkel(Ctl<Slider>(Menue("MenueKopieren"), "VerschiebbarerBereich/GruppeDrehen/SliderRotate"));
     }
 
     // Bombs: the build menu's actors, and the bomb's menu (force, grid, move, fire now or on an event).
