@@ -37,6 +37,39 @@ public class SandboxZuegeTests
         return host;
     }
 
+    // Job 5: a train of a loco and a wagon is put on the track from the train menu (the loco
+    // pushes off, the wagon is set down, the loco backs onto it and couples); the driving panel
+    // picks the loco from its list, the brake is released and the Up key drives it forward;
+    // Space takes the force off; the wagon is uncoupled.
+    [Fact]
+    public void TrainIsBuiltDrivenAndUncoupled()
+    {
+        Host host = MitGleisen(8);
+        GameObject zug = Object.Instantiate(host.Find("Vorlagen/Zug")); // the build camera's "Neuer Zug"
+        zug.GetComponent<Zug>().enabled = true;
+        zug.GetComponent<Zug>().schienenNetz = host.Find("InstObjekte/SchienenNetz1");
+        zug.SetActive(true);
+        host.Run("frames 2", "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60",
+            "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonWagen", "frames 900");
+        Lok lok = host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
+        Assert.Equal(100, lok.getWagennummerHinten());
+        Assert.NotNull(host.Find("InstObjekte/SchienenNetz1/Zug1/Wagen100/Puffer/PufferVorne").GetComponent<SpringJoint>());
+
+        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed(); // the build menu's "Fahren"
+        string panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
+        float z = lok.transform.position.z;
+        host.Run("frames 2", "click " + panel + "ButtonList", "set " + panel + "DropdownLoks 1",
+            "set " + panel + "GruppeBremseFahrtrichtung/Feststellbremse false", "key UpArrow 60", "frames 60");
+        Assert.True(lok.transform.position.z > z + 2f);
+        Assert.True(lok.getSpeed() > 1f);
+        host.Run("key Space");
+        Assert.Equal(0f, lok.getForce());
+
+        host.Run("click " + panel + "GruppeKuppeln/ButtonEntkuppelnHinten", "frames 2");
+        Assert.Equal(0, lok.getWagennummerHinten());
+        Assert.NotNull(host.Find("InstObjekte/SchienenNetz1/Wagengruppe1/Wagen100"));
+    }
+
     // Job 1: laying track opens the diagram; it is made big, scaled, focused, switched between
     // all and single levels, and closed.
     [Fact]

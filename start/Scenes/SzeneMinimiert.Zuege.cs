@@ -71,6 +71,137 @@ public static partial class SzeneMinimiert
         KugelbahnBauen();
         SchienenVorlagen();
         SchienenabbildBauen();
+        ZugVorlagen();
+    }
+
+    // Buffers at both ends of a vehicle of half length l (front towards its local -x).
+    static void ZPuffer(GameObject fahrzeug, float l)
+    {
+        foreach (string puffer in new[] { "Puffer/PufferVorne", "Puffer/PufferHinten" })
+        {
+            GameObject p = ZPfad(fahrzeug, puffer);
+            p.transform.localPosition = new Vector3(puffer.EndsWith("Vorne") ? -l - 0.3f : l + 0.3f, 0f, 0f);
+            p.tag = "Zugteil";
+            p.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1f, 2f);
+            Rigidbody r = p.AddComponent<Rigidbody>();
+            r.mass = 0.5f;
+            r.useGravity = false;
+            p.AddComponent<FixedJoint>().connectedBody = fahrzeug.GetComponent<Rigidbody>();
+        }
+    }
+
+    static Material ZMaterial() { return new Material(Shader.Find("Standard")); }
+
+    // A marker image of the diagram (loco or wagon): the picture with its click trigger, the
+    // number labels, and the GO linking it to the vehicle.
+    static GameObject ZMarke(string name, string bild, params string[] nummern)
+    {
+        GameObject marke = Vorlage(vorlagen, name);
+        marke.AddComponent<RectTransform>();
+        marke.AddComponent<GO>();
+        GameObject b = ZKind(marke, bild);
+        b.AddComponent<Image>();
+        b.AddComponent<EventTrigger>();
+        foreach (string n in nummern) ZPfad(marke, n + "/Text").AddComponent<Text>();
+        return marke;
+    }
+
+    // Loco, wagon and train templates, their diagram markers, the train menu and the driving
+    // panel (Zugsteuerung) with its menu. Vehicles run along their local -x axis, so the
+    // templates are turned 90 degrees to run along a track's +z.
+    static void ZugVorlagen()
+    {
+        Sprite lokSprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero, 100f);
+        lokSprite.name = "SchieneGeradeMenue";
+
+        GameObject lok = Vorlage(vorlagen, "Lok");
+        lok.tag = "Zugteil";
+        lok.transform.SetPositionAndRotation(new Vector3(0f, 1.4f, 0f), Quaternion.Euler(0f, 90f, 0f));
+        Rigidbody lokRigid = lok.AddComponent<Rigidbody>();
+        lokRigid.mass = 20f;
+        lokRigid.drag = 0.1f;
+        lok.AddComponent<BoxCollider>().size = new Vector3(19f, 2f, 2.6f);
+        ZKind(lok, "KameraLok").AddComponent<Camera>();
+        ZPfad(lok, "Anzeige/Cylinder");
+        foreach (string blinker in new[] { "Blinker/BlinkerLinks", "Blinker/BlinkerRechts" })
+            ZPfad(lok, blinker).AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
+        ZKind(lok, "Rad");
+        ZPuffer(lok, 9.5f);
+        GameObject lokBild = ZKind(lok, "LokBild");
+        lokBild.AddComponent<Image>().sprite = lokSprite;
+        lokBild.AddComponent<GO>();
+        lok.AddComponent<Lok>();
+        ZMarke("LokMenue", "LokBild", "LokNummer", "ZugNummer");
+
+        GameObject wagen = Vorlage(vorlagen, "Wagen");
+        wagen.tag = "Zugteil";
+        wagen.transform.SetPositionAndRotation(new Vector3(0f, 1.4f, 2.5f), Quaternion.Euler(0f, 90f, 0f));
+        wagen.AddComponent<Rigidbody>().mass = 10f;
+        wagen.AddComponent<BoxCollider>().size = new Vector3(20f, 2f, 2.6f);
+        ZPuffer(wagen, 10f);
+        wagen.transform.Find("Puffer/PufferVorne").gameObject.AddComponent<PufferVorne>();
+        wagen.transform.Find("Puffer/PufferHinten").gameObject.AddComponent<PufferHinten>();
+        foreach (string blinker in new[] { "BlinkerVorne/BlinkerLinks", "BlinkerVorne/BlinkerRechts", "BlinkerHinten/BlinkerLinks", "BlinkerHinten/BlinkerRechts" })
+            ZPfad(wagen, blinker).AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
+        GameObject wagenBild = ZKind(wagen, "WagenBild");
+        wagenBild.AddComponent<Image>().sprite = lokSprite;
+        wagenBild.AddComponent<GO>();
+        wagen.AddComponent<Wagen>().wagenLaenge = 20f;
+        ZMarke("WagenMenue", "WagenBild", "WagenNummer");
+
+        Vorlage(vorlagen, "Wagengruppe").AddComponent<Wagengruppe>();
+
+        GameObject zug = Vorlage(vorlagen, "Zug");
+        ZKind(zug, "Kamera").AddComponent<Camera>().enabled = false;
+        ZKind(zug, "VerschiebbarerBereichZU").AddComponent<RectTransform>();
+        zug.AddComponent<Zug>().enabled = false;
+
+        GameObject menueZug = ZPfad(ZMenue("MenueZug"), "VerschiebbarerBereich");
+        foreach (string knopf in new[] { "ButtonLok", "ButtonWagen", "ButtonZurueck", "ButtonFertig", "ButtonLoeschen" })
+            ZKnopf(menueZug, knopf, knopf.Substring(6));
+        ZKind(menueZug, "ToggleTime").AddComponent<Toggle>().isOn = false;
+        GameObject zeit = ZKind(menueZug, "GruppeZeit");
+        ZKnopf(zeit, "ButtonPlus", "+");
+        ZKnopf(zeit, "ButtonMinus", "-");
+        ZPfad(zeit, "InputField/Placeholder").AddComponent<Text>();
+        ZPfad(menueZug, "ZugUebersicht").AddComponent<RectTransform>().sizeDelta = new Vector2(300f, 60f);
+        ZPfad(menueZug, "ZugUebersicht/VerschiebbarerBereichZU").AddComponent<RectTransform>();
+
+        Vorlage(vorlagen, "EmptyZugsteuerung").AddComponent<Zugsteuerung>();
+        GameObject steuer = ZPfad(ZMenue("MenueZugsteuerung"), "VerschiebbarerBereich");
+        steuer.AddComponent<RectTransform>().sizeDelta = new Vector2(300f, 400f);
+        foreach (string knopf in new[] { "ButtonSelect", "ButtonList", "GruppeGeschwindigkeit/Button+", "GruppeGeschwindigkeit/Button-", "ButtonFertig", "ButtonAufsetzen",
+            "GruppeKuppeln/ButtonEntkuppelnVorne", "GruppeKuppeln/ButtonEntkuppelnHinten", "GruppeKamerasteuerung/ButtonNachVorne", "ButtonList/Auswahlliste/ButtonLeer" })
+        {
+            GameObject k = ZPfad(steuer, knopf);
+            k.AddComponent<Image>();
+            k.AddComponent<Button>();
+        }
+        foreach (string weiche in new[] { "nWLinks", "nWGeradeaus", "nWRechts" })
+        {
+            GameObject w = ZPfad(steuer, "GruppeWeichensteuerung/" + weiche);
+            w.AddComponent<Toggle>();
+            w.AddComponent<EventTrigger>();
+        }
+        ZPfad(steuer, "GruppeWeichensteuerung/PanelFahrweg");
+        foreach (string regler in new[] { "GruppeKamerasteuerung/SliderHorizontal", "GruppeKamerasteuerung/SliderVertikal" })
+            ZPfad(steuer, regler).AddComponent<Slider>();
+        ZPfad(steuer, "GruppeGeschwindigkeit/Digitaltacho/DigitaltachoText").AddComponent<Text>();
+        ZPfad(steuer, "GruppeGeschwindigkeit/Tachonadel");
+        ZPfad(steuer, "GruppeGeschwindigkeit/BalkenFahrkraft/ImageTraktion").AddComponent<Image>();
+        ZPfad(steuer, "GruppeGeschwindigkeit/BalkenFahrkraft/ImageBremsen").AddComponent<Image>();
+        ToggleGroup richtung = ZPfad(steuer, "GruppeBremseFahrtrichtung/Fahrtrichtung").AddComponent<ToggleGroup>();
+        foreach (string r in new[] { "Vorwaerts", "Rueckwaerts" })
+            ZPfad(steuer, "GruppeBremseFahrtrichtung/Fahrtrichtung/" + r).AddComponent<Toggle>().group = richtung;
+        ZPfad(steuer, "GruppeBremseFahrtrichtung/Feststellbremse").AddComponent<Toggle>();
+        ZPfad(steuer, "AutomatikEin").AddComponent<Toggle>();
+        ZPfad(steuer, "Queranzeige/PanelRechts").AddComponent<Image>();
+        ZPfad(steuer, "Queranzeige/PanelLinks").AddComponent<Image>();
+        ZPfad(steuer, "AnzeigeZugtrennung").SetActive(false);
+        GameObject dropdown = ZPfad(steuer, "DropdownLoks");
+        dropdown.AddComponent<Dropdown>();
+        dropdown.AddComponent<EventTrigger>();
+        ZKind(dropdown, "Label").AddComponent<Text>();
     }
 
     // A template under Vorlagen, unless the track part of the scene (issue 4) made it already.
