@@ -14,6 +14,9 @@ public static partial class SzeneMinimiert
         RMenue("UntermenueAuswahl", "VerschiebbarerBereich/Button{Neu,Select,List,Leer,Raster+,Raster-}:B", "VerschiebbarerBereich/RasterPanel/Wert:X",
             "VerschiebbarerBereich/ButtonList/Auswahlliste");
         RMenue("MenueBauen", "Verschiebebereich/Button{Aendern,Malen}:B");
+        // The object menu's buttons for a plate and its parts, cloned into the menu when one is picked.
+        RMenue("ObjektMenue", "VerschiebbarerBereich/GruppeBauplatte/Button{Bauplatte,Container,Etage,Haus,Gruppe,Lampe,Treppe,Treppenstufe,Gelaender,Eventsteuerung}:B",
+            "VerschiebbarerBereich/UntermenueBauplatte/VBUntermenueBauplatte/ButtonRaster{+,-}:B", "VerschiebbarerBereich/UntermenueBauplatte/VBUntermenueBauplatte/RasterPanel/Wert:X");
 
         // The plate template DalvoZo clones: a 20 x 1 x 20 box.
         GameObject platte = RKoerper(RVorlage("Bauplatte"), new Vector3(20f, 1f, 20f));
