@@ -8,6 +8,8 @@ public class SandboxRasterTests
     const string Auswahl = "InaktivierbareObjekte/UntermenueAuswahl/VerschiebbarerBereich/";
     const string Platte = "InaktivierbareObjekte/MenueBauplatte/VerschiebbarerBereichBPL/";
     const string Batch = "InaktivierbareObjekte/MenueBatch/VerschiebbarerBereich/";
+    const string Objekt = "InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/";
+    const string Bearbeiten = "InaktivierbareObjekte/UntermenueBauplatteObjektBearbeiten/VerschiebbarerBereich/";
 
     // After take-off: build mode, the plate submenu of the build menu open.
     static Host ImBaumodus()
@@ -83,5 +85,31 @@ public class SandboxRasterTests
         Transform kamera = host.Find("Stillstandskamera").transform;
         Assert.Equal(nachbar.position.x, kamera.position.x, 2);
         Assert.True(kamera.position.y > nachbar.position.y + 50f);
+    }
+
+    // A new plate, done, picked with the right mouse button from in front and a little above, the
+    // pointer set on its top, and its edit menu opened from the object menu.
+    static Transform PlatteImObjektmenue(Host host)
+    {
+        Transform platte = NeuePlatte(host);
+        host.Run("frames 100", "click " + Platte + "GruppeVorne/ButtonVorneKameraDrehen", "click " + Platte + "ButtonFertig",
+            "axis Mouse Y -2.7", "frames 1", "axis Mouse Y 0", "mouse 0 0 1", "mouse 0 0 0",
+            "click " + Objekt + "ButtonZeiger", "click " + Objekt + "GruppeVertikal/ButtonBauplatte", "frames 2");
+        return platte;
+    }
+
+    // Job 4: from the plate's edit menu a straight rail network is started on the plate's top.
+    [Fact]
+    public void RailNetworkStartsOnThePlate()
+    {
+        Host host = ImBaumodus();
+        Transform platte = PlatteImObjektmenue(host);
+        host.Run("click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu",
+            "click " + Bearbeiten + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonSchienensystemNeu",
+            "click InaktivierbareObjekte/UntermenueSchienensystem/VerschiebbarerBereich/SchienensystemUebersicht/VerschiebbarerBereichSchienensystem/ButtonGeradeSchiene", "frames 2");
+        RasterObjekte.Schiene schiene = host.Find("InstObjekte/SchienenNetz1").GetComponentInChildren<RasterObjekte.Schiene>();
+        Assert.Equal(platte.position.x, schiene.transform.position.x, 3);
+        Assert.Equal(platte.position.z, schiene.transform.position.z, 3);
+        Assert.Equal(platte.position.y + platte.localScale.y / 2 + 1f, schiene.transform.position.y, 3);
     }
 }
