@@ -112,4 +112,50 @@ public class SandboxRasterTests
         Assert.Equal(platte.position.z, schiene.transform.position.z, 3);
         Assert.Equal(platte.position.y + platte.localScale.y / 2 + 1f, schiene.transform.position.y, 3);
     }
+
+    const string Legen = "InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/";
+    const string Richtung = "InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/";
+    const string Mehr = "InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/";
+
+    // A click on a track menu, then the frame in which the network acts on it.
+    static string K(string pfad) { return "click " + pfad + "\nframes 1"; }
+
+    static RasterObjekte.Schiene[] Stuecke(Host host)
+    {
+        return host.Find("InstObjekte/SchienenNetz1").GetComponentsInChildren<RasterObjekte.Schiene>();
+    }
+
+    // Job 6: above a large plate the build menu's rail window starts a straight network; pieces
+    // follow straight, in a curve, up and down; the last is taken back; a switch, a straight and a
+    // signal follow; laying pauses and resumes from the rail window; buffer stops close every open
+    // end and the network is finished.
+    [Fact]
+    public void TrackNetworkIsLaidSwitchedSignalledClosedAndFinished()
+    {
+        Host host = ImBaumodus();
+        Transform platte = NeuePlatte(host);
+        host.Run("frames 100", "click " + Platte + "GruppeAnzeige/MultiplikationsFaktor/ButtonMult", "click " + Platte + "GruppeVorne/ButtonVorne+",
+            "click " + Platte + "GruppeLinks/ButtonLinks+", "click " + Platte + "GruppeRunter/ButtonRunterKameraDrehen", "click " + Platte + "ButtonFertig",
+            "frames 2", "mouse 0 0 0", "click " + Bauen + "ButtonSchienenLegen", "frames 1", "gui Gerade Schiene legen", "frames 2",
+            K(Legen + "ButtonSchieneLegen"));
+        Assert.Equal(platte.position.y + platte.localScale.y / 2 + 1f, Stuecke(host)[0].transform.position.y, 3);
+
+        host.Run(K(Richtung + "geradeaus"), K(Richtung + "nachRechts"), K(Richtung + "hoch"), K(Richtung + "runter"));
+        RasterObjekte.Schiene[] s = Stuecke(host);
+        Assert.Equal(5, s.Length);
+        Assert.Equal(RasterObjekte.schieneTyp.gebogen, s[2].typSchiene);
+        Assert.True(s[4].transform.position.y > s[2].transform.position.y);
+        host.Run(K(Legen + "ButtonZurueck"), K(Legen + "ButtonMehr"), K(Mehr + "ButtonWeicheRechts"),
+            K(Legen + "ButtonSchieneLegen"), K(Richtung + "geradeaus"), K(Legen + "ButtonMehr"), K(Mehr + "ButtonSignalVorwaerts"));
+        s = Stuecke(host);
+        Assert.Equal(6, s.Length);
+        Assert.Equal(RasterObjekte.schieneTyp.Weiche, s[4].typSchiene);
+        Assert.NotNull(host.Find("InstObjekte").GetComponentInChildren<Signal>());
+
+        host.Run(K(Legen + "ButtonUnterbrechen"), "click " + Bauen + "ButtonSchienenLegen", "frames 1", "gui Schienenbau fortsetzen", "frames 1",
+            "gui SchienenNetz1", "frames 1", K(Legen + "ButtonMehr"), K(Mehr + "ButtonAbschliessen"));
+        Assert.Equal(3, System.Array.FindAll(Stuecke(host), x => x.typSchiene == RasterObjekte.schieneTyp.Prellbock).Length);
+        host.Run(K(Legen + "ButtonFertig"), "frames 2");
+        Assert.False(host.Find("InaktivierbareObjekte/MenueSchienenLegen").activeSelf);
+    }
 }

@@ -41,6 +41,36 @@ public static partial class SzeneMinimiert
         RTeil<Container>(container);
         RPfad(container, "SicherungUrsprung").SetActive(false);
         RVorlage("Hausteile/EmptyDecke");
+
+        // The track network (tagged "Schiene": DalvoZo's resume list looks for that tag) and its
+        // pieces: 10 long, 3 wide boxes from the piece's start; signals link to a piece (LLink).
+        GameObject netz = RVorlage("EmptySchiene");
+        netz.tag = "Schiene";
+        netz.AddComponent<iDscript>();
+        netz.AddComponent<SchieneEmpty>().enabled = false;
+        RPfad(netz, "Bloecke");
+        foreach (string name in new[] { "SchieneGerade", "SchieneGeradeV", "SchieneBogen", "SchienePrellbock", "SchieneWeiche" })
+        {
+            GameObject stueck = RKoerper(RVorlage(name), Vector3.one);
+            stueck.tag = "Schiene";
+            stueck.GetComponent<BoxCollider>().size = new Vector3(3f, 0.4f, 9.6f);
+            stueck.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, 5f);
+            stueck.AddComponent<LLink>();
+            Schiene schiene = stueck.AddComponent<Schiene>();
+            schiene.typSchiene = name == "SchieneBogen" ? schieneTyp.gebogen : name == "SchieneGerade" ? schieneTyp.gerade
+                : name == "SchieneGeradeV" ? schieneTyp.geradeV : name == "SchieneWeiche" ? schieneTyp.Weiche : schieneTyp.Prellbock;
+            schiene.laengeSchiene = name == "SchieneGeradeV" ? 12f : name == "SchienePrellbock" ? 3f : 10f;
+        }
+        // The switch shows its pivot and arrow canvas when set; at buffer stops a filler cylinder.
+        GameObject weiche = vorlagen.transform.Find("SchieneWeiche").gameObject;
+        weiche.AddComponent<Weiche>();
+        RPfad(weiche, "Drehpunkt");
+        RPfad(weiche, "Canvas");
+        GameObject weicheBild = RVorlage("SchieneWeicheMenue");
+        RTeil<Image>(weicheBild);
+        RTeil<GO>(weicheBild);
+        RTeil<EventTrigger>(weicheBild);
+        RKoerper(RPfad(RVorlage("Fuellzylinder"), "Fuellzylinder"), new Vector3(1f, 1f, 1f));
     }
 
     // An inactive template at Vorlagen/path (the folders on the way made when missing).

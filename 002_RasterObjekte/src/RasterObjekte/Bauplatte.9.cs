@@ -864,7 +864,7 @@ namespace RasterObjekte
             float myYPosUralt = float.NaN;
             while (iDurchlaufzaehler > 0)                               // Zeitschleife
             {
-                // Without a rigidbody the loop neither waits nor counts down, so it never yields.
+                // Without a rigidbody the loop only waits and counts down.
                 if (myRigid != null)
                 {
                     if (myYPosAlt.Equals(float.NaN))
@@ -992,6 +992,11 @@ namespace RasterObjekte
                         // earlier height stays fixed until the caller sinks.
                         myYPosAlt = myBauplatteAufruf.transform.position.y;
                     }
+                }
+                else
+                {
+                    yield return new WaitForSeconds(0.005f);
+                    iDurchlaufzaehler--;
                 }
             }
 

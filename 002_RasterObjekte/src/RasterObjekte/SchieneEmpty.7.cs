@@ -129,10 +129,10 @@ public partial class SchieneEmpty : MonoBehaviour
 
 
 		// Entries are taken from the end of the list, and each one is removed once its rail is
-		// found. An entry whose rail number is missing from the rail list is never removed, so the
-		// loop keeps running.
+		// found. An entry whose rail number is missing from the rail list is dropped.
 		while (offeneEnden.Count>0)  // hier sind die offenen Enden als Structures gespeichert, die bei Unterbrechung und Start ohne Anschluss entstehen.
 		{
+			if (!mySchienenliste.Exists(x => x.iNumSchiene == offeneEnden[offeneEnden.Count-1].nSchiene)) { offeneEnden.RemoveAt(offeneEnden.Count-1); continue; }
 			foreach(SchienenStruct mySchienenStruct in mySchienenliste) // die letzte Structure ist gefunden
 			{
 				if (offeneEnden[offeneEnden.Count-1].nSchiene==mySchienenStruct.iNumSchiene)
