@@ -41,7 +41,8 @@ public class SandboxRasterTests
     static Transform NeuePlatte(Host host)
     {
         host.Run("click " + Auswahl + "ButtonNeu", "frames 2");
-        return host.Find("InstObjekte").GetComponentInChildren<RasterObjekte.Bauplatte>().transform;
+        RasterObjekte.Bauplatte[] platten = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>();
+        return platten[platten.Length - 1].transform;
     }
 
     // Job 2: a plate made from the build menu becomes a batch step; after a reset the step rebuilds it.
@@ -123,6 +124,36 @@ public class SandboxRasterTests
     static RasterObjekte.Schiene[] Stuecke(Host host)
     {
         return host.Find("InstObjekte/SchienenNetz1").GetComponentsInChildren<RasterObjekte.Schiene>();
+    }
+
+    // Job 5: a plate's edit menu is opened again by look, the plate moved up and the change
+    // committed; a second plate falls once its gravity is on and is deleted; after a reset the log
+    // rebuilds the first plate and replays its change, and nothing of the deleted one.
+    [Fact]
+    public void PlateChangeIsReplayedGravityDropsAndDeleteRemoves()
+    {
+        Host host = ImBaumodus();
+        Transform platte = NeuePlatte(host);
+        host.Run("click " + Platte + "ButtonFertig", "click " + Bauen + "ButtonBauplatte", "click " + Auswahl + "ButtonSelect",
+            "click InaktivierbareObjekte/UntermenueBauplatteBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonMenue",
+            "click " + Platte + "GruppeHoch/ButtonHochVerschieben", "click " + Platte + "ButtonFertig");
+        float y = platte.position.y;
+
+        host.Run("click " + Bauen + "ButtonBauplatte", "frames 100");
+        Transform zweite = NeuePlatte(host);
+        Assert.NotSame(platte, zweite);
+        float y2 = zweite.position.y;
+        host.Run("set " + Platte + "GravitationEin true", "frames 60");
+        Assert.True(zweite.position.y < y2 - 2f);
+        host.Run("click " + Platte + "ButtonAllesLoeschen", "frames 2");
+        Assert.Single(host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>());
+
+        host.Run("click " + Bauen + "ButtonBatch", "click " + Batch + "ButtonReset", "frames 10", "click " + Batch + "ButtonStepForward", "frames 2");
+        Transform neu = host.Find("InstObjekte").GetComponentInChildren<RasterObjekte.Bauplatte>().transform;
+        Assert.Equal(y - 20f, neu.position.y, 3);
+        host.Run("click " + Batch + "ButtonStepForward", "frames 2", "click " + Batch + "ButtonStepForward", "frames 2", "click " + Batch + "ButtonStepForward", "frames 2");
+        Assert.Equal(y, neu.position.y, 3);
+        Assert.Single(host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>());
     }
 
     // Job 6: above a large plate the build menu's rail window starts a straight network; pieces
