@@ -99,11 +99,26 @@ public class SandboxRasterTests
         return platte;
     }
 
-    // Job 4: from the plate's edit menu a straight rail network is started on the plate's top.
+    // Job 4: from the plate's edit menu the castle house file is loaded at the pointer on the
+    // plate, and (on a fresh plate) a straight rail network is started on the plate's top.
     [Fact]
-    public void RailNetworkStartsOnThePlate()
+    public void HouseAndRailNetworkArePlacedOnThePlate()
     {
         Host host = ImBaumodus();
+        PlatteImObjektmenue(host);
+        Vector3 zeiger = host.Get<DalvoZo>("Stillstandskamera").GetZeiger();
+        host.Run("click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu",
+            "click " + Bearbeiten + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonHausNeu",
+            "click InaktivierbareObjekte/UntermenueHaeuseruebersicht/VerschiebbarerBereich/HaeuserUebersicht/VerschiebbarerBereichHaeuser/ButtonBurg",
+            "click InaktivierbareObjekte/MenueNachladen/VerschiebbarerBereich/ButtonFertig", "frames 30");
+        RasterObjekte.Bauplatte[] platten = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>();
+        Assert.Equal(2, platten.Length);
+        Transform haus = platten[1].transform;
+        Assert.Equal(new Vector3(40f, 10f, 60f), haus.localScale);
+        Assert.Equal(zeiger.x, haus.position.x, 2);
+        Assert.Equal(zeiger.z, haus.position.z, 2);
+
+        host = ImBaumodus();
         Transform platte = PlatteImObjektmenue(host);
         host.Run("click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu",
             "click " + Bearbeiten + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonSchienensystemNeu",

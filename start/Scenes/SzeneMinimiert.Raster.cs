@@ -36,6 +36,10 @@ public static partial class SzeneMinimiert
             "VerschiebbarerBereich/GruppeOben/Bedienungselemente/VerschiebbarerBereich/Button{Menue,Neu,BauplatteEinpassen,Malen,BauplatteAndocken,BauplatteAndockenV}:B",
             "VerschiebbarerBereich/GruppeNeu/Bedienungselemente/VerschiebbarerBereich/Button{TreppeNeu,LampeNeu,WandNeu,DachNeu,Blume1Neu,Strauch1Neu,Baum1Neu,KugelgeneratorNeu,HausNeu,SchienensystemNeu}:B");
         RMenue("UntermenueHaeuseruebersicht", "VerschiebbarerBereich/HaeuserUebersicht/VerschiebbarerBereichHaeuser/Button{Haus1,HausRumpf,Burg,Kapelle,HausAbbruch}:B");
+        // The placement menu of a reloaded house file (LadenSpeichern), found if made already.
+        RMenue("MenueNachladen", "VerschiebbarerBereich/Gruppe{Hoch,Runter,Links,Rechts,Vorne,Hinten}/Button{Hoch,Runter,Links,Rechts,Vorne,Hinten}{Verschieben,KameraDrehen}:B",
+            "VerschiebbarerBereich/Button{AllesLoeschen,Fertig,Mehr}:B", "VerschiebbarerBereich/GruppeDrehen/SliderRotate:S", "VerschiebbarerBereich/GruppeDrehen/SliderRotate/InputField:I", "VerschiebbarerBereich/WertTyp:X",
+            "VerschiebbarerBereich/UntermenueRaster/VBUntermenueRaster/ButtonRaster{+,-}:B", "VerschiebbarerBereich/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:X");
         RMenue("UntermenueSchienensystem", "VerschiebbarerBereich/SchienensystemUebersicht/VerschiebbarerBereichSchienensystem/Button{GeradeSchiene,GebogeneSchiene,SchienenbauFortsetzen,Abbruch}:B");
         GameObject container = RVorlage("Hausteile/EmptyContainer");
         RTeil<Container>(container);
@@ -113,7 +117,8 @@ public static partial class SzeneMinimiert
 
     // A menu panel under InaktivierbareObjekte (Inaktiv registers every Canvas there) with its controls:
     // each entry is a path, ending in ":B" for a Button, ":T" a Toggle, ":I" an InputField,
-    // ":X" a Text, ":E" an EventTrigger, or nothing for a plain object; "a{b,c}d" stands for "abd" and "acd".
+    // ":X" a Text, ":E" an EventTrigger, ":S" a Slider, or nothing for a plain object; "a{b,c}d" stands for "abd" and "acd",
+    // the same "{b,c}" twice for "ab..b" and "ac..c".
     static GameObject RMenue(string name, params string[] controls)
     {
         GameObject m = RPfad(inaktiv, name);
@@ -129,8 +134,9 @@ public static partial class SzeneMinimiert
         if (auf >= 0)
         {
             GameObject last = null;
-            foreach (string teil in spec.Substring(auf + 1, zu - auf - 1).Split(','))
-                last = RElement(parent, spec.Substring(0, auf) + teil + spec.Substring(zu + 1));
+            string satz = spec.Substring(auf, zu - auf + 1);
+            foreach (string teil in satz.Substring(1, satz.Length - 2).Split(','))
+                last = RElement(parent, spec.Replace(satz, teil));
             return last;
         }
         int i = spec.LastIndexOf(':');
@@ -143,6 +149,7 @@ public static partial class SzeneMinimiert
             case 'I': RTeil<InputField>(g); break;
             case 'X': RTeil<Text>(g); break;
             case 'E': RTeil<EventTrigger>(g); break;
+            case 'S': RTeil<Slider>(g); break;
         }
         return g;
     }
