@@ -1,0 +1,355 @@
+// The sandbox scene, issue 6: houses, walls, windows, doors, roofs, stairs, storeys, plants, groups,
+// copies and bombs: their templates under Vorlagen, their folders under InstObjekte and their menus
+// under InaktivierbareObjekte. What another part may already have built (the main menu, the build
+// camera's helpers, message boxes) is only added where it is missing.
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using RasterObjekte;
+
+public static partial class SzeneMinimiert
+{
+    static partial void HaeuserUndBau()
+    {
+        MenueHaus();
+        ObjektMenue();
+        MenueHausBearbeiten();
+        MenuesWand();
+        Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
+        DalvoZo dalvo = stillstand.GetComponent<DalvoZo>();
+
+        // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
+        if (LayerMask.NameToLayer("Floor") < 0) UnityStub.Layers.Define(8, "Floor");
+        terrain.layer = LayerMask.NameToLayer("Floor");
+
+        // The UI's event system (a clicked button is the selected object the handlers read).
+        bool ereignisse = false;
+        foreach (EventSystem e in UnityStub.Engine.Components<EventSystem>(true)) ereignisse = true;
+        if (!ereignisse) new GameObject("EventSystem").AddComponent<EventSystem>();
+
+        // The main menu: "Bauen" switches to the build camera (inspector listener).
+        GameObject haupt = Menue("MenueHauptmenue");
+        Teile(haupt, "", "ButtonEinstellungen:E");
+        Ctl<Button>(haupt, "ButtonSzenario");
+        Ctl<Button>(haupt, "ButtonBauen").onClick.AddListener(autopilot.OnHauptmenueBauen);
+        Ctl<Text>(Menue("MenuePositionsanzeige"), "VerschiebbarerBereich/GruppeQuality/WertFrames");
+
+        // Settings: the gravity switch (Inaktiv.OnChangeGROn through dalvozo).
+        GameObject einst = Menue("MenueEinstellungen");
+        foreach (string b in new[] { "ButtonLicht", "ButtonLautstaerke", "ButtonRaster", "ButtonGeschwindigkeit", "ButtonSpeichern" })
+            Ctl<Button>(einst, "VerschiebbarerBereich/" + b);
+        foreach (string b in new[] { "ButtonTasten", "ButtonZeit", "ButtonPlus", "ButtonMinus" })
+            Ctl<Button>(einst, "VerschiebbarerBereich/ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeTasten/" + b);
+        Ctl<Text>(einst, "VerschiebbarerBereich/ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField/Placeholder");
+        Ctl<Toggle>(einst, "VerschiebbarerBereich/GruppeGravitation/GrEin");
+        Ctl<Toggle>(einst, "VerschiebbarerBereich/GruppeGravitation/GrAus");
+
+        // The materials Inaktiv lists by name (Holz, Leinen, Stein, Gras, weiss, ...).
+        Materialien mat = inaktiv.transform.Find("Lichtraumprofil").GetComponent<Materialien>();
+        foreach (System.Reflection.FieldInfo f in typeof(Materialien).GetFields())
+            if (f.GetValue(mat) == null)
+            {
+                string n = f.Name.Length == 4 || f.Name == "leinen" ? char.ToUpper(f.Name[0]) + f.Name.Substring(1) : f.Name;
+                f.SetValue(mat, new Material(Shader.Find("Standard")) { name = n });
+            }
+
+        // Message boxes and the busy panel of Inaktiv.
+        GameObject mb = Menue("MessageBoxUI");
+        Teile(mb, "VerschiebbarerBereich/", "Infotext:T", "MBButton:B");
+        Ctl<MBScript>(mb, "");
+        GameObject mbs = Menue("MessageBoxUIScroll");
+        Teile(mbs, "VerschiebbarerBereich/", "Rahmen2/Infotext2:T", "MBButton:B");
+        Ctl<MBScriptScroll>(mbs, "");
+        GameObject check = Menue("CheckBoxUI");
+        Ctl<Text>(check, "VerschiebbarerBereich/Rahmen/Rahmen2/Infotext2");
+        Ctl<Button>(check, "VerschiebbarerBereich/MBButtonJa");
+        Ctl<Button>(check, "VerschiebbarerBereich/MBButtonNein");
+        GameObject blip = Menue("BlipBlop");
+        Ctl<Animator>(blip, "");
+        Ctl<Text>(blip, "VerschiebbarerBereich/Infotext");
+
+        // The build camera's parts.
+        Pfad(stillstand, "ProjektorStillstandskamera");
+        Pfad(stillstand, "ProjektorKopStillstandskamera");
+        Pfad(stillstand, "Cursor");
+        foreach (System.Type t in new[] { typeof(Raster), typeof(Auswahl), typeof(malen), typeof(ObjektBedienung), typeof(LadenSpeichern) })
+            if (stillstand.GetComponent(t) == null) stillstand.AddComponent(t);
+        GameObject bauen = Menue("MenueBauen");
+        Ctl<RectTransform>(bauen, "Verschiebebereich");
+        foreach (string b in new[] { "ButtonBauplatte", "ButtonEinstellungen", "ButtonFertigbau", "ButtonMauerBauen", "ButtonGruppen", "ButtonBatch", "ButtonAktoren" })
+            Teile(bauen, "Verschiebebereich/", b + ":E");
+        foreach (string b in new[] { "ButtonSchienenLegen", "ButtonSzenarios", "ButtonKopieren" })
+            Ctl<Button>(bauen, "Verschiebebereich/" + b);
+        GameObject knoepfe = Menue("Verschiebeknoepfe");
+        Ctl<Button>(knoepfe, "VerschiebeknopfLinks");
+        Ctl<Button>(knoepfe, "VerschiebeknopfRechts");
+        Pfad(inaktiv, "CursorNachladen");
+
+        // The build menu's ready-made buildings (house buttons: inspector listeners).
+        GameObject fertigbau = Menue("UntermenueFertigbau");
+        Teile(fertigbau, "VerschiebbarerBereich/", "ButtonHaeuser:B", "ButtonPflanzen:B", "ButtonSiedlungen:B", "ButtonSelect:B");
+        GameObject haeuser = Pfad(fertigbau, "VerschiebbarerBereich/ButtonHaeuser/HaeuserUebersicht");
+        Ctl<Button>(haeuser, "VerschiebbarerBereichHaeuser/ButtonHaus1").onClick.AddListener(dalvo.OnButtonHaus1Pressed);
+        Ctl<Button>(haeuser, "VerschiebbarerBereichHaeuser/ButtonHausRumpf").onClick.AddListener(dalvo.OnButtonHausRumpfPressed);
+        haeuser.SetActive(false);
+
+        // Folders of placed building parts.
+        Ctl<LLink>(instObjekte, "Haeuser");
+        Ctl<LLink>(instObjekte, "Hausteile/Waende");
+        Ctl<LLink>(instObjekte, "Hausteile/Daecher");
+
+        // Templates.
+        GameObject platte = Vorlage("Bauplatte", typeof(Bauplatte), typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript), typeof(LLink));
+        platte.tag = "Bauplatte";
+        GameObject stein = Vorlage("Wuerfel", typeof(Wuerfel2), typeof(BoxCollider), typeof(Rigidbody), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript));
+        stein.tag = "wandwuerfel";
+        // A wall stone is 20 units; Wuerfel scales its clones by fSize / 20.
+        if (stein.transform.localScale == Vector3.one) stein.transform.localScale = 20f * Vector3.one;
+        GameObject wuerfel = Vorlage("EmptyWuerfel", typeof(Wuerfel));
+        wuerfel.tag = "wandwuerfel";
+        GameObject lod = Pfad(wuerfel, "LOD1Wand");
+        foreach (System.Type t in new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(UnSichtbar) })
+            if (lod.GetComponent(t) == null) lod.AddComponent(t);
+        Farbe(lod);
+        Vorlage("WandSchablone", typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody));
+        Pfad(vorlagen, "Haeuser");
+        Vorlage("Haeuser/Haus1", typeof(Haus1), typeof(MeshGenerieren));
+        GameObject haus = Vorlage("Haeuser/HausEmpty", typeof(Haus), typeof(LLink));
+        Ctl<Container>(haus, "Fundament");
+        Teile(haus, "", "Etagen:-", "Decken:L", "Daecher:-");
+        Pfad(vorlagen, "Hausteile/Waende");
+        Teile(Vorlage("Hausteile/Waende/EmptyWand", typeof(Wand), typeof(LLink)), "", "Fenster:-", "Tueren:-");
+        foreach (string art in new[] { "Fenster", "Tueren" })
+        {
+            Pfad(vorlagen, "Hausteile/" + art);
+            System.Type typ = art == "Fenster" ? typeof(Fenster) : typeof(Tuer);
+            Vorlage("Hausteile/" + art + "/Empty" + (art == "Fenster" ? "Fenster" : "Tuer"), typ, typeof(MeshGenerieren), typeof(MeshFilter),
+                typeof(MeshRenderer), typeof(MeshCollider), typeof(BoxCollider), typeof(MatScript));
+        }
+        Pfad(vorlagen, "Hausteile/Etagen");
+        GameObject etage = Vorlage("Hausteile/Etagen/EmptyEtage", typeof(Etage), typeof(LLink));
+        Teile(etage, "", "Waende:-", "Innenausbau:-");
+        // A storey's clone starts active: its template is on, its folder off.
+        etage.transform.parent.gameObject.SetActive(false);
+        etage.SetActive(true);
+        Pfad(vorlagen, "Hausteile/Daecher/Dachteile");
+        // A roof's clone starts active, as a storey's.
+        // The roof adds its own MeshFilter when finished; its renderer has the slope, gable and bottom materials.
+        GameObject dach = Vorlage("Hausteile/Daecher/EmptyDach", typeof(Dach), typeof(LLink), typeof(MeshGenerieren), typeof(MeshRenderer));
+        dach.GetComponent<MeshRenderer>().materials = new[] { Stoff("Holz"), Stoff("rot"), Stoff("weiss") };
+        dach.GetComponent<Dach>().selfInit = true; // set in the prefab; the house builder clears it by hand
+        dach.SetActive(true);
+        Pfad(vorlagen, "Hausteile/Daecher").SetActive(false);
+        GameObject stuhl = Vorlage("Hausteile/Daecher/Dachteile/DachstuhlTemplate", typeof(MeshFilter), typeof(MeshRenderer), typeof(CorrectMesh));
+        Ctl<BoxCollider>(stuhl, "Kollider1").gameObject.tag = "Dachteil";
+        Ctl<BoxCollider>(stuhl, "Kollider2").gameObject.tag = "Dachteil";
+        foreach (string teil in new[] { "Dachflaeche1", "Schornstein" })
+            Vorlage("Hausteile/Daecher/Dachteile/" + teil, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider)).tag = "Dachteil";
+        stuhl.tag = "Dachteil";
+        Vorlage("Hausteile/EmptyDecke");
+    }
+
+    // The template at path below Vorlagen, switched off, with those components (made where missing).
+    static GameObject Vorlage(string path, params System.Type[] typen)
+    {
+        GameObject g = Pfad(vorlagen, path);
+        g.SetActive(false);
+        foreach (System.Type t in typen)
+            if (g.GetComponent(t) == null) g.AddComponent(t);
+        Farbe(g);
+        return g;
+    }
+
+    static Material Stoff(string name) { return new Material(Shader.Find("Standard")) { name = name }; }
+
+    // A renderer of a template gets a material, as in the editor.
+    static void Farbe(GameObject g)
+    {
+        MeshRenderer r = g.GetComponent<MeshRenderer>();
+        if (r != null && r.sharedMaterial == null) r.sharedMaterial = new Material(Shader.Find("Standard")) { name = "weiss" };
+    }
+
+    // Controls below root: "path:K" with K one of B Button, I InputField, T Text, S Slider, G Toggle,
+    // D Dropdown, E EventTrigger, R RectTransform, L LLink, - a plain object.
+    static void Teile(GameObject root, string prefix, params string[] teile)
+    {
+        foreach (string teil in teile)
+        {
+            int i = teil.LastIndexOf(':');
+            string path = (prefix + teil.Substring(0, i)).TrimEnd('/');
+            switch (teil.Substring(i + 1))
+            {
+                case "B": Ctl<Button>(root, path); break;
+                case "I": Ctl<InputField>(root, path); break;
+                case "T": Ctl<Text>(root, path); break;
+                case "S": Ctl<Slider>(root, path); break;
+                case "G": Ctl<Toggle>(root, path); break;
+                case "D": Ctl<Dropdown>(root, path); break;
+                case "E": Ctl<Button>(root, path); Ctl<EventTrigger>(root, path); break;
+                case "R": Ctl<RectTransform>(root, path); break;
+                case "L": Ctl<LLink>(root, path); break;
+                default: Pfad(root, path); break;
+            }
+        }
+    }
+
+    static void MenueHausBearbeiten()
+    {
+        GameObject m = Menue("MenueHausBearbeiten");
+        Teile(m, "VerschiebbarerBereichHaus/", "ButtonFertig:B", "ButtonFertig/Text:T", "ButtonAllesLoeschen:B", "ButtonHelp:B",
+            "GruppeGraviation/ToggleGravEin:G", "GruppeAussenanstrich:-",
+            "GruppeVerschieben/ButtonVerschiebenNord:B", "GruppeVerschieben/ButtonVerschiebenSued:B",
+            "GruppeVerschieben/ButtonVerschiebenOst:B", "GruppeVerschieben/ButtonVerschiebenWest:B",
+            "GruppeDrehen/VBGruppeDrehen/ButtonWinkel+:B", "GruppeDrehen/VBGruppeDrehen/ButtonWinkel-:B",
+            "GruppeDrehen/VBGruppeDrehen/RasterPanel/WertWinkel:T",
+            "GruppeFenster/FensterAufZu/ToggleFensterAuf:G", "GruppeTueren/TuerenAufZu/ToggleTuerenAuf:G",
+            "GruppeKopieren/ButtonAbbrechen:B", "GruppeKopieren/ButtonFertig:B", "GruppeKopieren/ButtonKopieren:B",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/AbstandPanel/WertAbstand:T",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand+:B",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand-:B",
+            "UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B", "UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B",
+            "UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T");
+        foreach (string r in new[] { "Nord", "NordOst", "NordWest", "Ost", "Sued", "SuedOst", "SuedWest", "West" })
+            Teile(m, "VerschiebbarerBereichHaus/GruppeKopieren/GruppeKopierrichtung/", "Toggle" + r + ":G");
+        foreach (string t in new[] { "AussenAnstrich", "Verschieben", "Drehen", "Kopieren", "Tueren", "Fenster" })
+            Teile(m, "VerschiebbarerBereichHaus/ToggleGruppeAuswahl/", "Toggle" + t + ":G");
+    }
+
+    static void MenuesWand()
+    {
+        GameObject auswahl = Menue("UntermenueAuswahl");
+        Teile(auswahl, "VerschiebbarerBereich/", "ButtonNeu:B", "ButtonSelect:B", "ButtonList:B", "ButtonLeer:B", "ButtonRaster+:B", "ButtonRaster-:B", "RasterPanel/Wert:T");
+        Teile(Menue("MenueBauen"), "Verschiebebereich/", "ButtonAendern:B", "ButtonAendern/Text:T");
+
+        GameObject m = Menue("MenueWand");
+        Teile(m, "VerschiebbarerBereichWand/", "ButtonAllesLoeschen:B", "ButtonFertig:B",
+            "GruppeBreite/ButtonBreite+:B", "GruppeBreite/ButtonBreite-:B", "GruppeBreite/InputField:I", "GruppeBreite/InputField/Text:T",
+            "GruppeHoehe/InputField:I", "GruppeHoehe/InputField/Text:T", "GruppeHoehe/InputFieldEtage:I", "GruppeHoehe/TextHoeheEtage:-",
+            "GruppeDrehen/SliderRotate:S", "GruppeDrehen/SliderRotate/Panel/Wert:T",
+            "GruppeHinten/ButtonHintenKameraDrehen:B", "GruppeHinten/ButtonHintenVerschieben:B",
+            "GruppeLinks/ButtonLinksAndocken:B", "GruppeLinks/ButtonLinksKameraDrehen:B", "GruppeLinks/ButtonLinksVerschieben:B",
+            "GruppeOben/ButtonOben+:B", "GruppeOben/ButtonOben-:B", "GruppeOben/ButtonObenAndocken:B", "GruppeOben/ButtonObenKameraDrehen:B",
+            "GruppeRechts/ButtonRechtsAndocken:B", "GruppeRechts/ButtonRechtsKameraDrehen:B", "GruppeRechts/ButtonRechtsVerschieben:B",
+            "GruppeUnten/ButtonUntenKameraDrehen:B", "GruppeVorne/ButtonVorneKameraDrehen:B", "GruppeVorne/ButtonVorneVerschieben:B",
+            "TextAktWandart:T", "WertAktWand:T", "WertRaster:T", "ToggleRaster:G", "ToggleSenkrecht:G", "ToggleUmrastern:G");
+        Ctl<Image>(m, "VerschiebbarerBereichWand/GruppeHoehe/InputField");
+
+        foreach (string name in new[] { "UntermenueWandBearbeiten", "UntermenueWandObjektBearbeiten" })
+            Teile(Menue(name), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/VerschiebbarerBereich/ButtonFenster:B",
+                "Bedienungselemente/VerschiebbarerBereich/ButtonTueren:B", "Bedienungselemente/VerschiebbarerBereich/ButtonLoeschen:B",
+                "Bedienungselemente/VerschiebbarerBereich/ButtonMalen:B");
+        Teile(Menue("MenueFensterUebersicht"), "VerschiebbarerBereich/", "RahmenVerschiebebereich/VerschiebbarerBereichFenster/ButtonFenster1:B");
+        Teile(Menue("MenueTuerenUebersicht"), "VerschiebbarerBereich/", "RahmenVerschiebebereich/VerschiebbarerBereichTueren/ButtonTuer1:B");
+        Teile(Menue("UntermenueAuswahlObjektBearbeiten"), "VerschiebbarerBereich/", "ButtonPSelektObj:B");
+
+        // Roof: shape and place; edit. Buttons and toggles are found by name.
+        foreach (string name in new[] { "MenueDach", "MenueDachBearbeiten" })
+        {
+            GameObject dach = Menue(name);
+            foreach (string k in new[] { "AllesLoeschen", "AndockenHinten", "AndockenLinks", "AndockenRechts", "AndockenVorne", "BreiteOben+",
+                "BreiteOben-", "BreiteUnten+", "BreiteUnten-", "Fertig", "Hoehe+", "Hoehe-", "Laenge+", "Laenge-", "MenueSchliessen",
+                "SenkrechtLinks", "SenkrechtRechts", "VerschiebenHinten", "VerschiebenLinks", "VerschiebenRechts", "VerschiebenVorne" })
+                Teile(dach, "VerschiebbarerBereich/", "Button" + k + ":B", "Button" + k + "/Text:T");
+            Teile(dach, "VerschiebbarerBereich/", "ToggleLaengs:G", "ToggleQuer:G", "ToggleSpitz:G");
+            foreach (string a in new[] { "BreiteOben", "BreiteUnten", "Hoehe", "Laenge" })
+                Teile(dach, "VerschiebbarerBereich/GruppeAnzeigen/", a + "/InputField/Placeholder:T");
+        }
+
+        // A plate's object menu (issue 4's plate code hangs its buttons here): new roof, stair, wall ...
+        GameObject platte = Menue("UntermenueBauplatteObjektBearbeiten");
+        Teile(platte, "VerschiebbarerBereich/GruppeOben/", "Objekttext:T");
+        foreach (string k in new[] { "Menue", "Neu", "BauplatteEinpassen", "Malen", "BauplatteAndocken", "BauplatteAndockenV" })
+            Teile(platte, "VerschiebbarerBereich/GruppeOben/Bedienungselemente/VerschiebbarerBereich/", "Button" + k + ":B");
+        foreach (string k in new[] { "TreppeNeu", "LampeNeu", "WandNeu", "DachNeu", "Blume1Neu", "Strauch1Neu", "Baum1Neu", "KugelgeneratorNeu", "HausNeu", "SchienensystemNeu" })
+            Teile(platte, "VerschiebbarerBereich/GruppeNeu/Bedienungselemente/VerschiebbarerBereich/", "Button" + k + ":B");
+
+        // The storey's menu: copy on top, finish, undo.
+        Teile(Menue("UntermenueEtageObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T",
+            "Bedienungselemente/VerschiebbarerBereich/ButtonAbschliessen:B", "Bedienungselemente/VerschiebbarerBereich/ButtonCopy:B",
+            "Bedienungselemente/VerschiebbarerBereich/ButtonLoeschen:B", "Bedienungselemente/VerschiebbarerBereich/ButtonMalen:B",
+            "Bedienungselemente/VerschiebbarerBereich/ButtonRuecksetzen:B", "Bedienungselemente/VerschiebbarerBereich/TextLaeuft:-");
+
+        // Window and door: size and place (buttons found by name), then their edit menus.
+        foreach (string art in new[] { "Fenster", "Tuer" })
+        {
+            Teile(Menue("Menue" + art), "VerschiebbarerBereich/", "ButtonFertig:B", "ButtonAllesLoeschen:B", "GruppeVerschieben/ButtonLinks:B",
+                "GruppeVerschieben/ButtonRechts:B", "GruppeVerschieben/ButtonHoch:B", "GruppeVerschieben/ButtonRunter:B",
+                "GruppeBreite/ButtonBreite+:B", "GruppeBreite/ButtonBreite-:B", "GruppeHoehe/ButtonHoehe+:B", "GruppeHoehe/ButtonHoehe-:B",
+                "GruppeAnzeigen/Breite/InputField/Placeholder:T", "GruppeAnzeigen/Hoehe/InputField/Placeholder:T");
+            Teile(Menue("Untermenue" + art + "ObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/ButtonMalen:B",
+                "GruppeMalenAbschliessen/ButtonMalenAbschliessen:B", "Bedienungselemente/Toggles" + art + "AufZu/Toggle" + art + "Auf:G");
+        }
+    }
+
+    // The object menu: fixed buttons, and per object kind a switched-off group of button templates
+    // that ObjektBedienung clones into the horizontal or vertical row.
+    static void ObjektMenue()
+    {
+        GameObject m = Menue("ObjektMenue");
+        Teile(m, "VerschiebbarerBereich/", "ButtonMouseRel:B", "ButtonHorizontal:B", "ButtonVertikal:B", "ButtonDetails:B",
+            "ButtonZeiger:B", "ButtonReset:B", "GruppeHorizontal:-", "GruppeVertikal:-", "ToggleKamera:G",
+            "Aufblendgruppe/Rahmen2/AnzeigeAuswahl/Panel/TextAuswahlObjekt:T", "Aufblendgruppe/Rahmen2/Sperrtext:-");
+        Ctl<Image>(m, "VerschiebbarerBereich/ToggleKamera/Background");
+        foreach (string unter in new[] { "Bauplatte", "Wand" })
+        {
+            GameObject u = Pfad(m, "VerschiebbarerBereich/Untermenue" + unter);
+            Teile(u, "VBUntermenue" + unter + "/", ":B", "RasterPanel/Wert:T", "ButtonDelete:B", "ButtonModify:B",
+                "ButtonRaster+:B", "ButtonRaster-:B", "ButtonRotate:B", "ButtonTranslate:B", "Objekttext:T");
+            u.SetActive(false);
+        }
+        string[] knoepfe = { "Bauplatte", "BombeAendern", "Container", "Dach", "Dachteil", "Etage", "Eventsteuerung", "Fenster",
+            "Gelaender", "Gruppe", "Haus", "Kugelgenerator", "Kugelgeneratoren", "Lampe", "Lok", "Lokteil", "Pflanze", "Schiene",
+            "Schienensystem", "Signal", "Treppe", "Treppenstufe", "Tuer", "Wagen", "Wagenteil", "Wand", "Wuerfel", "Zug" };
+        foreach (string gruppe in new[] { "Bauplatte", "Bombe", "Dachteil", "Kugelgenerator", "Lokteil", "Pflanze", "Schiene", "Wagenteil", "Wuerfel" })
+        {
+            GameObject g = Pfad(m, "VerschiebbarerBereich/Gruppe" + gruppe);
+            foreach (string k in knoepfe) Teile(g, "", "Button" + k + ":B");
+            g.SetActive(false);
+        }
+    }
+
+    static void MenueHaus()
+    {
+        GameObject m = Menue("MenueHaus");
+        Teile(m, "VerschiebbarerBereichHaus/", "ButtonFertig:B", "ButtonAllesLoeschen:B",
+            "GruppeVerschieben/ButtonVerschiebenHinten:B", "GruppeVerschieben/ButtonVerschiebenLinks:B",
+            "GruppeVerschieben/ButtonVerschiebenRechts:B", "GruppeVerschieben/ButtonVerschiebenVorne:B");
+        foreach (string g in new[] { "Hoehe", "Breite", "Laenge", "Etagen" })
+            Teile(m, "VerschiebbarerBereichHaus/Gruppe" + g + "/", "Button" + g + "+:B", "Button" + g + "-:B", "InputField:I");
+    }
+
+    // The menu canvas of that name below InaktivierbareObjekte (made if missing).
+    static GameObject Menue(string name)
+    {
+        GameObject m = Pfad(inaktiv, name);
+        if (m.GetComponent<Canvas>() == null) { m.AddComponent<RectTransform>(); m.AddComponent<Canvas>(); }
+        return m;
+    }
+
+    // The object at path below root, made (active) where missing; "" is root itself. Below a menu
+    // every new object gets a RectTransform.
+    static GameObject Pfad(GameObject root, string path)
+    {
+        Transform t = root.transform;
+        if (path.Length > 0)
+            foreach (string teil in path.Split('/'))
+            {
+                Transform c = t.Find(teil);
+                if (c == null)
+                {
+                    c = Child(t.gameObject, teil).transform;
+                    if (t is RectTransform) c = c.gameObject.AddComponent<RectTransform>();
+                }
+                t = c;
+            }
+        return t.gameObject;
+    }
+
+    // The component T of the object at path (both made where missing).
+    static T Ctl<T>(GameObject root, string path) where T : Component
+    {
+        GameObject g = Pfad(root, path);
+        T c = g.GetComponent<T>();
+        return c != null ? c : g.AddComponent<T>();
+    }
+}
