@@ -204,4 +204,27 @@ public class SandboxRasterTests
         host.Run(K(Legen + "ButtonFertig"), "frames 2");
         Assert.False(host.Find("InaktivierbareObjekte/MenueSchienenLegen").activeSelf);
     }
+
+    // Job 8: a wall from the build menu is stacked of stones on the half-stone grid, seated on the ground; a
+    // stone picked by look opens its menu, which deletes it.
+    [Fact]
+    public void WallStonesSitOnTheGridAndAStoneIsDeletedFromItsMenu()
+    {
+        Host host = SandboxBauTests.Bauen();
+        host.Run("click " + Bauen + "ButtonMauerBauen", "frames 2", "click " + Auswahl + "ButtonNeu", "frames 5",
+            "click InaktivierbareObjekte/MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 120");
+        RasterObjekte.Wuerfel2[] steine = host.Find("InstObjekte/Wand2").GetComponentsInChildren<RasterObjekte.Wuerfel2>();
+        float unten = float.MaxValue;
+        foreach (RasterObjekte.Wuerfel2 stein in steine)
+        {
+            Assert.Equal(Mathf.Round(stein.transform.position.x / 10f) * 10f, stein.transform.position.x, 2); // rows in half-stone bond
+            unten = Mathf.Min(unten, stein.transform.position.y);
+        }
+        Assert.Equal(10f, unten, 3);
+
+        SandboxBauTests.Anwaehlen(host, 5);
+        host.Run("click " + Objekt + "GruppeVertikal/ButtonWuerfel", "frames 2",
+            "click InaktivierbareObjekte/UntermenueWuerfelObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonDelete", "frames 2");
+        Assert.Equal(steine.Length - 1, host.Find("InstObjekte/Wand2").GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length);
+    }
 }
