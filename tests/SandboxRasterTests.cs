@@ -227,4 +227,27 @@ public class SandboxRasterTests
             "click InaktivierbareObjekte/UntermenueWuerfelObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonDelete", "frames 2");
         Assert.Equal(steine.Length - 1, host.Find("InstObjekte/Wand2").GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length);
     }
+
+    // Job 7: a piece of a paused network, picked by look (mouse released, tilted down), opens its
+    // track menu, which puts a signal on it; after a reset the log's steps bring the signal back.
+    [Fact]
+    public void TrackPieceMenuSetsASignalThatIsReplayed()
+    {
+        Host host = ImBaumodus();
+        NeuePlatte(host);
+        host.Run("frames 100", "click " + Platte + "GruppeRunter/ButtonRunterKameraDrehen", "click " + Platte + "ButtonFertig", "frames 2",
+            "mouse 0 0 0", "click " + Bauen + "ButtonSchienenLegen", "frames 1", "gui Gerade Schiene legen", "frames 2",
+            K(Legen + "ButtonSchieneLegen"), K(Richtung + "geradeaus"), K(Legen + "ButtonUnterbrechen"),
+            "click " + Objekt + "ButtonMouseRel", "frames 300", "axis Mouse Y -9", "frames 2", "axis Mouse Y 0", "mouse 0 0 1", "mouse 0 0 0",
+            "click " + Objekt + "GruppeVertikal/ButtonSchiene");
+        Assert.Equal("Schiene1Ori:", host.Get<UnityEngine.UI.Text>("InaktivierbareObjekte/MenueSchiene/VerschiebbarerBereich/TextNameSchiene").text);
+        host.Run(K("InaktivierbareObjekte/MenueSchiene/VerschiebbarerBereich/GruppeSchiene/ButtonSignalVorwaerts"),
+            K("InaktivierbareObjekte/MenueSchiene/VerschiebbarerBereich/ButtonSchliessen"));
+        Assert.Single(Object.FindObjectsOfType<Signal>());
+
+        host.Run("click " + Bauen + "ButtonBatch", "click " + Batch + "ButtonReset", "frames 10");
+        Assert.Empty(Object.FindObjectsOfType<Signal>());
+        for (int i = 0; i < 6; i++) host.Run(K(Batch + "ButtonStepForward"));
+        Assert.Single(Object.FindObjectsOfType<Signal>());
+    }
 }

@@ -16,7 +16,7 @@ public static partial class SzeneMinimiert
         RMenue("MenueBauen", "Verschiebebereich/Button{Aendern,Malen}:B");
         // The object menu's buttons for a plate and its parts, cloned into the menu when one is picked.
         RMenue("ObjektMenue", "VerschiebbarerBereich/GruppeBauplatte/Button{Bauplatte,Container,Etage,Haus,Gruppe,Lampe,Treppe,Treppenstufe,Gelaender,Eventsteuerung}:B",
-            "VerschiebbarerBereich/GruppeWuerfel/Button{Fenster,Tuer,Wuerfel,Wand,Etage}:B",
+            "VerschiebbarerBereich/GruppeWuerfel/Button{Fenster,Tuer,Wuerfel,Wand,Etage}:B", "VerschiebbarerBereich/GruppeSchiene/Button{Schiene,Schienensystem,Gruppe}:B",
             "VerschiebbarerBereich/UntermenueBauplatte/VBUntermenueBauplatte/ButtonRaster{+,-}:B", "VerschiebbarerBereich/UntermenueBauplatte/VBUntermenueBauplatte/RasterPanel/Wert:X");
 
         // The plate template DalvoZo clones: a 20 x 1 x 20 box.
@@ -37,6 +37,10 @@ public static partial class SzeneMinimiert
             "VerschiebbarerBereich/GruppeOben/Bedienungselemente/VerschiebbarerBereich/Button{Menue,Neu,BauplatteEinpassen,Malen,BauplatteAndocken,BauplatteAndockenV}:B",
             "VerschiebbarerBereich/GruppeNeu/Bedienungselemente/VerschiebbarerBereich/Button{TreppeNeu,LampeNeu,WandNeu,DachNeu,Blume1Neu,Strauch1Neu,Baum1Neu,KugelgeneratorNeu,HausNeu,SchienensystemNeu}:B");
         RMenue("UntermenueHaeuseruebersicht", "VerschiebbarerBereich/HaeuserUebersicht/VerschiebbarerBereichHaeuser/Button{Haus1,HausRumpf,Burg,Kapelle,HausAbbruch}:B");
+        // A track piece's menu: signals, the switch's setting, the route, close.
+        RMenue("MenueSchiene", "VerschiebbarerBereich/TextNameSchiene:X", "VerschiebbarerBereich/GruppeSchiene/Button{SignalVorwaerts,SignalRueckwaerts}:B",
+            "VerschiebbarerBereich/GruppeSchiene/Panel{Vorwaerts,Rueckwaerts}", "VerschiebbarerBereich/GruppeWeiche/Button{WeicheGerade,WeicheQuer,WeicheAus}:B",
+            "VerschiebbarerBereich/Button{Schliessen,FahrwegLoeschen}:B");
         // A wall stone's edit menu (paint, delete) and the paint submenu it opens.
         RMenue("UntermenueWuerfelObjektBearbeiten", "VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/Button{Malen,Delete}:B");
         RMenue("UntermenueAuswahlObjektBearbeiten", "VerschiebbarerBereich/ButtonPSelektObj:B");
