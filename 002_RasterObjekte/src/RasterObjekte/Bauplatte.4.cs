@@ -243,10 +243,7 @@ namespace RasterObjekte
                     if (! bLinkSueden)
                     {
                         if (!isInHaus) { myButtonVorneVerschieben.interactable = true; }
-                        // Unlike the other three places that switch a move button on, this one
-                        // does not check isInHaus, so inside a house the back move button can
-                        // still be switched on here.
-                        myButtonHintenVerschieben.interactable = true;
+                        if (!isInHaus) { myButtonHintenVerschieben.interactable = true; }
                     }
                     myButtonVorneMinus.interactable = true;
                     myButtonVornePlus.interactable = true;

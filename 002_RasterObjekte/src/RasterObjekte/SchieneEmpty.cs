@@ -480,8 +480,7 @@ namespace RasterObjekte
             RectTransform vRect = verschiebbarerBereich.GetComponent<RectTransform>();
             myPos0 = vRect.rect.position;
             myPos0d = new Vector3(myPos0.x, myPos0.y, 0);
-            // The template image, not the new copy, is moved to the origin of the scrollable area.
-            mySchieneBild.GetComponent<RectTransform>().position = myPos0;
+            mySchieneBildInst.GetComponent<RectTransform>().position = myPos0;
 
             // The UI z rotation is negated because the diagram's z axis turns opposite to the
             // world y heading.
