@@ -11,11 +11,10 @@ public static partial class SzeneMinimiert
     static partial void RasterUndPlatten()
     {
         // DalvoZo's plate submenu of the build menu, and the build menu buttons the plate menus sit by.
-        RMenue("UntermenueAuswahl", "VerschiebbarerBereich/Button{Neu,Select,List,Leer,Raster+,Raster-}:B", "VerschiebbarerBereich/RasterPanel/Wert:X",
-            "VerschiebbarerBereich/ButtonList/Auswahlliste");
-        RMenue("MenueBauen", "Verschiebebereich/Button{Aendern,Malen}:B");
+        RMenue("UntermenueAuswahl", "VerschiebbarerBereich/Button{Neu,Select,List,Leer,Raster+,Raster-}:B", "VerschiebbarerBereich/RasterPanel/Wert:X");
+        RMenue("MenueBauen", "Verschiebebereich/ButtonAendern:B");
         // The object menu's buttons for a plate and its parts, cloned into the menu when one is picked.
-        RMenue("ObjektMenue", "VerschiebbarerBereich/GruppeBauplatte/Button{Bauplatte,Container,Etage,Haus,Gruppe,Lampe,Treppe,Treppenstufe,Gelaender,Eventsteuerung}:B",
+        RMenue("ObjektMenue", "VerschiebbarerBereich/GruppeBauplatte/Button{Bauplatte,Container,Etage,Haus,Gruppe}:B",
             "VerschiebbarerBereich/GruppeWuerfel/Button{Fenster,Tuer,Wuerfel,Wand,Etage}:B", "VerschiebbarerBereich/GruppeSchiene/Button{Schiene,Schienensystem,Gruppe}:B",
             "VerschiebbarerBereich/UntermenueBauplatte/VBUntermenueBauplatte/ButtonRaster{+,-}:B", "VerschiebbarerBereich/UntermenueBauplatte/VBUntermenueBauplatte/RasterPanel/Wert:X");
 
@@ -52,7 +51,6 @@ public static partial class SzeneMinimiert
         GameObject container = RVorlage("Hausteile/EmptyContainer");
         RTeil<Container>(container);
         RPfad(container, "SicherungUrsprung").SetActive(false);
-        RVorlage("Hausteile/EmptyDecke");
 
         // The track network (tagged "Schiene": DalvoZo's resume list looks for that tag) and its
         // pieces: 10 long, 3 wide boxes from the piece's start; signals link to a piece (LLink).
