@@ -143,9 +143,10 @@ public class SandboxRasterTests
 
     // Job 5: a plate's edit menu is opened again by look, the plate moved up and the change
     // committed; a second plate falls once its gravity is on and is deleted; after a reset the log
-    // rebuilds the first plate and replays its change, and nothing of the deleted one.
+    // rebuilds the first plate and replays its change, and nothing of the deleted one; a plate is
+    // painted red.
     [Fact]
-    public void PlateChangeIsReplayedGravityDropsAndDeleteRemoves()
+    public void PlateChangeIsReplayedGravityDropsDeleteRemovesAndPaintColours()
     {
         Host host = ImBaumodus();
         Transform platte = NeuePlatte(host);
@@ -169,6 +170,14 @@ public class SandboxRasterTests
         host.Run("click " + Batch + "ButtonStepForward", "frames 2", "click " + Batch + "ButtonStepForward", "frames 2", "click " + Batch + "ButtonStepForward", "frames 2");
         Assert.Equal(y, neu.position.y, 3);
         Assert.Single(host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>());
+
+        // Painting, from the edit menu opened through the object menu: red, then the plate.
+        host = ImBaumodus();
+        platte = PlatteImObjektmenue(host);
+        host.Run("click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonMalen", "frames 2",
+            "click InaktivierbareObjekte/MenueFarbauswahl/VerschiebbarerBereichMalen/ButtonRot",
+            "click InaktivierbareObjekte/UntermenueAuswahlObjektBearbeiten/VerschiebbarerBereich/ButtonPSelektObj");
+        Assert.Equal(matTyp.rot, platte.GetComponent<MatScript>().getMatAct());
     }
 
     // Job 6: above a large plate the build menu's rail window starts a straight network; pieces

@@ -43,6 +43,7 @@ public static partial class SzeneMinimiert
         // A wall stone's edit menu (paint, delete) and the paint submenu it opens.
         RMenue("UntermenueWuerfelObjektBearbeiten", "VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/Button{Malen,Delete}:B");
         RMenue("UntermenueAuswahlObjektBearbeiten", "VerschiebbarerBereich/ButtonPSelektObj:B");
+        RMenue("MenueFarbauswahl", "VerschiebbarerBereichMalen/Button{Bunt,Weiss,Schwarz,Rot,Blau,Gruen,Gelb,Holz,Rosa,Stein,Gras}:B");
         // The placement menu of a reloaded house file (LadenSpeichern), found if made already.
         RMenue("MenueNachladen", "VerschiebbarerBereich/Gruppe{Hoch,Runter,Links,Rechts,Vorne,Hinten}/Button{Hoch,Runter,Links,Rechts,Vorne,Hinten}{Verschieben,KameraDrehen}:B",
             "VerschiebbarerBereich/Button{AllesLoeschen,Fertig,Mehr}:B", "VerschiebbarerBereich/GruppeDrehen/SliderRotate:S", "VerschiebbarerBereich/GruppeDrehen/SliderRotate/InputField:I", "VerschiebbarerBereich/WertTyp:X",
