@@ -59,6 +59,11 @@ public class Haftkamera : MonoBehaviour
         mySpotLight = transform.GetChild(0).gameObject;
   }
 
+    // Start runs only on the first activation; each later one locks the standstill camera here.
+    void OnEnable() {
+        if (myStillstandskamera != null) myStillstandskamera.SperreBedienung();
+    }
+
     // Note: FixedUpdate is called on all compatible systems, regardless of frame speed
     void FixedUpdate() {
         myObjectToFollow = myStillstandskamera.getLookObj();
@@ -92,6 +97,10 @@ public class Haftkamera : MonoBehaviour
                 else { iUntersetzungAct = 0; fAbstandAct--; }
             }
         } 
+    }
+
+    // Key presses are read once per frame (in FixedUpdate a press could be missed or counted twice).
+    void Update() {
         // Bedienung
         if (Input.GetKeyDown(KeyCode.LeftArrow)) {
             // Shift turns the arrow keys from pushing the object to orbiting the camera.
@@ -106,8 +115,7 @@ public class Haftkamera : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.DownArrow)) OnButtonZurueckPressed();
         if (Input.GetKeyDown(KeyCode.Space)) OnButtonZielFixierenPressed();
         if (Input.GetKeyDown(KeyCode.Escape)) OnButtonFertigPressed();
-        // The spotlight is on only while the brightness is below 0.2. It is evaluated every fixed
-        // step.
+        // The spotlight is on only while the brightness is below 0.2. It is evaluated every frame.
         if (myStillstandskamera.fHelligkeit < 0.2f) mySpotLight.SetActive(true);
         else mySpotLight.SetActive(false);
     }

@@ -15,6 +15,9 @@ public static partial class SzeneMinimiert
     static partial void RasterUndPlatten(); // issue 4: grid, plates, tracks, wall stones
     static partial void ZuegeUndFlug();     // issue 5: trains, track diagram, flight, marble run
     static partial void HaeuserUndBau();    // issue 6: houses, walls, roofs, groups, bombs
+    static partial void HaftkameraUndFruehe(); // issue 3: follow camera, two-way links, the early camera scripts
+    static partial void BombenUndPflanzen(); // issue 6: plants, bombs, Beleuchtung1/Tuerme1, instruments
+    static partial void DirektUndSzenarien(); // issue 5: Direktsteuerung panel, railway/flight/marble scenarios
 
     [Scene("SzeneMinimiert")]
     static void Build()
@@ -28,7 +31,9 @@ public static partial class SzeneMinimiert
 
         // The ground: a flat collider at y = 0, 4000 x 4000 round the terrain, so the ground is below
         // the circle the plane flies after take-off (where the build camera starts).
+        UnityStub.Layers.Set(8, "Floor");
         terrain = Root("Terrain");
+        terrain.layer = 8;
         terrain.AddComponent<Terrain>();
         BoxCollider boden = terrain.AddComponent<BoxCollider>();
         boden.center = new Vector3(500f, -0.5f, 500f);
@@ -102,8 +107,11 @@ public static partial class SzeneMinimiert
         RasterUndPlatten();
         ZuegeUndFlug();
         HaeuserUndBau();
+        DirektUndSzenarien();
+        BombenUndPflanzen();
+        HaftkameraUndFruehe();
 
-        foreach (GameObject g in new[] { eventSystem, versionen, terrain, vorlagen, instObjekte, oberflieger, stillstand, inaktiv, szenarios })
+        foreach (GameObject g in new[] { eventSystem, versionen, terrain, vorlagen, instObjekte, oberflieger, stillstand, inaktiv, szenarios, Prototyp() })
             g.SetActive(true);
     }
 
@@ -128,7 +136,12 @@ public static partial class SzeneMinimiert
             "Verschiebebereich/ButtonSchienenLegen:Button", "Verschiebebereich/ButtonSzenarios:Button",
             "Verschiebebereich/ButtonKopieren:Button", "Verschiebebereich/ButtonSpeichern:Button",
             "Verschiebebereich/ButtonLaden:Button", "Verschiebebereich/ButtonTest:Button",
-            "Verschiebebereich/ButtonZurueck:Button");
+            "Verschiebebereich/ButtonZurueck:Button", "Verschiebebereich/ButtonAusblenden:Button",
+            "Verschiebebereich/ButtonHilfe:Button", "Verschiebebereich/ButtonFahren:Button", "Verschiebebereich/ButtonBeenden:Button");
+        Klick(bauen, "Verschiebebereich/ButtonAusblenden", dalvozo.OnButtonAusblendenPressed);
+        Klick(bauen, "Verschiebebereich/ButtonHilfe", dalvozo.OnButtonHelpPressed);
+        Klick(bauen, "Verschiebebereich/ButtonFahren", dalvozo.OnButtonFahrenPressed);
+        Klick(bauen, "Verschiebebereich/ButtonBeenden", dalvozo.OnEndPressed);
         Klick(bauen, "Verschiebebereich/ButtonSpeichern", dalvozo.OnButtonSpeichernPressed);
         Klick(bauen, "Verschiebebereich/ButtonLaden", dalvozo.OnButtonLadenPressed);
         Klick(bauen, "Verschiebebereich/ButtonTest", dalvozo.OnButtonTestPressed);
@@ -154,6 +167,29 @@ public static partial class SzeneMinimiert
             "VerschiebbarerBereich/GruppeBauplatte", "VerschiebbarerBereich/GruppeWuerfel", "VerschiebbarerBereich/GruppeDachteil",
             "VerschiebbarerBereich/GruppePflanze", "VerschiebbarerBereich/GruppeLokteil", "VerschiebbarerBereich/GruppeWagenteil",
             "VerschiebbarerBereich/GruppeSchiene", "VerschiebbarerBereich/GruppeKugelgenerator", "VerschiebbarerBereich/GruppeBombe");
+        // The object menu's grid submenus for plates and walls (hidden until a plate or wall is edited).
+        foreach (string art in new[] { "Bauplatte", "Wand" })
+        {
+            string u = "VerschiebbarerBereich/Untermenue" + art + "/VBUntermenue" + art + "/";
+            Menue("ObjektMenue", u + "ButtonRaster+:Button", u + "ButtonRaster-:Button", u + "RasterPanel/Wert:Text");
+        }
+        // The object menu's button templates, one group per kind of object; ObjektBedienung clones
+        // the ones that fit the picked object into the horizontal or vertical row.
+        GameObject objektMenue = inaktiv.transform.Find("ObjektMenue").gameObject;
+        foreach (string art in new[] { "Bauplatte", "Wand" })
+            objektMenue.transform.Find("VerschiebbarerBereich/Untermenue" + art).gameObject.SetActive(false);
+        foreach (string gruppe in new[] {
+            "GruppeBauplatte:Treppenstufe,Treppe,Gelaender,Lampe,Eventsteuerung,Bauplatte,Etage,Haus,Gruppe,Container",
+            "GruppeWuerfel:Fenster,Tuer,Wuerfel,Wand,Etage,Haus,Gruppe", "GruppeDachteil:Dachteil,Dach,Etage,Haus,Gruppe",
+            "GruppePflanze:Pflanze,Gruppe", "GruppeLokteil:Lokteil,Lok,Zug,Schienensystem,Gruppe",
+            "GruppeWagenteil:Wagenteil,Wagen,Zug,Schienensystem,Gruppe", "GruppeSchiene:Schiene,Signal,Schienensystem,Gruppe",
+            "GruppeKugelgenerator:Kugelgenerator,Kugelgeneratoren,Eventsteuerung,Gruppe", "GruppeBombe:BombeAendern,Eventsteuerung" })
+        {
+            string[] gk = gruppe.Split(':');
+            foreach (string knopf in gk[1].Split(','))
+                Ui(objektMenue, "VerschiebbarerBereich/" + gk[0] + "/Button" + knopf + ":Button");
+            objektMenue.transform.Find("VerschiebbarerBereich/" + gk[0]).gameObject.SetActive(false);
+        }
 
         // The batch menu (Batch.BatchmenueEinhaengen).
         Menue("MenueBatch", e + "ButtonAnzeigen:Button", e + "ButtonAnzeigen/Anzeigefenster:off", e + "ButtonAnzeigen/Anzeigefenster/Text:Text",
@@ -173,7 +209,7 @@ public static partial class SzeneMinimiert
             e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField:InputField",
             e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField/Placeholder:Text",
             e + "GruppeGravitation/GrEin:Toggle", e + "GruppeGravitation/GrAus:Toggle")
-            .transform.Find(e + "GruppeGravitation/GrEin").GetComponent<Toggle>().isOn = true; // gravity is on at the start
+            .transform.Find(e + "GruppeGravitation/GrAus").GetComponent<Toggle>().isOn = true; // gravity starts off
 
         Menue("MessageBoxUI", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScript>();
         Menue("MessageBoxUIScroll", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScriptScroll>();
@@ -181,13 +217,13 @@ public static partial class SzeneMinimiert
         Menue("BlipBlop", e + "Infotext:Text").AddComponent<Animator>();
     }
 
-    // A canvas named name under InaktivierbareObjekte with children along the given paths
-    // ("A/B/C:Button+Text" adds the components to C).
+    // The canvas named name under InaktivierbareObjekte (made if missing) with children along the
+    // given paths ("A/B/C:Button+Text" adds the components to C).
     static GameObject Menue(string name, params string[] teile)
     {
-        GameObject menue = Child(inaktiv, name);
-        menue.AddComponent<RectTransform>();
-        menue.AddComponent<Canvas>();
+        Transform da = inaktiv.transform.Find(name);
+        GameObject menue = da != null ? da.gameObject : Child(inaktiv, name);
+        if (da == null) { menue.AddComponent<RectTransform>(); menue.AddComponent<Canvas>(); }
         foreach (string teil in teile) Ui(menue, teil);
         return menue;
     }
