@@ -136,6 +136,15 @@ public class SandboxRasterTests
     // A click on a track menu, then the frame in which the network acts on it.
     static string K(string pfad) { return "click " + pfad + "\nframes 1"; }
 
+    // A new plate seen from above, done; the build menu's rail window starts a straight network there.
+    static Transform NetzAufPlatte(Host host)
+    {
+        Transform platte = NeuePlatte(host);
+        host.Run("frames 100", "click " + Platte + "GruppeRunter/ButtonRunterKameraDrehen", "click " + Platte + "ButtonFertig", "frames 2",
+            "mouse 0 0 0", "click " + Bauen + "ButtonSchienenLegen", "frames 1", "gui Gerade Schiene legen", "frames 2", K(Legen + "ButtonSchieneLegen"));
+        return platte;
+    }
+
     static RasterObjekte.Schiene[] Stuecke(Host host)
     {
         return host.Find("InstObjekte/SchienenNetz1").GetComponentsInChildren<RasterObjekte.Schiene>();
@@ -180,19 +189,15 @@ public class SandboxRasterTests
         Assert.Equal(matTyp.rot, platte.GetComponent<MatScript>().getMatAct());
     }
 
-    // Job 6: above a large plate the build menu's rail window starts a straight network; pieces
-    // follow straight, in a curve, up and down; the last is taken back; a switch, a straight and a
-    // signal follow; laying pauses and resumes from the rail window; buffer stops close every open
-    // end and the network is finished.
+    // Job 6: above a plate the build menu's rail window starts a straight network; pieces follow
+    // straight, in a curve, up and down; the last is taken back; a switch, a straight and a signal
+    // follow; laying jumps to the next open end; it pauses and resumes from the rail window; buffer
+    // stops close every open end and the network is finished. A second network is deleted.
     [Fact]
     public void TrackNetworkIsLaidSwitchedSignalledClosedAndFinished()
     {
         Host host = ImBaumodus();
-        Transform platte = NeuePlatte(host);
-        host.Run("frames 100", "click " + Platte + "GruppeAnzeige/MultiplikationsFaktor/ButtonMult", "click " + Platte + "GruppeVorne/ButtonVorne+",
-            "click " + Platte + "GruppeLinks/ButtonLinks+", "click " + Platte + "GruppeRunter/ButtonRunterKameraDrehen", "click " + Platte + "ButtonFertig",
-            "frames 2", "mouse 0 0 0", "click " + Bauen + "ButtonSchienenLegen", "frames 1", "gui Gerade Schiene legen", "frames 2",
-            K(Legen + "ButtonSchieneLegen"));
+        Transform platte = NetzAufPlatte(host);
         Assert.Equal(platte.position.y + platte.localScale.y / 2 + 1f, Stuecke(host)[0].transform.position.y, 3);
 
         host.Run(K(Richtung + "geradeaus"), K(Richtung + "nachRechts"), K(Richtung + "hoch"), K(Richtung + "runter"));
@@ -205,13 +210,21 @@ public class SandboxRasterTests
         s = Stuecke(host);
         Assert.Equal(6, s.Length);
         Assert.Equal(RasterObjekte.schieneTyp.Weiche, s[4].typSchiene);
-        Assert.NotNull(host.Find("InstObjekte").GetComponentInChildren<Signal>());
+        Assert.Single(Object.FindObjectsOfType<Signal>());
+        host.Run(K(Mehr + "ButtonAuswaehlenOffen"), K(Legen + "ButtonSchieneLegen"), K(Richtung + "geradeaus"));
+        s = Stuecke(host);
+        Assert.True(Vector3.Distance(s[6].transform.position, s[5].transform.position) > 15f);
 
         host.Run(K(Legen + "ButtonUnterbrechen"), "click " + Bauen + "ButtonSchienenLegen", "frames 1", "gui Schienenbau fortsetzen", "frames 1",
             "gui SchienenNetz1", "frames 1", K(Legen + "ButtonMehr"), K(Mehr + "ButtonAbschliessen"));
         Assert.Equal(3, System.Array.FindAll(Stuecke(host), x => x.typSchiene == RasterObjekte.schieneTyp.Prellbock).Length);
         host.Run(K(Legen + "ButtonFertig"), "frames 2");
         Assert.False(host.Find("InaktivierbareObjekte/MenueSchienenLegen").activeSelf);
+
+        host = ImBaumodus();
+        NetzAufPlatte(host);
+        host.Run(K(Legen + "ButtonLoeschen"));
+        Assert.Null(host.Find("InstObjekte/SchienenNetz1"));
     }
 
     // Job 8: a wall from the build menu is stacked of stones on the half-stone grid, seated on the ground; a
@@ -243,10 +256,8 @@ public class SandboxRasterTests
     public void TrackPieceMenuSetsASignalThatIsReplayed()
     {
         Host host = ImBaumodus();
-        NeuePlatte(host);
-        host.Run("frames 100", "click " + Platte + "GruppeRunter/ButtonRunterKameraDrehen", "click " + Platte + "ButtonFertig", "frames 2",
-            "mouse 0 0 0", "click " + Bauen + "ButtonSchienenLegen", "frames 1", "gui Gerade Schiene legen", "frames 2",
-            K(Legen + "ButtonSchieneLegen"), K(Richtung + "geradeaus"), K(Legen + "ButtonUnterbrechen"),
+        NetzAufPlatte(host);
+        host.Run(K(Richtung + "geradeaus"), K(Legen + "ButtonUnterbrechen"),
             "click " + Objekt + "ButtonMouseRel", "frames 300", "axis Mouse Y -9", "frames 2", "axis Mouse Y 0", "mouse 0 0 1", "mouse 0 0 0",
             "click " + Objekt + "GruppeVertikal/ButtonSchiene");
         Assert.Equal("Schiene1Ori:", host.Get<UnityEngine.UI.Text>("InaktivierbareObjekte/MenueSchiene/VerschiebbarerBereich/TextNameSchiene").text);
