@@ -1,6 +1,6 @@
 // Events and keys (issue 3, job 7) and the two-way links (job 8): a lamp on a plate gets an event
-// ("off") and a key from the event control menu; event and lamp link each other; after a reset the
-// batch replay rebuilds lamp, event and key.
+// ("off") and a key from the event control menu; event and lamp link each other; the direct control
+// fires the key; after a reset the batch replay rebuilds lamp, event and key.
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +38,13 @@ public class SandboxEventTests
         Assert.NotNull(h.Find(Events + "Keys/Key1"));
         Assert.Equal(lampe.gameObject, ereignis.GetComponent<LLink>().getLinkObject(0));
         Assert.Equal(ereignis.gameObject, lampe.GetComponent<LLink>().getLinkObject(0));
+
+        // the direct control fires the key: its event switches the lamp off
+        const string Direkt = Events + "Direktsteuerung1/MenueDirektsteuerung/VerschiebbarerBereich/";
+        h.Run("click " + Steuerung + "ButtonDirektsteuerungAn", "frames 1", "set " + Direkt + "ToggleTypKeys true",
+            "click \"" + Direkt + "GruppeAuswahl/Scroll View/Viewport/Content/Keys/GruppeKey1/Key1Ausloesen\"", "frames 1");
+        Assert.Equal(Lampe.StModus.aus, lampe.myModus);
+        Assert.False(h.Get<Light>("InstObjekte/Bauplatte2/Lampe1/Lampe1/Sphere").enabled);
 
         // reset and replay: plate with lamp, event, key
         h.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");

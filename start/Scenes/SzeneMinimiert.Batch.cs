@@ -100,6 +100,28 @@ public static partial class SzeneMinimiert
             Ui(ereignis, v + "GruppeAuswahl/Dropdown" + liste + ":Dropdown+EventTrigger");
             Ui(ereignis, v + "GruppeAuswahl/Dropdown" + liste + "/Label:Text");
         }
+        // The direct control window (Direktsteuerung) the event menu opens: a toggle per kind, and
+        // templates of the rows it fills with event and key buttons.
+        Transform td = vorlagen.transform.Find("TemplateDirektsteuerung");
+        GameObject direkt = td != null ? td.gameObject : Vorlage(vorlagen, "TemplateDirektsteuerung");
+        string dv = "MenueDirektsteuerung/VerschiebbarerBereich/", dc = dv + "GruppeAuswahl/Scroll View/Viewport/Content/", dh = dc + "GruppeHorizontalTemplate/";
+        Ui(direkt, "MenueDirektsteuerung:Canvas");
+        foreach (string teil in new[] { dv + "ButtonMenueSchliessen:Button", dv + "TextBitteTypAuswaehlen:Text", dv + "GruppeAuswahl/Scroll View/Scrollbar Vertical:Scrollbar",
+            dc + "TextKeineLampenEv:Text+off", dc + "TextKeineKugelgeneratorEv:Text+off", dc + "TextKeineSignalEv:Text+off", dc + "TextKeineWeichenEv:Text+off",
+            dc + "TextKeineBombenEv:Text+off", dc + "TextKeineKeys:Text+off", dc + "GruppeHorizontalTemplate2/GruppeObjekt/ButtonObjekt/Text:Text",
+            dc + "GruppeHorizontalTemplateKey/GruppeKey/InputField:InputField", dc + "GruppeHorizontalTemplateKey/GruppeKey/InputField/Text:Text",
+            dc + "GruppeHorizontalTemplateKey/GruppeKey/ButtonKeyAusloesen:Button", dc + "GruppeHorizontalTemplateKey/GruppeKey/ButtonKeyAusloesen/Text:Text" })
+            Ui(direkt, teil);
+        foreach (string art in new[] { "Lampe", "Kugelgenerator", "Signal", "Weiche", "Bombe" })
+        {
+            Ui(direkt, dv + "ToggleTyp" + art + ":Toggle");
+            Ui(direkt, dh + "GruppeObjekt/GruppeObjektVertikal/TemplateBeschriftung" + art + ":Text");
+            Ui(direkt, dh + "Event" + art + "Template:Button");
+        }
+        Ui(direkt, dv + "ToggleTypKeys:Toggle");
+        foreach (string vorlage in new[] { "GruppeHorizontalTemplate", "GruppeHorizontalTemplate2", "GruppeHorizontalTemplateKey" })
+            direkt.transform.Find(dc + vorlage).gameObject.SetActive(false);
+        if (direkt.GetComponent<Direktsteuerung>() == null) direkt.AddComponent<Direktsteuerung>();
         GameObject ev = Vorlage(vorlagen, "EmptyEvent");
         ev.AddComponent<LLink>();
         ev.AddComponent<Event>();

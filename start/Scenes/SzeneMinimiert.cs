@@ -48,7 +48,7 @@ public static partial class SzeneMinimiert
         Child(instObjekte, "Temp");
         Child(instObjekte, "Allgemein").AddComponent<Allgemein>();
         GameObject objekteEvent = Child(instObjekte, "ObjekteEventsteuerung");
-        foreach (string ordner in new[] { "Events", "Keys", "Kugelgeneratoren", "Signale", "Bomben", "Weichen" })
+        foreach (string ordner in new[] { "Events", "Keys", "Kugelgeneratoren", "Signale", "Bomben", "Weichen", "Lampen" })
             Child(objekteEvent, ordner).AddComponent<LLink>();
         objekteEvent.AddComponent<Eventsteuerung>();
         // Templates: inactive children of Vorlagen, cloned by the code.
@@ -251,6 +251,7 @@ public static partial class SzeneMinimiert
                     case "InputField": g.AddComponent<InputField>(); break;
                     case "Dropdown": g.AddComponent<Dropdown>(); break;
                     case "Scrollbar": g.AddComponent<Scrollbar>(); break;
+                    case "Canvas": g.AddComponent<Canvas>(); break;
                     case "ScrollRect": g.AddComponent<ScrollRect>(); break;
                     case "off": g.SetActive(false); break;
                     default: throw new System.ArgumentException("unknown UI part " + k);
