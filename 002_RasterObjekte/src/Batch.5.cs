@@ -758,6 +758,9 @@ public partial class Batch : MonoBehaviour
                 GOSuchenAdd(myId.gameObject, myId.iDalt, myId.iD);
                 iDchanNeu = myId.iD;
                 bChan = false;
+                // A change step carries no IdObj of its own; it is taken from the changed (original) step.
+                XElement xOri = xdoc[iRP].Element("Batch").Element("Body").Descendants("Step").FirstOrDefault(e => e.Attribute("ID").Value == xOver.Attribute("IDchan").Value);
+                if (xOver.Attribute("IdObj") == null && xOri != null && xOri.Attribute("IdObj") != null) xOver.SetAttributeValue("IdObj", xOri.Attribute("IdObj").Value);
                 // A changed event is re-linked to the object IdObj according to its stored type.
                 // An unknown type shows a message and returns without clearing bStepRunning.
                 switch (myObj.mySelectArt)
