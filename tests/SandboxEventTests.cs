@@ -39,18 +39,23 @@ public class SandboxEventTests
         Assert.Equal(lampe.gameObject, ereignis.GetComponent<LLink>().getLinkObject(0));
         Assert.Equal(ereignis.gameObject, lampe.GetComponent<LLink>().getLinkObject(0));
 
-        // the direct control fires the key: its event switches the lamp off
+        // the event is changed: the lamp menu now records "sporadic"
+        h.Run("set " + Steuerung + "GruppeAuswahl/DropdownEvents 1", "click " + Steuerung + "ButtonAendern",
+            "set " + LampenMenue + "ToggleSporadisch true", "click " + LampenMenue + "ButtonMenueSchliessen", "frames 1");
+        Assert.Equal(Lampe.StModus.sporadisch, ereignis.myDatensatz.myEventdatensatz.myLampendatensatz.lModus);
+        Assert.Equal(Lampe.StModus.an, lampe.myModus);
+
+        // the direct control fires the key: its event switches the lamp to sporadic
         const string Direkt = Events + "Direktsteuerung1/MenueDirektsteuerung/VerschiebbarerBereich/";
         h.Run("click " + Steuerung + "ButtonDirektsteuerungAn", "frames 1", "set " + Direkt + "ToggleTypKeys true",
             "click \"" + Direkt + "GruppeAuswahl/Scroll View/Viewport/Content/Keys/GruppeKey1/Key1Ausloesen\"", "frames 1");
-        Assert.Equal(Lampe.StModus.aus, lampe.myModus);
-        Assert.False(h.Get<Light>("InstObjekte/Bauplatte2/Lampe1/Lampe1/Sphere").enabled);
+        Assert.Equal(Lampe.StModus.sporadisch, lampe.myModus);
 
-        // reset and replay: plate with lamp, event, key
+        // reset and replay: plate, lamp, event, key, event change
         h.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");
         Assert.Null(h.Find(Events + "Events/Event1"));
-        for (int i = 0; i < 4; i++) h.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
-        Assert.Equal(Lampe.StModus.aus, h.Get<Event>(Events + "Events/Event1").myDatensatz.myEventdatensatz.myLampendatensatz.lModus);
+        for (int i = 0; i < 5; i++) h.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
+        Assert.Equal(Lampe.StModus.sporadisch, h.Get<Event>(Events + "Events/Event1").myDatensatz.myEventdatensatz.myLampendatensatz.lModus);
         Assert.NotNull(h.Find("InstObjekte/Bauplatte2/Lampe1"));
         Assert.NotNull(h.Find(Events + "Keys/Key1"));
     }
