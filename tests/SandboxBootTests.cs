@@ -45,6 +45,7 @@ public class SandboxBootTests
     public void LoadWithoutSavedFileReportsItAndStartsAnEmptyLog()
     {
         Host h = Sandbox.Baumodus();
+        File.Delete(Path.Combine(h.DataDir, "Test.xml")); // the shipped layout
         string output = h.Run("click " + Sandbox.Bauen + "ButtonLaden", "frames 3");
         Assert.Contains("Kann Speicherdatei nicht finden", Sandbox.Text(h, "InaktivierbareObjekte/MessageBoxUI/VerschiebbarerBereich/Infotext"));
         output += h.Run("frames 20");
