@@ -62,8 +62,8 @@ public class SandboxRasterTests
         Assert.Equal(40f, neu.localScale.x, 3);
     }
 
-    // Job 3: a plate picked by look docks a second plate beside it; the plate menu moves, widens and
-    // turns that one and turns the camera onto it.
+    // Job 3: a plate picked by look gets a neighbour beside it; the plate menu moves, widens and
+    // turns that one and turns the camera onto it; a separate plate docks to another's side.
     [Fact]
     public void PlateGetsANeighbourThatMovesResizesAndTurns()
     {
@@ -86,6 +86,17 @@ public class SandboxRasterTests
         Transform kamera = host.Find("Stillstandskamera").transform;
         Assert.Equal(nachbar.position.x, kamera.position.x, 2);
         Assert.True(kamera.position.y > nachbar.position.y + 50f);
+
+        // Docking: a second plate made while the first is in view, moved off to the left, docks
+        // to the first's west side once the dock button comes free.
+        host = ImBaumodus();
+        platte = NeuePlatte(host);
+        host.Run("click " + Platte + "ButtonFertig", "click " + Bauen + "ButtonBauplatte", "frames 100");
+        Transform zweite = NeuePlatte(host);
+        host.Run("click " + Platte + "GruppeLinks/ButtonLinksVerschieben", "click " + Platte + "GruppeLinks/ButtonLinksVerschieben",
+            "click " + Platte + "GruppeLinks/ButtonLinksVerschieben", "frames 30", "click " + Platte + "GruppeRechts/ButtonRechtsAndocken");
+        Assert.Equal(platte.position.x - 20f, zweite.position.x, 3);
+        Assert.Equal(platte.position.z, zweite.position.z, 3);
     }
 
     // A new plate, done, picked with the right mouse button from in front and a little above, the
