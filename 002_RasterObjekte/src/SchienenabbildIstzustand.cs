@@ -10,12 +10,12 @@ public partial class Schienenabbild : MonoBehaviour
     {
         // Re-entrancy guard. A signal, route or selection action triggered here could raise
         // another click before this one has finished, and that click is dropped. The flag is
-        // cleared only at the very end, so an exception further down leaves all later clicks
-        // blocked.
+        // cleared in the finally, so an exception further down does not block later clicks.
         if (bSperreDurchlauf)
             return;
 
         bSperreDurchlauf = true;
+        try {
         PointerEventData myPointerEventData = (PointerEventData)data;
         if (myPointerEventData.pointerPress != null)
         {
@@ -352,7 +352,7 @@ public partial class Schienenabbild : MonoBehaviour
             myInaktivScript.MessageBox("geklickt");
             myTextStatus.text = "";
         }
-        bSperreDurchlauf = false;
+        } finally { bSperreDurchlauf = false; }
     }
 
     /// <summary>
