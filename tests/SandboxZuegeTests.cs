@@ -9,8 +9,10 @@ public class SandboxZuegeTests
     const string Bilder = Abbild + "GruppeInteraktivesSchienenabbild/Scroll View/Viewport/VerschiebbarerBereich/";
 
     // In build mode a straight network is started (the build camera's "Gerade Schiene legen")
-    // and extended by clicking the direction toggles; "Mehr" then "Signal vorwärts" sets a signal.
-    static Host MitGleisen(int stuecke, bool signal = false)
+    // and extended by clicking the direction toggles; "Mehr" then "Signal vorwärts" sets a signal;
+    // "Weiche rechts" sets points (tracks 1Ori, 11.. lead to points 1n, whose straight branch
+    // gets two tracks, then the open end of the diverging branch is picked and gets two more).
+    static Host MitGleisen(int stuecke, bool signal = false, bool weiche = false)
     {
         Host host = new Host("SzeneMinimiert");
         host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5");
@@ -23,13 +25,25 @@ public class SandboxZuegeTests
         if (signal)
             host.Run("click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr", "frames 3",
                 "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonSignalVorwaerts", "frames 3");
+        if (weiche)
+            host.Run("click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr", "frames 3",
+                "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonWeicheRechts", "frames 3",
+                "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonSchieneLegen", "frames 2",
+                "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3",
+                "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3",
+                "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr", "frames 3",
+                "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonAuswaehlenOffen", "frames 3",
+                "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonAuswaehlenOffen", "frames 3",
+                "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonSchieneLegen", "frames 2",
+                "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3",
+                "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3");
         return host;
     }
 
     // Closed, laying interrupted and resumed: the diagram comes back with every image clickable.
-    static Host MitAbbild(int stuecke, bool signal = false)
+    static Host MitAbbild(int stuecke, bool signal = false, bool weiche = false)
     {
-        Host host = MitGleisen(stuecke, signal);
+        Host host = MitGleisen(stuecke, signal, weiche);
         host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen",
             "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonUnterbrechen", "frames 2");
         host.Get<RasterObjekte.SchieneEmpty>("InstObjekte/SchienenNetz1").Fortsetzen(); // the build camera's "Schienenbau fortsetzen"
@@ -68,6 +82,42 @@ public class SandboxZuegeTests
         host.Run("click " + panel + "GruppeKuppeln/ButtonEntkuppelnHinten", "frames 2");
         Assert.Equal(0, lok.getWagennummerHinten());
         Assert.NotNull(host.Find("InstObjekte/SchienenNetz1/Wagengruppe1/Wagen100"));
+    }
+
+    // Job 3: a route is laid from a track to a track beyond the points (button "Fahrweg
+    // starten", then a click on the end), which books the tracks and presets the points; it is
+    // highlighted, then deleted again.
+    [Fact]
+    public void RouteIsLaidAcrossPointsAndDeleted()
+    {
+        Host host = MitAbbild(3, weiche: true);
+        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
+        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
+        host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene17Bild");
+
+        Assert.Single(abbild.myFahrwegListe);
+        Schienenabbild.FahrwegEintrag fahrweg = abbild.myFahrwegListe[0];
+        // whole blocks: the start block from its far end, the points, the diverging branch
+        Assert.Equal("Schiene1Ori Schiene11 Schiene12 Schiene13 Schiene14 Schiene17 Schiene18", string.Join(" ", fahrweg.schienenFahrweg.ConvertAll(t => t.name)));
+        Assert.Equal(3, fahrweg.bloeckeFahrweg.Count);
+        Assert.Equal(statusWeiche.quer, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14").getFahrwegWeicheVorwaerts());
+        Assert.Equal(1, host.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene18").iFahrwegnummer);
+
+        host.Run("click " + Bilder + "Schiene13Bild", auswahl + "ButtonFahrwegLoeschen");
+        Assert.Empty(abbild.myFahrwegListe);
+        Assert.Equal(0, host.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene18").iFahrwegnummer);
+    }
+
+    // A diagram click whose handler fails (a route to a track with an open end) must not lock
+    // out the clicks after it.
+    [Fact]
+    public void DiagramClickAfterAFailedOneStillWorks()
+    {
+        Host host = MitAbbild(3, weiche: true);
+        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
+        Assert.Contains("exception:", host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene18Bild"));
+        host.Run("click " + Bilder + "Schiene15Bild");
+        Assert.Equal("Schiene15Bild", host.Get<Text>(Abbild + "GruppeGross/GruppeTest/PanelSelObj/Text").text);
     }
 
     // Job 1: laying track opens the diagram; it is made big, scaled, focused, switched between

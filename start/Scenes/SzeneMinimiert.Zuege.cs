@@ -224,7 +224,7 @@ public static partial class SzeneMinimiert
             platte.transform.position = new Vector3(0f, 0.5f, 0f);
             platte.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f);
         }
-        foreach (string name in new[] { "SchieneGerade", "SchieneGeradeV", "SchieneBogen", "SchienePrellbock" })
+        foreach (string name in new[] { "SchieneGerade", "SchieneGeradeV", "SchieneBogen", "SchienePrellbock", "SchieneWeiche" })
         {
             GameObject stueck = ZVorlage(name, out neu);
             if (!neu) continue;
@@ -235,10 +235,16 @@ public static partial class SzeneMinimiert
             stueck.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, 5f);
             RasterObjekte.Schiene schiene = stueck.AddComponent<RasterObjekte.Schiene>();
             schiene.typSchiene = name == "SchieneBogen" ? RasterObjekte.schieneTyp.gebogen : name == "SchieneGerade" ? RasterObjekte.schieneTyp.gerade
-                : name == "SchieneGeradeV" ? RasterObjekte.schieneTyp.geradeV : RasterObjekte.schieneTyp.Prellbock;
+                : name == "SchieneGeradeV" ? RasterObjekte.schieneTyp.geradeV : name == "SchieneWeiche" ? RasterObjekte.schieneTyp.Weiche : RasterObjekte.schieneTyp.Prellbock;
             schiene.laengeSchiene = name == "SchieneGeradeV" ? 12f : name == "SchienePrellbock" ? 3f : 10f;
+            if (name != "SchieneWeiche") continue;
+            // Points: the turning part and the points' own canvas are shown only while edited.
+            ZKind(stueck, "Drehpunkt");
+            ZKind(stueck, "Canvas");
+            stueck.AddComponent<LLink>();
+            stueck.AddComponent<Weiche>();
         }
-        foreach (string name in new[] { "SchieneGeradeMenue", "SchieneBogenMenue", "SchienePrellbockMenue", "SignalMenue" })
+        foreach (string name in new[] { "SchieneGeradeMenue", "SchieneBogenMenue", "SchienePrellbockMenue", "SignalMenue", "SchieneWeicheMenue" })
         {
             GameObject bild = ZVorlage(name, out neu);
             if (!neu) continue;
@@ -246,6 +252,9 @@ public static partial class SzeneMinimiert
             bild.AddComponent<GO>();
             bild.AddComponent<EventTrigger>();
         }
+        GameObject fueller = ZVorlage("Fuellzylinder", out neu);
+        if (neu) ZKind(fueller, "Fuellzylinder").AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
+
         // The clearance profile swept along a new piece.
         GameObject lichtraum = inaktiv.transform.Find("Lichtraumprofil").gameObject;
         if (lichtraum.GetComponent<Rigidbody>() == null)
