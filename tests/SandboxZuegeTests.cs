@@ -51,6 +51,37 @@ public class SandboxZuegeTests
         return host;
     }
 
+    // The build camera's "Neuer Zug": a train on network 1 with its menu.
+    static void NeuerZug(Host host)
+    {
+        GameObject zug = Object.Instantiate(host.Find("Vorlagen/Zug"));
+        zug.GetComponent<Zug>().enabled = true;
+        zug.GetComponent<Zug>().schienenNetz = host.Find("InstObjekte/SchienenNetz1");
+        zug.SetActive(true);
+        host.Run("frames 2");
+    }
+
+    // Job 4: with the live display on, a loco set down colours its block as occupied forwards
+    // and gets a marker with its number, which follows it as it drives.
+    [Fact]
+    public void DiagramShowsOccupiedBlockAndFollowsTheLoco()
+    {
+        Host host = MitAbbild(8);
+        host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonTestanzeige",
+            "set " + Abbild + "GruppeGross/GruppeTest/ToggleBlockanzeigeDynamisch true");
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 120");
+        Assert.Same(host.Get<Bilderauswahl>("Bilderspeicher/SchieneGeradeMenue").BildBlau, host.Get<Image>(Bilder + "Schiene12Bild").sprite);
+        Assert.Equal("1", host.Get<Text>(Bilder + "BildLok1/LokNummer/Text").text);
+        Vector3 marke = host.Find(Bilder + "BildLok1").transform.localPosition;
+
+        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed();
+        string panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
+        host.Run("frames 2", "click " + panel + "ButtonList", "set " + panel + "DropdownLoks 1",
+            "set " + panel + "GruppeBremseFahrtrichtung/Feststellbremse false", "key UpArrow 60", "frames 120");
+        Assert.True(host.Find(Bilder + "BildLok1").transform.localPosition.y > marke.y + 1f);
+    }
+
     // Job 5: a train of a loco and a wagon is put on the track from the train menu (the loco
     // pushes off, the wagon is set down, the loco backs onto it and couples); the driving panel
     // picks the loco from its list, the brake is released and the Up key drives it forward;
@@ -59,11 +90,8 @@ public class SandboxZuegeTests
     public void TrainIsBuiltDrivenAndUncoupled()
     {
         Host host = MitGleisen(8);
-        GameObject zug = Object.Instantiate(host.Find("Vorlagen/Zug")); // the build camera's "Neuer Zug"
-        zug.GetComponent<Zug>().enabled = true;
-        zug.GetComponent<Zug>().schienenNetz = host.Find("InstObjekte/SchienenNetz1");
-        zug.SetActive(true);
-        host.Run("frames 2", "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60",
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60",
             "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonWagen", "frames 900");
         Lok lok = host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
         Assert.Equal(100, lok.getWagennummerHinten());
