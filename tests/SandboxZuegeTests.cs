@@ -61,6 +61,32 @@ public class SandboxZuegeTests
         host.Run("frames 2");
     }
 
+    // Job 6: the signal's menu (opened from the object menu) sets it green and red; the points'
+    // menu sets them diverging and straight; both close again.
+    [Fact]
+    public void SignalAndPointsMenusSwitchThem()
+    {
+        Host host = MitGleisen(3, signal: true, weiche: true);
+        Signal signal = host.Get<Signal>("InstObjekte/ObjekteEventsteuerung/Signale/Signal1");
+        signal.MenueSignalEinhaengen();
+        string menue = "InaktivierbareObjekte/MenueSignal/VerschiebbarerBereich/";
+        host.Run("click " + menue + "ButtonGruen");
+        Assert.Equal(enumSig.gruen, signal.myStatus);
+        host.Run("click " + menue + "ButtonRot", "click " + menue + "ButtonSchliessen");
+        Assert.Equal(enumSig.rot, signal.myStatus);
+        Assert.False(host.Find("InaktivierbareObjekte/MenueSignal").activeSelf);
+
+        Weiche weiche = host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14");
+        weiche.MenueWeicheEinhaengen();
+        menue = "InaktivierbareObjekte/MenueWeiche/VerschiebbarerBereich/";
+        Assert.Equal("Schiene14:", host.Get<Text>(menue + "TextNameWeiche").text);
+        host.Run("click " + menue + "GruppeWeiche/ButtonWeicheQuer");
+        Assert.Equal(statusWeiche.quer, weiche.myStatus);
+        host.Run("click " + menue + "GruppeWeiche/ButtonWeicheGerade", "click " + menue + "ButtonSchliessen");
+        Assert.Equal(statusWeiche.gerade, weiche.myStatus);
+        Assert.False(host.Find("InaktivierbareObjekte/MenueWeiche").activeSelf);
+    }
+
     // Job 4: with the live display on, a loco set down colours its block as occupied forwards
     // and gets a marker with its number, which follows it as it drives.
     [Fact]

@@ -288,6 +288,17 @@ public static partial class SzeneMinimiert
         foreach (string knopf in new[] { "ButtonRot", "ButtonGruen", "ButtonAus", "ButtonSchliessen", "ButtonLoeschen" })
             ZKnopf(signalMenue, knopf, knopf.Substring(6));
 
+        // The points menu.
+        GameObject weicheMenue = ZPfad(ZMenue("MenueWeiche"), "VerschiebbarerBereich");
+        weicheMenue.AddComponent<RectTransform>();
+        ZKind(weicheMenue, "Rahmen").AddComponent<Image>();
+        ZKind(weicheMenue, "TextEventbearbeitungLaeuft").AddComponent<Text>();
+        ZKind(weicheMenue, "TextNameWeiche").AddComponent<Text>();
+        GameObject weicheGruppe = ZKind(weicheMenue, "GruppeWeiche");
+        foreach (string knopf in new[] { "ButtonWeicheGerade", "ButtonWeicheQuer", "ButtonWeicheAus" })
+            ZKnopf(weicheGruppe, knopf, knopf.Substring(12));
+        ZKnopf(weicheMenue, "ButtonSchliessen", "Schließen");
+
         if (inaktiv.transform.Find("MenueSchienenLegen") == null)
         {
             GameObject legen = ZPfad(ZMenue("MenueSchienenLegen"), "VerschiebbarerBereich");
