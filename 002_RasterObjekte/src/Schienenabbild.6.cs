@@ -256,9 +256,6 @@ public partial class Schienenabbild : MonoBehaviour {
 		FahrwegLoeschen (iFahrwegnummer, false);
 	}
 	public void FahrwegLoeschen(int iFahrwegnummer, bool bLok){
-		// The batch flag is raised for the whole clearing and dropped again at the end; the early
-		// returns leave it raised.
-		bLokAusgewaehltBatch = true;
 		// Route number 0 means no route, so there is nothing to clear.
 		if (iFahrwegnummer == 0) {
 			return;
@@ -271,6 +268,8 @@ public partial class Schienenabbild : MonoBehaviour {
 		if ((bLok)&&(!myFahrwegBearb.bFahrwegFuerLok)) {
 			return;
 		}
+		// The batch flag is raised for the clearing itself and dropped again at the end.
+		bLokAusgewaehltBatch = true;
 		for (int kFahrweg = 0; kFahrweg < myFahrwegBearb.schienenFahrweg.Count; kFahrweg++) {
 			Schiene mySchieneAct = myFahrwegBearb.schienenFahrweg [kFahrweg];
 			for (int kLinkObj = 0; kLinkObj < mySchieneAct.transform.childCount; kLinkObj++) {   //  Links der Schienen durchsuchen
