@@ -174,6 +174,21 @@ public class SandboxZuegeTests
         Assert.Equal("Schiene15Bild", host.Get<Text>(Abbild + "GruppeGross/GruppeTest/PanelSelObj/Text").text);
     }
 
+    // "Fahrweg löschen" on a track without a route (the track menu passes number 0) must leave
+    // the next route search checking reservations: a route ending in a block another route holds
+    // is refused.
+    [Fact]
+    public void RouteIntoReservedBlockIsRefusedAfterDeletingNoRoute()
+    {
+        Host host = MitAbbild(3, weiche: true);
+        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
+        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
+        host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene17Bild");
+        abbild.FahrwegLoeschen(0);
+        host.Run("click " + Bilder + "Schiene16Bild", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene11Bild");
+        Assert.Single(abbild.myFahrwegListe);
+    }
+
     // Job 1: laying track opens the diagram; it is made big, scaled, focused, switched between
     // all and single levels, and closed.
     [Fact]
