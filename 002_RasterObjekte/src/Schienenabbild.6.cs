@@ -433,13 +433,14 @@ public partial class Schienenabbild : MonoBehaviour {
 		bLokAusgewaehltBatch = true;
 		bFahrwegauswahlLaeuft = true;
 		mySchieneAnfang = myLokU.mySchieneAlt;
-		// A locomotive whose block already carries a route number gets a message, but the route
-		// creation below is still called.
+		// A locomotive whose block already carries a route number gets a message, and no route
+		// is created.
 		if (mySchieneAnfang.myBlock.GetComponent<Block> ().iFahrwegnummer != 0)	 {
 				// lok steht schon auf Fahrweg. Abbruch
 				myInaktivScript.MessageBox ("Lok steht schon auf Fahrweg. Abbruch");
 				bFahrwegauswahlLaeuft = false;
 				bLokAusgewaehltBatch = false;
+				return;
 		} else {
 			bLokAusgewaehltBatch = true;
 		}
