@@ -189,6 +189,21 @@ public class SandboxZuegeTests
         Assert.Single(abbild.myFahrwegListe);
     }
 
+    // A scripted loco route (as the Eisenbahn2 scenario lays one) for a loco whose block already
+    // has a route is refused, as its message says.
+    [Fact]
+    public void ScriptedLocoRouteIsRefusedOnABookedBlock()
+    {
+        Host host = MitAbbild(3, weiche: true);
+        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
+        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
+        host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene17Bild");
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        abbild.FahrwegAnlegenLokBatch(host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1"), host.Find("InstObjekte/SchienenNetz1/Schiene15"));
+        Assert.Single(abbild.myFahrwegListe);
+    }
+
     // Job 1: laying track opens the diagram; it is made big, scaled, focused, switched between
     // all and single levels, and closed.
     [Fact]
