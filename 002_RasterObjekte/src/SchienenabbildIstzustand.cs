@@ -587,9 +587,8 @@ public partial class Schienenabbild : MonoBehaviour
         Transform myTransformLokNummer = myTransformBild.Find("LokNummer");
         Transform myTransformLokNummerParent = myTransformBild.parent;
         // The number label is moved up to the parent of the image, beside it, so it is drawn above
-        // the image and can be clicked. This is not undone, so a second enter on the same image
-        // finds no "LokNummer" child and Find returns null.
-        myTransformLokNummer.SetParent(myTransformLokNummerParent);
+        // the image and can be clicked. This is not undone; a second enter finds it moved already.
+        if (myTransformLokNummer != null) myTransformLokNummer.SetParent(myTransformLokNummerParent);
     }
 
     // Mouse über Nummer Wagen legen - dann liegt die Nummer über allen und kann selektiert werden
