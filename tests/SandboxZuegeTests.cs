@@ -189,6 +189,33 @@ public class SandboxZuegeTests
         Assert.Single(abbild.myFahrwegListe);
     }
 
+    // Job 3: a click on the loco's marker, then on a track, gives the loco a route from its track.
+    [Fact]
+    public void LocoMarkerClickGivesTheLocoARoute()
+    {
+        Host host = MitAbbild(3, weiche: true);
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
+        Lok lok = host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
+        host.Run("click " + Bilder + "BildLok1/LokBild", "click " + Bilder + "Schiene18Bild");
+        Assert.Single(abbild.myFahrwegListe);
+        Assert.True(abbild.myFahrwegListe[0].bFahrwegFuerLok);
+        Assert.Same(lok, abbild.myFahrwegListe[0].myLok);
+    }
+
+    // The pointer entering the loco's marker a second time (after leaving it) must not fail on the
+    // number label the first entry moved.
+    [Fact]
+    public void LocoMarkerEnteredTwice()
+    {
+        Host host = MitAbbild(3);
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        host.Run("click " + Bilder + "BildLok1/LokBild", "click " + Bilder + "Schiene11Bild");
+        Assert.DoesNotContain("exception:", host.Run("click " + Bilder + "BildLok1/LokBild"));
+    }
+
     // A scripted loco route (as the Eisenbahn2 scenario lays one) for a loco whose block already
     // has a route is refused, as its message says.
     [Fact]
