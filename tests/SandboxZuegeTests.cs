@@ -43,12 +43,30 @@ public class SandboxZuegeTests
     // Closed, laying interrupted and resumed: the diagram comes back with every image clickable.
     static Host MitAbbild(int stuecke, bool signal = false, bool weiche = false)
     {
-        Host host = MitGleisen(stuecke, signal, weiche);
+        return Wieder(MitGleisen(stuecke, signal, weiche));
+    }
+
+    static Host Wieder(Host host)
+    {
         host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen",
             "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonUnterbrechen", "frames 2");
         host.Get<RasterObjekte.SchieneEmpty>("InstObjekte/SchienenNetz1").Fortsetzen(); // the build camera's "Schienenbau fortsetzen"
         host.Run("frames 2");
         return host;
+    }
+
+    // Two points in a row: 1Ori 11 12, points 13 (diverging 16 17), 14 15, points 18 (straight
+    // 19 110, diverging 111); the open ends are picked in the order the laying menu offers them.
+    static Host MitZweiWeichen()
+    {
+        Host host = MitGleisen(2, weiche: true);
+        string mehr = "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr";
+        string offen = "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonAuswaehlenOffen";
+        string legen = "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonSchieneLegen";
+        string gerade = "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus";
+        host.Run(mehr, offen, "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonWeicheRechts", "frames 3",
+            legen, "frames 2", gerade, "frames 3", gerade, "frames 3", mehr, offen, offen, offen, legen, "frames 2", gerade, "frames 3");
+        return Wieder(host);
     }
 
     // The build camera's "Neuer Zug": a train on network 1 with its menu.
@@ -160,6 +178,27 @@ public class SandboxZuegeTests
         host.Run("click " + Bilder + "Schiene13Bild", auswahl + "ButtonFahrwegLoeschen");
         Assert.Empty(abbild.myFahrwegListe);
         Assert.Equal(0, host.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene18").iFahrwegnummer);
+    }
+
+    // Job 3: a route is extended from its last track over the next points ("Fahrweg fortsetzen",
+    // then a click on the new end); the route highlight shows the whole route.
+    [Fact]
+    public void RouteIsExtendedOverTheNextPoints()
+    {
+        Host host = MitZweiWeichen();
+        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
+        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
+        host.Run("click " + Bilder + "Schiene11Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene14Bild");
+        Assert.Equal(3, abbild.myFahrwegListe[0].bloeckeFahrweg.Count);
+
+        // the first click after the route brings back the earlier selection (through the build
+        // camera's selection); the second one selects the route's last track
+        host.Run("click " + Bilder + "Schiene15Bild", "click " + Bilder + "Schiene15Bild", auswahl + "ButtonFahrwegFortsetzen", "click " + Bilder + "Schiene110Bild");
+        Assert.Single(abbild.myFahrwegListe);
+        Schienenabbild.FahrwegEintrag fahrweg = abbild.myFahrwegListe[0];
+        Assert.Equal(5, fahrweg.bloeckeFahrweg.Count);
+        Assert.Equal("Schiene110", fahrweg.schienenFahrweg[fahrweg.schienenFahrweg.Count - 1].name);
+        Assert.Equal(statusWeiche.gerade, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene18").getFahrwegWeicheVorwaerts());
     }
 
     // A diagram click whose handler fails (a route to a track with an open end) must not lock
