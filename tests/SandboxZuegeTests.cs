@@ -270,6 +270,27 @@ public class SandboxZuegeTests
         Assert.Single(abbild.myFahrwegListe);
     }
 
+    // Job 5: in automatic mode the loco runs up to its block's red exit signal and brakes to a
+    // stop before it; when the signal turns green it runs on.
+    [Fact]
+    public void AutomaticLocoStopsBeforeRedSignal()
+    {
+        Host host = MitGleisen(8, signal: true);
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed();
+        string panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
+        host.Run("frames 2", "click " + panel + "ButtonList", "set " + panel + "DropdownLoks 1", "set " + panel + "GruppeBremseFahrtrichtung/Feststellbremse false",
+            "set " + panel + "AutomatikEin true", "frames 2", "set " + panel + "AutomatikEin true", "frames 1800");
+        Lok lok = host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
+        Signal signal = host.Get<Signal>("InstObjekte/ObjekteEventsteuerung/Signale/Signal1");
+        Assert.Equal(0f, lok.getSpeed());
+        Assert.InRange(lok.transform.position.z + lok.lokLaenge / 2, 60f, signal.transform.position.z);
+        signal.OnButtonGruenPressed();
+        host.Run("frames 120");
+        Assert.True(lok.getSpeed() > 1f);
+    }
+
     // Job 1: laying track opens the diagram; it is made big, scaled, focused, switched between
     // all and single levels, and closed.
     [Fact]
