@@ -333,7 +333,7 @@ public class SandboxZuegeTests
         Assert.Equal(enumSig.gruen, signal.myStatus);
     }
 
-    // Job 9: the plane takes off by itself, turns on the arrow keys, P freezes it in build mode
+    // Job 9: the plane takes off by itself (the altimeter shows its height), turns on the arrow keys, P freezes it in build mode
     // and lets it go again; the main menu hangs in; zeppelins multiply every 10 s.
     [Fact]
     public void PlaneTakesOffTurnsAndPausesToBuildMode()
@@ -342,6 +342,7 @@ public class SandboxZuegeTests
         host.Run("frames 1500");
         Transform plane = host.Find("Oberflieger").transform;
         Assert.True(plane.position.y > 200f);
+        Assert.True(float.Parse(host.Get<TextMesh>("Oberflieger/Instrument/3D Text").text, System.Globalization.CultureInfo.InvariantCulture) > 200f);
         Assert.True(host.Find("InaktivierbareObjekte/MenueHauptmenue").activeSelf);
         Vector3 heading = plane.forward;
 
