@@ -291,6 +291,25 @@ public class SandboxZuegeTests
         Assert.True(lok.getSpeed() > 1f);
     }
 
+    // Job 5: the driver asks for "next points right"; the loco sets the points it reaches to the
+    // diverging track and the panel shows the right-hand request.
+    [Fact]
+    public void LocoSetsNextPointsAsRequested()
+    {
+        Host host = MitGleisen(4, weiche: true);
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed();
+        string panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
+        host.Run("frames 2", "click " + panel + "ButtonList", "set " + panel + "DropdownLoks 1", "set " + panel + "GruppeBremseFahrtrichtung/Feststellbremse false",
+            "click " + panel + "GruppeWeichensteuerung/nWRechts", "key UpArrow 30");
+        Weiche weiche = host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene15");
+        for (int i = 0; i < 40 && weiche.myStatus == statusWeiche.none; i++) host.Run("frames 30");
+        Assert.Equal(statusWeiche.quer, weiche.myStatus);
+        Assert.True(host.Get<Image>(panel + "Queranzeige/PanelRechts").enabled);
+        Assert.False(host.Get<Image>(panel + "Queranzeige/PanelLinks").enabled);
+    }
+
     // Job 1: laying track opens the diagram; it is made big, scaled, focused, switched between
     // all and single levels, and closed.
     [Fact]
