@@ -209,7 +209,7 @@ public class Szenarios : MonoBehaviour
 
         // Szenario.txt is emptied and the key removed so the same scenario is not resumed on the
         // next launch.
-        StartCoroutine(myBatchScript.WebDateiSchreiben("Szenario.txt", ""));
+        if (myInaktivScript.PlatformSwitcher() == 1) File.WriteAllText("Szenario.txt", ""); else StartCoroutine(myBatchScript.WebDateiSchreiben("Szenario.txt", "")); // read locally on platform 1 (Start), so emptied there too
         ResetSzenario();
 
         Time.timeScale = 1f;
@@ -236,13 +236,12 @@ public class Szenarios : MonoBehaviour
 
             i++;
         }
-        // On timeout only a message is shown; "yield return 0" does not end the coroutine, so the
-        // scenario setup below still runs.
+        // On timeout the message is shown and the scenario setup below is skipped.
         if (i == iMax)
         {
             myInaktivScript.MessageBox("Fehler bei Warten auf Einlesen Szenario");
             myInaktivScript.Blop();
-            yield return 0;
+            yield break;
 
         }
 
@@ -265,7 +264,7 @@ public class Szenarios : MonoBehaviour
         myEmptySzenario.gameObject.transform.GetChild(0).gameObject.SetActive(true);
         myInaktivScript.Blop();
         
-        StartCoroutine(myBatchScript.WebDateiSchreiben("Szenario.txt", ""));
+        if (myInaktivScript.PlatformSwitcher() == 1) File.WriteAllText("Szenario.txt", ""); else StartCoroutine(myBatchScript.WebDateiSchreiben("Szenario.txt", "")); // read locally on platform 1 (Start), so emptied there too
         myFlusssteuerung.enabled = true;
         Time.timeScale = 1f;
     }
