@@ -8,6 +8,12 @@ public class SandboxZuegeTests
     const string Abbild = "InstObjekte/SchienenNetz1/MenueSchienensystem/VerschiebbarerBereich/";
     const string Bilder = Abbild + "GruppeInteraktivesSchienenabbild/Scroll View/Viewport/VerschiebbarerBereich/";
 
+    const string Legen = "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/";
+    const string Mehr = "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/";
+    const string Gerade = "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus";
+    const string Panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
+    const string Auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
+
     // In build mode a straight network is started (the build camera's "Gerade Schiene legen")
     // and extended by clicking the direction toggles; "Mehr" then "Signal vorwärts" sets a signal;
     // "Weiche rechts" sets points (tracks 1Ori, 11.. lead to points 1n, whose straight branch
@@ -19,24 +25,12 @@ public class SandboxZuegeTests
         DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
         kamera.transform.SetPositionAndRotation(new Vector3(0f, 20f, 0f), Quaternion.identity);
         kamera.schienenSystemNeu(Object.Instantiate(host.Find("Vorlagen/EmptySchiene")), RasterObjekte.schieneTyp.gerade, false);
-        host.Run("frames 5", "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonSchieneLegen", "frames 2");
-        for (int i = 0; i < stuecke; i++)
-            host.Run("click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3");
-        if (signal)
-            host.Run("click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr", "frames 3",
-                "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonSignalVorwaerts", "frames 3");
+        host.Run("frames 5", Legen + "ButtonSchieneLegen", "frames 2");
+        for (int i = 0; i < stuecke; i++) host.Run(Gerade, "frames 3");
+        if (signal) host.Run(Legen + "ButtonMehr", Mehr + "ButtonSignalVorwaerts", "frames 3");
         if (weiche)
-            host.Run("click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr", "frames 3",
-                "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonWeicheRechts", "frames 3",
-                "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonSchieneLegen", "frames 2",
-                "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3",
-                "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3",
-                "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr", "frames 3",
-                "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonAuswaehlenOffen", "frames 3",
-                "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonAuswaehlenOffen", "frames 3",
-                "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonSchieneLegen", "frames 2",
-                "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3",
-                "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3");
+            host.Run(Legen + "ButtonMehr", Mehr + "ButtonWeicheRechts", "frames 3", Legen + "ButtonSchieneLegen", "frames 2", Gerade, "frames 3", Gerade, "frames 3",
+                Legen + "ButtonMehr", Mehr + "ButtonAuswaehlenOffen", Mehr + "ButtonAuswaehlenOffen", Legen + "ButtonSchieneLegen", "frames 2", Gerade, "frames 3", Gerade, "frames 3");
         return host;
     }
 
@@ -48,8 +42,7 @@ public class SandboxZuegeTests
 
     static Host Wieder(Host host)
     {
-        host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen",
-            "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonUnterbrechen", "frames 2");
+        host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen", Legen + "ButtonUnterbrechen", "frames 2");
         host.Get<RasterObjekte.SchieneEmpty>("InstObjekte/SchienenNetz1").Fortsetzen(); // the build camera's "Schienenbau fortsetzen"
         host.Run("frames 2");
         return host;
@@ -60,23 +53,35 @@ public class SandboxZuegeTests
     static Host MitZweiWeichen()
     {
         Host host = MitGleisen(2, weiche: true);
-        string mehr = "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr";
-        string offen = "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonAuswaehlenOffen";
-        string legen = "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonSchieneLegen";
-        string gerade = "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus";
-        host.Run(mehr, offen, "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonWeicheRechts", "frames 3",
-            legen, "frames 2", gerade, "frames 3", gerade, "frames 3", mehr, offen, offen, offen, legen, "frames 2", gerade, "frames 3");
+        host.Run(Legen + "ButtonMehr", Mehr + "ButtonAuswaehlenOffen", Mehr + "ButtonWeicheRechts", "frames 3", Legen + "ButtonSchieneLegen", "frames 2", Gerade, "frames 3", Gerade, "frames 3",
+            Legen + "ButtonMehr", Mehr + "ButtonAuswaehlenOffen", Mehr + "ButtonAuswaehlenOffen", Mehr + "ButtonAuswaehlenOffen", Legen + "ButtonSchieneLegen", "frames 2", Gerade, "frames 3");
         return Wieder(host);
     }
 
-    // The build camera's "Neuer Zug": a train on network 1 with its menu.
-    static void NeuerZug(Host host)
+    // A route from track "von" to track "bis": select the start, open the big panel, "Fahrweg
+    // starten", click the end.
+    static Schienenabbild Fahrweg(Host host, string von, string bis)
+    {
+        host.Run("click " + Bilder + "Schiene" + von + "Bild", "click " + Abbild + "ButtonGrossKlein", Auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene" + bis + "Bild");
+        return host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
+    }
+
+    // The build camera's "Neuer Zug" (a train on network 1 with its menu), then "Lok" in it.
+    static Lok MitLok(Host host)
     {
         GameObject zug = Object.Instantiate(host.Find("Vorlagen/Zug"));
         zug.GetComponent<Zug>().enabled = true;
         zug.GetComponent<Zug>().schienenNetz = host.Find("InstObjekte/SchienenNetz1");
         zug.SetActive(true);
-        host.Run("frames 2");
+        host.Run("frames 2", "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        return host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
+    }
+
+    // The build menu's "Fahren": the driving panel picks the loco from its list and releases the brake.
+    static void Fahren(Host host)
+    {
+        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed();
+        host.Run("frames 2", "click " + Panel + "ButtonList", "set " + Panel + "DropdownLoks 1", "set " + Panel + "GruppeBremseFahrtrichtung/Feststellbremse false");
     }
 
     // Job 6: the signal's menu (opened from the object menu) sets it green and red; the points'
@@ -113,16 +118,14 @@ public class SandboxZuegeTests
         Host host = MitAbbild(8);
         host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonTestanzeige",
             "set " + Abbild + "GruppeGross/GruppeTest/ToggleBlockanzeigeDynamisch true");
-        NeuerZug(host);
-        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 120");
+        MitLok(host);
+        host.Run("frames 60");
         Assert.Same(host.Get<Bilderauswahl>("Bilderspeicher/SchieneGeradeMenue").BildBlau, host.Get<Image>(Bilder + "Schiene12Bild").sprite);
         Assert.Equal("1", host.Get<Text>(Bilder + "BildLok1/LokNummer/Text").text);
         Vector3 marke = host.Find(Bilder + "BildLok1").transform.localPosition;
 
-        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed();
-        string panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
-        host.Run("frames 2", "click " + panel + "ButtonList", "set " + panel + "DropdownLoks 1",
-            "set " + panel + "GruppeBremseFahrtrichtung/Feststellbremse false", "key UpArrow 60", "frames 120");
+        Fahren(host);
+        host.Run("key UpArrow 60", "frames 120");
         Assert.True(host.Find(Bilder + "BildLok1").transform.localPosition.y > marke.y + 1f);
     }
 
@@ -134,38 +137,32 @@ public class SandboxZuegeTests
     public void TrainIsBuiltDrivenAndUncoupled()
     {
         Host host = MitGleisen(8);
-        NeuerZug(host);
-        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60",
-            "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonWagen", "frames 900");
-        Lok lok = host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
+        Lok lok = MitLok(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonWagen", "frames 900");
         Assert.Equal(100, lok.getWagennummerHinten());
         Assert.NotNull(host.Find("InstObjekte/SchienenNetz1/Zug1/Wagen100/Puffer/PufferVorne").GetComponent<SpringJoint>());
 
-        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed(); // the build menu's "Fahren"
-        string panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
         float z = lok.transform.position.z;
-        host.Run("frames 2", "click " + panel + "ButtonList", "set " + panel + "DropdownLoks 1",
-            "set " + panel + "GruppeBremseFahrtrichtung/Feststellbremse false", "key UpArrow 60", "frames 60");
+        Fahren(host);
+        host.Run("key UpArrow 60", "frames 60");
         Assert.True(lok.transform.position.z > z + 2f);
         Assert.True(lok.getSpeed() > 1f);
         host.Run("key Space");
         Assert.Equal(0f, lok.getForce());
 
-        host.Run("click " + panel + "GruppeKuppeln/ButtonEntkuppelnHinten", "frames 2");
+        host.Run("click " + Panel + "GruppeKuppeln/ButtonEntkuppelnHinten", "frames 2");
         Assert.Equal(0, lok.getWagennummerHinten());
         Assert.NotNull(host.Find("InstObjekte/SchienenNetz1/Wagengruppe1/Wagen100"));
     }
 
     // Job 3: a route is laid from a track to a track beyond the points (button "Fahrweg
     // starten", then a click on the end), which books the tracks and presets the points; it is
-    // highlighted, then deleted again.
+    // deleted again.
     [Fact]
     public void RouteIsLaidAcrossPointsAndDeleted()
     {
         Host host = MitAbbild(3, weiche: true);
-        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
-        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
-        host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene17Bild");
+        Schienenabbild abbild = Fahrweg(host, "12", "17");
 
         Assert.Single(abbild.myFahrwegListe);
         Schienenabbild.FahrwegEintrag fahrweg = abbild.myFahrwegListe[0];
@@ -175,25 +172,23 @@ public class SandboxZuegeTests
         Assert.Equal(statusWeiche.quer, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14").getFahrwegWeicheVorwaerts());
         Assert.Equal(1, host.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene18").iFahrwegnummer);
 
-        host.Run("click " + Bilder + "Schiene13Bild", auswahl + "ButtonFahrwegLoeschen");
+        host.Run("click " + Bilder + "Schiene13Bild", Auswahl + "ButtonFahrwegLoeschen");
         Assert.Empty(abbild.myFahrwegListe);
         Assert.Equal(0, host.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene18").iFahrwegnummer);
     }
 
     // Job 3: a route is extended from its last track over the next points ("Fahrweg fortsetzen",
-    // then a click on the new end); the route highlight shows the whole route.
+    // then a click on the new end).
     [Fact]
     public void RouteIsExtendedOverTheNextPoints()
     {
         Host host = MitZweiWeichen();
-        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
-        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
-        host.Run("click " + Bilder + "Schiene11Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene14Bild");
+        Schienenabbild abbild = Fahrweg(host, "11", "14");
         Assert.Equal(3, abbild.myFahrwegListe[0].bloeckeFahrweg.Count);
 
         // the first click after the route brings back the earlier selection (through the build
         // camera's selection); the second one selects the route's last track
-        host.Run("click " + Bilder + "Schiene15Bild", "click " + Bilder + "Schiene15Bild", auswahl + "ButtonFahrwegFortsetzen", "click " + Bilder + "Schiene110Bild");
+        host.Run("click " + Bilder + "Schiene15Bild", "click " + Bilder + "Schiene15Bild", Auswahl + "ButtonFahrwegFortsetzen", "click " + Bilder + "Schiene110Bild");
         Assert.Single(abbild.myFahrwegListe);
         Schienenabbild.FahrwegEintrag fahrweg = abbild.myFahrwegListe[0];
         Assert.Equal(5, fahrweg.bloeckeFahrweg.Count);
@@ -207,8 +202,7 @@ public class SandboxZuegeTests
     public void DiagramClickAfterAFailedOneStillWorks()
     {
         Host host = MitAbbild(3, weiche: true);
-        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
-        Assert.Contains("exception:", host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene18Bild"));
+        Assert.Contains("exception:", host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", Auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene18Bild"));
         host.Run("click " + Bilder + "Schiene15Bild");
         Assert.Equal("Schiene15Bild", host.Get<Text>(Abbild + "GruppeGross/GruppeTest/PanelSelObj/Text").text);
     }
@@ -220,11 +214,9 @@ public class SandboxZuegeTests
     public void RouteIntoReservedBlockIsRefusedAfterDeletingNoRoute()
     {
         Host host = MitAbbild(3, weiche: true);
-        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
-        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
-        host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene17Bild");
+        Schienenabbild abbild = Fahrweg(host, "12", "17");
         abbild.FahrwegLoeschen(0);
-        host.Run("click " + Bilder + "Schiene16Bild", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene11Bild");
+        host.Run("click " + Bilder + "Schiene16Bild", Auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene11Bild");
         Assert.Single(abbild.myFahrwegListe);
     }
 
@@ -233,10 +225,8 @@ public class SandboxZuegeTests
     public void LocoMarkerClickGivesTheLocoARoute()
     {
         Host host = MitAbbild(3, weiche: true);
-        NeuerZug(host);
-        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        Lok lok = MitLok(host);
         Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
-        Lok lok = host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
         host.Run("click " + Bilder + "BildLok1/LokBild", "click " + Bilder + "Schiene18Bild");
         Assert.Single(abbild.myFahrwegListe);
         Assert.True(abbild.myFahrwegListe[0].bFahrwegFuerLok);
@@ -249,8 +239,7 @@ public class SandboxZuegeTests
     public void LocoMarkerEnteredTwice()
     {
         Host host = MitAbbild(3);
-        NeuerZug(host);
-        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        MitLok(host);
         host.Run("click " + Bilder + "BildLok1/LokBild", "click " + Bilder + "Schiene11Bild");
         Assert.DoesNotContain("exception:", host.Run("click " + Bilder + "BildLok1/LokBild"));
     }
@@ -261,12 +250,8 @@ public class SandboxZuegeTests
     public void ScriptedLocoRouteIsRefusedOnABookedBlock()
     {
         Host host = MitAbbild(3, weiche: true);
-        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
-        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
-        host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene17Bild");
-        NeuerZug(host);
-        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
-        abbild.FahrwegAnlegenLokBatch(host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1"), host.Find("InstObjekte/SchienenNetz1/Schiene15"));
+        Schienenabbild abbild = Fahrweg(host, "12", "17");
+        abbild.FahrwegAnlegenLokBatch(MitLok(host), host.Find("InstObjekte/SchienenNetz1/Schiene15"));
         Assert.Single(abbild.myFahrwegListe);
     }
 
@@ -276,13 +261,9 @@ public class SandboxZuegeTests
     public void AutomaticLocoStopsBeforeRedSignal()
     {
         Host host = MitGleisen(8, signal: true);
-        NeuerZug(host);
-        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
-        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed();
-        string panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
-        host.Run("frames 2", "click " + panel + "ButtonList", "set " + panel + "DropdownLoks 1", "set " + panel + "GruppeBremseFahrtrichtung/Feststellbremse false",
-            "set " + panel + "AutomatikEin true", "frames 2", "set " + panel + "AutomatikEin true", "frames 1800");
-        Lok lok = host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
+        Lok lok = MitLok(host);
+        Fahren(host);
+        host.Run("set " + Panel + "AutomatikEin true", "frames 2", "set " + Panel + "AutomatikEin true", "frames 1800");
         Signal signal = host.Get<Signal>("InstObjekte/ObjekteEventsteuerung/Signale/Signal1");
         Assert.Equal(0f, lok.getSpeed());
         Assert.InRange(lok.transform.position.z + lok.lokLaenge / 2, 60f, signal.transform.position.z);
@@ -297,17 +278,14 @@ public class SandboxZuegeTests
     public void LocoSetsNextPointsAsRequested()
     {
         Host host = MitGleisen(4, weiche: true);
-        NeuerZug(host);
-        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
-        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed();
-        string panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
-        host.Run("frames 2", "click " + panel + "ButtonList", "set " + panel + "DropdownLoks 1", "set " + panel + "GruppeBremseFahrtrichtung/Feststellbremse false",
-            "click " + panel + "GruppeWeichensteuerung/nWRechts", "key UpArrow 30");
+        MitLok(host);
+        Fahren(host);
+        host.Run("click " + Panel + "GruppeWeichensteuerung/nWRechts", "key UpArrow 30");
         Weiche weiche = host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene15");
         for (int i = 0; i < 40 && weiche.myStatus == statusWeiche.none; i++) host.Run("frames 30");
         Assert.Equal(statusWeiche.quer, weiche.myStatus);
-        Assert.True(host.Get<Image>(panel + "Queranzeige/PanelRechts").enabled);
-        Assert.False(host.Get<Image>(panel + "Queranzeige/PanelLinks").enabled);
+        Assert.True(host.Get<Image>(Panel + "Queranzeige/PanelRechts").enabled);
+        Assert.False(host.Get<Image>(Panel + "Queranzeige/PanelLinks").enabled);
     }
 
     // Job 1: laying track opens the diagram; it is made big, scaled, focused, switched between
