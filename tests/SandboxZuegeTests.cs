@@ -156,8 +156,8 @@ public class SandboxZuegeTests
     }
 
     // Job 3: a route is laid from a track to a track beyond the points (button "Fahrweg
-    // starten", then a click on the end), which books the tracks and presets the points; it is
-    // deleted again.
+    // starten", then a click on the end), which books the tracks, shows them booked and presets
+    // the points; it is highlighted, then deleted again.
     [Fact]
     public void RouteIsLaidAcrossPointsAndDeleted()
     {
@@ -171,9 +171,13 @@ public class SandboxZuegeTests
         Assert.Equal(3, fahrweg.bloeckeFahrweg.Count);
         Assert.Equal(statusWeiche.quer, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14").getFahrwegWeicheVorwaerts());
         Assert.Equal(1, host.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene18").iFahrwegnummer);
+        Assert.True(host.Find(Bilder + "Schiene18Bild/Fahrweg").activeSelf);
 
-        host.Run("click " + Bilder + "Schiene13Bild", Auswahl + "ButtonFahrwegLoeschen");
+        host.Run("click " + Bilder + "Schiene13Bild", Auswahl + "ButtonFahrwegAuswaehlen");
+        Assert.Same(host.Get<Bilderauswahl>("Bilderspeicher/SchieneGeradeMenue").BildFahrwegOrange, host.Get<Image>(Bilder + "Schiene18Bild/Fahrweg").sprite);
+        host.Run(Auswahl + "ButtonFahrwegLoeschen");
         Assert.Empty(abbild.myFahrwegListe);
+        Assert.False(host.Find(Bilder + "Schiene18Bild/Fahrweg").activeSelf);
         Assert.Equal(0, host.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene18").iFahrwegnummer);
     }
 

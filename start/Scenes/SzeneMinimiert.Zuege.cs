@@ -251,6 +251,8 @@ public static partial class SzeneMinimiert
             bild.AddComponent<Image>();
             bild.AddComponent<GO>();
             bild.AddComponent<EventTrigger>();
+            // A track's image carries its route overlay as first child, shown while it is booked.
+            if (name.StartsWith("Schiene")) ZKind(bild, "Fahrweg").AddComponent<Image>().gameObject.SetActive(false);
         }
         GameObject fueller = ZVorlage("Fuellzylinder", out neu);
         if (neu) ZKind(fueller, "Fuellzylinder").AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
