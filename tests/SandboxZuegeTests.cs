@@ -361,7 +361,7 @@ public class SandboxZuegeTests
     }
 
     // Job 10: in build mode a ball launcher is placed on the ground (the build menu's handler);
-    // its menu picks red and shoots a test ball into the launcher's "Kugeln".
+    // its menu picks red and shoots a test ball into the launcher's "Kugeln", then moves it east.
     [Fact]
     public void BallLauncherShootsARedTestBall()
     {
@@ -377,5 +377,8 @@ public class SandboxZuegeTests
         GameObject kugeln = host.Find("InstObjekte/ObjekteEventsteuerung/Kugelgeneratoren/Kugelgenerator1/Kugeln");
         Assert.Equal(1, kugeln.transform.childCount);
         Assert.Equal(Color.red, kugeln.transform.GetChild(0).GetComponent<Light>().color);
+        Vector3 ort = kugeln.transform.parent.position;
+        host.Run("click " + menue + "ButtonOst");
+        Assert.Equal(2.5f, Vector3.Distance(ort, kugeln.transform.parent.position), 3);
     }
 }
