@@ -1,5 +1,6 @@
-// Issue 5's part of the sandbox scene: the plane's main menu and instruments, zeppelins, the ball
-// launcher with its menu, and the track diagram, trains, signals and points menus.
+// Issue 5's part of the sandbox scene: the plane's instruments, zeppelins, the ball launcher with
+// its menu, the track diagram, trains, signals and points menus, and (where the track part has not
+// made them) the track-laying templates and menus.
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -8,18 +9,7 @@ public static partial class SzeneMinimiert
 {
     static partial void ZuegeUndFlug()
     {
-        Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
         oberflieger.AddComponent<AudioSource>();
-
-        // The main menu of the flight. Its buttons other than "Einstellungen" and "Szenario" were
-        // wired in the inspector to the plane's handlers.
-        GameObject haupt = ZMenue("MenueHauptmenue");
-        ZKnopf(haupt, "ButtonEinstellungen", "Einstellungen").AddComponent<EventTrigger>();
-        ZKnopf(haupt, "ButtonSzenario", "Szenario");
-        ZKnopf(haupt, "ButtonBauen", "Bauen").GetComponent<Button>().onClick.AddListener(autopilot.OnHauptmenueBauen);
-        ZKnopf(haupt, "ButtonFliegen", "Fliegen").GetComponent<Button>().onClick.AddListener(autopilot.OnHauptmenueFliegen);
-        ZKnopf(haupt, "ButtonZurueck", "Zurück").GetComponent<Button>().onClick.AddListener(autopilot.OnHauptmenueZurueck);
-        ZKnopf(haupt, "ButtonAusblenden", "Ausblenden").GetComponent<Button>().onClick.AddListener(autopilot.OnHauptmenueAusblenden);
 
         // Flight instruments on the plane: heading and the marker ball.
         GameObject instrument = oberflieger.transform.Find("Instrument").gameObject;
@@ -47,26 +37,6 @@ public static partial class SzeneMinimiert
         ballons.AddComponent<MeshRenderer>();
         ballons.AddComponent<MatScript>();
         zeppeline.SetActive(true);
-        // The materials the hull colours are drawn from, named as Inaktiv looks them up.
-        Materialien materialien = inaktiv.GetComponentInChildren<Materialien>(true);
-        foreach (System.Reflection.FieldInfo f in typeof(Materialien).GetFields())
-            if (f.FieldType == typeof(Material) && f.GetValue(materialien) == null)
-                f.SetValue(materialien, new Material(Shader.Find("Standard")) { name = f.Name });
-
-        // The position panel (coordinates, heading, tilt, group, quality) and the frame counter
-        // of the performance governor.
-        GameObject posMenue = ZMenue("MenuePositionsanzeige");
-        GameObject pos = ZPfad(posMenue, "VerschiebbarerBereich");
-        foreach (string t in new[] { "GruppeAuswahl/ToggleKamera", "GruppeAuswahl/ToggleQuality" })
-            ZPfad(pos, t).AddComponent<Toggle>();
-        foreach (string t in new[] { "GruppeAuswahl/ToggleObjekt/Label", "GruppeAuswahl/ToggleObjekt/Label/TooltipName/Text", "GruppeX/WertX",
-            "GruppeY/Kamera/WertY", "GruppeY/Objekt/WertYo", "GruppeY/Objekt/WertYu", "GruppeZ/WertZ", "GruppeRichtung/WertRichtung",
-            "GruppeNeigung/WertNeigung", "Gruppenanzeige/NameGruppe", "GruppeQuality/WertQuality", "GruppeQuality/WertSichtweite",
-            "GruppeQuality/WertRigidbodies", "GruppeQuality/WertKugeln", "GruppeQuality/WertFrames" })
-            ZPfad(pos, t).AddComponent<Text>();
-        pos.AddComponent<Positionsanzeige>();
-        foreach (string kind in new[] { "Cursor", "ProjektorStillstandskamera", "ProjektorKopStillstandskamera" })
-            if (stillstand.transform.Find(kind) == null) ZKind(stillstand, kind);
 
         KugelbahnBauen();
         SchienenVorlagen();
@@ -270,19 +240,22 @@ public static partial class SzeneMinimiert
         if (neu) block.AddComponent<Block>();
 
         // The signal: a housing with a red and a green lamp; its menu.
-        GameObject signal = Vorlage(vorlagen, "TemplateSignal");
-        signal.AddComponent<Rigidbody>();
-        signal.AddComponent<BoxCollider>().size = new Vector3(1f, 6f, 1f);
-        signal.AddComponent<LLink>();
-        signal.AddComponent<iDscript>();
-        foreach (string licht in new[] { "Gehaeuse/LichtRot", "Gehaeuse/LichtGruen" })
+        GameObject signal = ZVorlage("TemplateSignal", out neu);
+        if (neu)
         {
-            GameObject lampe = ZPfad(signal, licht);
-            lampe.AddComponent<Light>();
-            lampe.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-            lampe.AddComponent<EventTrigger>();
+            signal.AddComponent<Rigidbody>();
+            signal.AddComponent<BoxCollider>().size = new Vector3(1f, 6f, 1f);
+            signal.AddComponent<LLink>();
+            signal.AddComponent<iDscript>();
+            foreach (string licht in new[] { "Gehaeuse/LichtRot", "Gehaeuse/LichtGruen" })
+            {
+                GameObject lampe = ZPfad(signal, licht);
+                lampe.AddComponent<Light>();
+                lampe.AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
+                lampe.AddComponent<EventTrigger>();
+            }
+            signal.AddComponent<Signal>();
         }
-        signal.AddComponent<Signal>();
         GameObject signalMenue = ZPfad(ZMenue("MenueSignal"), "VerschiebbarerBereich");
         signalMenue.AddComponent<RectTransform>();
         ZKind(signalMenue, "Rahmen").AddComponent<Image>();
@@ -453,9 +426,7 @@ public static partial class SzeneMinimiert
     // A menu: a canvas under InaktivierbareObjekte, registered by Inaktiv under its name.
     static GameObject ZMenue(string name)
     {
-        GameObject m = ZKind(inaktiv, name);
-        m.AddComponent<Canvas>();
-        return m;
+        return Menue(name);
     }
 
     static GameObject ZKind(GameObject parent, string name)
