@@ -14,18 +14,17 @@ public class SandboxZuegeTests
     const string Panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
     const string Auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
 
-    // In build mode a straight network is started (the build camera's "Gerade Schiene legen")
-    // and extended by clicking the direction toggles; "Mehr" then "Signal vorwärts" sets a signal;
+    // In build mode a click opens the menus; with the camera put above the base plate, "Schienen
+    // legen" then the window's "Gerade Schiene legen" start a straight network, which is extended by clicking the direction toggles; "Mehr" then "Signal vorwärts" sets a signal;
     // "Weiche rechts" sets points (tracks 1Ori, 11.. lead to points 1n, whose straight branch
     // gets two tracks, then the open end of the diverging branch is picked and gets two more).
     static Host MitGleisen(int stuecke, bool signal = false, bool weiche = false)
     {
         Host host = new Host("SzeneMinimiert");
         host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5");
-        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
-        kamera.transform.SetPositionAndRotation(new Vector3(0f, 20f, 0f), Quaternion.identity);
-        kamera.schienenSystemNeu(Object.Instantiate(host.Find("Vorlagen/EmptySchiene")), RasterObjekte.schieneTyp.gerade, false);
-        host.Run("frames 5", Legen + "ButtonSchieneLegen", "frames 2");
+        host.Run("mouse 400 300 0", "click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonSchienenLegen", "frames 2");
+        host.Find("Stillstandskamera").transform.SetPositionAndRotation(new Vector3(0f, 20f, 0f), Quaternion.identity);
+        host.Run("gui \"Gerade Schiene legen\"", "frames 5", Legen + "ButtonSchieneLegen", "frames 2");
         for (int i = 0; i < stuecke; i++) host.Run(Gerade, "frames 3");
         if (signal) host.Run(Legen + "ButtonMehr", Mehr + "ButtonSignalVorwaerts", "frames 3");
         if (weiche)
@@ -43,7 +42,9 @@ public class SandboxZuegeTests
     static Host Wieder(Host host)
     {
         host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen", Legen + "ButtonUnterbrechen", "frames 2");
-        host.Get<RasterObjekte.SchieneEmpty>("InstObjekte/SchienenNetz1").Fortsetzen(); // the build camera's "Schienenbau fortsetzen"
+        RasterObjekte.SchieneEmpty netz = host.Get<RasterObjekte.SchieneEmpty>("InstObjekte/SchienenNetz1");
+        netz.enabled = true; // as the build camera's "Schienenbau fortsetzen" does
+        netz.Fortsetzen();
         host.Run("frames 2");
         return host;
     }
@@ -80,8 +81,7 @@ public class SandboxZuegeTests
     // The build menu's "Fahren": the driving panel picks the loco from its list and releases the brake.
     static void Fahren(Host host)
     {
-        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed();
-        host.Run("frames 2", "click " + Panel + "ButtonList", "set " + Panel + "DropdownLoks 1", "set " + Panel + "GruppeBremseFahrtrichtung/Feststellbremse false");
+        host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonFahren", "frames 2", "click " + Panel + "ButtonList", "set " + Panel + "DropdownLoks 1", "set " + Panel + "GruppeBremseFahrtrichtung/Feststellbremse false");
     }
 
     // Job 6: the signal's menu (opened from the object menu) sets it green and red; the points'

@@ -276,6 +276,8 @@ public static partial class SzeneMinimiert
 
         if (inaktiv.transform.Find("MenueSchienenLegen") == null)
         {
+            // The build menu's "Schienen legen" opens the build camera's track window (inspector listener).
+            inaktiv.transform.Find("MenueBauen/Verschiebebereich/ButtonSchienenLegen").GetComponent<Button>().onClick.AddListener(stillstand.GetComponent<DalvoZo>().OnButtonSchienenLegenPressed);
             GameObject legen = ZPfad(ZMenue("MenueSchienenLegen"), "VerschiebbarerBereich");
             foreach (string knopf in new[] { "ButtonUnterbrechen", "ButtonLoeschen", "ButtonSchieneLegen", "ButtonZurueck", "ButtonFertig", "ButtonMehr" })
                 ZKnopf(legen, knopf, knopf.Substring(6));
