@@ -67,14 +67,13 @@ public class SandboxZuegeTests
         return host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
     }
 
-    // The build camera's "Neuer Zug" (a train on network 1 with its menu), then "Lok" in it.
+    // The build camera's train choice ("Zug aufsetzen"): "Neuer Zug" on network 1, then "Lok" in
+    // the train menu.
     static Lok MitLok(Host host)
     {
-        GameObject zug = Object.Instantiate(host.Find("Vorlagen/Zug"));
-        zug.GetComponent<Zug>().enabled = true;
-        zug.GetComponent<Zug>().schienenNetz = host.Find("InstObjekte/SchienenNetz1");
-        zug.SetActive(true);
-        host.Run("frames 2", "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        host.Get<DalvoZo>("Stillstandskamera").OnButtonZugAufsetzenPressed();
+        host.Run("click InaktivierbareObjekte/UntermenueZugauswahl/VerschiebbarerBereich/ButtonNeuenZug", "frames 2",
+            "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
         return host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
     }
 
@@ -360,17 +359,16 @@ public class SandboxZuegeTests
         Assert.True(host.Find("Zeppeline").transform.childCount >= 3);
     }
 
-    // Job 10: in build mode a ball launcher is placed on the ground (the build menu's handler);
+    // Job 10: in build mode a ball launcher is placed on the ground (build menu, "Aktoren");
     // its menu picks red and shoots a test ball into the launcher's "Kugeln", then moves it east.
     [Fact]
     public void BallLauncherShootsARedTestBall()
     {
         Host host = new Host("SzeneMinimiert");
         host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5");
-        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
-        kamera.transform.position = new Vector3(300f, 20f, 300f);
-        kamera.OnButtonKugelgeneratorPressed();
-        host.Run("frames 5");
+        host.Find("Stillstandskamera").transform.position = new Vector3(300f, 20f, 300f);
+        host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonAktoren",
+            "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonKugelgenerator", "frames 5");
         string menue = "InaktivierbareObjekte/MenueKugelgenerator/VerschiebbarerBereich/";
         host.Run("set " + menue + "GruppeFarbe/ToggleRot true", "click " + menue + "ButtonTestkugel", "frames 30");
 

@@ -137,6 +137,14 @@ public static partial class SzeneMinimiert
         ZPfad(menueZug, "ZugUebersicht").AddComponent<RectTransform>().sizeDelta = new Vector2(300f, 60f);
         ZPfad(menueZug, "ZugUebersicht/VerschiebbarerBereichZU").AddComponent<RectTransform>();
 
+        // The build camera's train choice: network and train dropdowns, new train, pick, cancel.
+        GameObject zugauswahl = ZPfad(ZMenue("UntermenueZugauswahl"), "VerschiebbarerBereich");
+        zugauswahl.AddComponent<RectTransform>();
+        foreach (string knopf in new[] { "ButtonAuswahl", "ButtonNeuenZug", "ButtonAbbrechen" })
+            ZKnopf(zugauswahl, knopf, knopf.Substring(6));
+        foreach (string liste in new[] { "DropdownSchienensystem", "DropdownZugauswahl" })
+            ZPfad(zugauswahl, liste + "/Label").AddComponent<Text>().transform.parent.gameObject.AddComponent<Dropdown>();
+
         Vorlage(vorlagen, "EmptyZugsteuerung").AddComponent<Zugsteuerung>();
         GameObject steuer = ZPfad(ZMenue("MenueZugsteuerung"), "VerschiebbarerBereich");
         steuer.AddComponent<RectTransform>().sizeDelta = new Vector2(300f, 400f);
@@ -403,6 +411,11 @@ public static partial class SzeneMinimiert
         ToggleGroup tuerGruppe = tueren.AddComponent<ToggleGroup>();
         foreach (string tuer in new[] { "TuerenAuf", "TuerenZu" })
             ZKind(tueren, tuer).AddComponent<Toggle>().group = tuerGruppe;
+
+        // The build menu's actor submenu, where a ball launcher (or a bomb) is placed.
+        GameObject aktoren = ZMenue("UntermenueAktoren");
+        foreach (string knopf in new[] { "ButtonKugelgenerator", "ButtonBombe", "ButtonSelect" })
+            if (aktoren.transform.Find("VerschiebbarerBereich/" + knopf) == null) ZKnopf(ZPfad(aktoren, "VerschiebbarerBereich"), knopf, knopf.Substring(6));
 
         GameObject unter = ZMenue("UntermenueKugelgeneratorObjektBearbeiten");
         GameObject uvb = ZPfad(unter, "VerschiebbarerBereich");
