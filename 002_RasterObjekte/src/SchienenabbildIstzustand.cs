@@ -598,7 +598,7 @@ public partial class Schienenabbild : MonoBehaviour
         Transform myTransformBild = myPointerEventData.pointerEnter.transform.parent;
         Transform myTransformWagenNummer = myTransformBild.Find("WagenNummer");
         Transform myTransformWagenNummerParent = myTransformBild.parent;
-        myTransformWagenNummer.SetParent(myTransformWagenNummerParent);
+        if (myTransformWagenNummer != null) myTransformWagenNummer.SetParent(myTransformWagenNummerParent);
     }
 
     // Initiierung Schienenabbild und Anmeldung einer Lok
