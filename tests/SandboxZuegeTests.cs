@@ -236,15 +236,16 @@ public class SandboxZuegeTests
         Assert.Same(lok, abbild.myFahrwegListe[0].myLok);
     }
 
-    // The pointer entering the loco's marker a second time (after leaving it) must not fail on the
-    // number label the first entry moved.
+    // The pointer entering the loco's or a wagon's marker a second time (after leaving it) must
+    // not fail on the number label the first entry moved.
     [Fact]
-    public void LocoMarkerEnteredTwice()
+    public void VehicleMarkersEnteredTwice()
     {
-        Host host = MitAbbild(3);
+        Host host = MitGleisen(8);
         MitLok(host);
-        host.Run("click " + Bilder + "BildLok1/LokBild", "click " + Bilder + "Schiene11Bild");
-        Assert.DoesNotContain("exception:", host.Run("click " + Bilder + "BildLok1/LokBild"));
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonWagen", "frames 900");
+        host.Run("click " + Bilder + "BildLok1/LokBild", "click " + Bilder + "BildWagen100/WagenBild", "click " + Bilder + "Schiene11Bild");
+        Assert.DoesNotContain("exception:", host.Run("click " + Bilder + "BildLok1/LokBild", "click " + Bilder + "BildWagen100/WagenBild"));
     }
 
     // A scripted loco route (as the Eisenbahn2 scenario lays one) for a loco whose block already
