@@ -330,7 +330,8 @@ public static partial class SzeneMinimiert
             netz.AddComponent<RasterObjekte.SchieneEmpty>().enabled = false;
         }
         if (netz.transform.Find("Bloecke") == null) ZKind(netz, "Bloecke");
-        netz.AddComponent<Schienenabbild>();
+        if (netz.GetComponent<Schienenabbild>() == null) netz.AddComponent<Schienenabbild>();
+        if (netz.transform.Find("MenueSchienensystem") != null) return;
         GameObject menue = ZKind(netz, "MenueSchienensystem");
         menue.AddComponent<Canvas>();
         menue.AddComponent<ScrollRect>();
