@@ -1,5 +1,6 @@
-// Issue 5's part of the sandbox scene: the plane's main menu and instruments, zeppelins, the ball
-// launcher with its menu, and the track diagram, trains, signals and points menus.
+// Issue 5's part of the sandbox scene: the plane's instruments, zeppelins, the ball launcher with
+// its menu, the track diagram, trains, signals and points menus, and (where the track part has not
+// made them) the track-laying templates and menus.
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -8,18 +9,7 @@ public static partial class SzeneMinimiert
 {
     static partial void ZuegeUndFlug()
     {
-        Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
         oberflieger.AddComponent<AudioSource>();
-
-        // The main menu of the flight. Its buttons other than "Einstellungen" and "Szenario" were
-        // wired in the inspector to the plane's handlers.
-        GameObject haupt = ZMenue("MenueHauptmenue");
-        ZKnopf(haupt, "ButtonEinstellungen", "Einstellungen").AddComponent<EventTrigger>();
-        ZKnopf(haupt, "ButtonSzenario", "Szenario");
-        ZKnopf(haupt, "ButtonBauen", "Bauen").GetComponent<Button>().onClick.AddListener(autopilot.OnHauptmenueBauen);
-        ZKnopf(haupt, "ButtonFliegen", "Fliegen").GetComponent<Button>().onClick.AddListener(autopilot.OnHauptmenueFliegen);
-        ZKnopf(haupt, "ButtonZurueck", "Zurück").GetComponent<Button>().onClick.AddListener(autopilot.OnHauptmenueZurueck);
-        ZKnopf(haupt, "ButtonAusblenden", "Ausblenden").GetComponent<Button>().onClick.AddListener(autopilot.OnHauptmenueAusblenden);
 
         // Flight instruments on the plane: heading and the marker ball.
         GameObject instrument = oberflieger.transform.Find("Instrument").gameObject;
@@ -47,26 +37,6 @@ public static partial class SzeneMinimiert
         ballons.AddComponent<MeshRenderer>();
         ballons.AddComponent<MatScript>();
         zeppeline.SetActive(true);
-        // The materials the hull colours are drawn from, named as Inaktiv looks them up.
-        Materialien materialien = inaktiv.GetComponentInChildren<Materialien>(true);
-        foreach (System.Reflection.FieldInfo f in typeof(Materialien).GetFields())
-            if (f.FieldType == typeof(Material) && f.GetValue(materialien) == null)
-                f.SetValue(materialien, new Material(Shader.Find("Standard")) { name = f.Name });
-
-        // The position panel (coordinates, heading, tilt, group, quality) and the frame counter
-        // of the performance governor.
-        GameObject posMenue = ZMenue("MenuePositionsanzeige");
-        GameObject pos = ZPfad(posMenue, "VerschiebbarerBereich");
-        foreach (string t in new[] { "GruppeAuswahl/ToggleKamera", "GruppeAuswahl/ToggleQuality" })
-            ZPfad(pos, t).AddComponent<Toggle>();
-        foreach (string t in new[] { "GruppeAuswahl/ToggleObjekt/Label", "GruppeAuswahl/ToggleObjekt/Label/TooltipName/Text", "GruppeX/WertX",
-            "GruppeY/Kamera/WertY", "GruppeY/Objekt/WertYo", "GruppeY/Objekt/WertYu", "GruppeZ/WertZ", "GruppeRichtung/WertRichtung",
-            "GruppeNeigung/WertNeigung", "Gruppenanzeige/NameGruppe", "GruppeQuality/WertQuality", "GruppeQuality/WertSichtweite",
-            "GruppeQuality/WertRigidbodies", "GruppeQuality/WertKugeln", "GruppeQuality/WertFrames" })
-            ZPfad(pos, t).AddComponent<Text>();
-        pos.AddComponent<Positionsanzeige>();
-        foreach (string kind in new[] { "Cursor", "ProjektorStillstandskamera", "ProjektorKopStillstandskamera" })
-            if (stillstand.transform.Find(kind) == null) ZKind(stillstand, kind);
 
         KugelbahnBauen();
         SchienenVorlagen();
@@ -167,6 +137,14 @@ public static partial class SzeneMinimiert
         ZPfad(menueZug, "ZugUebersicht").AddComponent<RectTransform>().sizeDelta = new Vector2(300f, 60f);
         ZPfad(menueZug, "ZugUebersicht/VerschiebbarerBereichZU").AddComponent<RectTransform>();
 
+        // The build camera's train choice: network and train dropdowns, new train, pick, cancel.
+        GameObject zugauswahl = ZPfad(ZMenue("UntermenueZugauswahl"), "VerschiebbarerBereich");
+        zugauswahl.AddComponent<RectTransform>();
+        foreach (string knopf in new[] { "ButtonAuswahl", "ButtonNeuenZug", "ButtonAbbrechen" })
+            ZKnopf(zugauswahl, knopf, knopf.Substring(6));
+        foreach (string liste in new[] { "DropdownSchienensystem", "DropdownZugauswahl" })
+            ZPfad(zugauswahl, liste + "/Label").AddComponent<Text>().transform.parent.gameObject.AddComponent<Dropdown>();
+
         Vorlage(vorlagen, "EmptyZugsteuerung").AddComponent<Zugsteuerung>();
         GameObject steuer = ZPfad(ZMenue("MenueZugsteuerung"), "VerschiebbarerBereich");
         steuer.AddComponent<RectTransform>().sizeDelta = new Vector2(300f, 400f);
@@ -224,7 +202,7 @@ public static partial class SzeneMinimiert
             platte.transform.position = new Vector3(0f, 0.5f, 0f);
             platte.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f);
         }
-        foreach (string name in new[] { "SchieneGerade", "SchieneGeradeV", "SchieneBogen", "SchienePrellbock" })
+        foreach (string name in new[] { "SchieneGerade", "SchieneGeradeV", "SchieneBogen", "SchienePrellbock", "SchieneWeiche" })
         {
             GameObject stueck = ZVorlage(name, out neu);
             if (!neu) continue;
@@ -235,17 +213,28 @@ public static partial class SzeneMinimiert
             stueck.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, 5f);
             RasterObjekte.Schiene schiene = stueck.AddComponent<RasterObjekte.Schiene>();
             schiene.typSchiene = name == "SchieneBogen" ? RasterObjekte.schieneTyp.gebogen : name == "SchieneGerade" ? RasterObjekte.schieneTyp.gerade
-                : name == "SchieneGeradeV" ? RasterObjekte.schieneTyp.geradeV : RasterObjekte.schieneTyp.Prellbock;
+                : name == "SchieneGeradeV" ? RasterObjekte.schieneTyp.geradeV : name == "SchieneWeiche" ? RasterObjekte.schieneTyp.Weiche : RasterObjekte.schieneTyp.Prellbock;
             schiene.laengeSchiene = name == "SchieneGeradeV" ? 12f : name == "SchienePrellbock" ? 3f : 10f;
+            if (name != "SchieneWeiche") continue;
+            // Points: the turning part and the points' own canvas are shown only while edited.
+            ZKind(stueck, "Drehpunkt");
+            ZKind(stueck, "Canvas");
+            stueck.AddComponent<LLink>();
+            stueck.AddComponent<Weiche>();
         }
-        foreach (string name in new[] { "SchieneGeradeMenue", "SchieneBogenMenue", "SchienePrellbockMenue", "SignalMenue" })
+        foreach (string name in new[] { "SchieneGeradeMenue", "SchieneBogenMenue", "SchienePrellbockMenue", "SignalMenue", "SchieneWeicheMenue" })
         {
             GameObject bild = ZVorlage(name, out neu);
             if (!neu) continue;
             bild.AddComponent<Image>();
             bild.AddComponent<GO>();
             bild.AddComponent<EventTrigger>();
+            // A track's image carries its route overlay as first child, shown while it is booked.
+            if (name.StartsWith("Schiene")) ZKind(bild, "Fahrweg").AddComponent<Image>().gameObject.SetActive(false);
         }
+        GameObject fueller = ZVorlage("Fuellzylinder", out neu);
+        if (neu) ZKind(fueller, "Fuellzylinder").AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
+
         // The clearance profile swept along a new piece.
         GameObject lichtraum = inaktiv.transform.Find("Lichtraumprofil").gameObject;
         if (lichtraum.GetComponent<Rigidbody>() == null)
@@ -259,19 +248,22 @@ public static partial class SzeneMinimiert
         if (neu) block.AddComponent<Block>();
 
         // The signal: a housing with a red and a green lamp; its menu.
-        GameObject signal = Vorlage(vorlagen, "TemplateSignal");
-        signal.AddComponent<Rigidbody>();
-        signal.AddComponent<BoxCollider>().size = new Vector3(1f, 6f, 1f);
-        signal.AddComponent<LLink>();
-        signal.AddComponent<iDscript>();
-        foreach (string licht in new[] { "Gehaeuse/LichtRot", "Gehaeuse/LichtGruen" })
+        GameObject signal = ZVorlage("TemplateSignal", out neu);
+        if (neu)
         {
-            GameObject lampe = ZPfad(signal, licht);
-            lampe.AddComponent<Light>();
-            lampe.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-            lampe.AddComponent<EventTrigger>();
+            signal.AddComponent<Rigidbody>();
+            signal.AddComponent<BoxCollider>().size = new Vector3(1f, 6f, 1f);
+            signal.AddComponent<LLink>();
+            signal.AddComponent<iDscript>();
+            foreach (string licht in new[] { "Gehaeuse/LichtRot", "Gehaeuse/LichtGruen" })
+            {
+                GameObject lampe = ZPfad(signal, licht);
+                lampe.AddComponent<Light>();
+                lampe.AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
+                lampe.AddComponent<EventTrigger>();
+            }
+            signal.AddComponent<Signal>();
         }
-        signal.AddComponent<Signal>();
         GameObject signalMenue = ZPfad(ZMenue("MenueSignal"), "VerschiebbarerBereich");
         signalMenue.AddComponent<RectTransform>();
         ZKind(signalMenue, "Rahmen").AddComponent<Image>();
@@ -279,8 +271,21 @@ public static partial class SzeneMinimiert
         foreach (string knopf in new[] { "ButtonRot", "ButtonGruen", "ButtonAus", "ButtonSchliessen", "ButtonLoeschen" })
             ZKnopf(signalMenue, knopf, knopf.Substring(6));
 
+        // The points menu.
+        GameObject weicheMenue = ZPfad(ZMenue("MenueWeiche"), "VerschiebbarerBereich");
+        weicheMenue.AddComponent<RectTransform>();
+        ZKind(weicheMenue, "Rahmen").AddComponent<Image>();
+        ZKind(weicheMenue, "TextEventbearbeitungLaeuft").AddComponent<Text>();
+        ZKind(weicheMenue, "TextNameWeiche").AddComponent<Text>();
+        GameObject weicheGruppe = ZKind(weicheMenue, "GruppeWeiche");
+        foreach (string knopf in new[] { "ButtonWeicheGerade", "ButtonWeicheQuer", "ButtonWeicheAus" })
+            ZKnopf(weicheGruppe, knopf, knopf.Substring(12));
+        ZKnopf(weicheMenue, "ButtonSchliessen", "Schließen");
+
         if (inaktiv.transform.Find("MenueSchienenLegen") == null)
         {
+            // The build menu's "Schienen legen" opens the build camera's track window (inspector listener).
+            inaktiv.transform.Find("MenueBauen/Verschiebebereich/ButtonSchienenLegen").GetComponent<Button>().onClick.AddListener(stillstand.GetComponent<DalvoZo>().OnButtonSchienenLegenPressed);
             GameObject legen = ZPfad(ZMenue("MenueSchienenLegen"), "VerschiebbarerBereich");
             foreach (string knopf in new[] { "ButtonUnterbrechen", "ButtonLoeschen", "ButtonSchieneLegen", "ButtonZurueck", "ButtonFertig", "ButtonMehr" })
                 ZKnopf(legen, knopf, knopf.Substring(6));
@@ -325,7 +330,8 @@ public static partial class SzeneMinimiert
             netz.AddComponent<RasterObjekte.SchieneEmpty>().enabled = false;
         }
         if (netz.transform.Find("Bloecke") == null) ZKind(netz, "Bloecke");
-        netz.AddComponent<Schienenabbild>();
+        if (netz.GetComponent<Schienenabbild>() == null) netz.AddComponent<Schienenabbild>();
+        if (netz.transform.Find("MenueSchienensystem") != null) return;
         GameObject menue = ZKind(netz, "MenueSchienensystem");
         menue.AddComponent<Canvas>();
         menue.AddComponent<ScrollRect>();
@@ -407,6 +413,11 @@ public static partial class SzeneMinimiert
         foreach (string tuer in new[] { "TuerenAuf", "TuerenZu" })
             ZKind(tueren, tuer).AddComponent<Toggle>().group = tuerGruppe;
 
+        // The build menu's actor submenu, where a ball launcher (or a bomb) is placed.
+        GameObject aktoren = ZMenue("UntermenueAktoren");
+        foreach (string knopf in new[] { "ButtonKugelgenerator", "ButtonBombe", "ButtonSelect" })
+            if (aktoren.transform.Find("VerschiebbarerBereich/" + knopf) == null) ZKnopf(ZPfad(aktoren, "VerschiebbarerBereich"), knopf, knopf.Substring(6));
+
         GameObject unter = ZMenue("UntermenueKugelgeneratorObjektBearbeiten");
         GameObject uvb = ZPfad(unter, "VerschiebbarerBereich");
         uvb.AddComponent<RectTransform>();
@@ -431,9 +442,7 @@ public static partial class SzeneMinimiert
     // A menu: a canvas under InaktivierbareObjekte, registered by Inaktiv under its name.
     static GameObject ZMenue(string name)
     {
-        GameObject m = ZKind(inaktiv, name);
-        m.AddComponent<Canvas>();
-        return m;
+        return Menue(name);
     }
 
     static GameObject ZKind(GameObject parent, string name)
