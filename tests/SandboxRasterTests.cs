@@ -8,6 +8,8 @@ public class SandboxRasterTests
     const string Auswahl = "InaktivierbareObjekte/UntermenueAuswahl/VerschiebbarerBereich/";
     const string Platte = "InaktivierbareObjekte/MenueBauplatte/VerschiebbarerBereichBPL/";
     const string Batch = "InaktivierbareObjekte/MenueBatch/VerschiebbarerBereich/";
+    const string Objekt = "InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/";
+    const string Bearbeiten = "InaktivierbareObjekte/UntermenueBauplatteObjektBearbeiten/VerschiebbarerBereich/";
 
     // After take-off: build mode, the plate submenu of the build menu open.
     static Host ImBaumodus()
@@ -39,7 +41,8 @@ public class SandboxRasterTests
     static Transform NeuePlatte(Host host)
     {
         host.Run("click " + Auswahl + "ButtonNeu", "frames 2");
-        return host.Find("InstObjekte").GetComponentInChildren<RasterObjekte.Bauplatte>().transform;
+        RasterObjekte.Bauplatte[] platten = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>();
+        return platten[platten.Length - 1].transform;
     }
 
     // Job 2: a plate made from the build menu becomes a batch step; after a reset the step rebuilds it.
@@ -59,8 +62,8 @@ public class SandboxRasterTests
         Assert.Equal(40f, neu.localScale.x, 3);
     }
 
-    // Job 3: a plate picked by look docks a second plate beside it; the plate menu moves, widens and
-    // turns that one and turns the camera onto it.
+    // Job 3: a plate picked by look gets a neighbour beside it; the plate menu moves, widens and
+    // turns that one and turns the camera onto it; a separate plate docks to another's side.
     [Fact]
     public void PlateGetsANeighbourThatMovesResizesAndTurns()
     {
@@ -83,5 +86,199 @@ public class SandboxRasterTests
         Transform kamera = host.Find("Stillstandskamera").transform;
         Assert.Equal(nachbar.position.x, kamera.position.x, 2);
         Assert.True(kamera.position.y > nachbar.position.y + 50f);
+
+        // Docking: a second plate made while the first is in view, moved off to the left, docks
+        // to the first's west side once the dock button comes free.
+        host = ImBaumodus();
+        platte = NeuePlatte(host);
+        host.Run("click " + Platte + "ButtonFertig", "click " + Bauen + "ButtonBauplatte", "frames 100");
+        Transform zweite = NeuePlatte(host);
+        host.Run("click " + Platte + "GruppeLinks/ButtonLinksVerschieben", "click " + Platte + "GruppeLinks/ButtonLinksVerschieben",
+            "click " + Platte + "GruppeLinks/ButtonLinksVerschieben", "frames 30", "click " + Platte + "GruppeRechts/ButtonRechtsAndocken");
+        Assert.Equal(platte.position.x - 20f, zweite.position.x, 3);
+        Assert.Equal(platte.position.z, zweite.position.z, 3);
+    }
+
+    // A new plate, done, picked with the right mouse button from in front and a little above, the
+    // pointer set on its top, and its edit menu opened from the object menu.
+    static Transform PlatteImObjektmenue(Host host)
+    {
+        Transform platte = NeuePlatte(host);
+        host.Run("frames 100", "click " + Platte + "GruppeVorne/ButtonVorneKameraDrehen", "click " + Platte + "ButtonFertig",
+            "axis Mouse Y -2.7", "frames 1", "axis Mouse Y 0", "mouse 0 0 1", "mouse 0 0 0",
+            "click " + Objekt + "ButtonZeiger", "click " + Objekt + "GruppeVertikal/ButtonBauplatte", "frames 2");
+        return platte;
+    }
+
+    // Job 4: from the plate's edit menu the castle house file is loaded at the pointer on the
+    // plate, and (on a fresh plate) a straight rail network is started on the plate's top.
+    [Fact]
+    public void HouseAndRailNetworkArePlacedOnThePlate()
+    {
+        Host host = ImBaumodus();
+        PlatteImObjektmenue(host);
+        Vector3 zeiger = host.Get<DalvoZo>("Stillstandskamera").GetZeiger();
+        host.Run("click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu",
+            "click " + Bearbeiten + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonHausNeu",
+            "click InaktivierbareObjekte/UntermenueHaeuseruebersicht/VerschiebbarerBereich/HaeuserUebersicht/VerschiebbarerBereichHaeuser/ButtonBurg",
+            "click InaktivierbareObjekte/MenueNachladen/VerschiebbarerBereich/ButtonFertig", "frames 30");
+        RasterObjekte.Bauplatte[] platten = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>();
+        Assert.Equal(2, platten.Length);
+        Transform haus = platten[1].transform;
+        Assert.Equal(new Vector3(40f, 10f, 60f), haus.localScale);
+        Assert.Equal(zeiger.x, haus.position.x, 2);
+        Assert.Equal(zeiger.z, haus.position.z, 2);
+
+        host = ImBaumodus();
+        Transform platte = PlatteImObjektmenue(host);
+        host.Run("click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu",
+            "click " + Bearbeiten + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonSchienensystemNeu",
+            "click InaktivierbareObjekte/UntermenueSchienensystem/VerschiebbarerBereich/SchienensystemUebersicht/VerschiebbarerBereichSchienensystem/ButtonGeradeSchiene", "frames 2");
+        RasterObjekte.Schiene schiene = host.Find("InstObjekte/SchienenNetz1").GetComponentInChildren<RasterObjekte.Schiene>();
+        Assert.Equal(platte.position.x, schiene.transform.position.x, 3);
+        Assert.Equal(platte.position.z, schiene.transform.position.z, 3);
+        Assert.Equal(platte.position.y + platte.localScale.y / 2 + 1f, schiene.transform.position.y, 3);
+    }
+
+    const string Legen = "InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/";
+    const string Richtung = "InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/";
+    const string Mehr = "InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/";
+
+    // A click on a track menu, then the frame in which the network acts on it.
+    static string K(string pfad) { return "click " + pfad + "\nframes 1"; }
+
+    // A new plate seen from above, done; the build menu's rail window starts a straight network there.
+    static Transform NetzAufPlatte(Host host)
+    {
+        Transform platte = NeuePlatte(host);
+        host.Run("frames 100", "click " + Platte + "GruppeRunter/ButtonRunterKameraDrehen", "click " + Platte + "ButtonFertig", "frames 2",
+            "mouse 0 0 0", "click " + Bauen + "ButtonSchienenLegen", "frames 1", "gui Gerade Schiene legen", "frames 2", K(Legen + "ButtonSchieneLegen"));
+        return platte;
+    }
+
+    static RasterObjekte.Schiene[] Stuecke(Host host)
+    {
+        return host.Find("InstObjekte/SchienenNetz1").GetComponentsInChildren<RasterObjekte.Schiene>();
+    }
+
+    // Job 5: a plate's edit menu is opened again by look, the plate moved up and the change
+    // committed; a second plate falls once its gravity is on and is deleted; after a reset the log
+    // rebuilds the first plate and replays its change, and nothing of the deleted one; a plate is
+    // painted red.
+    [Fact]
+    public void PlateChangeIsReplayedGravityDropsDeleteRemovesAndPaintColours()
+    {
+        Host host = ImBaumodus();
+        Transform platte = NeuePlatte(host);
+        host.Run("click " + Platte + "ButtonFertig", "click " + Bauen + "ButtonBauplatte", "click " + Auswahl + "ButtonSelect",
+            "click InaktivierbareObjekte/UntermenueBauplatteBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonMenue",
+            "click " + Platte + "GruppeHoch/ButtonHochVerschieben", "click " + Platte + "ButtonFertig");
+        float y = platte.position.y;
+
+        host.Run("click " + Bauen + "ButtonBauplatte", "frames 100");
+        Transform zweite = NeuePlatte(host);
+        Assert.NotSame(platte, zweite);
+        float y2 = zweite.position.y;
+        host.Run("set " + Platte + "GravitationEin true", "frames 60");
+        Assert.True(zweite.position.y < y2 - 2f);
+        host.Run("click " + Platte + "ButtonAllesLoeschen", "frames 2");
+        Assert.Single(host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>());
+
+        host.Run("click " + Bauen + "ButtonBatch", "click " + Batch + "ButtonReset", "frames 10", "click " + Batch + "ButtonStepForward", "frames 2");
+        Transform neu = host.Find("InstObjekte").GetComponentInChildren<RasterObjekte.Bauplatte>().transform;
+        Assert.Equal(y - 20f, neu.position.y, 3);
+        host.Run("click " + Batch + "ButtonStepForward", "frames 2", "click " + Batch + "ButtonStepForward", "frames 2", "click " + Batch + "ButtonStepForward", "frames 2");
+        Assert.Equal(y, neu.position.y, 3);
+        Assert.Single(host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>());
+
+        // Painting, from the edit menu opened through the object menu: red, then the plate.
+        host = ImBaumodus();
+        platte = PlatteImObjektmenue(host);
+        host.Run("click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonMalen", "frames 2",
+            "click InaktivierbareObjekte/MenueFarbauswahl/VerschiebbarerBereichMalen/ButtonRot",
+            "click InaktivierbareObjekte/UntermenueAuswahlObjektBearbeiten/VerschiebbarerBereich/ButtonPSelektObj");
+        Assert.Equal(matTyp.rot, platte.GetComponent<MatScript>().getMatAct());
+    }
+
+    // Job 6: above a plate the build menu's rail window starts a straight network; pieces follow
+    // straight, in a curve, up and down; the last is taken back; a switch, a straight and a signal
+    // follow; laying jumps to the next open end; it pauses and resumes from the rail window; buffer
+    // stops close every open end and the network is finished. A second network is deleted.
+    [Fact]
+    public void TrackNetworkIsLaidSwitchedSignalledClosedAndFinished()
+    {
+        Host host = ImBaumodus();
+        Transform platte = NetzAufPlatte(host);
+        Assert.Equal(platte.position.y + platte.localScale.y / 2 + 1f, Stuecke(host)[0].transform.position.y, 3);
+
+        host.Run(K(Richtung + "geradeaus"), K(Richtung + "nachRechts"), K(Richtung + "hoch"), K(Richtung + "runter"));
+        RasterObjekte.Schiene[] s = Stuecke(host);
+        Assert.Equal(5, s.Length);
+        Assert.Equal(RasterObjekte.schieneTyp.gebogen, s[2].typSchiene);
+        Assert.True(s[4].transform.position.y > s[2].transform.position.y);
+        host.Run(K(Legen + "ButtonZurueck"), K(Legen + "ButtonMehr"), K(Mehr + "ButtonWeicheRechts"),
+            K(Legen + "ButtonSchieneLegen"), K(Richtung + "geradeaus"), K(Legen + "ButtonMehr"), K(Mehr + "ButtonSignalVorwaerts"));
+        s = Stuecke(host);
+        Assert.Equal(6, s.Length);
+        Assert.Equal(RasterObjekte.schieneTyp.Weiche, s[4].typSchiene);
+        Assert.Single(Object.FindObjectsOfType<Signal>());
+        host.Run(K(Mehr + "ButtonAuswaehlenOffen"), K(Legen + "ButtonSchieneLegen"), K(Richtung + "geradeaus"));
+        s = Stuecke(host);
+        Assert.True(Vector3.Distance(s[6].transform.position, s[5].transform.position) > 15f);
+
+        host.Run(K(Legen + "ButtonUnterbrechen"), "click " + Bauen + "ButtonSchienenLegen", "frames 1", "gui Schienenbau fortsetzen", "frames 1",
+            "gui SchienenNetz1", "frames 1", K(Legen + "ButtonMehr"), K(Mehr + "ButtonAbschliessen"));
+        Assert.Equal(3, System.Array.FindAll(Stuecke(host), x => x.typSchiene == RasterObjekte.schieneTyp.Prellbock).Length);
+        host.Run(K(Legen + "ButtonFertig"), "frames 2");
+        Assert.False(host.Find("InaktivierbareObjekte/MenueSchienenLegen").activeSelf);
+
+        host = ImBaumodus();
+        NetzAufPlatte(host);
+        host.Run(K(Legen + "ButtonLoeschen"));
+        Assert.Null(host.Find("InstObjekte/SchienenNetz1"));
+    }
+
+    // Job 8: a wall from the build menu is stacked of stones on the half-stone grid, seated on the ground; a
+    // stone picked by look opens its menu, which deletes it.
+    [Fact]
+    public void WallStonesSitOnTheGridAndAStoneIsDeletedFromItsMenu()
+    {
+        Host host = SandboxBauTests.Bauen();
+        host.Run("click " + Bauen + "ButtonMauerBauen", "frames 2", "click " + Auswahl + "ButtonNeu", "frames 5",
+            "click InaktivierbareObjekte/MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 120");
+        RasterObjekte.Wuerfel2[] steine = host.Find("InstObjekte/Wand2").GetComponentsInChildren<RasterObjekte.Wuerfel2>();
+        float unten = float.MaxValue;
+        foreach (RasterObjekte.Wuerfel2 stein in steine)
+        {
+            Assert.Equal(Mathf.Round(stein.transform.position.x / 10f) * 10f, stein.transform.position.x, 2); // rows in half-stone bond
+            unten = Mathf.Min(unten, stein.transform.position.y);
+        }
+        Assert.Equal(10f, unten, 3);
+
+        SandboxBauTests.Anwaehlen(host, 5);
+        host.Run("click " + Objekt + "GruppeVertikal/ButtonWuerfel", "frames 2",
+            "click InaktivierbareObjekte/UntermenueWuerfelObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonDelete", "frames 2");
+        Assert.Equal(steine.Length - 1, host.Find("InstObjekte/Wand2").GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length);
+    }
+
+    // Job 7: a piece of a paused network, picked by look (mouse released, tilted down), opens its
+    // track menu, which puts a signal on it; after a reset the log's steps bring the signal back.
+    [Fact]
+    public void TrackPieceMenuSetsASignalThatIsReplayed()
+    {
+        Host host = ImBaumodus();
+        NetzAufPlatte(host);
+        host.Run(K(Richtung + "geradeaus"), K(Legen + "ButtonUnterbrechen"),
+            "click " + Objekt + "ButtonMouseRel", "frames 300", "axis Mouse Y -9", "frames 2", "axis Mouse Y 0", "mouse 0 0 1", "mouse 0 0 0",
+            "click " + Objekt + "GruppeVertikal/ButtonSchiene");
+        Assert.Equal("Schiene1Ori:", host.Get<UnityEngine.UI.Text>("InaktivierbareObjekte/MenueSchiene/VerschiebbarerBereich/TextNameSchiene").text);
+        host.Run(K("InaktivierbareObjekte/MenueSchiene/VerschiebbarerBereich/GruppeSchiene/ButtonSignalVorwaerts"),
+            K("InaktivierbareObjekte/MenueSchiene/VerschiebbarerBereich/ButtonSchliessen"));
+        Assert.Single(Object.FindObjectsOfType<Signal>());
+
+        host.Run("click " + Bauen + "ButtonBatch", "click " + Batch + "ButtonReset", "frames 10");
+        Assert.Empty(Object.FindObjectsOfType<Signal>());
+        for (int i = 0; i < 6; i++) host.Run(K(Batch + "ButtonStepForward"));
+        Assert.Single(Object.FindObjectsOfType<Signal>());
     }
 }

@@ -10,12 +10,12 @@ public partial class Schienenabbild : MonoBehaviour
     {
         // Re-entrancy guard. A signal, route or selection action triggered here could raise
         // another click before this one has finished, and that click is dropped. The flag is
-        // cleared only at the very end, so an exception further down leaves all later clicks
-        // blocked.
+        // cleared in the finally, so an exception further down does not block later clicks.
         if (bSperreDurchlauf)
             return;
 
         bSperreDurchlauf = true;
+        try {
         PointerEventData myPointerEventData = (PointerEventData)data;
         if (myPointerEventData.pointerPress != null)
         {
@@ -352,7 +352,7 @@ public partial class Schienenabbild : MonoBehaviour
             myInaktivScript.MessageBox("geklickt");
             myTextStatus.text = "";
         }
-        bSperreDurchlauf = false;
+        } finally { bSperreDurchlauf = false; }
     }
 
     /// <summary>
@@ -587,9 +587,8 @@ public partial class Schienenabbild : MonoBehaviour
         Transform myTransformLokNummer = myTransformBild.Find("LokNummer");
         Transform myTransformLokNummerParent = myTransformBild.parent;
         // The number label is moved up to the parent of the image, beside it, so it is drawn above
-        // the image and can be clicked. This is not undone, so a second enter on the same image
-        // finds no "LokNummer" child and Find returns null.
-        myTransformLokNummer.SetParent(myTransformLokNummerParent);
+        // the image and can be clicked. This is not undone; a second enter finds it moved already.
+        if (myTransformLokNummer != null) myTransformLokNummer.SetParent(myTransformLokNummerParent);
     }
 
     // Mouse über Nummer Wagen legen - dann liegt die Nummer über allen und kann selektiert werden
@@ -599,7 +598,7 @@ public partial class Schienenabbild : MonoBehaviour
         Transform myTransformBild = myPointerEventData.pointerEnter.transform.parent;
         Transform myTransformWagenNummer = myTransformBild.Find("WagenNummer");
         Transform myTransformWagenNummerParent = myTransformBild.parent;
-        myTransformWagenNummer.SetParent(myTransformWagenNummerParent);
+        if (myTransformWagenNummer != null) myTransformWagenNummer.SetParent(myTransformWagenNummerParent);
     }
 
     // Initiierung Schienenabbild und Anmeldung einer Lok

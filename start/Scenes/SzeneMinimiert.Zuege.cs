@@ -1,5 +1,6 @@
-// Issue 5's part of the sandbox scene: the plane's main menu and instruments, zeppelins, the ball
-// launcher with its menu, and the track diagram, trains, signals and points menus.
+// Issue 5's part of the sandbox scene: the plane's instruments, zeppelins, the ball launcher with
+// its menu, the track diagram, trains, signals and points menus, and (where the track part has not
+// made them) the track-laying templates and menus.
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -8,18 +9,7 @@ public static partial class SzeneMinimiert
 {
     static partial void ZuegeUndFlug()
     {
-        Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
         oberflieger.AddComponent<AudioSource>();
-
-        // The main menu of the flight. Its buttons other than "Einstellungen" and "Szenario" were
-        // wired in the inspector to the plane's handlers.
-        GameObject haupt = ZMenue("MenueHauptmenue");
-        ZKnopf(haupt, "ButtonEinstellungen", "Einstellungen").AddComponent<EventTrigger>();
-        ZKnopf(haupt, "ButtonSzenario", "Szenario");
-        ZKnopf(haupt, "ButtonBauen", "Bauen").GetComponent<Button>().onClick.AddListener(autopilot.OnHauptmenueBauen);
-        ZKnopf(haupt, "ButtonFliegen", "Fliegen").GetComponent<Button>().onClick.AddListener(autopilot.OnHauptmenueFliegen);
-        ZKnopf(haupt, "ButtonZurueck", "Zurück").GetComponent<Button>().onClick.AddListener(autopilot.OnHauptmenueZurueck);
-        ZKnopf(haupt, "ButtonAusblenden", "Ausblenden").GetComponent<Button>().onClick.AddListener(autopilot.OnHauptmenueAusblenden);
 
         // Flight instruments on the plane: heading and the marker ball.
         GameObject instrument = oberflieger.transform.Find("Instrument").gameObject;
@@ -47,30 +37,149 @@ public static partial class SzeneMinimiert
         ballons.AddComponent<MeshRenderer>();
         ballons.AddComponent<MatScript>();
         zeppeline.SetActive(true);
-        // The materials the hull colours are drawn from, named as Inaktiv looks them up.
-        Materialien materialien = inaktiv.GetComponentInChildren<Materialien>(true);
-        foreach (System.Reflection.FieldInfo f in typeof(Materialien).GetFields())
-            if (f.FieldType == typeof(Material) && f.GetValue(materialien) == null)
-                f.SetValue(materialien, new Material(Shader.Find("Standard")) { name = f.Name });
-
-        // The position panel (coordinates, heading, tilt, group, quality) and the frame counter
-        // of the performance governor.
-        GameObject posMenue = ZMenue("MenuePositionsanzeige");
-        GameObject pos = ZPfad(posMenue, "VerschiebbarerBereich");
-        foreach (string t in new[] { "GruppeAuswahl/ToggleKamera", "GruppeAuswahl/ToggleQuality" })
-            ZPfad(pos, t).AddComponent<Toggle>();
-        foreach (string t in new[] { "GruppeAuswahl/ToggleObjekt/Label", "GruppeAuswahl/ToggleObjekt/Label/TooltipName/Text", "GruppeX/WertX",
-            "GruppeY/Kamera/WertY", "GruppeY/Objekt/WertYo", "GruppeY/Objekt/WertYu", "GruppeZ/WertZ", "GruppeRichtung/WertRichtung",
-            "GruppeNeigung/WertNeigung", "Gruppenanzeige/NameGruppe", "GruppeQuality/WertQuality", "GruppeQuality/WertSichtweite",
-            "GruppeQuality/WertRigidbodies", "GruppeQuality/WertKugeln", "GruppeQuality/WertFrames" })
-            ZPfad(pos, t).AddComponent<Text>();
-        pos.AddComponent<Positionsanzeige>();
-        foreach (string kind in new[] { "Cursor", "ProjektorStillstandskamera", "ProjektorKopStillstandskamera" })
-            if (stillstand.transform.Find(kind) == null) ZKind(stillstand, kind);
 
         KugelbahnBauen();
         SchienenVorlagen();
         SchienenabbildBauen();
+        ZugVorlagen();
+    }
+
+    // Buffers at both ends of a vehicle of half length l (front towards its local -x).
+    static void ZPuffer(GameObject fahrzeug, float l)
+    {
+        foreach (string puffer in new[] { "Puffer/PufferVorne", "Puffer/PufferHinten" })
+        {
+            GameObject p = ZPfad(fahrzeug, puffer);
+            p.transform.localPosition = new Vector3(puffer.EndsWith("Vorne") ? -l - 0.3f : l + 0.3f, 0f, 0f);
+            p.tag = "Zugteil";
+            p.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1f, 2f);
+            Rigidbody r = p.AddComponent<Rigidbody>();
+            r.mass = 0.5f;
+            r.useGravity = false;
+            p.AddComponent<FixedJoint>().connectedBody = fahrzeug.GetComponent<Rigidbody>();
+        }
+    }
+
+    static Material ZMaterial() { return new Material(Shader.Find("Standard")); }
+
+    // A marker image of the diagram (loco or wagon): the picture with its click trigger, the
+    // number labels, and the GO linking it to the vehicle.
+    static GameObject ZMarke(string name, string bild, params string[] nummern)
+    {
+        GameObject marke = Vorlage(vorlagen, name);
+        marke.AddComponent<RectTransform>();
+        marke.AddComponent<GO>();
+        GameObject b = ZKind(marke, bild);
+        b.AddComponent<Image>();
+        b.AddComponent<EventTrigger>();
+        foreach (string n in nummern) ZPfad(marke, n + "/Text").AddComponent<Text>();
+        return marke;
+    }
+
+    // Loco, wagon and train templates, their diagram markers, the train menu and the driving
+    // panel (Zugsteuerung) with its menu. Vehicles run along their local -x axis, so the
+    // templates are turned 90 degrees to run along a track's +z.
+    static void ZugVorlagen()
+    {
+        Sprite lokSprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero, 100f);
+        lokSprite.name = "SchieneGeradeMenue";
+
+        GameObject lok = Vorlage(vorlagen, "Lok");
+        lok.tag = "Zugteil";
+        lok.transform.SetPositionAndRotation(new Vector3(0f, 1.4f, 0f), Quaternion.Euler(0f, 90f, 0f));
+        Rigidbody lokRigid = lok.AddComponent<Rigidbody>();
+        lokRigid.mass = 20f;
+        lokRigid.drag = 0.1f;
+        lok.AddComponent<BoxCollider>().size = new Vector3(19f, 2f, 2.6f);
+        ZKind(lok, "KameraLok").AddComponent<Camera>();
+        ZPfad(lok, "Anzeige/Cylinder");
+        foreach (string blinker in new[] { "Blinker/BlinkerLinks", "Blinker/BlinkerRechts" })
+            ZPfad(lok, blinker).AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
+        ZKind(lok, "Rad");
+        ZPuffer(lok, 9.5f);
+        GameObject lokBild = ZKind(lok, "LokBild");
+        lokBild.AddComponent<Image>().sprite = lokSprite;
+        lokBild.AddComponent<GO>();
+        lok.AddComponent<Lok>();
+        ZMarke("LokMenue", "LokBild", "LokNummer", "ZugNummer");
+
+        GameObject wagen = Vorlage(vorlagen, "Wagen");
+        wagen.tag = "Zugteil";
+        wagen.transform.SetPositionAndRotation(new Vector3(0f, 1.4f, 2.5f), Quaternion.Euler(0f, 90f, 0f));
+        wagen.AddComponent<Rigidbody>().mass = 10f;
+        wagen.AddComponent<BoxCollider>().size = new Vector3(20f, 2f, 2.6f);
+        ZPuffer(wagen, 10f);
+        wagen.transform.Find("Puffer/PufferVorne").gameObject.AddComponent<PufferVorne>();
+        wagen.transform.Find("Puffer/PufferHinten").gameObject.AddComponent<PufferHinten>();
+        foreach (string blinker in new[] { "BlinkerVorne/BlinkerLinks", "BlinkerVorne/BlinkerRechts", "BlinkerHinten/BlinkerLinks", "BlinkerHinten/BlinkerRechts" })
+            ZPfad(wagen, blinker).AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
+        GameObject wagenBild = ZKind(wagen, "WagenBild");
+        wagenBild.AddComponent<Image>().sprite = lokSprite;
+        wagenBild.AddComponent<GO>();
+        wagen.AddComponent<Wagen>().wagenLaenge = 20f;
+        ZMarke("WagenMenue", "WagenBild", "WagenNummer");
+
+        Vorlage(vorlagen, "Wagengruppe").AddComponent<Wagengruppe>();
+
+        GameObject zug = Vorlage(vorlagen, "Zug");
+        ZKind(zug, "Kamera").AddComponent<Camera>().enabled = false;
+        ZKind(zug, "VerschiebbarerBereichZU").AddComponent<RectTransform>();
+        zug.AddComponent<Zug>().enabled = false;
+
+        GameObject menueZug = ZPfad(ZMenue("MenueZug"), "VerschiebbarerBereich");
+        foreach (string knopf in new[] { "ButtonLok", "ButtonWagen", "ButtonZurueck", "ButtonFertig", "ButtonLoeschen" })
+            ZKnopf(menueZug, knopf, knopf.Substring(6));
+        ZKind(menueZug, "ToggleTime").AddComponent<Toggle>().isOn = false;
+        GameObject zeit = ZKind(menueZug, "GruppeZeit");
+        ZKnopf(zeit, "ButtonPlus", "+");
+        ZKnopf(zeit, "ButtonMinus", "-");
+        ZPfad(zeit, "InputField/Placeholder").AddComponent<Text>();
+        ZPfad(menueZug, "ZugUebersicht").AddComponent<RectTransform>().sizeDelta = new Vector2(300f, 60f);
+        ZPfad(menueZug, "ZugUebersicht/VerschiebbarerBereichZU").AddComponent<RectTransform>();
+
+        // The build camera's train choice: network and train dropdowns, new train, pick, cancel.
+        GameObject zugauswahl = ZPfad(ZMenue("UntermenueZugauswahl"), "VerschiebbarerBereich");
+        zugauswahl.AddComponent<RectTransform>();
+        foreach (string knopf in new[] { "ButtonAuswahl", "ButtonNeuenZug", "ButtonAbbrechen" })
+            ZKnopf(zugauswahl, knopf, knopf.Substring(6));
+        foreach (string liste in new[] { "DropdownSchienensystem", "DropdownZugauswahl" })
+            ZPfad(zugauswahl, liste + "/Label").AddComponent<Text>().transform.parent.gameObject.AddComponent<Dropdown>();
+
+        Vorlage(vorlagen, "EmptyZugsteuerung").AddComponent<Zugsteuerung>();
+        GameObject steuer = ZPfad(ZMenue("MenueZugsteuerung"), "VerschiebbarerBereich");
+        steuer.AddComponent<RectTransform>().sizeDelta = new Vector2(300f, 400f);
+        foreach (string knopf in new[] { "ButtonSelect", "ButtonList", "GruppeGeschwindigkeit/Button+", "GruppeGeschwindigkeit/Button-", "ButtonFertig", "ButtonAufsetzen",
+            "GruppeKuppeln/ButtonEntkuppelnVorne", "GruppeKuppeln/ButtonEntkuppelnHinten", "GruppeKamerasteuerung/ButtonNachVorne", "ButtonList/Auswahlliste/ButtonLeer" })
+        {
+            GameObject k = ZPfad(steuer, knopf);
+            k.AddComponent<Image>();
+            k.AddComponent<Button>();
+        }
+        foreach (string weiche in new[] { "nWLinks", "nWGeradeaus", "nWRechts" })
+        {
+            GameObject w = ZPfad(steuer, "GruppeWeichensteuerung/" + weiche);
+            w.AddComponent<Toggle>();
+            w.AddComponent<EventTrigger>();
+        }
+        ZPfad(steuer, "GruppeWeichensteuerung/PanelFahrweg");
+        foreach (string regler in new[] { "GruppeKamerasteuerung/SliderHorizontal", "GruppeKamerasteuerung/SliderVertikal" })
+            ZPfad(steuer, regler).AddComponent<Slider>();
+        ZPfad(steuer, "GruppeGeschwindigkeit/Digitaltacho/DigitaltachoText").AddComponent<Text>();
+        ZPfad(steuer, "GruppeGeschwindigkeit/Tachonadel");
+        ZPfad(steuer, "GruppeGeschwindigkeit/BalkenFahrkraft/ImageTraktion").AddComponent<Image>();
+        ZPfad(steuer, "GruppeGeschwindigkeit/BalkenFahrkraft/ImageBremsen").AddComponent<Image>();
+        ToggleGroup richtung = ZPfad(steuer, "GruppeBremseFahrtrichtung/Fahrtrichtung").AddComponent<ToggleGroup>();
+        foreach (string r in new[] { "Vorwaerts", "Rueckwaerts" })
+            ZPfad(steuer, "GruppeBremseFahrtrichtung/Fahrtrichtung/" + r).AddComponent<Toggle>().group = richtung;
+        ZPfad(steuer, "GruppeBremseFahrtrichtung/Feststellbremse").AddComponent<Toggle>();
+        ZPfad(steuer, "AutomatikEin").AddComponent<Toggle>();
+        ZPfad(steuer, "Queranzeige/PanelRechts").AddComponent<Image>();
+        ZPfad(steuer, "Queranzeige/PanelLinks").AddComponent<Image>();
+        ZPfad(steuer, "AnzeigeZugtrennung").SetActive(false);
+        GameObject dropdown = ZPfad(steuer, "DropdownLoks");
+        dropdown.AddComponent<Dropdown>();
+        dropdown.AddComponent<EventTrigger>();
+        ZKind(dropdown, "Label").AddComponent<Text>();
     }
 
     // A template under Vorlagen, unless the track part of the scene (issue 4) made it already.
@@ -93,7 +202,7 @@ public static partial class SzeneMinimiert
             platte.transform.position = new Vector3(0f, 0.5f, 0f);
             platte.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f);
         }
-        foreach (string name in new[] { "SchieneGerade", "SchieneGeradeV", "SchieneBogen", "SchienePrellbock" })
+        foreach (string name in new[] { "SchieneGerade", "SchieneGeradeV", "SchieneBogen", "SchienePrellbock", "SchieneWeiche" })
         {
             GameObject stueck = ZVorlage(name, out neu);
             if (!neu) continue;
@@ -104,17 +213,28 @@ public static partial class SzeneMinimiert
             stueck.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, 5f);
             RasterObjekte.Schiene schiene = stueck.AddComponent<RasterObjekte.Schiene>();
             schiene.typSchiene = name == "SchieneBogen" ? RasterObjekte.schieneTyp.gebogen : name == "SchieneGerade" ? RasterObjekte.schieneTyp.gerade
-                : name == "SchieneGeradeV" ? RasterObjekte.schieneTyp.geradeV : RasterObjekte.schieneTyp.Prellbock;
+                : name == "SchieneGeradeV" ? RasterObjekte.schieneTyp.geradeV : name == "SchieneWeiche" ? RasterObjekte.schieneTyp.Weiche : RasterObjekte.schieneTyp.Prellbock;
             schiene.laengeSchiene = name == "SchieneGeradeV" ? 12f : name == "SchienePrellbock" ? 3f : 10f;
+            if (name != "SchieneWeiche") continue;
+            // Points: the turning part and the points' own canvas are shown only while edited.
+            ZKind(stueck, "Drehpunkt");
+            ZKind(stueck, "Canvas");
+            stueck.AddComponent<LLink>();
+            stueck.AddComponent<Weiche>();
         }
-        foreach (string name in new[] { "SchieneGeradeMenue", "SchieneBogenMenue", "SchienePrellbockMenue", "SignalMenue" })
+        foreach (string name in new[] { "SchieneGeradeMenue", "SchieneBogenMenue", "SchienePrellbockMenue", "SignalMenue", "SchieneWeicheMenue" })
         {
             GameObject bild = ZVorlage(name, out neu);
             if (!neu) continue;
             bild.AddComponent<Image>();
             bild.AddComponent<GO>();
             bild.AddComponent<EventTrigger>();
+            // A track's image carries its route overlay as first child, shown while it is booked.
+            if (name.StartsWith("Schiene")) ZKind(bild, "Fahrweg").AddComponent<Image>().gameObject.SetActive(false);
         }
+        GameObject fueller = ZVorlage("Fuellzylinder", out neu);
+        if (neu) ZKind(fueller, "Fuellzylinder").AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
+
         // The clearance profile swept along a new piece.
         GameObject lichtraum = inaktiv.transform.Find("Lichtraumprofil").gameObject;
         if (lichtraum.GetComponent<Rigidbody>() == null)
@@ -128,19 +248,22 @@ public static partial class SzeneMinimiert
         if (neu) block.AddComponent<Block>();
 
         // The signal: a housing with a red and a green lamp; its menu.
-        GameObject signal = Vorlage(vorlagen, "TemplateSignal");
-        signal.AddComponent<Rigidbody>();
-        signal.AddComponent<BoxCollider>().size = new Vector3(1f, 6f, 1f);
-        signal.AddComponent<LLink>();
-        signal.AddComponent<iDscript>();
-        foreach (string licht in new[] { "Gehaeuse/LichtRot", "Gehaeuse/LichtGruen" })
+        GameObject signal = ZVorlage("TemplateSignal", out neu);
+        if (neu)
         {
-            GameObject lampe = ZPfad(signal, licht);
-            lampe.AddComponent<Light>();
-            lampe.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-            lampe.AddComponent<EventTrigger>();
+            signal.AddComponent<Rigidbody>();
+            signal.AddComponent<BoxCollider>().size = new Vector3(1f, 6f, 1f);
+            signal.AddComponent<LLink>();
+            signal.AddComponent<iDscript>();
+            foreach (string licht in new[] { "Gehaeuse/LichtRot", "Gehaeuse/LichtGruen" })
+            {
+                GameObject lampe = ZPfad(signal, licht);
+                lampe.AddComponent<Light>();
+                lampe.AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
+                lampe.AddComponent<EventTrigger>();
+            }
+            signal.AddComponent<Signal>();
         }
-        signal.AddComponent<Signal>();
         GameObject signalMenue = ZPfad(ZMenue("MenueSignal"), "VerschiebbarerBereich");
         signalMenue.AddComponent<RectTransform>();
         ZKind(signalMenue, "Rahmen").AddComponent<Image>();
@@ -148,8 +271,21 @@ public static partial class SzeneMinimiert
         foreach (string knopf in new[] { "ButtonRot", "ButtonGruen", "ButtonAus", "ButtonSchliessen", "ButtonLoeschen" })
             ZKnopf(signalMenue, knopf, knopf.Substring(6));
 
+        // The points menu.
+        GameObject weicheMenue = ZPfad(ZMenue("MenueWeiche"), "VerschiebbarerBereich");
+        weicheMenue.AddComponent<RectTransform>();
+        ZKind(weicheMenue, "Rahmen").AddComponent<Image>();
+        ZKind(weicheMenue, "TextEventbearbeitungLaeuft").AddComponent<Text>();
+        ZKind(weicheMenue, "TextNameWeiche").AddComponent<Text>();
+        GameObject weicheGruppe = ZKind(weicheMenue, "GruppeWeiche");
+        foreach (string knopf in new[] { "ButtonWeicheGerade", "ButtonWeicheQuer", "ButtonWeicheAus" })
+            ZKnopf(weicheGruppe, knopf, knopf.Substring(12));
+        ZKnopf(weicheMenue, "ButtonSchliessen", "Schließen");
+
         if (inaktiv.transform.Find("MenueSchienenLegen") == null)
         {
+            // The build menu's "Schienen legen" opens the build camera's track window (inspector listener).
+            inaktiv.transform.Find("MenueBauen/Verschiebebereich/ButtonSchienenLegen").GetComponent<Button>().onClick.AddListener(stillstand.GetComponent<DalvoZo>().OnButtonSchienenLegenPressed);
             GameObject legen = ZPfad(ZMenue("MenueSchienenLegen"), "VerschiebbarerBereich");
             foreach (string knopf in new[] { "ButtonUnterbrechen", "ButtonLoeschen", "ButtonSchieneLegen", "ButtonZurueck", "ButtonFertig", "ButtonMehr" })
                 ZKnopf(legen, knopf, knopf.Substring(6));
@@ -194,7 +330,8 @@ public static partial class SzeneMinimiert
             netz.AddComponent<RasterObjekte.SchieneEmpty>().enabled = false;
         }
         if (netz.transform.Find("Bloecke") == null) ZKind(netz, "Bloecke");
-        netz.AddComponent<Schienenabbild>();
+        if (netz.GetComponent<Schienenabbild>() == null) netz.AddComponent<Schienenabbild>();
+        if (netz.transform.Find("MenueSchienensystem") != null) return;
         GameObject menue = ZKind(netz, "MenueSchienensystem");
         menue.AddComponent<Canvas>();
         menue.AddComponent<ScrollRect>();
@@ -276,6 +413,11 @@ public static partial class SzeneMinimiert
         foreach (string tuer in new[] { "TuerenAuf", "TuerenZu" })
             ZKind(tueren, tuer).AddComponent<Toggle>().group = tuerGruppe;
 
+        // The build menu's actor submenu, where a ball launcher (or a bomb) is placed.
+        GameObject aktoren = ZMenue("UntermenueAktoren");
+        foreach (string knopf in new[] { "ButtonKugelgenerator", "ButtonBombe", "ButtonSelect" })
+            if (aktoren.transform.Find("VerschiebbarerBereich/" + knopf) == null) ZKnopf(ZPfad(aktoren, "VerschiebbarerBereich"), knopf, knopf.Substring(6));
+
         GameObject unter = ZMenue("UntermenueKugelgeneratorObjektBearbeiten");
         GameObject uvb = ZPfad(unter, "VerschiebbarerBereich");
         uvb.AddComponent<RectTransform>();
@@ -300,9 +442,7 @@ public static partial class SzeneMinimiert
     // A menu: a canvas under InaktivierbareObjekte, registered by Inaktiv under its name.
     static GameObject ZMenue(string name)
     {
-        GameObject m = ZKind(inaktiv, name);
-        m.AddComponent<Canvas>();
-        return m;
+        return Menue(name);
     }
 
     static GameObject ZKind(GameObject parent, string name)
