@@ -236,6 +236,30 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void StairwellCutsTheCeilingIntoPlatesRoundAHole()
+    {
+        Host host = MitHaus();
+        string objekt = Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/";
+        string platte = Menues + "UntermenueBauplatteObjektBearbeiten/VerschiebbarerBereich/";
+        string output = Anwaehlen(host, 1); // the roof, taken off to reach the ceiling
+        output += host.Run("click " + objekt + "ButtonDach", "frames 2",
+            "click " + Menues + "MenueDachBearbeiten/VerschiebbarerBereich/ButtonAllesLoeschen", "frames 5", "key UpArrow 30");
+        output += Anwaehlen(host, 1);
+        output += host.Run("click " + objekt + "ButtonBauplatte", "frames 130",
+            "click " + platte + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu", "frames 2",
+            "click " + platte + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonTreppeNeu", "frames 3",
+            "set " + Menues + "MenueTreppe/VerschiebbarerBereich/Auswahl/Loch true", "frames 2",
+            "click " + Menues + "MenueTreppe/VerschiebbarerBereich/GruppeVerschieben/ButtonFertig", "frames 30");
+
+        Assert.DoesNotContain("exception:", output);
+        Transform container = host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage1/Decke1/Container1").transform;
+        Assert.NotNull(container.Find("Treppen/Treppe1"));
+        int platten = 0;
+        foreach (Transform t in container) if (t.gameObject.activeSelf && t.GetComponent<RasterObjekte.Bauplatte>() != null) platten++;
+        Assert.Equal(4, platten); // the plates round the hole
+    }
+
+    [Fact]
     public void StoreyIsNotCopiedThroughARoof()
     {
         Host host = MitHaus();

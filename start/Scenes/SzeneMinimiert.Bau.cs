@@ -20,6 +20,7 @@ public static partial class SzeneMinimiert
         MenuesGruppen();
         MenuesBombe();
         MenuesKopieren();
+        MenueTreppe();
         SzenarioBeleuchtung1();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
 
@@ -132,6 +133,21 @@ public static partial class SzeneMinimiert
         GameObject gruppe = Vorlage("EmptyGruppe", typeof(Gruppen), typeof(LLink));
         Teile(gruppe, "", "Haeuser:L", "Pflanzen/Baeume:-", "Pflanzen/Straeucher:-", "Pflanzen/Blumen:-", "Hausteile/Waende:L", "Hausteile/Daecher:L");
         Vorlage("Kopierobjekt", typeof(Kopieren));
+
+        // The stair: hole, ramp and clearance markers (the ramp marker and the clearance sweep down
+        // with their box), and the stair parts it is built from.
+        GameObject treppe = Vorlage("Hausteile/EmptyTreppe", typeof(Treppe), typeof(LLink));
+        treppe.tag = "Treppe";
+        Teile(treppe, "", "Treppenteile/Stufen:-");
+        foreach (string teil in new[] { "Lochmarkierung", "Rampenmarkierung", "Rampenmarkierung/Rampenmarkierung2", "Aussenmarkierung" })
+            foreach (System.Type t in new[] { typeof(MeshFilter), typeof(MeshRenderer) })
+                if (Pfad(treppe, teil).GetComponent(t) == null) Pfad(treppe, teil).AddComponent(t);
+        Ctl<MeshGenerieren>(treppe, "Lochmarkierung");
+        Ctl<BoxCollider>(treppe, "Rampenmarkierung/Rampenmarkierung2");
+        Ctl<BoxCollider>(treppe, "Rampenmarkierung/Lichtraum");
+        Ctl<Rigidbody>(treppe, "Rampenmarkierung/Lichtraum").useGravity = false;
+        Teile(Vorlage("Hausteile/Treppenvorlagen"), "", "Rampe/Platte:-", "Stufen/Stufe:-", "Gelaender/Gelaender1/Drehobjekt/Gelaender1Wuerfel:-");
+        Vorlage("Hausteile/EmptyContainer", typeof(Container), typeof(MatScript)).tag = "Container";
 
         // Plants: a trunk or stem with a collider, under their kind's folder.
         foreach (string[] p in new[] { new[] { "Baeume", "Baum1" }, new[] { "Straeucher", "Busch1" }, new[] { "Blumen", "Blume1" } })
@@ -415,6 +431,18 @@ public static partial class SzeneMinimiert
         foreach (string r in new[] { "Nord", "NordOst", "NordWest", "Ost", "Sued", "SuedOst", "SuedWest", "West" })
             Teile(Menue("MenueKopieren"), "VerschiebbarerBereich/" + g + "GruppeKopierrichtung/", "Toggle" + r + ":G");
         Winkel(Ctl<Slider>(Menue("MenueKopieren"), "VerschiebbarerBereich/GruppeDrehen/SliderRotate"));
+    }
+
+    // Stairwell, ramp or stair cut into a plate (controls found by name).
+    static void MenueTreppe()
+    {
+        GameObject m = Menue("MenueTreppe");
+        foreach (string k in new[] { "Fertig", "AllesLoeschen", "Links", "Rechts", "Vor", "Zurueck", "Breite+", "Breite-", "Laenge+", "Laenge-", "LaengeLuft+", "LaengeLuft-" })
+            Teile(m, "VerschiebbarerBereich/GruppeVerschieben/", "Button" + k + ":B");
+        foreach (string k in new[] { "Undurchsichtig", "Transparent", "LochAuswahl", "RampenAuswahl", "Loch", "Rampe", "Treppe", "TreppeGe", "ToggleObenEinblenden", "ToggleLuftTreppe" })
+            Teile(m, "VerschiebbarerBereich/Auswahl/", k + ":G");
+        Teile(m, "VerschiebbarerBereich/", "GruppeLaengeLuft:-", "GruppeAnzeigen/Breite/InputField/Placeholder:T",
+            "GruppeAnzeigen/Laenge/InputField/Placeholder:T", "GruppeAnzeigen/Winkel/InputField/Placeholder:T");
     }
 
     // Bombs: the build menu's actors, and the bomb's menu (force, grid, move, fire now or on an event).
