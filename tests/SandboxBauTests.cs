@@ -290,6 +290,26 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void ScenarioTuerme1FliesToTheFirstTowerThenFiresItsBomb()
+    {
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N").Substring(0, 12));
+        System.IO.Directory.CreateDirectory(dir);
+        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "Szenario.txt"), "KreativesChaos/Tuerme1");
+        Host host = new Host("SzeneMinimiert", dir);
+        string turm = "click Szenarios/KreativesChaos/Tuerme1/MenueTuerme1/VerschiebbarerBereich/MenueGross/GruppeTurm1/ButtonTurm";
+        string output = host.Run("frames 40"); // the file builds three bombs, each bound to an event
+        Transform bomben = host.Find("InstObjekte/ObjekteEventsteuerung/Bomben").transform;
+        Assert.Equal(3, bomben.childCount);
+
+        output += host.Run(turm, "frames 5");
+        Assert.True(Vector3.Distance(new Vector3(-1230f, 240f, 117f), host.Find("Stillstandskamera").transform.position) < 200f);
+        output += host.Run(turm, "frames 420");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Null(bomben.Find("Bombe1"));
+        Assert.Equal(2, bomben.childCount);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

@@ -22,6 +22,7 @@ public static partial class SzeneMinimiert
         MenuesKopieren();
         MenueTreppe();
         SzenarioBeleuchtung1();
+        SzenarioTuerme1();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
 
         // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
@@ -443,6 +444,21 @@ public static partial class SzeneMinimiert
             Teile(m, "VerschiebbarerBereich/Auswahl/", k + ":G");
         Teile(m, "VerschiebbarerBereich/", "GruppeLaengeLuft:-", "GruppeAnzeigen/Breite/InputField/Placeholder:T",
             "GruppeAnzeigen/Laenge/InputField/Placeholder:T", "GruppeAnzeigen/Winkel/InputField/Placeholder:T");
+    }
+
+    // Scenario KreativesChaos/Tuerme1: its file (recorded with the game) builds a wall and three bombs,
+    // each bound to an event; the menu's tower buttons fly to a bomb, then fire it.
+    static void SzenarioTuerme1()
+    {
+        GameObject menue = Szenario("KreativesChaos", "Tuerme1", "Drei Türme: anfliegen und sprengen.").transform.GetChild(0).gameObject;
+        Teile(menue, "VerschiebbarerBereich/MenueGross/", "ButtonSzenarioNeuLaden:B", "ToggleTime:G", "GruppeZeit/ButtonPlus:B",
+            "GruppeZeit/ButtonMinus:B", "GruppeZeit/InputField/Placeholder:T", "ButtonHilfe:B", "ButtonFallen:B");
+        foreach (string n in new[] { "1", "2", "3" })
+        {
+            Teile(menue, "VerschiebbarerBereich/MenueGross/GruppeTurm" + n + "/", "ButtonTurm:B", "ButtonTurm/Text:T", "Slider:S");
+            Ctl<Slider>(menue, "VerschiebbarerBereich/MenueGross/GruppeTurm" + n + "/Slider").minValue = -1f;
+        }
+        menue.AddComponent<Tuerme1>();
     }
 
     // Bombs: the build menu's actors, and the bomb's menu (force, grid, move, fire now or on an event).
