@@ -310,6 +310,22 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void DimmedLightTurnsTheSunDownAndTheSkyToNight()
+    {
+        Host host = Bauen();
+        string licht = Menues + "MenueEinstellungen/VerschiebbarerBereich/ButtonLicht";
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonEinstellungen", "click " + licht, "set " + licht + "/SliderLight 1", "frames 3");
+        Light sonne = host.Get<Light>("Stillstandskamera/Directional Light");
+        Assert.Equal("Sunny 01A", RenderSettings.skybox.name);
+
+        output += host.Run("set " + licht + "/SliderLight 0.02", "frames 3");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal(0.06f, sonne.intensity, 3);
+        Assert.Equal(0.002f, host.Get<Light>("Stillstandskamera/Area Light").intensity, 4);
+        Assert.Equal("SkyNightStarry", RenderSettings.skybox.name);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

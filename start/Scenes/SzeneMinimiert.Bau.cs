@@ -23,6 +23,7 @@ public static partial class SzeneMinimiert
         MenueTreppe();
         SzenarioBeleuchtung1();
         SzenarioTuerme1();
+        LichtUndHimmel();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
 
         // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
@@ -459,6 +460,19 @@ public static partial class SzeneMinimiert
             Ctl<Slider>(menue, "VerschiebbarerBereich/MenueGross/GruppeTurm" + n + "/Slider").minValue = -1f;
         }
         menue.AddComponent<Tuerme1>();
+    }
+
+    // Light and sky of the build camera: the sun (HelligkeitsScript2) and the area light follow the
+    // brightness set in the settings, and the sky changes from night to sunny.
+    static void LichtUndHimmel()
+    {
+        if (stillstand.transform.Find("Directional Light") != null) return;
+        GameObject sonne = Child(stillstand, "Directional Light");
+        sonne.AddComponent<Light>().type = LightType.Directional;
+        sonne.AddComponent<HelligkeitsScript2>();
+        Child(stillstand, "Area Light").AddComponent<Light>().type = LightType.Area;
+        foreach (string himmel in new[] { "SkyNightStarry", "SkyMoonShine", "SkyDawn", "SkyOvercast01", "Sunny 01A" })
+            UnityStub.Engine.RegisterResource("Skyboxes/" + himmel, new Material(Shader.Find("Skybox/6 Sided")) { name = himmel });
     }
 
     // Bombs: the build menu's actors, and the bomb's menu (force, grid, move, fire now or on an event).
