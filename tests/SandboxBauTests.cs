@@ -326,6 +326,20 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void SpeedBarsShowTheClimbAndThenTheLevelFlight()
+    {
+        Host host = new Host("SzeneMinimiert");
+        host.Run("frames 1100"); // climbing after take-off
+        Transform hoch = host.Find("Oberflieger/Instrument/Cylindery").transform;
+        Assert.True(hoch.localScale.y > 1f);
+
+        string output = host.Run("frames 400"); // level flight, turning
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal(0f, hoch.localScale.y, 1);
+        Assert.True(host.Find("Oberflieger/Instrument/Cylinderz").transform.localScale.y > 1f); // the whole speed
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

@@ -24,6 +24,7 @@ public static partial class SzeneMinimiert
         SzenarioBeleuchtung1();
         SzenarioTuerme1();
         LichtUndHimmel();
+        Geschwindigkeitsanzeige();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
 
         // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
@@ -473,6 +474,18 @@ public static partial class SzeneMinimiert
         Child(stillstand, "Area Light").AddComponent<Light>().type = LightType.Area;
         foreach (string himmel in new[] { "SkyNightStarry", "SkyMoonShine", "SkyDawn", "SkyOvercast01", "Sunny 01A" })
             UnityStub.Engine.RegisterResource("Skyboxes/" + himmel, new Material(Shader.Find("Skybox/6 Sided")) { name = himmel });
+    }
+
+    // The plane's speed instrument: three bars (x, y, z) scaled by the instrument's motion, turned
+    // like its ball.
+    static void Geschwindigkeitsanzeige()
+    {
+        Transform instrument = oberflieger.transform.Find("Instrument");
+        if (instrument == null) return;
+        Pfad(instrument.gameObject, "KugelInstrumentxyz");
+        Ctl<Zylinderx>(instrument.gameObject, "Cylinderx");
+        Ctl<Zylindery>(instrument.gameObject, "Cylindery");
+        Ctl<Zylinderz>(instrument.gameObject, "Cylinderz");
     }
 
     // Bombs: the build menu's actors, and the bomb's menu (force, grid, move, fire now or on an event).
