@@ -63,7 +63,8 @@ public class SandboxRasterTests
     }
 
     // Job 3: a plate picked by look gets a neighbour beside it; the plate menu moves, widens and
-    // turns that one and turns the camera onto it; a separate plate docks to another's side.
+    // turns that one and turns the camera onto it; a separate plate docks to another's side; a
+    // plate is fitted onto another at the pointer.
     [Fact]
     public void PlateGetsANeighbourThatMovesResizesAndTurns()
     {
@@ -97,6 +98,18 @@ public class SandboxRasterTests
             "click " + Platte + "GruppeLinks/ButtonLinksVerschieben", "frames 30", "click " + Platte + "GruppeRechts/ButtonRechtsAndocken");
         Assert.Equal(platte.position.x - 20f, zweite.position.x, 3);
         Assert.Equal(platte.position.z, zweite.position.z, 3);
+
+        // Fitting: a plate picked with the pointer on its top gets a plate of its thickness fitted
+        // onto it at the pointer (grid 2); with nothing beside it, it keeps the full size.
+        host = ImBaumodus();
+        platte = PlatteImObjektmenue(host);
+        Vector3 zeiger = host.Get<DalvoZo>("Stillstandskamera").GetZeiger();
+        host.Run("click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonBauplatteEinpassen", "frames 5");
+        Transform eingepasst = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>()[1].transform;
+        Assert.Equal(Mathf.Round(zeiger.x / 2f) * 2f, eingepasst.position.x, 3);
+        Assert.Equal(Mathf.Round(zeiger.z / 2f) * 2f, eingepasst.position.z, 3);
+        Assert.True(eingepasst.position.y - eingepasst.localScale.y / 2f >= platte.position.y + platte.localScale.y / 2f);
+        Assert.Equal(platte.localScale, eingepasst.localScale);
     }
 
     // A new plate, done, picked with the right mouse button from in front and a little above, the
