@@ -274,6 +274,26 @@ public class SandboxRasterTests
         Assert.Equal(steine.Length - 1, host.Find("InstObjekte/Wand2").GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length);
     }
 
+    // Job 8, stone physics: a wall built on a plate in the air; once the plate's gravity is on, the
+    // falling plate gives every stone a body, the stones fall to the ground and, asleep there, lose it.
+    [Fact]
+    public void StonesOfAWallOnAFallingPlateFallAndSettle()
+    {
+        Host host = ImBaumodus();
+        NeuePlatte(host);
+        host.Run("click " + Platte + "ButtonFertig", "frames 2", "click " + Bauen + "ButtonMauerBauen", "frames 2", "click " + Auswahl + "ButtonNeu", "frames 5",
+            "click InaktivierbareObjekte/MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 120");
+        RasterObjekte.Wuerfel2[] steine = host.Find("InstObjekte/Wand2").GetComponentsInChildren<RasterObjekte.Wuerfel2>();
+        Assert.True(steine[0].transform.position.y > 200f);
+        host.Run("click " + Bauen + "ButtonBauplatte", "click " + Auswahl + "ButtonSelect",
+            "click InaktivierbareObjekte/UntermenueBauplatteBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonMenue", "frames 2",
+            "set " + Platte + "GravitationEin true", "frames 100");
+        Assert.All(steine, x => Assert.NotNull(x.GetComponent<Rigidbody>()));
+        host.Run("frames 600");
+        Assert.All(steine, x => Assert.InRange(x.transform.position.y, 9.9f, 40f));
+        Assert.All(steine, x => Assert.Null(x.GetComponent<Rigidbody>()));
+    }
+
     // Job 7: a piece of a paused network, picked by look (mouse released, tilted down), opens its
     // track menu, which puts a signal on it; after a reset the log's steps bring the signal back.
     [Fact]
