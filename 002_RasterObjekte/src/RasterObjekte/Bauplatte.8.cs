@@ -205,9 +205,8 @@ namespace RasterObjekte
             bool flag = false;
             // The search walks at most three levels up for an ancestor whose name starts with
             // "Etage". If none is found within that range, myParent ends up at the third ancestor
-            // and no basis change is recorded. If the hierarchy is shallower than that, myParent
-            // becomes null and myParent.name throws.
-            for (int z = 0; z < 3; z++)
+            // and no basis change is recorded; a shallower hierarchy ends the search at the root.
+            for (int z = 0; z < 3 && myParent != null; z++)
             {
                 if (myParent.name.StartsWith("Etage"))
                 {
