@@ -213,6 +213,31 @@ public class SandboxRasterTests
         Assert.Equal(matTyp.rot, platte.GetComponent<MatScript>().getMatAct());
     }
 
+    // Job 5, stair hole: a new stair from the plate's edit menu cuts its hole, the plate split into
+    // four around it; no floor is found below, and declining to build anyway closes the hole again.
+    [Fact]
+    public void StairHoleSplitsThePlateAndDecliningClosesIt()
+    {
+        Host host = ImBaumodus();
+        Transform platte = PlatteImObjektmenue(host);
+        Vector3 pos = platte.position, groesse = platte.localScale;
+        host.Run("click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu",
+            "click " + Bearbeiten + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonTreppeNeu", "frames 3",
+            "click InaktivierbareObjekte/MenueTreppe/VerschiebbarerBereich/ButtonFertig", "frames 3");
+        RasterObjekte.Bauplatte[] teile = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>();
+        Assert.Equal(4, teile.Length);
+        float flaeche = 0f;
+        foreach (RasterObjekte.Bauplatte t in teile) flaeche += t.transform.localScale.x * t.transform.localScale.z;
+        Assert.Equal(groesse.x * groesse.z - 8f * 10f, flaeche, 2); // a hole of 4 x 5 grid cells of 2
+        Assert.Equal("Boden nicht gefunden. Soll die Treppe dennoch gebaut werden?",
+            host.Get<UnityEngine.UI.Text>("InaktivierbareObjekte/CheckBoxUI/VerschiebbarerBereich/Rahmen/Rahmen2/Infotext2").text);
+
+        host.Run("click InaktivierbareObjekte/CheckBoxUI/VerschiebbarerBereich/MBButtonNein", "frames 3");
+        Assert.Single(host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>());
+        Assert.Equal(pos, platte.position);
+        Assert.Equal(groesse, platte.localScale);
+    }
+
     // Job 6: above a plate the build menu's rail window starts a straight network; pieces follow
     // straight, in a curve, up and down; the last is taken back; a switch, a straight and a signal
     // follow; laying jumps to the next open end; it pauses and resumes from the rail window; buffer

@@ -53,6 +53,30 @@ public static partial class SzeneMinimiert
         RTeil<Container>(container);
         RPfad(container, "SicherungUrsprung").SetActive(false);
 
+        // The stair the plate's "Treppe neu" clones (it cuts the plate's hole): its hole and ramp
+        // markers, the clearance box it sweeps, and its dialog; step, ramp and railing parts.
+        GameObject treppe = RVorlage("Hausteile/EmptyTreppe");
+        RTeil<Treppe>(treppe);
+        RTeil<LLink>(treppe);
+        GameObject loch = RPfad(treppe, "Lochmarkierung");
+        RTeil<MeshFilter>(loch);
+        RTeil<MeshRenderer>(loch);
+        RTeil<MeshGenerieren>(loch);
+        RKoerper(RPfad(treppe, "Rampenmarkierung/Rampenmarkierung2"), Vector3.one);
+        GameObject lichtraum = RPfad(treppe, "Rampenmarkierung/Lichtraum");
+        if (lichtraum.GetComponent<BoxCollider>() == null) RKoerper(lichtraum, Vector3.one);
+        RTeil<Rigidbody>(lichtraum).isKinematic = true;
+        lichtraum.SetActive(false);
+        RTeil<MeshFilter>(RPfad(treppe, "Aussenmarkierung")).gameObject.SetActive(false);
+        RPfad(treppe, "Treppenteile");
+        foreach (string teil in new[] { "Stufen/Stufe", "Rampe/Platte", "Gelaender/Gelaender1" })
+            if (RPfad(RVorlage("Hausteile/Treppenvorlagen"), teil).GetComponent<BoxCollider>() == null)
+                RKoerper(RPfad(vorlagen, "Hausteile/Treppenvorlagen/" + teil), Vector3.one);
+        RMenue("MenueTreppe", "VerschiebbarerBereich/Button{Fertig,AllesLoeschen,Breite+,Breite-,Laenge+,Laenge-}:B",
+            "VerschiebbarerBereich/GruppeVerschieben/Button{Links,Rechts,Vor,Zurueck}:B", "VerschiebbarerBereich/GruppeLaengeLuft/ButtonLaengeLuft{+,-}:B",
+            "VerschiebbarerBereich/{Undurchsichtig,Transparent,LochAuswahl,RampenAuswahl,Loch,Rampe,Treppe,TreppeGe,ToggleObenEinblenden,ToggleLuftTreppe}:T",
+            "VerschiebbarerBereich/GruppeAnzeigen/{Breite,Laenge,Winkel}/InputField/Placeholder:X");
+
         // The track network (tagged "Schiene": DalvoZo's resume list looks for that tag) and its
         // pieces: 10 long, 3 wide boxes from the piece's start; signals link to a piece (LLink).
         GameObject netz = RVorlage("EmptySchiene");
