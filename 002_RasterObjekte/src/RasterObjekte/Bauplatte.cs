@@ -698,9 +698,10 @@ namespace RasterObjekte
             // The plate is narrowed by 0.1 only during the width sweeps, so its own side edges do
             // not hit the neighbours it was just fitted against.
             this.transform.localScale = this.transform.localScale - 0.1f * Vector3.right;
+            // A hit distance counts from the helper's face, half its depth in front of the centre.
             if(myRigid2.SweepTest(myTrans2Bauplatte.forward, out myHitInfo, myHalfWidth))
             {
-                myWW = myHitInfo.distance / mRaster;
+                myWW = (myHitInfo.distance + myTrans2Bauplatte.localScale.z / 2f) / mRaster;
             }
             else
             {
@@ -708,7 +709,7 @@ namespace RasterObjekte
             }
             if(myRigid2.SweepTest(-myTrans2Bauplatte.forward, out myHitInfo, myHalfWidth))
             {
-                myWR = myHitInfo.distance / mRaster;
+                myWR = (myHitInfo.distance + myTrans2Bauplatte.localScale.z / 2f) / mRaster;
             }
             else
             {
