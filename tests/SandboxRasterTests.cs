@@ -63,8 +63,7 @@ public class SandboxRasterTests
     }
 
     // Job 3: a plate picked by look gets a neighbour beside it; the plate menu moves, widens and
-    // turns that one and turns the camera onto it; a separate plate docks to another's side; a
-    // plate is fitted onto another at the pointer.
+    // turns that one and turns the camera onto it; a separate plate docks to another's side.
     [Fact]
     public void PlateGetsANeighbourThatMovesResizesAndTurns()
     {
@@ -98,18 +97,6 @@ public class SandboxRasterTests
             "click " + Platte + "GruppeLinks/ButtonLinksVerschieben", "frames 30", "click " + Platte + "GruppeRechts/ButtonRechtsAndocken");
         Assert.Equal(platte.position.x - 20f, zweite.position.x, 3);
         Assert.Equal(platte.position.z, zweite.position.z, 3);
-
-        // Fitting: a plate picked with the pointer on its top gets a plate of its thickness fitted
-        // onto it at the pointer (grid 2); with nothing beside it, it keeps the full size.
-        host = ImBaumodus();
-        platte = PlatteImObjektmenue(host);
-        Vector3 zeiger = host.Get<DalvoZo>("Stillstandskamera").GetZeiger();
-        host.Run("click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonBauplatteEinpassen", "frames 5");
-        Transform eingepasst = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>()[1].transform;
-        Assert.Equal(Mathf.Round(zeiger.x / 2f) * 2f, eingepasst.position.x, 3);
-        Assert.Equal(Mathf.Round(zeiger.z / 2f) * 2f, eingepasst.position.z, 3);
-        Assert.True(eingepasst.position.y - eingepasst.localScale.y / 2f >= platte.position.y + platte.localScale.y / 2f);
-        Assert.Equal(platte.localScale, eingepasst.localScale);
     }
 
     // A new plate, done, picked with the right mouse button from in front and a little above, the
@@ -121,6 +108,32 @@ public class SandboxRasterTests
             "axis Mouse Y -2.7", "frames 1", "axis Mouse Y 0", "mouse 0 0 1", "mouse 0 0 0",
             "click " + Objekt + "ButtonZeiger", "click " + Objekt + "GruppeVertikal/ButtonBauplatte", "frames 2");
         return platte;
+    }
+
+    const string Einpassen = "click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonBauplatteEinpassen";
+
+    // Job 3, fitting: a plate is fitted onto a picked one at the pointer (grid 2), in full size
+    // where nothing is beside it; moved off to the front, a second one fitted behind it fills the
+    // gap up to it.
+    [Fact]
+    public void FittedPlateFillsTheGapUpToItsNeighbour()
+    {
+        Host host = ImBaumodus();
+        Transform platte = PlatteImObjektmenue(host);
+        Vector3 zeiger = host.Get<DalvoZo>("Stillstandskamera").GetZeiger();
+        host.Run(Einpassen, "frames 5");
+        Transform erste = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>()[1].transform;
+        Assert.Equal(new Vector3(Mathf.Round(zeiger.x / 2f) * 2f, erste.position.y, Mathf.Round(zeiger.z / 2f) * 2f), erste.position);
+        Assert.True(erste.position.y - erste.localScale.y / 2f >= platte.position.y + platte.localScale.y / 2f);
+        Assert.Equal(platte.localScale, erste.localScale);
+
+        host.Run("click " + Platte + "GruppeVorne/ButtonVorneVerschieben", "click " + Platte + "GruppeVorne/ButtonVorneVerschieben",
+            "click " + Platte + "GruppeVorne/ButtonVorneVerschieben", "click " + Platte + "ButtonFertig", "frames 100",
+            "mouse 0 0 1", "mouse 0 0 0", "click " + Objekt + "ButtonZeiger", "mouse 0 0 1", "mouse 0 0 0",
+            "click " + Objekt + "GruppeVertikal/ButtonBauplatte", "frames 2", Einpassen, "frames 5");
+        Transform zweite = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>()[2].transform;
+        Assert.True(zweite.position.z < erste.position.z);
+        Assert.Equal(erste.position.z - erste.localScale.z / 2f, zweite.position.z + zweite.localScale.z / 2f, 2);
     }
 
     // Job 4: from the plate's edit menu the castle house file is loaded at the pointer on the
