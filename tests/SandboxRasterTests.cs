@@ -290,7 +290,7 @@ public class SandboxRasterTests
     }
 
     // Job 8: a wall from the build menu is stacked of stones on the half-stone grid, seated on the ground; a
-    // stone picked by look opens its menu, which deletes it.
+    // stone picked by look opens its menu, which paints it red, and again, which deletes it.
     [Fact]
     public void WallStonesSitOnTheGridAndAStoneIsDeletedFromItsMenu()
     {
@@ -299,17 +299,25 @@ public class SandboxRasterTests
             "click InaktivierbareObjekte/MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 120");
         RasterObjekte.Wuerfel2[] steine = host.Find("InstObjekte/Wand2").GetComponentsInChildren<RasterObjekte.Wuerfel2>();
         float unten = float.MaxValue;
-        foreach (RasterObjekte.Wuerfel2 stein in steine)
+        foreach (RasterObjekte.Wuerfel2 w in steine)
         {
-            Assert.Equal(Mathf.Round(stein.transform.position.x / 10f) * 10f, stein.transform.position.x, 2); // rows in half-stone bond
-            unten = Mathf.Min(unten, stein.transform.position.y);
+            Assert.Equal(Mathf.Round(w.transform.position.x / 10f) * 10f, w.transform.position.x, 2); // rows in half-stone bond
+            unten = Mathf.Min(unten, w.transform.position.y);
         }
         Assert.Equal(10f, unten, 3);
 
         SandboxBauTests.Anwaehlen(host, 5);
-        host.Run("click " + Objekt + "GruppeVertikal/ButtonWuerfel", "frames 2",
-            "click InaktivierbareObjekte/UntermenueWuerfelObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonDelete", "frames 2");
+        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
+        Physics.Raycast(kamera.transform.position, kamera.transform.forward, out RaycastHit blick);
+        GameObject stein = blick.collider.gameObject;
+        string menue = "click InaktivierbareObjekte/UntermenueWuerfelObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/";
+        host.Run("click " + Objekt + "GruppeVertikal/ButtonWuerfel", "frames 2", menue + "ButtonMalen", "frames 2",
+            "click InaktivierbareObjekte/MenueFarbauswahl/VerschiebbarerBereichMalen/ButtonRot",
+            "click InaktivierbareObjekte/UntermenueAuswahlObjektBearbeiten/VerschiebbarerBereich/ButtonPSelektObj", "frames 2");
+        Assert.Equal(matTyp.rot, stein.GetComponent<MatScript>().getMatAct());
+        host.Run("click " + Objekt + "GruppeVertikal/ButtonWuerfel", "frames 2", menue + "ButtonDelete", "frames 2");
         Assert.Equal(steine.Length - 1, host.Find("InstObjekte/Wand2").GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length);
+        Assert.True(stein == null);
     }
 
     // Job 8, stone physics: a wall built on a plate in the air; once the plate's gravity is on, the
