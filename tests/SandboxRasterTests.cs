@@ -227,7 +227,8 @@ public class SandboxRasterTests
     }
 
     // Job 5, stair hole: a new stair from the plate's edit menu cuts its hole, the plate split into
-    // four around it; no floor is found below, and declining to build anyway closes the hole again.
+    // four around it; the stair runs into the plate's own strip in front (no floor), and declining to
+    // build anyway closes the hole again.
     [Fact]
     public void StairHoleSplitsThePlateAndDecliningClosesIt()
     {

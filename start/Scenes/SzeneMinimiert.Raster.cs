@@ -62,6 +62,8 @@ public static partial class SzeneMinimiert
         RTeil<MeshFilter>(loch);
         RTeil<MeshRenderer>(loch);
         RTeil<MeshGenerieren>(loch);
+        // The ramp marker's length is its local x; turned so that it runs down along the stair.
+        RPfad(treppe, "Rampenmarkierung").transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
         RKoerper(RPfad(treppe, "Rampenmarkierung/Rampenmarkierung2"), Vector3.one);
         GameObject lichtraum = RPfad(treppe, "Rampenmarkierung/Lichtraum");
         if (lichtraum.GetComponent<BoxCollider>() == null) RKoerper(lichtraum, Vector3.one);
