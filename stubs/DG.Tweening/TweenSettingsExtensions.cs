@@ -35,13 +35,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            if (t == null || !t.active) return t;
-            t.isIndependentUpdate = isIndependentUpdate;
-            return t;
-        }
-
         /// <summary>The tween runs from the given value to the current one; the target jumps to the given value now.</summary>
         public static T From<T>(this T t) where T : Tweener
         {

@@ -21,12 +21,6 @@ namespace TMPro
             text = sourceText;
         }
 
-        public float fontSize
-        {
-            get { return m_fontSize; }
-            set { m_fontSize = value; }
-        }
-
         public TextAlignmentOptions alignment
         {
             get { return m_textAlignment; }

@@ -63,16 +63,5 @@ namespace UnityEngine.EventSystems
             ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
             m_SelectionGuard = false;
         }
-
-        /// <summary>True when the mouse is over a raycast-target UI element under an active canvas.</summary>
-        public bool IsPointerOverGameObject()
-        {
-            return UnityStub.UiInput.UiObjectAt(Input.mousePosition) != null;
-        }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            return IsPointerOverGameObject();
-        }
     }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerMoveHandler> pointerMoveHandler { get { return (h, d) => h.OnPointerMove(ValidateEventData<PointerEventData>(d)); } }
         public static EventFunction<ISelectHandler> selectHandler { get { return (h, d) => h.OnSelect(d); } }
         public static EventFunction<IDeselectHandler> deselectHandler { get { return (h, d) => h.OnDeselect(d); } }
-        public static EventFunction<ISubmitHandler> submitHandler { get { return (h, d) => h.OnSubmit(d); } }
 
         private static List<T> GetEventList<T>(GameObject go) where T : IEventSystemHandler
         {

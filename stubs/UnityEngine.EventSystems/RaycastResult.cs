@@ -6,8 +6,6 @@ namespace UnityEngine.EventSystems
         public GameObject gameObject;
         public Vector2 screenPosition;
 
-        public bool isValid { get { return gameObject != null; } }
-
         public void Clear()
         {
             gameObject = null;

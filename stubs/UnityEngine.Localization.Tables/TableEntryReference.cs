@@ -19,8 +19,6 @@ namespace UnityEngine.Localization.Tables
             return r;
         }
 
-        public static implicit operator string(TableEntryReference entry) { return entry.Key; }
-
         public bool Equals(TableEntryReference other) { return Key == other.Key; }
         public override bool Equals(object obj) { return obj is TableEntryReference && Equals((TableEntryReference)obj); }
         public override int GetHashCode() { return Key.GetHashCode(); }

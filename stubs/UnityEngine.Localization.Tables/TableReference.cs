@@ -19,8 +19,6 @@ namespace UnityEngine.Localization.Tables
             return r;
         }
 
-        public static implicit operator string(TableReference tableReference) { return tableReference.TableCollectionName; }
-
         public bool Equals(TableReference other) { return TableCollectionName == other.TableCollectionName; }
         public override bool Equals(object obj) { return obj is TableReference && Equals((TableReference)obj); }
         public override int GetHashCode() { return TableCollectionName.GetHashCode(); }

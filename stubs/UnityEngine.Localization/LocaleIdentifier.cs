@@ -25,13 +25,9 @@ namespace UnityEngine.Localization
             }
         }
 
-        public static implicit operator LocaleIdentifier(string code) { return new LocaleIdentifier(code); }
-
         public bool Equals(LocaleIdentifier other) { return string.Equals(m_Code, other.m_Code); }
         public override bool Equals(object obj) { return obj is LocaleIdentifier && Equals((LocaleIdentifier)obj); }
         public override int GetHashCode() { return m_Code != null ? m_Code.GetHashCode() : 0; }
-        public static bool operator ==(LocaleIdentifier a, LocaleIdentifier b) { return a.Equals(b); }
-        public static bool operator !=(LocaleIdentifier a, LocaleIdentifier b) { return !a.Equals(b); }
 
         public override string ToString()
         {

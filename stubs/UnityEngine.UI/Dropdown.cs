@@ -31,8 +31,6 @@ namespace UnityEngine.UI
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-
         public List<OptionData> options
         {
             get { return m_Options; }

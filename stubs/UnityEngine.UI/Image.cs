@@ -15,7 +15,6 @@ namespace UnityEngine.UI
         [SerializeField] private Type m_Type = Type.Simple;
         [SerializeField] private float m_FillAmount = 1f;
         [SerializeField] private bool m_PreserveAspect;
-        private Sprite m_OverrideSprite;
 
         public Sprite sprite
         {
@@ -23,28 +22,10 @@ namespace UnityEngine.UI
             set { m_Sprite = value; }
         }
 
-        public Sprite overrideSprite
-        {
-            get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; }
-            set { m_OverrideSprite = value; }
-        }
-
         public Type type
         {
             get { return m_Type; }
             set { m_Type = value; }
-        }
-
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Mathf.Clamp01(value); }
-        }
-
-        public bool preserveAspect
-        {
-            get { return m_PreserveAspect; }
-            set { m_PreserveAspect = value; }
         }
     }
 }

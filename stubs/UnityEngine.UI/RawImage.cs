@@ -11,11 +11,5 @@ namespace UnityEngine.UI
             get { return m_Texture; }
             set { m_Texture = value; }
         }
-
-        public Rect uvRect
-        {
-            get { return m_UVRect; }
-            set { m_UVRect = value; }
-        }
     }
 }

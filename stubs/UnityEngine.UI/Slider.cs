@@ -26,10 +26,6 @@ namespace UnityEngine.UI
         [SerializeField] protected float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public RectTransform fillRect { get { return m_FillRect; } set { m_FillRect = value; } }
-
-        public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; } }
-
         public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
 
         public float minValue
@@ -54,12 +50,6 @@ namespace UnityEngine.UI
         {
             get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
             set { Set(value, true); }
-        }
-
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value); }
-            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
         }
 
         public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }

@@ -12,12 +12,6 @@ namespace UnityEngine.UI
             set { m_Text = value ?? string.Empty; }
         }
 
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
-        }
-
         /// <summary>Estimated from the character count and font size; nothing is measured.</summary>
         public virtual float preferredWidth
         {
