@@ -4,6 +4,5 @@ namespace UnityEngine.Networking
     public class DownloadHandlerBuffer : DownloadHandler
     {
         public DownloadHandlerBuffer() { }
-        public static string GetContent(UnityWebRequest www) { return www.downloadHandler == null ? null : www.downloadHandler.text; }
     }
 }

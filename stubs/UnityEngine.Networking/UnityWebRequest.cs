@@ -15,10 +15,8 @@ namespace UnityEngine.Networking
         public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
         public const string kHttpVerbPOST = "POST";
         public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbCREATE = "CREATE";
         public const string kHttpVerbDELETE = "DELETE";
 
         static readonly HttpClient client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
@@ -31,26 +29,17 @@ namespace UnityEngine.Networking
         bool sent;
 
         public string url { get; set; }
-        public Uri uri { get { return new Uri(url); } set { url = value.ToString(); } }
         public string method { get; set; } = kHttpVerbGET;
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public int timeout { get; set; }
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
-        public bool disposeCertificateHandlerOnDispose { get; set; } = true;
-        public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; }
-        public int redirectLimit { get; set; } = 32;
         public long responseCode { get; private set; }
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
         public bool isDone { get; private set; }
-        public bool isModifiable { get { return !sent; } }
-        public float downloadProgress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
         public ulong downloadedBytes { get { return downloadHandler != null && downloadHandler.data != null ? (ulong)downloadHandler.data.Length : 0UL; } }
-        public ulong uploadedBytes { get { return uploadHandler != null && uploadHandler.data != null ? (ulong)uploadHandler.data.Length : 0UL; } }
         [Obsolete] public bool isNetworkError { get { return result == Result.ConnectionError; } }
         [Obsolete] public bool isHttpError { get { return result == Result.ProtocolError; } }
 
@@ -67,7 +56,6 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
         public static UnityWebRequest Get(Uri uri) { return Get(uri.ToString()); }
         public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
-        public static UnityWebRequest Head(string uri) { return new UnityWebRequest(uri, kHttpVerbHEAD); }
         public static UnityWebRequest Put(string uri, byte[] bodyData)
         {
             UploadHandlerRaw up = new UploadHandlerRaw(bodyData);
@@ -101,21 +89,12 @@ namespace UnityEngine.Networking
             foreach (KeyValuePair<string, string> kv in formFields) f.AddField(kv.Key, kv.Value);
             return Post(uri, f);
         }
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
 
         public void SetRequestHeader(string name, string value)
         {
             if (sent) throw new InvalidOperationException("UnityWebRequest has already been sent; cannot modify headers");
             headers[name] = value;
         }
-        public string GetRequestHeader(string name) { string v; return headers.TryGetValue(name, out v) ? v : null; }
-        public string GetResponseHeader(string name)
-        {
-            foreach (KeyValuePair<string, string> kv in responseHeaders) if (string.Equals(kv.Key, name, StringComparison.OrdinalIgnoreCase)) return kv.Value;
-            return null;
-        }
-        public Dictionary<string, string> GetResponseHeaders() { return new Dictionary<string, string>(responseHeaders); }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -202,13 +181,6 @@ namespace UnityEngine.Networking
         {
             isDone = true;
             if (operation != null) operation.Complete();
-        }
-
-        public void Abort()
-        {
-            if (isDone) return;
-            if (cancel != null) cancel.Cancel();
-            Fail(Result.ConnectionError, "Request aborted");
         }
 
         public void Dispose()

@@ -24,18 +24,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public bool IsDone { get { return valid; } }
         public TObject Result { get { return result; } }
         public AsyncOperationStatus Status { get { return status; } }
-        public Exception OperationException { get { return exception; } }
-        public float PercentComplete { get { return valid ? 1f : 0f; } }
         public Task<TObject> Task { get { return System.Threading.Tasks.Task.FromResult(result); } }
-
-        /// <summary>The operation is already done, so a handler added now runs at once.</summary>
-        public event Action<AsyncOperationHandle<TObject>> Completed
-        {
-            add { if (value != null) value(this); }
-            remove { }
-        }
-
-        public TObject WaitForCompletion() { return result; }
 
         object IEnumerator.Current { get { return null; } }
         bool IEnumerator.MoveNext() { return !IsDone; }

@@ -12,18 +12,9 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name, int index) { sceneName = name; this.index = index; }
 
         public string name { get { return sceneName; } }
-        public int buildIndex { get { return sceneName == null ? -1 : index; } }
         public string path { get { return sceneName == null ? "" : "Assets/Scenes/" + sceneName + ".unity"; } }
         public bool isLoaded { get { return sceneName != null && sceneName == Engine.activeSceneName; } }
         public bool IsValid() { return sceneName != null; }
-        public int rootCount { get { int n = 0; foreach (GameObject g in Engine.Roots()) n++; return n; } }
-        public GameObject[] GetRootGameObjects()
-        {
-            List<GameObject> l = new List<GameObject>();
-            foreach (GameObject g in Engine.Roots()) if (!g.dontDestroyOnLoad) l.Add(g);
-            return l.ToArray();
-        }
-        public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
 
         public static bool operator ==(Scene lhs, Scene rhs) { return lhs.sceneName == rhs.sceneName; }
         public static bool operator !=(Scene lhs, Scene rhs) { return lhs.sceneName != rhs.sceneName; }

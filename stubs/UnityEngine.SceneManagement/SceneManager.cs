@@ -14,20 +14,10 @@ namespace UnityEngine.SceneManagement
             if (h != null) h(new Scene(name, Engine.SceneIndex(name)), mode);
         }
 
-        public static int sceneCount { get { return Engine.activeSceneName.Length > 0 ? 1 : 0; } }
-        public static int sceneCountInBuildSettings { get { return Engine.SceneNames.Count; } }
-
         public static Scene GetActiveScene() { return new Scene(Engine.activeSceneName, Engine.activeSceneIndex); }
-        public static bool SetActiveScene(Scene scene) { return scene.name == Engine.activeSceneName; }
-        public static Scene GetSceneAt(int index) { return GetActiveScene(); }
         public static Scene GetSceneByName(string name)
         {
             if (name == Engine.activeSceneName) return GetActiveScene();
-            return new Scene(null, -1);
-        }
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            if (buildIndex == Engine.activeSceneIndex) return GetActiveScene();
             return new Scene(null, -1);
         }
 
@@ -46,8 +36,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Check(sceneName) ? Engine.QueueLoad(sceneName, mode) : null; }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { string n = NameOf(sceneBuildIndex); return n == null ? null : Engine.QueueLoad(n, mode); }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
 
         static bool Check(string sceneName)
         {

@@ -8,6 +8,5 @@ namespace UnityEngine.Serialization
     {
         readonly string oldNameValue;
         public FormerlySerializedAsAttribute(string oldName) { oldNameValue = oldName; }
-        public string oldName { get { return oldNameValue; } }
     }
 }

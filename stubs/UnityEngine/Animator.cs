@@ -26,12 +26,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { floats[name] = value; }
 
-        public float GetFloat(string name)
-        {
-            float f;
-            return floats.TryGetValue(name, out f) ? f : 0f;
-        }
-
         public void SetInteger(string name, int value) { ints[name] = value; }
 
         public int GetInteger(string name)

@@ -8,7 +8,6 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         public bool mute;
-        public float spatialBlend;
 
         private bool playing;
         private bool paused;

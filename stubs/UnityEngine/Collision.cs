@@ -36,14 +36,9 @@ namespace UnityEngine
         /// <summary>The other Rigidbody's transform, else the other collider's.</summary>
         public Transform transform { get { GameObject go = gameObject; return go != null ? go.transform : null; } }
 
-        /// <summary>Velocity of the other side relative to this one.</summary>
-        public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
-
         /// <summary>The impulse it took to stop the approach (mass times the closing speed along the contact normal).</summary>
         public Vector3 impulse { get { return m_Impulse; } }
 
         public ContactPoint[] contacts { get { return (ContactPoint[])m_Contacts.Clone(); } }
-        public int contactCount { get { return m_Contacts.Length; } }
-        public ContactPoint GetContact(int index) { return m_Contacts[index]; }
     }
 }

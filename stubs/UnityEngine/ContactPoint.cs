@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public Vector3 point { get { return m_Point; } }
         public Vector3 normal { get { return m_Normal; } }
-        public Collider thisCollider { get { return m_This; } }
-        public Collider otherCollider { get { return m_Other; } }
         public float separation { get { return m_Separation; } }
     }
 }

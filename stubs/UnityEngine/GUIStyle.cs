@@ -7,7 +7,5 @@ namespace UnityEngine
     public sealed class GUIStyle
     {
         public GUIStyle() { }
-
-        public GUIStyle(GUIStyle other) { }
     }
 }

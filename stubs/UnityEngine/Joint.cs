@@ -6,7 +6,6 @@ namespace UnityEngine
         public Rigidbody connectedBody { get; set; }
         public Vector3 anchor { get; set; }
         public Vector3 connectedAnchor { get; set; }
-        public bool autoConfigureConnectedAnchor { get; set; } = true;
         public Vector3 axis { get; set; } = Vector3.right;
         public float breakForce { get; set; } = Mathf.Infinity;
         public float breakTorque { get; set; } = Mathf.Infinity;

@@ -10,18 +10,7 @@ namespace UnityEngine
 
         public int value { get { return m_Mask; } set { m_Mask = value; } }
 
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            LayerMask mask;
-            mask.m_Mask = intVal;
-            return mask;
-        }
-
         public static int NameToLayer(string layerName) { return UnityStub.Layers.IndexOf(layerName); }
-
-        public static string LayerToName(int layer) { return UnityStub.Layers.Get(layer); }
 
         public static int GetMask(params string[] layerNames)
         {

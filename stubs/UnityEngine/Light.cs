@@ -8,7 +8,6 @@ namespace UnityEngine
         public Color color = Color.white;
         public float intensity = 1f;
         public float range = 10f;
-        public float spotAngle = 30f;
         public LightShadows shadows = LightShadows.None;
     }
 }

@@ -14,21 +14,6 @@ namespace UnityEngine
         public int numCornerVertices;
         public int numCapVertices;
 
-        public int positionCount
-        {
-            get { return positions.Length; }
-            set { System.Array.Resize(ref positions, Mathf.Max(0, value)); }
-        }
-
-        public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-
-        public Vector3 GetPosition(int index) { return positions[index]; }
-
-        public void SetPositions(Vector3[] newPositions)
-        {
-            for (int i = 0; i < newPositions.Length && i < positions.Length; i++) positions[i] = newPositions[i];
-        }
-
         internal override bool TryGetLocalBounds(out Bounds local)
         {
             local = new Bounds(Vector3.zero, Vector3.zero);

@@ -30,12 +30,6 @@ namespace UnityEngine
         public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
 
-        public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(m_Normal, point) + m_Distance; }
-
-        public bool GetSide(Vector3 point) { return GetDistanceToPoint(point) > 0f; }
-
-        public Vector3 ClosestPointOnPlane(Vector3 point) { return point - m_Normal * GetDistanceToPoint(point); }
-
         /// <summary>As Unity: true when the ray hits in front; enter is the distance, negative when the plane is behind, 0 when parallel.</summary>
         public bool Raycast(Ray ray, out float enter)
         {

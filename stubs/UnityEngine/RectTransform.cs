@@ -64,18 +64,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 anchorMin
-        {
-            get { return m_AnchorMin; }
-            set { Vector2 keep = anchoredPosition; m_AnchorMin = value; anchoredPosition = keep; }
-        }
-
-        public Vector2 anchorMax
-        {
-            get { return m_AnchorMax; }
-            set { Vector2 keep = anchoredPosition; m_AnchorMax = value; anchoredPosition = keep; }
-        }
-
         public Vector2 sizeDelta
         {
             get { return m_SizeDelta; }
@@ -111,37 +99,6 @@ namespace UnityEngine
             set { anchoredPosition = new Vector2(value.x, value.y); Vector3 lp = localPosition; localPosition = new Vector3(lp.x, lp.y, value.z); }
         }
 
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
-            set
-            {
-                Vector2 offset = value - (anchoredPosition - Vector2.Scale(sizeDelta, pivot));
-                sizeDelta -= offset;
-                anchoredPosition += Vector2.Scale(offset, Vector2.one - pivot);
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
-            set
-            {
-                Vector2 offset = value - (anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot));
-                sizeDelta += offset;
-                anchoredPosition += Vector2.Scale(offset, pivot);
-            }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            Vector2 parentSize = ParentRect.size;
-            Vector2 sd = m_SizeDelta;
-            sd[i] = size - parentSize[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            m_SizeDelta = sd;
-        }
-
         /// <summary>Corners in local space: bottom left, top left, top right, bottom right.</summary>
         public void GetLocalCorners(Vector3[] fourCornersArray)
         {
@@ -167,7 +124,5 @@ namespace UnityEngine
             GetLocalCorners(fourCornersArray);
             for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
-
-        public void ForceUpdateRectTransforms() { }
     }
 }

@@ -10,18 +10,7 @@ namespace UnityEngine
         public static Object Load(string path) { return Engine.LoadResource(path, null); }
         public static Object Load(string path, Type systemTypeInstance) { return Engine.LoadResource(path, systemTypeInstance); }
         public static T Load<T>(string path) where T : Object { return (T)Engine.LoadResource(path, typeof(T)); }
-        public static Object[] LoadAll(string path) { return Engine.LoadAllResources(path, null).ToArray(); }
-        public static Object[] LoadAll(string path, Type systemTypeInstance) { return Engine.LoadAllResources(path, systemTypeInstance).ToArray(); }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            List<Object> l = Engine.LoadAllResources(path, typeof(T));
-            T[] a = new T[l.Count];
-            for (int i = 0; i < a.Length; i++) a[i] = (T)l[i];
-            return a;
-        }
         public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Object.FindObjectsOfType<T>(true); }
         public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfType(type, true); }
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
     }
 }

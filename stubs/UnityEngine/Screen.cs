@@ -9,7 +9,6 @@ namespace UnityEngine
         public static int width { get { return w; } }
         public static int height { get { return h; } }
         public static bool fullScreen = false;
-        public static float dpi { get { return 96f; } }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {

@@ -4,8 +4,6 @@ namespace UnityEngine
     public class SpringJoint : Joint
     {
         public float spring { get; set; } = 10f;
-        public float damper { get; set; } = 0.2f;
-        public float minDistance { get; set; }
         public float maxDistance { get; set; }
         public float tolerance { get; set; } = 0.025f;
     }

@@ -13,6 +13,5 @@ namespace UnityEngine
         }
 
         public Color color { get; set; } = Color.white;
-        public int fontSize { get; set; }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         float waitUntilTime = -1f;
         public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
         public override bool keepWaiting
         {
             get
