@@ -12,7 +12,6 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public float depth;
-        public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public RenderTexture targetTexture;
@@ -71,9 +70,6 @@ namespace UnityEngine
                 return new Rect(x0 * w, y0 * h, (x1 - x0) * w, (y1 - y0) * h);
             }
         }
-
-        public int pixelWidth { get { return Mathf.RoundToInt(pixelRect.width); } }
-        public int pixelHeight { get { return Mathf.RoundToInt(pixelRect.height); } }
 
         /// <summary>Width over height; the viewport's unless set.</summary>
         public float aspect
@@ -151,11 +147,6 @@ namespace UnityEngine
             return new Vector3((nx + 1f) * 0.5f, (ny + 1f) * 0.5f, c.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return CameraToWorld(ViewportToCamera(position));
-        }
-
         internal Vector3 ViewportToScreenPoint(Vector3 position)
         {
             Rect p = pixelRect;
@@ -172,11 +163,6 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             return ViewportToScreenPoint(WorldToViewportPoint(position));
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(ScreenToViewportPoint(position));
         }
 
         /// <summary>Ray from the near plane through the viewport point (along the view direction for orthographic cameras).</summary>

@@ -6,9 +6,6 @@ namespace UnityEngine
 {
     public class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
-        public static bool developerConsoleVisible { get; set; }
-
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
         internal static void Write(string prefix, string text)
         {
@@ -21,16 +18,10 @@ namespace UnityEngine
         public static void LogFormat(Object context, string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("warning: ", Text(message)); }
         public static void LogWarning(object message, Object context) { Write("warning: ", Text(message)); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("warning: ", string.Format(format, args)); }
-        public static void LogWarningFormat(Object context, string format, params object[] args) { Write("warning: ", string.Format(format, args)); }
         public static void LogError(object message) { Write("error: ", Text(message)); }
         public static void LogError(object message, Object context) { Write("error: ", Text(message)); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("error: ", string.Format(format, args)); }
-        public static void LogErrorFormat(Object context, string format, params object[] args) { Write("error: ", string.Format(format, args)); }
         public static void LogException(Exception exception) { Write("exception: ", exception == null ? "Null" : exception.GetType().Name + ": " + exception.Message + " " + FirstFrame(exception)); }
         public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void LogAssertion(object message) { Write("assertion: ", Text(message)); }
-        public static void LogAssertion(object message, Object context) { Write("assertion: ", Text(message)); }
         static string FirstFrame(Exception e)
         {
             string st = e.StackTrace;
@@ -43,11 +34,5 @@ namespace UnityEngine
         public static void Assert(bool condition, object message) { if (!condition) Write("assertion: ", Text(message)); }
         public static void Assert(bool condition, string message) { if (!condition) Write("assertion: ", message); }
         public static void Assert(bool condition, object message, Object context) { if (!condition) Write("assertion: ", Text(message)); }
-        public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) Write("assertion: ", string.Format(format, args)); }
-
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void Break() { }
-        public static void ClearDeveloperConsole() { }
     }
 }

@@ -59,7 +59,6 @@ namespace UnityEngine
             activeSelfFlag = value;
             Engine.ActiveChanged(this, was);
         }
-        [Obsolete] public void SetActiveRecursively(bool state) { SetActive(state); }
 
         public bool CompareTag(string tag) { return tagValue == tag; }
 
@@ -87,8 +86,6 @@ namespace UnityEngine
                         if (t.Name == type || t.FullName == type) return c;
             return null;
         }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-        public bool TryGetComponent(Type type, out Component component) { component = GetComponent(type); return component != null; }
         public T[] GetComponents<T>() { List<T> l = new List<T>(); GetComponents(l); return l.ToArray(); }
         public void GetComponents<T>(List<T> results)
         {
@@ -241,11 +238,5 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> l = new List<GameObject>();
-            foreach (GameObject g in Engine.LiveGameObjects()) if (g.tagValue == tag && g.activeInHierarchy) l.Add(g);
-            return l.ToArray();
-        }
     }
 }

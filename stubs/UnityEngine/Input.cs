@@ -13,27 +13,13 @@ namespace UnityEngine
         public static bool GetKeyUp(string name) { return InputState.Up(InputState.KeyFromName(name)); }
 
         public static float GetAxis(string axisName) { return InputState.Axis(axisName); }
-        public static float GetAxisRaw(string axisName) { return InputState.Axis(axisName); }
-        public static bool GetButton(string buttonName) { return InputState.Button(buttonName, 0); }
-        public static bool GetButtonDown(string buttonName) { return InputState.Button(buttonName, 1); }
-        public static bool GetButtonUp(string buttonName) { return InputState.Button(buttonName, 2); }
 
-        public static bool GetMouseButton(int button) { return InputState.Held(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return InputState.Down(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return InputState.Up(KeyCode.Mouse0 + button); }
 
         public static Vector3 mousePosition { get { return InputState.mousePosition; } }
-        public static Vector2 mouseScrollDelta { get { return new Vector2(0f, InputState.Axis("Mouse ScrollWheel") * 10f); } }
-        public static bool mousePresent { get { return true; } }
         public static bool anyKey { get { return InputState.AnyHeld(); } }
         public static bool anyKeyDown { get { return InputState.AnyDown(); } }
         public static string inputString { get { return InputState.inputString; } }
-        public static int touchCount { get { return 0; } }
-        public static bool touchSupported { get { return false; } }
-        public static bool multiTouchEnabled { get; set; }
-        public static bool simulateMouseWithTouches { get; set; }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
-        public static void ResetInputAxes() { InputState.ResetAxes(); }
-        public static string[] GetJoystickNames() { return new string[0]; }
     }
 }

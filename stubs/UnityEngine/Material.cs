@@ -57,12 +57,6 @@ namespace UnityEngine
             set { textureScales["_MainTex"] = value; }
         }
 
-        public bool HasProperty(string propertyName)
-        {
-            return (shaderValue != null && shaderValue.HasProperty(propertyName))
-                || colors.ContainsKey(propertyName) || floats.ContainsKey(propertyName) || textures.ContainsKey(propertyName);
-        }
-
         public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
 
         public Color GetColor(string propertyName)
@@ -80,7 +74,5 @@ namespace UnityEngine
             Texture t;
             return textures.TryGetValue(propertyName, out t) ? t : null;
         }
-
-        public void EnableKeyword(string keyword) { keywords.Add(keyword); }
     }
 }

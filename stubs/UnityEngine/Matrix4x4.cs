@@ -55,32 +55,12 @@ namespace UnityEngine
         public static Matrix4x4 zero { get { return new Matrix4x4(); } }
         public static Matrix4x4 identity { get { Matrix4x4 m = new Matrix4x4(); m.m00 = m.m11 = m.m22 = m.m33 = 1f; return m; } }
 
-        public Vector4 GetColumn(int index) { return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]); }
-        public Vector4 GetRow(int index) { return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]); }
-        public void SetColumn(int index, Vector4 column) { this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w; }
-        public void SetRow(int index, Vector4 row) { this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w; }
-        public Vector3 GetPosition() { return new Vector3(m03, m13, m23); }
-
-        public Vector3 MultiplyPoint(Vector3 point)
-        {
-            Vector3 r = MultiplyPoint3x4(point);
-            float w = m30 * point.x + m31 * point.y + m32 * point.z + m33;
-            if (w != 0f && w != 1f) { w = 1f / w; r *= w; }
-            return r;
-        }
         public Vector3 MultiplyPoint3x4(Vector3 point)
         {
             return new Vector3(
                 m00 * point.x + m01 * point.y + m02 * point.z + m03,
                 m10 * point.x + m11 * point.y + m12 * point.z + m13,
                 m20 * point.x + m21 * point.y + m22 * point.z + m23);
-        }
-        public Vector3 MultiplyVector(Vector3 vector)
-        {
-            return new Vector3(
-                m00 * vector.x + m01 * vector.y + m02 * vector.z,
-                m10 * vector.x + m11 * vector.y + m12 * vector.z,
-                m20 * vector.x + m21 * vector.y + m22 * vector.z);
         }
 
         public Vector3 lossyScale { get { return new Vector3(new Vector3(m00, m10, m20).magnitude, new Vector3(m01, m11, m21).magnitude, new Vector3(m02, m12, m22).magnitude); } }
@@ -93,12 +73,7 @@ namespace UnityEngine
                 return Quaternion.FromBasis(new Vector3(m00, m10, m20) / s.x, new Vector3(m01, m11, m21) / s.y, new Vector3(m02, m12, m22) / s.z);
             }
         }
-        public bool isIdentity { get { return this == identity; } }
-        public Matrix4x4 transpose { get { return Transpose(this); } }
         public Matrix4x4 inverse { get { return Inverse(this); } }
-        public float determinant { get { return Determinant(this); } }
-
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
 
         public static Matrix4x4 Translate(Vector3 vector) { Matrix4x4 m = identity; m.m03 = vector.x; m.m13 = vector.y; m.m23 = vector.z; return m; }
         public static Matrix4x4 Scale(Vector3 vector) { Matrix4x4 m = new Matrix4x4(); m.m00 = vector.x; m.m11 = vector.y; m.m22 = vector.z; m.m33 = 1f; return m; }
@@ -111,31 +86,6 @@ namespace UnityEngine
         {
             Vector3 c0 = q * new Vector3(s.x, 0f, 0f), c1 = q * new Vector3(0f, s.y, 0f), c2 = q * new Vector3(0f, 0f, s.z);
             return new Matrix4x4(new Vector4(c0.x, c0.y, c0.z, 0f), new Vector4(c1.x, c1.y, c1.z, 0f), new Vector4(c2.x, c2.y, c2.z, 0f), new Vector4(pos.x, pos.y, pos.z, 1f));
-        }
-        public static Matrix4x4 Transpose(Matrix4x4 m)
-        {
-            Matrix4x4 r = new Matrix4x4();
-            for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[i, j] = m[j, i];
-            return r;
-        }
-        public static float Determinant(Matrix4x4 m)
-        {
-            float[] a = new float[16];
-            for (int i = 0; i < 16; i++) a[i] = m[i / 4, i % 4];
-            return Det4(a);
-        }
-        static float Det3(float a, float b, float c, float d, float e, float f, float g, float h, float i) { return a * (e * i - f * h) - b * (d * i - f * g) + c * (d * h - e * g); }
-        static float Det4(float[] a)
-        {
-            float det = 0f;
-            for (int c = 0; c < 4; c++)
-            {
-                float[] s = new float[9]; int k = 0;
-                for (int r = 1; r < 4; r++) for (int cc = 0; cc < 4; cc++) if (cc != c) s[k++] = a[r * 4 + cc];
-                float sign = (c % 2 == 0) ? 1f : -1f;
-                det += sign * a[c] * Det3(s[0], s[1], s[2], s[3], s[4], s[5], s[6], s[7], s[8]);
-            }
-            return det;
         }
         public static Matrix4x4 Inverse(Matrix4x4 m)
         {
@@ -165,20 +115,6 @@ namespace UnityEngine
         {
             return TRS(from, Quaternion.LookRotation(to - from, up), Vector3.one);
         }
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-        {
-            Matrix4x4 m = identity;
-            m.m00 = 2f / (right - left); m.m11 = 2f / (top - bottom); m.m22 = -2f / (zFar - zNear);
-            m.m03 = -(right + left) / (right - left); m.m13 = -(top + bottom) / (top - bottom); m.m23 = -(zFar + zNear) / (zFar - zNear);
-            return m;
-        }
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            float f = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad / 2f);
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = f / aspect; m.m11 = f; m.m22 = (zFar + zNear) / (zNear - zFar); m.m23 = 2f * zFar * zNear / (zNear - zFar); m.m32 = -1f;
-            return m;
-        }
 
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
         {
@@ -187,14 +123,6 @@ namespace UnityEngine
                 for (int j = 0; j < 4; j++)
                     r[i, j] = a[i, 0] * b[0, j] + a[i, 1] * b[1, j] + a[i, 2] * b[2, j] + a[i, 3] * b[3, j];
             return r;
-        }
-        public static Vector4 operator *(Matrix4x4 m, Vector4 v)
-        {
-            return new Vector4(
-                m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-                m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-                m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-                m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
         }
         public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs) { for (int i = 0; i < 16; i++) if (lhs[i] != rhs[i]) return false; return true; }
         public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) { return !(lhs == rhs); }

@@ -45,8 +45,6 @@ namespace UnityEngine
             }
         }
 
-        public int vertexCount { get { return verticesValue.Length; } }
-
         public Vector3[] normals
         {
             get { return (Vector3[])normalsValue.Clone(); }
@@ -105,13 +103,6 @@ namespace UnityEngine
             subMeshes[submesh] = triangles != null ? (int[])triangles.Clone() : new int[0];
         }
 
-        public int[] GetTriangles(int submesh)
-        {
-            if (submesh < 0 || submesh >= subMeshes.Count)
-                throw new System.IndexOutOfRangeException("Failed getting triangles. Submesh index is out of bounds.");
-            return (int[])subMeshes[submesh].Clone();
-        }
-
         public void Clear()
         {
             verticesValue = new Vector3[0];
@@ -122,8 +113,6 @@ namespace UnityEngine
             subMeshes.Add(new int[0]);
             boundsValue = new Bounds(Vector3.zero, Vector3.zero);
         }
-
-        public void MarkDynamic() { }
 
         /// <summary>Smooth per-vertex normals: the area-weighted sum of the faces that use each vertex.</summary>
         public void RecalculateNormals()

@@ -59,28 +59,6 @@ namespace UnityEngine
             return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
         }
 
-        public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Fill(PhysicsWorld.RaycastAll(origin, direction, maxDistance, layerMask, queryTriggerInteraction), results);
-        }
-
-        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return RaycastNonAlloc(ray.origin, ray.direction, results, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            RaycastHit hit;
-            return Linecast(start, end, out hit, layerMask, queryTriggerInteraction);
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            Vector3 d = end - start;
-            return Raycast(start, d, out hitInfo, d.magnitude, layerMask, queryTriggerInteraction);
-        }
-
         // ---------------------------------------------------------------- SphereCast
 
         /// <summary>The first collider a moving sphere hits; colliders it overlaps at the start are not reported (as Unity).</summary>
@@ -118,26 +96,6 @@ namespace UnityEngine
             return PhysicsWorld.Overlap(PhysicsShape.Sphere(position, radius), layerMask, queryTriggerInteraction).ToArray();
         }
 
-        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Fill(PhysicsWorld.Overlap(PhysicsShape.Sphere(position, radius), layerMask, queryTriggerInteraction), results);
-        }
-
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)
-        {
-            return OverlapBox(center, halfExtents, Quaternion.identity, AllLayers, QueryTriggerInteraction.UseGlobal);
-        }
-
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return PhysicsWorld.Overlap(PhysicsShape.Box(center, orientation, halfExtents), layerMask, queryTriggerInteraction).ToArray();
-        }
-
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return PhysicsWorld.Overlap(PhysicsShape.Sphere(position, radius), layerMask, queryTriggerInteraction).Count > 0;
-        }
-
         public static bool CheckBox(Vector3 center, Vector3 halfExtents)
         {
             return CheckBox(center, halfExtents, Quaternion.identity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
@@ -146,19 +104,6 @@ namespace UnityEngine
         public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return PhysicsWorld.Overlap(PhysicsShape.Box(center, orientation, halfExtents), layerMask, queryTriggerInteraction).Count > 0;
-        }
-
-        // ---------------------------------------------------------------- pairs
-
-        /// <summary>The two colliders neither touch in the step nor stop each other (queries still see both).</summary>
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-        {
-            PhysicsWorld.IgnoreCollision(collider1, collider2, ignore);
-        }
-
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2)
-        {
-            return PhysicsWorld.GetIgnoreCollision(collider1, collider2);
         }
 
         static bool First(List<RaycastHit> hits, out RaycastHit hitInfo)

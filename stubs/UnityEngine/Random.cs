@@ -13,7 +13,6 @@ namespace UnityEngine
         static int count;
 
         public static void InitState(int newSeed) { seed = newSeed; count = 0; rng = new System.Random(newSeed); }
-        [Obsolete] public static int seed_ { get { return seed; } }
         public static State state
         {
             get { State s; s.seed = seed; s.count = count; return s; }
@@ -29,19 +28,6 @@ namespace UnityEngine
             int r = minInclusive + (int)(Next() * (maxExclusive - minInclusive));
             return r >= maxExclusive ? maxExclusive - 1 : r;
         }
-        public static Vector3 insideUnitSphere
-        {
-            get { while (true) { Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); if (v.sqrMagnitude <= 1f) return v; } }
-        }
-        public static Vector3 onUnitSphere
-        {
-            get { while (true) { Vector3 v = insideUnitSphere; if (v.sqrMagnitude > 0.0001f) return v.normalized; } }
-        }
-        public static Vector2 insideUnitCircle
-        {
-            get { while (true) { Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); if (v.sqrMagnitude <= 1f) return v; } }
-        }
         public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
-        public static Quaternion rotationUniform { get { return rotation; } }
     }
 }

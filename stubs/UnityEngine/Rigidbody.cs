@@ -93,8 +93,6 @@ namespace UnityEngine
 
         public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
-        public void ResetCenterOfMass() { m_HasCenterOfMass = false; }
-
         /// <summary>Diagonal inertia: a solid box of the body's collider bounds and mass unless set.</summary>
         public Vector3 inertiaTensor
         {
@@ -108,8 +106,6 @@ namespace UnityEngine
             }
             set { m_Inertia = value; m_HasInertia = true; }
         }
-
-        public void ResetInertiaTensor() { m_HasInertia = false; }
 
         /// <summary>Sets the mass from the density and the volume of the body's colliders.</summary>
         public void SetDensity(float density)
@@ -157,17 +153,6 @@ namespace UnityEngine
         public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
         public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
 
-        public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque), ForceMode.Force); }
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
-
-        public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
-
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
-        {
-            AddForce(force, mode);
-            AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
-        }
-
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {
             AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
@@ -193,20 +178,6 @@ namespace UnityEngine
             Vector3 dir = center - from;
             if (dir.sqrMagnitude < 1e-12f) dir = Vector3.up;
             AddForce(dir.normalized * (explosionForce * falloff), mode);
-        }
-
-        public void MovePosition(Vector3 position)
-        {
-            hasMovePosition = true;
-            movePosition = position;
-            m_Sleeping = false;
-        }
-
-        public void MoveRotation(Quaternion rot)
-        {
-            hasMoveRotation = true;
-            moveRotation = rot;
-            m_Sleeping = false;
         }
 
         public void Sleep()

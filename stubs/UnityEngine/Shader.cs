@@ -44,10 +44,5 @@ namespace UnityEngine
         {
             return Array.IndexOf(properties, propertyName);
         }
-
-        internal bool HasProperty(string propertyName)
-        {
-            return FindPropertyIndex(propertyName) >= 0;
-        }
     }
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public bool hasChanged { get; set; } = true;
-        public int hierarchyCapacity { get; set; } = 1;
-        public int hierarchyCount { get { int n = 1; foreach (Transform c in children) n += c.hierarchyCount; return n; } }
 
         // ---- local ----
         public Vector3 localPosition { get { return localPos; } set { localPos = value; hasChanged = true; } }
@@ -52,12 +50,8 @@ namespace UnityEngine
                 return parentTr == null ? m : parentTr.localToWorldMatrix * m;
             }
         }
-        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
         public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
-        public void SetLocalPositionAndRotation(Vector3 localPosition, Quaternion localRotation) { this.localPosition = localPosition; this.localRotation = localRotation; }
-        public void GetPositionAndRotation(out Vector3 position, out Quaternion rotation) { position = this.position; rotation = this.rotation; }
-        public void GetLocalPositionAndRotation(out Vector3 localPosition, out Quaternion localRotation) { localPosition = localPos; localRotation = localRot; }
 
         // ---- space conversions ----
         public Vector3 TransformPoint(Vector3 position)
@@ -74,8 +68,6 @@ namespace UnityEngine
         public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
         public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-        public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
         public Vector3 TransformVector(Vector3 vector)
         {
             Vector3 v = localRot * Vector3.Scale(localScl, vector);
@@ -124,13 +116,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = localRot * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-        [Obsolete] public void RotateAround(Vector3 axis, float angle) { Rotate(axis, angle, Space.World); }
 
         public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
         public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
@@ -174,7 +159,6 @@ namespace UnityEngine
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
         }
-        [Obsolete] public int GetChildCount() { return children.Count; }
 
         public Transform Find(string n)
         {
@@ -200,7 +184,6 @@ namespace UnityEngine
             }
             return cur;
         }
-        [Obsolete] public Transform FindChild(string n) { return Find(n); }
 
         public bool IsChildOf(Transform parent)
         {

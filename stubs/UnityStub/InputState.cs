@@ -53,7 +53,6 @@ namespace UnityStub
         internal static bool Up(KeyCode k) { return !thisFrame.Contains(k) && lastFrame.Contains(k); }
         internal static bool AnyHeld() { return thisFrame.Count > 0; }
         internal static bool AnyDown() { foreach (KeyCode k in thisFrame) if (!lastFrame.Contains(k)) return true; return false; }
-        internal static void ResetAxes() { axes.Clear(); }
 
         static readonly Dictionary<string, KeyCode> names = BuildNames();
         static Dictionary<string, KeyCode> BuildNames()

@@ -102,17 +102,6 @@ namespace UnityStub
             return ((long)x << 32) | (uint)y;
         }
 
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore)
-        {
-            if (a == null || b == null) return;
-            if (ignore) ignored.Add(Key(a, b)); else ignored.Remove(Key(a, b));
-        }
-
-        public static bool GetIgnoreCollision(Collider a, Collider b)
-        {
-            return a != null && b != null && ignored.Contains(Key(a, b));
-        }
-
         static bool Accepts(Collider c, int layerMask, QueryTriggerInteraction q)
         {
             if ((layerMask & (1 << c.gameObject.layer)) == 0) return false;
