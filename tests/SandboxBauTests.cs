@@ -25,6 +25,22 @@ public class SandboxBauTests
             "click " + fertigbau + "/HaeuserUebersicht/VerschiebbarerBereichHaeuser/ButtonHaus1", "frames 3");
     }
 
+    // A house of one storey, built with the menu's defaults.
+    internal static Host MitHaus()
+    {
+        Host host = Bauen();
+        HausAnfangen(host);
+        host.Run("click " + HausMenue + "ButtonFertig", "frames 120");
+        return host;
+    }
+
+    // The camera looks at what was just built: tilt it down a few frames, pick the first object on
+    // its line of sight (right click) and open that object's menu (left click).
+    internal static string Anwaehlen(Host host, int neigen)
+    {
+        return host.Run("axis Mouse Y -1", "frames " + neigen, "axis Mouse Y 0", "mouse 0 0 1", "mouse 0 0 0", "frames 2");
+    }
+
     [Fact]
     public void HouseMenuBuildsStoreysWallsCeilingsAndRoof()
     {
@@ -40,14 +56,85 @@ public class SandboxBauTests
     }
 
     [Fact]
-    public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
+    public void PlacedHouseMovesTurnsAndIsCopiedEast()
+    {
+        Host host = MitHaus();
+        string bearbeiten = Menues + "MenueHausBearbeiten/VerschiebbarerBereichHaus/";
+        Transform haus = host.Find("InstObjekte/Haeuser/Haus1").transform;
+        Vector3 vorher = haus.position;
+        string output = Anwaehlen(host, 2);
+        output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonHaus", "frames 2",
+            "click " + bearbeiten + "GruppeDrehen/VBGruppeDrehen/ButtonWinkel+", "frames 2",
+            "set " + bearbeiten + "GruppeKopieren/GruppeKopierrichtung/ToggleOst true",
+            "click " + bearbeiten + "GruppeKopieren/ButtonKopieren", "frames 2",
+            "click " + bearbeiten + "GruppeKopieren/ButtonFertig", "frames 200",
+            "click " + bearbeiten + "GruppeVerschieben/ButtonVerschiebenNord", "frames 2",
+            "click " + bearbeiten + "ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(haus.position.z > vorher.z);
+        Assert.NotEqual(0f, haus.eulerAngles.y);
+        Transform kopie = host.Find("InstObjekte/Haeuser/Haus2").transform;
+        Assert.Equal(vorher.x + 100f, kopie.position.x, 2);
+        Assert.Equal(4, kopie.Find("Etagen/Etage1/Waende").childCount);
+    }
+
+    [Fact]
+    public void WallFromTheBuildMenuTakesAWindowCutIntoItsStones()
     {
         Host host = Bauen();
-        HausAnfangen(host);
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonMauerBauen", "frames 2",
+            "click " + Menues + "UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 5",
+            "click " + Menues + "MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 120");
+        Transform wand = host.Find("InstObjekte/Wand2").transform;
+        int steine = wand.GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length;
+
+        output += Anwaehlen(host, 5);
+        output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonWand", "frames 2",
+            "click " + Menues + "UntermenueWandObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonFenster", "frames 2",
+            "click " + Menues + "MenueFensterUebersicht/VerschiebbarerBereich/RahmenVerschiebebereich/VerschiebbarerBereichFenster/ButtonFenster1", "frames 3",
+            "click " + Menues + "MenueFenster/VerschiebbarerBereich/ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(steine > 100);
+        Assert.NotNull(wand.Find("Fenster/Fenster1"));
+        Assert.True(wand.GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length < steine);
+    }
+
+    [Fact]
+    public void RoofComesOffAStoreyIsCopiedOnTopAndARoofGoesOnAPlate()
+    {
+        Host host = MitHaus();
+        string objekt = Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/";
+        string etage = Menues + "UntermenueEtageObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/";
+        string platte = Menues + "UntermenueBauplatteObjektBearbeiten/VerschiebbarerBereich/";
+        string output = Anwaehlen(host, 1); // the roof
+        output += host.Run("click " + objekt + "ButtonDach", "frames 2",
+            "click " + Menues + "MenueDachBearbeiten/VerschiebbarerBereich/ButtonAllesLoeschen", "frames 5", "key UpArrow 30");
+        Transform haus = host.Find("InstObjekte/Haeuser/Haus1").transform;
+        Assert.Equal(0, haus.Find("Daecher").childCount);
+
+        output += Anwaehlen(host, 1); // now the ceiling below
+        output += host.Run("click " + objekt + "ButtonEtage", "frames 2", "click " + etage + "ButtonCopy", "frames 5",
+            "click " + etage + "ButtonAbschliessen", "frames 200",
+            "click " + objekt + "ButtonBauplatte", "frames 130", // its buttons come free after 2 s
+            "click " + platte + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu", "frames 2",
+            "click " + platte + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonDachNeu", "frames 3",
+            "click " + Menues + "MenueDach/VerschiebbarerBereich/ButtonFertig", "frames 10");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal(4, haus.Find("Etagen/Etage2/Waende").childCount);
+        Assert.True(haus.Find("Etagen/Etage2/Decke2").GetChild(0).position.y > haus.Find("Etagen/Etage1/Decke1").GetChild(0).position.y + 10f);
+        Assert.NotNull(haus.Find("Daecher").GetChild(0).GetComponent<MeshFilter>().sharedMesh);
+    }
+
+    [Fact]
+    public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
+    {
+        Host host = MitHaus();
         string einst = Menues + "MenueEinstellungen/VerschiebbarerBereich/GruppeGravitation/GrEin";
         string decke = "InstObjekte/Haeuser/Haus1/Etagen/Etage1/Decke1/BauplatteDecke1";
-        string output = host.Run("click " + HausMenue + "ButtonFertig", "frames 120",
-            "click " + Menues + "MenueBauen/Verschiebebereich/ButtonEinstellungen", "frames 2",
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonEinstellungen", "frames 2",
             "set " + einst + " true", "frames 2");
 
         Assert.NotNull(host.Find(decke).GetComponent<Rigidbody>());

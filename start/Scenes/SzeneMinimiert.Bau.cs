@@ -12,8 +12,15 @@ public static partial class SzeneMinimiert
     static partial void HaeuserUndBau()
     {
         MenueHaus();
+        ObjektMenue();
+        MenueHausBearbeiten();
+        MenuesWand();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
         DalvoZo dalvo = stillstand.GetComponent<DalvoZo>();
+
+        // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
+        if (LayerMask.NameToLayer("Floor") < 0) UnityStub.Layers.Define(8, "Floor");
+        terrain.layer = LayerMask.NameToLayer("Floor");
 
         // The UI's event system (a clicked button is the selected object the handlers read).
         bool ereignisse = false;
@@ -96,15 +103,29 @@ public static partial class SzeneMinimiert
         platte.tag = "Bauplatte";
         GameObject stein = Vorlage("Wuerfel", typeof(Wuerfel2), typeof(BoxCollider), typeof(Rigidbody), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript));
         stein.tag = "wandwuerfel";
+        // A wall stone is 20 units; Wuerfel scales its clones by fSize / 20.
+        if (stein.transform.localScale == Vector3.one) stein.transform.localScale = 20f * Vector3.one;
         GameObject wuerfel = Vorlage("EmptyWuerfel", typeof(Wuerfel));
-        Teile(wuerfel, "", "LOD1Wand:-");
+        wuerfel.tag = "wandwuerfel";
+        GameObject lod = Pfad(wuerfel, "LOD1Wand");
+        foreach (System.Type t in new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(UnSichtbar) })
+            if (lod.GetComponent(t) == null) lod.AddComponent(t);
+        Farbe(lod);
+        Vorlage("WandSchablone", typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody));
         Pfad(vorlagen, "Haeuser");
         Vorlage("Haeuser/Haus1", typeof(Haus1), typeof(MeshGenerieren));
         GameObject haus = Vorlage("Haeuser/HausEmpty", typeof(Haus), typeof(LLink));
         Ctl<Container>(haus, "Fundament");
         Teile(haus, "", "Etagen:-", "Decken:L", "Daecher:-");
         Pfad(vorlagen, "Hausteile/Waende");
-        Vorlage("Hausteile/Waende/EmptyWand", typeof(Wand), typeof(LLink));
+        Teile(Vorlage("Hausteile/Waende/EmptyWand", typeof(Wand), typeof(LLink)), "", "Fenster:-", "Tueren:-");
+        foreach (string art in new[] { "Fenster", "Tueren" })
+        {
+            Pfad(vorlagen, "Hausteile/" + art);
+            System.Type typ = art == "Fenster" ? typeof(Fenster) : typeof(Tuer);
+            Vorlage("Hausteile/" + art + "/Empty" + (art == "Fenster" ? "Fenster" : "Tuer"), typ, typeof(MeshGenerieren), typeof(MeshFilter),
+                typeof(MeshRenderer), typeof(MeshCollider), typeof(BoxCollider), typeof(MatScript));
+        }
         Pfad(vorlagen, "Hausteile/Etagen");
         GameObject etage = Vorlage("Hausteile/Etagen/EmptyEtage", typeof(Etage), typeof(LLink));
         Teile(etage, "", "Waende:-", "Innenausbau:-");
@@ -113,15 +134,19 @@ public static partial class SzeneMinimiert
         etage.SetActive(true);
         Pfad(vorlagen, "Hausteile/Daecher/Dachteile");
         // A roof's clone starts active, as a storey's.
-        Vorlage("Hausteile/Daecher/EmptyDach", typeof(Dach), typeof(LLink), typeof(MeshGenerieren)).SetActive(true);
+        // The roof adds its own MeshFilter when finished; its renderer has the slope, gable and bottom materials.
+        GameObject dach = Vorlage("Hausteile/Daecher/EmptyDach", typeof(Dach), typeof(LLink), typeof(MeshGenerieren), typeof(MeshRenderer));
+        dach.GetComponent<MeshRenderer>().materials = new[] { Stoff("Holz"), Stoff("rot"), Stoff("weiss") };
+        dach.GetComponent<Dach>().selfInit = true; // set in the prefab; the house builder clears it by hand
+        dach.SetActive(true);
         Pfad(vorlagen, "Hausteile/Daecher").SetActive(false);
         GameObject stuhl = Vorlage("Hausteile/Daecher/Dachteile/DachstuhlTemplate", typeof(MeshFilter), typeof(MeshRenderer), typeof(CorrectMesh));
-        Ctl<BoxCollider>(stuhl, "Kollider1");
-        Ctl<BoxCollider>(stuhl, "Kollider2");
+        Ctl<BoxCollider>(stuhl, "Kollider1").gameObject.tag = "Dachteil";
+        Ctl<BoxCollider>(stuhl, "Kollider2").gameObject.tag = "Dachteil";
         foreach (string teil in new[] { "Dachflaeche1", "Schornstein" })
             Vorlage("Hausteile/Daecher/Dachteile/" + teil, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider)).tag = "Dachteil";
         stuhl.tag = "Dachteil";
-        Vorlage("Hausteile/EmptyDecke", typeof(Etage), typeof(Container), typeof(BoxCollider), typeof(MeshRenderer), typeof(MatScript));
+        Vorlage("Hausteile/EmptyDecke");
     }
 
     // The template at path below Vorlagen, switched off, with those components (made where missing).
@@ -131,7 +156,17 @@ public static partial class SzeneMinimiert
         g.SetActive(false);
         foreach (System.Type t in typen)
             if (g.GetComponent(t) == null) g.AddComponent(t);
+        Farbe(g);
         return g;
+    }
+
+    static Material Stoff(string name) { return new Material(Shader.Find("Standard")) { name = name }; }
+
+    // A renderer of a template gets a material, as in the editor.
+    static void Farbe(GameObject g)
+    {
+        MeshRenderer r = g.GetComponent<MeshRenderer>();
+        if (r != null && r.sharedMaterial == null) r.sharedMaterial = new Material(Shader.Find("Standard")) { name = "weiss" };
     }
 
     // Controls below root: "path:K" with K one of B Button, I InputField, T Text, S Slider, G Toggle,
@@ -141,7 +176,7 @@ public static partial class SzeneMinimiert
         foreach (string teil in teile)
         {
             int i = teil.LastIndexOf(':');
-            string path = prefix + teil.Substring(0, i);
+            string path = (prefix + teil.Substring(0, i)).TrimEnd('/');
             switch (teil.Substring(i + 1))
             {
                 case "B": Ctl<Button>(root, path); break;
@@ -155,6 +190,121 @@ public static partial class SzeneMinimiert
                 case "L": Ctl<LLink>(root, path); break;
                 default: Pfad(root, path); break;
             }
+        }
+    }
+
+    static void MenueHausBearbeiten()
+    {
+        GameObject m = Menue("MenueHausBearbeiten");
+        Teile(m, "VerschiebbarerBereichHaus/", "ButtonFertig:B", "ButtonFertig/Text:T", "ButtonAllesLoeschen:B", "ButtonHelp:B",
+            "GruppeGraviation/ToggleGravEin:G", "GruppeAussenanstrich:-",
+            "GruppeVerschieben/ButtonVerschiebenNord:B", "GruppeVerschieben/ButtonVerschiebenSued:B",
+            "GruppeVerschieben/ButtonVerschiebenOst:B", "GruppeVerschieben/ButtonVerschiebenWest:B",
+            "GruppeDrehen/VBGruppeDrehen/ButtonWinkel+:B", "GruppeDrehen/VBGruppeDrehen/ButtonWinkel-:B",
+            "GruppeDrehen/VBGruppeDrehen/RasterPanel/WertWinkel:T",
+            "GruppeFenster/FensterAufZu/ToggleFensterAuf:G", "GruppeTueren/TuerenAufZu/ToggleTuerenAuf:G",
+            "GruppeKopieren/ButtonAbbrechen:B", "GruppeKopieren/ButtonFertig:B", "GruppeKopieren/ButtonKopieren:B",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/AbstandPanel/WertAbstand:T",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand+:B",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand-:B",
+            "UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B", "UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B",
+            "UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T");
+        foreach (string r in new[] { "Nord", "NordOst", "NordWest", "Ost", "Sued", "SuedOst", "SuedWest", "West" })
+            Teile(m, "VerschiebbarerBereichHaus/GruppeKopieren/GruppeKopierrichtung/", "Toggle" + r + ":G");
+        foreach (string t in new[] { "AussenAnstrich", "Verschieben", "Drehen", "Kopieren", "Tueren", "Fenster" })
+            Teile(m, "VerschiebbarerBereichHaus/ToggleGruppeAuswahl/", "Toggle" + t + ":G");
+    }
+
+    static void MenuesWand()
+    {
+        GameObject auswahl = Menue("UntermenueAuswahl");
+        Teile(auswahl, "VerschiebbarerBereich/", "ButtonNeu:B", "ButtonSelect:B", "ButtonList:B", "ButtonLeer:B", "ButtonRaster+:B", "ButtonRaster-:B", "RasterPanel/Wert:T");
+        Teile(Menue("MenueBauen"), "Verschiebebereich/", "ButtonAendern:B", "ButtonAendern/Text:T");
+
+        GameObject m = Menue("MenueWand");
+        Teile(m, "VerschiebbarerBereichWand/", "ButtonAllesLoeschen:B", "ButtonFertig:B",
+            "GruppeBreite/ButtonBreite+:B", "GruppeBreite/ButtonBreite-:B", "GruppeBreite/InputField:I", "GruppeBreite/InputField/Text:T",
+            "GruppeHoehe/InputField:I", "GruppeHoehe/InputField/Text:T", "GruppeHoehe/InputFieldEtage:I", "GruppeHoehe/TextHoeheEtage:-",
+            "GruppeDrehen/SliderRotate:S", "GruppeDrehen/SliderRotate/Panel/Wert:T",
+            "GruppeHinten/ButtonHintenKameraDrehen:B", "GruppeHinten/ButtonHintenVerschieben:B",
+            "GruppeLinks/ButtonLinksAndocken:B", "GruppeLinks/ButtonLinksKameraDrehen:B", "GruppeLinks/ButtonLinksVerschieben:B",
+            "GruppeOben/ButtonOben+:B", "GruppeOben/ButtonOben-:B", "GruppeOben/ButtonObenAndocken:B", "GruppeOben/ButtonObenKameraDrehen:B",
+            "GruppeRechts/ButtonRechtsAndocken:B", "GruppeRechts/ButtonRechtsKameraDrehen:B", "GruppeRechts/ButtonRechtsVerschieben:B",
+            "GruppeUnten/ButtonUntenKameraDrehen:B", "GruppeVorne/ButtonVorneKameraDrehen:B", "GruppeVorne/ButtonVorneVerschieben:B",
+            "TextAktWandart:T", "WertAktWand:T", "WertRaster:T", "ToggleRaster:G", "ToggleSenkrecht:G", "ToggleUmrastern:G");
+        Ctl<Image>(m, "VerschiebbarerBereichWand/GruppeHoehe/InputField");
+
+        foreach (string name in new[] { "UntermenueWandBearbeiten", "UntermenueWandObjektBearbeiten" })
+            Teile(Menue(name), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/VerschiebbarerBereich/ButtonFenster:B",
+                "Bedienungselemente/VerschiebbarerBereich/ButtonTueren:B", "Bedienungselemente/VerschiebbarerBereich/ButtonLoeschen:B",
+                "Bedienungselemente/VerschiebbarerBereich/ButtonMalen:B");
+        Teile(Menue("MenueFensterUebersicht"), "VerschiebbarerBereich/", "RahmenVerschiebebereich/VerschiebbarerBereichFenster/ButtonFenster1:B");
+        Teile(Menue("MenueTuerenUebersicht"), "VerschiebbarerBereich/", "RahmenVerschiebebereich/VerschiebbarerBereichTueren/ButtonTuer1:B");
+        Teile(Menue("UntermenueAuswahlObjektBearbeiten"), "VerschiebbarerBereich/", "ButtonPSelektObj:B");
+
+        // Roof: shape and place; edit. Buttons and toggles are found by name.
+        foreach (string name in new[] { "MenueDach", "MenueDachBearbeiten" })
+        {
+            GameObject dach = Menue(name);
+            foreach (string k in new[] { "AllesLoeschen", "AndockenHinten", "AndockenLinks", "AndockenRechts", "AndockenVorne", "BreiteOben+",
+                "BreiteOben-", "BreiteUnten+", "BreiteUnten-", "Fertig", "Hoehe+", "Hoehe-", "Laenge+", "Laenge-", "MenueSchliessen",
+                "SenkrechtLinks", "SenkrechtRechts", "VerschiebenHinten", "VerschiebenLinks", "VerschiebenRechts", "VerschiebenVorne" })
+                Teile(dach, "VerschiebbarerBereich/", "Button" + k + ":B", "Button" + k + "/Text:T");
+            Teile(dach, "VerschiebbarerBereich/", "ToggleLaengs:G", "ToggleQuer:G", "ToggleSpitz:G");
+            foreach (string a in new[] { "BreiteOben", "BreiteUnten", "Hoehe", "Laenge" })
+                Teile(dach, "VerschiebbarerBereich/GruppeAnzeigen/", a + "/InputField/Placeholder:T");
+        }
+
+        // A plate's object menu (issue 4's plate code hangs its buttons here): new roof, stair, wall ...
+        GameObject platte = Menue("UntermenueBauplatteObjektBearbeiten");
+        Teile(platte, "VerschiebbarerBereich/GruppeOben/", "Objekttext:T");
+        foreach (string k in new[] { "Menue", "Neu", "BauplatteEinpassen", "Malen", "BauplatteAndocken", "BauplatteAndockenV" })
+            Teile(platte, "VerschiebbarerBereich/GruppeOben/Bedienungselemente/VerschiebbarerBereich/", "Button" + k + ":B");
+        foreach (string k in new[] { "TreppeNeu", "LampeNeu", "WandNeu", "DachNeu", "Blume1Neu", "Strauch1Neu", "Baum1Neu", "KugelgeneratorNeu", "HausNeu", "SchienensystemNeu" })
+            Teile(platte, "VerschiebbarerBereich/GruppeNeu/Bedienungselemente/VerschiebbarerBereich/", "Button" + k + ":B");
+
+        // The storey's menu: copy on top, finish, undo.
+        Teile(Menue("UntermenueEtageObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T",
+            "Bedienungselemente/VerschiebbarerBereich/ButtonAbschliessen:B", "Bedienungselemente/VerschiebbarerBereich/ButtonCopy:B",
+            "Bedienungselemente/VerschiebbarerBereich/ButtonLoeschen:B", "Bedienungselemente/VerschiebbarerBereich/ButtonMalen:B",
+            "Bedienungselemente/VerschiebbarerBereich/ButtonRuecksetzen:B", "Bedienungselemente/VerschiebbarerBereich/TextLaeuft:-");
+
+        // Window and door: size and place (buttons found by name), then their edit menus.
+        foreach (string art in new[] { "Fenster", "Tuer" })
+        {
+            Teile(Menue("Menue" + art), "VerschiebbarerBereich/", "ButtonFertig:B", "ButtonAllesLoeschen:B", "GruppeVerschieben/ButtonLinks:B",
+                "GruppeVerschieben/ButtonRechts:B", "GruppeVerschieben/ButtonHoch:B", "GruppeVerschieben/ButtonRunter:B",
+                "GruppeBreite/ButtonBreite+:B", "GruppeBreite/ButtonBreite-:B", "GruppeHoehe/ButtonHoehe+:B", "GruppeHoehe/ButtonHoehe-:B",
+                "GruppeAnzeigen/Breite/InputField/Placeholder:T", "GruppeAnzeigen/Hoehe/InputField/Placeholder:T");
+            Teile(Menue("Untermenue" + art + "ObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/ButtonMalen:B",
+                "GruppeMalenAbschliessen/ButtonMalenAbschliessen:B", "Bedienungselemente/Toggles" + art + "AufZu/Toggle" + art + "Auf:G");
+        }
+    }
+
+    // The object menu: fixed buttons, and per object kind a switched-off group of button templates
+    // that ObjektBedienung clones into the horizontal or vertical row.
+    static void ObjektMenue()
+    {
+        GameObject m = Menue("ObjektMenue");
+        Teile(m, "VerschiebbarerBereich/", "ButtonMouseRel:B", "ButtonHorizontal:B", "ButtonVertikal:B", "ButtonDetails:B",
+            "ButtonZeiger:B", "ButtonReset:B", "GruppeHorizontal:-", "GruppeVertikal:-", "ToggleKamera:G",
+            "Aufblendgruppe/Rahmen2/AnzeigeAuswahl/Panel/TextAuswahlObjekt:T", "Aufblendgruppe/Rahmen2/Sperrtext:-");
+        Ctl<Image>(m, "VerschiebbarerBereich/ToggleKamera/Background");
+        foreach (string unter in new[] { "Bauplatte", "Wand" })
+        {
+            GameObject u = Pfad(m, "VerschiebbarerBereich/Untermenue" + unter);
+            Teile(u, "VBUntermenue" + unter + "/", ":B", "RasterPanel/Wert:T", "ButtonDelete:B", "ButtonModify:B",
+                "ButtonRaster+:B", "ButtonRaster-:B", "ButtonRotate:B", "ButtonTranslate:B", "Objekttext:T");
+            u.SetActive(false);
+        }
+        string[] knoepfe = { "Bauplatte", "BombeAendern", "Container", "Dach", "Dachteil", "Etage", "Eventsteuerung", "Fenster",
+            "Gelaender", "Gruppe", "Haus", "Kugelgenerator", "Kugelgeneratoren", "Lampe", "Lok", "Lokteil", "Pflanze", "Schiene",
+            "Schienensystem", "Signal", "Treppe", "Treppenstufe", "Tuer", "Wagen", "Wagenteil", "Wand", "Wuerfel", "Zug" };
+        foreach (string gruppe in new[] { "Bauplatte", "Bombe", "Dachteil", "Kugelgenerator", "Lokteil", "Pflanze", "Schiene", "Wagenteil", "Wuerfel" })
+        {
+            GameObject g = Pfad(m, "VerschiebbarerBereich/Gruppe" + gruppe);
+            foreach (string k in knoepfe) Teile(g, "", "Button" + k + ":B");
+            g.SetActive(false);
         }
     }
 
