@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Localization.Components.LocalizeStringEvent: a component that sends its localized string to OnUpdateString whenever it changes (the scene wires that event to a text).
+// Stand-in for UnityEngine.Localization.Components.LocalizeStringEvent: a component that sends its localized string to its update-string event whenever it changes (the scene wires that event to a text).
 using System;
 using UnityEngine.Events;
 
@@ -22,12 +22,6 @@ namespace UnityEngine.Localization.Components
                 m_StringReference = value;
                 if (isActiveAndEnabled) Subscribe();
             }
-        }
-
-        public StringUnityEvent OnUpdateString
-        {
-            get { return m_UpdateString; }
-            set { m_UpdateString = value; }
         }
 
         protected virtual void OnEnable()

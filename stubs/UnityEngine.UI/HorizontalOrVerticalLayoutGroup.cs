@@ -10,7 +10,6 @@ namespace UnityEngine.UI
         [SerializeField] protected bool m_ChildControlHeight = true;
         [SerializeField] protected bool m_ReverseArrangement;
 
-        public float spacing { get { return m_Spacing; } set { m_Spacing = value; } }
         public bool reverseArrangement { get { return m_ReverseArrangement; } set { m_ReverseArrangement = value; } }
 
         /// <summary>A child's size along an axis: its preferred size when the group controls it, otherwise its rect.</summary>
