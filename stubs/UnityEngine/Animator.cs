@@ -34,10 +34,8 @@ namespace UnityEngine
             return ints.TryGetValue(name, out i) ? i : 0;
         }
 
-        /// <summary>Sets the trigger; with no transitions to consume it, it stays set until ResetTrigger.</summary>
+        /// <summary>Sets the trigger; with no transitions to consume it, it stays set.</summary>
         public void SetTrigger(string name) { triggers.Add(name); }
-
-        public void ResetTrigger(string name) { triggers.Remove(name); }
 
         public void Play(string stateName) { Play(stateName, -1); }
 

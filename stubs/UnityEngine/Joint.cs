@@ -4,7 +4,6 @@ namespace UnityEngine
     public class Joint : Component
     {
         public Rigidbody connectedBody { get; set; }
-        public Vector3 anchor { get; set; }
         public Vector3 connectedAnchor { get; set; }
         public Vector3 axis { get; set; } = Vector3.right;
         public float breakForce { get; set; } = Mathf.Infinity;

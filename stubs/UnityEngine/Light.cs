@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Light: type, colour, intensity, range, spot angle and shadows of a light, kept as state; lights nothing.
+// Stand-in for UnityEngine.Light: type, colour, intensity and range of a light, kept as state; lights nothing.
 namespace UnityEngine
 {
     [DisallowMultipleComponent]
@@ -8,6 +8,5 @@ namespace UnityEngine
         public Color color = Color.white;
         public float intensity = 1f;
         public float range = 10f;
-        public LightShadows shadows = LightShadows.None;
     }
 }

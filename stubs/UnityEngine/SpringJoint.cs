@@ -5,6 +5,5 @@ namespace UnityEngine
     {
         public float spring { get; set; } = 10f;
         public float maxDistance { get; set; }
-        public float tolerance { get; set; } = 0.025f;
     }
 }
