@@ -12,9 +12,6 @@ namespace UnityEngine
         public static string persistentDataPath { get { return Dir(Engine.DataPath); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
         public static string version { get { return Engine.Version; } }
-        public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "DefaultCompany";
-        public static string identifier { get { return "com." + companyName + "." + productName; } }
         public static bool isPlaying { get { return true; } }
 
         public static event Action quitting;

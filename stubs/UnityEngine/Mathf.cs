@@ -98,21 +98,5 @@ namespace UnityEngine
         {
             return Abs(b - a) < Max(0.000001f * Max(Abs(a), Abs(b)), float.Epsilon * 8f);
         }
-        static float Grad(int x, int y, float dx, float dy)
-        {
-            unchecked
-            {
-                int h = x * 374761393 + y * 668265263;
-                h = (h ^ (h >> 13)) * 1274126177;
-                h ^= h >> 16;
-                switch (h & 3)
-                {
-                    case 0: return dx + dy;
-                    case 1: return -dx + dy;
-                    case 2: return dx - dy;
-                    default: return -dx - dy;
-                }
-            }
-        }
     }
 }

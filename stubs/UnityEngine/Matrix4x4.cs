@@ -73,7 +73,6 @@ namespace UnityEngine
                 return Quaternion.FromBasis(new Vector3(m00, m10, m20) / s.x, new Vector3(m01, m11, m21) / s.y, new Vector3(m02, m12, m22) / s.z);
             }
         }
-        public Matrix4x4 inverse { get { return Inverse(this); } }
 
         public static Matrix4x4 Translate(Vector3 vector) { Matrix4x4 m = identity; m.m03 = vector.x; m.m13 = vector.y; m.m23 = vector.z; return m; }
         public static Matrix4x4 Scale(Vector3 vector) { Matrix4x4 m = new Matrix4x4(); m.m00 = vector.x; m.m11 = vector.y; m.m22 = vector.z; m.m33 = 1f; return m; }

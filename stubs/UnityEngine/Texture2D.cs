@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Texture2D: a width x height grid of colours (row 0 at the bottom) that SetPixel/GetPixel/ReadPixels change and PNG encodes; draws nothing.
+// Stand-in for UnityEngine.Texture2D: a width x height grid of colours (row 0 at the bottom) that SetPixel/ReadPixels change and PNG encodes; draws nothing.
 namespace UnityEngine
 {
     public class Texture2D : Texture
@@ -24,14 +24,6 @@ namespace UnityEngine
         }
 
         internal void SetFormat(TextureFormat textureFormat) { formatValue = textureFormat; }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (widthValue == 0 || heightValue == 0) return new Color(0f, 0f, 0f, 0f);
-            x = Mathf.Clamp(x, 0, widthValue - 1);
-            y = Mathf.Clamp(y, 0, heightValue - 1);
-            return pixels[y * widthValue + x];
-        }
 
         public void SetPixel(int x, int y, Color color)
         {
