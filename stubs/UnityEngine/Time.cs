@@ -13,6 +13,5 @@ namespace UnityEngine
         public static float maximumDeltaTime { get { return Engine.maximumDeltaTime; } set { Engine.maximumDeltaTime = value; } }
         public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = value < 0 ? 0 : value; } }
         public static int frameCount { get { return Engine.frameCount; } }
-        public static float realtimeSinceStartup { get { return (float)Engine.unscaledTime; } }
     }
 }
