@@ -134,7 +134,7 @@ public class SandboxZuegeTests
         Assert.Equal(RigidbodyConstraints.FreezeAll, body.constraints);
         host.Run("frames 40", "key P 3");
         Assert.Equal(RigidbodyConstraints.None, body.constraints);
-        Assert.True(host.Find("Zeppeline").transform.childCount >= 3);
+        Assert.True(host.Find("InaktivierbareObjekte/Zeppeline").transform.childCount >= 3);
     }
 
     // Job 10: in build mode a ball launcher is placed on the ground (the build menu's handler);
