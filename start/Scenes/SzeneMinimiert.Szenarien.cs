@@ -23,6 +23,11 @@ public static partial class SzeneMinimiert
             "ButtonKugelFolgen", "ButtonVerschieben", "ButtonRuecksetzen");
         Ui(kugelbahn, "VerschiebbarerBereich/MenueGross/GruppeLautstaerke/SliderLautstaerke:Slider").GetComponent<Slider>().maxValue = 100f;
         kugelbahn.AddComponent<Kugelbahn1>();
+
+        // The build menu's actor submenu (bomb, ball launcher), where the marble run's launcher is placed.
+        if (inaktiv.transform.Find("UntermenueAktoren") == null)
+            Menue("UntermenueAktoren", "VerschiebbarerBereich/ButtonBombe:Button", "VerschiebbarerBereich/ButtonKugelgenerator:Button",
+                "VerschiebbarerBereich/ButtonSelect:Button");
     }
 
     // The scenario's menu (child 0) with the buttons under MenueGross, each with its Text.
