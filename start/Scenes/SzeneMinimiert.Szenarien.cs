@@ -7,6 +7,8 @@ public static partial class SzeneMinimiert
 {
     static partial void DirektUndSzenarien()
     {
+        DirektsteuerungBauen();
+
         // The zeppelins hang under InaktivierbareObjekte, where Fliegen1 switches them on and off.
         foreach (GameObject g in UnityStub.Engine.Roots())
             if (g.name == "Zeppeline") g.transform.SetParent(inaktiv.transform, false);
@@ -28,6 +30,73 @@ public static partial class SzeneMinimiert
         if (inaktiv.transform.Find("UntermenueAktoren") == null)
             Menue("UntermenueAktoren", "VerschiebbarerBereich/ButtonBombe:Button", "VerschiebbarerBereich/ButtonKugelgenerator:Button",
                 "VerschiebbarerBereich/ButtonSelect:Button");
+    }
+
+    // The event control's menu (Eventsteuerung.MenueEventsteuerungEinhaengen), the event and key
+    // templates, the lamps' folder, and the Direktsteuerung panel's template, cloned by the menu's
+    // "ButtonDirektsteuerungAn" under ObjekteEventsteuerung.
+    static void DirektsteuerungBauen()
+    {
+        GameObject objekteEvent = instObjekte.transform.Find("ObjekteEventsteuerung").gameObject;
+        if (objekteEvent.transform.Find("Lampen") == null) Child(objekteEvent, "Lampen").AddComponent<LLink>();
+        foreach (string v in new[] { "EmptyEvent", "EmptyKey" })
+            if (vorlagen.transform.Find(v) == null)
+            {
+                GameObject g = Vorlage(vorlagen, v);
+                g.AddComponent<LLink>();
+                if (v == "EmptyEvent") g.AddComponent<Event>(); else g.AddComponent<Key>();
+            }
+        string e = "VerschiebbarerBereich/";
+        if (inaktiv.transform.Find("MenueEventsteuerung") == null)
+        {
+            GameObject menue = Menue("MenueEventsteuerung", e + "GruppeAnzeigenSelect/TextObjektname:Text", e + "GruppeKeyAendern",
+                e + "ButtonEventNeu/GruppeEventart/ButtonEventSel:Button", e + "ButtonKeyNeu/GruppeKeyBeschreibung/InputField:InputField",
+                e + "ButtonKeyNeu/GruppeKeyBeschreibung/InputField/Text:Text");
+            foreach (string b in new[] { "ButtonMenueSchliessen", "ButtonZeitsteuerungAnAus", "ButtonEventNeu", "ButtonKeyNeu", "ButtonKamerafahrt",
+                "ButtonDirektsteuerungAn", "ButtonAendern", "ButtonLoeschen", "GruppeKeyAendern/ButtonKeyAendernFertig" })
+                Ui(menue, e + b + ":Button");
+            foreach (string d in new[] { "Lampenauswahl", "Kugelgeneratoren", "Bomben", "Signale", "Weichen", "Events", "Keys", "EventLoeschen", "EventHinzufuegen" })
+            {
+                Ui(menue, e + "Dropdown" + d + ":Dropdown+EventTrigger");
+                Ui(menue, e + "Dropdown" + d + "/Label:Text");
+            }
+        }
+
+        GameObject vorlage = Vorlage(vorlagen, "TemplateDirektsteuerung");
+        GameObject panel = Child(vorlage, "MenueDirektsteuerung");
+        panel.AddComponent<Canvas>();
+        string c = e + "GruppeAuswahl/Scroll View/Viewport/Content/", h = c + "GruppeHorizontalTemplate/";
+        foreach (string t in new[] { e + "Rahmen", e + "ButtonMenueSchliessen:Button", e + "TextBitteTypAuswaehlen:Text",
+            e + "GruppeAuswahl/Scroll View/Scrollbar Vertical:Scrollbar", h + "GruppeObjekt/GruppeObjektVertikal", c + "GruppeHorizontalTemplate2/GruppeObjekt/ButtonObjekt:Button",
+            c + "GruppeHorizontalTemplate2/GruppeObjekt/ButtonObjekt/Text:Text", c + "GruppeHorizontalTemplateKey/GruppeKey/InputField:InputField",
+            c + "GruppeHorizontalTemplateKey/GruppeKey/InputField/Text:Text", c + "GruppeHorizontalTemplateKey/GruppeKey/ButtonKeyAusloesen:Button",
+            c + "GruppeHorizontalTemplateKey/GruppeKey/ButtonKeyAusloesen/Text:Text" })
+            Ui(panel, t);
+        ToggleGroup typen = Ui(panel, e + "GruppeTyp").AddComponent<ToggleGroup>();
+        foreach (string typ in new[] { "Lampe", "Kugelgenerator", "Signal", "Weiche", "Bombe", "Keys" })
+        {
+            Ui(panel, e + "GruppeTyp/ToggleTyp" + typ + ":Toggle").GetComponent<Toggle>().group = typen;
+            Ui(panel, h + "GruppeObjekt/GruppeObjektVertikal/TemplateBeschriftung" + typ + ":Text").GetComponent<Text>().text = typ;
+        }
+        foreach (string keine in new[] { "TextKeineLampenEv", "TextKeineKugelgeneratorEv", "TextKeineSignalEv", "TextKeineWeichenEv", "TextKeineBombenEv", "TextKeineKeys" })
+            Ui(panel, c + keine + ":Text+off");
+        // One event template for each type: the fire button and the event's values.
+        string[][] werte = {
+            new[] { "Lampe", "TextLampenModus", "TextLampenPosition", "TextLampenDrehung" },
+            new[] { "Kugelgenerator", "TextKGModus", "TextPosition", "TextRichtung", "TextWinkel", "TextGeschwindigkeit", "TextLautstaerke", "TextHelligkeit", "TextTueren" },
+            new[] { "Signal", "TextSignalStatus" }, new[] { "Weiche", "TextWeicheStatus" },
+            new[] { "Bombe", "TextBombeTyp", "TextBombeSprengkraft", "TextBombePosition" } };
+        foreach (string[] w in werte)
+        {
+            string ev = h + "Event" + w[0] + "Template/";
+            Ui(panel, ev + "ButtonEvent:Button");
+            Ui(panel, ev + "ButtonEvent/Text:Text");
+            if (w[0] == "Lampe" || w[0] == "Kugelgenerator") Ui(panel, ev + "GruppeEventVertikal/Farbfeld:Image");
+            for (int i = 1; i < w.Length; i++) Ui(panel, ev + "GruppeEventVertikal/" + w[i] + ":Text");
+        }
+        foreach (string t in new[] { "GruppeHorizontalTemplate", "GruppeHorizontalTemplate2", "GruppeHorizontalTemplateKey" })
+            panel.transform.Find(c + t).gameObject.SetActive(false);
+        vorlage.AddComponent<Direktsteuerung>();
     }
 
     // The scenario's menu (child 0) with the buttons under MenueGross, each with its Text.
