@@ -9,8 +9,10 @@ public class SandboxZuegeTests
     const string Bilder = Abbild + "GruppeInteraktivesSchienenabbild/Scroll View/Viewport/VerschiebbarerBereich/";
 
     // In build mode a straight network is started (the build camera's "Gerade Schiene legen")
-    // and extended by clicking the direction toggles; "Mehr" then "Signal vorwärts" sets a signal.
-    static Host MitGleisen(int stuecke, bool signal = false)
+    // and extended by clicking the direction toggles; "Mehr" then "Signal vorwärts" sets a signal;
+    // "Weiche rechts" sets points (tracks 1Ori, 11.. lead to points 1n, whose straight branch
+    // gets two tracks, then the open end of the diverging branch is picked and gets two more).
+    static Host MitGleisen(int stuecke, bool signal = false, bool weiche = false)
     {
         Host host = new Host("SzeneMinimiert");
         host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5");
@@ -23,18 +25,87 @@ public class SandboxZuegeTests
         if (signal)
             host.Run("click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr", "frames 3",
                 "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonSignalVorwaerts", "frames 3");
+        if (weiche)
+            host.Run("click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr", "frames 3",
+                "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonWeicheRechts", "frames 3",
+                "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonSchieneLegen", "frames 2",
+                "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3",
+                "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3",
+                "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr", "frames 3",
+                "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonAuswaehlenOffen", "frames 3",
+                "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonAuswaehlenOffen", "frames 3",
+                "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonSchieneLegen", "frames 2",
+                "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3",
+                "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus", "frames 3");
         return host;
     }
 
     // Closed, laying interrupted and resumed: the diagram comes back with every image clickable.
-    static Host MitAbbild(int stuecke, bool signal = false)
+    static Host MitAbbild(int stuecke, bool signal = false, bool weiche = false)
     {
-        Host host = MitGleisen(stuecke, signal);
+        Host host = MitGleisen(stuecke, signal, weiche);
         host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen",
             "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonUnterbrechen", "frames 2");
         host.Get<RasterObjekte.SchieneEmpty>("InstObjekte/SchienenNetz1").Fortsetzen(); // the build camera's "Schienenbau fortsetzen"
         host.Run("frames 2");
         return host;
+    }
+
+    // The build camera's "Neuer Zug": a train on network 1 with its menu.
+    static void NeuerZug(Host host)
+    {
+        GameObject zug = Object.Instantiate(host.Find("Vorlagen/Zug"));
+        zug.GetComponent<Zug>().enabled = true;
+        zug.GetComponent<Zug>().schienenNetz = host.Find("InstObjekte/SchienenNetz1");
+        zug.SetActive(true);
+        host.Run("frames 2");
+    }
+
+    // Job 6: the signal's menu (opened from the object menu) sets it green and red; the points'
+    // menu sets them diverging and straight; both close again.
+    [Fact]
+    public void SignalAndPointsMenusSwitchThem()
+    {
+        Host host = MitGleisen(3, signal: true, weiche: true);
+        Signal signal = host.Get<Signal>("InstObjekte/ObjekteEventsteuerung/Signale/Signal1");
+        signal.MenueSignalEinhaengen();
+        string menue = "InaktivierbareObjekte/MenueSignal/VerschiebbarerBereich/";
+        host.Run("click " + menue + "ButtonGruen");
+        Assert.Equal(enumSig.gruen, signal.myStatus);
+        host.Run("click " + menue + "ButtonRot", "click " + menue + "ButtonSchliessen");
+        Assert.Equal(enumSig.rot, signal.myStatus);
+        Assert.False(host.Find("InaktivierbareObjekte/MenueSignal").activeSelf);
+
+        Weiche weiche = host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14");
+        weiche.MenueWeicheEinhaengen();
+        menue = "InaktivierbareObjekte/MenueWeiche/VerschiebbarerBereich/";
+        Assert.Equal("Schiene14:", host.Get<Text>(menue + "TextNameWeiche").text);
+        host.Run("click " + menue + "GruppeWeiche/ButtonWeicheQuer");
+        Assert.Equal(statusWeiche.quer, weiche.myStatus);
+        host.Run("click " + menue + "GruppeWeiche/ButtonWeicheGerade", "click " + menue + "ButtonSchliessen");
+        Assert.Equal(statusWeiche.gerade, weiche.myStatus);
+        Assert.False(host.Find("InaktivierbareObjekte/MenueWeiche").activeSelf);
+    }
+
+    // Job 4: with the live display on, a loco set down colours its block as occupied forwards
+    // and gets a marker with its number, which follows it as it drives.
+    [Fact]
+    public void DiagramShowsOccupiedBlockAndFollowsTheLoco()
+    {
+        Host host = MitAbbild(8);
+        host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonTestanzeige",
+            "set " + Abbild + "GruppeGross/GruppeTest/ToggleBlockanzeigeDynamisch true");
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 120");
+        Assert.Same(host.Get<Bilderauswahl>("Bilderspeicher/SchieneGeradeMenue").BildBlau, host.Get<Image>(Bilder + "Schiene12Bild").sprite);
+        Assert.Equal("1", host.Get<Text>(Bilder + "BildLok1/LokNummer/Text").text);
+        Vector3 marke = host.Find(Bilder + "BildLok1").transform.localPosition;
+
+        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed();
+        string panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
+        host.Run("frames 2", "click " + panel + "ButtonList", "set " + panel + "DropdownLoks 1",
+            "set " + panel + "GruppeBremseFahrtrichtung/Feststellbremse false", "key UpArrow 60", "frames 120");
+        Assert.True(host.Find(Bilder + "BildLok1").transform.localPosition.y > marke.y + 1f);
     }
 
     // Job 5: a train of a loco and a wagon is put on the track from the train menu (the loco
@@ -45,11 +116,8 @@ public class SandboxZuegeTests
     public void TrainIsBuiltDrivenAndUncoupled()
     {
         Host host = MitGleisen(8);
-        GameObject zug = Object.Instantiate(host.Find("Vorlagen/Zug")); // the build camera's "Neuer Zug"
-        zug.GetComponent<Zug>().enabled = true;
-        zug.GetComponent<Zug>().schienenNetz = host.Find("InstObjekte/SchienenNetz1");
-        zug.SetActive(true);
-        host.Run("frames 2", "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60",
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60",
             "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonWagen", "frames 900");
         Lok lok = host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
         Assert.Equal(100, lok.getWagennummerHinten());
@@ -68,6 +136,57 @@ public class SandboxZuegeTests
         host.Run("click " + panel + "GruppeKuppeln/ButtonEntkuppelnHinten", "frames 2");
         Assert.Equal(0, lok.getWagennummerHinten());
         Assert.NotNull(host.Find("InstObjekte/SchienenNetz1/Wagengruppe1/Wagen100"));
+    }
+
+    // Job 3: a route is laid from a track to a track beyond the points (button "Fahrweg
+    // starten", then a click on the end), which books the tracks and presets the points; it is
+    // highlighted, then deleted again.
+    [Fact]
+    public void RouteIsLaidAcrossPointsAndDeleted()
+    {
+        Host host = MitAbbild(3, weiche: true);
+        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
+        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
+        host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene17Bild");
+
+        Assert.Single(abbild.myFahrwegListe);
+        Schienenabbild.FahrwegEintrag fahrweg = abbild.myFahrwegListe[0];
+        // whole blocks: the start block from its far end, the points, the diverging branch
+        Assert.Equal("Schiene1Ori Schiene11 Schiene12 Schiene13 Schiene14 Schiene17 Schiene18", string.Join(" ", fahrweg.schienenFahrweg.ConvertAll(t => t.name)));
+        Assert.Equal(3, fahrweg.bloeckeFahrweg.Count);
+        Assert.Equal(statusWeiche.quer, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14").getFahrwegWeicheVorwaerts());
+        Assert.Equal(1, host.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene18").iFahrwegnummer);
+
+        host.Run("click " + Bilder + "Schiene13Bild", auswahl + "ButtonFahrwegLoeschen");
+        Assert.Empty(abbild.myFahrwegListe);
+        Assert.Equal(0, host.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene18").iFahrwegnummer);
+    }
+
+    // A diagram click whose handler fails (a route to a track with an open end) must not lock
+    // out the clicks after it.
+    [Fact]
+    public void DiagramClickAfterAFailedOneStillWorks()
+    {
+        Host host = MitAbbild(3, weiche: true);
+        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
+        Assert.Contains("exception:", host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene18Bild"));
+        host.Run("click " + Bilder + "Schiene15Bild");
+        Assert.Equal("Schiene15Bild", host.Get<Text>(Abbild + "GruppeGross/GruppeTest/PanelSelObj/Text").text);
+    }
+
+    // "Fahrweg löschen" on a track without a route (the track menu passes number 0) must leave
+    // the next route search checking reservations: a route ending in a block another route holds
+    // is refused.
+    [Fact]
+    public void RouteIntoReservedBlockIsRefusedAfterDeletingNoRoute()
+    {
+        Host host = MitAbbild(3, weiche: true);
+        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
+        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
+        host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene17Bild");
+        abbild.FahrwegLoeschen(0);
+        host.Run("click " + Bilder + "Schiene16Bild", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene11Bild");
+        Assert.Single(abbild.myFahrwegListe);
     }
 
     // Job 1: laying track opens the diagram; it is made big, scaled, focused, switched between
