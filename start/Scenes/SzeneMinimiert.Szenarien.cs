@@ -8,6 +8,8 @@ public static partial class SzeneMinimiert
     static partial void DirektUndSzenarien()
     {
         DirektsteuerungBauen();
+        // What stands on the ground links to it (a launcher's "stehtAuf" link).
+        if (terrain.GetComponent<LLink>() == null) terrain.AddComponent<LLink>();
 
         // The zeppelins hang under InaktivierbareObjekte, where Fliegen1 switches them on and off.
         foreach (GameObject g in UnityStub.Engine.Roots())
