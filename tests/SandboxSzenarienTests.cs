@@ -1,0 +1,59 @@
+// Issue 5's scenarios (job 8), picked in the main menu's scenario picker, and the Direktsteuerung
+// panel (job 7), through the start's commands.
+using UnityEngine;
+using Xunit;
+
+public class SandboxSzenarienTests
+{
+    const string Auswahl = "InaktivierbareObjekte/MenueSzenario/VerschiebbarerBereich/GruppeAuswahl/Scroll View/Viewport/Content/";
+
+    // Boot, take off, pick category art (1 Beleuchtung, 2 Fliegen, 3 Kugelbahn, 4 Eisenbahn) and its first scenario, load.
+    static Host Szenario(int art, int frames)
+    {
+        Host h = new Host("SzeneMinimiert");
+        h.Run("mouse 100 100", "frames 3000", "click InaktivierbareObjekte/MenueHauptmenue/ButtonSzenario",
+            "set \"" + Auswahl + "GruppeArt/DropdownArt\" " + art, "set \"" + Auswahl + "GruppeAuswahlName/DropdownName\" 1",
+            "click InaktivierbareObjekte/MenueSzenario/VerschiebbarerBereich/ButtonLaden", "frames " + frames);
+        return h;
+    }
+
+    // Fliegen1 (no scenario file): the plane flies on and the menu comes; zeppelins off, the plane
+    // frozen, the practice course loaded; "rücksetzen" restarts the scenario without the course.
+    [Fact]
+    public void Fliegen1TogglesZeppelinsFreezesAndLoadsTheCourse()
+    {
+        Host h = Szenario(2, 1200);
+        string m = "Szenarios/Fliegen/Fliegen1/MenueFliegen1/VerschiebbarerBereich/MenueGross/";
+        Assert.True(h.Find("Szenarios/Fliegen/Fliegen1/MenueFliegen1").activeSelf);
+        Assert.Contains("Szenario Fliegen 1", Sandbox.Text(h, "InaktivierbareObjekte/MessageBoxUIScroll/VerschiebbarerBereich/Rahmen2/Infotext2"));
+
+        h.Run("click " + m + "ButtonZeppeline", "click " + m + "ButtonZeppeline");
+        Assert.False(h.Find("InaktivierbareObjekte/Zeppeline").activeSelf);
+        Assert.Equal("Zeppeline\nein", Sandbox.Text(h, m + "ButtonZeppeline/Text"));
+        h.Run("click " + m + "ButtonAllesEinfrieren");
+        Assert.Equal(RigidbodyConstraints.FreezeAll, h.Get<Rigidbody>("Oberflieger").constraints);
+
+        h.Run("click " + m + "ButtonUebungsstreckeNachladen", "frames 30");
+        Assert.Equal("Nachladen Fertig", Sandbox.Text(h, "InaktivierbareObjekte/MessageBoxUI/VerschiebbarerBereich/Infotext"));
+        Assert.NotNull(h.Find("InstObjekte/Bauplatte2"));
+
+        string output = h.Run("click " + m + "ButtonRuecksetzen", "frames 1200");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Null(h.Find("InstObjekte/Bauplatte2"));
+        Assert.True(h.Find("Szenarios/Fliegen/Fliegen1/MenueFliegen1").activeSelf);
+    }
+
+    // Kugelbahn1: its file (a launcher shooting from a plate) is replayed after the reload; the
+    // menu's volume slider sets the volume the launcher's balls sound with.
+    [Fact]
+    public void Kugelbahn1ReplaysItsLauncherAndSetsTheVolume()
+    {
+        Host h = Szenario(3, 60);
+        Assert.True(h.Find("Szenarios/Kugelbahn/Kugelbahn1/MenueKugelbahn1").activeSelf);
+        Kugelgenerator kg = h.Get<Kugelgenerator>("InstObjekte/ObjekteEventsteuerung/Kugelgeneratoren/Kugelgenerator1");
+        Assert.True(kg.transform.Find("Kugeln").childCount > 0);
+
+        h.Run("set Szenarios/Kugelbahn/Kugelbahn1/MenueKugelbahn1/VerschiebbarerBereich/MenueGross/GruppeLautstaerke/SliderLautstaerke 100");
+        Assert.Equal(10f, kg.GetVolume(), 3);
+    }
+}
