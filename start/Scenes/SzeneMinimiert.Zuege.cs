@@ -391,9 +391,10 @@ public static partial class SzeneMinimiert
         GameObject generator = Vorlage(vorlagen, "Kugelgenerator");
         GameObject rigid = ZKind(generator, "RigidObjekt");
         rigid.AddComponent<Rigidbody>().isKinematic = true;
-        rigid.AddComponent<SphereCollider>();
         GameObject sphere = ZKind(rigid, "Sphere");
         sphere.AddComponent<MeshRenderer>();
+        sphere.AddComponent<SphereCollider>(); // what the camera looks at: the launcher is two levels up
+        sphere.tag = "Kugelgenerator";
         foreach (string linie in new[] { "Line1", "Line2", "Line3" }) ZKind(sphere, linie).AddComponent<LineRenderer>();
         ZKind(generator, "Kugeln");
         ZKind(generator, "Objekttext").AddComponent<TextMesh>();
