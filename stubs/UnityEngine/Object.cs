@@ -88,7 +88,14 @@ namespace UnityEngine
             return list.ToArray();
         }
         public static Object[] FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) { return new List<Object>(Engine.FindObjects(type, includeInactive)).ToArray(); }
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
+        {
+            // the array has the asked element type, as Unity's does (callers cast it: "as Lampe[]")
+            List<Object> found = new List<Object>(Engine.FindObjects(type, includeInactive));
+            Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
+        }
         public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object { return FindObjectsOfType<T>(false); }
         public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object { return FindObjectsOfType<T>(findObjectsInactive == FindObjectsInactive.Include); }
         public static Object[] FindObjectsByType(Type type, FindObjectsSortMode sortMode) { return FindObjectsOfType(type, false); }
