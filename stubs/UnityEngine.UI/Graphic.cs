@@ -22,9 +22,26 @@ namespace UnityEngine.UI
             set { m_RaycastTarget = value; }
         }
 
+        static Material s_DefaultGraphicMaterial;
+
+        // the material UI elements draw with when none is set
+        public static Material defaultGraphicMaterial
+        {
+            get
+            {
+                if (s_DefaultGraphicMaterial == null) s_DefaultGraphicMaterial = new Material(Shader.Find("UI/Default"));
+                return s_DefaultGraphicMaterial;
+            }
+        }
+
+        public virtual Material defaultMaterial
+        {
+            get { return defaultGraphicMaterial; }
+        }
+
         public virtual Material material
         {
-            get { return m_Material; }
+            get { return m_Material != null ? m_Material : defaultMaterial; }
             set { m_Material = value; }
         }
 
