@@ -56,4 +56,31 @@ public class SandboxSzenarienTests
         h.Run("set Szenarios/Kugelbahn/Kugelbahn1/MenueKugelbahn1/VerschiebbarerBereich/MenueGross/GruppeLautstaerke/SliderLautstaerke 100");
         Assert.Equal(10f, kg.GetVolume(), 3);
     }
+
+    // Job 7: a ball launcher is placed in build mode; in the event control its event is recorded
+    // (select the launcher, "new event", "object", start, close); the Direktsteuerung panel lists
+    // the launchers' events and its button fires the event: the launcher shoots.
+    [Fact]
+    public void DirektsteuerungFiresARecordedLauncherEvent()
+    {
+        Host h = Sandbox.Baumodus();
+        string k = "InaktivierbareObjekte/MenueKugelgenerator/VerschiebbarerBereich/", e = "InaktivierbareObjekte/MenueEventsteuerung/VerschiebbarerBereich/";
+        h.Run("click " + Sandbox.Bauen + "ButtonAktoren", "frames 2", "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonKugelgenerator",
+            "frames 60", "click " + k + "ButtonMenueSchliessen", "frames 2");
+        // the object menu's "Eventsteuerung" button for the launcher
+        h.Get<Eventsteuerung>("InstObjekte/ObjekteEventsteuerung").EventsteuerungAktivierenDeaktivieren(
+            h.Find("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeKugelgenerator/ButtonEventsteuerung"));
+        h.Run("frames 2", "set " + e + "DropdownKugelgeneratoren 1", "click " + e + "ButtonEventNeu", "click " + e + "ButtonEventNeu/GruppeEventart/ButtonEventSel",
+            "frames 2", "click " + k + "ButtonStart", "click " + k + "ButtonMenueSchliessen", "frames 60");
+        Transform kugeln = h.Find("InstObjekte/ObjekteEventsteuerung/Kugelgeneratoren/Kugelgenerator1/Kugeln").transform;
+        Assert.Equal(0, kugeln.childCount);
+
+        string panel = "InstObjekte/ObjekteEventsteuerung/Direktsteuerung1/MenueDirektsteuerung/VerschiebbarerBereich/";
+        string ev = panel + "GruppeAuswahl/Scroll View/Viewport/Content/Kugelgenerator1/Kugelgeneratorevent Event1/";
+        string output = h.Run("click " + e + "ButtonDirektsteuerungAn", "frames 2", "set " + panel + "GruppeTyp/ToggleTypKugelgenerator true", "frames 2");
+        Assert.Equal("start", Sandbox.Text(h, ev + "GruppeEventVertikal/TextKGModus"));
+        output += h.Run("click " + ev + "Button Event1", "frames 60");
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(kugeln.childCount > 0);
+    }
 }

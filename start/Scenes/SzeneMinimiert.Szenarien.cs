@@ -52,6 +52,16 @@ public static partial class SzeneMinimiert
                 if (v == "EmptyEvent") g.AddComponent<Event>(); else g.AddComponent<Key>();
             }
         string e = "VerschiebbarerBereich/";
+        // The object menu's buttons for a ball launcher (cloned into the menu by ObjektBedienung).
+        GameObject objektMenue = inaktiv.transform.Find("ObjektMenue").gameObject;
+        foreach (string b in new[] { "ButtonKugelgenerator", "ButtonKugelgeneratoren", "ButtonEventsteuerung" })
+            if (objektMenue.transform.Find(e + "GruppeKugelgenerator/" + b) == null) Ui(objektMenue, e + "GruppeKugelgenerator/" + b + ":Button");
+        // A ball launcher keeps the links to its events.
+        GameObject kugelgenerator = vorlagen.transform.Find("Kugelgenerator").gameObject;
+        if (kugelgenerator.GetComponent<LLink>() == null) kugelgenerator.AddComponent<LLink>();
+        // A ball sounds with one of four sounds (KugelScript2.mySound 1..4).
+        GameObject kugel = vorlagen.transform.Find("Kugel").gameObject;
+        while (kugel.GetComponents<AudioSource>().Length < 4) kugel.AddComponent<AudioSource>();
         if (inaktiv.transform.Find("MenueEventsteuerung") == null)
         {
             GameObject menue = Menue("MenueEventsteuerung", e + "GruppeAnzeigenSelect/TextObjektname:Text", e + "GruppeKeyAendern",
