@@ -43,12 +43,30 @@ public class SandboxZuegeTests
     // Closed, laying interrupted and resumed: the diagram comes back with every image clickable.
     static Host MitAbbild(int stuecke, bool signal = false, bool weiche = false)
     {
-        Host host = MitGleisen(stuecke, signal, weiche);
+        return Wieder(MitGleisen(stuecke, signal, weiche));
+    }
+
+    static Host Wieder(Host host)
+    {
         host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen",
             "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonUnterbrechen", "frames 2");
         host.Get<RasterObjekte.SchieneEmpty>("InstObjekte/SchienenNetz1").Fortsetzen(); // the build camera's "Schienenbau fortsetzen"
         host.Run("frames 2");
         return host;
+    }
+
+    // Two points in a row: 1Ori 11 12, points 13 (diverging 16 17), 14 15, points 18 (straight
+    // 19 110, diverging 111); the open ends are picked in the order the laying menu offers them.
+    static Host MitZweiWeichen()
+    {
+        Host host = MitGleisen(2, weiche: true);
+        string mehr = "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonMehr";
+        string offen = "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonAuswaehlenOffen";
+        string legen = "click InaktivierbareObjekte/MenueSchienenLegen/VerschiebbarerBereich/ButtonSchieneLegen";
+        string gerade = "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/geradeaus";
+        host.Run(mehr, offen, "click InaktivierbareObjekte/MenueSchieneMehr/VerschiebbarerBereich/ButtonWeicheRechts", "frames 3",
+            legen, "frames 2", gerade, "frames 3", gerade, "frames 3", mehr, offen, offen, offen, legen, "frames 2", gerade, "frames 3");
+        return Wieder(host);
     }
 
     // The build camera's "Neuer Zug": a train on network 1 with its menu.
@@ -162,6 +180,27 @@ public class SandboxZuegeTests
         Assert.Equal(0, host.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene18").iFahrwegnummer);
     }
 
+    // Job 3: a route is extended from its last track over the next points ("Fahrweg fortsetzen",
+    // then a click on the new end); the route highlight shows the whole route.
+    [Fact]
+    public void RouteIsExtendedOverTheNextPoints()
+    {
+        Host host = MitZweiWeichen();
+        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
+        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
+        host.Run("click " + Bilder + "Schiene11Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene14Bild");
+        Assert.Equal(3, abbild.myFahrwegListe[0].bloeckeFahrweg.Count);
+
+        // the first click after the route brings back the earlier selection (through the build
+        // camera's selection); the second one selects the route's last track
+        host.Run("click " + Bilder + "Schiene15Bild", "click " + Bilder + "Schiene15Bild", auswahl + "ButtonFahrwegFortsetzen", "click " + Bilder + "Schiene110Bild");
+        Assert.Single(abbild.myFahrwegListe);
+        Schienenabbild.FahrwegEintrag fahrweg = abbild.myFahrwegListe[0];
+        Assert.Equal(5, fahrweg.bloeckeFahrweg.Count);
+        Assert.Equal("Schiene110", fahrweg.schienenFahrweg[fahrweg.schienenFahrweg.Count - 1].name);
+        Assert.Equal(statusWeiche.gerade, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene18").getFahrwegWeicheVorwaerts());
+    }
+
     // A diagram click whose handler fails (a route to a track with an open end) must not lock
     // out the clicks after it.
     [Fact]
@@ -187,6 +226,69 @@ public class SandboxZuegeTests
         abbild.FahrwegLoeschen(0);
         host.Run("click " + Bilder + "Schiene16Bild", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene11Bild");
         Assert.Single(abbild.myFahrwegListe);
+    }
+
+    // Job 3: a click on the loco's marker, then on a track, gives the loco a route from its track.
+    [Fact]
+    public void LocoMarkerClickGivesTheLocoARoute()
+    {
+        Host host = MitAbbild(3, weiche: true);
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
+        Lok lok = host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
+        host.Run("click " + Bilder + "BildLok1/LokBild", "click " + Bilder + "Schiene18Bild");
+        Assert.Single(abbild.myFahrwegListe);
+        Assert.True(abbild.myFahrwegListe[0].bFahrwegFuerLok);
+        Assert.Same(lok, abbild.myFahrwegListe[0].myLok);
+    }
+
+    // The pointer entering the loco's marker a second time (after leaving it) must not fail on the
+    // number label the first entry moved.
+    [Fact]
+    public void LocoMarkerEnteredTwice()
+    {
+        Host host = MitAbbild(3);
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        host.Run("click " + Bilder + "BildLok1/LokBild", "click " + Bilder + "Schiene11Bild");
+        Assert.DoesNotContain("exception:", host.Run("click " + Bilder + "BildLok1/LokBild"));
+    }
+
+    // A scripted loco route (as the Eisenbahn2 scenario lays one) for a loco whose block already
+    // has a route is refused, as its message says.
+    [Fact]
+    public void ScriptedLocoRouteIsRefusedOnABookedBlock()
+    {
+        Host host = MitAbbild(3, weiche: true);
+        Schienenabbild abbild = host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
+        string auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
+        host.Run("click " + Bilder + "Schiene12Bild", "click " + Abbild + "ButtonGrossKlein", auswahl + "ButtonFahrwegStarten", "click " + Bilder + "Schiene17Bild");
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        abbild.FahrwegAnlegenLokBatch(host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1"), host.Find("InstObjekte/SchienenNetz1/Schiene15"));
+        Assert.Single(abbild.myFahrwegListe);
+    }
+
+    // Job 5: in automatic mode the loco runs up to its block's red exit signal and brakes to a
+    // stop before it; when the signal turns green it runs on.
+    [Fact]
+    public void AutomaticLocoStopsBeforeRedSignal()
+    {
+        Host host = MitGleisen(8, signal: true);
+        NeuerZug(host);
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed();
+        string panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
+        host.Run("frames 2", "click " + panel + "ButtonList", "set " + panel + "DropdownLoks 1", "set " + panel + "GruppeBremseFahrtrichtung/Feststellbremse false",
+            "set " + panel + "AutomatikEin true", "frames 2", "set " + panel + "AutomatikEin true", "frames 1800");
+        Lok lok = host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
+        Signal signal = host.Get<Signal>("InstObjekte/ObjekteEventsteuerung/Signale/Signal1");
+        Assert.Equal(0f, lok.getSpeed());
+        Assert.InRange(lok.transform.position.z + lok.lokLaenge / 2, 60f, signal.transform.position.z);
+        signal.OnButtonGruenPressed();
+        host.Run("frames 120");
+        Assert.True(lok.getSpeed() > 1f);
     }
 
     // Job 1: laying track opens the diagram; it is made big, scaled, focused, switched between
@@ -231,7 +333,7 @@ public class SandboxZuegeTests
         Assert.Equal(enumSig.gruen, signal.myStatus);
     }
 
-    // Job 9: the plane takes off by itself, turns on the arrow keys, P freezes it in build mode
+    // Job 9: the plane takes off by itself (the altimeter shows its height), turns on the arrow keys, P freezes it in build mode
     // and lets it go again; the main menu hangs in; zeppelins multiply every 10 s.
     [Fact]
     public void PlaneTakesOffTurnsAndPausesToBuildMode()
@@ -240,6 +342,7 @@ public class SandboxZuegeTests
         host.Run("frames 1500");
         Transform plane = host.Find("Oberflieger").transform;
         Assert.True(plane.position.y > 200f);
+        Assert.True(float.Parse(host.Get<TextMesh>("Oberflieger/Instrument/3D Text").text, System.Globalization.CultureInfo.InvariantCulture) > 200f);
         Assert.True(host.Find("InaktivierbareObjekte/MenueHauptmenue").activeSelf);
         Vector3 heading = plane.forward;
 
