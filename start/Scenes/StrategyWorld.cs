@@ -36,7 +36,7 @@ public static class StrategyWorld
         });
         Get<List<ItemSO>>(resources, "itemInfos").AddRange(new[]
         {
-            MakeItem(HerbsId, "Healing herbs", false, new CharacterItemEffect { defencePointsRestoreBonusOnSpend = 2 }, null),
+            MakeItem(HerbsId, "Healing herbs", false, new CharacterItemEffect { defencePointsRestoreBonusPerTurn = 1, defencePointsRestoreBonusOnSpend = 2 }, null),
             MakeItem(PurseId, "Gold purse", false, null, new CountryItemEffect { resourceChangesEveryTurn = new List<enum_quantity<E_Resource>> { Quantity(E_Resource.Gold, 1) } }),
         });
         ItemDefinition purse = Get<List<ItemSO>>(resources, "itemInfos")[1].itemDefinition;
@@ -44,6 +44,7 @@ public static class StrategyWorld
         purse.maxIntegrity = 120;
         Get<List<ItemSO>>(resources, "artifactsInfos").Add(MakeItem(CrownId, "Old crown", true, null,
             new CountryItemEffect { resourceLimitChangesOnActivation = new List<enum_quantity<E_Resource>> { Quantity(E_Resource.Gold, 50) } }));
+        StrategyEras.Resources(resources);
         List<RegionTagSO> tags = Get<List<RegionTagSO>>(resources, "regionTagInfos");
         foreach (GameId id in new[] { ForestId, HillsId })
         {
@@ -167,6 +168,8 @@ public static class StrategyWorld
         Set(gameManager, "itemDiscoveryToast", toast);
         BuildInventory(gameManager, canvas);
         StrategyStory.Build(gameManager, canvas);
+        StrategyAIEvents.Build(gameManager, canvas);
+        StrategyEras.Build(gameManager, canvas);
 
         StatsContainer hud = Add<StatsContainer>("Resources", canvas);
         ResStatContainer counter;

@@ -88,10 +88,11 @@ namespace UnityEngine
             return list.ToArray();
         }
         public static Object[] FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
+        // The array has the requested element type, as Unity's (so "as Lampe[]" works).
         public static Object[] FindObjectsOfType(Type type, bool includeInactive)
         {
-            // the array has the asked element type, as Unity's does (callers cast it: "as Lampe[]")
             List<Object> found = new List<Object>(Engine.FindObjects(type, includeInactive));
+            if (!typeof(Object).IsAssignableFrom(type)) return found.ToArray();
             Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
             found.CopyTo(typed);
             return typed;
