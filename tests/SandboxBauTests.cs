@@ -129,6 +129,77 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void ObjectMenuOfAStoneThenTheWallIsPaintedAndTheStoneClearedAway()
+    {
+        Host host = MitHaus();
+        string bauen = "click " + Menues + "MenueBauen/Verschiebebereich/";
+        string auswahl = "click " + Menues + "UntermenueAuswahlBearbeiten/VerschiebbarerBereich/";
+        string output = Anwaehlen(host, 2);
+        Transform knoepfe = host.Find(Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal").transform;
+        Assert.Equal(new[] { "ButtonWuerfel", "ButtonWand", "ButtonEtage", "ButtonHaus" },
+            new[] { knoepfe.GetChild(0).name, knoepfe.GetChild(1).name, knoepfe.GetChild(2).name, knoepfe.GetChild(3).name });
+        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
+        Physics.Raycast(kamera.transform.position, kamera.transform.forward, out RaycastHit blick);
+        GameObject stein = blick.collider.gameObject;
+        Transform wand = stein.transform.parent;
+
+        output += host.Run(bauen + "ButtonMalen", "frames 2", auswahl + "ButtonSelect", "frames 2",
+            "click " + Menues + "MenueFarbauswahl/VerschiebbarerBereichMalen/ButtonRot", "frames 2", auswahl + "ButtonPRelatedObj", "frames 3");
+        foreach (RasterObjekte.Wuerfel2 w in wand.GetComponentsInChildren<RasterObjekte.Wuerfel2>())
+            Assert.Equal("rot", w.GetComponent<Renderer>().sharedMaterial.name);
+
+        // the shared selection menu is still open from painting: the first press closes it
+        output += host.Run(bauen + "ButtonAufraeumen", "frames 2", bauen + "ButtonAufraeumen", "frames 2",
+            auswahl + "ButtonSelect", "frames 2", auswahl + "ButtonPSelektObj", "frames 3");
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(stein == null);
+    }
+
+    [Fact]
+    public void NewGroupTakesTheNextHouseAndMovesAndTurnsWithIt()
+    {
+        Host host = Bauen();
+        string gr = Menues + "MenueGruppen/VerschiebbarerBereichGR/";
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonGruppen", "frames 2",
+            "click " + Menues + "UntermenueGruppenAuswahl/VerschiebbarerBereich/ButtonGRNeu", "frames 5");
+        output += HausAnfangen(host);
+        output += host.Run("click " + HausMenue + "ButtonFertig", "frames 120");
+        Transform haus = host.Find("InstObjekte/Gruppen/Gruppe1/Haeuser/Haus1").transform;
+        Vector3 vorher = haus.position;
+
+        output += Anwaehlen(host, 2);
+        output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonGruppe", "frames 2",
+            "click " + gr + "GruppeVorne/ButtonVorneVerschieben", "click " + gr + "GruppeHoch/ButtonHochVerschieben", "frames 2",
+            "set " + gr + "GruppeDrehen/SliderRotate 90", "frames 2", "click " + gr + "ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal("Gruppe1", host.Get<Inaktiv>("InaktivierbareObjekte").GetActGruppe().name);
+        Assert.True(haus.position.y > vorher.y);
+        Assert.NotEqual(vorher.z, haus.position.z);
+        Assert.Equal(90f, host.Find("InstObjekte/Gruppen/Gruppe1").transform.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void TreeAndFlowerArePlantedOnTheGroundInTheirFolders()
+    {
+        Host host = Bauen();
+        string pflanzen = "click " + Menues + "UntermenueFertigbau/VerschiebbarerBereich/ButtonPflanzen";
+        string fertigbau = "click " + Menues + "MenueBauen/Verschiebebereich/ButtonFertigbau";
+        string output = host.Run(fertigbau, "frames 2", pflanzen, "frames 2",
+            pflanzen + "/PflanzenUebersicht/VerschiebbarerBereichPflanzen/ButtonBaum1", "frames 30",
+            fertigbau, "frames 2", pflanzen, "frames 2",
+            pflanzen + "/PflanzenUebersicht/VerschiebbarerBereichPflanzen/ButtonBlume1", "frames 30");
+
+        Assert.DoesNotContain("exception:", output);
+        Transform baum = host.Find("InstObjekte/Pflanzen/Baeume").transform.GetChild(0);
+        Transform blume = host.Find("InstObjekte/Pflanzen/Blumen").transform.GetChild(0);
+        Assert.Equal(0f, baum.position.y, 1);
+        Assert.Equal(0f, blume.position.y, 1);
+        Assert.Equal("Baum1", baum.name);
+        Assert.Equal("Blume1", blume.name);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

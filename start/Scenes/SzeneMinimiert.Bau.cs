@@ -11,12 +11,14 @@ public static partial class SzeneMinimiert
 {
     static partial void HaeuserUndBau()
     {
+        DalvoZo dalvo = stillstand.GetComponent<DalvoZo>();
         MenueHaus();
         ObjektMenue();
         MenueHausBearbeiten();
         MenuesWand();
+        MenuesAuswahl(dalvo);
+        MenuesGruppen();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
-        DalvoZo dalvo = stillstand.GetComponent<DalvoZo>();
 
         // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
         if (LayerMask.NameToLayer("Floor") < 0) UnityStub.Layers.Define(8, "Floor");
@@ -92,6 +94,17 @@ public static partial class SzeneMinimiert
         Ctl<Button>(haeuser, "VerschiebbarerBereichHaeuser/ButtonHaus1").onClick.AddListener(dalvo.OnButtonHaus1Pressed);
         Ctl<Button>(haeuser, "VerschiebbarerBereichHaeuser/ButtonHausRumpf").onClick.AddListener(dalvo.OnButtonHausRumpfPressed);
         haeuser.SetActive(false);
+        GameObject pflanzen = Pfad(fertigbau, "VerschiebbarerBereich/ButtonPflanzen/PflanzenUebersicht");
+        Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBaum1").onClick.AddListener(dalvo.OnButtonBaum1Pressed);
+        Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBusch1").onClick.AddListener(dalvo.OnButtonBusch1Pressed);
+        Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBlume1").onClick.AddListener(dalvo.OnButtonBlume1Pressed);
+        pflanzen.SetActive(false);
+
+        // The scene's first plate, which a copy's batch lowers with the terrain (issue 4 owns plates;
+        // only its name is needed here when it is missing).
+        bool bauplatte1 = false;
+        foreach (GameObject g in UnityStub.Engine.LiveGameObjects()) if (g.name == "Bauplatte1") bauplatte1 = true;
+        if (!bauplatte1) Child(instObjekte, "Bauplatte1").tag = "Bauplatte";
 
         // Folders of placed building parts.
         Ctl<LLink>(instObjekte, "Haeuser");
@@ -112,6 +125,17 @@ public static partial class SzeneMinimiert
             if (lod.GetComponent(t) == null) lod.AddComponent(t);
         Farbe(lod);
         Vorlage("WandSchablone", typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody));
+        // A group: its own folders for what is built while it is the active group.
+        GameObject gruppe = Vorlage("EmptyGruppe", typeof(Gruppen), typeof(LLink));
+        Teile(gruppe, "", "Haeuser:L", "Pflanzen/Baeume:-", "Pflanzen/Straeucher:-", "Pflanzen/Blumen:-", "Hausteile/Waende:L", "Hausteile/Daecher:L");
+        // Plants: a trunk or stem with a collider, under their kind's folder.
+        foreach (string[] p in new[] { new[] { "Baeume", "Baum1" }, new[] { "Straeucher", "Busch1" }, new[] { "Blumen", "Blume1" } })
+        {
+            Pfad(vorlagen, "Pflanzen/" + p[0]);
+            GameObject pflanze = Vorlage("Pflanzen/" + p[0] + "/" + p[1], typeof(Pflanze), typeof(CapsuleCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript));
+            pflanze.tag = "Pflanze";
+            pflanze.GetComponent<Pflanze>().sBaumStrauch = p[0];
+        }
         Pfad(vorlagen, "Haeuser");
         Vorlage("Haeuser/Haus1", typeof(Haus1), typeof(MeshGenerieren));
         GameObject haus = Vorlage("Haeuser/HausEmpty", typeof(Haus), typeof(LLink));
@@ -233,6 +257,7 @@ public static partial class SzeneMinimiert
             "GruppeUnten/ButtonUntenKameraDrehen:B", "GruppeVorne/ButtonVorneKameraDrehen:B", "GruppeVorne/ButtonVorneVerschieben:B",
             "TextAktWandart:T", "WertAktWand:T", "WertRaster:T", "ToggleRaster:G", "ToggleSenkrecht:G", "ToggleUmrastern:G");
         Ctl<Image>(m, "VerschiebbarerBereichWand/GruppeHoehe/InputField");
+        Winkel(Ctl<Slider>(m, "VerschiebbarerBereichWand/GruppeDrehen/SliderRotate"));
 
         foreach (string name in new[] { "UntermenueWandBearbeiten", "UntermenueWandObjektBearbeiten" })
             Teile(Menue(name), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/VerschiebbarerBereich/ButtonFenster:B",
@@ -279,6 +304,63 @@ public static partial class SzeneMinimiert
             Teile(Menue("Untermenue" + art + "ObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/ButtonMalen:B",
                 "GruppeMalenAbschliessen/ButtonMalenAbschliessen:B", "Bedienungselemente/Toggles" + art + "AufZu/Toggle" + art + "Auf:G");
         }
+    }
+
+    // Groups: the build menu's group choice, and the group menu (move, turn, copy, repeat).
+    static void MenuesGruppen()
+    {
+        Teile(Menue("UntermenueGruppenAuswahl"), "VerschiebbarerBereich/", "ButtonGRNeu:B", "ButtonGRSelect:B", "ButtonGRList:B", "ButtonGRSchliessen:B", "ButtonGRList/Auswahlliste/Eintrag:B");
+        Teile(Menue("MenueGruppen"), "VerschiebbarerBereichGR/",
+            "ButtonAllesLoeschen:B", "ButtonFertig:B", "ButtonMehr:B", "GruppeDrehen/SliderRotate:S", "GruppeDrehen/SliderRotate/InputField:I",
+            "GruppeGravitationGruppen/ToggleGravAn:G", "GruppeHinten/ButtonHintenKameraDrehen:B", "GruppeHinten/ButtonHintenVerschieben:B",
+            "GruppeHoch/ButtonHochKameraDrehen:B", "GruppeHoch/ButtonHochVerschieben:B", "GruppeLinks/ButtonLinksKameraDrehen:B",
+            "GruppeLinks/ButtonLinksVerschieben:B", "GruppeRechts/ButtonRechtsKameraDrehen:B", "GruppeRechts/ButtonRechtsVerschieben:B",
+            "GruppeRunter/ButtonRunterKameraDrehen:B", "GruppeRunter/ButtonRunterVerschieben:B", "GruppeVorne/ButtonVorneKameraDrehen:B",
+            "GruppeVorne/ButtonVorneVerschieben:B", "WertAktGR:T",
+            "GruppeKopieren/ButtonAbbrechen:B", "GruppeKopieren/ButtonFertig:B", "GruppeKopieren/ButtonKopieren:B", "GruppeKopieren/ButtonMehrKop:B",
+            "GruppeKopieren/ButtonMehrKop/Text:T",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/AbstandPanel/WertAbstand:T", "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand+:B",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand-:B", "GruppeKopieren/GruppeKopWiederholen/ButtonWiederholen:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/VBUntermenueHoehe/ButtonHoehe+:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/VBUntermenueHoehe/ButtonHoehe-:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/VBUntermenueHoehe/HoehePanel/WertHoehe:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeLinear/AbstandPanel/WertAbstand:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeRotation/InputFieldWinkelZ/Text:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeRotation/WinkelPanelN/WertWinkel:T",
+            "GruppeKopieren/GruppeKopWiederholen/ToggleLinear:G", "GruppeKopieren/GruppeKopWiederholen/ToggleRot:G",
+            "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B", "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B",
+            "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T");
+        foreach (string r in new[] { "Nord", "NordOst", "NordWest", "Ost", "Sued", "SuedOst", "SuedWest", "West" })
+            Teile(Menue("MenueGruppen"), "VerschiebbarerBereichGR/GruppeKopieren/GruppeKopierrichtung/", "Toggle" + r + ":G");
+        Winkel(Ctl<Slider>(Menue("MenueGruppen"), "VerschiebbarerBereichGR/GruppeDrehen/SliderRotate"));
+    }
+
+    // A turn slider runs from -180 to 180 degrees.
+    static void Winkel(Slider s)
+    {
+        s.minValue = -180f;
+        s.maxValue = 180f;
+    }
+
+    // Clear up and paint from the build menu: pick (camera's line of sight), then act on the selection
+    // (inspector listeners on the camera's DalvoZo).
+    static void MenuesAuswahl(DalvoZo dalvo)
+    {
+        GameObject bauen = Menue("MenueBauen");
+        Ctl<Button>(bauen, "Verschiebebereich/ButtonAufraeumen").onClick.AddListener(dalvo.OnButtonAufraeumenPressed);
+        Ctl<Button>(bauen, "Verschiebebereich/ButtonMalen").onClick.AddListener(dalvo.OnButtonMalenPressed);
+        GameObject m = Menue("UntermenueAuswahlBearbeiten");
+        Teile(m, "VerschiebbarerBereich/", "Auswahltext:T");
+        Ctl<Button>(m, "VerschiebbarerBereich/ButtonSelect").onClick.AddListener(dalvo.OnButtonABSelectPressed);
+        Ctl<Button>(m, "VerschiebbarerBereich/ButtonBack").onClick.AddListener(dalvo.OnButtonABBackPressed);
+        Ctl<Button>(m, "VerschiebbarerBereich/ButtonPSelektObj").onClick.AddListener(dalvo.OnButtonABDoSelectPressed);
+        Ctl<Button>(m, "VerschiebbarerBereich/ButtonPRelatedObj").onClick.AddListener(dalvo.OnButtonABDoAllRelatedPressed);
+        GameObject farben = Menue("MenueFarbauswahl");
+        foreach (string f in new[] { "Bunt", "Weiss", "Schwarz", "Rot", "Blau", "Gruen", "Gelb", "Holz", "Rosa", "Stein", "Gras" })
+            Teile(farben, "VerschiebbarerBereichMalen/", "Button" + f + ":B");
     }
 
     // The object menu: fixed buttons, and per object kind a switched-off group of button templates
