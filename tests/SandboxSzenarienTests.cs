@@ -70,7 +70,7 @@ public class SandboxSzenarienTests
         // the object menu's "Eventsteuerung" button for the launcher
         h.Get<Eventsteuerung>("InstObjekte/ObjekteEventsteuerung").EventsteuerungAktivierenDeaktivieren(
             h.Find("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeKugelgenerator/ButtonEventsteuerung"));
-        h.Run("frames 2", "set " + e + "DropdownKugelgeneratoren 1", "click " + e + "ButtonEventNeu", "click " + e + "ButtonEventNeu/GruppeEventart/ButtonEventSel",
+        h.Run("frames 2", "set " + e + "GruppeAuswahl/DropdownKugelgeneratoren 1", "click " + e + "ButtonEventNeu", "click " + e + "ButtonEventNeu/GruppeEventart/ButtonEventSel",
             "frames 2", "click " + k + "ButtonStart", "click " + k + "ButtonMenueSchliessen", "frames 60");
         Transform kugeln = h.Find("InstObjekte/ObjekteEventsteuerung/Kugelgeneratoren/Kugelgenerator1/Kugeln").transform;
         Assert.Equal(0, kugeln.childCount);

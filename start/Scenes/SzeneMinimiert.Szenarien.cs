@@ -37,45 +37,19 @@ public static partial class SzeneMinimiert
                 "VerschiebbarerBereich/ButtonSelect:Button");
     }
 
-    // The event control's menu (Eventsteuerung.MenueEventsteuerungEinhaengen), the event and key
-    // templates, the lamps' folder, and the Direktsteuerung panel's template, cloned by the menu's
-    // "ButtonDirektsteuerungAn" under ObjekteEventsteuerung.
+    // The lamps' folder of the event objects and the Direktsteuerung panel's template, cloned by
+    // the event control menu's "ButtonDirektsteuerungAn" under ObjekteEventsteuerung.
     static void DirektsteuerungBauen()
     {
         GameObject objekteEvent = instObjekte.transform.Find("ObjekteEventsteuerung").gameObject;
         if (objekteEvent.transform.Find("Lampen") == null) Child(objekteEvent, "Lampen").AddComponent<LLink>();
-        foreach (string v in new[] { "EmptyEvent", "EmptyKey" })
-            if (vorlagen.transform.Find(v) == null)
-            {
-                GameObject g = Vorlage(vorlagen, v);
-                g.AddComponent<LLink>();
-                if (v == "EmptyEvent") g.AddComponent<Event>(); else g.AddComponent<Key>();
-            }
         string e = "VerschiebbarerBereich/";
-        // The object menu's buttons for a ball launcher (cloned into the menu by ObjektBedienung).
-        GameObject objektMenue = inaktiv.transform.Find("ObjektMenue").gameObject;
-        foreach (string b in new[] { "ButtonKugelgenerator", "ButtonKugelgeneratoren", "ButtonEventsteuerung" })
-            if (objektMenue.transform.Find(e + "GruppeKugelgenerator/" + b) == null) Ui(objektMenue, e + "GruppeKugelgenerator/" + b + ":Button");
         // A ball launcher keeps the links to its events.
         GameObject kugelgenerator = vorlagen.transform.Find("Kugelgenerator").gameObject;
         if (kugelgenerator.GetComponent<LLink>() == null) kugelgenerator.AddComponent<LLink>();
         // A ball sounds with one of four sounds (KugelScript2.mySound 1..4).
         GameObject kugel = vorlagen.transform.Find("Kugel").gameObject;
         while (kugel.GetComponents<AudioSource>().Length < 4) kugel.AddComponent<AudioSource>();
-        if (inaktiv.transform.Find("MenueEventsteuerung") == null)
-        {
-            GameObject menue = Menue("MenueEventsteuerung", e + "GruppeAnzeigenSelect/TextObjektname:Text", e + "GruppeKeyAendern",
-                e + "ButtonEventNeu/GruppeEventart/ButtonEventSel:Button", e + "ButtonKeyNeu/GruppeKeyBeschreibung/InputField:InputField",
-                e + "ButtonKeyNeu/GruppeKeyBeschreibung/InputField/Text:Text");
-            foreach (string b in new[] { "ButtonMenueSchliessen", "ButtonZeitsteuerungAnAus", "ButtonEventNeu", "ButtonKeyNeu", "ButtonKamerafahrt",
-                "ButtonDirektsteuerungAn", "ButtonAendern", "ButtonLoeschen", "GruppeKeyAendern/ButtonKeyAendernFertig" })
-                Ui(menue, e + b + ":Button");
-            foreach (string d in new[] { "Lampenauswahl", "Kugelgeneratoren", "Bomben", "Signale", "Weichen", "Events", "Keys", "EventLoeschen", "EventHinzufuegen" })
-            {
-                Ui(menue, e + "Dropdown" + d + ":Dropdown+EventTrigger");
-                Ui(menue, e + "Dropdown" + d + "/Label:Text");
-            }
-        }
 
         GameObject vorlage = Vorlage(vorlagen, "TemplateDirektsteuerung");
         GameObject panel = Child(vorlage, "MenueDirektsteuerung");
