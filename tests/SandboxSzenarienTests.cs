@@ -57,6 +57,32 @@ public class SandboxSzenarienTests
         Assert.Equal(10f, kg.GetVolume(), 3);
     }
 
+    // Eisenbahn1: its file lays a line with four signals; the menu's signal button turns signal 1
+    // green, a train (loco and wagon) is put on, started and driven; the scenery is reloaded.
+    [Fact]
+    public void Eisenbahn1PlacesAndStartsATrainAndReloadsItsScenery()
+    {
+        Host h = Szenario(4, 100);
+        string m = "Szenarios/Eisenbahn/Eisenbahn1/MenueEisenbahn1/VerschiebbarerBereich/MenueGross/";
+        Assert.True(h.Find("Szenarios/Eisenbahn/Eisenbahn1/MenueEisenbahn1").activeSelf);
+        Signal signal1 = h.Get<Signal>("InstObjekte/ObjekteEventsteuerung/Signale/Signal1");
+        h.Run("click " + m + "Streckenabbild/ButtonSignal1a");
+        Assert.Equal(enumSig.gruen, signal1.myStatus);
+        Assert.Equal(Color.green, h.Get<UnityEngine.UI.Image>(m + "Streckenabbild/ButtonSignal1a").color);
+
+        h.Run("click " + m + "ButtonZugAufsetzen", "frames 1500");
+        Lok lok = h.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
+        Assert.Equal(100, lok.getWagennummerHinten());
+        Vector3 p = lok.transform.position;
+        h.Run("click " + m + "GruppeSteuerung/ButtonStart", "frames 300");
+        Assert.Equal("Stop", Sandbox.Text(h, m + "GruppeSteuerung/ButtonStart/Text"));
+        Assert.True(Vector3.Distance(p, lok.transform.position) > 10f);
+
+        string output = h.Run("click " + m + "ButtonNachladen", "frames 30");
+        Assert.DoesNotContain("exception:", output);
+        Assert.NotNull(h.Find("InstObjekte/Bauplatte3"));
+    }
+
     // Job 7: a ball launcher is placed in build mode; in the event control its event is recorded
     // (select the launcher, "new event", "object", start, close); the Direktsteuerung panel lists
     // the launchers' events and its button fires the event: the launcher shoots.

@@ -31,6 +31,20 @@ public static partial class SzeneMinimiert
         Ui(kugelbahn, "VerschiebbarerBereich/MenueGross/GruppeLautstaerke/SliderLautstaerke:Slider").GetComponent<Slider>().maxValue = 100f;
         kugelbahn.AddComponent<Kugelbahn1>();
 
+        // Eisenbahn/Eisenbahn1: a straight line with four signals and buffer stops at both ends, from
+        // Szenariodateien/Eisenbahn/Eisenbahn1.xml; the scenery to reload is Nachladen/Eisenbahn1.xml.
+        GameObject bahn = SzMenue(Szenario("Eisenbahn", "Eisenbahn1", "Eine Strecke mit vier Signalen: Zug aufsetzen, starten, mitfahren."),
+            "ButtonAllesEinfrieren", "ButtonZugAufsetzen", "ButtonMitfahren", "ButtonNaechstesSzenario", "ButtonNachladen",
+            "GruppeSteuerung/ButtonStart", "GruppeSteuerung/ButtonEntkuppelnVorne", "GruppeSteuerung/ButtonEntkuppelnHinten",
+            "GruppeZeit/ButtonPlus", "GruppeZeit/ButtonMinus");
+        string gross = "VerschiebbarerBereich/MenueGross/";
+        foreach (string signal in new[] { "1a", "1b", "2a", "2b" })
+            Ui(bahn, gross + "Streckenabbild/ButtonSignal" + signal + ":Button+Image").GetComponent<Image>().color = Color.red;
+        foreach (string t in new[] { "GruppeSteuerung/ToggleRechts", "GruppeSteuerung/ToggleLinks", "ToggleTime" })
+            Ui(bahn, gross + t + ":Toggle");
+        Ui(bahn, gross + "GruppeZeit/InputField/Placeholder:Text");
+        bahn.AddComponent<Eisenbahn1>();
+
         // The build menu's actor submenu (bomb, ball launcher), where the marble run's launcher is placed.
         if (inaktiv.transform.Find("UntermenueAktoren") == null)
             Menue("UntermenueAktoren", "VerschiebbarerBereich/ButtonBombe:Button", "VerschiebbarerBereich/ButtonKugelgenerator:Button",
@@ -95,7 +109,7 @@ public static partial class SzeneMinimiert
         foreach (string k in knoepfe)
         {
             Text text = Ui(menue, "VerschiebbarerBereich/MenueGross/" + k + "/Text:Text").GetComponent<Text>();
-            text.text = k.Substring(6);
+            text.text = k.Substring(k.LastIndexOf('/') + 7);
             text.transform.parent.gameObject.AddComponent<Button>();
         }
         return menue;
