@@ -43,6 +43,22 @@ public class SandboxSzenarienTests
         Assert.True(h.Find("Szenarios/Fliegen/Fliegen1/MenueFliegen1").activeSelf);
     }
 
+    // A practice course that failed to load (file missing) can be loaded again once it is there.
+    [Fact]
+    public void Fliegen1RetriesTheCourseAfterAFailedLoad()
+    {
+        Host h = Szenario(2, 1200);
+        string m = "Szenarios/Fliegen/Fliegen1/MenueFliegen1/VerschiebbarerBereich/MenueGross/", box = "InaktivierbareObjekte/MessageBoxUI/VerschiebbarerBereich/Infotext";
+        string datei = System.IO.Path.Combine(h.DataDir, "Szenariodateien", "Fliegen", "Fliegen1-Nachladen1.xml");
+        System.IO.File.Move(datei, datei + ".weg");
+        h.Run("click " + m + "ButtonUebungsstreckeNachladen", "frames 2");
+        Assert.Equal("Nachladen schief gegangen", Sandbox.Text(h, box));
+
+        System.IO.File.Move(datei + ".weg", datei);
+        h.Run("click " + m + "ButtonUebungsstreckeNachladen", "frames 30");
+        Assert.Equal("Nachladen Fertig", Sandbox.Text(h, box));
+    }
+
     // Kugelbahn1: its file (a launcher shooting from a plate) is replayed after the reload; the
     // menu's volume slider sets the volume the launcher's balls sound with.
     [Fact]

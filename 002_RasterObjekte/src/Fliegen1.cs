@@ -173,8 +173,8 @@ public class Fliegen1 : MonoBehaviour
 
     private void OnButtonUebungsstreckeNachladenPressed()
     {
-        // The course is loaded at most once per scenario run; the flag is never cleared here, even
-        // when loading fails.
+        // The course is loaded at most once per scenario run; a failed load clears the flag again
+        // (myRuecksprung), so it can be retried.
         if (bMerkerUebungsstreckeNachladen)
         {
             myInaktivScript.MessageBox("Übungsstrecke ist schon nachgeladen");
@@ -230,6 +230,7 @@ public class Fliegen1 : MonoBehaviour
     {
         if (!bResult)
         {
+            bMerkerUebungsstreckeNachladen = false;
             myInaktivScript.Blop();
             myInaktivScript.MessageBox("Nachladen schief gegangen");
         }
