@@ -1,4 +1,4 @@
-// Issue 5's scenarios in the sandbox scene (Eisenbahn1, Eisenbahn2, Fliegen1, Kugelbahn1 under
+// Issue 5's scenarios in the sandbox scene (Fliegen1, Kugelbahn1, Eisenbahn1 under
 // Szenarios/<category>/<name>, each script on its scenario's menu) and the Direktsteuerung panel.
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,9 +24,10 @@ public static partial class SzeneMinimiert
             "ButtonZeppeline", "ButtonUebungsstreckeNachladen", "ButtonRuecksetzen", "ButtonHilfe", "ButtonAllesEinfrieren");
         fliegen.AddComponent<Fliegen1>();
 
-        // Kugelbahn/Kugelbahn1: its marble run (the groups Gruppe1..7, launcher 7 in group 7) comes
-        // from Szenariodateien/Kugelbahn/Kugelbahn1.xml.
-        GameObject kugelbahn = SzMenue(Szenario("Kugelbahn", "Kugelbahn1", "Eine Kugelbahn aus sieben Gruppen."),
+        // Kugelbahn/Kugelbahn1: its marble run, a launcher shooting from a plate, comes from
+        // Szenariodateien/Kugelbahn/Kugelbahn1.xml (the groups Gruppe1..7 that "Verschieben" and
+        // "Kugel folgen" move are not in it).
+        GameObject kugelbahn = SzMenue(Szenario("Kugelbahn", "Kugelbahn1", "Eine Kugelbahn: ein Kugelgenerator schießt von einer Platte."),
             "ButtonKugelFolgen", "ButtonVerschieben", "ButtonRuecksetzen");
         Ui(kugelbahn, "VerschiebbarerBereich/MenueGross/GruppeLautstaerke/SliderLautstaerke:Slider").GetComponent<Slider>().maxValue = 100f;
         kugelbahn.AddComponent<Kugelbahn1>();
