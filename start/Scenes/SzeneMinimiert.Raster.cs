@@ -11,12 +11,11 @@ public static partial class SzeneMinimiert
     static partial void RasterUndPlatten()
     {
         // DalvoZo's plate submenu of the build menu, and the build menu buttons the plate menus sit by.
-        RMenue("UntermenueAuswahl", "VerschiebbarerBereich/Button{Neu,Select,List,Leer,Raster+,Raster-}:B", "VerschiebbarerBereich/RasterPanel/Wert:X",
-            "VerschiebbarerBereich/ButtonList/Auswahlliste");
-        RMenue("MenueBauen", "Verschiebebereich/Button{Aendern,Malen}:B");
+        RMenue("UntermenueAuswahl", "VerschiebbarerBereich/Button{Neu,Select,List,Leer,Raster+,Raster-}:B", "VerschiebbarerBereich/RasterPanel/Wert:X");
+        RMenue("MenueBauen", "Verschiebebereich/ButtonAendern:B");
         // The object menu's buttons for a plate and its parts, cloned into the menu when one is picked.
-        RMenue("ObjektMenue", "VerschiebbarerBereich/GruppeBauplatte/Button{Bauplatte,Container,Etage,Haus,Gruppe,Lampe,Treppe,Treppenstufe,Gelaender,Eventsteuerung}:B",
-            "VerschiebbarerBereich/GruppeWuerfel/Button{Fenster,Tuer,Wuerfel,Wand,Etage}:B",
+        RMenue("ObjektMenue", "VerschiebbarerBereich/GruppeBauplatte/Button{Bauplatte,Container,Etage,Haus,Gruppe}:B",
+            "VerschiebbarerBereich/GruppeWuerfel/Button{Fenster,Tuer,Wuerfel,Wand,Etage}:B", "VerschiebbarerBereich/GruppeSchiene/Button{Schiene,Schienensystem,Gruppe}:B",
             "VerschiebbarerBereich/UntermenueBauplatte/VBUntermenueBauplatte/ButtonRaster{+,-}:B", "VerschiebbarerBereich/UntermenueBauplatte/VBUntermenueBauplatte/RasterPanel/Wert:X");
 
         // The plate template DalvoZo clones: a 20 x 1 x 20 box.
@@ -37,9 +36,14 @@ public static partial class SzeneMinimiert
             "VerschiebbarerBereich/GruppeOben/Bedienungselemente/VerschiebbarerBereich/Button{Menue,Neu,BauplatteEinpassen,Malen,BauplatteAndocken,BauplatteAndockenV}:B",
             "VerschiebbarerBereich/GruppeNeu/Bedienungselemente/VerschiebbarerBereich/Button{TreppeNeu,LampeNeu,WandNeu,DachNeu,Blume1Neu,Strauch1Neu,Baum1Neu,KugelgeneratorNeu,HausNeu,SchienensystemNeu}:B");
         RMenue("UntermenueHaeuseruebersicht", "VerschiebbarerBereich/HaeuserUebersicht/VerschiebbarerBereichHaeuser/Button{Haus1,HausRumpf,Burg,Kapelle,HausAbbruch}:B");
+        // A track piece's menu: signals, the switch's setting, the route, close.
+        RMenue("MenueSchiene", "VerschiebbarerBereich/TextNameSchiene:X", "VerschiebbarerBereich/GruppeSchiene/Button{SignalVorwaerts,SignalRueckwaerts}:B",
+            "VerschiebbarerBereich/GruppeSchiene/Panel{Vorwaerts,Rueckwaerts}", "VerschiebbarerBereich/GruppeWeiche/Button{WeicheGerade,WeicheQuer,WeicheAus}:B",
+            "VerschiebbarerBereich/Button{Schliessen,FahrwegLoeschen}:B");
         // A wall stone's edit menu (paint, delete) and the paint submenu it opens.
         RMenue("UntermenueWuerfelObjektBearbeiten", "VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/Button{Malen,Delete}:B");
         RMenue("UntermenueAuswahlObjektBearbeiten", "VerschiebbarerBereich/ButtonPSelektObj:B");
+        RMenue("MenueFarbauswahl", "VerschiebbarerBereichMalen/Button{Bunt,Weiss,Schwarz,Rot,Blau,Gruen,Gelb,Holz,Rosa,Stein,Gras}:B");
         // The placement menu of a reloaded house file (LadenSpeichern), found if made already.
         RMenue("MenueNachladen", "VerschiebbarerBereich/Gruppe{Hoch,Runter,Links,Rechts,Vorne,Hinten}/Button{Hoch,Runter,Links,Rechts,Vorne,Hinten}{Verschieben,KameraDrehen}:B",
             "VerschiebbarerBereich/Button{AllesLoeschen,Fertig,Mehr}:B", "VerschiebbarerBereich/GruppeDrehen/SliderRotate:S", "VerschiebbarerBereich/GruppeDrehen/SliderRotate/InputField:I", "VerschiebbarerBereich/WertTyp:X",
@@ -48,7 +52,6 @@ public static partial class SzeneMinimiert
         GameObject container = RVorlage("Hausteile/EmptyContainer");
         RTeil<Container>(container);
         RPfad(container, "SicherungUrsprung").SetActive(false);
-        RVorlage("Hausteile/EmptyDecke");
 
         // The track network (tagged "Schiene": DalvoZo's resume list looks for that tag) and its
         // pieces: 10 long, 3 wide boxes from the piece's start; signals link to a piece (LLink).
