@@ -22,21 +22,12 @@ namespace UnityEngine.UI
             set { m_RaycastTarget = value; }
         }
 
-        static Material s_DefaultGraphicMaterial;
+        static Material s_DefaultUI;
 
-        // the material UI elements draw with when none is set
-        public static Material defaultGraphicMaterial
-        {
-            get
-            {
-                if (s_DefaultGraphicMaterial == null) s_DefaultGraphicMaterial = new Material(Shader.Find("UI/Default"));
-                return s_DefaultGraphicMaterial;
-            }
-        }
-
+        // As Unity: with no material set, the shared default UI material.
         public virtual Material defaultMaterial
         {
-            get { return defaultGraphicMaterial; }
+            get { return s_DefaultUI != null ? s_DefaultUI : (s_DefaultUI = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" }); }
         }
 
         public virtual Material material
