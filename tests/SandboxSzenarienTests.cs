@@ -117,12 +117,17 @@ public class SandboxSzenarienTests
         Transform kugeln = h.Find("InstObjekte/ObjekteEventsteuerung/Kugelgeneratoren/Kugelgenerator1/Kugeln").transform;
         Assert.Equal(0, kugeln.childCount);
 
-        string panel = "InstObjekte/ObjekteEventsteuerung/Direktsteuerung1/MenueDirektsteuerung/VerschiebbarerBereich/";
+        string output = h.Run("click " + e + "ButtonDirektsteuerungAn", "frames 2");
+        Transform offen = h.Find("InstObjekte/ObjekteEventsteuerung").GetComponentInChildren<Direktsteuerung>().transform; // Direktsteuerung<n>: n counts on across scenes
+        string panel = "InstObjekte/ObjekteEventsteuerung/" + offen.name + "/MenueDirektsteuerung/VerschiebbarerBereich/";
         string ev = panel + "GruppeAuswahl/Scroll View/Viewport/Content/Kugelgenerator1/Kugelgeneratorevent Event1/";
-        string output = h.Run("click " + e + "ButtonDirektsteuerungAn", "frames 2", "set " + panel + "GruppeTyp/ToggleTypKugelgenerator true", "frames 2");
+        output += h.Run("set " + panel + "ToggleTypKugelgenerator true", "frames 2");
         Assert.Equal("start", Sandbox.Text(h, ev + "GruppeEventVertikal/TextKGModus"));
         output += h.Run("click " + ev + "Button Event1", "frames 60");
         Assert.DoesNotContain("exception:", output);
         Assert.True(kugeln.childCount > 0);
+        // a new key closes the open panels (their running number starts at 1 again)
+        h.Run("click " + e + "ButtonKeyNeu", "frames 1");
+        Assert.Null(h.Find("InstObjekte/ObjekteEventsteuerung").GetComponentInChildren<Direktsteuerung>());
     }
 }

@@ -52,12 +52,10 @@ public static partial class SzeneMinimiert
                 "VerschiebbarerBereich/ButtonSelect:Button");
     }
 
-    // The lamps' folder of the event objects and the Direktsteuerung panel's template, cloned by
-    // the event control menu's "ButtonDirektsteuerungAn" under ObjekteEventsteuerung.
+    // What the Direktsteuerung panel (cloned by the event control menu's "ButtonDirektsteuerungAn"
+    // under ObjekteEventsteuerung) needs to list and fire a ball launcher's events.
     static void DirektsteuerungBauen()
     {
-        GameObject objekteEvent = instObjekte.transform.Find("ObjekteEventsteuerung").gameObject;
-        if (objekteEvent.transform.Find("Lampen") == null) Child(objekteEvent, "Lampen").AddComponent<LLink>();
         string e = "VerschiebbarerBereich/";
         // A ball launcher keeps the links to its events.
         GameObject kugelgenerator = vorlagen.transform.Find("Kugelgenerator").gameObject;
@@ -66,25 +64,10 @@ public static partial class SzeneMinimiert
         GameObject kugel = vorlagen.transform.Find("Kugel").gameObject;
         while (kugel.GetComponents<AudioSource>().Length < 4) kugel.AddComponent<AudioSource>();
 
-        GameObject vorlage = Vorlage(vorlagen, "TemplateDirektsteuerung");
-        GameObject panel = Child(vorlage, "MenueDirektsteuerung");
-        panel.AddComponent<Canvas>();
-        string c = e + "GruppeAuswahl/Scroll View/Viewport/Content/", h = c + "GruppeHorizontalTemplate/";
-        foreach (string t in new[] { e + "Rahmen", e + "ButtonMenueSchliessen:Button", e + "TextBitteTypAuswaehlen:Text",
-            e + "GruppeAuswahl/Scroll View/Scrollbar Vertical:Scrollbar", h + "GruppeObjekt/GruppeObjektVertikal", c + "GruppeHorizontalTemplate2/GruppeObjekt/ButtonObjekt:Button",
-            c + "GruppeHorizontalTemplate2/GruppeObjekt/ButtonObjekt/Text:Text", c + "GruppeHorizontalTemplateKey/GruppeKey/InputField:InputField",
-            c + "GruppeHorizontalTemplateKey/GruppeKey/InputField/Text:Text", c + "GruppeHorizontalTemplateKey/GruppeKey/ButtonKeyAusloesen:Button",
-            c + "GruppeHorizontalTemplateKey/GruppeKey/ButtonKeyAusloesen/Text:Text" })
-            Ui(panel, t);
-        ToggleGroup typen = Ui(panel, e + "GruppeTyp").AddComponent<ToggleGroup>();
-        foreach (string typ in new[] { "Lampe", "Kugelgenerator", "Signal", "Weiche", "Bombe", "Keys" })
-        {
-            Ui(panel, e + "GruppeTyp/ToggleTyp" + typ + ":Toggle").GetComponent<Toggle>().group = typen;
-            Ui(panel, h + "GruppeObjekt/GruppeObjektVertikal/TemplateBeschriftung" + typ + ":Text").GetComponent<Text>().text = typ;
-        }
-        foreach (string keine in new[] { "TextKeineLampenEv", "TextKeineKugelgeneratorEv", "TextKeineSignalEv", "TextKeineWeichenEv", "TextKeineBombenEv", "TextKeineKeys" })
-            Ui(panel, c + keine + ":Text+off");
-        // One event template for each type: the fire button and the event's values.
+        // The event rows of the panel's template (the batch part builds the template): each type's
+        // event template holds the fire button and the event's values.
+        GameObject panel = vorlagen.transform.Find("TemplateDirektsteuerung/MenueDirektsteuerung").gameObject;
+        string h = e + "GruppeAuswahl/Scroll View/Viewport/Content/GruppeHorizontalTemplate/";
         string[][] werte = {
             new[] { "Lampe", "TextLampenModus", "TextLampenPosition", "TextLampenDrehung" },
             new[] { "Kugelgenerator", "TextKGModus", "TextPosition", "TextRichtung", "TextWinkel", "TextGeschwindigkeit", "TextLautstaerke", "TextHelligkeit", "TextTueren" },
@@ -98,9 +81,6 @@ public static partial class SzeneMinimiert
             if (w[0] == "Lampe" || w[0] == "Kugelgenerator") Ui(panel, ev + "GruppeEventVertikal/Farbfeld:Image");
             for (int i = 1; i < w.Length; i++) Ui(panel, ev + "GruppeEventVertikal/" + w[i] + ":Text");
         }
-        foreach (string t in new[] { "GruppeHorizontalTemplate", "GruppeHorizontalTemplate2", "GruppeHorizontalTemplateKey" })
-            panel.transform.Find(c + t).gameObject.SetActive(false);
-        vorlage.AddComponent<Direktsteuerung>();
     }
 
     // The scenario's menu (child 0) with the buttons under MenueGross, each with its Text.
