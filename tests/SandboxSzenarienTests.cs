@@ -74,7 +74,7 @@ public class SandboxSzenarienTests
     }
 
     // Eisenbahn1: its file lays a line with four signals; the menu's signal button turns signal 1
-    // green, a train (loco and wagon) is put on, started and driven; the scenery is reloaded.
+    // green, a train (loco and wagon) is put on, started, ridden along; the scenery is reloaded.
     [Fact]
     public void Eisenbahn1PlacesAndStartsATrainAndReloadsItsScenery()
     {
@@ -93,6 +93,8 @@ public class SandboxSzenarienTests
         h.Run("click " + m + "GruppeSteuerung/ButtonStart", "frames 300");
         Assert.Equal("Stop", Sandbox.Text(h, m + "GruppeSteuerung/ButtonStart/Text"));
         Assert.True(Vector3.Distance(p, lok.transform.position) > 10f);
+        h.Run("click " + m + "ButtonMitfahren", "frames 2");
+        Assert.True(lok.transform.Find("KameraLok").gameObject.activeSelf);
 
         string output = h.Run("click " + m + "ButtonNachladen", "frames 30");
         Assert.DoesNotContain("exception:", output);
