@@ -14,18 +14,17 @@ public class SandboxZuegeTests
     const string Panel = "InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/";
     const string Auswahl = "click " + Abbild + "GruppeGross/GruppeAuswahl/";
 
-    // In build mode a straight network is started (the build camera's "Gerade Schiene legen")
-    // and extended by clicking the direction toggles; "Mehr" then "Signal vorwärts" sets a signal;
+    // In build mode a click opens the menus; with the camera put above the base plate, "Schienen
+    // legen" then the window's "Gerade Schiene legen" start a straight network, which is extended by clicking the direction toggles; "Mehr" then "Signal vorwärts" sets a signal;
     // "Weiche rechts" sets points (tracks 1Ori, 11.. lead to points 1n, whose straight branch
     // gets two tracks, then the open end of the diverging branch is picked and gets two more).
     static Host MitGleisen(int stuecke, bool signal = false, bool weiche = false)
     {
         Host host = new Host("SzeneMinimiert");
         host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5");
-        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
-        kamera.transform.SetPositionAndRotation(new Vector3(0f, 20f, 0f), Quaternion.identity);
-        kamera.schienenSystemNeu(Object.Instantiate(host.Find("Vorlagen/EmptySchiene")), RasterObjekte.schieneTyp.gerade, false);
-        host.Run("frames 5", Legen + "ButtonSchieneLegen", "frames 2");
+        host.Run("mouse 400 300 0", "click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonSchienenLegen", "frames 2");
+        host.Find("Stillstandskamera").transform.SetPositionAndRotation(new Vector3(0f, 20f, 0f), Quaternion.identity);
+        host.Run("gui \"Gerade Schiene legen\"", "frames 5", Legen + "ButtonSchieneLegen", "frames 2");
         for (int i = 0; i < stuecke; i++) host.Run(Gerade, "frames 3");
         if (signal) host.Run(Legen + "ButtonMehr", Mehr + "ButtonSignalVorwaerts", "frames 3");
         if (weiche)
@@ -43,7 +42,9 @@ public class SandboxZuegeTests
     static Host Wieder(Host host)
     {
         host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen", Legen + "ButtonUnterbrechen", "frames 2");
-        host.Get<RasterObjekte.SchieneEmpty>("InstObjekte/SchienenNetz1").Fortsetzen(); // the build camera's "Schienenbau fortsetzen"
+        RasterObjekte.SchieneEmpty netz = host.Get<RasterObjekte.SchieneEmpty>("InstObjekte/SchienenNetz1");
+        netz.enabled = true; // as the build camera's "Schienenbau fortsetzen" does
+        netz.Fortsetzen();
         host.Run("frames 2");
         return host;
     }
@@ -66,22 +67,20 @@ public class SandboxZuegeTests
         return host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
     }
 
-    // The build camera's "Neuer Zug" (a train on network 1 with its menu), then "Lok" in it.
+    // The build camera's train choice ("Zug aufsetzen"): "Neuer Zug" on network 1, then "Lok" in
+    // the train menu.
     static Lok MitLok(Host host)
     {
-        GameObject zug = Object.Instantiate(host.Find("Vorlagen/Zug"));
-        zug.GetComponent<Zug>().enabled = true;
-        zug.GetComponent<Zug>().schienenNetz = host.Find("InstObjekte/SchienenNetz1");
-        zug.SetActive(true);
-        host.Run("frames 2", "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
+        host.Get<DalvoZo>("Stillstandskamera").OnButtonZugAufsetzenPressed();
+        host.Run("click InaktivierbareObjekte/UntermenueZugauswahl/VerschiebbarerBereich/ButtonNeuenZug", "frames 2",
+            "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
         return host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
     }
 
     // The build menu's "Fahren": the driving panel picks the loco from its list and releases the brake.
     static void Fahren(Host host)
     {
-        host.Get<DalvoZo>("Stillstandskamera").OnButtonFahrenPressed();
-        host.Run("frames 2", "click " + Panel + "ButtonList", "set " + Panel + "DropdownLoks 1", "set " + Panel + "GruppeBremseFahrtrichtung/Feststellbremse false");
+        host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonFahren", "frames 2", "click " + Panel + "ButtonList", "set " + Panel + "DropdownLoks 1", "set " + Panel + "GruppeBremseFahrtrichtung/Feststellbremse false");
     }
 
     // Job 6: the signal's menu (opened from the object menu) sets it green and red; the points'
@@ -237,15 +236,16 @@ public class SandboxZuegeTests
         Assert.Same(lok, abbild.myFahrwegListe[0].myLok);
     }
 
-    // The pointer entering the loco's marker a second time (after leaving it) must not fail on the
-    // number label the first entry moved.
+    // The pointer entering the loco's or a wagon's marker a second time (after leaving it) must
+    // not fail on the number label the first entry moved.
     [Fact]
-    public void LocoMarkerEnteredTwice()
+    public void VehicleMarkersEnteredTwice()
     {
-        Host host = MitAbbild(3);
+        Host host = MitGleisen(8);
         MitLok(host);
-        host.Run("click " + Bilder + "BildLok1/LokBild", "click " + Bilder + "Schiene11Bild");
-        Assert.DoesNotContain("exception:", host.Run("click " + Bilder + "BildLok1/LokBild"));
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonWagen", "frames 900");
+        host.Run("click " + Bilder + "BildLok1/LokBild", "click " + Bilder + "BildWagen100/WagenBild", "click " + Bilder + "Schiene11Bild");
+        Assert.DoesNotContain("exception:", host.Run("click " + Bilder + "BildLok1/LokBild", "click " + Bilder + "BildWagen100/WagenBild"));
     }
 
     // A scripted loco route (as the Eisenbahn2 scenario lays one) for a loco whose block already
@@ -360,17 +360,16 @@ public class SandboxZuegeTests
         Assert.True(host.Find("InaktivierbareObjekte/Zeppeline").transform.childCount >= 3);
     }
 
-    // Job 10: in build mode a ball launcher is placed on the ground (the build menu's handler);
+    // Job 10: in build mode a ball launcher is placed on the ground (build menu, "Aktoren");
     // its menu picks red and shoots a test ball into the launcher's "Kugeln", then moves it east.
     [Fact]
     public void BallLauncherShootsARedTestBall()
     {
         Host host = new Host("SzeneMinimiert");
         host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5");
-        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
-        kamera.transform.position = new Vector3(300f, 20f, 300f);
-        kamera.OnButtonKugelgeneratorPressed();
-        host.Run("frames 5");
+        host.Find("Stillstandskamera").transform.position = new Vector3(300f, 20f, 300f);
+        host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonAktoren",
+            "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonKugelgenerator", "frames 5");
         string menue = "InaktivierbareObjekte/MenueKugelgenerator/VerschiebbarerBereich/";
         host.Run("set " + menue + "GruppeFarbe/ToggleRot true", "click " + menue + "ButtonTestkugel", "frames 30");
 
