@@ -217,6 +217,55 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void ScenarioBeleuchtung1SwitchesOffOneLampAndMovesTheOther()
+    {
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N").Substring(0, 12));
+        System.IO.Directory.CreateDirectory(dir);
+        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "Szenario.txt"), "Beleuchtung/Beleuchtung1");
+        Host host = new Host("SzeneMinimiert", dir);
+        string menue = "Szenarios/Beleuchtung/Beleuchtung1/MenueBeleuchtung1/VerschiebbarerBereich/MenueGross/";
+        string output = host.Run("frames 30"); // the scenario file builds the plate with two lamps
+        Assert.True(host.Find("Szenarios/Beleuchtung/Beleuchtung1/MenueBeleuchtung1").activeSelf);
+
+        output += host.Run("click " + menue + "GruppeLampe1/ButtonLampe", "set " + menue + "GruppeLampe2/Slider -0.5", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Assert.False(host.Get<Light>("InstObjekte/Bauplatte2/Lampe1/Lampe1/Sphere").enabled);
+        Assert.True(host.Get<Light>("InstObjekte/Bauplatte2/Lampe2/Lampe1/Sphere").enabled);
+        Assert.Equal(35f, host.Find("InstObjekte/Bauplatte2/Lampe2").transform.position.x, 2);
+        Assert.Equal("ein", host.Get<UnityEngine.UI.Text>(menue + "GruppeLampe1/ButtonLampe/Text").text);
+    }
+
+    [Fact]
+    public void StoreyIsNotCopiedThroughARoof()
+    {
+        Host host = MitHaus();
+        string etage = Menues + "UntermenueEtageObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/";
+        Anwaehlen(host, 2); // a wall stone
+        host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonEtage", "frames 2", "click " + etage + "ButtonCopy", "frames 5");
+
+        Assert.Equal("Dach in oberster Etage gefunden. Bitte erst Dach löschen.", host.Get<MBScript>(Menues + "MessageBoxUI").text);
+        Assert.Null(host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage2"));
+        Assert.False(host.Find(Menues + "UntermenueEtageObjektBearbeiten").activeSelf);
+    }
+
+    [Fact]
+    public void PickedObjectsAreMovedWithTheCopyTool()
+    {
+        Host host = MitHaus();
+        Transform haus = host.Find("InstObjekte/Haeuser/Haus1").transform;
+        Vector3 vorher = haus.position;
+        string aus = "click " + Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/";
+        string output = host.Run("axis Mouse Y -1", "frames 2", "axis Mouse Y 0", // a wall stone of the house in sight
+            "click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2", aus + "ButtonSelect", "frames 2",
+            aus + "ButtonVerschieben", "frames 2", "click " + Menues + "MenueKopieren/VerschiebbarerBereich/GruppeVorne/ButtonVorneVerschieben", "frames 2",
+            "click " + Menues + "MenueKopieren/VerschiebbarerBereich/ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(haus.position.z > vorher.z);
+        Assert.False(host.Find(Menues + "MenueKopieren").activeSelf);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();
