@@ -101,9 +101,10 @@ public class SandboxSzenarienTests
         Assert.NotNull(h.Find("InstObjekte/Bauplatte3"));
     }
 
-    // Job 7: a ball launcher is placed in build mode; in the event control its event is recorded
-    // (select the launcher, "new event", "object", start, close); the Direktsteuerung panel lists
-    // the launchers' events and its button fires the event: the launcher shoots.
+    // Job 7: a ball launcher is placed in build mode; its object menu opens the event control,
+    // where its event is recorded (select the launcher, "new event", "object", start, close); the
+    // Direktsteuerung panel lists the launchers' events and its button fires the event: the
+    // launcher shoots.
     [Fact]
     public void DirektsteuerungFiresARecordedLauncherEvent()
     {
@@ -111,9 +112,9 @@ public class SandboxSzenarienTests
         string k = "InaktivierbareObjekte/MenueKugelgenerator/VerschiebbarerBereich/", e = "InaktivierbareObjekte/MenueEventsteuerung/VerschiebbarerBereich/";
         h.Run("click " + Sandbox.Bauen + "ButtonAktoren", "frames 2", "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonKugelgenerator",
             "frames 60", "click " + k + "ButtonMenueSchliessen", "frames 2");
-        // the object menu's "Eventsteuerung" button for the launcher
-        h.Get<Eventsteuerung>("InstObjekte/ObjekteEventsteuerung").EventsteuerungAktivierenDeaktivieren(
-            h.Find("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeKugelgenerator/ButtonEventsteuerung"));
+        // back off and down, turn onto the launcher's ball, pick it (right) and open its object menu (left)
+        h.Run("key DownArrow 1400", "key LeftShift+DownArrow 1990", "axis Mouse X -0.494", "axis Mouse Y -1.512", "frames 1", "axis Mouse X 0", "axis Mouse Y 0",
+            "mouse 100 100 1", "mouse 100 100 0", "click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonEventsteuerung");
         h.Run("frames 2", "set " + e + "GruppeAuswahl/DropdownKugelgeneratoren 1", "click " + e + "ButtonEventNeu", "click " + e + "ButtonEventNeu/GruppeEventart/ButtonEventSel",
             "frames 2", "click " + k + "ButtonStart", "click " + k + "ButtonMenueSchliessen", "frames 60");
         Transform kugeln = h.Find("InstObjekte/ObjekteEventsteuerung/Kugelgeneratoren/Kugelgenerator1/Kugeln").transform;

@@ -60,6 +60,9 @@ public static partial class SzeneMinimiert
         // A ball launcher keeps the links to its events.
         GameObject kugelgenerator = vorlagen.transform.Find("Kugelgenerator").gameObject;
         if (kugelgenerator.GetComponent<LLink>() == null) kugelgenerator.AddComponent<LLink>();
+        // Its ball is painted (the look-at highlight recolours it).
+        MeshRenderer ball = kugelgenerator.transform.Find("RigidObjekt/Sphere").GetComponent<MeshRenderer>();
+        if (ball.sharedMaterial == null) ball.sharedMaterial = new Material(Shader.Find("Standard"));
         // A ball sounds with one of four sounds (KugelScript2.mySound 1..4).
         GameObject kugel = vorlagen.transform.Find("Kugel").gameObject;
         while (kugel.GetComponents<AudioSource>().Length < 4) kugel.AddComponent<AudioSource>();
