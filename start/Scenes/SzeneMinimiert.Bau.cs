@@ -11,12 +11,18 @@ public static partial class SzeneMinimiert
 {
     static partial void HaeuserUndBau()
     {
+        DalvoZo dalvo = stillstand.GetComponent<DalvoZo>();
         MenueHaus();
         ObjektMenue();
         MenueHausBearbeiten();
         MenuesWand();
+        MenuesAuswahl(dalvo);
+        MenuesGruppen();
+        MenuesBombe();
+        MenuesKopieren();
+        MenueTreppe();
+        SzenarioBeleuchtung1();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
-        DalvoZo dalvo = stillstand.GetComponent<DalvoZo>();
 
         // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
         if (LayerMask.NameToLayer("Floor") < 0) UnityStub.Layers.Define(8, "Floor");
@@ -92,6 +98,17 @@ public static partial class SzeneMinimiert
         Ctl<Button>(haeuser, "VerschiebbarerBereichHaeuser/ButtonHaus1").onClick.AddListener(dalvo.OnButtonHaus1Pressed);
         Ctl<Button>(haeuser, "VerschiebbarerBereichHaeuser/ButtonHausRumpf").onClick.AddListener(dalvo.OnButtonHausRumpfPressed);
         haeuser.SetActive(false);
+        GameObject pflanzen = Pfad(fertigbau, "VerschiebbarerBereich/ButtonPflanzen/PflanzenUebersicht");
+        Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBaum1").onClick.AddListener(dalvo.OnButtonBaum1Pressed);
+        Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBusch1").onClick.AddListener(dalvo.OnButtonBusch1Pressed);
+        Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBlume1").onClick.AddListener(dalvo.OnButtonBlume1Pressed);
+        pflanzen.SetActive(false);
+
+        // The scene's first plate, which a copy's batch lowers with the terrain (issue 4 owns plates;
+        // only its name is needed here when it is missing).
+        bool bauplatte1 = false;
+        foreach (GameObject g in UnityStub.Engine.LiveGameObjects()) if (g.name == "Bauplatte1") bauplatte1 = true;
+        if (!bauplatte1) Child(instObjekte, "Bauplatte1").tag = "Bauplatte";
 
         // Folders of placed building parts.
         Ctl<LLink>(instObjekte, "Haeuser");
@@ -112,6 +129,44 @@ public static partial class SzeneMinimiert
             if (lod.GetComponent(t) == null) lod.AddComponent(t);
         Farbe(lod);
         Vorlage("WandSchablone", typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody));
+        // A group: its own folders for what is built while it is the active group.
+        GameObject gruppe = Vorlage("EmptyGruppe", typeof(Gruppen), typeof(LLink));
+        Teile(gruppe, "", "Haeuser:L", "Pflanzen/Baeume:-", "Pflanzen/Straeucher:-", "Pflanzen/Blumen:-", "Hausteile/Waende:L", "Hausteile/Daecher:L");
+        Vorlage("Kopierobjekt", typeof(Kopieren));
+
+        // The stair: hole, ramp and clearance markers (the ramp marker and the clearance sweep down
+        // with their box), and the stair parts it is built from.
+        GameObject treppe = Vorlage("Hausteile/EmptyTreppe", typeof(Treppe), typeof(LLink));
+        treppe.tag = "Treppe";
+        Teile(treppe, "", "Treppenteile/Stufen:-");
+        foreach (string teil in new[] { "Lochmarkierung", "Rampenmarkierung", "Rampenmarkierung/Rampenmarkierung2", "Aussenmarkierung" })
+            foreach (System.Type t in new[] { typeof(MeshFilter), typeof(MeshRenderer) })
+                if (Pfad(treppe, teil).GetComponent(t) == null) Pfad(treppe, teil).AddComponent(t);
+        Ctl<MeshGenerieren>(treppe, "Lochmarkierung");
+        Ctl<BoxCollider>(treppe, "Rampenmarkierung/Rampenmarkierung2");
+        Ctl<BoxCollider>(treppe, "Rampenmarkierung/Lichtraum");
+        Ctl<Rigidbody>(treppe, "Rampenmarkierung/Lichtraum").useGravity = false;
+        Teile(Vorlage("Hausteile/Treppenvorlagen"), "", "Rampe/Platte:-", "Stufen/Stufe:-", "Gelaender/Gelaender1/Drehobjekt/Gelaender1Wuerfel:-");
+        Vorlage("Hausteile/EmptyContainer", typeof(Container), typeof(MatScript)).tag = "Container";
+
+        // Plants: a trunk or stem with a collider, under their kind's folder.
+        foreach (string[] p in new[] { new[] { "Baeume", "Baum1" }, new[] { "Straeucher", "Busch1" }, new[] { "Blumen", "Blume1" } })
+        {
+            Pfad(vorlagen, "Pflanzen/" + p[0]);
+            GameObject pflanze = Vorlage("Pflanzen/" + p[0] + "/" + p[1], typeof(Pflanze), typeof(CapsuleCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript));
+            pflanze.tag = "Pflanze";
+            pflanze.GetComponent<Pflanze>().sBaumStrauch = p[0];
+        }
+        // Bombs: the placed bomb, the counting one that fires, and the blast (its first child carries
+        // the standard-assets explosion force).
+        Vorlage("TemplateBombe", typeof(Bombe), typeof(SphereCollider), typeof(MeshFilter), typeof(MeshRenderer));
+        GameObject zaehler = Vorlage("BombeVerzoegert", typeof(BombenscriptVerzoegert));
+        GameObject zahl = Pfad(zaehler, "Zaehler");
+        if (zahl.GetComponent<TextMesh>() == null) { zahl.AddComponent<TextMesh>(); zahl.AddComponent<BombCounter>(); }
+        GameObject knall = Vorlage("Bombe", typeof(Bombenscript), typeof(MeshRenderer));
+        GameObject wirkung = Pfad(knall, "Explosion");
+        foreach (System.Type t in new[] { typeof(UnityStandardAssets.Effects.ExplosionPhysicsForce), typeof(UnityStandardAssets.Effects.ParticleSystemMultiplier), typeof(AudioSource) })
+            if (wirkung.GetComponent(t) == null) wirkung.AddComponent(t);
         Pfad(vorlagen, "Haeuser");
         Vorlage("Haeuser/Haus1", typeof(Haus1), typeof(MeshGenerieren));
         GameObject haus = Vorlage("Haeuser/HausEmpty", typeof(Haus), typeof(LLink));
@@ -162,11 +217,25 @@ public static partial class SzeneMinimiert
 
     static Material Stoff(string name) { return new Material(Shader.Find("Standard")) { name = name }; }
 
-    // A renderer of a template gets a material, as in the editor.
+    // A renderer of a template gets a material, and its mesh filter a cube, as in the editor.
     static void Farbe(GameObject g)
     {
+        MeshFilter f = g.GetComponent<MeshFilter>();
+        if (f != null && f.sharedMesh == null) f.sharedMesh = UnityStub.PrimitiveMeshes.Get("Cube");
         MeshRenderer r = g.GetComponent<MeshRenderer>();
         if (r != null && r.sharedMaterial == null) r.sharedMaterial = new Material(Shader.Find("Standard")) { name = "weiss" };
+    }
+
+    // The kind of control a name tells (for "path:A").
+    static string Art(string name)
+    {
+        if (name.StartsWith("Button")) return "B";
+        if (name.StartsWith("Toggle")) return "G";
+        if (name.StartsWith("Slider")) return "S";
+        if (name.StartsWith("InputField")) return "I";
+        if (name.StartsWith("Dropdown")) return "D";
+        if (name.StartsWith("Wert") || name.StartsWith("Text") || name == "Label" || name == "Auswahltext" || name == "RasterWert") return "T";
+        return "-";
     }
 
     // Controls below root: "path:K" with K one of B Button, I InputField, T Text, S Slider, G Toggle,
@@ -188,6 +257,7 @@ public static partial class SzeneMinimiert
                 case "E": Ctl<Button>(root, path); Ctl<EventTrigger>(root, path); break;
                 case "R": Ctl<RectTransform>(root, path); break;
                 case "L": Ctl<LLink>(root, path); break;
+                case "A": Teile(root, "", path + ":" + Art(path.Substring(path.LastIndexOf('/') + 1))); break;
                 default: Pfad(root, path); break;
             }
         }
@@ -233,6 +303,7 @@ public static partial class SzeneMinimiert
             "GruppeUnten/ButtonUntenKameraDrehen:B", "GruppeVorne/ButtonVorneKameraDrehen:B", "GruppeVorne/ButtonVorneVerschieben:B",
             "TextAktWandart:T", "WertAktWand:T", "WertRaster:T", "ToggleRaster:G", "ToggleSenkrecht:G", "ToggleUmrastern:G");
         Ctl<Image>(m, "VerschiebbarerBereichWand/GruppeHoehe/InputField");
+        Winkel(Ctl<Slider>(m, "VerschiebbarerBereichWand/GruppeDrehen/SliderRotate"));
 
         foreach (string name in new[] { "UntermenueWandBearbeiten", "UntermenueWandObjektBearbeiten" })
             Teile(Menue(name), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/VerschiebbarerBereich/ButtonFenster:B",
@@ -279,6 +350,134 @@ public static partial class SzeneMinimiert
             Teile(Menue("Untermenue" + art + "ObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/ButtonMalen:B",
                 "GruppeMalenAbschliessen/ButtonMalenAbschliessen:B", "Bedienungselemente/Toggles" + art + "AufZu/Toggle" + art + "Auf:G");
         }
+    }
+
+    // Groups: the build menu's group choice, and the group menu (move, turn, copy, repeat).
+    static void MenuesGruppen()
+    {
+        Teile(Menue("UntermenueGruppenAuswahl"), "VerschiebbarerBereich/", "ButtonGRNeu:B", "ButtonGRSelect:B", "ButtonGRList:B", "ButtonGRSchliessen:B", "ButtonGRList/Auswahlliste/Eintrag:B");
+        Teile(Menue("MenueGruppen"), "VerschiebbarerBereichGR/",
+            "ButtonAllesLoeschen:B", "ButtonFertig:B", "ButtonMehr:B", "GruppeDrehen/SliderRotate:S", "GruppeDrehen/SliderRotate/InputField:I",
+            "GruppeGravitationGruppen/ToggleGravAn:G", "GruppeHinten/ButtonHintenKameraDrehen:B", "GruppeHinten/ButtonHintenVerschieben:B",
+            "GruppeHoch/ButtonHochKameraDrehen:B", "GruppeHoch/ButtonHochVerschieben:B", "GruppeLinks/ButtonLinksKameraDrehen:B",
+            "GruppeLinks/ButtonLinksVerschieben:B", "GruppeRechts/ButtonRechtsKameraDrehen:B", "GruppeRechts/ButtonRechtsVerschieben:B",
+            "GruppeRunter/ButtonRunterKameraDrehen:B", "GruppeRunter/ButtonRunterVerschieben:B", "GruppeVorne/ButtonVorneKameraDrehen:B",
+            "GruppeVorne/ButtonVorneVerschieben:B", "WertAktGR:T",
+            "GruppeKopieren/ButtonAbbrechen:B", "GruppeKopieren/ButtonFertig:B", "GruppeKopieren/ButtonKopieren:B", "GruppeKopieren/ButtonMehrKop:B",
+            "GruppeKopieren/ButtonMehrKop/Text:T",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/AbstandPanel/WertAbstand:T", "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand+:B",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand-:B", "GruppeKopieren/GruppeKopWiederholen/ButtonWiederholen:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/VBUntermenueHoehe/ButtonHoehe+:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/VBUntermenueHoehe/ButtonHoehe-:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/VBUntermenueHoehe/HoehePanel/WertHoehe:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeLinear/AbstandPanel/WertAbstand:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeRotation/InputFieldWinkelZ/Text:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeRotation/WinkelPanelN/WertWinkel:T",
+            "GruppeKopieren/GruppeKopWiederholen/ToggleLinear:G", "GruppeKopieren/GruppeKopWiederholen/ToggleRot:G",
+            "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B", "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B",
+            "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T");
+        foreach (string r in new[] { "Nord", "NordOst", "NordWest", "Ost", "Sued", "SuedOst", "SuedWest", "West" })
+            Teile(Menue("MenueGruppen"), "VerschiebbarerBereichGR/GruppeKopieren/GruppeKopierrichtung/", "Toggle" + r + ":G");
+        Winkel(Ctl<Slider>(Menue("MenueGruppen"), "VerschiebbarerBereichGR/GruppeDrehen/SliderRotate"));
+    }
+
+    // A turn slider runs from -180 to 180 degrees.
+    static void Winkel(Slider s)
+    {
+        s.minValue = -180f;
+        s.maxValue = 180f;
+    }
+
+    // Scenario Beleuchtung/Beleuchtung1: its file (recorded with the game) builds the plate Bauplatte2
+    // with two lamps; the scenario's menu switches and moves them.
+    static void SzenarioBeleuchtung1()
+    {
+        GameObject menue = Szenario("Beleuchtung", "Beleuchtung1", "Zwei Lampen auf einer Platte: an, aus und verschieben.").transform.GetChild(0).gameObject;
+        Teile(menue, "VerschiebbarerBereich/MenueGross/", "ButtonNaechstesSzenario:B", "ButtonNachladen:B", "ButtonSichtPlus:B", "ToggleTime:G",
+            "GruppeZeit/ButtonPlus:B", "GruppeZeit/ButtonMinus:B", "GruppeZeit/InputField/Placeholder:T");
+        foreach (string n in new[] { "1", "2" })
+        {
+            Teile(menue, "VerschiebbarerBereich/MenueGross/GruppeLampe" + n + "/", "ButtonLampe:B", "ButtonLampe/Text:T", "Slider:S");
+            Ctl<Slider>(menue, "VerschiebbarerBereich/MenueGross/GruppeLampe" + n + "/Slider").minValue = -1f;
+        }
+        menue.AddComponent<Beleuchtung1>();
+    }
+
+    // Copying several picked objects: the pick menu and the copy menu (move, turn, copy, repeat).
+    static void MenuesKopieren()
+    {
+        GameObject aus = Menue("UntermenueKopierenAuswaehlen");
+        Teile(aus, "VerschiebbarerBereich/", "Auswahltext:A", "ButtonSelect:A", "ButtonBack:A", "ButtonHelp:A", "ButtonAbbruch:A", "ButtonKopieren:A",
+            "ButtonVerschieben:A", "ButtonDrehen:A", "ButtonPivot:A", "DropdownList:E", "DropdownList/Label:T");
+        Ctl<Dropdown>(aus, "VerschiebbarerBereich/DropdownList");
+        string g = "GruppeKopieren/", w = g + "GruppeKopWiederholen/";
+        Teile(Menue("MenueKopieren"), "VerschiebbarerBereich/", "ButtonAllesLoeschen:A", "ButtonBack:A", "ButtonFertig:A", "ButtonMehr:A", "ButtonMehr/Text:T",
+            "GruppeDrehen/SliderRotate:A", "GruppeDrehen/SliderRotate/InputField:A", "GruppeGravitationKopieren/ToggleGravAn:A",
+            "GruppeHinten/ButtonHintenKameraDrehen:A", "GruppeHinten/ButtonHintenVerschieben:A", "GruppeHoch/ButtonHochKameraDrehen:A", "GruppeHoch/ButtonHochVerschieben:A",
+            "GruppeLinks/ButtonLinksKameraDrehen:A", "GruppeLinks/ButtonLinksVerschieben:A", "GruppeRechts/ButtonRechtsKameraDrehen:A", "GruppeRechts/ButtonRechtsVerschieben:A",
+            "GruppeRunter/ButtonRunterKameraDrehen:A", "GruppeRunter/ButtonRunterVerschieben:A", "GruppeVorne/ButtonVorneKameraDrehen:A", "GruppeVorne/ButtonVorneVerschieben:A",
+            "GruppeOriginal/ToggleKopie:A", "GruppeOriginal/ToggleOriginal:A", "UntermenueRaster/VBUntermenueRaster/ButtonRaster+:A",
+            "UntermenueRaster/VBUntermenueRaster/ButtonRaster-:A", "UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:A",
+            g + "ButtonAbbrechen:A", g + "ButtonFertig:A", g + "ButtonKopieren:A", g + "ButtonMehrKop:A", g + "ButtonMehrKop/Text:T", g + "ToggleGruppeAnlegen:A",
+            g + "GruppeAbstand/VBUntermenueAbstand/AbstandPanel/WertAbstand:A", g + "GruppeAbstand/VBUntermenueAbstand/ButtonAbstand+:A",
+            g + "GruppeAbstand/VBUntermenueAbstand/ButtonAbstand-:A", w + "ButtonWiederholen:A", w + "GruppeHoehe/UntermenueRaster/VBUntermenueRaster/ButtonRaster+:A",
+            w + "GruppeHoehe/UntermenueRaster/VBUntermenueRaster/ButtonRaster-:A", w + "GruppeHoehe/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:A",
+            w + "GruppeHoehe/VBUntermenueHoehe/ButtonHoehe+:A", w + "GruppeHoehe/VBUntermenueHoehe/ButtonHoehe-:A", w + "GruppeHoehe/VBUntermenueHoehe/HoehePanel/WertHoehe:A",
+            w + "GruppeLinear/AbstandPanel/WertAbstand:A", w + "GruppeRotation/InputFieldWinkelZ/Text:T", w + "GruppeRotation/WinkelPanelN/WertWinkel:A",
+            w + "ToggleLinear:A", w + "ToggleRot:A");
+        foreach (string r in new[] { "Nord", "NordOst", "NordWest", "Ost", "Sued", "SuedOst", "SuedWest", "West" })
+            Teile(Menue("MenueKopieren"), "VerschiebbarerBereich/" + g + "GruppeKopierrichtung/", "Toggle" + r + ":G");
+        Winkel(Ctl<Slider>(Menue("MenueKopieren"), "VerschiebbarerBereich/GruppeDrehen/SliderRotate"));
+    }
+
+    // Stairwell, ramp or stair cut into a plate (controls found by name).
+    static void MenueTreppe()
+    {
+        GameObject m = Menue("MenueTreppe");
+        foreach (string k in new[] { "Fertig", "AllesLoeschen", "Links", "Rechts", "Vor", "Zurueck", "Breite+", "Breite-", "Laenge+", "Laenge-", "LaengeLuft+", "LaengeLuft-" })
+            Teile(m, "VerschiebbarerBereich/GruppeVerschieben/", "Button" + k + ":B");
+        foreach (string k in new[] { "Undurchsichtig", "Transparent", "LochAuswahl", "RampenAuswahl", "Loch", "Rampe", "Treppe", "TreppeGe", "ToggleObenEinblenden", "ToggleLuftTreppe" })
+            Teile(m, "VerschiebbarerBereich/Auswahl/", k + ":G");
+        Teile(m, "VerschiebbarerBereich/", "GruppeLaengeLuft:-", "GruppeAnzeigen/Breite/InputField/Placeholder:T",
+            "GruppeAnzeigen/Laenge/InputField/Placeholder:T", "GruppeAnzeigen/Winkel/InputField/Placeholder:T");
+    }
+
+    // Bombs: the build menu's actors, and the bomb's menu (force, grid, move, fire now or on an event).
+    static void MenuesBombe()
+    {
+        Teile(Menue("UntermenueAktoren"), "VerschiebbarerBereich/", "ButtonBombe:B", "ButtonKugelgenerator:B", "ButtonSelect:B");
+        GameObject m = Menue("MenueBombe");
+        Teile(m, "VerschiebbarerBereich/", "GruppeRaster/RasterPanel/Wert:T", "GruppeSprengkraft/SliderSprengkraft:S");
+        Ctl<Image>(m, "VerschiebbarerBereich/Rahmen");
+        Ctl<Image>(m, "VerschiebbarerBereich/TextEventbearbeitungLaeuft");
+        foreach (string k in new[] { "AllesLoeschen", "BombeEvent", "BombeVerzoegert", "Fertig", "MenueSchliessen", "Zuenden" })
+            Teile(m, "VerschiebbarerBereich/", "Button" + k + ":B");
+        foreach (string k in new[] { "Hoch", "Runter", "Nord", "Ost", "Sued", "West", "Raster+", "Raster-" })
+            Teile(m, "VerschiebbarerBereich/GruppeVerschieben/", "Button" + k + ":B");
+        Slider kraft = Ctl<Slider>(m, "VerschiebbarerBereich/GruppeSprengkraft/SliderSprengkraft");
+        kraft.minValue = 1f;
+        kraft.maxValue = 10f;
+    }
+
+    // Clear up and paint from the build menu: pick (camera's line of sight), then act on the selection
+    // (inspector listeners on the camera's DalvoZo).
+    static void MenuesAuswahl(DalvoZo dalvo)
+    {
+        GameObject bauen = Menue("MenueBauen");
+        Ctl<Button>(bauen, "Verschiebebereich/ButtonAufraeumen").onClick.AddListener(dalvo.OnButtonAufraeumenPressed);
+        Ctl<Button>(bauen, "Verschiebebereich/ButtonMalen").onClick.AddListener(dalvo.OnButtonMalenPressed);
+        GameObject m = Menue("UntermenueAuswahlBearbeiten");
+        Teile(m, "VerschiebbarerBereich/", "Auswahltext:T");
+        Ctl<Button>(m, "VerschiebbarerBereich/ButtonSelect").onClick.AddListener(dalvo.OnButtonABSelectPressed);
+        Ctl<Button>(m, "VerschiebbarerBereich/ButtonBack").onClick.AddListener(dalvo.OnButtonABBackPressed);
+        Ctl<Button>(m, "VerschiebbarerBereich/ButtonPSelektObj").onClick.AddListener(dalvo.OnButtonABDoSelectPressed);
+        Ctl<Button>(m, "VerschiebbarerBereich/ButtonPRelatedObj").onClick.AddListener(dalvo.OnButtonABDoAllRelatedPressed);
+        GameObject farben = Menue("MenueFarbauswahl");
+        foreach (string f in new[] { "Bunt", "Weiss", "Schwarz", "Rot", "Blau", "Gruen", "Gelb", "Holz", "Rosa", "Stein", "Gras" })
+            Teile(farben, "VerschiebbarerBereichMalen/", "Button" + f + ":B");
     }
 
     // The object menu: fixed buttons, and per object kind a switched-off group of button templates
