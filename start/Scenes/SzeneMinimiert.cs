@@ -111,7 +111,7 @@ public static partial class SzeneMinimiert
         BombenUndPflanzen();
         HaftkameraUndFruehe();
 
-        foreach (GameObject g in new[] { eventSystem, versionen, terrain, vorlagen, instObjekte, oberflieger, stillstand, inaktiv, szenarios })
+        foreach (GameObject g in new[] { eventSystem, versionen, terrain, vorlagen, instObjekte, oberflieger, stillstand, inaktiv, szenarios, Prototyp() })
             g.SetActive(true);
     }
 
@@ -167,6 +167,21 @@ public static partial class SzeneMinimiert
             "VerschiebbarerBereich/GruppeBauplatte", "VerschiebbarerBereich/GruppeWuerfel", "VerschiebbarerBereich/GruppeDachteil",
             "VerschiebbarerBereich/GruppePflanze", "VerschiebbarerBereich/GruppeLokteil", "VerschiebbarerBereich/GruppeWagenteil",
             "VerschiebbarerBereich/GruppeSchiene", "VerschiebbarerBereich/GruppeKugelgenerator", "VerschiebbarerBereich/GruppeBombe");
+        // The object menu's button templates, one group per kind of object; ObjektBedienung clones
+        // the ones that fit the picked object into the horizontal or vertical row.
+        GameObject objektMenue = inaktiv.transform.Find("ObjektMenue").gameObject;
+        foreach (string gruppe in new[] {
+            "GruppeBauplatte:Treppenstufe,Treppe,Gelaender,Lampe,Eventsteuerung,Bauplatte,Etage,Haus,Gruppe,Container",
+            "GruppeWuerfel:Fenster,Tuer,Wuerfel,Wand,Etage,Haus,Gruppe", "GruppeDachteil:Dachteil,Dach,Etage,Haus,Gruppe",
+            "GruppePflanze:Pflanze,Gruppe", "GruppeLokteil:Lokteil,Lok,Zug,Schienensystem,Gruppe",
+            "GruppeWagenteil:Wagenteil,Wagen,Zug,Schienensystem,Gruppe", "GruppeSchiene:Schiene,Signal,Schienensystem,Gruppe",
+            "GruppeKugelgenerator:Kugelgenerator,Kugelgeneratoren,Eventsteuerung,Gruppe", "GruppeBombe:BombeAendern,Eventsteuerung" })
+        {
+            string[] gk = gruppe.Split(':');
+            foreach (string knopf in gk[1].Split(','))
+                Ui(objektMenue, "VerschiebbarerBereich/" + gk[0] + "/Button" + knopf + ":Button");
+            objektMenue.transform.Find("VerschiebbarerBereich/" + gk[0]).gameObject.SetActive(false);
+        }
 
         // The batch menu (Batch.BatchmenueEinhaengen).
         Menue("MenueBatch", e + "ButtonAnzeigen:Button", e + "ButtonAnzeigen/Anzeigefenster:off", e + "ButtonAnzeigen/Anzeigefenster/Text:Text",
@@ -186,7 +201,7 @@ public static partial class SzeneMinimiert
             e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField:InputField",
             e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField/Placeholder:Text",
             e + "GruppeGravitation/GrEin:Toggle", e + "GruppeGravitation/GrAus:Toggle")
-            .transform.Find(e + "GruppeGravitation/GrEin").GetComponent<Toggle>().isOn = true; // gravity is on at the start
+            .transform.Find(e + "GruppeGravitation/GrAus").GetComponent<Toggle>().isOn = true; // gravity starts off
 
         Menue("MessageBoxUI", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScript>();
         Menue("MessageBoxUIScroll", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScriptScroll>();

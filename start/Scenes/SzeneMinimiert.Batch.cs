@@ -1,0 +1,119 @@
+// The batch, build camera, scenario and event part of the sandbox scene (issue 3): the scenario
+// picker and the scenarios under Szenarios.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class SzeneMinimiert
+{
+    static partial void BatchUndKamera()
+    {
+        // The scenario picker (Szenarios.MenueEinhaengen): category and name dropdowns, description, load.
+        string v = "VerschiebbarerBereich/", c = v + "GruppeAuswahl/Scroll View/Viewport/Content/";
+        Menue("MenueSzenario", v + "ButtonMenueSchliessen:Button", v + "ButtonLaden:Button",
+            c + "GruppeArt/DropdownArt:Dropdown+EventTrigger", c + "GruppeArt/DropdownArt/Label:Text",
+            c + "GruppeAuswahlName/DropdownName:Dropdown+EventTrigger", c + "GruppeAuswahlName/DropdownName/Label:Text",
+            v + "GruppeBeschreibung/InputField:InputField", v + "GruppeBeschreibung/InputField/Placeholder:Text");
+
+        // Inserting a saved design (LadenSpeichern): the placing menu, and in the ready-made menu's
+        // settlements overview a button per design (ObjektNachladen, as set in the inspector).
+        Slider drehen = Menue("MenueNachladen", v + "WertTyp:Text", v + "ButtonAllesLoeschen:Button", v + "ButtonFertig:Button", v + "ButtonMehr:Button",
+            v + "GruppeHoch/ButtonHochVerschieben:Button", v + "GruppeHoch/ButtonHochKameraDrehen:Button",
+            v + "GruppeRunter/ButtonRunterVerschieben:Button", v + "GruppeRunter/ButtonRunterKameraDrehen:Button",
+            v + "GruppeLinks/ButtonLinksVerschieben:Button", v + "GruppeLinks/ButtonLinksKameraDrehen:Button",
+            v + "GruppeRechts/ButtonRechtsVerschieben:Button", v + "GruppeRechts/ButtonRechtsKameraDrehen:Button",
+            v + "GruppeVorne/ButtonVorneVerschieben:Button", v + "GruppeVorne/ButtonVorneKameraDrehen:Button",
+            v + "GruppeHinten/ButtonHintenVerschieben:Button", v + "GruppeHinten/ButtonHintenKameraDrehen:Button",
+            v + "GruppeDrehen/SliderRotate:Slider", v + "GruppeDrehen/SliderRotate/InputField:InputField",
+            v + "UntermenueRaster/VBUntermenueRaster/ButtonRaster+:Button", v + "UntermenueRaster/VBUntermenueRaster/ButtonRaster-:Button",
+            v + "UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:Text").transform.Find(v + "GruppeDrehen/SliderRotate").GetComponent<Slider>();
+        drehen.minValue = -180f; // the turn in degrees
+        drehen.maxValue = 180f;
+        Transform fb = inaktiv.transform.Find("UntermenueFertigbau");
+        GameObject fertigbau = fb != null ? fb.gameObject : Menue("UntermenueFertigbau");
+        Ui(fertigbau, v + "ButtonSiedlungen/SiedlungenUebersicht:off");
+        ObjektNachladen platte = Ui(fertigbau, v + "ButtonSiedlungen/SiedlungenUebersicht/ButtonPlatte:Button").AddComponent<ObjektNachladen>();
+        platte.myPfadNachladen = "Nachladen/Siedlungen/Platte.xml"; // a plate, recorded with the game
+        platte.myTyp = "Platte";
+        platte.myScale = new Vector3(20f, 10f, 20f);
+        platte.myPosOri = new Vector3(40f, 245f, 1420f);
+
+        // The debug menu (Fehler, opened by the build menu's test button) and the bug report form
+        // (Fehlermeldung; the registered menu is the template the debug menu copies).
+        string t = v + "GruppeTest/", i = v + "GruppeInfo/VerschiebbarerBereich/";
+        Menue("MenueFehler", v + "ButtonAllesLoeschen:Button", v + "ButtonFehlermeldung:Button", v + "ButtonInfo:Button",
+            t + "ButtonPrefabs:Button", t + "ButtonLOD0sperren:Button", t + "ButtonLOD0sperren/Text:Text", t + "ButtonTest:Button",
+            t + "ButtonInkr:Button", t + "ButtonTestfunktionenEinAus:Button", t + "ButtonTestfunktionenEinAus/Text:Text",
+            t + "ToggleFrameSuperv:Toggle", t + "InputFieldCounterMax:InputField", t + "InputFieldCounterMax/Placeholder:Text",
+            v + "GruppeInfo:ScrollRect+off", i + "WertVersionSzene:Text", i + "WertPlattform:Text", i + "WertDatumBereitstellung:Text",
+            i + "WertVersionUnity:Text", i + "WertVersionBatchdatei:Text", i + "Rahmen").AddComponent<Fehler>();
+        GameObject meldung = Menue("MenueFehlermeldung", v + "Scroll View/Viewport/InputField:InputField", v + "Scroll View/Viewport/InputField/Text:Text",
+            v + "Scroll View/Scrollbar Vertical:Scrollbar", v + "GruppeFehlerklasse/Dropdown:Dropdown", v + "GruppeFehlerklasse/Dropdown/Label:Text",
+            v + "GruppeFehlernummer/TextFehlernummerAusgabe:Text", v + "ButtonAllesLoeschen:Button", v + "ButtonFertig:Button");
+        meldung.transform.Find(v + "Scroll View/Viewport/InputField").GetComponent<InputField>().textComponent =
+            meldung.transform.Find(v + "Scroll View/Viewport/InputField/Text").GetComponent<Text>();
+        meldung.AddComponent<Fehlermeldung>();
+
+        // The follow camera: registered by Inaktiv with the other cameras (child 0 is its spot light),
+        // and its menu.
+        GameObject haft = Child(oberflieger, "Haftkamera");
+        haft.AddComponent<Camera>();
+        Child(haft, "Spot").AddComponent<Light>().type = LightType.Spot;
+        haft.AddComponent<Haftkamera>();
+        string k = v + "GruppeKamerasteuerung/";
+        Menue("MenueHaftkamera", v + "ButtonMenueSchliessen:Button", v + "ButtonFertig:Button", v + "Rahmen:Image",
+            v + "GruppePosition/ButtonVor:Button", v + "GruppePosition/ButtonZurueck:Button", v + "GruppePosition/ButtonRechts:Button",
+            v + "GruppePosition/ButtonLinks:Button", v + "GruppeDrehen/ButtonRechts:Button", v + "GruppeDrehen/ButtonLinks:Button",
+            k + "SliderHorizontal:Slider", k + "SliderVertikal:Slider", k + "ButtonZielFixieren:Button", v + "GruppeGroesse/SliderGroesse:Slider");
+        // the object menu's camera toggle is on: the fixed camera
+        inaktiv.transform.Find("ObjektMenue/VerschiebbarerBereich/ToggleKamera").GetComponent<Toggle>().isOn = true;
+
+        // The scenarios: Szenarios/<category>/<name> with EmptySzenario and its description; child 0
+        // is the scenario's menu (the parts EmptySzenario.MenueSzenarioEinhaengen wires).
+        // Beleuchtung/Nacht replays Szenariodateien/Beleuchtung/Nacht.xml (the light set to night).
+        Szenario("Beleuchtung", "Nacht", "Die Welt bei Nacht: das Licht ist auf 0.1 gedimmt.");
+    }
+
+    // The early prototype's cameras (switched on after InaktivierbareObjekte, so Inaktiv leaves them
+    // alone): the main camera with MivevoErstesScript, read by the light (HelligkeitsScript) and the
+    // spot (SpotScript), and the lamp camera with MivevoLampenKamera.
+    static GameObject Prototyp()
+    {
+        GameObject prototyp = Root("Prototyp");
+        prototyp.transform.position = new Vector3(500f, 20f, 500f);
+        GameObject kamera = Child(prototyp, "Main Camera");
+        kamera.tag = "MainCamera";
+        kamera.AddComponent<Camera>();
+        kamera.AddComponent<MouseLook>();
+        kamera.AddComponent<MivevoErstesScript>();
+        Child(prototyp, "Licht").AddComponent<Light>().gameObject.AddComponent<HelligkeitsScript>();
+        GameObject spot = Child(prototyp, "Spot");
+        spot.AddComponent<Light>().type = LightType.Spot;
+        spot.AddComponent<SpotScript>();
+        GameObject lampenkamera = Child(prototyp, "Lampenkamera");
+        lampenkamera.AddComponent<Camera>();
+        lampenkamera.AddComponent<MouseLook>();
+        lampenkamera.AddComponent<MivevoLampenKamera>();
+        return prototyp;
+    }
+
+    static GameObject Szenario(string kategorie, string name, string beschreibung)
+    {
+        Transform k = szenarios.transform.Find(kategorie);
+        GameObject art = k != null ? k.gameObject : Child(szenarios, kategorie);
+        GameObject szenario = Child(art, name);
+        szenario.AddComponent<Text>().text = beschreibung;
+        EmptySzenario leer = szenario.AddComponent<EmptySzenario>();
+        leer.Pfadname = kategorie + "/" + name;
+        string g = "VerschiebbarerBereich/MenueGross/";
+        GameObject menue = Child(szenario, "Menue" + name);
+        menue.AddComponent<RectTransform>();
+        menue.AddComponent<Canvas>();
+        foreach (string teil in new[] { g + "ToggleBedienung:Toggle", g + "ButtonMenueKlein:Button", g + "ButtonBeleuchtungAuswaehlen:Button",
+            g + "GruppeBeleuchtung/ButtonTag:Button", g + "GruppeBeleuchtung/ButtonNacht:Button", "VerschiebbarerBereich/MenueKlein:off",
+            "VerschiebbarerBereich/MenueKlein/ButtonMenueGross:Button" })
+            Ui(menue, teil);
+        menue.SetActive(false);
+        leer.MenueSzenario = menue;
+        return szenario;
+    }
+}
