@@ -1,0 +1,58 @@
+// The sandbox scene, issue 6 (second half): plants, bombs with their explosion, the wall's level of
+// detail near the camera, the scenarios Beleuchtung1 and Tuerme1 and the light, sky and speed
+// instruments. What another part already built is only added where it is missing.
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandardAssets.Effects;
+using RasterObjekte;
+
+public static partial class SzeneMinimiert
+{
+    static partial void BombenUndPflanzen()
+    {
+        DalvoZo dalvo = stillstand.GetComponent<DalvoZo>();
+
+        // Plants: the ready-made menu's plant overview (inspector listeners) and one template each.
+        GameObject uebersicht = Pfad(Menue("UntermenueFertigbau"), "VerschiebbarerBereich/ButtonPflanzen/PflanzenUebersicht");
+        Ctl<Button>(uebersicht, "VerschiebbarerBereichPflanzen/ButtonBaum1").onClick.AddListener(dalvo.OnButtonBaum1Pressed);
+        Ctl<Button>(uebersicht, "VerschiebbarerBereichPflanzen/ButtonBusch1").onClick.AddListener(dalvo.OnButtonBusch1Pressed);
+        Ctl<Button>(uebersicht, "VerschiebbarerBereichPflanzen/ButtonBlume1").onClick.AddListener(dalvo.OnButtonBlume1Pressed);
+        uebersicht.SetActive(false);
+        foreach (string pflanze in new[] { "Baeume/Baum1:8", "Straeucher/Busch1:3", "Blumen/Blume1:1" })
+        {
+            string[] pt = pflanze.Split(':');
+            GameObject g = Vorlage("Pflanzen/" + pt[0], typeof(Pflanze), typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer));
+            g.tag = "Pflanze";
+            Pflanze p = g.GetComponent<Pflanze>();
+            p.sBaumStrauch = pt[0].Split('/')[0];
+            p.typ = pt[0].Split('/')[1];
+            p.hoehe = float.Parse(pt[1]);
+            p.yKorr = p.hoehe / 2f; // the pivot is the plant's middle
+            g.transform.localScale = new Vector3(p.hoehe / 2f, p.hoehe, p.hoehe / 2f);
+        }
+
+        // Bombs: the actors' menu (build menu "Aktoren"), the bomb's menu, the placed bomb's
+        // template, the counting bomb (its first child shows the count) and the explosion effect
+        // (its first child pushes bodies away).
+        string v = "VerschiebbarerBereich/";
+        GameObject aktoren = Menue("UntermenueAktoren");
+        Teile(aktoren, v, "ButtonBombe:B", "ButtonKugelgenerator:B", "ButtonSelect:B");
+        GameObject bombe = Menue("MenueBombe");
+        Teile(bombe, v, "ButtonBombeEvent:B", "ButtonBombeVerzoegert:B", "ButtonFertig:B", "ButtonZuenden:B", "ButtonAllesLoeschen:B",
+            "ButtonMenueSchliessen:B", "GruppeSprengkraft/SliderSprengkraft:S", "TextEventbearbeitungLaeuft:-", "Rahmen:-",
+            "GruppeRaster/ButtonRaster+:B", "GruppeRaster/ButtonRaster-:B", "GruppeRaster/RasterPanel/Wert:T");
+        foreach (string r in new[] { "Ost", "West", "Nord", "Sued", "Hoch", "Runter" })
+            Teile(bombe, v + "GruppeVerschieben/", "Button" + r + ":B");
+        Ctl<Image>(bombe, v + "Rahmen").material = Stoff("Rahmen");
+        Slider kraft = Ctl<Slider>(bombe, v + "GruppeSprengkraft/SliderSprengkraft");
+        kraft.minValue = 1f;
+        kraft.maxValue = 10f;
+        Pfad(bombe, v + "TextEventbearbeitungLaeuft").SetActive(false);
+        Vorlage("TemplateBombe", typeof(Bombe), typeof(SphereCollider), typeof(MeshFilter), typeof(MeshRenderer));
+        GameObject verzoegert = Vorlage("BombeVerzoegert", typeof(BombenscriptVerzoegert));
+        Ctl<TextMesh>(verzoegert, "Zaehler").gameObject.AddComponent<BombCounter>();
+        GameObject effekt = Vorlage("Bombe", typeof(Bombenscript), typeof(MeshFilter), typeof(MeshRenderer));
+        Ctl<ExplosionPhysicsForce>(effekt, "Explosion").gameObject.AddComponent<ParticleSystemMultiplier>();
+        Ctl<AudioSource>(effekt, "Explosion");
+    }
+}
