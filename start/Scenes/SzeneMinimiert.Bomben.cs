@@ -54,5 +54,34 @@ public static partial class SzeneMinimiert
         GameObject effekt = Vorlage("Bombe", typeof(Bombenscript), typeof(MeshFilter), typeof(MeshRenderer));
         Ctl<ExplosionPhysicsForce>(effekt, "Explosion").gameObject.AddComponent<ParticleSystemMultiplier>();
         Ctl<AudioSource>(effekt, "Explosion");
+
+        // The scenarios: Beleuchtung/Beleuchtung1 (two lamps on a plate, recorded with the game)
+        // and KreativesChaos/Tuerme1 (three towers, each with a bomb on an event); their scripts
+        // sit on the scenario's menu, which Szenarios switches on once the file is replayed.
+        string gross = "VerschiebbarerBereich/MenueGross/";
+        GameObject beleuchtung = Szenario("Beleuchtung", "Beleuchtung1",
+            "Zwei Lampen auf einer Platte: ein- und ausschalten und verschieben.").transform.GetChild(0).gameObject;
+        Teile(beleuchtung, gross, "ButtonNaechstesSzenario:B", "ButtonNachladen:B", "ButtonSichtPlus:B");
+        SzenarioZeit(beleuchtung);
+        foreach (string lampe in new[] { "GruppeLampe1/", "GruppeLampe2/" })
+        {
+            Teile(beleuchtung, gross + lampe, "ButtonLampe:B", "ButtonLampe/Text:T", "Slider:S");
+            Ctl<Slider>(beleuchtung, gross + lampe + "Slider").minValue = -1f; // the lamp's shift from the plate's middle, in half widths
+        }
+        beleuchtung.AddComponent<Beleuchtung1>();
+        GameObject tuerme = Szenario("KreativesChaos", "Tuerme1",
+            "Drei Türme, vor jedem eine Bombe: zum Turm fahren und zünden.").transform.GetChild(0).gameObject;
+        Teile(tuerme, gross, "ButtonSzenarioNeuLaden:B", "ButtonHilfe:B", "ButtonFallen:B");
+        SzenarioZeit(tuerme);
+        foreach (string turm in new[] { "GruppeTurm1/", "GruppeTurm2/", "GruppeTurm3/" })
+            Teile(tuerme, gross + turm, "ButtonTurm:B", "ButtonTurm/Text:T", "Slider:S");
+        tuerme.AddComponent<Tuerme1>();
+    }
+
+    // The speed part of a scenario menu: the toggle that shows it, plus and minus and the factor.
+    static void SzenarioZeit(GameObject menue)
+    {
+        Teile(menue, "VerschiebbarerBereich/MenueGross/", "ToggleTime:G", "GruppeZeit/ButtonPlus:B", "GruppeZeit/ButtonMinus:B",
+            "GruppeZeit/InputField:I", "GruppeZeit/InputField/Placeholder:T");
     }
 }
