@@ -1,6 +1,7 @@
 // The sandbox's building part, second half (issue 6): plants, bombs and their explosion, the wall's
 // level of detail, the scenarios Beleuchtung1 and Tuerme1 and the instruments, through the build
 // camera's menus as a user works them.
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -52,5 +53,89 @@ public class SandboxBombenTests
         output = host.Run("frames 1500");
         Assert.DoesNotContain("exception:", output);
         Assert.Empty(rohbau.GetComponentsInChildren<Rigidbody>());
+    }
+
+    // Job 7, the wall's level of detail: a narrow wall, moved 120 north out of every other camera's
+    // sight; looked away from it is one joined box, looked at again (near) its stones.
+    [Fact]
+    public void WallShowsItsStonesNearTheCameraAndOneBoxWhenOutOfSight()
+    {
+        Host host = SandboxBauTests.Bauen();
+        string wand = Menues + "MenueWand/VerschiebbarerBereichWand/";
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonMauerBauen", "frames 2",
+            "click " + Menues + "UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 5", "set " + wand + "GruppeBreite/InputField 4",
+            string.Join("\n", System.Linq.Enumerable.Repeat("click " + wand + "GruppeHinten/ButtonHintenVerschieben", 12)),
+            "click " + wand + "ButtonFertig", "frames 120");
+        Transform rohbau = host.Find("InstObjekte/Wand2/WandRohbau2").transform;
+        GameObject stein = rohbau.Find("Wuerfel_1").gameObject;
+        MeshRenderer box = rohbau.Find("LOD1Wand").GetComponent<MeshRenderer>();
+        Assert.True(stein.activeSelf);
+        Assert.Equal("durchsichtig", box.sharedMaterial.name);
+
+        output += host.Run("axis Mouse X 36", "frames 1", "axis Mouse X 0", "frames 2"); // turned round
+        Assert.False(stein.activeSelf);
+        Assert.Equal("weiss", box.sharedMaterial.name);
+        output += host.Run("axis Mouse X 36", "frames 1", "axis Mouse X 0", "frames 3"); // and back
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(stein.activeSelf);
+    }
+
+    const string Auswahl = "InaktivierbareObjekte/MenueSzenario/VerschiebbarerBereich/GruppeAuswahl/Scroll View/Viewport/Content/";
+
+    [Fact]
+    public void Beleuchtung1MovesALampSwitchesTheOtherOffAndSpeedsUp()
+    {
+        Host h = new Host("SzeneMinimiert");
+        string gross = "Szenarios/Beleuchtung/Beleuchtung1/MenueBeleuchtung1/VerschiebbarerBereich/MenueGross/";
+        string output = h.Run("mouse 100 100", "frames 3000", "click InaktivierbareObjekte/MenueHauptmenue/ButtonSzenario",
+            "set \"" + Auswahl + "GruppeArt/DropdownArt\" 1", "set \"" + Auswahl + "GruppeAuswahlName/DropdownName\" 2",
+            "click InaktivierbareObjekte/MenueSzenario/VerschiebbarerBereich/ButtonLaden", "frames 20",
+            "set " + gross + "GruppeLampe1/Slider -1", "click " + gross + "GruppeLampe2/ButtonLampe",
+            "set " + gross + "ToggleTime true", "click " + gross + "GruppeZeit/ButtonPlus", "frames 2");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal(30f, h.Find("InstObjekte/Bauplatte2/Lampe1").transform.position.x, 2); // half the plate's width to the west
+        Assert.False(h.Find("InstObjekte/Bauplatte2/Lampe2").GetComponentInChildren<Light>().enabled);
+        Assert.Equal("ein", Sandbox.Text(h, gross + "GruppeLampe2/ButtonLampe/Text"));
+        Assert.Equal(1.5f, Time.timeScale);
+    }
+
+    [Fact]
+    public void Tuerme1FiresTheBombOfATowerOnItsEventAndDropsThePlate()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N").Substring(0, 12));
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "Szenario.txt"), "KreativesChaos/Tuerme1");
+        Host h = new Host("SzeneMinimiert", dir);
+        string gross = "Szenarios/KreativesChaos/Tuerme1/MenueTuerme1/VerschiebbarerBereich/MenueGross/";
+        string output = h.Run("frames 20", "click " + gross + "GruppeTurm1/ButtonTurm", "frames 2");
+        Assert.InRange(Vector3.Distance(new Vector3(-1230, 240, 117), h.Find("Stillstandskamera").transform.position), 0f, 40f);
+        Assert.Equal("Bombe zünden", Sandbox.Text(h, gross + "GruppeTurm1/ButtonTurm/Text"));
+
+        output += h.Run("click " + gross + "GruppeTurm1/ButtonTurm", "frames 400", "click " + gross + "ButtonFallen", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal("gezündet", Sandbox.Text(h, gross + "GruppeTurm1/ButtonTurm/Text"));
+        Assert.Null(h.Find("InstObjekte/ObjekteEventsteuerung/Bomben/Bombe1"));
+        Assert.NotNull(h.Find("InstObjekte/ObjekteEventsteuerung/Bomben/Bombe2"));
+        Assert.NotEmpty(h.Find("InstObjekte/Wand2").GetComponentsInChildren<Rigidbody>());
+        Assert.Empty(h.Find("InstObjekte/Wand4").GetComponentsInChildren<Rigidbody>());
+        Assert.True(h.Find("InstObjekte/Bauplatte2").GetComponent<Rigidbody>().useGravity);
+    }
+
+    [Fact]
+    public void LightSettingDimsTheSunAndPicksTheNightSkyAndTheSpeedBarsMove()
+    {
+        Host host = new Host("SzeneMinimiert");
+        host.Run("frames 300"); // taking off
+        Assert.NotEqual(0f, host.Find("Oberflieger/Instrument/Cylinderz").transform.localScale.y);
+
+        string einst = Menues + "MenueEinstellungen/VerschiebbarerBereich/";
+        string output = host.Run("frames 2700", "click " + Menues + "MenueHauptmenue/ButtonBauen", "frames 5",
+            "click " + Menues + "MenueBauen/Verschiebebereich/ButtonEinstellungen", "click " + einst + "ButtonLicht",
+            "set " + einst + "ButtonLicht/SliderLight 0.02", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal(0.06f, host.Find("Stillstandskamera/Directional Light").GetComponent<Light>().intensity, 3);
+        Assert.Equal("SkyNightStarry", RenderSettings.skybox.name);
+        Assert.Equal(0.002f, host.Find("Area Light").GetComponent<Light>().intensity, 4);
     }
 }

@@ -55,6 +55,30 @@ public static partial class SzeneMinimiert
         Ctl<ExplosionPhysicsForce>(effekt, "Explosion").gameObject.AddComponent<ParticleSystemMultiplier>();
         Ctl<AudioSource>(effekt, "Explosion");
 
+        // The light: the build camera's sun follows the light setting (HelligkeitsScript2) with the
+        // area light and the skyboxes it picks by name; the plane's speed bars (Zylinder x/y/z)
+        // beside the instrument's ball.
+        foreach (string himmel in new[] { "SkyNightStarry", "SkyMoonShine", "SkyDawn", "SkyOvercast01", "Sunny 01A" })
+            UnityStub.Engine.RegisterResource("Skyboxes/" + himmel, Stoff(himmel)); // project assets, found by name
+        GameObject sonne = Pfad(stillstand, "Directional Light");
+        Ctl<Light>(stillstand, "Directional Light").type = LightType.Directional;
+        sonne.transform.rotation = Quaternion.Euler(50f, -30f, 0f);
+        GameObject flaeche = Root("Area Light");
+        flaeche.AddComponent<Light>().type = LightType.Area;
+        flaeche.SetActive(true);
+        sonne.AddComponent<HelligkeitsScript2>();
+        GameObject instrument = oberflieger.transform.Find("Instrument").gameObject;
+        Pfad(instrument, "KugelInstrumentxyz");
+        Ctl<Zylinderx>(instrument, "Cylinderx");
+        Ctl<Zylindery>(instrument, "Cylindery");
+        Ctl<Zylinderz>(instrument, "Cylinderz");
+
+        // The joined wall (a wall's level of detail far away or out of sight) is a box scaled to the
+        // wall, as in the prefab.
+        Transform lod = vorlagen.transform.Find("EmptyWuerfel/LOD1Wand");
+        if (lod != null && lod.GetComponent<MeshFilter>().sharedMesh == null)
+            lod.GetComponent<MeshFilter>().sharedMesh = UnityStub.PrimitiveMeshes.Get("Cube");
+
         // The scenarios: Beleuchtung/Beleuchtung1 (two lamps on a plate, recorded with the game)
         // and KreativesChaos/Tuerme1 (three towers, each with a bomb on an event); their scripts
         // sit on the scenario's menu, which Szenarios switches on once the file is replayed.
