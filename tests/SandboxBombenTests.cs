@@ -55,6 +55,27 @@ public class SandboxBombenTests
         Assert.Empty(rohbau.GetComponentsInChildren<Rigidbody>());
     }
 
+    // Job 7, a bomb for later: bound to a new event, which keeps its place, force and type; the bomb
+    // waits (fired by the event, see Tuerme1).
+    [Fact]
+    public void BombBoundToAnEventWaitsAndTheEventKeepsItsData()
+    {
+        Host host = SandboxBauTests.Bauen();
+        string bombe = Menues + "MenueBombe/VerschiebbarerBereich/";
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonAktoren", "frames 2",
+            "click " + Menues + "UntermenueAktoren/VerschiebbarerBereich/ButtonBombe", "frames 3",
+            "set " + bombe + "GruppeSprengkraft/SliderSprengkraft 4", "click " + bombe + "GruppeVerschieben/ButtonNord",
+            "click " + bombe + "ButtonBombeEvent", "click " + bombe + "ButtonFertig", "frames 400");
+
+        Assert.DoesNotContain("exception:", output);
+        Transform b = host.Find("InstObjekte/ObjekteEventsteuerung/Bomben/Bombe1").transform; // still there after 6 s
+        DatensatzEventBombe daten = host.Get<Event>("InstObjekte/ObjekteEventsteuerung/Events/Event1").myDatensatz.myEventdatensatz.myBombendatensatz;
+        Assert.Equal(b.position, daten.pos);
+        Assert.Equal(4f, daten.fSprengkraft);
+        Assert.Equal(bombenTyp.ev, daten.myTyp);
+        Assert.False(host.Find(Menues + "MenueBombe").activeSelf);
+    }
+
     // Job 7, the wall's level of detail: a narrow wall, moved 120 north out of every other camera's
     // sight; looked away from it is one joined box, looked at again (near) its stones.
     [Fact]
