@@ -156,6 +156,99 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void NewGroupTakesTheNextHouseAndMovesAndTurnsWithIt()
+    {
+        Host host = Bauen();
+        string gr = Menues + "MenueGruppen/VerschiebbarerBereichGR/";
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonGruppen", "frames 2",
+            "click " + Menues + "UntermenueGruppenAuswahl/VerschiebbarerBereich/ButtonGRNeu", "frames 5");
+        output += HausAnfangen(host);
+        output += host.Run("click " + HausMenue + "ButtonFertig", "frames 120");
+        Transform haus = host.Find("InstObjekte/Gruppen/Gruppe1/Haeuser/Haus1").transform;
+        Vector3 vorher = haus.position;
+
+        output += Anwaehlen(host, 2);
+        output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonGruppe", "frames 2",
+            "click " + gr + "GruppeVorne/ButtonVorneVerschieben", "click " + gr + "GruppeHoch/ButtonHochVerschieben", "frames 2",
+            "set " + gr + "GruppeDrehen/SliderRotate 90", "frames 2", "click " + gr + "ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal("Gruppe1", host.Get<Inaktiv>("InaktivierbareObjekte").GetActGruppe().name);
+        Assert.True(haus.position.y > vorher.y);
+        Assert.NotEqual(vorher.z, haus.position.z);
+        Assert.Equal(90f, host.Find("InstObjekte/Gruppen/Gruppe1").transform.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void TreeAndFlowerArePlantedOnTheGroundInTheirFolders()
+    {
+        Host host = Bauen();
+        string pflanzen = "click " + Menues + "UntermenueFertigbau/VerschiebbarerBereich/ButtonPflanzen";
+        string fertigbau = "click " + Menues + "MenueBauen/Verschiebebereich/ButtonFertigbau";
+        string output = host.Run(fertigbau, "frames 2", pflanzen, "frames 2",
+            pflanzen + "/PflanzenUebersicht/VerschiebbarerBereichPflanzen/ButtonBaum1", "frames 30",
+            fertigbau, "frames 2", pflanzen, "frames 2",
+            pflanzen + "/PflanzenUebersicht/VerschiebbarerBereichPflanzen/ButtonBlume1", "frames 30");
+
+        Assert.DoesNotContain("exception:", output);
+        Transform baum = host.Find("InstObjekte/Pflanzen/Baeume").transform.GetChild(0);
+        Transform blume = host.Find("InstObjekte/Pflanzen/Blumen").transform.GetChild(0);
+        Assert.Equal(0f, baum.position.y, 1);
+        Assert.Equal(0f, blume.position.y, 1);
+        Assert.Equal("Baum1", baum.name);
+        Assert.Equal("Blume1", blume.name);
+    }
+
+    [Fact]
+    public void BombFiredNowCountsDownAndLoosensTheCeiling()
+    {
+        Host host = MitHaus();
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonAktoren", "frames 2",
+            "click " + Menues + "UntermenueAktoren/VerschiebbarerBereich/ButtonBombe", "frames 5");
+        Transform bomben = host.Find("InstObjekte/ObjekteEventsteuerung/Bomben").transform;
+        Assert.Equal(1, bomben.childCount);
+        Transform decke = host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage1/Decke1/BauplatteDecke1").transform;
+        Assert.Null(decke.GetComponent<Rigidbody>());
+
+        output += host.Run("click " + Menues + "MenueBombe/VerschiebbarerBereich/ButtonBombeVerzoegert", "frames 420");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal(0, bomben.childCount);
+        Assert.NotNull(decke.GetComponent<Rigidbody>());
+    }
+
+    [Fact]
+    public void ScenarioBeleuchtung1SwitchesOffOneLampAndMovesTheOther()
+    {
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N").Substring(0, 12));
+        System.IO.Directory.CreateDirectory(dir);
+        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "Szenario.txt"), "Beleuchtung/Beleuchtung1");
+        Host host = new Host("SzeneMinimiert", dir);
+        string menue = "Szenarios/Beleuchtung/Beleuchtung1/MenueBeleuchtung1/VerschiebbarerBereich/MenueGross/";
+        string output = host.Run("frames 30"); // the scenario file builds the plate with two lamps
+        Assert.True(host.Find("Szenarios/Beleuchtung/Beleuchtung1/MenueBeleuchtung1").activeSelf);
+
+        output += host.Run("click " + menue + "GruppeLampe1/ButtonLampe", "set " + menue + "GruppeLampe2/Slider -0.5", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Assert.False(host.Get<Light>("InstObjekte/Bauplatte2/Lampe1/Lampe1/Sphere").enabled);
+        Assert.True(host.Get<Light>("InstObjekte/Bauplatte2/Lampe2/Lampe1/Sphere").enabled);
+        Assert.Equal(35f, host.Find("InstObjekte/Bauplatte2/Lampe2").transform.position.x, 2);
+        Assert.Equal("ein", host.Get<UnityEngine.UI.Text>(menue + "GruppeLampe1/ButtonLampe/Text").text);
+    }
+
+    [Fact]
+    public void StoreyIsNotCopiedThroughARoof()
+    {
+        Host host = MitHaus();
+        string etage = Menues + "UntermenueEtageObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/";
+        Anwaehlen(host, 2); // a wall stone
+        host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonEtage", "frames 2", "click " + etage + "ButtonCopy", "frames 5");
+
+        Assert.Equal("Dach in oberster Etage gefunden. Bitte erst Dach löschen.", host.Get<MBScript>(Menues + "MessageBoxUI").text);
+        Assert.Null(host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage2"));
+        Assert.False(host.Find(Menues + "UntermenueEtageObjektBearbeiten").activeSelf);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

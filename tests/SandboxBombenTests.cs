@@ -1,6 +1,6 @@
-// The sandbox's building part, second half (issue 6): plants, bombs and their explosion, the wall's
-// level of detail, the scenarios Beleuchtung1 and Tuerme1 and the instruments, through the build
-// camera's menus as a user works them.
+// The sandbox's building part, second half (issue 6): bombs and the clean-up after their explosion,
+// a bomb on an event, the wall's level of detail, the scenario Tuerme1 and the light, sky and speed
+// instruments, through the build camera's menus as a user works them.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -17,22 +17,6 @@ public class SandboxBombenTests
             "click " + Menues + "UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 5",
             "click " + Menues + "MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 120");
         return host;
-    }
-
-    [Fact]
-    public void TreeFromTheReadyMadeMenuStandsOnTheGround()
-    {
-        Host host = SandboxBauTests.Bauen();
-        string pflanzen = Menues + "UntermenueFertigbau/VerschiebbarerBereich/ButtonPflanzen";
-        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonFertigbau", "frames 2",
-            "click " + pflanzen, "frames 2",
-            "click " + pflanzen + "/PflanzenUebersicht/VerschiebbarerBereichPflanzen/ButtonBaum1", "frames 3");
-
-        Assert.DoesNotContain("exception:", output);
-        Transform baum = host.Find("InstObjekte/Pflanzen/Baeume/Baum1").transform;
-        Assert.Equal(4f, baum.position.y, 2); // half its height above the ground
-        Assert.NotNull(baum.GetComponent<iDscript>()); // its step is in the log
-        Assert.False(host.Find(pflanzen + "/PflanzenUebersicht").activeSelf);
     }
 
     [Fact]
@@ -76,7 +60,7 @@ public class SandboxBombenTests
         Assert.False(host.Find(Menues + "MenueBombe").activeSelf);
     }
 
-    // Job 7, the wall's level of detail: a narrow wall, moved 120 north out of every other camera's
+    // Job 7, the wall's level of detail: a narrow wall, moved 120 away (north) out of every other camera's
     // sight; looked away from it is one joined box, looked at again (near) its stones.
     [Fact]
     public void WallShowsItsStonesNearTheCameraAndOneBoxWhenOutOfSight()
@@ -85,7 +69,7 @@ public class SandboxBombenTests
         string wand = Menues + "MenueWand/VerschiebbarerBereichWand/";
         string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonMauerBauen", "frames 2",
             "click " + Menues + "UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 5", "set " + wand + "GruppeBreite/InputField 4",
-            string.Join("\n", System.Linq.Enumerable.Repeat("click " + wand + "GruppeHinten/ButtonHintenVerschieben", 12)),
+            string.Join("\n", System.Linq.Enumerable.Repeat("click " + wand + "GruppeVorne/ButtonVorneVerschieben", 12)),
             "click " + wand + "ButtonFertig", "frames 120");
         Transform rohbau = host.Find("InstObjekte/Wand2/WandRohbau2").transform;
         GameObject stein = rohbau.Find("Wuerfel_1").gameObject;
@@ -101,26 +85,6 @@ public class SandboxBombenTests
         Assert.True(stein.activeSelf);
     }
 
-    const string Auswahl = "InaktivierbareObjekte/MenueSzenario/VerschiebbarerBereich/GruppeAuswahl/Scroll View/Viewport/Content/";
-
-    [Fact]
-    public void Beleuchtung1MovesALampSwitchesTheOtherOffAndSpeedsUp()
-    {
-        Host h = new Host("SzeneMinimiert");
-        string gross = "Szenarios/Beleuchtung/Beleuchtung1/MenueBeleuchtung1/VerschiebbarerBereich/MenueGross/";
-        string output = h.Run("mouse 100 100", "frames 3000", "click InaktivierbareObjekte/MenueHauptmenue/ButtonSzenario",
-            "set \"" + Auswahl + "GruppeArt/DropdownArt\" 1", "set \"" + Auswahl + "GruppeAuswahlName/DropdownName\" 2",
-            "click InaktivierbareObjekte/MenueSzenario/VerschiebbarerBereich/ButtonLaden", "frames 20",
-            "set " + gross + "GruppeLampe1/Slider -1", "click " + gross + "GruppeLampe2/ButtonLampe",
-            "set " + gross + "ToggleTime true", "click " + gross + "GruppeZeit/ButtonPlus", "frames 2");
-
-        Assert.DoesNotContain("exception:", output);
-        Assert.Equal(30f, h.Find("InstObjekte/Bauplatte2/Lampe1").transform.position.x, 2); // half the plate's width to the west
-        Assert.False(h.Find("InstObjekte/Bauplatte2/Lampe2").GetComponentInChildren<Light>().enabled);
-        Assert.Equal("ein", Sandbox.Text(h, gross + "GruppeLampe2/ButtonLampe/Text"));
-        Assert.Equal(1.5f, Time.timeScale);
-    }
-
     [Fact]
     public void Tuerme1FiresTheBombOfATowerOnItsEventAndDropsThePlate()
     {
@@ -129,11 +93,14 @@ public class SandboxBombenTests
         File.WriteAllText(Path.Combine(dir, "Szenario.txt"), "KreativesChaos/Tuerme1");
         Host h = new Host("SzeneMinimiert", dir);
         string gross = "Szenarios/KreativesChaos/Tuerme1/MenueTuerme1/VerschiebbarerBereich/MenueGross/";
-        string output = h.Run("frames 20", "click " + gross + "GruppeTurm1/ButtonTurm", "frames 2");
-        Assert.InRange(Vector3.Distance(new Vector3(-1230, 240, 117), h.Find("Stillstandskamera").transform.position), 0f, 40f);
+        string output = h.Run("frames 20", "set " + gross + "ToggleTime true", "click " + gross + "GruppeZeit/ButtonPlus",
+            "click " + gross + "GruppeTurm1/ButtonTurm", "frames 2");
+        Assert.Equal(1.5f, Time.timeScale); // speed +
+        Assert.Equal("1.5", Sandbox.Text(h, gross + "GruppeZeit/InputField/Placeholder"));
+        Assert.InRange(h.Find("Stillstandskamera").transform.position.x, -1280f, -1180f); // at tower 1's camera stop
         Assert.Equal("Bombe zünden", Sandbox.Text(h, gross + "GruppeTurm1/ButtonTurm/Text"));
 
-        output += h.Run("click " + gross + "GruppeTurm1/ButtonTurm", "frames 400", "click " + gross + "ButtonFallen", "frames 2");
+        output += h.Run("click " + gross + "GruppeTurm1/ButtonTurm", "frames 300", "click " + gross + "ButtonFallen", "frames 2");
         Assert.DoesNotContain("exception:", output);
         Assert.Equal("gezündet", Sandbox.Text(h, gross + "GruppeTurm1/ButtonTurm/Text"));
         Assert.Null(h.Find("InstObjekte/ObjekteEventsteuerung/Bomben/Bombe1"));

@@ -17,6 +17,9 @@ public static partial class SzeneMinimiert
         MenueHausBearbeiten();
         MenuesWand();
         MenuesAuswahl(dalvo);
+        MenuesGruppen();
+        MenuesBombe();
+        SzenarioBeleuchtung1();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
 
         // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
@@ -93,6 +96,17 @@ public static partial class SzeneMinimiert
         Ctl<Button>(haeuser, "VerschiebbarerBereichHaeuser/ButtonHaus1").onClick.AddListener(dalvo.OnButtonHaus1Pressed);
         Ctl<Button>(haeuser, "VerschiebbarerBereichHaeuser/ButtonHausRumpf").onClick.AddListener(dalvo.OnButtonHausRumpfPressed);
         haeuser.SetActive(false);
+        GameObject pflanzen = Pfad(fertigbau, "VerschiebbarerBereich/ButtonPflanzen/PflanzenUebersicht");
+        Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBaum1").onClick.AddListener(dalvo.OnButtonBaum1Pressed);
+        Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBusch1").onClick.AddListener(dalvo.OnButtonBusch1Pressed);
+        Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBlume1").onClick.AddListener(dalvo.OnButtonBlume1Pressed);
+        pflanzen.SetActive(false);
+
+        // The scene's first plate, which a copy's batch lowers with the terrain (issue 4 owns plates;
+        // only its name is needed here when it is missing).
+        bool bauplatte1 = false;
+        foreach (GameObject g in UnityStub.Engine.LiveGameObjects()) if (g.name == "Bauplatte1") bauplatte1 = true;
+        if (!bauplatte1) Child(instObjekte, "Bauplatte1").tag = "Bauplatte";
 
         // Folders of placed building parts.
         Ctl<LLink>(instObjekte, "Haeuser");
@@ -113,6 +127,27 @@ public static partial class SzeneMinimiert
             if (lod.GetComponent(t) == null) lod.AddComponent(t);
         Farbe(lod);
         Vorlage("WandSchablone", typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody));
+        // A group: its own folders for what is built while it is the active group.
+        GameObject gruppe = Vorlage("EmptyGruppe", typeof(Gruppen), typeof(LLink));
+        Teile(gruppe, "", "Haeuser:L", "Pflanzen/Baeume:-", "Pflanzen/Straeucher:-", "Pflanzen/Blumen:-", "Hausteile/Waende:L", "Hausteile/Daecher:L");
+        // Plants: a trunk or stem with a collider, under their kind's folder.
+        foreach (string[] p in new[] { new[] { "Baeume", "Baum1" }, new[] { "Straeucher", "Busch1" }, new[] { "Blumen", "Blume1" } })
+        {
+            Pfad(vorlagen, "Pflanzen/" + p[0]);
+            GameObject pflanze = Vorlage("Pflanzen/" + p[0] + "/" + p[1], typeof(Pflanze), typeof(CapsuleCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript));
+            pflanze.tag = "Pflanze";
+            pflanze.GetComponent<Pflanze>().sBaumStrauch = p[0];
+        }
+        // Bombs: the placed bomb, the counting one that fires, and the blast (its first child carries
+        // the standard-assets explosion force).
+        Vorlage("TemplateBombe", typeof(Bombe), typeof(SphereCollider), typeof(MeshFilter), typeof(MeshRenderer));
+        GameObject zaehler = Vorlage("BombeVerzoegert", typeof(BombenscriptVerzoegert));
+        GameObject zahl = Pfad(zaehler, "Zaehler");
+        if (zahl.GetComponent<TextMesh>() == null) { zahl.AddComponent<TextMesh>(); zahl.AddComponent<BombCounter>(); }
+        GameObject knall = Vorlage("Bombe", typeof(Bombenscript), typeof(MeshRenderer));
+        GameObject wirkung = Pfad(knall, "Explosion");
+        foreach (System.Type t in new[] { typeof(UnityStandardAssets.Effects.ExplosionPhysicsForce), typeof(UnityStandardAssets.Effects.ParticleSystemMultiplier), typeof(AudioSource) })
+            if (wirkung.GetComponent(t) == null) wirkung.AddComponent(t);
         Pfad(vorlagen, "Haeuser");
         Vorlage("Haeuser/Haus1", typeof(Haus1), typeof(MeshGenerieren));
         GameObject haus = Vorlage("Haeuser/HausEmpty", typeof(Haus), typeof(LLink));
@@ -163,9 +198,11 @@ public static partial class SzeneMinimiert
 
     static Material Stoff(string name) { return new Material(Shader.Find("Standard")) { name = name }; }
 
-    // A renderer of a template gets a material, as in the editor.
+    // A renderer of a template gets a material, and its mesh filter a cube, as in the editor.
     static void Farbe(GameObject g)
     {
+        MeshFilter f = g.GetComponent<MeshFilter>();
+        if (f != null && f.sharedMesh == null) f.sharedMesh = UnityStub.PrimitiveMeshes.Get("Cube");
         MeshRenderer r = g.GetComponent<MeshRenderer>();
         if (r != null && r.sharedMaterial == null) r.sharedMaterial = new Material(Shader.Find("Standard")) { name = "weiss" };
     }
@@ -234,6 +271,7 @@ public static partial class SzeneMinimiert
             "GruppeUnten/ButtonUntenKameraDrehen:B", "GruppeVorne/ButtonVorneKameraDrehen:B", "GruppeVorne/ButtonVorneVerschieben:B",
             "TextAktWandart:T", "WertAktWand:T", "WertRaster:T", "ToggleRaster:G", "ToggleSenkrecht:G", "ToggleUmrastern:G");
         Ctl<Image>(m, "VerschiebbarerBereichWand/GruppeHoehe/InputField");
+        Winkel(Ctl<Slider>(m, "VerschiebbarerBereichWand/GruppeDrehen/SliderRotate"));
 
         foreach (string name in new[] { "UntermenueWandBearbeiten", "UntermenueWandObjektBearbeiten" })
             Teile(Menue(name), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/VerschiebbarerBereich/ButtonFenster:B",
@@ -280,6 +318,77 @@ public static partial class SzeneMinimiert
             Teile(Menue("Untermenue" + art + "ObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T", "Bedienungselemente/ButtonMalen:B",
                 "GruppeMalenAbschliessen/ButtonMalenAbschliessen:B", "Bedienungselemente/Toggles" + art + "AufZu/Toggle" + art + "Auf:G");
         }
+    }
+
+    // Groups: the build menu's group choice, and the group menu (move, turn, copy, repeat).
+    static void MenuesGruppen()
+    {
+        Teile(Menue("UntermenueGruppenAuswahl"), "VerschiebbarerBereich/", "ButtonGRNeu:B", "ButtonGRSelect:B", "ButtonGRList:B", "ButtonGRSchliessen:B", "ButtonGRList/Auswahlliste/Eintrag:B");
+        Teile(Menue("MenueGruppen"), "VerschiebbarerBereichGR/",
+            "ButtonAllesLoeschen:B", "ButtonFertig:B", "ButtonMehr:B", "GruppeDrehen/SliderRotate:S", "GruppeDrehen/SliderRotate/InputField:I",
+            "GruppeGravitationGruppen/ToggleGravAn:G", "GruppeHinten/ButtonHintenKameraDrehen:B", "GruppeHinten/ButtonHintenVerschieben:B",
+            "GruppeHoch/ButtonHochKameraDrehen:B", "GruppeHoch/ButtonHochVerschieben:B", "GruppeLinks/ButtonLinksKameraDrehen:B",
+            "GruppeLinks/ButtonLinksVerschieben:B", "GruppeRechts/ButtonRechtsKameraDrehen:B", "GruppeRechts/ButtonRechtsVerschieben:B",
+            "GruppeRunter/ButtonRunterKameraDrehen:B", "GruppeRunter/ButtonRunterVerschieben:B", "GruppeVorne/ButtonVorneKameraDrehen:B",
+            "GruppeVorne/ButtonVorneVerschieben:B", "WertAktGR:T",
+            "GruppeKopieren/ButtonAbbrechen:B", "GruppeKopieren/ButtonFertig:B", "GruppeKopieren/ButtonKopieren:B", "GruppeKopieren/ButtonMehrKop:B",
+            "GruppeKopieren/ButtonMehrKop/Text:T",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/AbstandPanel/WertAbstand:T", "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand+:B",
+            "GruppeKopieren/GruppeAbstand/VBUntermenueAbstand/ButtonAbstand-:B", "GruppeKopieren/GruppeKopWiederholen/ButtonWiederholen:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/VBUntermenueHoehe/ButtonHoehe+:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/VBUntermenueHoehe/ButtonHoehe-:B",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeHoehe/VBUntermenueHoehe/HoehePanel/WertHoehe:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeLinear/AbstandPanel/WertAbstand:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeRotation/InputFieldWinkelZ/Text:T",
+            "GruppeKopieren/GruppeKopWiederholen/GruppeRotation/WinkelPanelN/WertWinkel:T",
+            "GruppeKopieren/GruppeKopWiederholen/ToggleLinear:G", "GruppeKopieren/GruppeKopWiederholen/ToggleRot:G",
+            "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B", "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B",
+            "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T");
+        foreach (string r in new[] { "Nord", "NordOst", "NordWest", "Ost", "Sued", "SuedOst", "SuedWest", "West" })
+            Teile(Menue("MenueGruppen"), "VerschiebbarerBereichGR/GruppeKopieren/GruppeKopierrichtung/", "Toggle" + r + ":G");
+        Winkel(Ctl<Slider>(Menue("MenueGruppen"), "VerschiebbarerBereichGR/GruppeDrehen/SliderRotate"));
+    }
+
+    // A turn slider runs from -180 to 180 degrees.
+    static void Winkel(Slider s)
+    {
+        s.minValue = -180f;
+        s.maxValue = 180f;
+    }
+
+    // Scenario Beleuchtung/Beleuchtung1: its file (recorded with the game) builds the plate Bauplatte2
+    // with two lamps; the scenario's menu switches and moves them.
+    static void SzenarioBeleuchtung1()
+    {
+        GameObject menue = Szenario("Beleuchtung", "Beleuchtung1", "Zwei Lampen auf einer Platte: an, aus und verschieben.").transform.GetChild(0).gameObject;
+        Teile(menue, "VerschiebbarerBereich/MenueGross/", "ButtonNaechstesSzenario:B", "ButtonNachladen:B", "ButtonSichtPlus:B", "ToggleTime:G",
+            "GruppeZeit/ButtonPlus:B", "GruppeZeit/ButtonMinus:B", "GruppeZeit/InputField/Placeholder:T");
+        foreach (string n in new[] { "1", "2" })
+        {
+            Teile(menue, "VerschiebbarerBereich/MenueGross/GruppeLampe" + n + "/", "ButtonLampe:B", "ButtonLampe/Text:T", "Slider:S");
+            Ctl<Slider>(menue, "VerschiebbarerBereich/MenueGross/GruppeLampe" + n + "/Slider").minValue = -1f;
+        }
+        menue.AddComponent<Beleuchtung1>();
+    }
+
+    // Bombs: the build menu's actors, and the bomb's menu (force, grid, move, fire now or on an event).
+    static void MenuesBombe()
+    {
+        Teile(Menue("UntermenueAktoren"), "VerschiebbarerBereich/", "ButtonBombe:B", "ButtonKugelgenerator:B", "ButtonSelect:B");
+        GameObject m = Menue("MenueBombe");
+        Teile(m, "VerschiebbarerBereich/", "GruppeRaster/RasterPanel/Wert:T", "GruppeSprengkraft/SliderSprengkraft:S");
+        Ctl<Image>(m, "VerschiebbarerBereich/Rahmen");
+        Ctl<Image>(m, "VerschiebbarerBereich/TextEventbearbeitungLaeuft");
+        foreach (string k in new[] { "AllesLoeschen", "BombeEvent", "BombeVerzoegert", "Fertig", "MenueSchliessen", "Zuenden" })
+            Teile(m, "VerschiebbarerBereich/", "Button" + k + ":B");
+        foreach (string k in new[] { "Hoch", "Runter", "Nord", "Ost", "Sued", "West", "Raster+", "Raster-" })
+            Teile(m, "VerschiebbarerBereich/GruppeVerschieben/", "Button" + k + ":B");
+        Slider kraft = Ctl<Slider>(m, "VerschiebbarerBereich/GruppeSprengkraft/SliderSprengkraft");
+        kraft.minValue = 1f;
+        kraft.maxValue = 10f;
     }
 
     // Clear up and paint from the build menu: pick (camera's line of sight), then act on the selection
