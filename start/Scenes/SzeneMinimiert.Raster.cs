@@ -11,9 +11,12 @@ public static partial class SzeneMinimiert
     static partial void RasterUndPlatten()
     {
         // DalvoZo's plate submenu of the build menu, and the build menu buttons the plate menus sit by.
-        RMenue("UntermenueAuswahl", "VerschiebbarerBereich/Button{Neu,Select,List,Leer,Raster+,Raster-}:B", "VerschiebbarerBereich/RasterPanel/Wert:X",
-            "VerschiebbarerBereich/ButtonList/Auswahlliste");
-        RMenue("MenueBauen", "Verschiebebereich/Button{Aendern,Malen}:B");
+        RMenue("UntermenueAuswahl", "VerschiebbarerBereich/Button{Neu,Select,List,Leer,Raster+,Raster-}:B", "VerschiebbarerBereich/RasterPanel/Wert:X");
+        RMenue("MenueBauen", "Verschiebebereich/ButtonAendern:B");
+        // The object menu's buttons for a plate and its parts, cloned into the menu when one is picked.
+        RMenue("ObjektMenue", "VerschiebbarerBereich/GruppeBauplatte/Button{Bauplatte,Container,Etage,Haus,Gruppe}:B",
+            "VerschiebbarerBereich/GruppeWuerfel/Button{Fenster,Tuer,Wuerfel,Wand,Etage}:B", "VerschiebbarerBereich/GruppeSchiene/Button{Schiene,Schienensystem,Gruppe}:B",
+            "VerschiebbarerBereich/UntermenueBauplatte/VBUntermenueBauplatte/ButtonRaster{+,-}:B", "VerschiebbarerBereich/UntermenueBauplatte/VBUntermenueBauplatte/RasterPanel/Wert:X");
 
         // The plate template DalvoZo clones: a 20 x 1 x 20 box.
         GameObject platte = RKoerper(RVorlage("Bauplatte"), new Vector3(20f, 1f, 20f));
@@ -33,11 +36,52 @@ public static partial class SzeneMinimiert
             "VerschiebbarerBereich/GruppeOben/Bedienungselemente/VerschiebbarerBereich/Button{Menue,Neu,BauplatteEinpassen,Malen,BauplatteAndocken,BauplatteAndockenV}:B",
             "VerschiebbarerBereich/GruppeNeu/Bedienungselemente/VerschiebbarerBereich/Button{TreppeNeu,LampeNeu,WandNeu,DachNeu,Blume1Neu,Strauch1Neu,Baum1Neu,KugelgeneratorNeu,HausNeu,SchienensystemNeu}:B");
         RMenue("UntermenueHaeuseruebersicht", "VerschiebbarerBereich/HaeuserUebersicht/VerschiebbarerBereichHaeuser/Button{Haus1,HausRumpf,Burg,Kapelle,HausAbbruch}:B");
+        // A track piece's menu: signals, the switch's setting, the route, close.
+        RMenue("MenueSchiene", "VerschiebbarerBereich/TextNameSchiene:X", "VerschiebbarerBereich/GruppeSchiene/Button{SignalVorwaerts,SignalRueckwaerts}:B",
+            "VerschiebbarerBereich/GruppeSchiene/Panel{Vorwaerts,Rueckwaerts}", "VerschiebbarerBereich/GruppeWeiche/Button{WeicheGerade,WeicheQuer,WeicheAus}:B",
+            "VerschiebbarerBereich/Button{Schliessen,FahrwegLoeschen}:B");
+        // A wall stone's edit menu (paint, delete) and the paint submenu it opens.
+        RMenue("UntermenueWuerfelObjektBearbeiten", "VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/Button{Malen,Delete}:B");
+        RMenue("UntermenueAuswahlObjektBearbeiten", "VerschiebbarerBereich/ButtonPSelektObj:B");
+        RMenue("MenueFarbauswahl", "VerschiebbarerBereichMalen/Button{Bunt,Weiss,Schwarz,Rot,Blau,Gruen,Gelb,Holz,Rosa,Stein,Gras}:B");
+        // The placement menu of a reloaded house file (LadenSpeichern), found if made already.
+        RMenue("MenueNachladen", "VerschiebbarerBereich/Gruppe{Hoch,Runter,Links,Rechts,Vorne,Hinten}/Button{Hoch,Runter,Links,Rechts,Vorne,Hinten}{Verschieben,KameraDrehen}:B",
+            "VerschiebbarerBereich/Button{AllesLoeschen,Fertig,Mehr}:B", "VerschiebbarerBereich/GruppeDrehen/SliderRotate:S", "VerschiebbarerBereich/GruppeDrehen/SliderRotate/InputField:I", "VerschiebbarerBereich/WertTyp:X",
+            "VerschiebbarerBereich/UntermenueRaster/VBUntermenueRaster/ButtonRaster{+,-}:B", "VerschiebbarerBereich/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:X");
         RMenue("UntermenueSchienensystem", "VerschiebbarerBereich/SchienensystemUebersicht/VerschiebbarerBereichSchienensystem/Button{GeradeSchiene,GebogeneSchiene,SchienenbauFortsetzen,Abbruch}:B");
         GameObject container = RVorlage("Hausteile/EmptyContainer");
         RTeil<Container>(container);
         RPfad(container, "SicherungUrsprung").SetActive(false);
-        RVorlage("Hausteile/EmptyDecke");
+
+        // The track network (tagged "Schiene": DalvoZo's resume list looks for that tag) and its
+        // pieces: 10 long, 3 wide boxes from the piece's start; signals link to a piece (LLink).
+        GameObject netz = RVorlage("EmptySchiene");
+        netz.tag = "Schiene";
+        netz.AddComponent<iDscript>();
+        netz.AddComponent<SchieneEmpty>().enabled = false;
+        RPfad(netz, "Bloecke");
+        foreach (string name in new[] { "SchieneGerade", "SchieneGeradeV", "SchieneBogen", "SchienePrellbock", "SchieneWeiche" })
+        {
+            GameObject stueck = RKoerper(RVorlage(name), Vector3.one);
+            stueck.tag = "Schiene";
+            stueck.GetComponent<BoxCollider>().size = new Vector3(3f, 0.4f, 9.6f);
+            stueck.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, 5f);
+            stueck.AddComponent<LLink>();
+            Schiene schiene = stueck.AddComponent<Schiene>();
+            schiene.typSchiene = name == "SchieneBogen" ? schieneTyp.gebogen : name == "SchieneGerade" ? schieneTyp.gerade
+                : name == "SchieneGeradeV" ? schieneTyp.geradeV : name == "SchieneWeiche" ? schieneTyp.Weiche : schieneTyp.Prellbock;
+            schiene.laengeSchiene = name == "SchieneGeradeV" ? 12f : name == "SchienePrellbock" ? 3f : 10f;
+        }
+        // The switch shows its pivot and arrow canvas when set; at buffer stops a filler cylinder.
+        GameObject weiche = vorlagen.transform.Find("SchieneWeiche").gameObject;
+        weiche.AddComponent<Weiche>();
+        RPfad(weiche, "Drehpunkt");
+        RPfad(weiche, "Canvas");
+        GameObject weicheBild = RVorlage("SchieneWeicheMenue");
+        RTeil<Image>(weicheBild);
+        RTeil<GO>(weicheBild);
+        RTeil<EventTrigger>(weicheBild);
+        RKoerper(RPfad(RVorlage("Fuellzylinder"), "Fuellzylinder"), new Vector3(1f, 1f, 1f));
     }
 
     // An inactive template at Vorlagen/path (the folders on the way made when missing).
@@ -80,7 +124,8 @@ public static partial class SzeneMinimiert
 
     // A menu panel under InaktivierbareObjekte (Inaktiv registers every Canvas there) with its controls:
     // each entry is a path, ending in ":B" for a Button, ":T" a Toggle, ":I" an InputField,
-    // ":X" a Text, ":E" an EventTrigger, or nothing for a plain object; "a{b,c}d" stands for "abd" and "acd".
+    // ":X" a Text, ":E" an EventTrigger, ":S" a Slider, or nothing for a plain object; "a{b,c}d" stands for "abd" and "acd",
+    // the same "{b,c}" twice for "ab..b" and "ac..c".
     static GameObject RMenue(string name, params string[] controls)
     {
         GameObject m = RPfad(inaktiv, name);
@@ -96,8 +141,9 @@ public static partial class SzeneMinimiert
         if (auf >= 0)
         {
             GameObject last = null;
-            foreach (string teil in spec.Substring(auf + 1, zu - auf - 1).Split(','))
-                last = RElement(parent, spec.Substring(0, auf) + teil + spec.Substring(zu + 1));
+            string satz = spec.Substring(auf, zu - auf + 1);
+            foreach (string teil in satz.Substring(1, satz.Length - 2).Split(','))
+                last = RElement(parent, spec.Replace(satz, teil));
             return last;
         }
         int i = spec.LastIndexOf(':');
@@ -110,6 +156,7 @@ public static partial class SzeneMinimiert
             case 'I': RTeil<InputField>(g); break;
             case 'X': RTeil<Text>(g); break;
             case 'E': RTeil<EventTrigger>(g); break;
+            case 'S': RTeil<Slider>(g); break;
         }
         return g;
     }
