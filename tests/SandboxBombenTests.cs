@@ -9,21 +9,16 @@ public class SandboxBombenTests
 {
     const string Menues = "InaktivierbareObjekte/";
 
-    // Build mode with a wall in front of the camera (build menu → wall → new → finish).
-    static Host MitWand()
-    {
-        Host host = SandboxBauTests.Bauen();
-        host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonMauerBauen", "frames 2",
-            "click " + Menues + "UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 5",
-            "click " + Menues + "MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 120");
-        return host;
-    }
-
+    // Job 7, collapse and clean-up: a bomb at the pointer on a new wall frees the stones near it; once
+    // they rest, the wall's watch takes their bodies away again.
     [Fact]
     public void BombFiredAtAWallBreaksItAndTheRestingStonesLoseTheirBodies()
     {
-        Host host = MitWand();
-        string output = SandboxBauTests.Anwaehlen(host, 5);
+        Host host = SandboxBauTests.Bauen();
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonMauerBauen", "frames 2",
+            "click " + Menues + "UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 5",
+            "click " + Menues + "MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 120");
+        output += SandboxBauTests.Anwaehlen(host, 5);
         output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/ButtonZeiger", "frames 2",
             "click " + Menues + "MenueBauen/Verschiebebereich/ButtonAktoren", "frames 2",
             "click " + Menues + "UntermenueAktoren/VerschiebbarerBereich/ButtonBombe", "frames 3",
@@ -85,6 +80,8 @@ public class SandboxBombenTests
         Assert.True(stein.activeSelf);
     }
 
+    // Job 9, scenario Tuerme1 (remembered in Szenario.txt): speed up, go to tower 1, fire its bomb
+    // on its event (a second press only tells it is gone), then let the plate fall.
     [Fact]
     public void Tuerme1FiresTheBombOfATowerOnItsEventAndDropsThePlate()
     {
@@ -100,7 +97,9 @@ public class SandboxBombenTests
         Assert.InRange(h.Find("Stillstandskamera").transform.position.x, -1280f, -1180f); // at tower 1's camera stop
         Assert.Equal("Bombe zünden", Sandbox.Text(h, gross + "GruppeTurm1/ButtonTurm/Text"));
 
-        output += h.Run("click " + gross + "GruppeTurm1/ButtonTurm", "frames 300", "click " + gross + "ButtonFallen", "frames 2");
+        output += h.Run("click " + gross + "GruppeTurm1/ButtonTurm", "frames 300",
+            "click " + gross + "GruppeTurm1/ButtonTurm", "click " + gross + "ButtonFallen", "frames 2");
+        Assert.Equal("Bombe schon gezündet. Bitte erst zurücksetzen", h.Get<MBScript>("InaktivierbareObjekte/MessageBoxUI").text);
         Assert.DoesNotContain("exception:", output);
         Assert.Equal("gezündet", Sandbox.Text(h, gross + "GruppeTurm1/ButtonTurm/Text"));
         Assert.Null(h.Find("InstObjekte/ObjekteEventsteuerung/Bomben/Bombe1"));
@@ -110,6 +109,8 @@ public class SandboxBombenTests
         Assert.True(h.Find("InstObjekte/Bauplatte2").GetComponent<Rigidbody>().useGravity);
     }
 
+    // Job 9, the instruments: the plane's speed bar while taking off; the light setting dims the sun
+    // and the area light and picks the night sky.
     [Fact]
     public void LightSettingDimsTheSunAndPicksTheNightSkyAndTheSpeedBarsMove()
     {
