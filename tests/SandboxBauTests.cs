@@ -236,6 +236,30 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void StairwellCutsTheCeilingIntoPlatesRoundAHole()
+    {
+        Host host = MitHaus();
+        string objekt = Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/";
+        string platte = Menues + "UntermenueBauplatteObjektBearbeiten/VerschiebbarerBereich/";
+        string output = Anwaehlen(host, 1); // the roof, taken off to reach the ceiling
+        output += host.Run("click " + objekt + "ButtonDach", "frames 2",
+            "click " + Menues + "MenueDachBearbeiten/VerschiebbarerBereich/ButtonAllesLoeschen", "frames 5", "key UpArrow 30");
+        output += Anwaehlen(host, 1);
+        output += host.Run("click " + objekt + "ButtonBauplatte", "frames 130",
+            "click " + platte + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu", "frames 2",
+            "click " + platte + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonTreppeNeu", "frames 3",
+            "set " + Menues + "MenueTreppe/VerschiebbarerBereich/Auswahl/Loch true", "frames 2",
+            "click " + Menues + "MenueTreppe/VerschiebbarerBereich/GruppeVerschieben/ButtonFertig", "frames 30");
+
+        Assert.DoesNotContain("exception:", output);
+        Transform container = host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage1/Decke1/Container1").transform;
+        Assert.NotNull(container.Find("Treppen/Treppe1"));
+        int platten = 0;
+        foreach (Transform t in container) if (t.gameObject.activeSelf && t.GetComponent<RasterObjekte.Bauplatte>() != null) platten++;
+        Assert.Equal(4, platten); // the plates round the hole
+    }
+
+    [Fact]
     public void StoreyIsNotCopiedThroughARoof()
     {
         Host host = MitHaus();
@@ -246,6 +270,23 @@ public class SandboxBauTests
         Assert.Equal("Dach in oberster Etage gefunden. Bitte erst Dach löschen.", host.Get<MBScript>(Menues + "MessageBoxUI").text);
         Assert.Null(host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage2"));
         Assert.False(host.Find(Menues + "UntermenueEtageObjektBearbeiten").activeSelf);
+    }
+
+    [Fact]
+    public void PickedObjectsAreMovedWithTheCopyTool()
+    {
+        Host host = MitHaus();
+        Transform haus = host.Find("InstObjekte/Haeuser/Haus1").transform;
+        Vector3 vorher = haus.position;
+        string aus = "click " + Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/";
+        string output = host.Run("axis Mouse Y -1", "frames 2", "axis Mouse Y 0", // a wall stone of the house in sight
+            "click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2", aus + "ButtonSelect", "frames 2",
+            aus + "ButtonVerschieben", "frames 2", "click " + Menues + "MenueKopieren/VerschiebbarerBereich/GruppeVorne/ButtonVorneVerschieben", "frames 2",
+            "click " + Menues + "MenueKopieren/VerschiebbarerBereich/ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(haus.position.z > vorher.z);
+        Assert.False(host.Find(Menues + "MenueKopieren").activeSelf);
     }
 
     [Fact]
