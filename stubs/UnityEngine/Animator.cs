@@ -26,12 +26,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { floats[name] = value; }
 
-        public float GetFloat(string name)
-        {
-            float f;
-            return floats.TryGetValue(name, out f) ? f : 0f;
-        }
-
         public void SetInteger(string name, int value) { ints[name] = value; }
 
         public int GetInteger(string name)
@@ -40,10 +34,8 @@ namespace UnityEngine
             return ints.TryGetValue(name, out i) ? i : 0;
         }
 
-        /// <summary>Sets the trigger; with no transitions to consume it, it stays set until ResetTrigger.</summary>
+        /// <summary>Sets the trigger; with no transitions to consume it, it stays set.</summary>
         public void SetTrigger(string name) { triggers.Add(name); }
-
-        public void ResetTrigger(string name) { triggers.Remove(name); }
 
         public void Play(string stateName) { Play(stateName, -1); }
 
