@@ -110,6 +110,32 @@ public class SandboxRasterTests
         return platte;
     }
 
+    const string Einpassen = "click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonBauplatteEinpassen";
+
+    // Job 3, fitting: a plate is fitted onto a picked one at the pointer (grid 2), in full size
+    // where nothing is beside it; moved off to the front, a second one fitted behind it fills the
+    // gap up to it.
+    [Fact]
+    public void FittedPlateFillsTheGapUpToItsNeighbour()
+    {
+        Host host = ImBaumodus();
+        Transform platte = PlatteImObjektmenue(host);
+        Vector3 zeiger = host.Get<DalvoZo>("Stillstandskamera").GetZeiger();
+        host.Run(Einpassen, "frames 5");
+        Transform erste = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>()[1].transform;
+        Assert.Equal(new Vector3(Mathf.Round(zeiger.x / 2f) * 2f, erste.position.y, Mathf.Round(zeiger.z / 2f) * 2f), erste.position);
+        Assert.True(erste.position.y - erste.localScale.y / 2f >= platte.position.y + platte.localScale.y / 2f);
+        Assert.Equal(platte.localScale, erste.localScale);
+
+        host.Run("click " + Platte + "GruppeVorne/ButtonVorneVerschieben", "click " + Platte + "GruppeVorne/ButtonVorneVerschieben",
+            "click " + Platte + "GruppeVorne/ButtonVorneVerschieben", "click " + Platte + "ButtonFertig", "frames 100",
+            "mouse 0 0 1", "mouse 0 0 0", "click " + Objekt + "ButtonZeiger", "mouse 0 0 1", "mouse 0 0 0",
+            "click " + Objekt + "GruppeVertikal/ButtonBauplatte", "frames 2", Einpassen, "frames 5");
+        Transform zweite = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>()[2].transform;
+        Assert.True(zweite.position.z < erste.position.z);
+        Assert.Equal(erste.position.z - erste.localScale.z / 2f, zweite.position.z + zweite.localScale.z / 2f, 2);
+    }
+
     // Job 4: from the plate's edit menu the castle house file is loaded at the pointer on the
     // plate, and (on a fresh plate) a straight rail network is started on the plate's top.
     [Fact]
@@ -200,6 +226,32 @@ public class SandboxRasterTests
         Assert.Equal(matTyp.rot, platte.GetComponent<MatScript>().getMatAct());
     }
 
+    // Job 5, stair hole: a new stair from the plate's edit menu cuts its hole, the plate split into
+    // four around it; the stair runs into the plate's own strip in front (no floor), and declining to
+    // build anyway closes the hole again.
+    [Fact]
+    public void StairHoleSplitsThePlateAndDecliningClosesIt()
+    {
+        Host host = ImBaumodus();
+        Transform platte = PlatteImObjektmenue(host);
+        Vector3 pos = platte.position, groesse = platte.localScale;
+        host.Run("click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu",
+            "click " + Bearbeiten + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonTreppeNeu", "frames 3",
+            "click InaktivierbareObjekte/MenueTreppe/VerschiebbarerBereich/ButtonFertig", "frames 3");
+        RasterObjekte.Bauplatte[] teile = host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>();
+        Assert.Equal(4, teile.Length);
+        float flaeche = 0f;
+        foreach (RasterObjekte.Bauplatte t in teile) flaeche += t.transform.localScale.x * t.transform.localScale.z;
+        Assert.Equal(groesse.x * groesse.z - 8f * 10f, flaeche, 2); // a hole of 4 x 5 grid cells of 2
+        Assert.Equal("Boden nicht gefunden. Soll die Treppe dennoch gebaut werden?",
+            host.Get<UnityEngine.UI.Text>("InaktivierbareObjekte/CheckBoxUI/VerschiebbarerBereich/Rahmen/Rahmen2/Infotext2").text);
+
+        host.Run("click InaktivierbareObjekte/CheckBoxUI/VerschiebbarerBereich/MBButtonNein", "frames 3");
+        Assert.Single(host.Find("InstObjekte").GetComponentsInChildren<RasterObjekte.Bauplatte>());
+        Assert.Equal(pos, platte.position);
+        Assert.Equal(groesse, platte.localScale);
+    }
+
     // Job 6: above a plate the build menu's rail window starts a straight network; pieces follow
     // straight, in a curve, up and down; the last is taken back; a switch, a straight and a signal
     // follow; laying jumps to the next open end; it pauses and resumes from the rail window; buffer
@@ -239,7 +291,7 @@ public class SandboxRasterTests
     }
 
     // Job 8: a wall from the build menu is stacked of stones on the half-stone grid, seated on the ground; a
-    // stone picked by look opens its menu, which deletes it.
+    // stone picked by look opens its menu, which paints it red, and again, which deletes it.
     [Fact]
     public void WallStonesSitOnTheGridAndAStoneIsDeletedFromItsMenu()
     {
@@ -248,17 +300,45 @@ public class SandboxRasterTests
             "click InaktivierbareObjekte/MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 120");
         RasterObjekte.Wuerfel2[] steine = host.Find("InstObjekte/Wand2").GetComponentsInChildren<RasterObjekte.Wuerfel2>();
         float unten = float.MaxValue;
-        foreach (RasterObjekte.Wuerfel2 stein in steine)
+        foreach (RasterObjekte.Wuerfel2 w in steine)
         {
-            Assert.Equal(Mathf.Round(stein.transform.position.x / 10f) * 10f, stein.transform.position.x, 2); // rows in half-stone bond
-            unten = Mathf.Min(unten, stein.transform.position.y);
+            Assert.Equal(Mathf.Round(w.transform.position.x / 10f) * 10f, w.transform.position.x, 2); // rows in half-stone bond
+            unten = Mathf.Min(unten, w.transform.position.y);
         }
         Assert.Equal(10f, unten, 3);
 
         SandboxBauTests.Anwaehlen(host, 5);
-        host.Run("click " + Objekt + "GruppeVertikal/ButtonWuerfel", "frames 2",
-            "click InaktivierbareObjekte/UntermenueWuerfelObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonDelete", "frames 2");
+        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
+        Physics.Raycast(kamera.transform.position, kamera.transform.forward, out RaycastHit blick);
+        GameObject stein = blick.collider.gameObject;
+        string menue = "click InaktivierbareObjekte/UntermenueWuerfelObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/";
+        host.Run("click " + Objekt + "GruppeVertikal/ButtonWuerfel", "frames 2", menue + "ButtonMalen", "frames 2",
+            "click InaktivierbareObjekte/MenueFarbauswahl/VerschiebbarerBereichMalen/ButtonRot",
+            "click InaktivierbareObjekte/UntermenueAuswahlObjektBearbeiten/VerschiebbarerBereich/ButtonPSelektObj", "frames 2");
+        Assert.Equal(matTyp.rot, stein.GetComponent<MatScript>().getMatAct());
+        host.Run("click " + Objekt + "GruppeVertikal/ButtonWuerfel", "frames 2", menue + "ButtonDelete", "frames 2");
         Assert.Equal(steine.Length - 1, host.Find("InstObjekte/Wand2").GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length);
+        Assert.True(stein == null);
+    }
+
+    // Job 8, stone physics: a wall built on a plate in the air; once the plate's gravity is on, the
+    // falling plate gives every stone a body, the stones fall to the ground and, asleep there, lose it.
+    [Fact]
+    public void StonesOfAWallOnAFallingPlateFallAndSettle()
+    {
+        Host host = ImBaumodus();
+        NeuePlatte(host);
+        host.Run("click " + Platte + "ButtonFertig", "frames 2", "click " + Bauen + "ButtonMauerBauen", "frames 2", "click " + Auswahl + "ButtonNeu", "frames 5",
+            "click InaktivierbareObjekte/MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 120");
+        RasterObjekte.Wuerfel2[] steine = host.Find("InstObjekte/Wand2").GetComponentsInChildren<RasterObjekte.Wuerfel2>();
+        Assert.True(steine[0].transform.position.y > 200f);
+        host.Run("click " + Bauen + "ButtonBauplatte", "click " + Auswahl + "ButtonSelect",
+            "click InaktivierbareObjekte/UntermenueBauplatteBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonMenue", "frames 2",
+            "set " + Platte + "GravitationEin true", "frames 100");
+        Assert.All(steine, x => Assert.NotNull(x.GetComponent<Rigidbody>()));
+        host.Run("frames 600");
+        Assert.All(steine, x => Assert.InRange(x.transform.position.y, 9.9f, 40f));
+        Assert.All(steine, x => Assert.Null(x.GetComponent<Rigidbody>()));
     }
 
     // Job 7: a piece of a paused network, picked by look (mouse released, tilted down), opens its
