@@ -248,8 +248,8 @@ public class SandboxBauTests
         output += host.Run("click " + objekt + "ButtonBauplatte", "frames 130",
             "click " + platte + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu", "frames 2",
             "click " + platte + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonTreppeNeu", "frames 3",
-            "set " + Menues + "MenueTreppe/VerschiebbarerBereich/Auswahl/Loch true", "frames 2",
-            "click " + Menues + "MenueTreppe/VerschiebbarerBereich/GruppeVerschieben/ButtonFertig", "frames 30");
+            "set " + Menues + "MenueTreppe/VerschiebbarerBereich/Loch true", "frames 2",
+            "click " + Menues + "MenueTreppe/VerschiebbarerBereich/ButtonFertig", "frames 30");
 
         Assert.DoesNotContain("exception:", output);
         Transform container = host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage1/Decke1/Container1").transform;
@@ -287,56 +287,6 @@ public class SandboxBauTests
         Assert.DoesNotContain("exception:", output);
         Assert.True(haus.position.z > vorher.z);
         Assert.False(host.Find(Menues + "MenueKopieren").activeSelf);
-    }
-
-    [Fact]
-    public void ScenarioTuerme1FliesToTheFirstTowerThenFiresItsBomb()
-    {
-        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N").Substring(0, 12));
-        System.IO.Directory.CreateDirectory(dir);
-        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "Szenario.txt"), "KreativesChaos/Tuerme1");
-        Host host = new Host("SzeneMinimiert", dir);
-        string turm = "click Szenarios/KreativesChaos/Tuerme1/MenueTuerme1/VerschiebbarerBereich/MenueGross/GruppeTurm1/ButtonTurm";
-        string output = host.Run("frames 40"); // the file builds three bombs, each bound to an event
-        Transform bomben = host.Find("InstObjekte/ObjekteEventsteuerung/Bomben").transform;
-        Assert.Equal(3, bomben.childCount);
-
-        output += host.Run(turm, "frames 5");
-        Assert.True(Vector3.Distance(new Vector3(-1230f, 240f, 117f), host.Find("Stillstandskamera").transform.position) < 200f);
-        output += host.Run(turm, "frames 420");
-        Assert.DoesNotContain("exception:", output);
-        Assert.Null(bomben.Find("Bombe1"));
-        Assert.Equal(2, bomben.childCount);
-    }
-
-    [Fact]
-    public void DimmedLightTurnsTheSunDownAndTheSkyToNight()
-    {
-        Host host = Bauen();
-        string licht = Menues + "MenueEinstellungen/VerschiebbarerBereich/ButtonLicht";
-        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonEinstellungen", "click " + licht, "set " + licht + "/SliderLight 1", "frames 3");
-        Light sonne = host.Get<Light>("Stillstandskamera/Directional Light");
-        Assert.Equal("Sunny 01A", RenderSettings.skybox.name);
-
-        output += host.Run("set " + licht + "/SliderLight 0.02", "frames 3");
-        Assert.DoesNotContain("exception:", output);
-        Assert.Equal(0.06f, sonne.intensity, 3);
-        Assert.Equal(0.002f, host.Get<Light>("Stillstandskamera/Area Light").intensity, 4);
-        Assert.Equal("SkyNightStarry", RenderSettings.skybox.name);
-    }
-
-    [Fact]
-    public void SpeedBarsShowTheClimbAndThenTheLevelFlight()
-    {
-        Host host = new Host("SzeneMinimiert");
-        host.Run("frames 1100"); // climbing after take-off
-        Transform hoch = host.Find("Oberflieger/Instrument/Cylindery").transform;
-        Assert.True(hoch.localScale.y > 1f);
-
-        string output = host.Run("frames 400"); // level flight, turning
-        Assert.DoesNotContain("exception:", output);
-        Assert.Equal(0f, hoch.localScale.y, 1);
-        Assert.True(host.Find("Oberflieger/Instrument/Cylinderz").transform.localScale.y > 1f); // the whole speed
     }
 
     [Fact]

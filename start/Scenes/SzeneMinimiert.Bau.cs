@@ -20,11 +20,7 @@ public static partial class SzeneMinimiert
         MenuesGruppen();
         MenuesBombe();
         MenuesKopieren();
-        MenueTreppe();
         SzenarioBeleuchtung1();
-        SzenarioTuerme1();
-        LichtUndHimmel();
-        Geschwindigkeitsanzeige();
         Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
 
         // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
@@ -137,19 +133,6 @@ public static partial class SzeneMinimiert
         Teile(gruppe, "", "Haeuser:L", "Pflanzen/Baeume:-", "Pflanzen/Straeucher:-", "Pflanzen/Blumen:-", "Hausteile/Waende:L", "Hausteile/Daecher:L");
         Vorlage("Kopierobjekt", typeof(Kopieren));
 
-        // The stair: hole, ramp and clearance markers (the ramp marker and the clearance sweep down
-        // with their box), and the stair parts it is built from.
-        GameObject treppe = Vorlage("Hausteile/EmptyTreppe", typeof(Treppe), typeof(LLink));
-        treppe.tag = "Treppe";
-        Teile(treppe, "", "Treppenteile/Stufen:-");
-        foreach (string teil in new[] { "Lochmarkierung", "Rampenmarkierung", "Rampenmarkierung/Rampenmarkierung2", "Aussenmarkierung" })
-            foreach (System.Type t in new[] { typeof(MeshFilter), typeof(MeshRenderer) })
-                if (Pfad(treppe, teil).GetComponent(t) == null) Pfad(treppe, teil).AddComponent(t);
-        Ctl<MeshGenerieren>(treppe, "Lochmarkierung");
-        Ctl<BoxCollider>(treppe, "Rampenmarkierung/Rampenmarkierung2");
-        Ctl<BoxCollider>(treppe, "Rampenmarkierung/Lichtraum");
-        Ctl<Rigidbody>(treppe, "Rampenmarkierung/Lichtraum").useGravity = false;
-        Teile(Vorlage("Hausteile/Treppenvorlagen"), "", "Rampe/Platte:-", "Stufen/Stufe:-", "Gelaender/Gelaender1/Drehobjekt/Gelaender1Wuerfel:-");
         Vorlage("Hausteile/EmptyContainer", typeof(Container), typeof(MatScript)).tag = "Container";
 
         // Plants: a trunk or stem with a collider, under their kind's folder.
@@ -434,58 +417,6 @@ public static partial class SzeneMinimiert
         foreach (string r in new[] { "Nord", "NordOst", "NordWest", "Ost", "Sued", "SuedOst", "SuedWest", "West" })
             Teile(Menue("MenueKopieren"), "VerschiebbarerBereich/" + g + "GruppeKopierrichtung/", "Toggle" + r + ":G");
         Winkel(Ctl<Slider>(Menue("MenueKopieren"), "VerschiebbarerBereich/GruppeDrehen/SliderRotate"));
-    }
-
-    // Stairwell, ramp or stair cut into a plate (controls found by name).
-    static void MenueTreppe()
-    {
-        GameObject m = Menue("MenueTreppe");
-        foreach (string k in new[] { "Fertig", "AllesLoeschen", "Links", "Rechts", "Vor", "Zurueck", "Breite+", "Breite-", "Laenge+", "Laenge-", "LaengeLuft+", "LaengeLuft-" })
-            Teile(m, "VerschiebbarerBereich/GruppeVerschieben/", "Button" + k + ":B");
-        foreach (string k in new[] { "Undurchsichtig", "Transparent", "LochAuswahl", "RampenAuswahl", "Loch", "Rampe", "Treppe", "TreppeGe", "ToggleObenEinblenden", "ToggleLuftTreppe" })
-            Teile(m, "VerschiebbarerBereich/Auswahl/", k + ":G");
-        Teile(m, "VerschiebbarerBereich/", "GruppeLaengeLuft:-", "GruppeAnzeigen/Breite/InputField/Placeholder:T",
-            "GruppeAnzeigen/Laenge/InputField/Placeholder:T", "GruppeAnzeigen/Winkel/InputField/Placeholder:T");
-    }
-
-    // Scenario KreativesChaos/Tuerme1: its file (recorded with the game) builds a wall and three bombs,
-    // each bound to an event; the menu's tower buttons fly to a bomb, then fire it.
-    static void SzenarioTuerme1()
-    {
-        GameObject menue = Szenario("KreativesChaos", "Tuerme1", "Drei Türme: anfliegen und sprengen.").transform.GetChild(0).gameObject;
-        Teile(menue, "VerschiebbarerBereich/MenueGross/", "ButtonSzenarioNeuLaden:B", "ToggleTime:G", "GruppeZeit/ButtonPlus:B",
-            "GruppeZeit/ButtonMinus:B", "GruppeZeit/InputField/Placeholder:T", "ButtonHilfe:B", "ButtonFallen:B");
-        foreach (string n in new[] { "1", "2", "3" })
-        {
-            Teile(menue, "VerschiebbarerBereich/MenueGross/GruppeTurm" + n + "/", "ButtonTurm:B", "ButtonTurm/Text:T", "Slider:S");
-            Ctl<Slider>(menue, "VerschiebbarerBereich/MenueGross/GruppeTurm" + n + "/Slider").minValue = -1f;
-        }
-        menue.AddComponent<Tuerme1>();
-    }
-
-    // Light and sky of the build camera: the sun (HelligkeitsScript2) and the area light follow the
-    // brightness set in the settings, and the sky changes from night to sunny.
-    static void LichtUndHimmel()
-    {
-        if (stillstand.transform.Find("Directional Light") != null) return;
-        GameObject sonne = Child(stillstand, "Directional Light");
-        sonne.AddComponent<Light>().type = LightType.Directional;
-        sonne.AddComponent<HelligkeitsScript2>();
-        Child(stillstand, "Area Light").AddComponent<Light>().type = LightType.Area;
-        foreach (string himmel in new[] { "SkyNightStarry", "SkyMoonShine", "SkyDawn", "SkyOvercast01", "Sunny 01A" })
-            UnityStub.Engine.RegisterResource("Skyboxes/" + himmel, new Material(Shader.Find("Skybox/6 Sided")) { name = himmel });
-    }
-
-    // The plane's speed instrument: three bars (x, y, z) scaled by the instrument's motion, turned
-    // like its ball.
-    static void Geschwindigkeitsanzeige()
-    {
-        Transform instrument = oberflieger.transform.Find("Instrument");
-        if (instrument == null) return;
-        Pfad(instrument.gameObject, "KugelInstrumentxyz");
-        Ctl<Zylinderx>(instrument.gameObject, "Cylinderx");
-        Ctl<Zylindery>(instrument.gameObject, "Cylindery");
-        Ctl<Zylinderz>(instrument.gameObject, "Cylinderz");
     }
 
     // Bombs: the build menu's actors, and the bomb's menu (force, grid, move, fire now or on an event).

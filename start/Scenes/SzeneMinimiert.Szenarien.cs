@@ -1,0 +1,101 @@
+// Issue 5's scenarios in the sandbox scene (Fliegen1, Kugelbahn1, Eisenbahn1 under
+// Szenarios/<category>/<name>, each script on its scenario's menu) and the Direktsteuerung panel.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class SzeneMinimiert
+{
+    static partial void DirektUndSzenarien()
+    {
+        DirektsteuerungBauen();
+        // What stands on the ground links to it (a launcher's "stehtAuf" link).
+        if (terrain.GetComponent<LLink>() == null) terrain.AddComponent<LLink>();
+        // The scrolling message box (Fliegen1's help) shows its text in a frame.
+        GameObject scroll = inaktiv.transform.Find("MessageBoxUIScroll").gameObject;
+        if (scroll.transform.Find("VerschiebbarerBereich/Rahmen2/Infotext2") == null) Ui(scroll, "VerschiebbarerBereich/Rahmen2/Infotext2:Text");
+
+        // The zeppelins hang under InaktivierbareObjekte, where Fliegen1 switches them on and off.
+        foreach (GameObject g in UnityStub.Engine.Roots())
+            if (g.name == "Zeppeline") g.transform.SetParent(inaktiv.transform, false);
+
+        // Fliegen/Fliegen1: no scenario file (the plane takes off); the practice course is
+        // Szenariodateien/Fliegen/Fliegen1-Nachladen1.xml.
+        GameObject fliegen = SzMenue(Szenario("Fliegen", "Fliegen1", "Fliegen mit Zeppelinen und einer Übungsstrecke zum Nachladen."),
+            "ButtonZeppeline", "ButtonUebungsstreckeNachladen", "ButtonRuecksetzen", "ButtonHilfe", "ButtonAllesEinfrieren");
+        fliegen.AddComponent<Fliegen1>();
+
+        // Kugelbahn/Kugelbahn1: its marble run, a launcher shooting from a plate, comes from
+        // Szenariodateien/Kugelbahn/Kugelbahn1.xml (the groups Gruppe1..7 that "Verschieben" and
+        // "Kugel folgen" move are not in it).
+        GameObject kugelbahn = SzMenue(Szenario("Kugelbahn", "Kugelbahn1", "Eine Kugelbahn: ein Kugelgenerator schießt von einer Platte."),
+            "ButtonKugelFolgen", "ButtonVerschieben", "ButtonRuecksetzen");
+        Ui(kugelbahn, "VerschiebbarerBereich/MenueGross/GruppeLautstaerke/SliderLautstaerke:Slider").GetComponent<Slider>().maxValue = 100f;
+        kugelbahn.AddComponent<Kugelbahn1>();
+
+        // Eisenbahn/Eisenbahn1: a straight line with four signals and buffer stops at both ends, from
+        // Szenariodateien/Eisenbahn/Eisenbahn1.xml; the scenery to reload is Nachladen/Eisenbahn1.xml.
+        GameObject bahn = SzMenue(Szenario("Eisenbahn", "Eisenbahn1", "Eine Strecke mit vier Signalen: Zug aufsetzen, starten, mitfahren."),
+            "ButtonAllesEinfrieren", "ButtonZugAufsetzen", "ButtonMitfahren", "ButtonNaechstesSzenario", "ButtonNachladen",
+            "GruppeSteuerung/ButtonStart", "GruppeSteuerung/ButtonEntkuppelnVorne", "GruppeSteuerung/ButtonEntkuppelnHinten",
+            "GruppeZeit/ButtonPlus", "GruppeZeit/ButtonMinus");
+        string gross = "VerschiebbarerBereich/MenueGross/";
+        foreach (string signal in new[] { "1a", "1b", "2a", "2b" })
+            Ui(bahn, gross + "Streckenabbild/ButtonSignal" + signal + ":Button+Image").GetComponent<Image>().color = Color.red;
+        foreach (string t in new[] { "GruppeSteuerung/ToggleRechts", "GruppeSteuerung/ToggleLinks", "ToggleTime" })
+            Ui(bahn, gross + t + ":Toggle");
+        Ui(bahn, gross + "GruppeZeit/InputField/Placeholder:Text");
+        bahn.AddComponent<Eisenbahn1>();
+
+        // The build menu's actor submenu (bomb, ball launcher), where the marble run's launcher is placed.
+        if (inaktiv.transform.Find("UntermenueAktoren") == null)
+            Menue("UntermenueAktoren", "VerschiebbarerBereich/ButtonBombe:Button", "VerschiebbarerBereich/ButtonKugelgenerator:Button",
+                "VerschiebbarerBereich/ButtonSelect:Button");
+    }
+
+    // What the Direktsteuerung panel (cloned by the event control menu's "ButtonDirektsteuerungAn"
+    // under ObjekteEventsteuerung) needs to list and fire a ball launcher's events.
+    static void DirektsteuerungBauen()
+    {
+        string e = "VerschiebbarerBereich/";
+        // A ball launcher keeps the links to its events.
+        GameObject kugelgenerator = vorlagen.transform.Find("Kugelgenerator").gameObject;
+        if (kugelgenerator.GetComponent<LLink>() == null) kugelgenerator.AddComponent<LLink>();
+        // Its ball is painted (the look-at highlight recolours it).
+        MeshRenderer ball = kugelgenerator.transform.Find("RigidObjekt/Sphere").GetComponent<MeshRenderer>();
+        if (ball.sharedMaterial == null) ball.sharedMaterial = new Material(Shader.Find("Standard"));
+        // A ball sounds with one of four sounds (KugelScript2.mySound 1..4).
+        GameObject kugel = vorlagen.transform.Find("Kugel").gameObject;
+        while (kugel.GetComponents<AudioSource>().Length < 4) kugel.AddComponent<AudioSource>();
+
+        // The event rows of the panel's template (the batch part builds the template): each type's
+        // event template holds the fire button and the event's values.
+        GameObject panel = vorlagen.transform.Find("TemplateDirektsteuerung/MenueDirektsteuerung").gameObject;
+        string h = e + "GruppeAuswahl/Scroll View/Viewport/Content/GruppeHorizontalTemplate/";
+        string[][] werte = {
+            new[] { "Lampe", "TextLampenModus", "TextLampenPosition", "TextLampenDrehung" },
+            new[] { "Kugelgenerator", "TextKGModus", "TextPosition", "TextRichtung", "TextWinkel", "TextGeschwindigkeit", "TextLautstaerke", "TextHelligkeit", "TextTueren" },
+            new[] { "Signal", "TextSignalStatus" }, new[] { "Weiche", "TextWeicheStatus" },
+            new[] { "Bombe", "TextBombeTyp", "TextBombeSprengkraft", "TextBombePosition" } };
+        foreach (string[] w in werte)
+        {
+            string ev = h + "Event" + w[0] + "Template/";
+            Ui(panel, ev + "ButtonEvent:Button");
+            Ui(panel, ev + "ButtonEvent/Text:Text");
+            if (w[0] == "Lampe" || w[0] == "Kugelgenerator") Ui(panel, ev + "GruppeEventVertikal/Farbfeld:Image");
+            for (int i = 1; i < w.Length; i++) Ui(panel, ev + "GruppeEventVertikal/" + w[i] + ":Text");
+        }
+    }
+
+    // The scenario's menu (child 0) with the buttons under MenueGross, each with its Text.
+    static GameObject SzMenue(GameObject szenario, params string[] knoepfe)
+    {
+        GameObject menue = szenario.transform.GetChild(0).gameObject;
+        foreach (string k in knoepfe)
+        {
+            Text text = Ui(menue, "VerschiebbarerBereich/MenueGross/" + k + "/Text:Text").GetComponent<Text>();
+            text.text = k.Substring(k.LastIndexOf('/') + 7);
+            text.transform.parent.gameObject.AddComponent<Button>();
+        }
+        return menue;
+    }
+}
