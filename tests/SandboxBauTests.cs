@@ -180,6 +180,31 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void GroupIsCopiedEastThenRepeatedInALine()
+    {
+        Host host = Bauen();
+        string gr = Menues + "MenueGruppen/VerschiebbarerBereichGR/GruppeKopieren/";
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonGruppen", "frames 2",
+            "click " + Menues + "UntermenueGruppenAuswahl/VerschiebbarerBereich/ButtonGRNeu", "frames 5");
+        output += HausAnfangen(host);
+        output += host.Run("click " + HausMenue + "ButtonFertig", "frames 120");
+        float x = host.Find("InstObjekte/Gruppen/Gruppe1/Haeuser/Haus1").transform.position.x;
+
+        output += Anwaehlen(host, 2);
+        output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonGruppe", "frames 2",
+            "click " + Menues + "MenueGruppen/VerschiebbarerBereichGR/ButtonMehr", "frames 2", "set " + gr + "GruppeKopierrichtung/ToggleOst true",
+            "click " + gr + "ButtonKopieren", "frames 2", "click " + gr + "ButtonFertig", "frames 300",
+            "click " + gr + "ButtonMehrKop", "frames 2", "set " + gr + "GruppeKopWiederholen/ToggleLinear true",
+            "click " + gr + "GruppeKopWiederholen/ButtonWiederholen", "frames 2", "click " + gr + "ButtonFertig", "frames 300");
+
+        Assert.DoesNotContain("exception:", output);
+        Transform kopie = host.Find("InstObjekte/Gruppen/Gruppe2/Haeuser/Haus2").transform;
+        Assert.True(kopie.position.x > x + 50f);
+        Assert.Equal(4, kopie.Find("Etagen/Etage1/Waende").childCount);
+        Assert.True(host.Find("InstObjekte/Gruppen/Gruppe3/Haeuser/Haus3").transform.position.x > kopie.position.x + 50f);
+    }
+
+    [Fact]
     public void TreeAndFlowerArePlantedOnTheGroundInTheirFolders()
     {
         Host host = Bauen();

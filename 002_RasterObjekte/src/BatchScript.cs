@@ -492,13 +492,18 @@ public partial class Batch : MonoBehaviour
             xElementAct = xElementCopy;
             xCont = xdoc[iWP].Element("Batch").Element("Body");
             // Follows the IDchan or IDchanU links for at most 100 hops and stops at the first step
-            // whose MArt is mod, neu or non; if none is reached, the last visited step is used.
+            // whose MArt is mod, neu or non, or at a step with no link (an object's own new step);
+            // if none is reached, the last visited step is used.
             for (int i = 0; i < 100; i++)
             {
                 // IDchan is tested first; IDchanU is only consulted when IDchan is absent or does
                 // not match any step.
                 IEnumerable<XElement> queryAct = from el in xCont.Descendants() where(xElementAct.Attribute("IDchan") != null && el.Attribute("ID").Value==xElementAct.Attribute("IDchan").Value)|| ( xElementAct.Attribute("IDchanU") != null && el.Attribute("ID").Value == xElementAct.Attribute("IDchanU").Value) select el;
 
+                if (queryAct.Count() == 0)
+                {
+                    break;
+                }
                 xElementAct = queryAct.ElementAt(0);
                 if (xElementAct.Attribute("MArt").Value == "mod" || xElementAct.Attribute("MArt").Value == "neu"
                     || xElementAct.Attribute("MArt").Value == "non")
