@@ -261,7 +261,7 @@ public class SandboxBauTests
     }
 
     [Fact]
-    public void StairwellCutsTheCeilingIntoPlatesRoundAHole()
+    public void StairwellCutsTheCeilingIntoPlatesRoundAHoleAndStepsGoDown()
     {
         Host host = MitHaus();
         string objekt = Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/";
@@ -273,12 +273,14 @@ public class SandboxBauTests
         output += host.Run("click " + objekt + "ButtonBauplatte", "frames 130",
             "click " + platte + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu", "frames 2",
             "click " + platte + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonTreppeNeu", "frames 3",
-            "set " + Menues + "MenueTreppe/VerschiebbarerBereich/Loch true", "frames 2",
+            "set " + Menues + "MenueTreppe/VerschiebbarerBereich/Treppe true", "frames 2",
             "click " + Menues + "MenueTreppe/VerschiebbarerBereich/ButtonFertig", "frames 30");
 
         Assert.DoesNotContain("exception:", output);
         Transform container = host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage1/Decke1/Container1").transform;
-        Assert.NotNull(container.Find("Treppen/Treppe1"));
+        Transform stufen = container.Find("Treppen/Treppe1/Treppenteile/Stufen");
+        Assert.True(stufen.GetChild(stufen.childCount - 1).position.y > 15f);
+        Assert.True(stufen.GetChild(1).position.y < 2f); // the steps run down to the ground floor
         int platten = 0;
         foreach (Transform t in container) if (t.gameObject.activeSelf && t.GetComponent<RasterObjekte.Bauplatte>() != null) platten++;
         Assert.Equal(4, platten); // the plates round the hole
