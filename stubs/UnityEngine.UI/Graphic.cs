@@ -22,9 +22,10 @@ namespace UnityEngine.UI
             set { m_RaycastTarget = value; }
         }
 
+        // like Unity, a graphic without its own material reports the default UI material
         public virtual Material material
         {
-            get { return m_Material; }
+            get { return m_Material != null ? m_Material : (m_Material = new Material(Shader.Find("UI/Default"))); }
             set { m_Material = value; }
         }
 
