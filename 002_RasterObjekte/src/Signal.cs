@@ -47,6 +47,7 @@ public class Signal : MonoBehaviour
     public float myAbstand2 = 5f;
     private bool bErstdurchlauf = true;
     private enumSig myStatusAlt = enumSig.rot;
+    private enumSig myStatusVorEvent = enumSig.rot;   // the signal's own status while an event is changed
     private List<AnzeigeAktualisieren> myAnzeigenListe;
     public enumSig myStatus = enumSig.rot;
 
@@ -348,6 +349,7 @@ public class Signal : MonoBehaviour
                 myLastEventUebergeben.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus = myStatus;
             }
             BatchEintragenEvent();
+            myStatusAlt = myStatusVorEvent;
             WerteZurueckstellen();
         }
         else
@@ -680,6 +682,7 @@ public class Signal : MonoBehaviour
         myStillstandskamera = myInactiveScript.GetObject("Stillstandskamera").gameObject.GetComponent(typeof(DalvoZo)) as DalvoZo;
         myEventsteuerung = myInstObj.transform.Find("ObjekteEventsteuerung").gameObject.GetComponent(typeof(Eventsteuerung)) as Eventsteuerung;
 
+        myStatusVorEvent = myStatus;
         myStatus = myEventAct.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus;
         // Setting the baseline to the event's stored status means BatchEintragenEvent logs only if
         // the user picks a different one.

@@ -8,6 +8,7 @@ public class Weiche : MonoBehaviour
 {
     public statusWeiche myStatus = statusWeiche.none;
     private statusWeiche myStatusAlt = statusWeiche.none;
+    private statusWeiche myStatusVorEvent = statusWeiche.none;   // the turnout's own status while an event is changed
     /// <summary>
     /// The small tongue angles of -1° for straight and 6.6° for diverging compensate for the tongue
     /// tolerance in the model.
@@ -324,11 +325,12 @@ public class Weiche : MonoBehaviour
                 // value, so the stored event status is left unchanged.
                 if (myBatchScript.getParameterStatusWeiche()!= statusWeiche.none)
                 {
-                    myLastEventUebergeben.myDatensatz.myEventdatensatz.myWeichendatensatz.myStatus = myStatus;
+                    myLastEventUebergeben.myDatensatz.myEventdatensatz.myWeichendatensatz.myStatus = myBatchScript.getParameterStatusWeiche();
                 }
                 // sonst nichts mehr anpassen, da bereits vorher die write-Sequenz durchgelaufen war
             }
             BatchEintragenEvent();
+            myStatusAlt = myStatusVorEvent;
             WerteZurueckstellen();
         }
         else
@@ -387,6 +389,7 @@ public class Weiche : MonoBehaviour
         myEventsteuerung = myInstObj.transform.Find("ObjekteEventsteuerung").gameObject.GetComponent<Eventsteuerung>();
         // Both myStatus and myStatusAlt take the event's stored status, so after an unmodified
         // close BatchEintragenEvent sees no difference and writes nothing.
+        myStatusVorEvent = myStatus;
         myStatus = myEventAct.myDatensatz.myEventdatensatz.myWeichendatensatz.myStatus;
         myStatusAlt = myStatus;
         if (batch == false)
@@ -408,9 +411,8 @@ public class Weiche : MonoBehaviour
     }
 
     /// <summary>
-    /// In batch mode the status comes from the batch parameters and the menu never opens. Closing
-    /// runs at once and resets bCreateEventRunning before the final BatchEintragenEvent, so that
-    /// call takes the change path.
+    /// In batch mode the status comes from the batch parameters and the menu never opens; closing
+    /// runs at once. The event's step is written on closing only.
     /// </summary>
     public void defineEvent(Event myEventAct, bool bBatch)
     {
@@ -446,7 +448,6 @@ public class Weiche : MonoBehaviour
             myStatus = myBatchScript.getParameterStatusWeiche();
             OnButtonSchliessenPressed(true);
         }
-        BatchEintragenEvent();
     }
 
 

@@ -117,6 +117,17 @@ public static partial class SzeneMinimiert
             Ui(direkt, dv + "ToggleTyp" + art + ":Toggle");
             Ui(direkt, dh + "GruppeObjekt/GruppeObjektVertikal/TemplateBeschriftung" + art + ":Text");
             Ui(direkt, dh + "Event" + art + "Template:Button");
+            Ui(direkt, dh + "Event" + art + "Template/ButtonEvent:Button");
+            Ui(direkt, dh + "Event" + art + "Template/ButtonEvent/Text:Text");
+        }
+        // each kind's event template shows the event's values beside its fire button
+        foreach (string feld in new[] { "Lampe:Farbfeld", "Lampe:TextLampenModus", "Lampe:TextLampenPosition", "Lampe:TextLampenDrehung", "Kugelgenerator:Farbfeld",
+            "Kugelgenerator:TextKGModus", "Kugelgenerator:TextPosition", "Kugelgenerator:TextRichtung", "Kugelgenerator:TextWinkel", "Kugelgenerator:TextGeschwindigkeit",
+            "Kugelgenerator:TextLautstaerke", "Kugelgenerator:TextHelligkeit", "Kugelgenerator:TextTueren", "Signal:TextSignalStatus", "Weiche:TextWeicheStatus",
+            "Bombe:TextBombeTyp", "Bombe:TextBombePosition", "Bombe:TextBombeSprengkraft" })
+        {
+            string[] af = feld.Split(':');
+            Ui(direkt, dh + "Event" + af[0] + "Template/GruppeEventVertikal/" + af[1] + (af[1] == "Farbfeld" ? ":Image" : ":Text"));
         }
         Ui(direkt, dv + "ToggleTypKeys:Toggle");
         foreach (string vorlage in new[] { "GruppeHorizontalTemplate", "GruppeHorizontalTemplate2", "GruppeHorizontalTemplateKey" })
