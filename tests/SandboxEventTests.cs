@@ -46,9 +46,10 @@ public class SandboxEventTests
         Assert.Equal(Lampe.StModus.an, lampe.myModus);
 
         // the direct control fires the key: its event switches the lamp to sporadic
-        const string Direkt = Events + "Direktsteuerung1/MenueDirektsteuerung/VerschiebbarerBereich/";
-        h.Run("click " + Steuerung + "ButtonDirektsteuerungAn", "frames 1", "set " + Direkt + "ToggleTypKeys true",
-            "click \"" + Direkt + "GruppeAuswahl/Scroll View/Viewport/Content/Keys/GruppeKey1/Key1Ausloesen\"", "frames 1");
+        // (the window's number goes on from the last one a test left open: the counter is static)
+        h.Run("click " + Steuerung + "ButtonDirektsteuerungAn", "frames 1");
+        string direkt = Events + h.Find(Events.TrimEnd('/')).GetComponentInChildren<Direktsteuerung>().name + "/MenueDirektsteuerung/VerschiebbarerBereich/";
+        h.Run("set " + direkt + "ToggleTypKeys true", "click \"" + direkt + "GruppeAuswahl/Scroll View/Viewport/Content/Keys/GruppeKey1/Key1Ausloesen\"", "frames 1");
         Assert.Equal(Lampe.StModus.sporadisch, lampe.myModus);
 
         // reset and replay: plate, lamp, event, key, event change

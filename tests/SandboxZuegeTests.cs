@@ -380,4 +380,75 @@ public class SandboxZuegeTests
         host.Run("click " + menue + "ButtonOst");
         Assert.Equal(2.5f, Vector3.Distance(ort, kugeln.transform.parent.position), 3);
     }
+
+    const string Steuerung = "InaktivierbareObjekte/MenueEventsteuerung/VerschiebbarerBereich/";
+    const string Events = "InstObjekte/ObjekteEventsteuerung/";
+
+    // "Direktsteuerung": the event control opens a direct control window (numbered on from the
+    // last one still open) showing the events of one kind of device, or the keys, each with a
+    // button that fires it.
+    static void Direkt(Host host, string art, string knopf)
+    {
+        host.Run("click " + Steuerung + "ButtonDirektsteuerungAn", "frames 1");
+        string direkt = Events + host.Find(Events.TrimEnd('/')).GetComponentInChildren<Direktsteuerung>().name + "/MenueDirektsteuerung/VerschiebbarerBereich/";
+        host.Run("set " + direkt + "ToggleTyp" + art + " true", "click \"" + direkt + "GruppeAuswahl/Scroll View/Viewport/Content/" + knopf + "\"");
+    }
+
+    // The event control, as an object menu's "Eventsteuerung" button opens it; a new event on the
+    // device picked in the dropdown opens the device's menu.
+    static Event NeuesEvent(Host host, string dropdown, params string[] menue)
+    {
+        host.Get<Eventsteuerung>("InstObjekte/ObjekteEventsteuerung").EventsteuerungAktivierenDeaktivieren(host.Find("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeKugelgenerator/ButtonEventsteuerung"));
+        host.Run("frames 1", "set " + Steuerung + "GruppeAuswahl/" + dropdown + " 1", "click " + Steuerung + "ButtonEventNeu", "click " + Steuerung + "ButtonEventNeu/GruppeEventart/ButtonEventSel", "frames 1");
+        host.Run(menue);
+        return host.Get<Event>(Events + "Events/Event1");
+    }
+
+    static void EventAendern(Host host, params string[] menue)
+    {
+        host.Run("set " + Steuerung + "GruppeAuswahl/DropdownEvents 1", "click " + Steuerung + "ButtonAendern", "frames 1");
+        host.Run(menue);
+    }
+
+    // Job 6: an event on the signal (its menu records green) is changed to "off" - the signal
+    // itself stays red throughout - and the direct control's event button switches it off.
+    [Fact]
+    public void SignalEventIsDefinedChangedAndFired()
+    {
+        Host host = MitGleisen(2, signal: true);
+        Signal signal = host.Get<Signal>(Events + "Signale/Signal1");
+        string menue = "click InaktivierbareObjekte/MenueSignal/VerschiebbarerBereich/";
+        Event ereignis = NeuesEvent(host, "DropdownSignale", menue + "ButtonGruen", menue + "ButtonSchliessen", "frames 1");
+        Assert.Equal(enumSig.gruen, ereignis.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus);
+        EventAendern(host, menue + "ButtonAus", menue + "ButtonSchliessen", "frames 1");
+        Assert.Equal(enumSig.aus, ereignis.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus);
+        Assert.Equal(enumSig.rot, signal.myStatus);
+
+        Direkt(host, "Signal", "Signal1/Signalevent Event1/Button Event1");
+        Assert.Equal(enumSig.aus, signal.myStatus);
+    }
+
+    // Job 6: an event on the points (diverging) is changed to straight - the points themselves
+    // stay as they were - and a key fires it; after a reset the replay rebuilds the changed event.
+    [Fact]
+    public void PointsEventIsDefinedChangedFiredAndReplayed()
+    {
+        Host host = MitGleisen(3, weiche: true);
+        Weiche weiche = host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14");
+        string menue = "click InaktivierbareObjekte/MenueWeiche/VerschiebbarerBereich/";
+        Event ereignis = NeuesEvent(host, "DropdownWeichen", menue + "GruppeWeiche/ButtonWeicheQuer", menue + "ButtonSchliessen", "frames 1");
+        Assert.Equal(statusWeiche.quer, ereignis.myDatensatz.myEventdatensatz.myWeichendatensatz.myStatus);
+        EventAendern(host, menue + "GruppeWeiche/ButtonWeicheGerade", menue + "ButtonSchliessen", "frames 1");
+        Assert.Equal(statusWeiche.gerade, ereignis.myDatensatz.myEventdatensatz.myWeichendatensatz.myStatus);
+        Assert.Equal(statusWeiche.none, weiche.myStatus);
+
+        host.Run("click " + Steuerung + "ButtonKeyNeu", "frames 1");
+        Direkt(host, "Keys", "Keys/GruppeKey1/Key1Ausloesen");
+        Assert.Equal(statusWeiche.gerade, weiche.myStatus);
+
+        host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");
+        for (int i = 0; i < 30 && host.Find(Events + "Keys/Key1") == null; i++) host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
+        Assert.Single(host.Find(Events + "Events").GetComponentsInChildren<Event>());
+        Assert.Equal(statusWeiche.gerade, host.Get<Event>(Events + "Events/Event1").myDatensatz.myEventdatensatz.myWeichendatensatz.myStatus);
+    }
 }
