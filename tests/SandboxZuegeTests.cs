@@ -451,4 +451,67 @@ public class SandboxZuegeTests
         Assert.Single(host.Find(Events + "Events").GetComponentsInChildren<Event>());
         Assert.Equal(statusWeiche.gerade, host.Get<Event>(Events + "Events/Event1").myDatensatz.myEventdatensatz.myWeichendatensatz.myStatus);
     }
+
+    // Build mode, the camera above open ground, and a ball launcher placed there (build menu, "Aktoren").
+    static Host MitKugelgenerator()
+    {
+        Host host = new Host("SzeneMinimiert");
+        host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5");
+        host.Find("Stillstandskamera").transform.position = new Vector3(300f, 20f, 300f);
+        host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonAktoren",
+            "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonKugelgenerator", "frames 5");
+        return host;
+    }
+
+    const string KgMenue = "InaktivierbareObjekte/MenueKugelgenerator/VerschiebbarerBereich/";
+    const string Kugeln = Events + "Kugelgeneratoren/Kugelgenerator1/Kugeln";
+
+    // Job 10: turned to shoot east (direction slider 90) with blue balls, the started launcher
+    // shoots ball after ball; stopped, it shoots no more.
+    [Fact]
+    public void BallLauncherStartsAndStops()
+    {
+        Host host = MitKugelgenerator();
+        host.Run("set " + KgMenue + "SliderRichtung 90", "set " + KgMenue + "GruppeFarbe/ToggleBlau true", "click " + KgMenue + "ButtonStart", "frames 120");
+        Transform kugeln = host.Find(Kugeln).transform;
+        Assert.Equal(2, kugeln.childCount);
+        Transform kugel = kugeln.GetChild(0);
+        Assert.Equal(Color.blue, kugel.GetComponent<Light>().color);
+        Assert.True(kugel.GetComponent<Rigidbody>().velocity.x > 5f);
+        Assert.Equal(0f, kugel.GetComponent<Rigidbody>().velocity.z, 3);
+
+        host.Run("click " + KgMenue + "ButtonStop", "frames 30");
+        int zahl = kugeln.childCount;
+        host.Run("frames 120");
+        Assert.Equal(zahl, kugeln.childCount);
+    }
+
+    // Job 10: an event on the stopped launcher records "start, red", is changed to green (the
+    // launcher itself stays stopped and blue) and fired from the direct control, which starts it
+    // green; after a reset the replay rebuilds the launcher and the changed event.
+    [Fact]
+    public void BallLauncherEventIsDefinedChangedFiredAndReplayed()
+    {
+        Host host = MitKugelgenerator();
+        host.Run("set " + KgMenue + "GruppeFarbe/ToggleBlau true", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
+        Kugelgenerator generator = host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1");
+        Event ereignis = NeuesEvent(host, "DropdownKugelgeneratoren", "set " + KgMenue + "GruppeFarbe/ToggleRot true", "click " + KgMenue + "ButtonStart", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
+        DatensatzEventKugelgenerator daten = ereignis.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz;
+        Assert.Equal(Kugelgenerator.KGModus.start, daten.KGModus);
+        Assert.Equal(Kugelgenerator.KugelFarbe.rot, daten.color);
+        EventAendern(host, "set " + KgMenue + "GruppeFarbe/ToggleGruen true", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
+        Assert.Equal(Kugelgenerator.KugelFarbe.gruen, daten.color);
+        Assert.Equal(Kugelgenerator.KGModus.stop, generator.myModus);
+        Assert.Equal(Kugelgenerator.KugelFarbe.blau, generator.myKugelFarbe);
+
+        Direkt(host, "Kugelgenerator", "Kugelgenerator1/Kugelgeneratorevent Event1/Button Event1");
+        Assert.Equal(Kugelgenerator.KGModus.start, generator.myModus);
+        Assert.Equal(Kugelgenerator.KugelFarbe.gruen, generator.myKugelFarbe);
+
+        host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");
+        for (int i = 0; i < 4; i++) host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
+        daten = host.Get<Event>(Events + "Events/Event1").myDatensatz.myEventdatensatz.myKugelgeneratordatensatz;
+        Assert.Equal(Kugelgenerator.KugelFarbe.gruen, daten.color);
+        Assert.Equal(Kugelgenerator.KGModus.start, host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1").myModus);
+    }
 }

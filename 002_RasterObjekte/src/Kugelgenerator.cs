@@ -1966,8 +1966,8 @@ public class Kugelgenerator : MonoBehaviour {
 		if (myFarbe != KugelFarbe.none && myFarbe != myKugelFarbe) {
 			myKugelFarbe = myFarbe;
 			// Setting the toggle also writes myKugelFarbe through its listener, as long as the
-			// menu is hooked up.
-			switch (myKugelFarbe) {
+			// menu is hooked up (without the menu the toggles are gone).
+			if (myToggleWeiss != null) switch (myKugelFarbe) {
 				case KugelFarbe.weiss:
 					myToggleWeiss.isOn = true;
 					break;

@@ -374,8 +374,11 @@ public static partial class SzeneMinimiert
     // balls), the ball template, and the launcher's menu and edit submenu.
     static void KugelbahnBauen()
     {
+        // a launcher links itself to what it stands on, the ground too
+        if (terrain.GetComponent<LLink>() == null) terrain.AddComponent<LLink>();
         GameObject generator = Vorlage(vorlagen, "Kugelgenerator");
         GameObject rigid = ZKind(generator, "RigidObjekt");
+        rigid.transform.localPosition = new Vector3(0f, 1f, 0f); // the ball sits above the base, clear of what it stands on
         rigid.AddComponent<Rigidbody>().isKinematic = true;
         rigid.AddComponent<SphereCollider>();
         GameObject sphere = ZKind(rigid, "Sphere");
@@ -384,6 +387,7 @@ public static partial class SzeneMinimiert
         ZKind(generator, "Kugeln");
         ZKind(generator, "Objekttext").AddComponent<TextMesh>();
         generator.AddComponent<iDscript>();
+        generator.AddComponent<LLink>();
         generator.AddComponent<Kugelgenerator>();
 
         GameObject kugel = Vorlage(vorlagen, "Kugel");
@@ -391,8 +395,7 @@ public static partial class SzeneMinimiert
         kugel.AddComponent<SphereCollider>().radius = 0.5f;
         kugel.AddComponent<Rigidbody>();
         kugel.AddComponent<Light>();
-        kugel.AddComponent<AudioSource>();
-        kugel.AddComponent<AudioSource>();
+        for (int klang = 0; klang < 4; klang++) kugel.AddComponent<AudioSource>(); // a ball plays one of four sounds
         kugel.AddComponent<KugelScript2>();
 
         GameObject menue = ZMenue("MenueKugelgenerator");
@@ -402,8 +405,14 @@ public static partial class SzeneMinimiert
         ZKind(vb, "TextEventbearbeitungLaeuft").AddComponent<Text>();
         foreach (string knopf in new[] { "ButtonStart", "ButtonStop", "ButtonAllesLoeschen", "ButtonOst", "ButtonWest", "ButtonNord", "ButtonSued", "ButtonTestkugel", "ButtonMenueSchliessen" })
             ZKnopf(vb, knopf, knopf.Substring(6));
-        foreach (string regler in new[] { "SliderRichtung", "SliderWinkel", "SliderGeschwindigkeit", "SliderLautstaerke", "SliderHelligkeit" })
-            ZKind(vb, regler).AddComponent<Slider>();
+        // the sliders' ranges: direction and spread in degrees, speed and volume on their log scales, brightness in tenths
+        foreach (string regler in new[] { "SliderRichtung:-180:180", "SliderWinkel:0:180", "SliderGeschwindigkeit:0:200", "SliderLautstaerke:0:100", "SliderHelligkeit:0:100" })
+        {
+            string[] r = regler.Split(':');
+            Slider slider = ZKind(vb, r[0]).AddComponent<Slider>();
+            slider.minValue = float.Parse(r[1]);
+            slider.maxValue = float.Parse(r[2]);
+        }
         GameObject farben = ZKind(vb, "GruppeFarbe");
         ToggleGroup farbGruppe = farben.AddComponent<ToggleGroup>();
         foreach (string farbe in new[] { "ToggleWeiss", "ToggleBunt", "ToggleRot", "ToggleBlau", "ToggleGruen" })
