@@ -514,4 +514,31 @@ public class SandboxZuegeTests
         Assert.Equal(Kugelgenerator.KugelFarbe.gruen, daten.color);
         Assert.Equal(Kugelgenerator.KGModus.start, host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1").myModus);
     }
+
+    // Job 3: a closed loop (straight 1Ori, points 11, eight right curves, a straight, points 111,
+    // eight right curves meeting 1Ori's open start; each points' diverging branch gets a track).
+    // A route from 13 to 113 runs over whole blocks from 12 round to 1Ori; "Fahrweg fortsetzen"
+    // from its last track with a click on its first closes the loop over the points 11, set straight.
+    [Fact]
+    public void RouteClosesALoop()
+    {
+        Host host = MitGleisen(0);
+        string rechts = "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/nachRechts";
+        string weiche = Legen + "ButtonMehr\n" + Mehr + "ButtonWeicheRechts\nframes 3\n" + Legen + "ButtonSchieneLegen\nframes 2";
+        for (int halb = 0; halb < 2; halb++)
+        {
+            host.Run(halb == 0 ? weiche : Gerade + "\nframes 3\n" + weiche);
+            for (int i = 0; i < 8; i++) host.Run(rechts, "frames 3");
+        }
+        Assert.Equal("Schiene119", host.Get<RasterObjekte.SchieneEmpty>("InstObjekte/SchienenNetz1").mySchienenliste[0].Herkunftsschiene.Schiene.name);
+        for (int i = 0; i < 2; i++) host.Run(Legen + "ButtonMehr", Mehr + "ButtonAuswaehlenOffen", Legen + "ButtonSchieneLegen", "frames 2", Gerade, "frames 3");
+        Schienenabbild abbild = Fahrweg(Wieder(host), "13", "113");
+        Assert.Equal(3, abbild.myFahrwegListe[0].bloeckeFahrweg.Count);
+
+        host.Run("click " + Bilder + "Schiene1OriBild", "click " + Bilder + "Schiene1OriBild", Auswahl + "ButtonFahrwegFortsetzen", "click " + Bilder + "Schiene12Bild");
+        Schienenabbild.FahrwegEintrag fahrweg = Assert.Single(abbild.myFahrwegListe);
+        Assert.Equal(4, fahrweg.bloeckeFahrweg.Count);
+        Assert.Equal("Schiene11", fahrweg.schienenFahrweg[fahrweg.schienenFahrweg.Count - 1].name);
+        Assert.Equal(statusWeiche.gerade, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene11").getFahrwegWeicheVorwaerts());
+    }
 }

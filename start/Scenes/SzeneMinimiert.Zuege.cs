@@ -40,6 +40,12 @@ public static partial class SzeneMinimiert
 
         KugelbahnBauen();
         SchienenVorlagen();
+        // A curve's track runs along its local -x (its end is 10 back along x and 1.99 along z),
+        // so the template is turned to lay it along the heading, with its body along x.
+        Transform bogen = vorlagen.transform.Find("SchieneBogen");
+        bogen.rotation = Quaternion.Euler(0f, 90f, 0f);
+        bogen.GetComponent<BoxCollider>().size = new Vector3(9.6f, 0.4f, 3f);
+        bogen.GetComponent<BoxCollider>().center = new Vector3(-5f, 0f, 1f);
         SchienenabbildBauen();
         ZugVorlagen();
     }
@@ -242,7 +248,7 @@ public static partial class SzeneMinimiert
             lichtraum.AddComponent<Rigidbody>().isKinematic = true;
             BoxCollider profil = lichtraum.AddComponent<BoxCollider>();
             profil.size = new Vector3(3f, 4f, 1f);
-            profil.center = new Vector3(0f, 2.5f, 0f);
+            profil.center = new Vector3(0f, 1.5f - 9.41f, 0f);
         }
         GameObject block = ZVorlage("TemplateBlock", out neu);
         if (neu) block.AddComponent<Block>();
@@ -320,6 +326,13 @@ public static partial class SzeneMinimiert
                 ((Sprite)f.GetValue(b)).name = satz + f.Name;
         }
         speicher.SetActive(true);
+        // a track's diagram image starts with its set's plain (black) picture
+        foreach (string satz in new[] { "SchieneGeradeMenue", "SchieneBogenMenue", "SchieneWeicheMenue", "SchienePrellbockMenue" })
+        {
+            Transform vorlage = vorlagen.transform.Find(satz);
+            if (vorlage != null && vorlage.GetComponent<Image>().sprite == null)
+                vorlage.GetComponent<Image>().sprite = speicher.transform.Find(satz).GetComponent<Bilderauswahl>().BildSchwarz;
+        }
 
         bool neu;
         GameObject netz = ZVorlage("EmptySchiene", out neu);

@@ -533,7 +533,8 @@ namespace RasterObjekte {
 							// Schiene nach Schiene einpassen	
 							
 							mySchienenStruct = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);}) as SchienenStruct;
-							if (mySchienenStruct.legerichtung == legerichtung.vorwaerts) {
+							// the end that fitted is joined: a piece's far end, or the open start of a first piece (closing a loop)
+							if (endetest != mySchienenStruct.Schiene.GetComponent<Schiene>().ende1) {
 								mySchienenStruct.ende2 = endeTyp.anschluss; 
 								mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
 							}
