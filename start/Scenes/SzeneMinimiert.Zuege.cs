@@ -248,7 +248,7 @@ public static partial class SzeneMinimiert
             lichtraum.AddComponent<Rigidbody>().isKinematic = true;
             BoxCollider profil = lichtraum.AddComponent<BoxCollider>();
             profil.size = new Vector3(3f, 4f, 1f);
-            profil.center = new Vector3(0f, 1.5f - 9.41f, 0f);
+            profil.center = new Vector3(0f, 1.5f - 9.41f, 0f); // the laying code lifts it 9.41 above a track end: it reaches from the rails up
         }
         GameObject block = ZVorlage("TemplateBlock", out neu);
         if (neu) block.AddComponent<Block>();
