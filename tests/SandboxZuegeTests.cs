@@ -541,4 +541,68 @@ public class SandboxZuegeTests
         Assert.Equal("Schiene11", fahrweg.schienenFahrweg[fahrweg.schienenFahrweg.Count - 1].name);
         Assert.Equal(statusWeiche.gerade, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene11").getFahrwegWeicheVorwaerts());
     }
+
+    // Job 9: the heading display and the marker ball follow the plane; the main menu's "Fliegen"
+    // ends the intro circling, "Ausblenden" hides the menu (F1 brings
+    // it back), "Einstellungen" opens the settings; L lands the plane on the runway and S on the
+    // ground puts it back to the start of the runway for a new takeoff.
+    [Fact]
+    public void PlaneMainMenuAndLandingAndStartKeys()
+    {
+        Host host = new Host("SzeneMinimiert");
+        // the plane turns back at the terrain's edge: the approach to land (z -900) needs a terrain larger than the scene's 1000
+        host.Get<Terrain>("Terrain").terrainData.size = new Vector3(4000f, 600f, 4000f);
+        host.Run("frames 1500");
+        Transform plane = host.Find("Oberflieger").transform;
+        float kurs = Vector3.SignedAngle(Vector3.forward, new Vector3(plane.forward.x, 0f, plane.forward.z), Vector3.up);
+        Assert.Equal((kurs + 360f) % 360f, float.Parse(host.Get<TextMesh>("Oberflieger/Instrument/Richtung").text, System.Globalization.CultureInfo.InvariantCulture), 1);
+        Assert.Equal(host.Find("Oberflieger/Instrument").transform.eulerAngles.y, host.Find("Oberflieger/AusrichtungKugel").transform.eulerAngles.y, 1);
+
+        string haupt = "click InaktivierbareObjekte/MenueHauptmenue/";
+        Autopilot autopilot = host.Get<Autopilot>("Oberflieger");
+        host.Run(haupt + "ButtonFliegen", "frames 30");
+        Assert.False(autopilot.aKreisen);
+        host.Run(haupt + "ButtonAusblenden", "frames 2");
+        Assert.False(host.Find("InaktivierbareObjekte/MenueHauptmenue").activeSelf);
+        host.Run("key F1", "frames 2", haupt + "ButtonEinstellungen");
+        Assert.True(host.Find("InaktivierbareObjekte/MenueHauptmenue").activeSelf);
+        Assert.True(host.Find("InaktivierbareObjekte/MenueEinstellungen").activeSelf);
+
+        host.Run("key L 3");
+        for (int i = 0; i < 50 && autopilot.aFliegen; i++) host.Run("frames 100");
+        Assert.False(autopilot.aFliegen);
+        Assert.InRange(plane.position.y, 0f, 15f);
+        host.Run("key S 3");
+        Assert.True(Vector3.Distance(new Vector3(150f, 10f, 0f), plane.position) < 0.1f);
+    }
+
+    // Job 9: in build mode the compass stays level while the camera turns; the position display
+    // shows the cursor's coordinates, then the view distance; the performance governor, finding only a
+    // few frames in half a second of wall clock, drops the view distance, and
+    // with many frames again widens the view one step.
+    [Fact]
+    public void BuildModeCompassPositionDisplayAndGovernor()
+    {
+        Host host = new Host("SzeneMinimiert");
+        host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5", "axis \"Mouse X\" 3", "frames 10", "axis \"Mouse X\" 0");
+        Transform kamera = host.Find("Stillstandskamera").transform;
+        Assert.NotEqual(0f, kamera.eulerAngles.y);
+        Assert.Equal(Quaternion.identity, host.Find("Stillstandskamera/KompassHalter/Kompass").transform.rotation);
+
+        string anzeige = "InaktivierbareObjekte/MenuePositionsanzeige/VerschiebbarerBereich/";
+        host.Run("set " + anzeige + "GruppeAuswahl/ToggleKamera true", "frames 1");
+        Assert.Equal(Mathf.Floor(host.Find("Stillstandskamera/Cursor").transform.position.x).ToString(), host.Get<Text>(anzeige + "GruppeX/WertX").text);
+
+        host.Run("set " + anzeige + "GruppeAuswahl/ToggleKamera false", "set " + anzeige + "GruppeAuswahl/ToggleQuality true");
+        System.Threading.Thread.Sleep(550); // a first half second with many frames
+        host.Run("frames 3");
+        System.Threading.Thread.Sleep(550);
+        host.Run("frames 3");
+        Assert.InRange(int.Parse(host.Get<Text>(anzeige + "GruppeQuality/WertFrames").text), 1, 4);
+        Assert.Equal("800", host.Get<Text>(anzeige + "GruppeQuality/WertSichtweite").text);
+        host.Run("frames 100");
+        System.Threading.Thread.Sleep(550);
+        host.Run("frames 3");
+        Assert.Equal("1000", host.Get<Text>(anzeige + "GruppeQuality/WertSichtweite").text);
+    }
 }
