@@ -129,6 +129,167 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void ObjectMenuOfAStoneThenTheWallIsPaintedAndTheStoneClearedAway()
+    {
+        Host host = MitHaus();
+        string bauen = "click " + Menues + "MenueBauen/Verschiebebereich/";
+        string auswahl = "click " + Menues + "UntermenueAuswahlBearbeiten/VerschiebbarerBereich/";
+        string output = Anwaehlen(host, 2);
+        Transform knoepfe = host.Find(Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal").transform;
+        Assert.Equal(new[] { "ButtonWuerfel", "ButtonWand", "ButtonEtage", "ButtonHaus" },
+            new[] { knoepfe.GetChild(0).name, knoepfe.GetChild(1).name, knoepfe.GetChild(2).name, knoepfe.GetChild(3).name });
+        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
+        Physics.Raycast(kamera.transform.position, kamera.transform.forward, out RaycastHit blick);
+        GameObject stein = blick.collider.gameObject;
+        Transform wand = stein.transform.parent;
+
+        output += host.Run(bauen + "ButtonMalen", "frames 2", auswahl + "ButtonSelect", "frames 2",
+            "click " + Menues + "MenueFarbauswahl/VerschiebbarerBereichMalen/ButtonRot", "frames 2", auswahl + "ButtonPRelatedObj", "frames 3");
+        foreach (RasterObjekte.Wuerfel2 w in wand.GetComponentsInChildren<RasterObjekte.Wuerfel2>())
+            Assert.Equal("rot", w.GetComponent<Renderer>().sharedMaterial.name);
+
+        // the shared selection menu is still open from painting: the first press closes it
+        output += host.Run(bauen + "ButtonAufraeumen", "frames 2", bauen + "ButtonAufraeumen", "frames 2",
+            auswahl + "ButtonSelect", "frames 2", auswahl + "ButtonPSelektObj", "frames 3");
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(stein == null);
+    }
+
+    [Fact]
+    public void NewGroupTakesTheNextHouseAndMovesAndTurnsWithIt()
+    {
+        Host host = Bauen();
+        string gr = Menues + "MenueGruppen/VerschiebbarerBereichGR/";
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonGruppen", "frames 2",
+            "click " + Menues + "UntermenueGruppenAuswahl/VerschiebbarerBereich/ButtonGRNeu", "frames 5");
+        output += HausAnfangen(host);
+        output += host.Run("click " + HausMenue + "ButtonFertig", "frames 120");
+        Transform haus = host.Find("InstObjekte/Gruppen/Gruppe1/Haeuser/Haus1").transform;
+        Vector3 vorher = haus.position;
+
+        output += Anwaehlen(host, 2);
+        output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonGruppe", "frames 2",
+            "click " + gr + "GruppeVorne/ButtonVorneVerschieben", "click " + gr + "GruppeHoch/ButtonHochVerschieben", "frames 2",
+            "set " + gr + "GruppeDrehen/SliderRotate 90", "frames 2", "click " + gr + "ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal("Gruppe1", host.Get<Inaktiv>("InaktivierbareObjekte").GetActGruppe().name);
+        Assert.True(haus.position.y > vorher.y);
+        Assert.NotEqual(vorher.z, haus.position.z);
+        Assert.Equal(90f, host.Find("InstObjekte/Gruppen/Gruppe1").transform.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void TreeAndFlowerArePlantedOnTheGroundInTheirFolders()
+    {
+        Host host = Bauen();
+        string pflanzen = "click " + Menues + "UntermenueFertigbau/VerschiebbarerBereich/ButtonPflanzen";
+        string fertigbau = "click " + Menues + "MenueBauen/Verschiebebereich/ButtonFertigbau";
+        string output = host.Run(fertigbau, "frames 2", pflanzen, "frames 2",
+            pflanzen + "/PflanzenUebersicht/VerschiebbarerBereichPflanzen/ButtonBaum1", "frames 30",
+            fertigbau, "frames 2", pflanzen, "frames 2",
+            pflanzen + "/PflanzenUebersicht/VerschiebbarerBereichPflanzen/ButtonBlume1", "frames 30");
+
+        Assert.DoesNotContain("exception:", output);
+        Transform baum = host.Find("InstObjekte/Pflanzen/Baeume").transform.GetChild(0);
+        Transform blume = host.Find("InstObjekte/Pflanzen/Blumen").transform.GetChild(0);
+        Assert.Equal(0f, baum.position.y, 1);
+        Assert.Equal(0f, blume.position.y, 1);
+        Assert.Equal("Baum1", baum.name);
+        Assert.Equal("Blume1", blume.name);
+    }
+
+    [Fact]
+    public void BombFiredNowCountsDownAndLoosensTheCeiling()
+    {
+        Host host = MitHaus();
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonAktoren", "frames 2",
+            "click " + Menues + "UntermenueAktoren/VerschiebbarerBereich/ButtonBombe", "frames 5");
+        Transform bomben = host.Find("InstObjekte/ObjekteEventsteuerung/Bomben").transform;
+        Assert.Equal(1, bomben.childCount);
+        Transform decke = host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage1/Decke1/BauplatteDecke1").transform;
+        Assert.Null(decke.GetComponent<Rigidbody>());
+
+        output += host.Run("click " + Menues + "MenueBombe/VerschiebbarerBereich/ButtonBombeVerzoegert", "frames 420");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal(0, bomben.childCount);
+        Assert.NotNull(decke.GetComponent<Rigidbody>());
+    }
+
+    [Fact]
+    public void ScenarioBeleuchtung1SwitchesOffOneLampAndMovesTheOther()
+    {
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N").Substring(0, 12));
+        System.IO.Directory.CreateDirectory(dir);
+        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "Szenario.txt"), "Beleuchtung/Beleuchtung1");
+        Host host = new Host("SzeneMinimiert", dir);
+        string menue = "Szenarios/Beleuchtung/Beleuchtung1/MenueBeleuchtung1/VerschiebbarerBereich/MenueGross/";
+        string output = host.Run("frames 30"); // the scenario file builds the plate with two lamps
+        Assert.True(host.Find("Szenarios/Beleuchtung/Beleuchtung1/MenueBeleuchtung1").activeSelf);
+
+        output += host.Run("click " + menue + "GruppeLampe1/ButtonLampe", "set " + menue + "GruppeLampe2/Slider -0.5", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Assert.False(host.Get<Light>("InstObjekte/Bauplatte2/Lampe1/Lampe1/Sphere").enabled);
+        Assert.True(host.Get<Light>("InstObjekte/Bauplatte2/Lampe2/Lampe1/Sphere").enabled);
+        Assert.Equal(35f, host.Find("InstObjekte/Bauplatte2/Lampe2").transform.position.x, 2);
+        Assert.Equal("ein", host.Get<UnityEngine.UI.Text>(menue + "GruppeLampe1/ButtonLampe/Text").text);
+    }
+
+    [Fact]
+    public void StairwellCutsTheCeilingIntoPlatesRoundAHole()
+    {
+        Host host = MitHaus();
+        string objekt = Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/";
+        string platte = Menues + "UntermenueBauplatteObjektBearbeiten/VerschiebbarerBereich/";
+        string output = Anwaehlen(host, 1); // the roof, taken off to reach the ceiling
+        output += host.Run("click " + objekt + "ButtonDach", "frames 2",
+            "click " + Menues + "MenueDachBearbeiten/VerschiebbarerBereich/ButtonAllesLoeschen", "frames 5", "key UpArrow 30");
+        output += Anwaehlen(host, 1);
+        output += host.Run("click " + objekt + "ButtonBauplatte", "frames 130",
+            "click " + platte + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu", "frames 2",
+            "click " + platte + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonTreppeNeu", "frames 3",
+            "set " + Menues + "MenueTreppe/VerschiebbarerBereich/Auswahl/Loch true", "frames 2",
+            "click " + Menues + "MenueTreppe/VerschiebbarerBereich/GruppeVerschieben/ButtonFertig", "frames 30");
+
+        Assert.DoesNotContain("exception:", output);
+        Transform container = host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage1/Decke1/Container1").transform;
+        Assert.NotNull(container.Find("Treppen/Treppe1"));
+        int platten = 0;
+        foreach (Transform t in container) if (t.gameObject.activeSelf && t.GetComponent<RasterObjekte.Bauplatte>() != null) platten++;
+        Assert.Equal(4, platten); // the plates round the hole
+    }
+
+    [Fact]
+    public void StoreyIsNotCopiedThroughARoof()
+    {
+        Host host = MitHaus();
+        string etage = Menues + "UntermenueEtageObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/";
+        Anwaehlen(host, 2); // a wall stone
+        host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonEtage", "frames 2", "click " + etage + "ButtonCopy", "frames 5");
+
+        Assert.Equal("Dach in oberster Etage gefunden. Bitte erst Dach löschen.", host.Get<MBScript>(Menues + "MessageBoxUI").text);
+        Assert.Null(host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage2"));
+        Assert.False(host.Find(Menues + "UntermenueEtageObjektBearbeiten").activeSelf);
+    }
+
+    [Fact]
+    public void PickedObjectsAreMovedWithTheCopyTool()
+    {
+        Host host = MitHaus();
+        Transform haus = host.Find("InstObjekte/Haeuser/Haus1").transform;
+        Vector3 vorher = haus.position;
+        string aus = "click " + Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/";
+        string output = host.Run("axis Mouse Y -1", "frames 2", "axis Mouse Y 0", // a wall stone of the house in sight
+            "click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2", aus + "ButtonSelect", "frames 2",
+            aus + "ButtonVerschieben", "frames 2", "click " + Menues + "MenueKopieren/VerschiebbarerBereich/GruppeVorne/ButtonVorneVerschieben", "frames 2",
+            "click " + Menues + "MenueKopieren/VerschiebbarerBereich/ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(haus.position.z > vorher.z);
+        Assert.False(host.Find(Menues + "MenueKopieren").activeSelf);
+    }
+
+    [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
         Host host = MitHaus();

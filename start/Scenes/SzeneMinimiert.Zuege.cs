@@ -393,9 +393,10 @@ public static partial class SzeneMinimiert
         GameObject rigid = ZKind(generator, "RigidObjekt");
         rigid.transform.localPosition = new Vector3(0f, 1f, 0f); // the ball sits above the base, clear of what it stands on
         rigid.AddComponent<Rigidbody>().isKinematic = true;
-        rigid.AddComponent<SphereCollider>();
         GameObject sphere = ZKind(rigid, "Sphere");
         sphere.AddComponent<MeshRenderer>();
+        sphere.AddComponent<SphereCollider>(); // what the camera looks at: the launcher is two levels up
+        sphere.tag = "Kugelgenerator";
         foreach (string linie in new[] { "Line1", "Line2", "Line3" }) ZKind(sphere, linie).AddComponent<LineRenderer>();
         ZKind(generator, "Kugeln");
         ZKind(generator, "Objekttext").AddComponent<TextMesh>();

@@ -22,10 +22,17 @@ namespace UnityEngine.UI
             set { m_RaycastTarget = value; }
         }
 
-        // like Unity, a graphic without its own material reports the default UI material
+        static Material s_DefaultUI;
+
+        // As Unity: with no material set, the shared default UI material.
+        public virtual Material defaultMaterial
+        {
+            get { return s_DefaultUI != null ? s_DefaultUI : (s_DefaultUI = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" }); }
+        }
+
         public virtual Material material
         {
-            get { return m_Material != null ? m_Material : (m_Material = new Material(Shader.Find("UI/Default"))); }
+            get { return m_Material != null ? m_Material : defaultMaterial; }
             set { m_Material = value; }
         }
 
