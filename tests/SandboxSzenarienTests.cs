@@ -113,7 +113,7 @@ public class SandboxSzenarienTests
         h.Run("click " + Sandbox.Bauen + "ButtonAktoren", "frames 2", "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonKugelgenerator",
             "frames 60", "click " + k + "ButtonMenueSchliessen", "frames 2");
         // back off and down, turn onto the launcher's ball, pick it (right) and open its object menu (left)
-        h.Run("key DownArrow 1400", "key LeftShift+DownArrow 1990", "axis Mouse X -0.494", "axis Mouse Y -1.512", "frames 1", "axis Mouse X 0", "axis Mouse Y 0",
+        h.Run("key DownArrow 1400", "key LeftShift+DownArrow 1990", "axis Mouse X -0.494", "axis Mouse Y -1.45", "frames 1", "axis Mouse X 0", "axis Mouse Y 0",
             "mouse 100 100 1", "mouse 100 100 0", "click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonEventsteuerung");
         h.Run("frames 2", "set " + e + "GruppeAuswahl/DropdownKugelgeneratoren 1", "click " + e + "ButtonEventNeu", "click " + e + "ButtonEventNeu/GruppeEventart/ButtonEventSel",
             "frames 2", "click " + k + "ButtonStart", "click " + k + "ButtonMenueSchliessen", "frames 60");
