@@ -248,8 +248,8 @@ public class SandboxBauTests
         output += host.Run("click " + objekt + "ButtonBauplatte", "frames 130",
             "click " + platte + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu", "frames 2",
             "click " + platte + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonTreppeNeu", "frames 3",
-            "set " + Menues + "MenueTreppe/VerschiebbarerBereich/Auswahl/Loch true", "frames 2",
-            "click " + Menues + "MenueTreppe/VerschiebbarerBereich/GruppeVerschieben/ButtonFertig", "frames 30");
+            "set " + Menues + "MenueTreppe/VerschiebbarerBereich/Loch true", "frames 2",
+            "click " + Menues + "MenueTreppe/VerschiebbarerBereich/ButtonFertig", "frames 30");
 
         Assert.DoesNotContain("exception:", output);
         Transform container = host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage1/Decke1/Container1").transform;
