@@ -411,7 +411,8 @@ public class SandboxZuegeTests
     }
 
     // Job 6: an event on the signal (its menu records green) is changed to "off" - the signal
-    // itself stays red throughout - and the direct control's event button switches it off.
+    // itself stays red throughout - and the direct control's event button switches it off; after
+    // a reset the replay rebuilds the event, linked to the signal, with its changed status.
     [Fact]
     public void SignalEventIsDefinedChangedAndFired()
     {
@@ -426,6 +427,13 @@ public class SandboxZuegeTests
 
         Direkt(host, "Signal", "Signal1/Signalevent Event1/Button Event1");
         Assert.Equal(enumSig.aus, signal.myStatus);
+
+        host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");
+        for (int i = 0; i < 30 && host.Find(Events + "Events/Event1") == null; i++) host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
+        host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
+        Event wieder = host.Get<Event>(Events + "Events/Event1");
+        Assert.Equal(enumSig.aus, wieder.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus);
+        Assert.Equal(host.Find(Events + "Signale/Signal1"), wieder.GetComponent<LLink>().getLinkObject(0));
     }
 
     // Job 6: an event on the points (diverging) is changed to straight - the points themselves

@@ -780,6 +780,9 @@ public partial class Batch : MonoBehaviour
                         GameObject weiche = getGOSuchenAlt(idOw);
                         weiche.GetComponent<Weiche>().changeEvent(myObj, true);
                         break;
+                    case Eventsteuerung.selectArt.signal:
+                        getGOSuchenAlt(getAttributInt("IdObj")).GetComponent<Signal>().changeEvent(myObj, true);
+                        break;
                     default:
                         myInaktivScript.MessageBox("unbekannter Eventtyp");
                         return;
@@ -796,8 +799,7 @@ public partial class Batch : MonoBehaviour
                 }
                 else
                 {
-                    // The new event is created before the switch. For signal it is created but
-                    // only the step is ended.
+                    // The new event is created before the switch and handed to its device.
                     Eventsteuerung myES = instObj.transform.Find("ObjekteEventsteuerung").GetComponent<Eventsteuerung>();
                     Event myNewObj = myES.generateNewEvent();
                     switch (sArt)
@@ -821,7 +823,7 @@ public partial class Batch : MonoBehaviour
                             bStepRunning = false;
                             break;
                         case Eventsteuerung.selectArt.signal:
-                            bStepRunning = false;
+                            getGOSuchenAlt(getAttributInt("IdObj")).GetComponent<Signal>().defineEvent(myNewObj, true);
                             break;
                         default:
                             myInaktivScript.MessageBox("unbekannter Eventtyp");

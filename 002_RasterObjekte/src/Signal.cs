@@ -346,7 +346,7 @@ public class Signal : MonoBehaviour
             }
             else if (myBatchScript.getParameterStatusSignal() != enumSig.none)
             {
-                myLastEventUebergeben.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus = myStatus;
+                myLastEventUebergeben.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus = myBatchScript.getParameterStatusSignal();
             }
             BatchEintragenEvent();
             myStatusAlt = myStatusVorEvent;
@@ -573,9 +573,8 @@ public class Signal : MonoBehaviour
         }
         else
         {
-            // In replay no menu opens. The event is completed at once with the live status, since
-            // this call passes no batch flag.
-            OnButtonSchliessenPressed();
+            // In replay no menu opens. The event is completed at once with the recorded status.
+            OnButtonSchliessenPressed(true);
         }
     }
 
@@ -599,12 +598,10 @@ public class Signal : MonoBehaviour
             default:
                 break;
         }
-        // These lines assume a menu was opened. In replay, myTextEventbearteitungLaeuft and
-        // myImageBackground are set only if a menu was opened earlier.
-        myTextEventbearteitungLaeuft.SetActive(false);
-        myImageBackground.color = myColorRahmenAlt;    //stellt Originalwert für Bildrahmen wieder her
         if (batch == false)
         {
+            myTextEventbearteitungLaeuft.SetActive(false);
+            myImageBackground.color = myColorRahmenAlt;    //stellt Originalwert für Bildrahmen wieder her
             MenueSignalLoeschen();
         }
         myBatchScript.stepEnd();
@@ -628,6 +625,7 @@ public class Signal : MonoBehaviour
             myBatchScript.addParameter("Pfad", myBatchScript.getPfadname(gameObject));
             int iIDaltLok = myBatchScript.getIDalt();
             myBatchScript.storeIDscript(myLastEventUebergeben.gameObject, iAktStep, iIDaltLok);
+            myBatchScript.addAttribute("IdObj", gameObject.GetComponent<iDscript>().iD);
             myBatchScript.addParameter(myStatus);
         }
         else
