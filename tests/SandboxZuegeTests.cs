@@ -584,7 +584,8 @@ public class SandboxZuegeTests
         Assert.True(Vector3.Distance(new Vector3(150f, 10f, 0f), plane.position) < 0.1f);
     }
 
-    // Job 9: in build mode the compass stays level while the camera turns; the position display
+    // Job 9: in build mode the compass stays level while the camera turns and shows its night dial
+    // when the light is turned down (settings); the position display
     // shows the cursor's coordinates, then the view distance; the performance governor, finding only a
     // few frames in half a second of wall clock, drops the view distance, and
     // with many frames again widens the view one step.
@@ -596,6 +597,8 @@ public class SandboxZuegeTests
         Transform kamera = host.Find("Stillstandskamera").transform;
         Assert.NotEqual(0f, kamera.eulerAngles.y);
         Assert.Equal(Quaternion.identity, host.Find("Stillstandskamera/KompassHalter/Kompass").transform.rotation);
+        host.Run("click " + Sandbox.Bauen + "ButtonEinstellungen", "click " + Sandbox.Einst + "ButtonLicht", "set " + Sandbox.Einst + "ButtonLicht/SliderLight 0.1", "frames 2");
+        Assert.Equal("KompassBlattN", host.Get<MeshRenderer>("Stillstandskamera/KompassHalter/Kompass/EbeneOben").sharedMaterial.mainTexture.name);
 
         string anzeige = "InaktivierbareObjekte/MenuePositionsanzeige/VerschiebbarerBereich/";
         host.Run("set " + anzeige + "GruppeAuswahl/ToggleKamera true", "frames 1");

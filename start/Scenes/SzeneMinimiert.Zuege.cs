@@ -23,7 +23,12 @@ public static partial class SzeneMinimiert
         GameObject kompass = ZKind(ZKind(stillstand, "KompassHalter"), "Kompass");
         foreach (string ebene in new[] { "EbeneOben", "EbeneUnten" })
             ZKind(kompass, ebene).AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-        kompass.AddComponent<Kompass>();
+        Kompass kompassBlatt = kompass.AddComponent<Kompass>();
+        // its dials by day and by night (N), upper face and lower (Sp)
+        kompassBlatt.tKompassBlatt = new Texture2D(4, 4) { name = "KompassBlatt" };
+        kompassBlatt.tKompassBlattN = new Texture2D(4, 4) { name = "KompassBlattN" };
+        kompassBlatt.tKompassBlattSp = new Texture2D(4, 4) { name = "KompassBlattSp" };
+        kompassBlatt.tKompassBlattSpN = new Texture2D(4, 4) { name = "KompassBlattSpN" };
 
         // Zeppelins: one wanders in the sky, copies follow every 10 s; a hit lets balloons go.
         GameObject zeppeline = Root("Zeppeline");
