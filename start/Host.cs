@@ -8,6 +8,8 @@ public class Host
 {
     readonly StringWriter output = new StringWriter();
 
+    static bool supervisionOff;
+
     public string Scene { get; private set; }
     public string DataDir { get; private set; }
     // everything printed since the host was made (scene build included)
@@ -22,6 +24,15 @@ public class Host
         RunFolder.Prepare(DataDir);
         Engine.Log = output;
         if (!Engine.HasScene(scene)) throw new ArgumentException("unknown scene '" + scene + "'");
+        if (!supervisionOff)
+        {
+            // The sandbox's frame-rate supervision (Flusssteuerung) counts frames per half second of
+            // wall clock and cuts view distance and details when they are few. The tests switch it off
+            // in every scene they build, as the debug menu's toggle does, so that a busy machine gives
+            // the same results; the governor's own test switches it on again.
+            supervisionOff = true;
+            Engine.SceneBuilt += name => { foreach (Flusssteuerung f in Engine.Components<Flusssteuerung>(true)) f.bFrameRateSupervision = false; };
+        }
         Engine.LoadScene(scene);
     }
 

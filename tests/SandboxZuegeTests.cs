@@ -604,6 +604,7 @@ public class SandboxZuegeTests
         host.Run("set " + anzeige + "GruppeAuswahl/ToggleKamera true", "frames 1");
         Assert.Equal(Mathf.Floor(host.Find("Stillstandskamera/Cursor").transform.position.x).ToString(), host.Get<Text>(anzeige + "GruppeX/WertX").text);
 
+        host.Any<Flusssteuerung>().bFrameRateSupervision = true; // the host switches it off
         host.Run("set " + anzeige + "GruppeAuswahl/ToggleKamera false", "set " + anzeige + "GruppeAuswahl/ToggleQuality true");
         System.Threading.Thread.Sleep(550); // a first half second with many frames
         host.Run("frames 3");
