@@ -380,4 +380,241 @@ public class SandboxZuegeTests
         host.Run("click " + menue + "ButtonOst");
         Assert.Equal(2.5f, Vector3.Distance(ort, kugeln.transform.parent.position), 3);
     }
+
+    const string Steuerung = "InaktivierbareObjekte/MenueEventsteuerung/VerschiebbarerBereich/";
+    const string Events = "InstObjekte/ObjekteEventsteuerung/";
+
+    // "Direktsteuerung": the event control opens a direct control window (numbered on from the
+    // last one still open) showing the events of one kind of device, or the keys, each with a
+    // button that fires it.
+    static void Direkt(Host host, string art, string knopf)
+    {
+        host.Run("click " + Steuerung + "ButtonDirektsteuerungAn", "frames 1");
+        string direkt = Events + host.Find(Events.TrimEnd('/')).GetComponentInChildren<Direktsteuerung>().name + "/MenueDirektsteuerung/VerschiebbarerBereich/";
+        host.Run("set " + direkt + "ToggleTyp" + art + " true", "click \"" + direkt + "GruppeAuswahl/Scroll View/Viewport/Content/" + knopf + "\"");
+    }
+
+    // The event control, as an object menu's "Eventsteuerung" button opens it; a new event on the
+    // device picked in the dropdown opens the device's menu.
+    static Event NeuesEvent(Host host, string dropdown, params string[] menue)
+    {
+        host.Get<Eventsteuerung>("InstObjekte/ObjekteEventsteuerung").EventsteuerungAktivierenDeaktivieren(host.Find("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeKugelgenerator/ButtonEventsteuerung"));
+        host.Run("frames 1", "set " + Steuerung + "GruppeAuswahl/" + dropdown + " 1", "click " + Steuerung + "ButtonEventNeu", "click " + Steuerung + "ButtonEventNeu/GruppeEventart/ButtonEventSel", "frames 1");
+        host.Run(menue);
+        return host.Get<Event>(Events + "Events/Event1");
+    }
+
+    static void EventAendern(Host host, params string[] menue)
+    {
+        host.Run("set " + Steuerung + "GruppeAuswahl/DropdownEvents 1", "click " + Steuerung + "ButtonAendern", "frames 1");
+        host.Run(menue);
+    }
+
+    // Job 6: an event on the signal (its menu records green) is changed to "off" - the signal
+    // itself stays red throughout - and the direct control's event button switches it off; after
+    // a reset the replay rebuilds the event, linked to the signal, with its changed status.
+    [Fact]
+    public void SignalEventIsDefinedChangedAndFired()
+    {
+        Host host = MitGleisen(2, signal: true);
+        Signal signal = host.Get<Signal>(Events + "Signale/Signal1");
+        string menue = "click InaktivierbareObjekte/MenueSignal/VerschiebbarerBereich/";
+        Event ereignis = NeuesEvent(host, "DropdownSignale", menue + "ButtonGruen", menue + "ButtonSchliessen", "frames 1");
+        Assert.Equal(enumSig.gruen, ereignis.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus);
+        EventAendern(host, menue + "ButtonAus", menue + "ButtonSchliessen", "frames 1");
+        Assert.Equal(enumSig.aus, ereignis.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus);
+        Assert.Equal(enumSig.rot, signal.myStatus);
+
+        Direkt(host, "Signal", "Signal1/Signalevent Event1/Button Event1");
+        Assert.Equal(enumSig.aus, signal.myStatus);
+
+        host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");
+        for (int i = 0; i < 30 && host.Find(Events + "Events/Event1") == null; i++) host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
+        host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
+        Event wieder = host.Get<Event>(Events + "Events/Event1");
+        Assert.Equal(enumSig.aus, wieder.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus);
+        Assert.Equal(host.Find(Events + "Signale/Signal1"), wieder.GetComponent<LLink>().getLinkObject(0));
+    }
+
+    // Job 6: an event on the points (diverging) is changed to straight - the points themselves
+    // stay as they were - and a key fires it; after a reset the replay rebuilds the changed event.
+    [Fact]
+    public void PointsEventIsDefinedChangedFiredAndReplayed()
+    {
+        Host host = MitGleisen(3, weiche: true);
+        Weiche weiche = host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14");
+        string menue = "click InaktivierbareObjekte/MenueWeiche/VerschiebbarerBereich/";
+        Event ereignis = NeuesEvent(host, "DropdownWeichen", menue + "GruppeWeiche/ButtonWeicheQuer", menue + "ButtonSchliessen", "frames 1");
+        Assert.Equal(statusWeiche.quer, ereignis.myDatensatz.myEventdatensatz.myWeichendatensatz.myStatus);
+        EventAendern(host, menue + "GruppeWeiche/ButtonWeicheGerade", menue + "ButtonSchliessen", "frames 1");
+        Assert.Equal(statusWeiche.gerade, ereignis.myDatensatz.myEventdatensatz.myWeichendatensatz.myStatus);
+        Assert.Equal(statusWeiche.none, weiche.myStatus);
+
+        host.Run("click " + Steuerung + "ButtonKeyNeu", "frames 1");
+        Direkt(host, "Keys", "Keys/GruppeKey1/Key1Ausloesen");
+        Assert.Equal(statusWeiche.gerade, weiche.myStatus);
+
+        host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");
+        for (int i = 0; i < 30 && host.Find(Events + "Keys/Key1") == null; i++) host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
+        Assert.Single(host.Find(Events + "Events").GetComponentsInChildren<Event>());
+        Assert.Equal(statusWeiche.gerade, host.Get<Event>(Events + "Events/Event1").myDatensatz.myEventdatensatz.myWeichendatensatz.myStatus);
+    }
+
+    // Build mode, the camera above open ground, and a ball launcher placed there (build menu, "Aktoren").
+    static Host MitKugelgenerator()
+    {
+        Host host = new Host("SzeneMinimiert");
+        host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5");
+        host.Find("Stillstandskamera").transform.position = new Vector3(300f, 20f, 300f);
+        host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonAktoren",
+            "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonKugelgenerator", "frames 5");
+        return host;
+    }
+
+    const string KgMenue = "InaktivierbareObjekte/MenueKugelgenerator/VerschiebbarerBereich/";
+    const string Kugeln = Events + "Kugelgeneratoren/Kugelgenerator1/Kugeln";
+
+    // Job 10: turned to shoot east (direction slider 90) with blue balls, the started launcher
+    // shoots ball after ball; stopped, it shoots no more.
+    [Fact]
+    public void BallLauncherStartsAndStops()
+    {
+        Host host = MitKugelgenerator();
+        host.Run("set " + KgMenue + "SliderRichtung 90", "set " + KgMenue + "GruppeFarbe/ToggleBlau true", "click " + KgMenue + "ButtonStart", "frames 120");
+        Transform kugeln = host.Find(Kugeln).transform;
+        Assert.Equal(2, kugeln.childCount);
+        Transform kugel = kugeln.GetChild(0);
+        Assert.Equal(Color.blue, kugel.GetComponent<Light>().color);
+        Assert.True(kugel.GetComponent<Rigidbody>().velocity.x > 5f);
+        Assert.Equal(0f, kugel.GetComponent<Rigidbody>().velocity.z, 3);
+
+        host.Run("click " + KgMenue + "ButtonStop", "frames 30");
+        int zahl = kugeln.childCount;
+        host.Run("frames 120");
+        Assert.Equal(zahl, kugeln.childCount);
+    }
+
+    // Job 10: an event on the stopped launcher records "start, red", is changed to green (the
+    // launcher itself stays stopped and blue) and fired from the direct control, which starts it
+    // green; after a reset the replay rebuilds the launcher and the changed event.
+    [Fact]
+    public void BallLauncherEventIsDefinedChangedFiredAndReplayed()
+    {
+        Host host = MitKugelgenerator();
+        host.Run("set " + KgMenue + "GruppeFarbe/ToggleBlau true", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
+        Kugelgenerator generator = host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1");
+        Event ereignis = NeuesEvent(host, "DropdownKugelgeneratoren", "set " + KgMenue + "GruppeFarbe/ToggleRot true", "click " + KgMenue + "ButtonStart", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
+        DatensatzEventKugelgenerator daten = ereignis.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz;
+        Assert.Equal(Kugelgenerator.KGModus.start, daten.KGModus);
+        Assert.Equal(Kugelgenerator.KugelFarbe.rot, daten.color);
+        EventAendern(host, "set " + KgMenue + "GruppeFarbe/ToggleGruen true", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
+        Assert.Equal(Kugelgenerator.KugelFarbe.gruen, daten.color);
+        Assert.Equal(Kugelgenerator.KGModus.stop, generator.myModus);
+        Assert.Equal(Kugelgenerator.KugelFarbe.blau, generator.myKugelFarbe);
+
+        Direkt(host, "Kugelgenerator", "Kugelgenerator1/Kugelgeneratorevent Event1/Button Event1");
+        Assert.Equal(Kugelgenerator.KGModus.start, generator.myModus);
+        Assert.Equal(Kugelgenerator.KugelFarbe.gruen, generator.myKugelFarbe);
+
+        host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");
+        for (int i = 0; i < 4; i++) host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
+        daten = host.Get<Event>(Events + "Events/Event1").myDatensatz.myEventdatensatz.myKugelgeneratordatensatz;
+        Assert.Equal(Kugelgenerator.KugelFarbe.gruen, daten.color);
+        Assert.Equal(Kugelgenerator.KGModus.start, host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1").myModus);
+    }
+
+    // Job 3: a closed loop (straight 1Ori, points 11, eight right curves, a straight, points 111,
+    // eight right curves meeting 1Ori's open start; each points' diverging branch gets a track).
+    // A route from 13 to 113 runs over whole blocks from 12 round to 1Ori; "Fahrweg fortsetzen"
+    // from its last track with a click on its first closes the loop over the points 11, set straight.
+    [Fact]
+    public void RouteClosesALoop()
+    {
+        Host host = MitGleisen(0);
+        string rechts = "click InaktivierbareObjekte/MenueSchieneFortsetzen/VerschiebbarerBereich/nachRechts";
+        string weiche = Legen + "ButtonMehr\n" + Mehr + "ButtonWeicheRechts\nframes 3\n" + Legen + "ButtonSchieneLegen\nframes 2";
+        for (int halb = 0; halb < 2; halb++)
+        {
+            host.Run(halb == 0 ? weiche : Gerade + "\nframes 3\n" + weiche);
+            for (int i = 0; i < 8; i++) host.Run(rechts, "frames 3");
+        }
+        Assert.Equal("Schiene119", host.Get<RasterObjekte.SchieneEmpty>("InstObjekte/SchienenNetz1").mySchienenliste[0].Herkunftsschiene.Schiene.name);
+        for (int i = 0; i < 2; i++) host.Run(Legen + "ButtonMehr", Mehr + "ButtonAuswaehlenOffen", Legen + "ButtonSchieneLegen", "frames 2", Gerade, "frames 3");
+        Schienenabbild abbild = Fahrweg(Wieder(host), "13", "113");
+        Assert.Equal(3, abbild.myFahrwegListe[0].bloeckeFahrweg.Count);
+
+        host.Run("click " + Bilder + "Schiene1OriBild", "click " + Bilder + "Schiene1OriBild", Auswahl + "ButtonFahrwegFortsetzen", "click " + Bilder + "Schiene12Bild");
+        Schienenabbild.FahrwegEintrag fahrweg = Assert.Single(abbild.myFahrwegListe);
+        Assert.Equal(4, fahrweg.bloeckeFahrweg.Count);
+        Assert.Equal("Schiene11", fahrweg.schienenFahrweg[fahrweg.schienenFahrweg.Count - 1].name);
+        Assert.Equal(statusWeiche.gerade, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene11").getFahrwegWeicheVorwaerts());
+    }
+
+    // Job 9: the heading display and the marker ball follow the plane; the main menu's "Fliegen"
+    // ends the intro circling, "Ausblenden" hides the menu (F1 brings
+    // it back), "Einstellungen" opens the settings; L lands the plane on the runway and S on the
+    // ground puts it back to the start of the runway for a new takeoff.
+    [Fact]
+    public void PlaneMainMenuAndLandingAndStartKeys()
+    {
+        Host host = new Host("SzeneMinimiert");
+        // the plane turns back at the terrain's edge: the approach to land (z -900) needs a terrain larger than the scene's 1000
+        host.Get<Terrain>("Terrain").terrainData.size = new Vector3(4000f, 600f, 4000f);
+        host.Run("frames 1500");
+        Transform plane = host.Find("Oberflieger").transform;
+        float kurs = Vector3.SignedAngle(Vector3.forward, new Vector3(plane.forward.x, 0f, plane.forward.z), Vector3.up);
+        Assert.Equal((kurs + 360f) % 360f, float.Parse(host.Get<TextMesh>("Oberflieger/Instrument/Richtung").text, System.Globalization.CultureInfo.InvariantCulture), 1);
+        Assert.Equal(host.Find("Oberflieger/Instrument").transform.eulerAngles.y, host.Find("Oberflieger/AusrichtungKugel").transform.eulerAngles.y, 1);
+
+        string haupt = "click InaktivierbareObjekte/MenueHauptmenue/";
+        Autopilot autopilot = host.Get<Autopilot>("Oberflieger");
+        host.Run(haupt + "ButtonFliegen", "frames 30");
+        Assert.False(autopilot.aKreisen);
+        host.Run(haupt + "ButtonAusblenden", "frames 2");
+        Assert.False(host.Find("InaktivierbareObjekte/MenueHauptmenue").activeSelf);
+        host.Run("key F1", "frames 2", haupt + "ButtonEinstellungen");
+        Assert.True(host.Find("InaktivierbareObjekte/MenueHauptmenue").activeSelf);
+        Assert.True(host.Find("InaktivierbareObjekte/MenueEinstellungen").activeSelf);
+
+        host.Run("key L 3");
+        for (int i = 0; i < 50 && autopilot.aFliegen; i++) host.Run("frames 100");
+        Assert.False(autopilot.aFliegen);
+        Assert.InRange(plane.position.y, 0f, 15f);
+        host.Run("key S 3");
+        Assert.True(Vector3.Distance(new Vector3(150f, 10f, 0f), plane.position) < 0.1f);
+    }
+
+    // Job 9: in build mode the compass stays level while the camera turns and shows its night dial
+    // when the light is turned down (settings); the position display
+    // shows the cursor's coordinates, then the view distance; the performance governor, finding only a
+    // few frames in half a second of wall clock, drops the view distance, and
+    // with many frames again widens the view one step.
+    [Fact]
+    public void BuildModeCompassPositionDisplayAndGovernor()
+    {
+        Host host = new Host("SzeneMinimiert");
+        host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 5", "axis \"Mouse X\" 3", "frames 10", "axis \"Mouse X\" 0");
+        Transform kamera = host.Find("Stillstandskamera").transform;
+        Assert.NotEqual(0f, kamera.eulerAngles.y);
+        Assert.Equal(Quaternion.identity, host.Find("Stillstandskamera/KompassHalter/Kompass").transform.rotation);
+        host.Run("click " + Sandbox.Bauen + "ButtonEinstellungen", "click " + Sandbox.Einst + "ButtonLicht", "set " + Sandbox.Einst + "ButtonLicht/SliderLight 0.1", "frames 2");
+        Assert.Equal("KompassBlattN", host.Get<MeshRenderer>("Stillstandskamera/KompassHalter/Kompass/EbeneOben").sharedMaterial.mainTexture.name);
+
+        string anzeige = "InaktivierbareObjekte/MenuePositionsanzeige/VerschiebbarerBereich/";
+        host.Run("set " + anzeige + "GruppeAuswahl/ToggleKamera true", "frames 1");
+        Assert.Equal(Mathf.Floor(host.Find("Stillstandskamera/Cursor").transform.position.x).ToString(), host.Get<Text>(anzeige + "GruppeX/WertX").text);
+
+        host.Any<Flusssteuerung>().bFrameRateSupervision = true; // the host switches it off
+        host.Run("set " + anzeige + "GruppeAuswahl/ToggleKamera false", "set " + anzeige + "GruppeAuswahl/ToggleQuality true");
+        System.Threading.Thread.Sleep(550); // a first half second with many frames
+        host.Run("frames 3");
+        System.Threading.Thread.Sleep(550);
+        host.Run("frames 3");
+        Assert.InRange(int.Parse(host.Get<Text>(anzeige + "GruppeQuality/WertFrames").text), 1, 4);
+        Assert.Equal("800", host.Get<Text>(anzeige + "GruppeQuality/WertSichtweite").text);
+        host.Run("frames 100");
+        System.Threading.Thread.Sleep(550);
+        host.Run("frames 3");
+        Assert.Equal("1000", host.Get<Text>(anzeige + "GruppeQuality/WertSichtweite").text);
+    }
 }

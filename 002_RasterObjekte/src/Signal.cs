@@ -47,6 +47,7 @@ public class Signal : MonoBehaviour
     public float myAbstand2 = 5f;
     private bool bErstdurchlauf = true;
     private enumSig myStatusAlt = enumSig.rot;
+    private enumSig myStatusVorEvent = enumSig.rot;   // the signal's own status while an event is changed
     private List<AnzeigeAktualisieren> myAnzeigenListe;
     public enumSig myStatus = enumSig.rot;
 
@@ -345,9 +346,10 @@ public class Signal : MonoBehaviour
             }
             else if (myBatchScript.getParameterStatusSignal() != enumSig.none)
             {
-                myLastEventUebergeben.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus = myStatus;
+                myLastEventUebergeben.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus = myBatchScript.getParameterStatusSignal();
             }
             BatchEintragenEvent();
+            myStatusAlt = myStatusVorEvent;
             WerteZurueckstellen();
         }
         else
@@ -571,9 +573,8 @@ public class Signal : MonoBehaviour
         }
         else
         {
-            // In replay no menu opens. The event is completed at once with the live status, since
-            // this call passes no batch flag.
-            OnButtonSchliessenPressed();
+            // In replay no menu opens. The event is completed at once with the recorded status.
+            OnButtonSchliessenPressed(true);
         }
     }
 
@@ -597,12 +598,10 @@ public class Signal : MonoBehaviour
             default:
                 break;
         }
-        // These lines assume a menu was opened. In replay, myTextEventbearteitungLaeuft and
-        // myImageBackground are set only if a menu was opened earlier.
-        myTextEventbearteitungLaeuft.SetActive(false);
-        myImageBackground.color = myColorRahmenAlt;    //stellt Originalwert für Bildrahmen wieder her
         if (batch == false)
         {
+            myTextEventbearteitungLaeuft.SetActive(false);
+            myImageBackground.color = myColorRahmenAlt;    //stellt Originalwert für Bildrahmen wieder her
             MenueSignalLoeschen();
         }
         myBatchScript.stepEnd();
@@ -626,6 +625,7 @@ public class Signal : MonoBehaviour
             myBatchScript.addParameter("Pfad", myBatchScript.getPfadname(gameObject));
             int iIDaltLok = myBatchScript.getIDalt();
             myBatchScript.storeIDscript(myLastEventUebergeben.gameObject, iAktStep, iIDaltLok);
+            myBatchScript.addAttribute("IdObj", gameObject.GetComponent<iDscript>().iD);
             myBatchScript.addParameter(myStatus);
         }
         else
@@ -680,6 +680,7 @@ public class Signal : MonoBehaviour
         myStillstandskamera = myInactiveScript.GetObject("Stillstandskamera").gameObject.GetComponent(typeof(DalvoZo)) as DalvoZo;
         myEventsteuerung = myInstObj.transform.Find("ObjekteEventsteuerung").gameObject.GetComponent(typeof(Eventsteuerung)) as Eventsteuerung;
 
+        myStatusVorEvent = myStatus;
         myStatus = myEventAct.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus;
         // Setting the baseline to the event's stored status means BatchEintragenEvent logs only if
         // the user picks a different one.
