@@ -21,7 +21,6 @@ public static partial class SzeneMinimiert
         MenuesBombe();
         MenuesKopieren();
         SzenarioBeleuchtung1();
-        Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
 
         // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
         if (LayerMask.NameToLayer("Floor") < 0) UnityStub.Layers.Define(8, "Floor");
@@ -32,11 +31,12 @@ public static partial class SzeneMinimiert
         foreach (EventSystem e in UnityStub.Engine.Components<EventSystem>(true)) ereignisse = true;
         if (!ereignisse) new GameObject("EventSystem").AddComponent<EventSystem>();
 
-        // The main menu: "Bauen" switches to the build camera (inspector listener).
+        // The main menu: "Bauen" switches to the build camera (its listener is wired once, with the
+        // main menu in SzeneMinimiert.cs).
         GameObject haupt = Menue("MenueHauptmenue");
         Teile(haupt, "", "ButtonEinstellungen:E");
         Ctl<Button>(haupt, "ButtonSzenario");
-        Ctl<Button>(haupt, "ButtonBauen").onClick.AddListener(autopilot.OnHauptmenueBauen);
+        Ctl<Button>(haupt, "ButtonBauen");
         Ctl<Text>(Menue("MenuePositionsanzeige"), "VerschiebbarerBereich/GruppeQuality/WertFrames");
 
         // Settings: the gravity switch (Inaktiv.OnChangeGROn through dalvozo).
