@@ -193,9 +193,9 @@ public class SandboxBauTests
         output += Anwaehlen(host, 2);
         output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonGruppe", "frames 2",
             "click " + Menues + "MenueGruppen/VerschiebbarerBereichGR/ButtonMehr", "frames 2", "set " + gr + "GruppeKopierrichtung/ToggleOst true",
-            "click " + gr + "ButtonKopieren", "frames 2", "click " + gr + "ButtonFertig", "frames 300",
+            "click " + gr + "ButtonKopieren", "frames 2", "click " + gr + "ButtonFertig", "frames 100",
             "click " + gr + "ButtonMehrKop", "frames 2", "set " + gr + "GruppeKopWiederholen/ToggleLinear true",
-            "click " + gr + "GruppeKopWiederholen/ButtonWiederholen", "frames 2", "click " + gr + "ButtonFertig", "frames 300");
+            "click " + gr + "GruppeKopWiederholen/ButtonWiederholen", "frames 2", "click " + gr + "ButtonFertig", "frames 100");
 
         Assert.DoesNotContain("exception:", output);
         Transform kopie = host.Find("InstObjekte/Gruppen/Gruppe2/Haeuser/Haus2").transform;
