@@ -8,11 +8,11 @@ public class SandboxSzenarienTests
     const string Auswahl = "InaktivierbareObjekte/MenueSzenario/VerschiebbarerBereich/GruppeAuswahl/Scroll View/Viewport/Content/";
 
     // Boot, take off, pick category art (1 Beleuchtung, 2 Fliegen, 3 Kugelbahn, 4 Eisenbahn) and its first scenario, load.
-    static Host Szenario(int art, int frames)
+    static Host Szenario(int art, int frames, int name = 1)
     {
         Host h = new Host("SzeneMinimiert");
         h.Run("mouse 100 100", "frames 3000", "click InaktivierbareObjekte/MenueHauptmenue/ButtonSzenario",
-            "set \"" + Auswahl + "GruppeArt/DropdownArt\" " + art, "set \"" + Auswahl + "GruppeAuswahlName/DropdownName\" 1",
+            "set \"" + Auswahl + "GruppeArt/DropdownArt\" " + art, "set \"" + Auswahl + "GruppeAuswahlName/DropdownName\" " + name,
             "click InaktivierbareObjekte/MenueSzenario/VerschiebbarerBereich/ButtonLaden", "frames " + frames);
         return h;
     }
@@ -99,6 +99,29 @@ public class SandboxSzenarienTests
         string output = h.Run("click " + m + "ButtonNachladen", "frames 30");
         Assert.DoesNotContain("exception:", output);
         Assert.NotNull(h.Find("InstObjekte/Bauplatte3"));
+    }
+
+    // Eisenbahn2: its file lays a line with four points on a ground plate at the spot the script
+    // looks for; "Zug aufsetzen" puts train 1 on, which gets its routes (the train's from 145 to
+    // the points 169, extended to 170, and the loco's to 131); no second train while the first
+    // stands in the placing blocks; "Start" runs it.
+    [Fact]
+    public void Eisenbahn2PlacesATrainWithItsRoutesAndStartsIt()
+    {
+        Host h = Szenario(4, 100, 2);
+        string m = "Szenarios/Eisenbahn/Eisenbahn2/MenueEisenbahn2/VerschiebbarerBereich/MenueGross/", netz = "InstObjekte/SchienenNetz1/";
+        string output = h.Run("click " + m + "ButtonZugAufsetzen", "frames 1500");
+        Assert.Equal(2, h.Get<Schienenabbild>(netz).myFahrwegListe.Count);
+        Assert.NotEqual(0, h.Get<RasterObjekte.Schiene>(netz + "Schiene170").iFahrwegnummer);
+        Assert.NotEqual(0, h.Get<RasterObjekte.Schiene>(netz + "Schiene131").iFahrwegnummer);
+        Assert.False(h.Get<UnityEngine.UI.Button>(m + "ButtonZugAufsetzen").interactable);
+
+        Lok lok = h.Get<Lok>(netz + "Zug1/Lok1");
+        Vector3 p = lok.transform.position;
+        output += h.Run("click " + m + "GruppeSteuerung/ButtonStart", "frames 300");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal("Stop", Sandbox.Text(h, m + "GruppeSteuerung/ButtonStart/Text"));
+        Assert.True(Vector3.Distance(p, lok.transform.position) > 10f);
     }
 
     // Job 7: a ball launcher is placed in build mode; its object menu opens the event control,

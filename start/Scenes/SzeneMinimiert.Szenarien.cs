@@ -46,6 +46,20 @@ public static partial class SzeneMinimiert
         Ui(bahn, gross + "GruppeZeit/InputField/Placeholder:Text");
         bahn.AddComponent<Eisenbahn1>();
 
+        // Eisenbahn/Eisenbahn2: a network on a ground plate whose first track lies at (300, 1, -860),
+        // from Szenariodateien/Eisenbahn/Eisenbahn2.xml; trains are put on from its train choice.
+        GameObject bahn2 = SzMenue(Szenario("Eisenbahn", "Eisenbahn2", "Ein Schienennetz: Züge aufsetzen, die ersten bekommen Fahrwege."),
+            "ButtonAllesEinfrieren", "ButtonZugAufsetzen", "ButtonMitfahren", "ButtonNaechstesSzenario", "ButtonNachladen", "ButtonHilfe",
+            "GruppeSteuerung/ButtonStart", "GruppeSteuerung/ButtonEntkuppelnVorne", "GruppeSteuerung/ButtonEntkuppelnHinten",
+            "GruppeZeit/ButtonPlus", "GruppeZeit/ButtonMinus");
+        foreach (string t in new[] { "GruppeSteuerung/ToggleRechts", "GruppeSteuerung/ToggleLinks", "ToggleTime" })
+            Ui(bahn2, gross + t + ":Toggle");
+        Ui(bahn2, gross + "GruppeZeit/InputField/Placeholder:Text");
+        Ui(bahn2, gross + "GruppeSteuerung/DropdownZugauswahl:Dropdown+EventTrigger");
+        Ui(bahn2, gross + "GruppeSteuerung/DropdownZugauswahl/Label:Text");
+        bahn2.transform.parent.GetComponent<EmptySzenario>().PfadnamenNachladen = new string[0];
+        bahn2.AddComponent<Eisenbahn2>();
+
         // The build menu's actor submenu (bomb, ball launcher), where the marble run's launcher is placed.
         if (inaktiv.transform.Find("UntermenueAktoren") == null)
             Menue("UntermenueAktoren", "VerschiebbarerBereich/ButtonBombe:Button", "VerschiebbarerBereich/ButtonKugelgenerator:Button",

@@ -318,6 +318,9 @@ public static partial class SzeneMinimiert
                 f.SetValue(b, Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero, 100f));
             foreach (System.Reflection.FieldInfo f in typeof(Bilderauswahl).GetFields())
                 ((Sprite)f.GetValue(b)).name = satz + f.Name;
+            // A diagram image starts with its set's black picture.
+            Image bild = vorlagen.transform.Find(satz).GetComponent<Image>();
+            if (bild.sprite == null) bild.sprite = b.BildSchwarz;
         }
         speicher.SetActive(true);
 
