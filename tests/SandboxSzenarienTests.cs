@@ -59,7 +59,7 @@ public class SandboxSzenarienTests
         Assert.Equal("Nachladen Fertig", Sandbox.Text(h, box));
     }
 
-    // Kugelbahn1: its file (a launcher shooting from a plate) is replayed after the reload; the
+    // Kugelbahn1: its file (a shooting launcher, and groups) is replayed after the reload; the
     // menu's volume slider sets the volume the launcher's balls sound with.
     [Fact]
     public void Kugelbahn1ReplaysItsLauncherAndSetsTheVolume()
@@ -71,6 +71,28 @@ public class SandboxSzenarienTests
 
         h.Run("set Szenarios/Kugelbahn/Kugelbahn1/MenueKugelbahn1/VerschiebbarerBereich/MenueGross/GruppeLautstaerke/SliderLautstaerke 100");
         Assert.Equal(10f, kg.GetVolume(), 3);
+    }
+
+    // Kugelbahn1: its file also holds seven groups, launcher 7 in group 7; "Verschieben" shifts the
+    // groups, "rücksetzen" puts them back; "Kugel folgen" shoots a test ball from launcher 7 and
+    // the follow camera sticks to it.
+    [Fact]
+    public void Kugelbahn1ShiftsItsGroupsAndFollowsABall()
+    {
+        Host h = Szenario(3, 60);
+        string m = "Szenarios/Kugelbahn/Kugelbahn1/MenueKugelbahn1/VerschiebbarerBereich/MenueGross/";
+        Transform gruppe = h.Find("InstObjekte/Gruppen/Gruppe7").transform;
+        Vector3 p = gruppe.position;
+        h.Run("click " + m + "ButtonVerschieben", "frames 1");
+        Assert.NotEqual(p, gruppe.position);
+        h.Run("click " + m + "ButtonRuecksetzen", "frames 1");
+        Assert.Equal(p, gruppe.position);
+
+        string output = h.Run("click " + m + "ButtonKugelFolgen", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Transform kugeln = gruppe.Find("Kugelgeneratoren/Kugelgenerator7/Kugeln");
+        Assert.Equal(kugeln.GetChild(0).gameObject, h.Get<DalvoZo>("Stillstandskamera").gLookAct);
+        Assert.True(h.Get<Haftkamera>("Oberflieger/Haftkamera").isActiveAndEnabled);
     }
 
     // Eisenbahn1: its file lays a line with four signals; the menu's signal button turns signal 1

@@ -128,9 +128,9 @@ public static partial class SzeneMinimiert
             if (lod.GetComponent(t) == null) lod.AddComponent(t);
         Farbe(lod);
         Vorlage("WandSchablone", typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody));
-        // A group: its own folders for what is built while it is the active group.
+        // A group: its own folders for what is built (and launchers placed) while it is the active group.
         GameObject gruppe = Vorlage("EmptyGruppe", typeof(Gruppen), typeof(LLink));
-        Teile(gruppe, "", "Haeuser:L", "Pflanzen/Baeume:-", "Pflanzen/Straeucher:-", "Pflanzen/Blumen:-", "Hausteile/Waende:L", "Hausteile/Daecher:L");
+        Teile(gruppe, "", "Haeuser:L", "Pflanzen/Baeume:-", "Pflanzen/Straeucher:-", "Pflanzen/Blumen:-", "Hausteile/Waende:L", "Hausteile/Daecher:L", "Kugelgeneratoren:-");
         Vorlage("Kopierobjekt", typeof(Kopieren));
 
         Vorlage("Hausteile/EmptyContainer", typeof(Container), typeof(MatScript)).tag = "Container";

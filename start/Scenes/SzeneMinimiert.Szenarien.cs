@@ -24,9 +24,9 @@ public static partial class SzeneMinimiert
             "ButtonZeppeline", "ButtonUebungsstreckeNachladen", "ButtonRuecksetzen", "ButtonHilfe", "ButtonAllesEinfrieren");
         fliegen.AddComponent<Fliegen1>();
 
-        // Kugelbahn/Kugelbahn1: its marble run, a launcher shooting from a plate, comes from
-        // Szenariodateien/Kugelbahn/Kugelbahn1.xml (the groups Gruppe1..7 that "Verschieben" and
-        // "Kugel folgen" move are not in it).
+        // Kugelbahn/Kugelbahn1: its marble run, a shooting launcher and the groups Gruppe1..7 (launchers
+        // 2..7 in groups 2..7) that "Verschieben" and "Kugel folgen" use, comes from
+        // Szenariodateien/Kugelbahn/Kugelbahn1.xml.
         GameObject kugelbahn = SzMenue(Szenario("Kugelbahn", "Kugelbahn1", "Eine Kugelbahn: ein Kugelgenerator schießt von einer Platte."),
             "ButtonKugelFolgen", "ButtonVerschieben", "ButtonRuecksetzen");
         Ui(kugelbahn, "VerschiebbarerBereich/MenueGross/GruppeLautstaerke/SliderLautstaerke:Slider").GetComponent<Slider>().maxValue = 100f;
