@@ -8,11 +8,11 @@ public class SandboxSzenarienTests
     const string Auswahl = "InaktivierbareObjekte/MenueSzenario/VerschiebbarerBereich/GruppeAuswahl/Scroll View/Viewport/Content/";
 
     // Boot, take off, pick category art (1 Beleuchtung, 2 Fliegen, 3 Kugelbahn, 4 Eisenbahn) and its first scenario, load.
-    static Host Szenario(int art, int frames)
+    static Host Szenario(int art, int frames, int name = 1)
     {
         Host h = new Host("SzeneMinimiert");
         h.Run("mouse 100 100", "frames 3000", "click InaktivierbareObjekte/MenueHauptmenue/ButtonSzenario",
-            "set \"" + Auswahl + "GruppeArt/DropdownArt\" " + art, "set \"" + Auswahl + "GruppeAuswahlName/DropdownName\" 1",
+            "set \"" + Auswahl + "GruppeArt/DropdownArt\" " + art, "set \"" + Auswahl + "GruppeAuswahlName/DropdownName\" " + name,
             "click InaktivierbareObjekte/MenueSzenario/VerschiebbarerBereich/ButtonLaden", "frames " + frames);
         return h;
     }
@@ -59,7 +59,7 @@ public class SandboxSzenarienTests
         Assert.Equal("Nachladen Fertig", Sandbox.Text(h, box));
     }
 
-    // Kugelbahn1: its file (a launcher shooting from a plate) is replayed after the reload; the
+    // Kugelbahn1: its file (a shooting launcher, and groups) is replayed after the reload; the
     // menu's volume slider sets the volume the launcher's balls sound with.
     [Fact]
     public void Kugelbahn1ReplaysItsLauncherAndSetsTheVolume()
@@ -71,6 +71,28 @@ public class SandboxSzenarienTests
 
         h.Run("set Szenarios/Kugelbahn/Kugelbahn1/MenueKugelbahn1/VerschiebbarerBereich/MenueGross/GruppeLautstaerke/SliderLautstaerke 100");
         Assert.Equal(10f, kg.GetVolume(), 3);
+    }
+
+    // Kugelbahn1: its file also holds seven groups, launcher 7 in group 7; "Verschieben" shifts the
+    // groups, "rücksetzen" puts them back; "Kugel folgen" shoots a test ball from launcher 7 and
+    // the follow camera sticks to it.
+    [Fact]
+    public void Kugelbahn1ShiftsItsGroupsAndFollowsABall()
+    {
+        Host h = Szenario(3, 60);
+        string m = "Szenarios/Kugelbahn/Kugelbahn1/MenueKugelbahn1/VerschiebbarerBereich/MenueGross/";
+        Transform gruppe = h.Find("InstObjekte/Gruppen/Gruppe7").transform;
+        Vector3 p = gruppe.position;
+        h.Run("click " + m + "ButtonVerschieben", "frames 1");
+        Assert.NotEqual(p, gruppe.position);
+        h.Run("click " + m + "ButtonRuecksetzen", "frames 1");
+        Assert.Equal(p, gruppe.position);
+
+        string output = h.Run("click " + m + "ButtonKugelFolgen", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Transform kugeln = gruppe.Find("Kugelgeneratoren/Kugelgenerator7/Kugeln");
+        Assert.Equal(kugeln.GetChild(0).gameObject, h.Get<DalvoZo>("Stillstandskamera").gLookAct);
+        Assert.True(h.Get<Haftkamera>("Oberflieger/Haftkamera").isActiveAndEnabled);
     }
 
     // Eisenbahn1: its file lays a line with four signals; the menu's signal button turns signal 1
@@ -99,6 +121,29 @@ public class SandboxSzenarienTests
         string output = h.Run("click " + m + "ButtonNachladen", "frames 30");
         Assert.DoesNotContain("exception:", output);
         Assert.NotNull(h.Find("InstObjekte/Bauplatte3"));
+    }
+
+    // Eisenbahn2: its file lays a line with four points on a ground plate at the spot the script
+    // looks for; "Zug aufsetzen" puts train 1 on, which gets its routes (the train's from 145 to
+    // the points 169, extended to 170, and the loco's to 131); no second train while the first
+    // stands in the placing blocks; "Start" runs it.
+    [Fact]
+    public void Eisenbahn2PlacesATrainWithItsRoutesAndStartsIt()
+    {
+        Host h = Szenario(4, 100, 2);
+        string m = "Szenarios/Eisenbahn/Eisenbahn2/MenueEisenbahn2/VerschiebbarerBereich/MenueGross/", netz = "InstObjekte/SchienenNetz1/";
+        string output = h.Run("click " + m + "ButtonZugAufsetzen", "frames 1500");
+        Assert.Equal(2, h.Get<Schienenabbild>(netz).myFahrwegListe.Count);
+        Assert.NotEqual(0, h.Get<RasterObjekte.Schiene>(netz + "Schiene170").iFahrwegnummer);
+        Assert.NotEqual(0, h.Get<RasterObjekte.Schiene>(netz + "Schiene131").iFahrwegnummer);
+        Assert.False(h.Get<UnityEngine.UI.Button>(m + "ButtonZugAufsetzen").interactable);
+
+        Lok lok = h.Get<Lok>(netz + "Zug1/Lok1");
+        Vector3 p = lok.transform.position;
+        output += h.Run("click " + m + "GruppeSteuerung/ButtonStart", "frames 300");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal("Stop", Sandbox.Text(h, m + "GruppeSteuerung/ButtonStart/Text"));
+        Assert.True(Vector3.Distance(p, lok.transform.position) > 10f);
     }
 
     // Job 7: a ball launcher is placed in build mode; its object menu opens the event control,
