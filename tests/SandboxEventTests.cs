@@ -46,8 +46,10 @@ public class SandboxEventTests
         Assert.Equal(Lampe.StModus.an, lampe.myModus);
 
         // the direct control fires the key: its event switches the lamp to sporadic
-        const string Direkt = Events + "Direktsteuerung1/MenueDirektsteuerung/VerschiebbarerBereich/";
-        h.Run("click " + Steuerung + "ButtonDirektsteuerungAn", "frames 1", "set " + Direkt + "ToggleTypKeys true",
+        h.Run("click " + Steuerung + "ButtonDirektsteuerungAn", "frames 1");
+        // Direktsteuerung<n>: the number is static in Eventsteuerung and counts on across scenes
+        string Direkt = Events + h.Find(Events.TrimEnd('/')).GetComponentInChildren<Direktsteuerung>().name + "/MenueDirektsteuerung/VerschiebbarerBereich/";
+        h.Run("set " + Direkt + "ToggleTypKeys true",
             "click \"" + Direkt + "GruppeAuswahl/Scroll View/Viewport/Content/Keys/GruppeKey1/Key1Ausloesen\"", "frames 1");
         Assert.Equal(Lampe.StModus.sporadisch, lampe.myModus);
 
