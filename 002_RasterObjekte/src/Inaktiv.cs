@@ -300,7 +300,7 @@ public class Inaktiv : MonoBehaviour
         for (int i = 0; i < searchDir.transform.childCount; i++)
         {
             GameObject searchObject = searchDir.transform.GetChild(i).gameObject;
-            if (searchObject.tag != "SchienenNetz") continue;
+            if (searchObject.tag != "Schiene") continue;
             string stuckName = searchObject.name;
             int j;
             for (j = stuckName.Length - 1; j > 0; j--)
@@ -315,7 +315,7 @@ public class Inaktiv : MonoBehaviour
             for (int l = 0; l < group.transform.childCount; l++)
             {
                 GameObject searchObject = group.transform.GetChild(l).gameObject;
-                if (searchObject.tag != "SchienenNetz") continue;
+                if (searchObject.tag != "Schiene") continue;
                 string stuckName = searchObject.name;
                 int j;
                 for (j = stuckName.Length - 1; j > 0; j--)
