@@ -1,7 +1,7 @@
 // The sandbox scene, issue 6: houses, walls, windows, doors, roofs, stairs, storeys, plants, groups,
 // copies and bombs: their templates under Vorlagen, their folders under InstObjekte and their menus
-// under InaktivierbareObjekte. What another part may already have built (the main menu, the build
-// camera's helpers, message boxes) is only added where it is missing.
+// under InaktivierbareObjekte. The main menu, the build camera, the settings and message boxes are
+// the base file's (SzeneMinimiert.cs); menus another part fills too are found, not made twice.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -21,74 +21,11 @@ public static partial class SzeneMinimiert
         MenuesBombe();
         MenuesKopieren();
         SzenarioBeleuchtung1();
-        Autopilot autopilot = oberflieger.GetComponent<Autopilot>();
 
-        // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
-        if (LayerMask.NameToLayer("Floor") < 0) UnityStub.Layers.Define(8, "Floor");
-        terrain.layer = LayerMask.NameToLayer("Floor");
-
-        // The UI's event system (a clicked button is the selected object the handlers read).
-        bool ereignisse = false;
-        foreach (EventSystem e in UnityStub.Engine.Components<EventSystem>(true)) ereignisse = true;
-        if (!ereignisse) new GameObject("EventSystem").AddComponent<EventSystem>();
-
-        // The main menu: "Bauen" switches to the build camera (inspector listener).
-        GameObject haupt = Menue("MenueHauptmenue");
-        Teile(haupt, "", "ButtonEinstellungen:E");
-        Ctl<Button>(haupt, "ButtonSzenario");
-        Ctl<Button>(haupt, "ButtonBauen").onClick.AddListener(autopilot.OnHauptmenueBauen);
-        Ctl<Text>(Menue("MenuePositionsanzeige"), "VerschiebbarerBereich/GruppeQuality/WertFrames");
-
-        // Settings: the gravity switch (Inaktiv.OnChangeGROn through dalvozo).
+        // The settings' speed buttons (the base file builds the settings menu).
         GameObject einst = Menue("MenueEinstellungen");
-        foreach (string b in new[] { "ButtonLicht", "ButtonLautstaerke", "ButtonRaster", "ButtonGeschwindigkeit", "ButtonSpeichern" })
-            Ctl<Button>(einst, "VerschiebbarerBereich/" + b);
         foreach (string b in new[] { "ButtonTasten", "ButtonZeit", "ButtonPlus", "ButtonMinus" })
             Ctl<Button>(einst, "VerschiebbarerBereich/ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeTasten/" + b);
-        Ctl<Text>(einst, "VerschiebbarerBereich/ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField/Placeholder");
-        Ctl<Toggle>(einst, "VerschiebbarerBereich/GruppeGravitation/GrEin");
-        Ctl<Toggle>(einst, "VerschiebbarerBereich/GruppeGravitation/GrAus");
-
-        // The materials Inaktiv lists by name (Holz, Leinen, Stein, Gras, weiss, ...).
-        Materialien mat = inaktiv.transform.Find("Lichtraumprofil").GetComponent<Materialien>();
-        foreach (System.Reflection.FieldInfo f in typeof(Materialien).GetFields())
-            if (f.GetValue(mat) == null)
-            {
-                string n = f.Name.Length == 4 || f.Name == "leinen" ? char.ToUpper(f.Name[0]) + f.Name.Substring(1) : f.Name;
-                f.SetValue(mat, new Material(Shader.Find("Standard")) { name = n });
-            }
-
-        // Message boxes and the busy panel of Inaktiv.
-        GameObject mb = Menue("MessageBoxUI");
-        Teile(mb, "VerschiebbarerBereich/", "Infotext:T", "MBButton:B");
-        Ctl<MBScript>(mb, "");
-        GameObject mbs = Menue("MessageBoxUIScroll");
-        Teile(mbs, "VerschiebbarerBereich/", "Rahmen2/Infotext2:T", "MBButton:B");
-        Ctl<MBScriptScroll>(mbs, "");
-        GameObject check = Menue("CheckBoxUI");
-        Ctl<Text>(check, "VerschiebbarerBereich/Rahmen/Rahmen2/Infotext2");
-        Ctl<Button>(check, "VerschiebbarerBereich/MBButtonJa");
-        Ctl<Button>(check, "VerschiebbarerBereich/MBButtonNein");
-        GameObject blip = Menue("BlipBlop");
-        Ctl<Animator>(blip, "");
-        Ctl<Text>(blip, "VerschiebbarerBereich/Infotext");
-
-        // The build camera's parts.
-        Pfad(stillstand, "ProjektorStillstandskamera");
-        Pfad(stillstand, "ProjektorKopStillstandskamera");
-        Pfad(stillstand, "Cursor");
-        foreach (System.Type t in new[] { typeof(Raster), typeof(Auswahl), typeof(malen), typeof(ObjektBedienung), typeof(LadenSpeichern) })
-            if (stillstand.GetComponent(t) == null) stillstand.AddComponent(t);
-        GameObject bauen = Menue("MenueBauen");
-        Ctl<RectTransform>(bauen, "Verschiebebereich");
-        foreach (string b in new[] { "ButtonBauplatte", "ButtonEinstellungen", "ButtonFertigbau", "ButtonMauerBauen", "ButtonGruppen", "ButtonBatch", "ButtonAktoren" })
-            Teile(bauen, "Verschiebebereich/", b + ":E");
-        foreach (string b in new[] { "ButtonSchienenLegen", "ButtonSzenarios", "ButtonKopieren" })
-            Ctl<Button>(bauen, "Verschiebebereich/" + b);
-        GameObject knoepfe = Menue("Verschiebeknoepfe");
-        Ctl<Button>(knoepfe, "VerschiebeknopfLinks");
-        Ctl<Button>(knoepfe, "VerschiebeknopfRechts");
-        Pfad(inaktiv, "CursorNachladen");
 
         // The build menu's ready-made buildings (house buttons: inspector listeners).
         GameObject fertigbau = Menue("UntermenueFertigbau");
@@ -102,12 +39,6 @@ public static partial class SzeneMinimiert
         Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBusch1").onClick.AddListener(dalvo.OnButtonBusch1Pressed);
         Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBlume1").onClick.AddListener(dalvo.OnButtonBlume1Pressed);
         pflanzen.SetActive(false);
-
-        // The scene's first plate, which a copy's batch lowers with the terrain (issue 4 owns plates;
-        // only its name is needed here when it is missing).
-        bool bauplatte1 = false;
-        foreach (GameObject g in UnityStub.Engine.LiveGameObjects()) if (g.name == "Bauplatte1") bauplatte1 = true;
-        if (!bauplatte1) Child(instObjekte, "Bauplatte1").tag = "Bauplatte";
 
         // Folders of placed building parts.
         Ctl<LLink>(instObjekte, "Haeuser");

@@ -79,8 +79,8 @@ public static partial class SzeneMinimiert
             "VerschiebbarerBereich/{Undurchsichtig,Transparent,LochAuswahl,RampenAuswahl,Loch,Rampe,Treppe,TreppeGe,ToggleObenEinblenden,ToggleLuftTreppe}:T",
             "VerschiebbarerBereich/GruppeAnzeigen/{Breite,Laenge,Winkel}/InputField/Placeholder:X");
 
-        // The track network (tagged "Schiene": DalvoZo's resume list looks for that tag) and its
-        // pieces: 10 long, 3 wide boxes from the piece's start; signals link to a piece (LLink).
+        // The track network (tagged "Schiene" as its pieces: the code's lists of networks look for that
+        // tag) and its pieces: 10 long, 3 wide boxes from the piece's start; signals link to a piece (LLink).
         GameObject netz = RVorlage("EmptySchiene");
         netz.tag = "Schiene";
         netz.AddComponent<iDscript>();

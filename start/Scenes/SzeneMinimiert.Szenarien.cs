@@ -10,9 +10,6 @@ public static partial class SzeneMinimiert
         DirektsteuerungBauen();
         // What stands on the ground links to it (a launcher's "stehtAuf" link).
         if (terrain.GetComponent<LLink>() == null) terrain.AddComponent<LLink>();
-        // The scrolling message box (Fliegen1's help) shows its text in a frame.
-        GameObject scroll = inaktiv.transform.Find("MessageBoxUIScroll").gameObject;
-        if (scroll.transform.Find("VerschiebbarerBereich/Rahmen2/Infotext2") == null) Ui(scroll, "VerschiebbarerBereich/Rahmen2/Infotext2:Text");
 
         // The zeppelins hang under InaktivierbareObjekte, where Fliegen1 switches them on and off.
         foreach (GameObject g in UnityStub.Engine.Roots())

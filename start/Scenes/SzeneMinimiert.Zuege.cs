@@ -190,38 +190,12 @@ public static partial class SzeneMinimiert
         return neu ? Vorlage(vorlagen, name) : t.gameObject;
     }
 
-    // What laying track needs where the track part has not put it yet: a base plate, the track
-    // pieces, their diagram images, the block template, and the laying menus (a direction
+    // What laying track needs besides the track pieces, the network and the filler (the track part,
+    // SzeneMinimiert.Raster.cs, makes those): their diagram images, the block template, and the laying menus (a direction
     // toggle reports its direction to the ClickRegister, as wired in the inspector).
     static void SchienenVorlagen()
     {
         bool neu;
-        if (GameObject.Find("Bauplatte1") == null)
-        {
-            GameObject platte = ZKind(instObjekte, "Bauplatte1");
-            platte.transform.position = new Vector3(0f, 0.5f, 0f);
-            platte.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f);
-        }
-        foreach (string name in new[] { "SchieneGerade", "SchieneGeradeV", "SchieneBogen", "SchienePrellbock", "SchieneWeiche" })
-        {
-            GameObject stueck = ZVorlage(name, out neu);
-            if (!neu) continue;
-            stueck.tag = "Schiene";
-            stueck.AddComponent<MeshFilter>();
-            stueck.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-            stueck.AddComponent<BoxCollider>().size = new Vector3(3f, 0.4f, 9.6f);
-            stueck.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, 5f);
-            RasterObjekte.Schiene schiene = stueck.AddComponent<RasterObjekte.Schiene>();
-            schiene.typSchiene = name == "SchieneBogen" ? RasterObjekte.schieneTyp.gebogen : name == "SchieneGerade" ? RasterObjekte.schieneTyp.gerade
-                : name == "SchieneGeradeV" ? RasterObjekte.schieneTyp.geradeV : name == "SchieneWeiche" ? RasterObjekte.schieneTyp.Weiche : RasterObjekte.schieneTyp.Prellbock;
-            schiene.laengeSchiene = name == "SchieneGeradeV" ? 12f : name == "SchienePrellbock" ? 3f : 10f;
-            if (name != "SchieneWeiche") continue;
-            // Points: the turning part and the points' own canvas are shown only while edited.
-            ZKind(stueck, "Drehpunkt");
-            ZKind(stueck, "Canvas");
-            stueck.AddComponent<LLink>();
-            stueck.AddComponent<Weiche>();
-        }
         foreach (string name in new[] { "SchieneGeradeMenue", "SchieneBogenMenue", "SchienePrellbockMenue", "SignalMenue", "SchieneWeicheMenue" })
         {
             GameObject bild = ZVorlage(name, out neu);
@@ -232,8 +206,6 @@ public static partial class SzeneMinimiert
             // A track's image carries its route overlay as first child, shown while it is booked.
             if (name.StartsWith("Schiene")) ZKind(bild, "Fahrweg").AddComponent<Image>().gameObject.SetActive(false);
         }
-        GameObject fueller = ZVorlage("Fuellzylinder", out neu);
-        if (neu) ZKind(fueller, "Fuellzylinder").AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
 
         // The clearance profile swept along a new piece.
         GameObject lichtraum = inaktiv.transform.Find("Lichtraumprofil").gameObject;
@@ -321,15 +293,7 @@ public static partial class SzeneMinimiert
         }
         speicher.SetActive(true);
 
-        bool neu;
-        GameObject netz = ZVorlage("EmptySchiene", out neu);
-        if (neu)
-        {
-            netz.tag = "SchienenNetz";
-            netz.AddComponent<iDscript>();
-            netz.AddComponent<RasterObjekte.SchieneEmpty>().enabled = false;
-        }
-        if (netz.transform.Find("Bloecke") == null) ZKind(netz, "Bloecke");
+        GameObject netz = vorlagen.transform.Find("EmptySchiene").gameObject; // the track part's network template
         if (netz.GetComponent<Schienenabbild>() == null) netz.AddComponent<Schienenabbild>();
         if (netz.transform.Find("MenueSchienensystem") != null) return;
         GameObject menue = ZKind(netz, "MenueSchienensystem");

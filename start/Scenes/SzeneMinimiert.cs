@@ -52,6 +52,11 @@ public static partial class SzeneMinimiert
         foreach (string ordner in new[] { "Events", "Keys", "Kugelgeneratoren", "Signale", "Bomben", "Weichen", "Lampen" })
             Child(objekteEvent, ordner).AddComponent<LLink>();
         objekteEvent.AddComponent<Eventsteuerung>();
+        // The scene's base plate, which the code knows by its name only (no plate script, no id, not
+        // tagged "Bauplatte"): a 400 x 400 collider at the origin; a copy's batch lowers it with the terrain.
+        GameObject bauplatte1 = Child(instObjekte, "Bauplatte1");
+        bauplatte1.transform.position = new Vector3(0f, 0.5f, 0f);
+        bauplatte1.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f);
         // Templates: inactive children of Vorlagen, cloned by the code.
         vorlagen = Root("Vorlagen");
         Vorlage(vorlagen, "GLink").AddComponent<GLink>();
@@ -212,7 +217,7 @@ public static partial class SzeneMinimiert
             .transform.Find(e + "GruppeGravitation/GrAus").GetComponent<Toggle>().isOn = true; // gravity starts off
 
         Menue("MessageBoxUI", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScript>();
-        Menue("MessageBoxUIScroll", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScriptScroll>();
+        Menue("MessageBoxUIScroll", e + "Infotext:Text", e + "Rahmen2/Infotext2:Text", e + "MBButton:Button").AddComponent<MBScriptScroll>();
         Menue("CheckBoxUI", e + "Rahmen/Rahmen2/Infotext2:Text", e + "MBButtonJa:Button", e + "MBButtonNein:Button");
         Menue("BlipBlop", e + "Infotext:Text").AddComponent<Animator>();
     }
