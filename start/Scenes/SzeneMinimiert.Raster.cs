@@ -1,6 +1,6 @@
 // Sandbox scene, part of issue 4 (grid, building plates, track networks, wall stones): the templates
 // under Vorlagen that plates, tracks and stones are cloned from, and the menus their code finds by name.
-// Shared objects another part may already have made are found, not made twice (RPfad, RTeil).
+// Shared objects another part may already have made are found, not made twice (Ort, Teil).
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -50,30 +50,30 @@ public static partial class SzeneMinimiert
             "VerschiebbarerBereich/UntermenueRaster/VBUntermenueRaster/ButtonRaster{+,-}:B", "VerschiebbarerBereich/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:X");
         RMenue("UntermenueSchienensystem", "VerschiebbarerBereich/SchienensystemUebersicht/VerschiebbarerBereichSchienensystem/Button{GeradeSchiene,GebogeneSchiene,SchienenbauFortsetzen,Abbruch}:B");
         GameObject container = RVorlage("Hausteile/EmptyContainer");
-        RTeil<Container>(container);
-        RPfad(container, "SicherungUrsprung").SetActive(false);
+        Teil<Container>(container);
+        Ort(container, "SicherungUrsprung").SetActive(false);
 
         // The stair the plate's "Treppe neu" clones (it cuts the plate's hole): its hole and ramp
         // markers, the clearance box it sweeps, and its dialog; step, ramp and railing parts.
         GameObject treppe = RVorlage("Hausteile/EmptyTreppe");
-        RTeil<Treppe>(treppe);
-        RTeil<LLink>(treppe);
-        GameObject loch = RPfad(treppe, "Lochmarkierung");
-        RTeil<MeshFilter>(loch);
-        RTeil<MeshRenderer>(loch);
-        RTeil<MeshGenerieren>(loch);
+        Teil<Treppe>(treppe);
+        Teil<LLink>(treppe);
+        GameObject loch = Ort(treppe, "Lochmarkierung");
+        Teil<MeshFilter>(loch);
+        Teil<MeshRenderer>(loch);
+        Teil<MeshGenerieren>(loch);
         // The ramp marker's length is its local x; turned so that it runs down along the stair.
-        RPfad(treppe, "Rampenmarkierung").transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
-        RKoerper(RPfad(treppe, "Rampenmarkierung/Rampenmarkierung2"), Vector3.one);
-        GameObject lichtraum = RPfad(treppe, "Rampenmarkierung/Lichtraum");
+        Ort(treppe, "Rampenmarkierung").transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
+        RKoerper(Ort(treppe, "Rampenmarkierung/Rampenmarkierung2"), Vector3.one);
+        GameObject lichtraum = Ort(treppe, "Rampenmarkierung/Lichtraum");
         if (lichtraum.GetComponent<BoxCollider>() == null) RKoerper(lichtraum, Vector3.one);
-        RTeil<Rigidbody>(lichtraum).isKinematic = true;
+        Teil<Rigidbody>(lichtraum).isKinematic = true;
         lichtraum.SetActive(false);
-        RTeil<MeshFilter>(RPfad(treppe, "Aussenmarkierung")).gameObject.SetActive(false);
-        RPfad(treppe, "Treppenteile");
+        Teil<MeshFilter>(Ort(treppe, "Aussenmarkierung")).gameObject.SetActive(false);
+        Ort(treppe, "Treppenteile");
         foreach (string teil in new[] { "Stufen/Stufe", "Rampe/Platte", "Gelaender/Gelaender1" })
-            if (RPfad(RVorlage("Hausteile/Treppenvorlagen"), teil).GetComponent<BoxCollider>() == null)
-                RKoerper(RPfad(vorlagen, "Hausteile/Treppenvorlagen/" + teil), Vector3.one);
+            if (Ort(RVorlage("Hausteile/Treppenvorlagen"), teil).GetComponent<BoxCollider>() == null)
+                RKoerper(Ort(vorlagen, "Hausteile/Treppenvorlagen/" + teil), Vector3.one);
         RMenue("MenueTreppe", "VerschiebbarerBereich/Button{Fertig,AllesLoeschen,Breite+,Breite-,Laenge+,Laenge-}:B",
             "VerschiebbarerBereich/GruppeVerschieben/Button{Links,Rechts,Vor,Zurueck}:B", "VerschiebbarerBereich/GruppeLaengeLuft/ButtonLaengeLuft{+,-}:B",
             "VerschiebbarerBereich/{Undurchsichtig,Transparent,LochAuswahl,RampenAuswahl,Loch,Rampe,Treppe,TreppeGe,ToggleObenEinblenden,ToggleLuftTreppe}:T",
@@ -85,7 +85,7 @@ public static partial class SzeneMinimiert
         netz.tag = "Schiene";
         netz.AddComponent<iDscript>();
         netz.AddComponent<SchieneEmpty>().enabled = false;
-        RPfad(netz, "Bloecke");
+        Ort(netz, "Bloecke");
         foreach (string name in new[] { "SchieneGerade", "SchieneGeradeV", "SchieneBogen", "SchienePrellbock", "SchieneWeiche" })
         {
             GameObject stueck = RKoerper(RVorlage(name), Vector3.one);
@@ -101,19 +101,19 @@ public static partial class SzeneMinimiert
         // The switch shows its pivot and arrow canvas when set; at buffer stops a filler cylinder.
         GameObject weiche = vorlagen.transform.Find("SchieneWeiche").gameObject;
         weiche.AddComponent<Weiche>();
-        RPfad(weiche, "Drehpunkt");
-        RPfad(weiche, "Canvas");
+        Ort(weiche, "Drehpunkt");
+        Ort(weiche, "Canvas");
         GameObject weicheBild = RVorlage("SchieneWeicheMenue");
-        RTeil<Image>(weicheBild);
-        RTeil<GO>(weicheBild);
-        RTeil<EventTrigger>(weicheBild);
-        RKoerper(RPfad(RVorlage("Fuellzylinder"), "Fuellzylinder"), new Vector3(1f, 1f, 1f));
+        Teil<Image>(weicheBild);
+        Teil<GO>(weicheBild);
+        Teil<EventTrigger>(weicheBild);
+        RKoerper(Ort(RVorlage("Fuellzylinder"), "Fuellzylinder"), new Vector3(1f, 1f, 1f));
     }
 
     // An inactive template at Vorlagen/path (the folders on the way made when missing).
     static GameObject RVorlage(string path)
     {
-        GameObject g = RPfad(vorlagen, path);
+        GameObject g = Ort(vorlagen, path);
         g.SetActive(false);
         return g;
     }
@@ -128,35 +128,15 @@ public static partial class SzeneMinimiert
         return g;
     }
 
-    // The object at parent/path, made (with the missing objects on the way) when it is not there yet.
-    static GameObject RPfad(GameObject parent, string path)
-    {
-        Transform t = parent.transform;
-        foreach (string name in path.Split('/'))
-        {
-            Transform c = t.Find(name);
-            if (c == null) c = Child(t.gameObject, name).transform;
-            t = c;
-        }
-        return t.gameObject;
-    }
-
-    // The component T on go, added when go has none.
-    static T RTeil<T>(GameObject go) where T : Component
-    {
-        T c = go.GetComponent<T>();
-        return c != null ? c : go.AddComponent<T>();
-    }
-
     // A menu panel under InaktivierbareObjekte (Inaktiv registers every Canvas there) with its controls:
     // each entry is a path, ending in ":B" for a Button, ":T" a Toggle, ":I" an InputField,
     // ":X" a Text, ":E" an EventTrigger, ":S" a Slider, or nothing for a plain object; "a{b,c}d" stands for "abd" and "acd",
     // the same "{b,c}" twice for "ab..b" and "ac..c".
     static GameObject RMenue(string name, params string[] controls)
     {
-        GameObject m = RPfad(inaktiv, name);
-        RTeil<Canvas>(m);
-        RTeil<RectTransform>(m);
+        GameObject m = Ort(inaktiv, name);
+        Teil<Canvas>(m);
+        Teil<RectTransform>(m);
         foreach (string c in controls) RElement(m, c);
         return m;
     }
@@ -173,16 +153,16 @@ public static partial class SzeneMinimiert
             return last;
         }
         int i = spec.LastIndexOf(':');
-        GameObject g = RPfad(parent, i < 0 ? spec : spec.Substring(0, i));
-        for (Transform t = g.transform; t != parent.transform; t = t.parent) RTeil<RectTransform>(t.gameObject);
+        GameObject g = Ort(parent, i < 0 ? spec : spec.Substring(0, i));
+        for (Transform t = g.transform; t != parent.transform; t = t.parent) Teil<RectTransform>(t.gameObject);
         switch (i < 0 ? ' ' : spec[i + 1])
         {
-            case 'B': RTeil<Button>(g).targetGraphic = RTeil<Image>(g); break;
-            case 'T': RTeil<Toggle>(g); break;
-            case 'I': RTeil<InputField>(g); break;
-            case 'X': RTeil<Text>(g); break;
-            case 'E': RTeil<EventTrigger>(g); break;
-            case 'S': RTeil<Slider>(g); break;
+            case 'B': Teil<Button>(g).targetGraphic = Teil<Image>(g); break;
+            case 'T': Teil<Toggle>(g); break;
+            case 'I': Teil<InputField>(g); break;
+            case 'X': Teil<Text>(g); break;
+            case 'E': Teil<EventTrigger>(g); break;
+            case 'S': Teil<Slider>(g); break;
         }
         return g;
     }

@@ -42,11 +42,6 @@ public static partial class SzeneMinimiert
             Ui(bahn, gross + t + ":Toggle");
         Ui(bahn, gross + "GruppeZeit/InputField/Placeholder:Text");
         bahn.AddComponent<Eisenbahn1>();
-
-        // The build menu's actor submenu (bomb, ball launcher), where the marble run's launcher is placed.
-        if (inaktiv.transform.Find("UntermenueAktoren") == null)
-            Menue("UntermenueAktoren", "VerschiebbarerBereich/ButtonBombe:Button", "VerschiebbarerBereich/ButtonKugelgenerator:Button",
-                "VerschiebbarerBereich/ButtonSelect:Button");
     }
 
     // What the Direktsteuerung panel (cloned by the event control menu's "ButtonDirektsteuerungAn"

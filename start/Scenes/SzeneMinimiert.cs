@@ -285,6 +285,26 @@ public static partial class SzeneMinimiert
         return g;
     }
 
+    // The object at parent/path, made (with the missing objects on the way) when it is not there yet.
+    static GameObject Ort(GameObject parent, string path)
+    {
+        Transform t = parent.transform;
+        foreach (string name in path.Split('/'))
+        {
+            Transform c = t.Find(name);
+            if (c == null) c = Child(t.gameObject, name).transform;
+            t = c;
+        }
+        return t.gameObject;
+    }
+
+    // The component T on go, added when go has none.
+    static T Teil<T>(GameObject go) where T : Component
+    {
+        T c = go.GetComponent<T>();
+        return c != null ? c : go.AddComponent<T>();
+    }
+
     static GameObject Child(GameObject parent, string name)
     {
         GameObject g = new GameObject(name);
