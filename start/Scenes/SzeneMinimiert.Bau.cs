@@ -45,9 +45,7 @@ public static partial class SzeneMinimiert
         Ctl<LLink>(instObjekte, "Hausteile/Waende");
         Ctl<LLink>(instObjekte, "Hausteile/Daecher");
 
-        // Templates.
-        GameObject platte = Vorlage("Bauplatte", typeof(Bauplatte), typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript), typeof(LLink));
-        platte.tag = "Bauplatte";
+        // Templates (the plate's is the grid part's).
         GameObject stein = Vorlage("Wuerfel", typeof(Wuerfel2), typeof(BoxCollider), typeof(Rigidbody), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript));
         stein.tag = "wandwuerfel";
         // A wall stone is 20 units; Wuerfel scales its clones by fSize / 20.
@@ -204,8 +202,7 @@ public static partial class SzeneMinimiert
 
     static void MenuesWand()
     {
-        GameObject auswahl = Menue("UntermenueAuswahl");
-        Teile(auswahl, "VerschiebbarerBereich/", "ButtonNeu:B", "ButtonSelect:B", "ButtonList:B", "ButtonLeer:B", "ButtonRaster+:B", "ButtonRaster-:B", "RasterPanel/Wert:T");
+        // The wall choice (UntermenueAuswahl) is the grid part's; its "Aendern" button gets a label.
         Teile(Menue("MenueBauen"), "Verschiebebereich/", "ButtonAendern:B", "ButtonAendern/Text:T");
 
         GameObject m = Menue("MenueWand");
@@ -228,7 +225,6 @@ public static partial class SzeneMinimiert
                 "Bedienungselemente/VerschiebbarerBereich/ButtonMalen:B");
         Teile(Menue("MenueFensterUebersicht"), "VerschiebbarerBereich/", "RahmenVerschiebebereich/VerschiebbarerBereichFenster/ButtonFenster1:B");
         Teile(Menue("MenueTuerenUebersicht"), "VerschiebbarerBereich/", "RahmenVerschiebebereich/VerschiebbarerBereichTueren/ButtonTuer1:B");
-        Teile(Menue("UntermenueAuswahlObjektBearbeiten"), "VerschiebbarerBereich/", "ButtonPSelektObj:B");
 
         // Roof: shape and place; edit. Buttons and toggles are found by name.
         foreach (string name in new[] { "MenueDach", "MenueDachBearbeiten" })
@@ -242,14 +238,6 @@ public static partial class SzeneMinimiert
             foreach (string a in new[] { "BreiteOben", "BreiteUnten", "Hoehe", "Laenge" })
                 Teile(dach, "VerschiebbarerBereich/GruppeAnzeigen/", a + "/InputField/Placeholder:T");
         }
-
-        // A plate's object menu (issue 4's plate code hangs its buttons here): new roof, stair, wall ...
-        GameObject platte = Menue("UntermenueBauplatteObjektBearbeiten");
-        Teile(platte, "VerschiebbarerBereich/GruppeOben/", "Objekttext:T");
-        foreach (string k in new[] { "Menue", "Neu", "BauplatteEinpassen", "Malen", "BauplatteAndocken", "BauplatteAndockenV" })
-            Teile(platte, "VerschiebbarerBereich/GruppeOben/Bedienungselemente/VerschiebbarerBereich/", "Button" + k + ":B");
-        foreach (string k in new[] { "TreppeNeu", "LampeNeu", "WandNeu", "DachNeu", "Blume1Neu", "Strauch1Neu", "Baum1Neu", "KugelgeneratorNeu", "HausNeu", "SchienensystemNeu" })
-            Teile(platte, "VerschiebbarerBereich/GruppeNeu/Bedienungselemente/VerschiebbarerBereich/", "Button" + k + ":B");
 
         // The storey's menu: copy on top, finish, undo.
         Teile(Menue("UntermenueEtageObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T",
@@ -380,9 +368,6 @@ public static partial class SzeneMinimiert
         Ctl<Button>(m, "VerschiebbarerBereich/ButtonBack").onClick.AddListener(dalvo.OnButtonABBackPressed);
         Ctl<Button>(m, "VerschiebbarerBereich/ButtonPSelektObj").onClick.AddListener(dalvo.OnButtonABDoSelectPressed);
         Ctl<Button>(m, "VerschiebbarerBereich/ButtonPRelatedObj").onClick.AddListener(dalvo.OnButtonABDoAllRelatedPressed);
-        GameObject farben = Menue("MenueFarbauswahl");
-        foreach (string f in new[] { "Bunt", "Weiss", "Schwarz", "Rot", "Blau", "Gruen", "Gelb", "Holz", "Rosa", "Stein", "Gras" })
-            Teile(farben, "VerschiebbarerBereichMalen/", "Button" + f + ":B");
     }
 
     // The object menu: fixed buttons, and per object kind a switched-off group of button templates
@@ -452,8 +437,6 @@ public static partial class SzeneMinimiert
     // The component T of the object at path (both made where missing).
     static T Ctl<T>(GameObject root, string path) where T : Component
     {
-        GameObject g = Pfad(root, path);
-        T c = g.GetComponent<T>();
-        return c != null ? c : g.AddComponent<T>();
+        return Teil<T>(Pfad(root, path));
     }
 }
