@@ -256,8 +256,7 @@ public static partial class SzeneMinimiert
 
         if (inaktiv.transform.Find("MenueSchienenLegen") == null)
         {
-            // The build menu's "Schienen legen" opens the build camera's track window (inspector listener).
-            inaktiv.transform.Find("MenueBauen/Verschiebebereich/ButtonSchienenLegen").GetComponent<Button>().onClick.AddListener(stillstand.GetComponent<DalvoZo>().OnButtonSchienenLegenPressed);
+            // The build menu's "Schienen legen" opens the build camera's track window (DalvoZo wires it itself).
             GameObject legen = Ort(Menue("MenueSchienenLegen"), "VerschiebbarerBereich");
             foreach (string knopf in new[] { "ButtonUnterbrechen", "ButtonLoeschen", "ButtonSchieneLegen", "ButtonZurueck", "ButtonFertig", "ButtonMehr" })
                 ZKnopf(legen, knopf, knopf.Substring(6));
