@@ -46,11 +46,10 @@ public class SandboxEventTests
         Assert.Equal(Lampe.StModus.an, lampe.myModus);
 
         // the direct control fires the key: its event switches the lamp to sporadic
+        // (the window's number goes on from the last one a test left open: the counter is static)
         h.Run("click " + Steuerung + "ButtonDirektsteuerungAn", "frames 1");
-        // Direktsteuerung<n>: the number is static in Eventsteuerung and counts on across scenes
-        string Direkt = Events + h.Find(Events.TrimEnd('/')).GetComponentInChildren<Direktsteuerung>().name + "/MenueDirektsteuerung/VerschiebbarerBereich/";
-        h.Run("set " + Direkt + "ToggleTypKeys true",
-            "click \"" + Direkt + "GruppeAuswahl/Scroll View/Viewport/Content/Keys/GruppeKey1/Key1Ausloesen\"", "frames 1");
+        string direkt = Events + h.Find(Events.TrimEnd('/')).GetComponentInChildren<Direktsteuerung>().name + "/MenueDirektsteuerung/VerschiebbarerBereich/";
+        h.Run("set " + direkt + "ToggleTypKeys true", "click \"" + direkt + "GruppeAuswahl/Scroll View/Viewport/Content/Keys/GruppeKey1/Key1Ausloesen\"", "frames 1");
         Assert.Equal(Lampe.StModus.sporadisch, lampe.myModus);
 
         // reset and replay: plate, lamp, event, key, event change

@@ -23,7 +23,12 @@ public static partial class SzeneMinimiert
         GameObject kompass = Child(Child(stillstand, "KompassHalter"), "Kompass");
         foreach (string ebene in new[] { "EbeneOben", "EbeneUnten" })
             Child(kompass, ebene).AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-        kompass.AddComponent<Kompass>();
+        Kompass kompassBlatt = kompass.AddComponent<Kompass>();
+        // its dials by day and by night (N), upper face and lower (Sp)
+        kompassBlatt.tKompassBlatt = new Texture2D(4, 4) { name = "KompassBlatt" };
+        kompassBlatt.tKompassBlattN = new Texture2D(4, 4) { name = "KompassBlattN" };
+        kompassBlatt.tKompassBlattSp = new Texture2D(4, 4) { name = "KompassBlattSp" };
+        kompassBlatt.tKompassBlattSpN = new Texture2D(4, 4) { name = "KompassBlattSpN" };
 
         // Zeppelins: one wanders in the sky, copies follow every 10 s; a hit lets balloons go.
         GameObject zeppeline = Root("Zeppeline");
@@ -40,6 +45,12 @@ public static partial class SzeneMinimiert
 
         KugelbahnBauen();
         SchienenVorlagen();
+        // A curve's track runs along its local -x (its end is 10 back along x and 1.99 along z),
+        // so the template is turned to lay it along the heading, with its body along x.
+        Transform bogen = vorlagen.transform.Find("SchieneBogen");
+        bogen.rotation = Quaternion.Euler(0f, 90f, 0f);
+        bogen.GetComponent<BoxCollider>().size = new Vector3(9.6f, 0.4f, 3f);
+        bogen.GetComponent<BoxCollider>().center = new Vector3(-5f, 0f, 1f);
         SchienenabbildBauen();
         ZugVorlagen();
     }
@@ -191,8 +202,8 @@ public static partial class SzeneMinimiert
     }
 
     // What laying track needs besides the track pieces, the network and the filler (the track part,
-    // SzeneMinimiert.Raster.cs, makes those): their diagram images, the block template, and the laying menus (a direction
-    // toggle reports its direction to the ClickRegister, as wired in the inspector).
+    // SzeneMinimiert.Raster.cs, makes those): their diagram images, the block template, and the laying
+    // menus (a direction toggle reports its direction to the ClickRegister, as wired in the inspector).
     static void SchienenVorlagen()
     {
         bool neu;
@@ -214,7 +225,7 @@ public static partial class SzeneMinimiert
             lichtraum.AddComponent<Rigidbody>().isKinematic = true;
             BoxCollider profil = lichtraum.AddComponent<BoxCollider>();
             profil.size = new Vector3(3f, 4f, 1f);
-            profil.center = new Vector3(0f, 2.5f, 0f);
+            profil.center = new Vector3(0f, 1.5f - 9.41f, 0f); // the laying code lifts it 9.41 above a track end: it reaches from the rails up
         }
         GameObject block = ZVorlage("TemplateBlock", out neu);
         if (neu) block.AddComponent<Block>();
@@ -289,8 +300,18 @@ public static partial class SzeneMinimiert
                 f.SetValue(b, Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero, 100f));
             foreach (System.Reflection.FieldInfo f in typeof(Bilderauswahl).GetFields())
                 ((Sprite)f.GetValue(b)).name = satz + f.Name;
+            // A diagram image starts with its set's black picture.
+            Image bild = vorlagen.transform.Find(satz).GetComponent<Image>();
+            if (bild.sprite == null) bild.sprite = b.BildSchwarz;
         }
         speicher.SetActive(true);
+        // a track's diagram image starts with its set's plain (black) picture
+        foreach (string satz in new[] { "SchieneGeradeMenue", "SchieneBogenMenue", "SchieneWeicheMenue", "SchienePrellbockMenue" })
+        {
+            Transform vorlage = vorlagen.transform.Find(satz);
+            if (vorlage != null && vorlage.GetComponent<Image>().sprite == null)
+                vorlage.GetComponent<Image>().sprite = speicher.transform.Find(satz).GetComponent<Bilderauswahl>().BildSchwarz;
+        }
 
         GameObject netz = vorlagen.transform.Find("EmptySchiene").gameObject; // the track part's network template
         if (netz.GetComponent<Schienenabbild>() == null) netz.AddComponent<Schienenabbild>();
@@ -337,8 +358,11 @@ public static partial class SzeneMinimiert
     // balls), the ball template, and the launcher's menu and edit submenu.
     static void KugelbahnBauen()
     {
+        // a launcher links itself to what it stands on, the ground too
+        if (terrain.GetComponent<LLink>() == null) terrain.AddComponent<LLink>();
         GameObject generator = Vorlage(vorlagen, "Kugelgenerator");
         GameObject rigid = Child(generator, "RigidObjekt");
+        rigid.transform.localPosition = new Vector3(0f, 1f, 0f); // the ball sits above the base, clear of what it stands on
         rigid.AddComponent<Rigidbody>().isKinematic = true;
         GameObject sphere = Child(rigid, "Sphere");
         sphere.AddComponent<MeshRenderer>();
@@ -348,6 +372,7 @@ public static partial class SzeneMinimiert
         Child(generator, "Kugeln");
         Child(generator, "Objekttext").AddComponent<TextMesh>();
         generator.AddComponent<iDscript>();
+        generator.AddComponent<LLink>();
         generator.AddComponent<Kugelgenerator>();
 
         GameObject kugel = Vorlage(vorlagen, "Kugel");
@@ -355,8 +380,7 @@ public static partial class SzeneMinimiert
         kugel.AddComponent<SphereCollider>().radius = 0.5f;
         kugel.AddComponent<Rigidbody>();
         kugel.AddComponent<Light>();
-        kugel.AddComponent<AudioSource>();
-        kugel.AddComponent<AudioSource>();
+        for (int klang = 0; klang < 4; klang++) kugel.AddComponent<AudioSource>(); // a ball plays one of four sounds
         kugel.AddComponent<KugelScript2>();
 
         GameObject menue = Menue("MenueKugelgenerator");
@@ -366,8 +390,14 @@ public static partial class SzeneMinimiert
         Child(vb, "TextEventbearbeitungLaeuft").AddComponent<Text>();
         foreach (string knopf in new[] { "ButtonStart", "ButtonStop", "ButtonAllesLoeschen", "ButtonOst", "ButtonWest", "ButtonNord", "ButtonSued", "ButtonTestkugel", "ButtonMenueSchliessen" })
             ZKnopf(vb, knopf, knopf.Substring(6));
-        foreach (string regler in new[] { "SliderRichtung", "SliderWinkel", "SliderGeschwindigkeit", "SliderLautstaerke", "SliderHelligkeit" })
-            Child(vb, regler).AddComponent<Slider>();
+        // the sliders' ranges: direction and spread in degrees, speed and volume on their log scales, brightness in tenths
+        foreach (string regler in new[] { "SliderRichtung:-180:180", "SliderWinkel:0:180", "SliderGeschwindigkeit:0:200", "SliderLautstaerke:0:100", "SliderHelligkeit:0:100" })
+        {
+            string[] r = regler.Split(':');
+            Slider slider = Child(vb, r[0]).AddComponent<Slider>();
+            slider.minValue = float.Parse(r[1]);
+            slider.maxValue = float.Parse(r[2]);
+        }
         GameObject farben = Child(vb, "GruppeFarbe");
         ToggleGroup farbGruppe = farben.AddComponent<ToggleGroup>();
         foreach (string farbe in new[] { "ToggleWeiss", "ToggleBunt", "ToggleRot", "ToggleBlau", "ToggleGruen" })
