@@ -305,13 +305,6 @@ public static partial class SzeneMinimiert
             if (bild.sprite == null) bild.sprite = b.BildSchwarz;
         }
         speicher.SetActive(true);
-        // a track's diagram image starts with its set's plain (black) picture
-        foreach (string satz in new[] { "SchieneGeradeMenue", "SchieneBogenMenue", "SchieneWeicheMenue", "SchienePrellbockMenue" })
-        {
-            Transform vorlage = vorlagen.transform.Find(satz);
-            if (vorlage != null && vorlage.GetComponent<Image>().sprite == null)
-                vorlage.GetComponent<Image>().sprite = speicher.transform.Find(satz).GetComponent<Bilderauswahl>().BildSchwarz;
-        }
 
         GameObject netz = vorlagen.transform.Find("EmptySchiene").gameObject; // the track part's network template
         if (netz.GetComponent<Schienenabbild>() == null) netz.AddComponent<Schienenabbild>();
