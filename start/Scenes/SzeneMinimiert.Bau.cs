@@ -1,7 +1,7 @@
 // The sandbox scene, issue 6: houses, walls, windows, doors, roofs, stairs, storeys, plants, groups,
 // copies and bombs: their templates under Vorlagen, their folders under InstObjekte and their menus
-// under InaktivierbareObjekte. What another part may already have built (the main menu, the build
-// camera's helpers, message boxes) is only added where it is missing.
+// under InaktivierbareObjekte. The main menu, the build camera, the settings and message boxes are
+// the base file's (SzeneMinimiert.cs); menus another part fills too are found, not made twice.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -22,73 +22,10 @@ public static partial class SzeneMinimiert
         MenuesKopieren();
         SzenarioBeleuchtung1();
 
-        // Walls, houses and plants stand on the "Floor" layer: the ground is on it.
-        if (LayerMask.NameToLayer("Floor") < 0) UnityStub.Layers.Define(8, "Floor");
-        terrain.layer = LayerMask.NameToLayer("Floor");
-
-        // The UI's event system (a clicked button is the selected object the handlers read).
-        bool ereignisse = false;
-        foreach (EventSystem e in UnityStub.Engine.Components<EventSystem>(true)) ereignisse = true;
-        if (!ereignisse) new GameObject("EventSystem").AddComponent<EventSystem>();
-
-        // The main menu: "Bauen" switches to the build camera (its listener is wired once, with the
-        // main menu in SzeneMinimiert.cs).
-        GameObject haupt = Menue("MenueHauptmenue");
-        Teile(haupt, "", "ButtonEinstellungen:E");
-        Ctl<Button>(haupt, "ButtonSzenario");
-        Ctl<Button>(haupt, "ButtonBauen");
-        Ctl<Text>(Menue("MenuePositionsanzeige"), "VerschiebbarerBereich/GruppeQuality/WertFrames");
-
-        // Settings: the gravity switch (Inaktiv.OnChangeGROn through dalvozo).
+        // The settings' speed buttons (the base file builds the settings menu).
         GameObject einst = Menue("MenueEinstellungen");
-        foreach (string b in new[] { "ButtonLicht", "ButtonLautstaerke", "ButtonRaster", "ButtonGeschwindigkeit", "ButtonSpeichern" })
-            Ctl<Button>(einst, "VerschiebbarerBereich/" + b);
         foreach (string b in new[] { "ButtonTasten", "ButtonZeit", "ButtonPlus", "ButtonMinus" })
             Ctl<Button>(einst, "VerschiebbarerBereich/ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeTasten/" + b);
-        Ctl<Text>(einst, "VerschiebbarerBereich/ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField/Placeholder");
-        Ctl<Toggle>(einst, "VerschiebbarerBereich/GruppeGravitation/GrEin");
-        Ctl<Toggle>(einst, "VerschiebbarerBereich/GruppeGravitation/GrAus");
-
-        // The materials Inaktiv lists by name (Holz, Leinen, Stein, Gras, weiss, ...).
-        Materialien mat = inaktiv.transform.Find("Lichtraumprofil").GetComponent<Materialien>();
-        foreach (System.Reflection.FieldInfo f in typeof(Materialien).GetFields())
-            if (f.GetValue(mat) == null)
-            {
-                string n = f.Name.Length == 4 || f.Name == "leinen" ? char.ToUpper(f.Name[0]) + f.Name.Substring(1) : f.Name;
-                f.SetValue(mat, new Material(Shader.Find("Standard")) { name = n });
-            }
-
-        // Message boxes and the busy panel of Inaktiv.
-        GameObject mb = Menue("MessageBoxUI");
-        Teile(mb, "VerschiebbarerBereich/", "Infotext:T", "MBButton:B");
-        Ctl<MBScript>(mb, "");
-        GameObject mbs = Menue("MessageBoxUIScroll");
-        Teile(mbs, "VerschiebbarerBereich/", "Rahmen2/Infotext2:T", "MBButton:B");
-        Ctl<MBScriptScroll>(mbs, "");
-        GameObject check = Menue("CheckBoxUI");
-        Ctl<Text>(check, "VerschiebbarerBereich/Rahmen/Rahmen2/Infotext2");
-        Ctl<Button>(check, "VerschiebbarerBereich/MBButtonJa");
-        Ctl<Button>(check, "VerschiebbarerBereich/MBButtonNein");
-        GameObject blip = Menue("BlipBlop");
-        Ctl<Animator>(blip, "");
-        Ctl<Text>(blip, "VerschiebbarerBereich/Infotext");
-
-        // The build camera's parts.
-        Pfad(stillstand, "ProjektorStillstandskamera");
-        Pfad(stillstand, "ProjektorKopStillstandskamera");
-        Pfad(stillstand, "Cursor");
-        foreach (System.Type t in new[] { typeof(Raster), typeof(Auswahl), typeof(malen), typeof(ObjektBedienung), typeof(LadenSpeichern) })
-            if (stillstand.GetComponent(t) == null) stillstand.AddComponent(t);
-        GameObject bauen = Menue("MenueBauen");
-        Ctl<RectTransform>(bauen, "Verschiebebereich");
-        foreach (string b in new[] { "ButtonBauplatte", "ButtonEinstellungen", "ButtonFertigbau", "ButtonMauerBauen", "ButtonGruppen", "ButtonBatch", "ButtonAktoren" })
-            Teile(bauen, "Verschiebebereich/", b + ":E");
-        foreach (string b in new[] { "ButtonSchienenLegen", "ButtonSzenarios", "ButtonKopieren" })
-            Ctl<Button>(bauen, "Verschiebebereich/" + b);
-        GameObject knoepfe = Menue("Verschiebeknoepfe");
-        Ctl<Button>(knoepfe, "VerschiebeknopfLinks");
-        Ctl<Button>(knoepfe, "VerschiebeknopfRechts");
-        Pfad(inaktiv, "CursorNachladen");
 
         // The build menu's ready-made buildings (house buttons: inspector listeners).
         GameObject fertigbau = Menue("UntermenueFertigbau");
@@ -103,20 +40,12 @@ public static partial class SzeneMinimiert
         Ctl<Button>(pflanzen, "VerschiebbarerBereichPflanzen/ButtonBlume1").onClick.AddListener(dalvo.OnButtonBlume1Pressed);
         pflanzen.SetActive(false);
 
-        // The scene's first plate, which a copy's batch lowers with the terrain (issue 4 owns plates;
-        // only its name is needed here when it is missing).
-        bool bauplatte1 = false;
-        foreach (GameObject g in UnityStub.Engine.LiveGameObjects()) if (g.name == "Bauplatte1") bauplatte1 = true;
-        if (!bauplatte1) Child(instObjekte, "Bauplatte1").tag = "Bauplatte";
-
         // Folders of placed building parts.
         Ctl<LLink>(instObjekte, "Haeuser");
         Ctl<LLink>(instObjekte, "Hausteile/Waende");
         Ctl<LLink>(instObjekte, "Hausteile/Daecher");
 
-        // Templates.
-        GameObject platte = Vorlage("Bauplatte", typeof(Bauplatte), typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript), typeof(LLink));
-        platte.tag = "Bauplatte";
+        // Templates (the plate's is the grid part's).
         GameObject stein = Vorlage("Wuerfel", typeof(Wuerfel2), typeof(BoxCollider), typeof(Rigidbody), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript));
         stein.tag = "wandwuerfel";
         // A wall stone is 20 units; Wuerfel scales its clones by fSize / 20.
@@ -273,8 +202,7 @@ public static partial class SzeneMinimiert
 
     static void MenuesWand()
     {
-        GameObject auswahl = Menue("UntermenueAuswahl");
-        Teile(auswahl, "VerschiebbarerBereich/", "ButtonNeu:B", "ButtonSelect:B", "ButtonList:B", "ButtonLeer:B", "ButtonRaster+:B", "ButtonRaster-:B", "RasterPanel/Wert:T");
+        // The wall choice (UntermenueAuswahl) is the grid part's; its "Aendern" button gets a label.
         Teile(Menue("MenueBauen"), "Verschiebebereich/", "ButtonAendern:B", "ButtonAendern/Text:T");
 
         GameObject m = Menue("MenueWand");
@@ -297,7 +225,6 @@ public static partial class SzeneMinimiert
                 "Bedienungselemente/VerschiebbarerBereich/ButtonMalen:B");
         Teile(Menue("MenueFensterUebersicht"), "VerschiebbarerBereich/", "RahmenVerschiebebereich/VerschiebbarerBereichFenster/ButtonFenster1:B");
         Teile(Menue("MenueTuerenUebersicht"), "VerschiebbarerBereich/", "RahmenVerschiebebereich/VerschiebbarerBereichTueren/ButtonTuer1:B");
-        Teile(Menue("UntermenueAuswahlObjektBearbeiten"), "VerschiebbarerBereich/", "ButtonPSelektObj:B");
 
         // Roof: shape and place; edit. Buttons and toggles are found by name.
         foreach (string name in new[] { "MenueDach", "MenueDachBearbeiten" })
@@ -311,14 +238,6 @@ public static partial class SzeneMinimiert
             foreach (string a in new[] { "BreiteOben", "BreiteUnten", "Hoehe", "Laenge" })
                 Teile(dach, "VerschiebbarerBereich/GruppeAnzeigen/", a + "/InputField/Placeholder:T");
         }
-
-        // A plate's object menu (issue 4's plate code hangs its buttons here): new roof, stair, wall ...
-        GameObject platte = Menue("UntermenueBauplatteObjektBearbeiten");
-        Teile(platte, "VerschiebbarerBereich/GruppeOben/", "Objekttext:T");
-        foreach (string k in new[] { "Menue", "Neu", "BauplatteEinpassen", "Malen", "BauplatteAndocken", "BauplatteAndockenV" })
-            Teile(platte, "VerschiebbarerBereich/GruppeOben/Bedienungselemente/VerschiebbarerBereich/", "Button" + k + ":B");
-        foreach (string k in new[] { "TreppeNeu", "LampeNeu", "WandNeu", "DachNeu", "Blume1Neu", "Strauch1Neu", "Baum1Neu", "KugelgeneratorNeu", "HausNeu", "SchienensystemNeu" })
-            Teile(platte, "VerschiebbarerBereich/GruppeNeu/Bedienungselemente/VerschiebbarerBereich/", "Button" + k + ":B");
 
         // The storey's menu: copy on top, finish, undo.
         Teile(Menue("UntermenueEtageObjektBearbeiten"), "VerschiebbarerBereich/", "Objekttext:T",
@@ -449,9 +368,6 @@ public static partial class SzeneMinimiert
         Ctl<Button>(m, "VerschiebbarerBereich/ButtonBack").onClick.AddListener(dalvo.OnButtonABBackPressed);
         Ctl<Button>(m, "VerschiebbarerBereich/ButtonPSelektObj").onClick.AddListener(dalvo.OnButtonABDoSelectPressed);
         Ctl<Button>(m, "VerschiebbarerBereich/ButtonPRelatedObj").onClick.AddListener(dalvo.OnButtonABDoAllRelatedPressed);
-        GameObject farben = Menue("MenueFarbauswahl");
-        foreach (string f in new[] { "Bunt", "Weiss", "Schwarz", "Rot", "Blau", "Gruen", "Gelb", "Holz", "Rosa", "Stein", "Gras" })
-            Teile(farben, "VerschiebbarerBereichMalen/", "Button" + f + ":B");
     }
 
     // The object menu: fixed buttons, and per object kind a switched-off group of button templates
@@ -521,8 +437,6 @@ public static partial class SzeneMinimiert
     // The component T of the object at path (both made where missing).
     static T Ctl<T>(GameObject root, string path) where T : Component
     {
-        GameObject g = Pfad(root, path);
-        T c = g.GetComponent<T>();
-        return c != null ? c : g.AddComponent<T>();
+        return Teil<T>(Pfad(root, path));
     }
 }
