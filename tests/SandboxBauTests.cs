@@ -205,6 +205,33 @@ public class SandboxBauTests
     }
 
     [Fact]
+    public void GroupIsCopiedEastThenRepeatedInARing()
+    {
+        Host host = Bauen();
+        string gr = Menues + "MenueGruppen/VerschiebbarerBereichGR/GruppeKopieren/";
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonGruppen", "frames 2",
+            "click " + Menues + "UntermenueGruppenAuswahl/VerschiebbarerBereich/ButtonGRNeu", "frames 5");
+        output += HausAnfangen(host);
+        output += host.Run("click " + HausMenue + "ButtonFertig", "frames 120");
+        Vector3 haus = host.Find("InstObjekte/Gruppen/Gruppe1/Haeuser/Haus1").transform.position;
+
+        output += Anwaehlen(host, 2);
+        output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonGruppe", "frames 2",
+            "click " + Menues + "MenueGruppen/VerschiebbarerBereichGR/ButtonMehr", "frames 2", "set " + gr + "GruppeKopierrichtung/ToggleOst true",
+            "click " + gr + "ButtonKopieren", "frames 2", "click " + gr + "ButtonFertig", "frames 100",
+            "click " + gr + "ButtonMehrKop", "frames 2", "set " + gr + "GruppeKopWiederholen/ToggleRot true",
+            "set " + gr + "GruppeKopWiederholen/GruppeRotation/InputFieldWinkelZ 90",
+            "click " + gr + "GruppeKopWiederholen/ButtonWiederholen", "frames 2", "click " + gr + "ButtonFertig", "frames 100");
+
+        Assert.DoesNotContain("exception:", output);
+        // the east copy plus a 90 degree step puts the third house due south of the first, turned a quarter
+        Vector3 ring = host.Find("InstObjekte/Gruppen/Gruppe3/Haeuser/Haus3").transform.position;
+        Assert.Equal(haus.x, ring.x, 0);
+        Assert.True(ring.z < haus.z - 50f);
+        Assert.Equal(90f, host.Find("InstObjekte/Gruppen/Gruppe3").transform.eulerAngles.y, 1);
+    }
+
+    [Fact]
     public void TreeAndFlowerArePlantedOnTheGroundInTheirFolders()
     {
         Host host = Bauen();

@@ -1097,6 +1097,9 @@ public class Gruppen : MonoBehaviour
             int iDCopy = myBatchScript.getIdCopy();
             GameObject myStart = myBatchScript.getGOSuchenNeu(iDCopy);
             myGruppeTemp2 = myStart;
+            // The pivot helpers work on myGruppeTemp, so the created group stands in for the clone here.
+            GameObject myVorschau = myGruppeTemp;
+            myGruppeTemp = myGruppeTemp2;
             setPivotWiederholen();
             Quaternion oldQuat = myGruppeTemp2.transform.rotation;
             // Applies the net turn computed in OnButtonWiederholenPressed so the recorded copy
@@ -1158,6 +1161,7 @@ public class Gruppen : MonoBehaviour
                     }
                 }
             }
+            myGruppeTemp = myVorschau;
         }
         // Child positions are collected only from the temporary clone; with no clone the list
         // stays null.
@@ -1367,9 +1371,9 @@ public class Gruppen : MonoBehaviour
             {
                 continue;
             }
-            // Names containing "Haus" always count; everything else counts only with one of these
-            // tags.
-            if (!myT.name.Contains("Haus"))
+            // Names containing "Haus" count, except the "Hausteile" folder; everything else counts
+            // only with one of these tags.
+            if (!myT.name.Contains("Haus") || myT.name == "Hausteile")
             {
                 switch (myT.gameObject.tag)
                 {

@@ -365,6 +365,8 @@ public static partial class SzeneMinimiert
             "GruppeKopieren/GruppeKopWiederholen/ToggleLinear:G", "GruppeKopieren/GruppeKopWiederholen/ToggleRot:G",
             "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B", "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B",
             "GruppeKopieren/UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T");
+        string wz = "VerschiebbarerBereichGR/GruppeKopieren/GruppeKopWiederholen/GruppeRotation/InputFieldWinkelZ";
+        Ctl<InputField>(Menue("MenueGruppen"), wz).textComponent = Ctl<Text>(Menue("MenueGruppen"), wz + "/Text");
         foreach (string r in new[] { "Nord", "NordOst", "NordWest", "Ost", "Sued", "SuedOst", "SuedWest", "West" })
             Teile(Menue("MenueGruppen"), "VerschiebbarerBereichGR/GruppeKopieren/GruppeKopierrichtung/", "Toggle" + r + ":G");
         Winkel(Ctl<Slider>(Menue("MenueGruppen"), "VerschiebbarerBereichGR/GruppeDrehen/SliderRotate"));
