@@ -155,15 +155,21 @@ public class SandboxBauTests
         Assert.True(stein == null);
     }
 
+    // Build menu → groups → new group, then a house: it goes into the new group.
+    static string GruppeMitHaus(Host host)
+    {
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonGruppen", "frames 2",
+            "click " + Menues + "UntermenueGruppenAuswahl/VerschiebbarerBereich/ButtonGRNeu", "frames 5");
+        output += HausAnfangen(host);
+        return output + host.Run("click " + HausMenue + "ButtonFertig", "frames 120");
+    }
+
     [Fact]
     public void NewGroupTakesTheNextHouseAndMovesAndTurnsWithIt()
     {
         Host host = Bauen();
         string gr = Menues + "MenueGruppen/VerschiebbarerBereichGR/";
-        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonGruppen", "frames 2",
-            "click " + Menues + "UntermenueGruppenAuswahl/VerschiebbarerBereich/ButtonGRNeu", "frames 5");
-        output += HausAnfangen(host);
-        output += host.Run("click " + HausMenue + "ButtonFertig", "frames 120");
+        string output = GruppeMitHaus(host);
         Transform haus = host.Find("InstObjekte/Gruppen/Gruppe1/Haeuser/Haus1").transform;
         Vector3 vorher = haus.position;
 
@@ -184,10 +190,7 @@ public class SandboxBauTests
     {
         Host host = Bauen();
         string gr = Menues + "MenueGruppen/VerschiebbarerBereichGR/GruppeKopieren/";
-        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonGruppen", "frames 2",
-            "click " + Menues + "UntermenueGruppenAuswahl/VerschiebbarerBereich/ButtonGRNeu", "frames 5");
-        output += HausAnfangen(host);
-        output += host.Run("click " + HausMenue + "ButtonFertig", "frames 120");
+        string output = GruppeMitHaus(host);
         float x = host.Find("InstObjekte/Gruppen/Gruppe1/Haeuser/Haus1").transform.position.x;
 
         output += Anwaehlen(host, 2);
@@ -209,10 +212,7 @@ public class SandboxBauTests
     {
         Host host = Bauen();
         string gr = Menues + "MenueGruppen/VerschiebbarerBereichGR/GruppeKopieren/";
-        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonGruppen", "frames 2",
-            "click " + Menues + "UntermenueGruppenAuswahl/VerschiebbarerBereich/ButtonGRNeu", "frames 5");
-        output += HausAnfangen(host);
-        output += host.Run("click " + HausMenue + "ButtonFertig", "frames 120");
+        string output = GruppeMitHaus(host);
         Vector3 haus = host.Find("InstObjekte/Gruppen/Gruppe1/Haeuser/Haus1").transform.position;
 
         output += Anwaehlen(host, 2);
