@@ -481,11 +481,14 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Refreshes what shows the countries' numbers: the leader portraits and the district colours.
+    /// Refreshes what shows the countries' numbers: the leader portraits, the district colours, the
+    /// resource counters and the red dots.
     /// </summary>
     public void UpdateStats()
     {
         if (gameSession == null) return;
+        foreach (StatsContainer stats in FindObjectsByType<StatsContainer>(FindObjectsSortMode.None)) stats.UpdateStats();
+        if (RedDotsManager.Instance != null) RedDotsManager.Instance.Refresh();
         if (leaderDialoguesContainer != null)
         {
             leaderDialoguesContainer.UpdateVictoryPoints(gameSession);

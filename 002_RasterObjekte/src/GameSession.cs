@@ -79,10 +79,11 @@ public class GameSession
     }
 
     /// <summary>
-    /// The relationship of the two countries in either order; null for a country and itself.
+    /// The relationship of the two countries in either order; a country is at peace with itself.
     /// </summary>
     public Relationship FindRelationship(int firstCountryId, int secondCountryId)
     {
+        if (firstCountryId == secondCountryId) return new Relationship(firstCountryId, secondCountryId, false);
         return Relationships.Find(item =>
             (item.FirstCountryId == firstCountryId && item.SecondCountryId == secondCountryId)
             || (item.FirstCountryId == secondCountryId && item.SecondCountryId == firstCountryId));
