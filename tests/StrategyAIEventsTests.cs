@@ -53,6 +53,28 @@ public class StrategyAIEventsTests
         Assert.Contains("is ruled by " + player.Leader.LeaderName, prompt);
     }
 
+    // Issue 15: the player types an answer of his own; with no text nothing is asked, with text the AI
+    // is asked for its outcome, which is applied under the player's words.
+    [Fact]
+    public void CustomAnswerIsTypedAndTheAIGivesItsOutcome()
+    {
+        Host host = NewGameWithAI();
+        Country player = GameManager.Instance.gameSession.GetSingleplayerPlayerCountry();
+        StrategyTurns.QuietStart();
+        for (int turn = 0; turn < 12 && host.Find(StrategyAIEvents.EventWindow) == null; turn++) StrategyTurns.EndTurn(host);
+        EasyIngameEvent shown = player.easyRandomEventData.PendingEasyRandomEvents[0];
+        string question = StrategyAIEvents.EventWindow + "/eventDescriptionContainer/";
+        int requests = StrategyAIService.Server.Requests.Count;
+        Assert.Contains("Custom Option Error: Empty", host.Run("frames 61", "click \"" + question + "Custom option\""));
+        Assert.Equal(requests, StrategyAIService.Server.Requests.Count);
+
+        host.Run("set \"" + question + "Custom answer\" \"We light every lantern\"", "click \"" + question + "Custom option\"", "frames 3");
+        Assert.Contains("with: We light every lantern.", (string)StrategyAIService.Server.Requests.Last()["prompt"]);
+        Assert.Equal("We light every lantern", shown.customOption3.optionName);
+        Assert.Same(shown, player.easyRandomEventData.OccuredEasyRandomEvents.Single());
+        Assert.True(host.Find(StrategyAIEvents.EventWindow + "/consequensesDescriptionContainer").activeSelf);
+    }
+
     [Fact]
     public void AFailedRequestShowsTheErrorAndFallsBackToAPreparedEvent()
     {

@@ -84,7 +84,7 @@ public static class StrategyAIEvents
         };
     }
 
-    // The event window: the event and its two options, then the outcome with the rating panel.
+    // The event window: the event, its two options and the player's own answer, then the outcome with the rating panel.
     static EasyRandomAIEvent_UIItem BuildEventWindow()
     {
         EasyRandomAIEvent_UIItem window;
@@ -96,6 +96,9 @@ public static class StrategyAIEvents
             Transform question = Get<GameObject>(window, "eventDescriptionContainer").transform;
             Button("Option 1", question, window.Option1);
             Button("Option 2", question, window.Option2);
+            TMPro.TMP_InputField answer = Add<TMPro.TMP_InputField>("Custom answer", question);
+            answer.textComponent = Get<TMPro.TMP_Text>(window, "option3CustomText");
+            answer.textComponent.transform.SetParent(answer.transform, false);
             Button("Custom option", question, window.CustomOption);
             Transform outcome = Get<GameObject>(window, "consequensesDescriptionContainer").transform;
             Button("Close", outcome, window.Close);
