@@ -1,7 +1,8 @@
 // Strategy game, issue 8 job 6: items work on their holder (the crown's limit while the country holds
 // it, the purse's gold and the herbs' healing of a unit each turn), show in the inventory window (slot,
 // integrity, selection); the HUD counter shows the gold with its limit and the regions' forecast; the
-// resources keep their limits through JSON.
+// resources keep their limits through JSON. Issue 15 item 5: the window's Give button moves an item found
+// in play from the country to the character and back, with its effects on the character.
 using System.Linq;
 using Newtonsoft.Json;
 using Xunit;
@@ -45,5 +46,32 @@ public class StrategyItemsTests
         Assert.Equal(150, copy[E_Resource.Gold].Quantity);
         copy[E_Resource.VictoryPoints] += -5;
         Assert.Equal(0, copy[E_Resource.VictoryPoints].Quantity);
+    }
+
+    [Fact]
+    public void GiveMovesTheFoundItemToTheCharacterAndBack()
+    {
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2", "click World_map/Ashmoor", "click \"Canvas/District panel/Searcher/addCharacterButton\"",
+            "click \"Canvas/Army picker/theArmyContentPanel/Army unit(Clone)/buttonPlaceInRegion\"");
+        StrategyTurns.QuietStart();
+        StrategyTurns.EndTurn(host);
+        StrategyTurns.EndTurn(host);
+        Country player = GameManager.Instance.gameSession.GetSingleplayerPlayerCountry();
+        Unit leader = player.Army.Units[0];
+        float maxDefence = leader.MaxDefPoints;
+        host.Run("click \"Artifact search completed(Clone)/Close\"", "click World_map/Ashmoor", "click \"Canvas/District panel/Governor/addCharacterButton\"",
+            "click \"Canvas/Army picker/theArmyContentPanel/Army unit(Clone)/Inventory\"", "click \"Canvas/Inventory/Country items/Item(Clone)\"",
+            "click Canvas/Inventory/Give", "frames 1");
+        Assert.Empty(player.Inventory.Entries);
+        Assert.Equal(StrategyWorld.HerbsId, Assert.Single(leader.Inventory.Entries).ItemId);
+        Assert.Equal(maxDefence + 1, leader.MaxDefPoints);
+        Assert.Null(host.Find("Canvas/Inventory/Country items/Item(Clone)"));
+
+        host.Run("click \"Canvas/Inventory/Character items/Item(Clone)\"", "click Canvas/Inventory/Give", "frames 1");
+        Assert.Empty(leader.Inventory.Entries);
+        Assert.Single(player.Inventory.Entries);
+        Assert.Equal(maxDefence, leader.MaxDefPoints);
+        Assert.NotNull(host.Find("Canvas/Inventory/Country items/Item(Clone)"));
     }
 }

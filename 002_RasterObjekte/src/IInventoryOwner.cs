@@ -3,4 +3,5 @@
 /// </summary>
 public interface IInventoryOwner
 {
+    Inventory Inventory { get; }
 }

@@ -15,9 +15,9 @@ public class Inventory
 
     /// <summary>
     /// Adds the item and activates its effects on the owner. False with a reason when the item is
-    /// unknown, does not fit the owner or there is no free slot.
+    /// unknown, does not fit the owner or there is no free slot. A given item keeps its integrity.
     /// </summary>
-    public bool TryAdd(GameId itemId, int quantity, IInventoryOwner owner, out string reason)
+    public bool TryAdd(GameId itemId, int quantity, IInventoryOwner owner, out string reason, float integrity = InventoryEntry.DefaultIntegrity)
     {
         if (!itemId.IsValid || quantity < 1)
         {
@@ -37,7 +37,7 @@ public class Inventory
             return false;
         }
 
-        InventoryEntry entry = entries.Find(item => item.CanMerge(itemId, InventoryEntry.DefaultIntegrity));
+        InventoryEntry entry = entries.Find(item => item.CanMerge(itemId, integrity));
         if (entry != null)
         {
             entry.Add(quantity);
@@ -49,11 +49,36 @@ public class Inventory
                 reason = "No free inventory slot.";
                 return false;
             }
-            entries.Add(new InventoryEntry(itemId, quantity));
+            entries.Add(new InventoryEntry(itemId, quantity, integrity));
         }
 
         definition.Activate(owner);
         reason = null;
+        return true;
+    }
+
+    /// <summary>
+    /// Takes one copy of the item with that integrity and deactivates its effects on the owner.
+    /// False when there is none.
+    /// </summary>
+    public bool TryRemove(GameId itemId, float integrity, IInventoryOwner owner)
+    {
+        InventoryEntry entry = entries.Find(item => item.CanMerge(itemId, integrity));
+        if (entry == null)
+        {
+            return false;
+        }
+
+        entry.Add(-1);
+        if (entry.Quantity < 1)
+        {
+            entries.Remove(entry);
+        }
+
+        if (ResourcesManager.Instance != null && ResourcesManager.Instance.TryGetItemDefinition(itemId, out ItemDefinition definition))
+        {
+            definition.Deactivate(owner);
+        }
         return true;
     }
 }

@@ -36,7 +36,7 @@ public static class StrategyWorld
         });
         Get<List<ItemSO>>(resources, "itemInfos").AddRange(new[]
         {
-            MakeItem(HerbsId, "Healing herbs", false, new CharacterItemEffect { defencePointsRestoreBonusPerTurn = 1, defencePointsRestoreBonusOnSpend = 2 }, null),
+            MakeItem(HerbsId, "Healing herbs", false, new CharacterItemEffect { defencePointsRestoreBonusPerTurn = 1, defencePointsRestoreBonusOnSpend = 2, defencePointsBonusOnActivation = 1 }, null),
             MakeItem(PurseId, "Gold purse", false, null, new CountryItemEffect { resourceChangesEveryTurn = new List<enum_quantity<E_Resource>> { Quantity(E_Resource.Gold, 1) } }),
         });
         ItemDefinition purse = Get<List<ItemSO>>(resources, "itemInfos")[1].itemDefinition;
@@ -188,12 +188,13 @@ public static class StrategyWorld
         return sprite;
     }
 
-    // The inventory window: the character's items and the country's, and the selected item's text.
+    // The inventory window: the character's items and the country's, the selected item's text and its Give button.
     static void BuildInventory(GameManager gameManager, Transform canvas)
     {
         StandartWindow window = Add<StandartWindow>("Inventory", canvas, false);
         InventoryWindowUI windowUI = Wire(window.gameObject.AddComponent<InventoryWindowUI>());
         Button("Close", window.transform, window.CloseRequest);
+        Button("Give", window.transform, windowUI.GiveSelectedItem);
         InventoryItemUI slot;
         using (Engine.Prefabs())
         {
