@@ -1,6 +1,6 @@
 // Strategy game, issue 9 job 3: a new profile's settings (full volumes, the four AI providers with the
 // proxy chosen), the music volume slider reaching the playing music, and the language chosen in the
-// settings, kept in the profiles file.
+// settings, kept in the profiles file and chosen again by the next start (issue 15 item 6).
 using UnityEngine.Localization.Settings;
 using Xunit;
 
@@ -24,8 +24,10 @@ public class StrategySettingsTests
         Assert.Equal(E_Language.Russian, LocalizationManager.Instance.CurrentLanguage);
 
         menu.Run("click Canvas/Settings/Close settings");
-        new Host("StrategyMenu", menu.DataDir);
+        new Host("StrategyMenu", menu.DataDir).Run("frames 1");
         Assert.Equal(E_Language.Russian, MainMenuManager.saveData.language);
+        Assert.Equal("ru", LocalizationSettings.SelectedLocale.Identifier.Code);
+        Assert.Equal(E_Language.Russian, LocalizationManager.Instance.CurrentLanguage);
         Assert.Equal(0.4f, MainMenuManager.currentProfile.settings.audioSettings.musicVolume);
     }
 }

@@ -1,5 +1,7 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Localization.Settings;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -25,9 +27,15 @@ public class MainMenuManager : MonoBehaviour
         ModManager.CleanupUnusedModCache(saveData);
     }
 
-    private void Start()
+    /// <summary>
+    /// The menu music, and the language saved with the profiles once the locales are ready.
+    /// </summary>
+    private IEnumerator Start()
     {
         MusicManager.Instance.RequestMusic(MusicManager.Instance.mainMenuMusic);
+        yield return LocalizationSettings.InitializationOperation;
+        LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales[(int)saveData.language];
+        LocalizationManager.Instance?.ChangeLanguage(saveData.language);
     }
 
     /// <summary>
