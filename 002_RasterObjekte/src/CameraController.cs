@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Moves the map camera: to an object (a battle's district) and back, and the intro flight from
-/// its start point to the map view at the start of a new game.
+/// its start point to the map view at the start of a new game; scrolls it while a screen edge is held.
 /// </summary>
 public class CameraController : MonoBehaviour
 {
@@ -12,6 +12,7 @@ public class CameraController : MonoBehaviour
     [SerializeField] private Vector3 introStartPosition;
     [SerializeField] private Vector3 introEndPosition;
     [SerializeField] private float introDuration = 3f;
+    [SerializeField] private float edgeScrollSpeed = 10f;
 
     private Vector3 previousPosition;
     private Coroutine movement;
@@ -36,6 +37,14 @@ public class CameraController : MonoBehaviour
     {
         CameraTransform.position = introStartPosition;
         MoveTo(introEndPosition, introDuration);
+    }
+
+    /// <summary>
+    /// The right screen edge's input, each frame it is held: the camera scrolls right.
+    /// </summary>
+    public void ScrollRight()
+    {
+        CameraTransform.position += Vector3.right * edgeScrollSpeed * Time.deltaTime;
     }
 
     private void MoveTo(Vector3 destination, float duration)

@@ -123,7 +123,7 @@ public static class StrategyMeta
         CameraController camera = Get<CameraController>(gameManager, "cameraController");
         ScreenSideCameraMover edge = Ui<ScreenSideCameraMover>("Right edge", root, 935, 0, 50, 1080);
         VirtualInputButton right = edge.gameObject.AddComponent<VirtualInputButton>();
-        right.inputRecieved.AddListener(() => camera.transform.position += Vector3.right * 10f * Time.deltaTime);
+        right.inputRecieved.AddListener(camera.ScrollRight);
         Set(edge, "virtualInputButton", right);
 
         GameObject hint = Go("Hint", root);
