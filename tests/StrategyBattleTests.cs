@@ -1,5 +1,5 @@
 // Strategy game, job 1: a battle over a district (AI against AI settled at once; with the player the
-// preview screen, then accept or retreat).
+// preview screen with the sides' roles, then accept or retreat).
 using Xunit;
 
 public class StrategyBattleTests
@@ -48,6 +48,9 @@ public class StrategyBattleTests
         Assert.True(host.Find(Preview).activeSelf);
         Assert.True(gameManager.IsInBattleMode);
         Assert.Contains("Cinder Vale", host.Run("show \"" + Preview + "/regionAtStakeText\""));
+        string preview = host.Run("show \"" + Preview + "\"");
+        Assert.Contains("defendingCountryRoleText [on] (0, 0, 0) RectTransform TextMeshProUGUI \"Defender\"", preview);
+        Assert.Contains("attackingCountryEffectsText [on] (0, 0, 0) RectTransform TextMeshProUGUI \"Places first; takes the region on victory.\"", preview);
 
         // Retreat asks first; confirmed, the defender keeps the district and gets the victory bonus.
         Country uniter = gameManager.gameSession.GetCountry(E_Country.TheUnifiedKingdom);

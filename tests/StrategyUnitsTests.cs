@@ -49,6 +49,7 @@ public class StrategyUnitsTests
         UiInput.Click(abilities.GetChild(2).gameObject);
         host.Run("click \"" + Board + "Right team/0" + Unit + "\"");
         UiInput.Click(abilities.GetChild(2).gameObject);
+        Assert.Equal("Guard", abilities.GetChild(2).Find("abilityNameText").GetComponent<TMPro.TMP_Text>().text);
         Assert.True(uniter.IsFreezed);
         Assert.Equal(2, host.Any<BattleManager>().leftTeam.ActionPoints);
 
@@ -135,5 +136,19 @@ public class StrategyUnitsTests
         Assert.Equal(1, host.Find("Unit info(Clone)/abilityContainer").transform.childCount);
         host.Run("click \"Unit info(Clone)/Close\"", "frames 1");
         Assert.Null(host.Find("Unit info(Clone)"));
+    }
+
+    // Issue 15 item 8: the leader's class tag, and an ability tile's tooltip opened by the pointer.
+    [Fact]
+    public void LeaderInfoShowsItsClassAndTheAbilityTooltip()
+    {
+        Host host = new Host("StrategyMap");
+        host.Run("frames 2", "click Canvas/Army", "click \"Canvas/Army album/Army UI/theArmyContentPanel/Army unit(Clone)/unitInfoOpener/Info\"");
+        Assert.Contains("\"Leader\"", host.Run("show \"Unit info(Clone)/essentialTagContainer\""));
+        Assert.False(host.Find("Unit info(Clone)/abilityContainer/Ability(Clone)/tooltipPanel").activeSelf);
+        host.Run("click \"Unit info(Clone)/abilityContainer/Ability(Clone)\"");
+        string tile = host.Run("show \"Unit info(Clone)/abilityContainer/Ability(Clone)\"");
+        Assert.Contains("abilityNameText [on] (0, 0, 0) RectTransform TextMeshProUGUI \"Strike\"", tile);
+        Assert.Contains("abilityDescription [on] (0, 0, 0) RectTransform TextMeshProUGUI \"Strike\\n\\nCan be used on:\\nenemies \"", tile);
     }
 }

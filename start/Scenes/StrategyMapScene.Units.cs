@@ -1,5 +1,6 @@
 // The strategy map's part for units and battles (issue 7): the buttons of the army and store rows,
 // the unit info window and what the battle board's rows open.
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStub;
@@ -33,6 +34,13 @@ public static partial class StrategyMapScene
         UnitInfo soldier = ResourcesManager.Instance.GetUnitInfo(new GameId("core.unit.soldier"));
         Set(soldier, "characterClassTag", MakeTag<ClassificationTagSO>("Infantry"));
         soldier.CharacterTags.Add(MakeTag<CharacterTagSO>("Human"));
+        // The others' class is their classification: Leader, Hero or Unit.
+        foreach (E_UnitClassification classification in Enum.GetValues(typeof(E_UnitClassification)))
+        {
+            ClassificationTagSO classTag = MakeTag<ClassificationTagSO>(classification.ToString());
+            foreach (UnitInfo info in ResourcesManager.Instance.UnitInfos)
+                if (info.CharacterClassTag == null && info.UnitClassification == classification) Set(info, "characterClassTag", classTag);
+        }
         BuildArmyAlbum(battleManager, canvas);
         BuildCharacters(gameManager, canvas);
         BuildMapViews(gameManager, canvas);

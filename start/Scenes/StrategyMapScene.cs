@@ -4,6 +4,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.Localization;
 using UnityEngine.UI;
 using UnityStub;
@@ -167,9 +169,11 @@ public static partial class StrategyMapScene
             Set(abilityItem, "holdable", abilityItem.gameObject.AddComponent<Holdable>());
             Wire(abilityItem);
             Set(abilityItem, "actionPointsSpendingItemPrefab", Add<Image>("Action point").gameObject);
+            HoverTooltip(abilityItem, abilityItem.ShowTooltip, abilityItem.HideTooltip);
             passiveItem = Add<AbilityPassiveUIitem>("Passive ability");
             Set(passiveItem, "holdable", passiveItem.gameObject.AddComponent<Holdable>());
             Wire(passiveItem);
+            HoverTooltip(passiveItem, passiveItem.ShowTooltip, passiveItem.HideTooltip);
 
             instruction = Add<StorySequencePlayer>("Instruction");
             Wire(instruction, "standartWindow");
@@ -187,7 +191,11 @@ public static partial class StrategyMapScene
         battleManager.rightTeam = new Team { placementPoints = new List<UnitBattlePlace>(), actionPointImages = new List<Image>() };
         Wire(battleManager, "leftTeam", "rightTeam", "currentTurnTeam");
         GameObject preview = Get<GameObject>(battleManager, "battlePreviewScreen");
-        Wire(preview.AddComponent<BattleStartingScreen>());
+        BattleStartingScreen previewTexts = Wire(preview.AddComponent<BattleStartingScreen>());
+        Get<TMPro.TMP_Text>(previewTexts, "attackingCountryRoleText").text = "Attacker";
+        Get<TMPro.TMP_Text>(previewTexts, "attackingCountryEffectsText").text = "Places first; takes the region on victory.";
+        Get<TMPro.TMP_Text>(previewTexts, "defendingCountryRoleText").text = "Defender";
+        Get<TMPro.TMP_Text>(previewTexts, "defendingCountryEffectsText").text = "Keeps the region unless beaten.";
         Button("Start battle", preview.transform, battleManager.PlayerChoosedToStartBattle);
         Button("Retreat", preview.transform, battleManager.PlayerChoosedToRetreat);
         preview.SetActive(false);
@@ -202,6 +210,26 @@ public static partial class StrategyMapScene
         battleManager.gameObject.SetActive(true);
         return battleManager;
     }
+
+    // An ability tile's tooltip opens while the pointer is over the tile and closes when it leaves
+    // (the tile's EventTrigger, as in the prefab); the tooltip starts closed.
+    static void HoverTooltip(Component tile, UnityAction<BaseEventData> open, UnityAction<BaseEventData> close)
+    {
+        EventTrigger trigger = tile.gameObject.AddComponent<EventTrigger>();
+        EventTrigger.Entry enter = new EventTrigger.Entry { eventID = EventTriggerType.PointerEnter };
+        enter.callback.AddListener(open);
+        EventTrigger.Entry exit = new EventTrigger.Entry { eventID = EventTriggerType.PointerExit };
+        exit.callback.AddListener(close);
+        trigger.triggers.Add(enter);
+        trigger.triggers.Add(exit);
+        Get<GameObject>(tile, "tooltipPanel").SetActive(false);
+    }
+
+    // The trigger's calls, bound to the tile itself so that each copy of the prefab calls its own tile.
+    static void ShowTooltip(this AbilityUIitem tile, BaseEventData _) { tile.OpenTooltip(); }
+    static void HideTooltip(this AbilityUIitem tile, BaseEventData _) { tile.CloseTooltip(); }
+    static void ShowTooltip(this AbilityPassiveUIitem tile, BaseEventData _) { tile.OpenTooltip(); }
+    static void HideTooltip(this AbilityPassiveUIitem tile, BaseEventData _) { tile.CloseTooltip(); }
 
     // A spot for the effect texts of every corner (placementSpot is the manager's private struct).
     static void AddEffectSpots(EffectsTextManager effects)
