@@ -7,14 +7,19 @@
 //   click PATH        click the UI element at scene path Root/Child/... (UnityStub.UiInput.Click)
 //   set PATH VALUE    set a slider, input field, dropdown or toggle, firing its change event (UiInput.Set)
 //   gui LABEL         press the IMGUI button with that label in the next OnGUI pass (UiInput.PressGui)
-//   show [PATH]       print the objects under PATH (or every root): name, [on]/[off], position, components, "text"
+//   call PATH METHOD  invoke the [ExposeMethod] method on a component at PATH, as the inspector's button does
+//   show [PATH]       print the skybox, then the objects under PATH (or every root): name, [on]/[off], position,
+//                     components (a Light with its intensity), "text"
 //   quit              stop
+// A path step Name[N] is the Nth child called Name (from 1, in the order show lists them).
 // A mistyped command or path prints "error: ..." and the run goes on.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityStub;
 using Object = UnityEngine.Object;
@@ -46,6 +51,7 @@ public static class Commands
                 case "click": Click(rest); break;
                 case "set": Set(rest); break;
                 case "gui": Gui(rest); break;
+                case "call": Call(rest); break;
                 case "show": Show(rest); break;
                 case "quit": return false;
                 default: Error("unknown command '" + cmd + "'"); break;
@@ -168,6 +174,25 @@ public static class Commands
         UiInput.PressGui(rest);
     }
 
+    // ---- the editor's [ExposeMethod] buttons ----
+    static void Call(string rest)
+    {
+        int sp = rest.LastIndexOf(' ');
+        if (sp < 0) { Error("call needs a path and a method: call PATH METHOD"); return; }
+        string path = rest.Substring(0, sp).Trim(), name = rest.Substring(sp + 1);
+        GameObject g = FindOrError(path);
+        if (g == null) return;
+        foreach (Component c in g.GetComponents<Component>())
+        {
+            MethodInfo m = c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            if (m == null) continue;
+            if (!m.IsDefined(typeof(Ice.ExposeMethodAttribute), true)) { Error(c.GetType().Name + "." + name + " has no [ExposeMethod]"); return; }
+            m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, null, null);
+            return;
+        }
+        Error("no method '" + name + "' at '" + path + "'");
+    }
+
     // ---- paths ----
     static GameObject FindOrError(string path)
     {
@@ -178,22 +203,23 @@ public static class Commands
         return g;
     }
 
-    // "Root/Child/Grandchild" from a scene root; inactive objects too.
+    // "Root/Child/Grandchild" from a scene root; inactive objects too. A step Name[N] is the Nth called Name.
     public static GameObject Find(string path)
     {
         if (string.IsNullOrEmpty(path)) return null;
-        path = path.Trim().TrimStart('/');
-        foreach (GameObject root in Engine.Roots())
+        IEnumerable<Transform> level = Engine.Roots().Select(r => r.transform);
+        Transform found = null;
+        foreach (string step in path.Trim().TrimStart('/').Split('/'))
         {
-            string n = root.name;
-            if (path == n) return root;
-            if (path.StartsWith(n + "/", StringComparison.Ordinal))
-            {
-                Transform t = root.transform.Find(path.Substring(n.Length + 1));
-                if (t != null) return t.gameObject;
-            }
+            string name = step;
+            int n = 1;
+            Match m = Regex.Match(step, @"^(.*)\[(\d+)\]$");
+            if (m.Success && !level.Any(t => t.name == step)) { name = m.Groups[1].Value; n = int.Parse(m.Groups[2].Value, Inv); }
+            found = level.Where(t => t.name == name).Skip(n - 1).FirstOrDefault();
+            if (found == null) return null;
+            level = found.Cast<Transform>();
         }
-        return null;
+        return found.gameObject;
     }
 
     public static string PathOf(GameObject g)
@@ -209,12 +235,17 @@ public static class Commands
         if (rest.Length > 1 && rest.StartsWith("\"") && rest.EndsWith("\"")) rest = rest.Substring(1, rest.Length - 2);
         if (rest.Length == 0)
         {
+            Print(Sky());
             foreach (GameObject root in Engine.Roots()) ShowTree(root, 0);
             return;
         }
         GameObject g = FindOrError(rest);
-        if (g != null) ShowTree(g, 0);
+        if (g == null) return;
+        Print(Sky());
+        ShowTree(g, 0);
     }
+
+    static string Sky() { return "skybox " + (RenderSettings.skybox == null ? "none" : RenderSettings.skybox.name); }
 
     static void ShowTree(GameObject g, int depth)
     {
@@ -236,7 +267,8 @@ public static class Commands
         {
             if (c is Transform && c.GetType() == typeof(Transform)) continue;
             Behaviour b = c as Behaviour;
-            names.Add(c.GetType().Name + (b != null && !b.enabled ? "(off)" : ""));
+            Light light = c as Light;
+            names.Add(c.GetType().Name + (b != null && !b.enabled ? "(off)" : "") + (light != null ? string.Format(Inv, " intensity {0:0.###}", light.intensity) : ""));
             string t = TextOf(c);
             if (t != null) texts.Add(t);
         }

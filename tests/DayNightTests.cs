@@ -122,6 +122,33 @@ public class DayNightTests
         Assert.False(h.Find("Player").activeSelf);
     }
 
+    [Fact]
+    public void EndCapsAndRocksStopThePlayer()
+    {
+        var h = Game("nothing");
+        var gen = h.Any<Generator>();
+        gen.pieces = gen.pieces.Where(p => p.name == "Crossing Rocks").ToArray();
+        var player = h.Find("Player").transform;
+        // On the east piece, north into its end cap (z 1.5 to 2), then west into its rocks (x 2.3 to 3.1).
+        h.Run("key D 60", "frames 40", "key W 90");
+        Assert.InRange(player.position.z, 1f, 1.1f);
+        h.Run("key A 60");
+        Assert.InRange(player.position.x, 3.4f, 3.6f);
+    }
+
+    [Fact]
+    public void PerimeterButtonsAddAPerimeterOnEachSideAndRemoveThem()
+    {
+        var h = Game();
+        h.Run("frames 1", "call Generator/Origin CreatePerimeter");
+        var sides = h.Find("Generator/Origin").transform.Cast<Transform>().Where(t => t.name == "Perimeter").ToArray();
+        Assert.Equal(4, sides.Length);
+        Assert.All(sides, s => Assert.Equal(0, s.up.y, 3));
+        Assert.Equal(4, sides.Select(s => s.up.ToString()).Distinct().Count());
+        h.Run("call Generator/Origin CleanupPerimeter");
+        Assert.DoesNotContain(h.Find("Generator/Origin").transform.Cast<Transform>(), t => t.name == "Perimeter");
+    }
+
     // Faults in the rules the jobs rest on.
 
     [Fact]

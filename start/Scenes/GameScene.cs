@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using Pathfinding;
 using UnityEngine;
+using UnityEngine.ProBuilder;
 using UnityEngine.UI;
 using UnityStub;
 
@@ -195,6 +196,13 @@ public static class GameScene
         var box = go.AddComponent<BoxCollider>();
         box.center = new Vector3(0, -0.5f, 0);
         box.size = new Vector3(PieceSize, 1, PieceSize);
+        // The tile's ProBuilder mesh, the collider's box: corner i has bit 1 for +x, 2 for the top, 4 for +z;
+        // the faces (top, bottom, S, N, W, E) are wound so their normals point out.
+        var mesh = go.AddComponent<ProBuilderMesh>();
+        for (int i = 0; i < 8; i++)
+            mesh.positions.Add(new Vector3((i & 1) == 0 ? -PieceSize / 2 : PieceSize / 2, (i & 2) == 0 ? -1 : 0, (i & 4) == 0 ? -PieceSize / 2 : PieceSize / 2));
+        foreach (var q in new[] { new[] { 2, 6, 7, 3 }, new[] { 0, 1, 5, 4 }, new[] { 0, 2, 3, 1 }, new[] { 5, 7, 6, 4 }, new[] { 4, 6, 2, 0 }, new[] { 1, 3, 7, 5 } })
+            mesh.faces.Add(new Face { indexes = { q[0], q[1], q[2], q[0], q[2], q[3] } });
         var piece = go.AddComponent<Piece>();
 
         var obstacles = new List<GameObject>();
