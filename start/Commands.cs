@@ -209,7 +209,7 @@ public static class Commands
         if (string.IsNullOrEmpty(path)) return null;
         IEnumerable<Transform> level = Engine.Roots().Select(r => r.transform);
         Transform found = null;
-        foreach (string step in path.Trim().TrimStart('/').Split('/'))
+        foreach (string step in path.Trim().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
         {
             string name = step;
             int n = 1;
@@ -219,7 +219,7 @@ public static class Commands
             if (found == null) return null;
             level = found.Cast<Transform>();
         }
-        return found.gameObject;
+        return found == null ? null : found.gameObject;
     }
 
     public static string PathOf(GameObject g)
