@@ -421,6 +421,8 @@ public class Lampe : MonoBehaviour
         modEvAlt = myModus;
         colEvAlt = colorMerk;
         myEventAct.GetComponent<LLink>().makeLink(myBatchScript.getPfadname(gameObject), lTyp.isEvent);
+        // The direct control lists the lamps linked from the event control's folder "Lampen" (once).
+        GameObject.Find("InstObjekte/ObjekteEventsteuerung/Lampen").GetComponent<LLink>().makeLink(myBatchScript.getPfadname(gameObject), lTyp.isLampe);
         myEventAct.mySelectArt = Eventsteuerung.selectArt.lampe;
         if (!batch)
         {

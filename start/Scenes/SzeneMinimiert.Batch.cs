@@ -102,8 +102,7 @@ public static partial class SzeneMinimiert
         }
         // The direct control window (Direktsteuerung) the event menu opens: a toggle per kind, and
         // templates of the rows it fills with event and key buttons.
-        Transform td = vorlagen.transform.Find("TemplateDirektsteuerung");
-        GameObject direkt = td != null ? td.gameObject : Vorlage(vorlagen, "TemplateDirektsteuerung");
+        GameObject direkt = Vorlage(vorlagen, "TemplateDirektsteuerung");
         string dv = "MenueDirektsteuerung/VerschiebbarerBereich/", dc = dv + "GruppeAuswahl/Scroll View/Viewport/Content/", dh = dc + "GruppeHorizontalTemplate/";
         Ui(direkt, "MenueDirektsteuerung:Canvas");
         foreach (string teil in new[] { dv + "ButtonMenueSchliessen:Button", dv + "TextBitteTypAuswaehlen:Text", dv + "GruppeAuswahl/Scroll View/Scrollbar Vertical:Scrollbar",
@@ -132,7 +131,7 @@ public static partial class SzeneMinimiert
         Ui(direkt, dv + "ToggleTypKeys:Toggle");
         foreach (string vorlage in new[] { "GruppeHorizontalTemplate", "GruppeHorizontalTemplate2", "GruppeHorizontalTemplateKey" })
             direkt.transform.Find(dc + vorlage).gameObject.SetActive(false);
-        if (direkt.GetComponent<Direktsteuerung>() == null) direkt.AddComponent<Direktsteuerung>();
+        direkt.AddComponent<Direktsteuerung>();
         GameObject ev = Vorlage(vorlagen, "EmptyEvent");
         ev.AddComponent<LLink>();
         ev.AddComponent<Event>();

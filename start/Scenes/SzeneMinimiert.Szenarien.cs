@@ -59,10 +59,10 @@ public static partial class SzeneMinimiert
     }
 
     // What the Direktsteuerung panel (cloned by the event control menu's "ButtonDirektsteuerungAn"
-    // under ObjekteEventsteuerung) needs to list and fire a ball launcher's events.
+    // under ObjekteEventsteuerung; the batch part builds its template) needs to list and fire a
+    // ball launcher's events.
     static void DirektsteuerungBauen()
     {
-        string e = "VerschiebbarerBereich/";
         // A ball launcher keeps the links to its events.
         GameObject kugelgenerator = vorlagen.transform.Find("Kugelgenerator").gameObject;
         if (kugelgenerator.GetComponent<LLink>() == null) kugelgenerator.AddComponent<LLink>();
@@ -72,24 +72,6 @@ public static partial class SzeneMinimiert
         // A ball sounds with one of four sounds (KugelScript2.mySound 1..4).
         GameObject kugel = vorlagen.transform.Find("Kugel").gameObject;
         while (kugel.GetComponents<AudioSource>().Length < 4) kugel.AddComponent<AudioSource>();
-
-        // The event rows of the panel's template (the batch part builds the template): each type's
-        // event template holds the fire button and the event's values.
-        GameObject panel = vorlagen.transform.Find("TemplateDirektsteuerung/MenueDirektsteuerung").gameObject;
-        string h = e + "GruppeAuswahl/Scroll View/Viewport/Content/GruppeHorizontalTemplate/";
-        string[][] werte = {
-            new[] { "Lampe", "TextLampenModus", "TextLampenPosition", "TextLampenDrehung" },
-            new[] { "Kugelgenerator", "TextKGModus", "TextPosition", "TextRichtung", "TextWinkel", "TextGeschwindigkeit", "TextLautstaerke", "TextHelligkeit", "TextTueren" },
-            new[] { "Signal", "TextSignalStatus" }, new[] { "Weiche", "TextWeicheStatus" },
-            new[] { "Bombe", "TextBombeTyp", "TextBombeSprengkraft", "TextBombePosition" } };
-        foreach (string[] w in werte)
-        {
-            string ev = h + "Event" + w[0] + "Template/";
-            Ui(panel, ev + "ButtonEvent:Button");
-            Ui(panel, ev + "ButtonEvent/Text:Text");
-            if (w[0] == "Lampe" || w[0] == "Kugelgenerator") Ui(panel, ev + "GruppeEventVertikal/Farbfeld:Image");
-            for (int i = 1; i < w.Length; i++) Ui(panel, ev + "GruppeEventVertikal/" + w[i] + ":Text");
-        }
     }
 
     // The scenario's menu (child 0) with the buttons under MenueGross, each with its Text.
