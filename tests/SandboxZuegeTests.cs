@@ -67,12 +67,11 @@ public class SandboxZuegeTests
         return host.Get<Schienenabbild>("InstObjekte/SchienenNetz1");
     }
 
-    // The build camera's train choice ("Zug aufsetzen"): "Neuer Zug" on network 1, then "Lok" in
-    // the train menu.
+    // The build menu's "Zug aufsetzen" opens the train choice: "Neuer Zug" on network 1, then "Lok"
+    // in the train menu.
     static Lok MitLok(Host host)
     {
-        host.Get<DalvoZo>("Stillstandskamera").OnButtonZugAufsetzenPressed();
-        host.Run("click InaktivierbareObjekte/UntermenueZugauswahl/VerschiebbarerBereich/ButtonNeuenZug", "frames 2",
+        host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonZugAufsetzen", "click InaktivierbareObjekte/UntermenueZugauswahl/VerschiebbarerBereich/ButtonNeuenZug", "frames 2",
             "click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonLok", "frames 60");
         return host.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
     }

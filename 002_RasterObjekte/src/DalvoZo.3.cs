@@ -593,6 +593,7 @@ public partial class DalvoZo : MonoBehaviour {
 			if (myRasterScript == null) {
 				myRasterScript = GetComponent<Raster> ();
 			}
+			iRasterAlt = myRasterScript.GetRaster ();
 			sliderScriptRaster.value = (float)myRasterScript.GetRaster ();
 			wertRaster.text = Convert.ToString (myRasterScript.GetRaster ());
 		}
@@ -612,7 +613,6 @@ public partial class DalvoZo : MonoBehaviour {
 			myRasterScript = GetComponent<Raster> ();
 			iValue = myRasterScript.ChooseRaster (iValue);
 		}
-		iRasterAlt = iValue;
 		wertRaster.text = Convert.ToString (iValue);
 		myRasterScript.SetRaster (iValue);
 	}

@@ -22,11 +22,6 @@ public static partial class SzeneMinimiert
         MenuesKopieren();
         SzenarioBeleuchtung1();
 
-        // The settings' speed buttons (the base file builds the settings menu).
-        GameObject einst = Menue("MenueEinstellungen");
-        foreach (string b in new[] { "ButtonTasten", "ButtonZeit", "ButtonPlus", "ButtonMinus" })
-            Ctl<Button>(einst, "VerschiebbarerBereich/ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeTasten/" + b);
-
         // The build menu's ready-made buildings (house buttons: inspector listeners).
         GameObject fertigbau = Menue("UntermenueFertigbau");
         Teile(fertigbau, "VerschiebbarerBereich/", "ButtonHaeuser:B", "ButtonPflanzen:B", "ButtonSiedlungen:B", "ButtonSelect:B");

@@ -142,10 +142,12 @@ public static partial class SzeneMinimiert
             "Verschiebebereich/ButtonKopieren:Button", "Verschiebebereich/ButtonSpeichern:Button",
             "Verschiebebereich/ButtonLaden:Button", "Verschiebebereich/ButtonTest:Button",
             "Verschiebebereich/ButtonZurueck:Button", "Verschiebebereich/ButtonAusblenden:Button",
-            "Verschiebebereich/ButtonHilfe:Button", "Verschiebebereich/ButtonFahren:Button", "Verschiebebereich/ButtonBeenden:Button");
+            "Verschiebebereich/ButtonHilfe:Button", "Verschiebebereich/ButtonFahren:Button", "Verschiebebereich/ButtonBeenden:Button",
+            "Verschiebebereich/ButtonZugAufsetzen:Button");
         Klick(bauen, "Verschiebebereich/ButtonAusblenden", dalvozo.OnButtonAusblendenPressed);
         Klick(bauen, "Verschiebebereich/ButtonHilfe", dalvozo.OnButtonHelpPressed);
         Klick(bauen, "Verschiebebereich/ButtonFahren", dalvozo.OnButtonFahrenPressed);
+        Klick(bauen, "Verschiebebereich/ButtonZugAufsetzen", dalvozo.OnButtonZugAufsetzenPressed);
         Klick(bauen, "Verschiebebereich/ButtonBeenden", dalvozo.OnEndPressed);
         Klick(bauen, "Verschiebebereich/ButtonSpeichern", dalvozo.OnButtonSpeichernPressed);
         Klick(bauen, "Verschiebebereich/ButtonLaden", dalvozo.OnButtonLadenPressed);
@@ -201,7 +203,7 @@ public static partial class SzeneMinimiert
             e + "ButtonSchreiben:Button", e + "ButtonReset:Button", e + "ButtonStepForward:Button", e + "ButtonStepOver:Button",
             e + "ButtonStepBack:Button", e + "ButtonFertig:Button", e + "GruppeNaechsterSchritt/ScrollX/Viewport/Anzeige/Text:Text");
 
-        Menue("MenueEinstellungen", e + "ButtonLicht:Button", e + "ButtonLicht/SliderLight:Slider", e + "ButtonLicht/SliderLight/Panel/Wert:Text",
+        GameObject einst = Menue("MenueEinstellungen", e + "ButtonLicht:Button", e + "ButtonLicht/SliderLight:Slider", e + "ButtonLicht/SliderLight/Panel/Wert:Text",
             e + "ButtonLautstaerke:Button", e + "ButtonLautstaerke/SliderSound:Slider", e + "ButtonLautstaerke/SliderSound/Panel/Wert:Text",
             e + "ButtonRaster:Button", e + "ButtonRaster/SliderRaster:Slider", e + "ButtonRaster/SliderRaster/Panel/Wert:Text",
             e + "ButtonGeschwindigkeit:Button", e + "ButtonSpeichern:Button",
@@ -213,8 +215,22 @@ public static partial class SzeneMinimiert
             e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/ButtonMinus:Button",
             e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField:InputField",
             e + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit/InputField/Placeholder:Text",
-            e + "GruppeGravitation/GrEin:Toggle", e + "GruppeGravitation/GrAus:Toggle")
-            .transform.Find(e + "GruppeGravitation/GrAus").GetComponent<Toggle>().isOn = true; // gravity starts off
+            e + "ButtonLautstaerke/SliderSound/ButtonTest:Button", e + "ButtonRaster/SliderRaster/ButtonShowRaster:Button",
+            e + "GruppeGravitation/GrEin:Toggle", e + "GruppeGravitation/GrAus:Toggle");
+        einst.transform.Find(e + "GruppeGravitation/GrAus").GetComponent<Toggle>().isOn = true; // gravity starts off
+        // The sliders' and test buttons' inspector listeners: volume 0..1, grid and speed in whole steps 1..20.
+        einst.transform.Find(e + "ButtonLautstaerke/SliderSound").GetComponent<Slider>().onValueChanged.AddListener(dalvozo.OnValueSoundChanged);
+        einst.transform.Find(e + "ButtonLautstaerke/SliderSound/ButtonTest").gameObject.AddComponent<AudioSource>();
+        Klick(einst, e + "ButtonLautstaerke/SliderSound/ButtonTest", dalvozo.OnButtonSoundTestPressed);
+        Klick(einst, e + "ButtonRaster/SliderRaster/ButtonShowRaster", dalvozo.OnButtonShowRasterPressed);
+        foreach (string s in new[] { "ButtonRaster/SliderRaster", "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeTasten/SliderGeschwindigkeit" })
+        {
+            Slider stufen = einst.transform.Find(e + s).GetComponent<Slider>();
+            stufen.minValue = 1f;
+            stufen.maxValue = 20f;
+            stufen.wholeNumbers = true;
+            stufen.onValueChanged.AddListener(s.EndsWith("Raster") ? dalvozo.OnValueRasterChanged : dalvozo.OnValueGeschwindigkeitChanged);
+        }
 
         Menue("MessageBoxUI", e + "Infotext:Text", e + "MBButton:Button").AddComponent<MBScript>();
         Menue("MessageBoxUIScroll", e + "Infotext:Text", e + "Rahmen2/Infotext2:Text", e + "MBButton:Button").AddComponent<MBScriptScroll>();
