@@ -67,6 +67,14 @@ public static partial class SzeneMinimiert
             pflanze.tag = "Pflanze";
             pflanze.GetComponent<Pflanze>().sBaumStrauch = p[0];
         }
+        // A placed plant's edit menu (Pflanze.UntermenueAendernObjektEinhaengen): delete, turn, done, move, grid.
+        GameObject aendern = Menue("UntermenueAendernObjekt");
+        Teile(aendern, "VerschiebbarerBereich/", "Objekttext:T", "ButtonDelete:B", "ButtonFertig:B", "ButtonRotate:B", "ButtonRotate/SliderRotate:S",
+            "ButtonRotate/SliderRotate/Panel/Wert:T", "ButtonTranslate:B", "ButtonTranslate/UntermenueVerschieben/ButtonRechts:B",
+            "ButtonTranslate/UntermenueVerschieben/ButtonLinks:B", "ButtonTranslate/UntermenueVerschieben/ButtonVorwaerts:B",
+            "ButtonTranslate/UntermenueVerschieben/ButtonRueckwaerts:B", "UntermenueRaster/VBUntermenueRaster/ButtonRaster+:B",
+            "UntermenueRaster/VBUntermenueRaster/ButtonRaster-:B", "UntermenueRaster/VBUntermenueRaster/RasterPanel/RasterWert:T");
+        Winkel(Ctl<Slider>(aendern, "VerschiebbarerBereich/ButtonRotate/SliderRotate"));
         // Bombs: the placed bomb, the counting one that fires, and the blast (its first child carries
         // the standard-assets explosion force).
         Vorlage("TemplateBombe", typeof(Bombe), typeof(SphereCollider), typeof(MeshFilter), typeof(MeshRenderer));
