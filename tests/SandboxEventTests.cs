@@ -51,6 +51,11 @@ public class SandboxEventTests
         string direkt = Events + h.Find(Events.TrimEnd('/')).GetComponentInChildren<Direktsteuerung>().name + "/MenueDirektsteuerung/VerschiebbarerBereich/";
         h.Run("set " + direkt + "ToggleTypKeys true", "click \"" + direkt + "GruppeAuswahl/Scroll View/Viewport/Content/Keys/GruppeKey1/Key1Ausloesen\"", "frames 1");
         Assert.Equal(Lampe.StModus.sporadisch, lampe.myModus);
+        // its lamp list shows the lamp's event with its button
+        string liste = direkt + "GruppeAuswahl/Scroll View/Viewport/Content/";
+        h.Run("set " + direkt + "ToggleTypLampe true");
+        Assert.False(h.Find(liste + "TextKeineLampenEv").activeSelf);
+        Assert.Equal("Event1\nauslösen", Sandbox.Text(h, liste + "Lampe1/Lampenevent Event1/Button Event1/Text"));
 
         // reset and replay: plate, lamp, event, key, event change
         h.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");

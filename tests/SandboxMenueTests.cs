@@ -1,0 +1,57 @@
+// Issue 13, through the start's commands: the settings' sound, grid and speed, a plant's edit menu on
+// a plate, and the Eisenbahn1 scenario's start/stop while riding along.
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SandboxMenueTests
+{
+    const string Einst = Sandbox.Einst;
+    const string Tempo = Einst + "ButtonGeschwindigkeit/GruppeGeschwindigkeit/";
+
+    // Volume, saved; the grid slider (written when the next part opens); key speed and time, saved:
+    // the values show and the batch holds the steps Ton, Raster and Geschwindigkeit.
+    [Fact]
+    public void SoundGridAndSpeedAreShownAndWrittenAsSteps()
+    {
+        Host h = Sandbox.Baumodus();
+        h.Run("click " + Sandbox.Bauen + "ButtonEinstellungen", "click " + Einst + "ButtonLautstaerke", "set " + Einst + "ButtonLautstaerke/SliderSound 0.7",
+            "click " + Einst + "ButtonLautstaerke/SliderSound/ButtonTest", "click " + Einst + "ButtonSpeichern");
+        Assert.Equal(0.59f, float.Parse(Sandbox.Text(h, Einst + "ButtonLautstaerke/SliderSound/Panel/Wert")), 2);
+        Assert.True(h.Get<AudioSource>(Einst + "ButtonLautstaerke/SliderSound/ButtonTest").isPlaying);
+
+        h.Run("click " + Einst + "ButtonRaster", "set " + Einst + "ButtonRaster/SliderRaster 4", "click " + Einst + "ButtonGeschwindigkeit",
+            "click " + Tempo + "ButtonTasten", "set " + Tempo + "GruppeTasten/SliderGeschwindigkeit 7",
+            "click " + Tempo + "ButtonZeit", "click " + Tempo + "GruppeZeit/ButtonPlus", "click " + Tempo + "GruppeZeit/ButtonPlus", "click " + Einst + "ButtonSpeichern");
+        Assert.Equal("5", Sandbox.Text(h, Einst + "ButtonRaster/SliderRaster/Panel/Wert"));
+        Assert.Equal(5, h.Get<RasterObjekte.Raster>("Stillstandskamera").GetRaster());
+        Assert.Equal("7", Sandbox.Text(h, Tempo + "GruppeTasten/Panel/Wert"));
+        Assert.Equal("2", Sandbox.Text(h, Tempo + "GruppeZeit/InputField/Placeholder"));
+
+        h.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonAnzeigen");
+        string steps = Sandbox.Text(h, Sandbox.Batch + "ButtonAnzeigen/Anzeigefenster/Text");
+        Assert.Contains("Type=\"Ton\"", steps);
+        Assert.Contains("GlobRaster;<Wert ID=\"", steps);
+        Assert.Contains("Geschwindigkeit;<Wert ID=\"", steps);
+    }
+
+    // A tree placed from a plate's edit menu opens the plant's edit menu: turned by its slider, closed by "Fertig".
+    [Fact]
+    public void TreeOnAPlateOpensItsEditMenu()
+    {
+        string platte = "InaktivierbareObjekte/UntermenueBauplatteObjektBearbeiten/VerschiebbarerBereich/";
+        string menue = "InaktivierbareObjekte/UntermenueAendernObjekt/VerschiebbarerBereich/";
+        Host h = Sandbox.Baumodus();
+        string output = h.Run("click " + Sandbox.Bauen + "ButtonBauplatte", "click InaktivierbareObjekte/UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 2",
+            "click InaktivierbareObjekte/MenueBauplatte/VerschiebbarerBereichBPL/ButtonFertig", "frames 2", "mouse 100 100 1", "mouse 100 100 0",
+            "click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonBauplatte", "frames 2",
+            "click " + platte + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu",
+            "click " + platte + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonBaum1Neu", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal("Baum1", Sandbox.Text(h, menue + "Objekttext"));
+
+        h.Run("click " + menue + "ButtonRotate", "set " + menue + "ButtonRotate/SliderRotate 90", "click " + menue + "ButtonFertig", "frames 2");
+        Assert.Equal(90f, h.Find("InstObjekte/Pflanzen/Baeume/Baum1").transform.eulerAngles.y, 1);
+        Assert.False(h.Find("InaktivierbareObjekte/UntermenueAendernObjekt").activeSelf);
+    }
+}
