@@ -96,7 +96,7 @@ public class SandboxSzenarienTests
     }
 
     // Eisenbahn1: its file lays a line with four signals; the menu's signal button turns signal 1
-    // green, a train (loco and wagon) is put on, started, ridden along; the scenery is reloaded.
+    // green, a train (loco and wagon) is put on, started, ridden along and stopped; the scenery is reloaded.
     [Fact]
     public void Eisenbahn1PlacesAndStartsATrainAndReloadsItsScenery()
     {
@@ -117,6 +117,12 @@ public class SandboxSzenarienTests
         Assert.True(Vector3.Distance(p, lok.transform.position) > 10f);
         h.Run("click " + m + "ButtonMitfahren", "frames 2");
         Assert.True(lok.transform.Find("KameraLok").gameObject.activeSelf);
+        // riding along, the driving panel drives and the menu's own Start/Stop is off; once the
+        // ride ends ("Fertig") it is on again and "Stop" brakes the train
+        Assert.False(h.Get<UnityEngine.UI.Button>(m + "GruppeSteuerung/ButtonStart").interactable);
+        h.Run("click InaktivierbareObjekte/MenueZugsteuerung/VerschiebbarerBereich/ButtonFertig", "frames 3", "click " + m + "GruppeSteuerung/ButtonStart", "frames 200");
+        Assert.Equal("Start", Sandbox.Text(h, m + "GruppeSteuerung/ButtonStart/Text"));
+        Assert.True(Mathf.Abs(lok.getSpeed()) < 0.1f);
 
         string output = h.Run("click " + m + "ButtonNachladen", "frames 30");
         Assert.DoesNotContain("exception:", output);
