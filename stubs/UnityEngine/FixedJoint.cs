@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.FixedJoint: a rigid link kept as state (no joint solving).
+// Stand-in for UnityEngine.FixedJoint: its body is carried rigidly by the connected one (UnityStub.JointSolver).
 namespace UnityEngine
 {
     public class FixedJoint : Joint

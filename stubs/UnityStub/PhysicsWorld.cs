@@ -1,5 +1,5 @@
 // Stand-in helper (not Unity API): the registry of live colliders and bodies, the queries over their world shapes,
-// and the fixed step (bodies move by velocity, forces and gravity, stop at immovable colliders; trigger/collision messages).
+// and the fixed step (bodies move by velocity, forces and gravity, stop at immovable colliders; joints; trigger/collision messages).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -68,6 +68,7 @@ namespace UnityStub
             bodies.Clear(); bodySet.Clear(); bodiesDirty = false;
             ignored.Clear();
             contacts.Clear();
+            JointSolver.Clear();
         }
 
         /// <summary>Alive, enabled and on an active object.</summary>
@@ -353,11 +354,13 @@ namespace UnityStub
         {
             if (dt <= 0f) return;
             Compact();
+            JointSolver.BeforeStep();
             foreach (Rigidbody body in bodies.ToArray())
             {
-                if (!IsLive(body)) continue;
+                if (!IsLive(body) || JointSolver.IsCarried(body)) continue;
                 Integrate(body, dt);
             }
+            JointSolver.AfterStep();
             UpdateContacts();
         }
 
