@@ -2670,8 +2670,9 @@ public class Kopieren : MonoBehaviour
 			return;
 		}
 		
-		// A set of moves that adds up to zero leaves nothing to record.
-		if(posDiffSumme != Vector3.zero)
+		// A set of moves that adds up to zero, or moves with nothing selected, leave nothing to
+		// record.
+		if(posDiffSumme != Vector3.zero && selectedObjectsKop != null)
 		{
 			for(int i = 0; i < selectedObjectsKop.Count; i++)
 			{
