@@ -8,7 +8,7 @@ public class SandboxSzenarienTests
     const string Auswahl = "InaktivierbareObjekte/MenueSzenario/VerschiebbarerBereich/GruppeAuswahl/Scroll View/Viewport/Content/";
 
     // Boot, take off, pick category art (1 Beleuchtung, 2 Fliegen, 3 Kugelbahn, 4 Eisenbahn) and its first scenario, load.
-    static Host Szenario(int art, int frames, int name = 1)
+    internal static Host Szenario(int art, int frames, int name = 1)
     {
         Host h = new Host("SzeneMinimiert");
         h.Run("mouse 100 100", "frames 3000", "click InaktivierbareObjekte/MenueHauptmenue/ButtonSzenario",

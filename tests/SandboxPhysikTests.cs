@@ -1,0 +1,73 @@
+// Issue 14: a plate's fall, coupled wagons on their springs, the copy tool with nothing picked, through the start's commands.
+using UnityEngine;
+using Xunit;
+
+public class SandboxPhysikTests
+{
+    const string Menues = "InaktivierbareObjekte/";
+    const string Platte = Menues + "MenueBauplatte/VerschiebbarerBereichBPL/";
+
+    // Grid 10 (Raster- three times), a plate, done; a second plate raised twice and gravity on, all
+    // in one frame: the body the raise took away is made again and falls.
+    [Fact]
+    public void PlateRaisedOnTheTenGridFallsWhenGravityIsSwitchedOn()
+    {
+        Host host = new Host("SzeneMinimiert");
+        string auswahl = "click " + Menues + "UntermenueAuswahl/VerschiebbarerBereich/";
+        string platte = "click " + Menues + "MenueBauen/Verschiebebereich/ButtonBauplatte";
+        host.Run("frames 1500", "click " + Menues + "MenueHauptmenue/ButtonBauen", "frames 1", platte,
+            auswahl + "ButtonRaster-", auswahl + "ButtonRaster-", auswahl + "ButtonRaster-", auswahl + "ButtonNeu", "frames 2",
+            "click " + Platte + "ButtonFertig", "frames 2", platte, "frames 100", auswahl + "ButtonNeu", "frames 2",
+            "click " + Platte + "GruppeHoch/ButtonHochVerschieben", "click " + Platte + "GruppeHoch/ButtonHochVerschieben");
+        Transform bauplatte = host.Find("InstObjekte/Bauplatte3").transform;
+        float y = bauplatte.position.y;
+        string output = host.Run("set " + Platte + "GravitationEin true", "frames 60");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(bauplatte.position.y < y - 1f);
+        Assert.NotNull(bauplatte.GetComponent<Rigidbody>());
+    }
+
+    // Eisenbahn1 with its four signals green: the train put on runs, the wagon pulled on its
+    // spring; at the line's end the loco falls, the spring is torn (OnJointBreak) and the loco
+    // lets the wagon go (ungewollteZugtrennung).
+    [Fact]
+    public void CoupledWagonIsPulledAndTornOffWhenTheLocoFallsFromTheLine()
+    {
+        Host h = SandboxSzenarienTests.Szenario(4, 100);
+        string m = "Szenarios/Eisenbahn/Eisenbahn1/MenueEisenbahn1/VerschiebbarerBereich/MenueGross/";
+        h.Run("click " + m + "Streckenabbild/ButtonSignal1a", "click " + m + "Streckenabbild/ButtonSignal1b", "click " + m + "Streckenabbild/ButtonSignal2a",
+            "click " + m + "Streckenabbild/ButtonSignal2b", "click " + m + "ButtonZugAufsetzen", "frames 1200");
+        Lok lok = h.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
+        Wagen wagen = h.Get<Wagen>("InstObjekte/SchienenNetz1/Zug1/Wagen100");
+        Assert.Same(wagen.gameObject, lok.wagenHinten);
+        Vector3 p = wagen.transform.position;
+
+        h.Run("click " + m + "GruppeSteuerung/ButtonStart", "frames 300");
+        Assert.True(Vector3.Distance(p, wagen.transform.position) > 10f);
+        Assert.True(Vector3.Distance(lok.transform.position, wagen.transform.position) < 25f);
+
+        string output = h.Run("frames 1800");
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(lok.transform.position.y < 260f);
+        Assert.Null(wagen.transform.Find("Puffer/PufferVorne").GetComponent<SpringJoint>());
+        Assert.False(wagen.gekuppeltVorne);
+        Assert.Null(lok.wagenHinten);
+    }
+
+    // The copy tool picking nothing (its line of sight on the ground), then moved left and done:
+    // nothing is written, and the tool closes.
+    [Fact]
+    public void CopyToolWithNothingPickedMovesNothingAndCloses()
+    {
+        Host host = SandboxBauTests.Bauen();
+        string kopieren = Menues + "MenueKopieren/VerschiebbarerBereich/";
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2",
+            "click " + Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/ButtonSelect", "frames 2",
+            "click " + Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/ButtonVerschieben", "frames 2",
+            "click " + kopieren + "GruppeLinks/ButtonLinksVerschieben", "click " + kopieren + "ButtonFertig", "frames 5");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.False(host.Find(Menues + "MenueKopieren").activeSelf);
+    }
+}
