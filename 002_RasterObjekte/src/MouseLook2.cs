@@ -13,19 +13,14 @@ public class MouseLook2 : MonoBehaviour
     public float minimumY = -60f;
     public float maximumY = 60f;
 
-    private float rotationY = 0f;
-
-    void Start()
-    {
-        // The start tilt is taken from the current pose, mapped to -180..180.
-        rotationY = -transform.localEulerAngles.x;
-        if (rotationY < -180f) rotationY += 360f;
-        if (rotationY > 180f) rotationY -= 360f;
-    }
-
     void Update()
     {
+        // The tilt is taken from the current pose, mapped to -180..180, like the turn: the camera
+        // scripts turn the camera too (LookAt, glides).
         float rotationX = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * sensitivityX;
+        float rotationY = -transform.localEulerAngles.x;
+        if (rotationY < -180f) rotationY += 360f;
+        if (rotationY > 180f) rotationY -= 360f;
         rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
         rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
         transform.localEulerAngles = new Vector3(-rotationY, rotationX, 0f);

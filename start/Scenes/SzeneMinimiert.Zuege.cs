@@ -230,17 +230,22 @@ public static partial class SzeneMinimiert
         GameObject block = ZVorlage("TemplateBlock", out neu);
         if (neu) block.AddComponent<Block>();
 
-        // The signal: a housing with a red and a green lamp; its menu.
+        // The signal: a mast (the part the object menu and the build camera pick, tagged "Signal"
+        // right below the Signal component), a housing with a red and a green lamp in front; its menu.
         GameObject signal = ZVorlage("TemplateSignal", out neu);
         if (neu)
         {
             signal.AddComponent<Rigidbody>();
-            signal.AddComponent<BoxCollider>().size = new Vector3(1f, 6f, 1f);
+            GameObject mast = Child(signal, "Mast");
+            mast.AddComponent<BoxCollider>().size = new Vector3(1f, 6f, 1f);
+            mast.tag = "Signal";
             signal.AddComponent<LLink>();
             signal.AddComponent<iDscript>();
             foreach (string licht in new[] { "Gehaeuse/LichtRot", "Gehaeuse/LichtGruen" })
             {
                 GameObject lampe = Ort(signal, licht);
+                lampe.transform.localPosition = new Vector3(0f, licht.EndsWith("Rot") ? 2.5f : 1.9f, -0.7f);
+                lampe.AddComponent<SphereCollider>().radius = 0.25f;
                 lampe.AddComponent<Light>();
                 lampe.AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
                 lampe.AddComponent<EventTrigger>();
