@@ -1539,9 +1539,9 @@ public class Haus : MonoBehaviour
     /// </summary>
     public void StartUeberwachungExplosion()
     {
-        // The null check on myInactiveScript stops the lock query when the house has never been
-        // edited. The script is looked up just below.
-        if (bExplosionInHaus || myInactiveScript != null && myInactiveScript.getKollisionssperreWegenBearbeitung())
+        // The collision lock for editing (always on in build mode) does not stop the watch: it only
+        // takes the bodies of resting parts away, as a lone wall's watch does.
+        if (bExplosionInHaus)
         {
             return;
         }
@@ -1697,7 +1697,7 @@ public class Haus : MonoBehaviour
         // 50 acts as a "fresh slice" marker: each moving part found lowers it, and at 50 or at
         // zero or below the next pass waits a full second instead of one frame.
         iGefunden = 50;
-        while (bRigidActive && !myInactiveScript.getKollisionssperreWegenBearbeitung())
+        while (bRigidActive)
         {
             if (iGefunden <= 0 || iGefunden == 50)
             {

@@ -85,7 +85,7 @@ public static partial class SzeneMinimiert
         Pfad(vorlagen, "Haeuser");
         Vorlage("Haeuser/Haus1", typeof(Haus1), typeof(MeshGenerieren));
         GameObject haus = Vorlage("Haeuser/HausEmpty", typeof(Haus), typeof(LLink));
-        Ctl<Container>(haus, "Fundament");
+        Ctl<Container>(haus, "Fundament").isBasis = true; // the house's base, as its foundation plate (Haus1 makes it isBasis)
         Teile(haus, "", "Etagen:-", "Decken:L", "Daecher:-");
         Pfad(vorlagen, "Hausteile/Waende");
         Teile(Vorlage("Hausteile/Waende/EmptyWand", typeof(Wand), typeof(LLink)), "", "Fenster:-", "Tueren:-");
