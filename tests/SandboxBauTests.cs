@@ -101,6 +101,29 @@ public class SandboxBauTests
         Assert.True(wand.GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length < steine);
     }
 
+    // Issue 16: a wall 9 wide and 6 high steps in by half a stone a side each row (9, 8 .. 4 stones:
+    // the wall code's stepped wall) unless "Senkrecht" is on: then its rows alternate 9 whole stones
+    // and 8 with a half stone at each end, all as wide as the first.
+    [Fact]
+    public void WallWithSenkrechtIsBuiltStraightUpInABond()
+    {
+        Host host = Bauen();
+        string wand = Menues + "MenueWand/VerschiebbarerBereichWand/";
+        host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonMauerBauen", "frames 2",
+            "click " + Menues + "UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 5",
+            "set " + wand + "GruppeBreite/InputField 9", "set " + wand + "GruppeHoehe/InputField 6", "set " + wand + "ToggleSenkrecht true",
+            "click " + wand + "ButtonFertig", "frames 150");
+        System.Linq.IGrouping<float, BoxCollider>[] reihen = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.GroupBy(
+            host.Find("InstObjekte/Wand2/WandRohbau2").GetComponentsInChildren<BoxCollider>(), c => Mathf.Round(c.bounds.center.y)), g => g.Key));
+
+        Assert.Equal(new[] { 9, 10, 9, 10, 9, 10 }, System.Array.ConvertAll(reihen, r => System.Linq.Enumerable.Count(r)));
+        foreach (var reihe in reihen)
+        {
+            Assert.Equal(System.Linq.Enumerable.Min(reihen[0], c => c.bounds.min.x), System.Linq.Enumerable.Min(reihe, c => c.bounds.min.x), 0);
+            Assert.Equal(System.Linq.Enumerable.Max(reihen[0], c => c.bounds.max.x), System.Linq.Enumerable.Max(reihe, c => c.bounds.max.x), 0);
+        }
+    }
+
     [Fact]
     public void RoofComesOffAStoreyIsCopiedOnTopAndARoofGoesOnAPlate()
     {

@@ -13,14 +13,20 @@ public class MouseLook2 : MonoBehaviour
     public float minimumY = -60f;
     public float maximumY = 60f;
 
-    void Update()
+    private float rotationY = 0f;
+
+    void OnEnable()
     {
-        // The tilt is taken from the current pose, mapped to -180..180, like the turn: the camera
-        // scripts turn the camera too (LookAt, glides).
-        float rotationX = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * sensitivityX;
-        float rotationY = -transform.localEulerAngles.x;
+        // The tilt is taken from the current pose whenever the look is switched on (the camera
+        // scripts turn the camera while it is off), mapped to -180..180.
+        rotationY = -transform.localEulerAngles.x;
         if (rotationY < -180f) rotationY += 360f;
         if (rotationY > 180f) rotationY -= 360f;
+    }
+
+    void Update()
+    {
+        float rotationX = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * sensitivityX;
         rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
         rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
         transform.localEulerAngles = new Vector3(-rotationY, rotationX, 0f);

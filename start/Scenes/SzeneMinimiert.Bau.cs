@@ -48,8 +48,9 @@ public static partial class SzeneMinimiert
         // Templates (the plate's is the grid part's).
         GameObject stein = Vorlage("Wuerfel", typeof(Wuerfel2), typeof(BoxCollider), typeof(Rigidbody), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript));
         stein.tag = "wandwuerfel";
-        // A wall stone is 20 units; Wuerfel scales its clones by fSize / 20.
-        if (stein.transform.localScale == Vector3.one) stein.transform.localScale = 20f * Vector3.one;
+        // A wall stone is 20 units at scale 1: Wuerfel scales its clones by fSize / 20 (a half stone to
+        // fSize / 20 * 0.49 along the wall).
+        stein.GetComponent<BoxCollider>().size = 20f * Vector3.one;
         GameObject wuerfel = Vorlage("EmptyWuerfel", typeof(Wuerfel));
         wuerfel.tag = "wandwuerfel";
         GameObject lod = Pfad(wuerfel, "LOD1Wand");
