@@ -83,24 +83,38 @@ public class SandboxZuegeTests
         host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonFahren", "frames 2", "click " + Panel + "ButtonList", "set " + Panel + "DropdownLoks 1", "set " + Panel + "GruppeBremseFahrtrichtung/Feststellbremse false");
     }
 
-    // Job 6: the signal's menu (opened from the object menu) sets it green and red; the points'
-    // menu sets them diverging and straight; both close again.
+    // The build camera picks what it looks at: the object menu lets the mouse go, the mouse turns
+    // the camera (after a move, if the last pick was made from nearly the same pose), a right click
+    // picks, a left click opens the object menu of what was picked.
+    static string Anwaehlen(Host host, string bewegen, float x, float y)
+    {
+        host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/ButtonMouseRel", "frames 1", bewegen, "axis Mouse X " + x.ToString(System.Globalization.CultureInfo.InvariantCulture),
+            "axis Mouse Y " + y.ToString(System.Globalization.CultureInfo.InvariantCulture), "frames 1", "axis Mouse X 0", "axis Mouse Y 0", "mouse 400 300 1", "mouse 400 300 0", "frames 2");
+        return host.Get<Text>("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/Aufblendgruppe/Rahmen2/AnzeigeAuswahl/Panel/TextAuswahlObjekt").text;
+    }
+
+    // Job 6 (issue 16): laying paused, the camera settles above the last track; turned onto the
+    // signal's mast it picks the signal, whose object menu's "Signal" opens its menu: green, red,
+    // closed. Raised a little and turned onto the points, it picks them; "Schiene" opens the points'
+    // menu: diverging, straight, closed.
     [Fact]
     public void SignalAndPointsMenusSwitchThem()
     {
         Host host = MitGleisen(3, signal: true, weiche: true);
+        host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen", Legen + "ButtonUnterbrechen", "frames 300");
+        Assert.Equal("Mast", Anwaehlen(host, "frames 1", 23.5f, -4.9f));
         Signal signal = host.Get<Signal>("InstObjekte/ObjekteEventsteuerung/Signale/Signal1");
-        signal.MenueSignalEinhaengen();
         string menue = "InaktivierbareObjekte/MenueSignal/VerschiebbarerBereich/";
-        host.Run("click " + menue + "ButtonGruen");
+        host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonSignal", "frames 1", "click " + menue + "ButtonGruen");
         Assert.Equal(enumSig.gruen, signal.myStatus);
         host.Run("click " + menue + "ButtonRot", "click " + menue + "ButtonSchliessen");
         Assert.Equal(enumSig.rot, signal.myStatus);
         Assert.False(host.Find("InaktivierbareObjekte/MenueSignal").activeSelf);
 
+        Assert.Equal("Schiene14", Anwaehlen(host, "key LeftShift+UpArrow 30", 10.7f, -6.2f));
         Weiche weiche = host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14");
-        weiche.MenueWeicheEinhaengen();
         menue = "InaktivierbareObjekte/MenueWeiche/VerschiebbarerBereich/";
+        host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonSchiene", "frames 1");
         Assert.Equal("Schiene14:", host.Get<Text>(menue + "TextNameWeiche").text);
         host.Run("click " + menue + "GruppeWeiche/ButtonWeicheQuer");
         Assert.Equal(statusWeiche.quer, weiche.myStatus);

@@ -237,6 +237,7 @@ public static partial class SzeneMinimiert
         {
             signal.AddComponent<Rigidbody>();
             GameObject mast = Child(signal, "Mast");
+            mast.transform.localPosition = new Vector3(0f, 3f, 0f);
             mast.AddComponent<BoxCollider>().size = new Vector3(1f, 6f, 1f);
             mast.tag = "Signal";
             signal.AddComponent<LLink>();
@@ -244,7 +245,7 @@ public static partial class SzeneMinimiert
             foreach (string licht in new[] { "Gehaeuse/LichtRot", "Gehaeuse/LichtGruen" })
             {
                 GameObject lampe = Ort(signal, licht);
-                lampe.transform.localPosition = new Vector3(0f, licht.EndsWith("Rot") ? 2.5f : 1.9f, -0.7f);
+                lampe.transform.localPosition = new Vector3(0f, licht.EndsWith("Rot") ? 5.5f : 4.9f, -0.7f);
                 lampe.AddComponent<SphereCollider>().radius = 0.25f;
                 lampe.AddComponent<Light>();
                 lampe.AddComponent<MeshRenderer>().sharedMaterial = ZMaterial();
