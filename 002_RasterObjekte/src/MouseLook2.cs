@@ -15,9 +15,10 @@ public class MouseLook2 : MonoBehaviour
 
     private float rotationY = 0f;
 
-    void Start()
+    void OnEnable()
     {
-        // The start tilt is taken from the current pose, mapped to -180..180.
+        // The tilt is taken from the current pose whenever the look is switched on (the camera
+        // scripts turn the camera while it is off), mapped to -180..180.
         rotationY = -transform.localEulerAngles.x;
         if (rotationY < -180f) rotationY += 360f;
         if (rotationY > 180f) rotationY -= 360f;
