@@ -1535,7 +1535,7 @@ public class Haus : MonoBehaviour
 
     /// <summary>
     /// Starts the rest watch at most once at a time; bExplosionInHaus blocks a second call. No
-    /// watch starts during editing locks or while building is in progress.
+    /// watch starts while building is in progress.
     /// </summary>
     public void StartUeberwachungExplosion()
     {
