@@ -129,6 +129,27 @@ public class SandboxSzenarienTests
         Assert.NotNull(h.Find("InstObjekte/Bauplatte3"));
     }
 
+    // Eisenbahn1 with its four signals red, as its file leaves them: the train put on and started
+    // brakes before signal 1 and stands on the line; signal 1 green, it goes on to stand before signal 2.
+    [Fact]
+    public void Eisenbahn1TrainStopsBeforeARedSignalAndGoesOnWhenItTurnsGreen()
+    {
+        Host h = Szenario(4, 100);
+        string m = "Szenarios/Eisenbahn/Eisenbahn1/MenueEisenbahn1/VerschiebbarerBereich/MenueGross/";
+        Vector3 signal1 = h.Find("InstObjekte/ObjekteEventsteuerung/Signale/Signal1").transform.position;
+        Vector3 signal2 = h.Find("InstObjekte/ObjekteEventsteuerung/Signale/Signal2").transform.position;
+        h.Run("click " + m + "ButtonZugAufsetzen", "frames 1200", "click " + m + "GruppeSteuerung/ButtonStart", "frames 500");
+        Lok lok = h.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
+        Assert.True(Vector3.Dot(lok.transform.position - signal1, signal2 - signal1) < 0f);
+        Assert.True(Mathf.Abs(lok.getSpeed()) < 0.1f);
+        Assert.True(lok.transform.position.y > 266f);
+
+        h.Run("click " + m + "Streckenabbild/ButtonSignal1a", "frames 500");
+        Assert.True(Vector3.Dot(lok.transform.position - signal1, signal2 - signal1) > 0f);
+        Assert.True(Vector3.Dot(lok.transform.position - signal2, signal2 - signal1) < 0f);
+        Assert.True(lok.transform.position.y > 266f);
+    }
+
     // Eisenbahn2: its file lays a line with four points on a ground plate at the spot the script
     // looks for; "Zug aufsetzen" puts train 1 on, which gets its routes (the train's from 145 to
     // the points 169, extended to 170, and the loco's to 131); no second train while the first

@@ -985,7 +985,8 @@ namespace RasterObjekte {
 						}
 					}
 					
-					if (bIsBlockSchiene) {
+					// A signal at the end laid from closes the block there: the new track starts the next one.
+					if (bIsBlockSchiene && !(folgeSchiene != null ? folgeSchiene.bHasSignalRueckwaerts : herkunftsSchiene.bHasSignalVorwaerts)) {
 						Block.BlockSchiene bs = new Block.BlockSchiene();
 						bs.mySchiene =  mySchiene2;
 						if (mySchiene2.GetComponent<Schiene>().rueckwaerts ^ mySchiene2.GetComponent<Schiene>().orientierung) 
