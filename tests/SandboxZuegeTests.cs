@@ -113,12 +113,13 @@ public class SandboxZuegeTests
         Assert.Equal("Schiene14", Anwaehlen(host, "key LeftShift+UpArrow 30", 10.7f, -6.2f));
         Weiche weiche = host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14");
         menue = "InaktivierbareObjekte/MenueWeiche/VerschiebbarerBereich/";
-        host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonSchiene", "frames 1");
+        string output = host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonSchiene", "frames 1");
         Assert.Equal("Schiene14:", host.Get<Text>(menue + "TextNameWeiche").text);
-        host.Run("click " + menue + "GruppeWeiche/ButtonWeicheQuer");
+        output += host.Run("click " + menue + "GruppeWeiche/ButtonWeicheQuer", "frames 1");
         Assert.Equal(statusWeiche.quer, weiche.myStatus);
-        host.Run("click " + menue + "GruppeWeiche/ButtonWeicheGerade", "click " + menue + "ButtonSchliessen");
+        output += host.Run("click " + menue + "GruppeWeiche/ButtonWeicheGerade", "click " + menue + "ButtonSchliessen", "frames 1");
         Assert.Equal(statusWeiche.gerade, weiche.myStatus);
+        Assert.DoesNotContain("exception:", output); // the menu's look-at copy of the points is gone before it would start
         Assert.False(host.Find("InaktivierbareObjekte/MenueWeiche").activeSelf);
     }
 
