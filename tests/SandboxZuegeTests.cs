@@ -123,6 +123,33 @@ public class SandboxZuegeTests
         Assert.False(host.Find("InaktivierbareObjekte/MenueWeiche").activeSelf);
     }
 
+    // Issue 16: a network laid as a user lays it (a click stops the mouse look, the new base
+    // plate's menu turns the camera down onto it, then tracks, a signal, points to the left with
+    // both branches), laying paused: the mouse let go turns the camera onto the points, a right
+    // click picks them, the object menu's "Schiene" opens their menu, which switches them.
+    [Fact]
+    public void PointsOfANetworkLaidFromTheTurnedDownCameraArePickedAndSwitched()
+    {
+        Host host = new Host("SzeneMinimiert");
+        string platte = "click InaktivierbareObjekte/MenueBauplatte/VerschiebbarerBereichBPL/";
+        host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 1", "mouse 0 0 0", "frames 1",
+            "click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonBauplatte", "click InaktivierbareObjekte/UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 100",
+            platte + "GruppeRunter/ButtonRunterKameraDrehen", platte + "ButtonFertig", "frames 2",
+            "click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonSchienenLegen", "frames 1", "gui \"Gerade Schiene legen\"", "frames 2", Legen + "ButtonSchieneLegen", "frames 2");
+        for (int i = 0; i < 3; i++) host.Run(Gerade, "frames 3");
+        host.Run(Legen + "ButtonMehr", Mehr + "ButtonSignalVorwaerts", "frames 3", Legen + "ButtonMehr", Mehr + "ButtonWeicheLinks", "frames 3", Legen + "ButtonSchieneLegen", "frames 2");
+        for (int i = 0; i < 3; i++) host.Run(Gerade, "frames 3");
+        host.Run(Legen + "ButtonMehr", Mehr + "ButtonAuswaehlenOffen", Mehr + "ButtonAuswaehlenOffen", Legen + "ButtonSchieneLegen", "frames 2", Gerade, "frames 3", Gerade, "frames 3",
+            "click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen", Legen + "ButtonUnterbrechen", "frames 300");
+        host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/ButtonMouseRel", "frames 1", "axis Mouse X -35.56", "axis Mouse Y -11.2", "frames 1",
+            "axis Mouse X 0", "axis Mouse Y 0", "mouse 0 0 1", "mouse 0 0 0", "frames 2");
+        Assert.Equal("Schiene14", host.Get<Text>("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/Aufblendgruppe/Rahmen2/AnzeigeAuswahl/Panel/TextAuswahlObjekt").text);
+        string menue = "InaktivierbareObjekte/MenueWeiche/VerschiebbarerBereich/";
+        host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonSchiene", "frames 1", "click " + menue + "GruppeWeiche/ButtonWeicheQuer");
+        Assert.Equal("Schiene14:", host.Get<Text>(menue + "TextNameWeiche").text);
+        Assert.Equal(statusWeiche.quer, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14").myStatus);
+    }
+
     // Job 4: with the live display on, a loco set down colours its block as occupied forwards
     // and gets a marker with its number, which follows it as it drives.
     [Fact]
