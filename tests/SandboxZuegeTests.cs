@@ -435,11 +435,15 @@ public class SandboxZuegeTests
         host.Run("set " + direkt + "ToggleTyp" + art + " true", "click \"" + direkt + "GruppeAuswahl/Scroll View/Viewport/Content/" + knopf + "\"");
     }
 
-    // The event control, as an object menu's "Eventsteuerung" button opens it; a new event on the
-    // device picked in the dropdown opens the device's menu.
+    // The event control, as a user opens it for a signal or points (only a lamp's, launcher's or
+    // bomb's object menu has "Eventsteuerung"): laying paused, a key stops the camera's glide, a
+    // bomb is set ahead of the camera (build menu "Aktoren", "Bombe"; its menu closed, it waits) and
+    // picked with a right click; a new event on the device picked in the dropdown opens its menu.
     static Event NeuesEvent(Host host, string dropdown, params string[] menue)
     {
-        host.Get<Eventsteuerung>("InstObjekte/ObjekteEventsteuerung").EventsteuerungAktivierenDeaktivieren(host.Find("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeKugelgenerator/ButtonEventsteuerung"));
+        host.Run(Legen + "ButtonUnterbrechen", "key LeftShift", "click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonAktoren", "frames 2",
+            "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonBombe", "frames 3", "click InaktivierbareObjekte/MenueBombe/VerschiebbarerBereich/ButtonMenueSchliessen",
+            "mouse 400 300 1", "mouse 400 300 0", "frames 1", "click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonEventsteuerung");
         host.Run("frames 1", "set " + Steuerung + "GruppeAuswahl/" + dropdown + " 1", "click " + Steuerung + "ButtonEventNeu", "click " + Steuerung + "ButtonEventNeu/GruppeEventart/ButtonEventSel", "frames 1");
         host.Run(menue);
         return host.Get<Event>(Events + "Events/Event1");
