@@ -438,12 +438,18 @@ public class SandboxZuegeTests
     // The event control, as a user opens it for a signal or points (only a lamp's, launcher's or
     // bomb's object menu has "Eventsteuerung"): laying paused, a key stops the camera's glide, a
     // bomb is set ahead of the camera (build menu "Aktoren", "Bombe"; its menu closed, it waits) and
-    // picked with a right click; a new event on the device picked in the dropdown opens its menu.
-    static Event NeuesEvent(Host host, string dropdown, params string[] menue)
+    // picked with a right click: its object menu's "Eventsteuerung" opens the event control.
+    static void EventsteuerungUeberBombe(Host host)
     {
         host.Run(Legen + "ButtonUnterbrechen", "key LeftShift", "click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonAktoren", "frames 2",
             "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonBombe", "frames 3", "click InaktivierbareObjekte/MenueBombe/VerschiebbarerBereich/ButtonMenueSchliessen",
             "mouse 400 300 1", "mouse 400 300 0", "frames 1", "click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonEventsteuerung");
+    }
+
+    // In the open event control, a new event on the device picked in the dropdown opens the
+    // device's menu.
+    static Event NeuesEvent(Host host, string dropdown, params string[] menue)
+    {
         host.Run("frames 1", "set " + Steuerung + "GruppeAuswahl/" + dropdown + " 1", "click " + Steuerung + "ButtonEventNeu", "click " + Steuerung + "ButtonEventNeu/GruppeEventart/ButtonEventSel", "frames 1");
         host.Run(menue);
         return host.Get<Event>(Events + "Events/Event1");
@@ -464,6 +470,7 @@ public class SandboxZuegeTests
         Host host = MitGleisen(2, signal: true);
         Signal signal = host.Get<Signal>(Events + "Signale/Signal1");
         string menue = "click InaktivierbareObjekte/MenueSignal/VerschiebbarerBereich/";
+        EventsteuerungUeberBombe(host);
         Event ereignis = NeuesEvent(host, "DropdownSignale", menue + "ButtonGruen", menue + "ButtonSchliessen", "frames 1");
         Assert.Equal(enumSig.gruen, ereignis.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus);
         EventAendern(host, menue + "ButtonAus", menue + "ButtonSchliessen", "frames 1");
@@ -489,6 +496,7 @@ public class SandboxZuegeTests
         Host host = MitGleisen(3, weiche: true);
         Weiche weiche = host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14");
         string menue = "click InaktivierbareObjekte/MenueWeiche/VerschiebbarerBereich/";
+        EventsteuerungUeberBombe(host);
         Event ereignis = NeuesEvent(host, "DropdownWeichen", menue + "GruppeWeiche/ButtonWeicheQuer", menue + "ButtonSchliessen", "frames 1");
         Assert.Equal(statusWeiche.quer, ereignis.myDatensatz.myEventdatensatz.myWeichendatensatz.myStatus);
         EventAendern(host, menue + "GruppeWeiche/ButtonWeicheGerade", menue + "ButtonSchliessen", "frames 1");
@@ -548,6 +556,7 @@ public class SandboxZuegeTests
         Host host = MitKugelgenerator();
         host.Run("set " + KgMenue + "GruppeFarbe/ToggleBlau true", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
         Kugelgenerator generator = host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1");
+        host.Get<Eventsteuerung>("InstObjekte/ObjekteEventsteuerung").EventsteuerungAktivierenDeaktivieren(host.Find("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeKugelgenerator/ButtonEventsteuerung"));
         Event ereignis = NeuesEvent(host, "DropdownKugelgeneratoren", "set " + KgMenue + "GruppeFarbe/ToggleRot true", "click " + KgMenue + "ButtonStart", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
         DatensatzEventKugelgenerator daten = ereignis.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz;
         Assert.Equal(Kugelgenerator.KGModus.start, daten.KGModus);
