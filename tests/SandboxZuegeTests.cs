@@ -113,13 +113,41 @@ public class SandboxZuegeTests
         Assert.Equal("Schiene14", Anwaehlen(host, "key LeftShift+UpArrow 30", 10.7f, -6.2f));
         Weiche weiche = host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14");
         menue = "InaktivierbareObjekte/MenueWeiche/VerschiebbarerBereich/";
-        host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonSchiene", "frames 1");
+        string output = host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonSchiene", "frames 1");
         Assert.Equal("Schiene14:", host.Get<Text>(menue + "TextNameWeiche").text);
-        host.Run("click " + menue + "GruppeWeiche/ButtonWeicheQuer");
+        output += host.Run("click " + menue + "GruppeWeiche/ButtonWeicheQuer", "frames 1");
         Assert.Equal(statusWeiche.quer, weiche.myStatus);
-        host.Run("click " + menue + "GruppeWeiche/ButtonWeicheGerade", "click " + menue + "ButtonSchliessen");
+        output += host.Run("click " + menue + "GruppeWeiche/ButtonWeicheGerade", "click " + menue + "ButtonSchliessen", "frames 1");
         Assert.Equal(statusWeiche.gerade, weiche.myStatus);
+        Assert.DoesNotContain("exception:", output); // the menu's look-at copy of the points is gone before it would start
         Assert.False(host.Find("InaktivierbareObjekte/MenueWeiche").activeSelf);
+    }
+
+    // Issue 16: a network laid as a user lays it (a click stops the mouse look, the new base
+    // plate's menu turns the camera down onto it, then tracks, a signal, points to the left with
+    // both branches), laying paused: the mouse let go turns the camera onto the points, a right
+    // click picks them, the object menu's "Schiene" opens their menu, which switches them.
+    [Fact]
+    public void PointsOfANetworkLaidFromTheTurnedDownCameraArePickedAndSwitched()
+    {
+        Host host = new Host("SzeneMinimiert");
+        string platte = "click InaktivierbareObjekte/MenueBauplatte/VerschiebbarerBereichBPL/";
+        host.Run("frames 1500", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 1", "mouse 0 0 0", "frames 1",
+            "click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonBauplatte", "click InaktivierbareObjekte/UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 100",
+            platte + "GruppeRunter/ButtonRunterKameraDrehen", platte + "ButtonFertig", "frames 2",
+            "click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonSchienenLegen", "frames 1", "gui \"Gerade Schiene legen\"", "frames 2", Legen + "ButtonSchieneLegen", "frames 2");
+        for (int i = 0; i < 3; i++) host.Run(Gerade, "frames 3");
+        host.Run(Legen + "ButtonMehr", Mehr + "ButtonSignalVorwaerts", "frames 3", Legen + "ButtonMehr", Mehr + "ButtonWeicheLinks", "frames 3", Legen + "ButtonSchieneLegen", "frames 2");
+        for (int i = 0; i < 3; i++) host.Run(Gerade, "frames 3");
+        host.Run(Legen + "ButtonMehr", Mehr + "ButtonAuswaehlenOffen", Mehr + "ButtonAuswaehlenOffen", Legen + "ButtonSchieneLegen", "frames 2", Gerade, "frames 3", Gerade, "frames 3",
+            "click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen", Legen + "ButtonUnterbrechen", "frames 300");
+        host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/ButtonMouseRel", "frames 1", "axis Mouse X -35.56", "axis Mouse Y -11.2", "frames 1",
+            "axis Mouse X 0", "axis Mouse Y 0", "mouse 0 0 1", "mouse 0 0 0", "frames 2");
+        Assert.Equal("Schiene14", host.Get<Text>("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/Aufblendgruppe/Rahmen2/AnzeigeAuswahl/Panel/TextAuswahlObjekt").text);
+        string menue = "InaktivierbareObjekte/MenueWeiche/VerschiebbarerBereich/";
+        host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonSchiene", "frames 1", "click " + menue + "GruppeWeiche/ButtonWeicheQuer");
+        Assert.Equal("Schiene14:", host.Get<Text>(menue + "TextNameWeiche").text);
+        Assert.Equal(statusWeiche.quer, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14").myStatus);
     }
 
     // Job 4: with the live display on, a loco set down colours its block as occupied forwards
@@ -407,11 +435,21 @@ public class SandboxZuegeTests
         host.Run("set " + direkt + "ToggleTyp" + art + " true", "click \"" + direkt + "GruppeAuswahl/Scroll View/Viewport/Content/" + knopf + "\"");
     }
 
-    // The event control, as an object menu's "Eventsteuerung" button opens it; a new event on the
-    // device picked in the dropdown opens the device's menu.
+    // The event control, as a user opens it for a signal or points (only a lamp's, launcher's or
+    // bomb's object menu has "Eventsteuerung"): laying paused, a key stops the camera's glide, a
+    // bomb is set ahead of the camera (build menu "Aktoren", "Bombe"; its menu closed, it waits) and
+    // picked with a right click: its object menu's "Eventsteuerung" opens the event control.
+    static void EventsteuerungUeberBombe(Host host)
+    {
+        host.Run(Legen + "ButtonUnterbrechen", "key LeftShift", "click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonAktoren", "frames 2",
+            "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonBombe", "frames 3", "click InaktivierbareObjekte/MenueBombe/VerschiebbarerBereich/ButtonMenueSchliessen",
+            "mouse 400 300 1", "mouse 400 300 0", "frames 1", "click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonEventsteuerung");
+    }
+
+    // In the open event control, a new event on the device picked in the dropdown opens the
+    // device's menu.
     static Event NeuesEvent(Host host, string dropdown, params string[] menue)
     {
-        host.Get<Eventsteuerung>("InstObjekte/ObjekteEventsteuerung").EventsteuerungAktivierenDeaktivieren(host.Find("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeKugelgenerator/ButtonEventsteuerung"));
         host.Run("frames 1", "set " + Steuerung + "GruppeAuswahl/" + dropdown + " 1", "click " + Steuerung + "ButtonEventNeu", "click " + Steuerung + "ButtonEventNeu/GruppeEventart/ButtonEventSel", "frames 1");
         host.Run(menue);
         return host.Get<Event>(Events + "Events/Event1");
@@ -432,6 +470,7 @@ public class SandboxZuegeTests
         Host host = MitGleisen(2, signal: true);
         Signal signal = host.Get<Signal>(Events + "Signale/Signal1");
         string menue = "click InaktivierbareObjekte/MenueSignal/VerschiebbarerBereich/";
+        EventsteuerungUeberBombe(host);
         Event ereignis = NeuesEvent(host, "DropdownSignale", menue + "ButtonGruen", menue + "ButtonSchliessen", "frames 1");
         Assert.Equal(enumSig.gruen, ereignis.myDatensatz.myEventdatensatz.mySignaldatensatz.myStatus);
         EventAendern(host, menue + "ButtonAus", menue + "ButtonSchliessen", "frames 1");
@@ -457,6 +496,7 @@ public class SandboxZuegeTests
         Host host = MitGleisen(3, weiche: true);
         Weiche weiche = host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14");
         string menue = "click InaktivierbareObjekte/MenueWeiche/VerschiebbarerBereich/";
+        EventsteuerungUeberBombe(host);
         Event ereignis = NeuesEvent(host, "DropdownWeichen", menue + "GruppeWeiche/ButtonWeicheQuer", menue + "ButtonSchliessen", "frames 1");
         Assert.Equal(statusWeiche.quer, ereignis.myDatensatz.myEventdatensatz.myWeichendatensatz.myStatus);
         EventAendern(host, menue + "GruppeWeiche/ButtonWeicheGerade", menue + "ButtonSchliessen", "frames 1");
@@ -516,6 +556,7 @@ public class SandboxZuegeTests
         Host host = MitKugelgenerator();
         host.Run("set " + KgMenue + "GruppeFarbe/ToggleBlau true", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
         Kugelgenerator generator = host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1");
+        host.Get<Eventsteuerung>("InstObjekte/ObjekteEventsteuerung").EventsteuerungAktivierenDeaktivieren(host.Find("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeKugelgenerator/ButtonEventsteuerung"));
         Event ereignis = NeuesEvent(host, "DropdownKugelgeneratoren", "set " + KgMenue + "GruppeFarbe/ToggleRot true", "click " + KgMenue + "ButtonStart", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
         DatensatzEventKugelgenerator daten = ereignis.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz;
         Assert.Equal(Kugelgenerator.KGModus.start, daten.KGModus);
