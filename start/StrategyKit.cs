@@ -143,6 +143,17 @@ public static class StrategyKit
         GameManager.districts = new List<District>();
     }
 
+    // The AI service with its error message, made by the first scene part that needs it.
+    public static void EnsureAPIManager(Transform canvas)
+    {
+        if (Object.FindAnyObjectByType<APIManager>(FindObjectsInactive.Include) != null) return;
+        APIManager api = Add<APIManager>("APIManager", null, false);
+        GameObject errorMessage = Go("AI error", canvas, false);
+        Set(api, "errorMessage", errorMessage);
+        Set(api, "errorText", Text("Text", errorMessage.transform));
+        api.gameObject.SetActive(true);
+    }
+
     static string profilesLoadedFrom;
 
     // The profiles of the run's data folder; a new data folder (a new run of the program) starts

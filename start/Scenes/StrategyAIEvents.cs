@@ -17,14 +17,7 @@ public static class StrategyAIEvents
         // The AI service and the prompt context are shared with the other parts of the map: made here
         // when no part has made them yet.
         StrategyAIService.PointOpenAILikeHandlerAt();
-        if (Object.FindAnyObjectByType<APIManager>(FindObjectsInactive.Include) == null)
-        {
-            APIManager api = Add<APIManager>("APIManager", null, false);
-            GameObject errorMessage = Go("AI error", canvas, false);
-            Set(api, "errorMessage", errorMessage);
-            Set(api, "errorText", Text("Text", errorMessage.transform));
-            api.gameObject.SetActive(true);
-        }
+        EnsureAPIManager(canvas);
         ContextManager context = Object.FindAnyObjectByType<ContextManager>(FindObjectsInactive.Include);
         if (context == null)
         {

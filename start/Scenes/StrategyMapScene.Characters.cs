@@ -20,14 +20,7 @@ public static partial class StrategyMapScene
         LocalizationStore.Set("en", "UI", "Leader creation prompt", LeaderPrompt);
 
         // The AI service as the menu has it (the map has its own copy), and the context of prompts.
-        if (Object.FindAnyObjectByType<APIManager>(FindObjectsInactive.Include) == null)
-        {
-            APIManager api = Add<APIManager>("APIManager", null, false);
-            GameObject errorMessage = Go("AI error", canvas, false);
-            Set(api, "errorMessage", errorMessage);
-            Set(api, "errorText", Text("Text", errorMessage.transform));
-            api.gameObject.SetActive(true);
-        }
+        EnsureAPIManager(canvas);
         if (Object.FindAnyObjectByType<ContextManager>(FindObjectsInactive.Include) == null)
         {
             ContextManager context = Add<ContextManager>("ContextManager", null, false);
