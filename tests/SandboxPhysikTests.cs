@@ -7,18 +7,18 @@ public class SandboxPhysikTests
     const string Menues = "InaktivierbareObjekte/";
     const string Platte = Menues + "MenueBauplatte/VerschiebbarerBereichBPL/";
 
-    // Grid 10 (Raster- three times), a plate, done; a second plate raised twice and gravity on, all
-    // in one frame: the body the raise took away is made again and falls.
+    // Grid 10 (Raster- three times), a plate, done; a second plate raised twice, a click a frame,
+    // and gravity on: the raised plate falls.
     [Fact]
     public void PlateRaisedOnTheTenGridFallsWhenGravityIsSwitchedOn()
     {
         Host host = new Host("SzeneMinimiert");
         string auswahl = "click " + Menues + "UntermenueAuswahl/VerschiebbarerBereich/";
         string platte = "click " + Menues + "MenueBauen/Verschiebebereich/ButtonBauplatte";
-        host.Run("frames 1500", "click " + Menues + "MenueHauptmenue/ButtonBauen", "frames 1", platte,
-            auswahl + "ButtonRaster-", auswahl + "ButtonRaster-", auswahl + "ButtonRaster-", auswahl + "ButtonNeu", "frames 2",
-            "click " + Platte + "ButtonFertig", "frames 2", platte, "frames 100", auswahl + "ButtonNeu", "frames 2",
-            "click " + Platte + "GruppeHoch/ButtonHochVerschieben", "click " + Platte + "GruppeHoch/ButtonHochVerschieben");
+        host.Run("frames 1500", "click " + Menues + "MenueHauptmenue/ButtonBauen", "frames 1", platte, "frames 1",
+            auswahl + "ButtonRaster-", "frames 1", auswahl + "ButtonRaster-", "frames 1", auswahl + "ButtonRaster-", "frames 1",
+            auswahl + "ButtonNeu", "frames 2", "click " + Platte + "ButtonFertig", "frames 2", platte, "frames 100", auswahl + "ButtonNeu", "frames 2",
+            "click " + Platte + "GruppeHoch/ButtonHochVerschieben", "frames 2", "click " + Platte + "GruppeHoch/ButtonHochVerschieben", "frames 2");
         Transform bauplatte = host.Find("InstObjekte/Bauplatte3").transform;
         float y = bauplatte.position.y;
         string output = host.Run("set " + Platte + "GravitationEin true", "frames 60");

@@ -103,8 +103,7 @@ namespace RasterObjekte
 
         /// <summary>
         /// Does nothing if a body is cached, so bTrigger and gravity take effect only on first
-        /// creation. Without gravity, position and X/Z rotation are frozen, which leaves only yaw
-        /// free; a body made while gravity is on (the one before was removed) is left free to fall.
+        /// creation. Position and X/Z rotation are frozen, which leaves only yaw free.
         /// </summary>
         private void myRigidGet(bool bTrigger)
         {
@@ -131,7 +130,7 @@ namespace RasterObjekte
             myRigid.angularDrag = 0.05f;
             myRigid.drag = 0.01f;
             myRigid.velocity = Vector3.zero;
-            myRigid.constraints = bGrav ? RigidbodyConstraints.None : RigidbodyConstraints.FreezePosition | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
+            myRigid.constraints = RigidbodyConstraints.FreezePosition | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
             hasRigid = true;
 
             // Assumes a Collider on the plate; with none this throws.
