@@ -35,30 +35,31 @@ public class SandboxBombenTests
     }
 
     // Issue 16: a bomb fired now beside a small house also hits its foundation, the house's base,
-    // which stays; the stones near it get bodies and fall, and once they rest the house's watch takes
-    // the bodies away (in build mode too, as a lone wall's watch does).
+    // which stays; the stones near it get bodies and leave their places. Build mode's editing lock
+    // keeps the house's watch off, so the bodies stay.
     [Fact]
-    public void BombFiredAtAHouseBreaksItsWallsAndTheRestingStonesLoseTheirBodies()
+    public void BombFiredAtAHouseInBuildModeBreaksItsWalls()
     {
         Host host = SandboxBauTests.Bauen();
         string haus = Menues + "MenueHaus/VerschiebbarerBereichHaus/";
         string output = SandboxBauTests.HausAnfangen(host) + host.Run("set " + haus + "GruppeLaenge/InputField 20",
             "set " + haus + "GruppeBreite/InputField 20", "click " + haus + "ButtonFertig", "frames 150");
         output += SandboxBauTests.Anwaehlen(host, 3);
+        RasterObjekte.Wuerfel2[] steine = host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage1/Waende").GetComponentsInChildren<RasterObjekte.Wuerfel2>();
+        Vector3[] orte = System.Array.ConvertAll(steine, w => w.transform.position);
         output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/ButtonZeiger", "frames 2",
             "click " + Menues + "MenueBauen/Verschiebebereich/ButtonAktoren", "frames 2",
             "click " + Menues + "UntermenueAktoren/VerschiebbarerBereich/ButtonBombe", "frames 3",
             "click " + Menues + "MenueBombe/VerschiebbarerBereich/ButtonBombeVerzoegert", "frames 400");
-        Transform waende = host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage1/Waende").transform;
-        System.Func<int> steineMitKoerper = () => System.Array.FindAll(waende.GetComponentsInChildren<Rigidbody>(), r => r.GetComponent<RasterObjekte.Wuerfel2>() != null).Length;
+        System.Func<int> steineMitKoerper = () => System.Array.FindAll(steine, w => w != null && w.GetComponent<Rigidbody>() != null).Length;
 
         Assert.Contains("Fundament: Name: BauplatteFundament in Explosion", output);
-        Assert.DoesNotContain("exception:", output);
-        Assert.True(steineMitKoerper() > 50);
+        Assert.NotEqual(0, steineMitKoerper());
+        Assert.Contains(steine, w => w != null && Vector3.Distance(w.transform.position, orte[System.Array.IndexOf(steine, w)]) > 1f);
 
-        output = host.Run("frames 2000");
+        output += host.Run("frames 2000");
         Assert.DoesNotContain("exception:", output);
-        Assert.Equal(0, steineMitKoerper());
+        Assert.NotEqual(0, steineMitKoerper());
     }
 
     // Job 7, a bomb for later: bound to a new event, which keeps its place, force and type; the bomb

@@ -1535,13 +1535,13 @@ public class Haus : MonoBehaviour
 
     /// <summary>
     /// Starts the rest watch at most once at a time; bExplosionInHaus blocks a second call. No
-    /// watch starts while building is in progress.
+    /// watch starts during editing locks or while building is in progress.
     /// </summary>
     public void StartUeberwachungExplosion()
     {
-        // The collision lock for editing (always on in build mode) does not stop the watch: it only
-        // takes the bodies of resting parts away, as a lone wall's watch does.
-        if (bExplosionInHaus)
+        // The null check on myInactiveScript stops the lock query when the house has never been
+        // edited. The script is looked up just below.
+        if (bExplosionInHaus || myInactiveScript != null && myInactiveScript.getKollisionssperreWegenBearbeitung())
         {
             return;
         }
@@ -1697,7 +1697,7 @@ public class Haus : MonoBehaviour
         // 50 acts as a "fresh slice" marker: each moving part found lowers it, and at 50 or at
         // zero or below the next pass waits a full second instead of one frame.
         iGefunden = 50;
-        while (bRigidActive)
+        while (bRigidActive && !myInactiveScript.getKollisionssperreWegenBearbeitung())
         {
             if (iGefunden <= 0 || iGefunden == 50)
             {
