@@ -195,6 +195,18 @@ public class SandboxZuegeTests
         Assert.NotNull(host.Find("InstObjekte/SchienenNetz1/Wagengruppe1/Wagen100"));
     }
 
+    // Issue 19: a loco put on before points and driven (brake off, Up held) runs over them; the
+    // filler cylinders laid at the points' ends are no box in its way.
+    [Fact]
+    public void LocoRunsOverPoints()
+    {
+        Host host = MitGleisen(2, weiche: true);
+        Lok lok = MitLok(host);
+        Fahren(host);
+        host.Run("key UpArrow 120", "frames 200");
+        Assert.True(lok.transform.position.z > host.Find("InstObjekte/SchienenNetz1/Schiene13").transform.position.z + 10f); // past the points' far end
+    }
+
     // Job 3: a route is laid from a track to a track beyond the points (button "Fahrweg
     // starten", then a click on the end), which books the tracks, shows them booked and presets
     // the points; it is highlighted, then deleted again.

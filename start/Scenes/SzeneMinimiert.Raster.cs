@@ -107,7 +107,10 @@ public static partial class SzeneMinimiert
         Teil<Image>(weicheBild);
         Teil<GO>(weicheBild);
         Teil<EventTrigger>(weicheBild);
-        RKoerper(Ort(RVorlage("Fuellzylinder"), "Fuellzylinder"), new Vector3(1f, 1f, 1f));
+        // The filler is only seen (nothing reads a collider of it): no box at rail height in the trains' way.
+        GameObject fuell = Ort(RVorlage("Fuellzylinder"), "Fuellzylinder");
+        fuell.AddComponent<MeshFilter>().sharedMesh = UnityStub.PrimitiveMeshes.Get("Cube");
+        fuell.AddComponent<MeshRenderer>().sharedMaterial = UnityStub.PrimitiveMeshes.DefaultMaterial;
     }
 
     // An inactive template at Vorlagen/path (the folders on the way made when missing).
