@@ -137,6 +137,37 @@ public class DayNightTests
     }
 
     [Fact]
+    public void RockRisingOnThePlayerLetsHimStepAwayButNotDeeper()
+    {
+        var h = Game("nothing");
+        var player = h.Find("Player").transform;
+        // East along z -1.33: the east piece rises as he walks on, its rock (x 2.3 to 3.1, z -1.7 to -0.9) comes up on him.
+        h.Run("key S 20", "key D 60");
+        Assert.Equal(2.4f, player.position.x, 1);
+        h.Run("key D 30");
+        Assert.Equal(2.4f, player.position.x, 1);
+        h.Run("key W 30");
+        Assert.Equal(0.67f, player.position.z, 1);
+        h.Run("key S 30");
+        Assert.Equal(-0.5f, player.position.z, 1);
+    }
+
+    [Fact]
+    public void PlayerWalksOnlyOnShownPieces()
+    {
+        var h = Game("nothing");
+        var player = h.Find("Player").transform;
+        // North beside the origin's north connection: the hidden piece beyond stops him at the edge.
+        h.Run("key D 22", "key W 60");
+        Assert.Equal(1.93f, player.position.z, 2);
+        Assert.Equal(-Piece.pieceHiddenDepth, PieceAt(h, 4).transform.position.y, 3);
+        // Through the connection in the middle of the edge the piece rises and he walks on.
+        h.Run("key A 22", "key W 60");
+        Assert.Equal(5.93f, player.position.z, 2);
+        Assert.Equal(0, PieceAt(h, 4).transform.position.y, 3);
+    }
+
+    [Fact]
     public void PerimeterButtonsAddAPerimeterOnEachSideAndRemoveThem()
     {
         var h = Game();

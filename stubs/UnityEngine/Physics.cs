@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics: ray, sphere and overlap queries over the live colliders' world shapes; hooks the physics step into the engine's fixed step.
+// Stand-in for UnityEngine.Physics: ray, sphere, overlap and penetration queries over the live colliders' world shapes; hooks the physics step into the engine's fixed step.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityStub;
@@ -104,6 +104,20 @@ namespace UnityEngine
         public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return PhysicsWorld.Overlap(PhysicsShape.Box(center, orientation, halfExtents), layerMask, queryTriggerInteraction).Count > 0;
+        }
+
+        // ---------------------------------------------------------------- Penetration
+
+        /// <summary>Whether the colliders, placed at the given poses, overlap; if so the direction and distance that move A out of B.</summary>
+        public static bool ComputePenetration(Collider colliderA, Vector3 positionA, Quaternion rotationA, Collider colliderB, Vector3 positionB, Quaternion rotationB, out Vector3 direction, out float distance)
+        {
+            PhysicsShape a = colliderA.WorldShape().Moved(colliderA.transform, positionA, rotationA);
+            PhysicsShape b = colliderB.WorldShape().Moved(colliderB.transform, positionB, rotationB);
+            Vector3 point;
+            float gap = PhysicsShape.Gap(a, b, out direction, out point);
+            distance = gap < 0f ? -gap : 0f;
+            if (gap >= 0f) direction = Vector3.zero;
+            return gap < 0f;
         }
 
         static bool First(List<RaycastHit> hits, out RaycastHit hitInfo)

@@ -62,6 +62,18 @@ namespace UnityStub
             return s;
         }
 
+        /// <summary>The shape carried along as its transform moves to <paramref name="position"/> and <paramref name="rotation"/>.</summary>
+        public PhysicsShape Moved(Transform t, Vector3 position, Quaternion rotation)
+        {
+            Quaternion q = rotation * Quaternion.Inverse(t.rotation);
+            PhysicsShape s = this;
+            s.center = position + q * (center - t.position);
+            s.p0 = position + q * (p0 - t.position);
+            s.p1 = position + q * (p1 - t.position);
+            s.ax = q * ax; s.ay = q * ay; s.az = q * az;
+            return s;
+        }
+
         /// <summary>The shape as an oriented box (exact for boxes, enclosing for the others).</summary>
         public PhysicsShape AsBox()
         {
