@@ -203,7 +203,7 @@ public static class Commands
         return g;
     }
 
-    // "Root/Child/Grandchild" from a scene root; inactive objects too. A step Name[N] is the Nth called Name.
+    // "Root/Child/Grandchild" from a scene root; inactive objects too. A step Name[N] is the Nth called Name, from 1.
     public static GameObject Find(string path)
     {
         if (string.IsNullOrEmpty(path)) return null;
@@ -215,7 +215,7 @@ public static class Commands
             int n = 1;
             Match m = Regex.Match(step, @"^(.*)\[(\d+)\]$");
             if (m.Success && !level.Any(t => t.name == step)) { name = m.Groups[1].Value; n = int.Parse(m.Groups[2].Value, Inv); }
-            found = level.Where(t => t.name == name).Skip(n - 1).FirstOrDefault();
+            found = n < 1 ? null : level.Where(t => t.name == name).Skip(n - 1).FirstOrDefault();
             if (found == null) return null;
             level = found.Cast<Transform>();
         }

@@ -14,6 +14,8 @@ public class StartCommandsTests
         Country player = host.Any<GameManager>().gameSession.GetSingleplayerPlayerCountry();
         Assert.Equal(2, player.Army.Units.Count);
 
+        // Steps count from 1: row 0 is none.
+        Assert.Contains("error: no object at path", host.Run("show \"" + Rows + "Army unit(Clone)[0]\""));
         // The hired soldier's row is the second "Army unit(Clone)": fired from there.
         Assert.Contains("Army unit(Clone)", host.Run("show \"" + Rows + "Army unit(Clone)[2]\""));
         host.Run("click \"" + Rows + "Army unit(Clone)[2]/buttonFire\"", "frames 1");
