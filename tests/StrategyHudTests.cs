@@ -1,6 +1,7 @@
 // Strategy game, issue 15: the map's HUD shows what the session says: the red dots follow the current
-// leader's flags, the gold counter follows a building's cost at once, and the leader art goes to war
-// only with an enemy (the player's own portrait is at peace with its country).
+// leader's flags (issue 20: found items light the inventory's, the army and inventory buttons clear
+// them), the gold counter follows a building's cost at once, and the leader art goes to war only with
+// an enemy (the player's own portrait is at peace with its country).
 using UnityEngine;
 using Xunit;
 
@@ -14,12 +15,24 @@ public class StrategyHudTests
         Assert.False(host.Find("Canvas/Red dots/armyDot").activeSelf);
         Assert.False(host.Find("Canvas/Red dots/inventoryDot").activeSelf);
 
-        // The wanderer joins the player's army: its dot lights up.
-        host.Run("click World_map/Ashmoor", "click \"Canvas/District panel/Buildings/Building(Clone)/button\"");
+        // The wanderer joins the player's army: its dot lights up; the items the leader's search finds
+        // light the inventory's (issue 20 item 1).
+        host.Run("click World_map/Ashmoor", "click \"Canvas/District panel/Buildings/Building(Clone)/button\"", "frames 1",
+            "click \"Canvas/District panel/Close\"", "click \"World_map/Lantern Coast\"", "frames 1",
+            "click \"Canvas/District panel/Searcher/addCharacterButton\"", "frames 1",
+            "click \"Canvas/Army picker/theArmyContentPanel/Army unit(Clone)/buttonPlaceInRegion\"", "frames 1", "click \"Canvas/District panel/Close\"");
         StrategyTurns.QuietStart();
         StrategyTurns.EndTurn(host);
         Assert.True(GameManager.Instance.gameSession.GetSingleplayerPlayerCountry().Leader.armyRedDot);
         Assert.True(host.Find("Canvas/Red dots/armyDot").activeSelf);
+        StrategyTurns.EndTurn(host);
+        Assert.True(host.Find("Canvas/Red dots/inventoryDot").activeSelf);
+
+        // The HUD's army button clears the army dot, an army row's inventory button the inventory dot.
+        host.Run("click Canvas/Army", "frames 1");
+        Assert.False(host.Find("Canvas/Red dots/armyDot").activeSelf);
+        host.Run("click \"Canvas/Army album/Army UI/theArmyContentPanel/Army unit(Clone)/Inventory\"", "frames 1");
+        Assert.False(host.Find("Canvas/Red dots/inventoryDot").activeSelf);
     }
 
     [Fact]

@@ -457,7 +457,7 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// The results of a region's assignments at its upkeep: the player sees a finished search and the
-    /// items found.
+    /// items found, and the inventory's red dot lights up for them.
     /// </summary>
     public void HandleRegionAssignmentTurnResult(RegionAssignmentTurnResult result)
     {
@@ -465,6 +465,7 @@ public class GameManager : MonoBehaviour
         Country holder = result.SearchCompletedRegion.holder;
         if (holder == null || !holder.Leader.IsPlayer || ResourcesManager.Instance == null) return;
 
+        if (result.DiscoveredItemIds.Count > 0 && RedDotsManager.Instance != null) RedDotsManager.Instance.SetInventoryDot(holder.Leader);
         if (itemDiscoveryToast != null)
         {
             foreach (GameId itemId in result.DiscoveredItemIds)
