@@ -1,14 +1,14 @@
 // Strategy game, issue 9 job 5, on the map's overlay with the mouse: the gold tooltip after its delay,
-// a click and a hold on a card, the right screen edge scrolling the camera, the button effects, the
-// pause screen with the session name, a window and a yes/no box opened from prefabs, and the
-// first-message hint that stays hidden once dismissed.
+// a click and a hold on a card, the screen edges scrolling the camera (issue 20: both ways, not under a
+// window), the button effects, the pause screen with the session name, a window and a yes/no box opened
+// from prefabs, and the first-message hint that stays hidden once dismissed.
 using UnityEngine;
 using Xunit;
 
 public class StrategyInterfaceTests
 {
     [Fact]
-    public void TooltipHoldEdgeEffectsWindowsAndHint()
+    public void TooltipHoldEffectsWindowsAndHint()
     {
         Host map = new Host("StrategyMap");
         map.Run("frames 2", "mouse 160 940", "frames 20");
@@ -25,9 +25,6 @@ public class StrategyInterfaceTests
         map.Run("mouse 160 740 0", "key Mouse0 40", "frames 1");
         Assert.Equal("click hold release", heard);
         Assert.False(map.Find("Overlay/Tooltip").activeSelf);
-
-        map.Run("mouse 1910 540", "frames 30", "mouse 960 540", "frames 10");
-        Assert.Equal(5f, map.Find("CameraController").transform.position.x, 1);
 
         RectTransform button = (RectTransform)map.Find("Overlay/Open pause").transform;
         map.Run("mouse 1820 1000", "frames 1");
@@ -49,6 +46,26 @@ public class StrategyInterfaceTests
         Host again = new Host("StrategyMap", map.DataDir);
         again.Run("frames 1");
         Assert.False(again.Find("Overlay/Hint").activeSelf);
+    }
+
+    // Issue 20 item 2: the left edge scrolls back what the right one scrolled; neither moves the camera
+    // while a window locks camera input (the new game's window at the start, the army album).
+    [Fact]
+    public void EdgesScrollBothWaysUnlessAWindowLocksTheCamera()
+    {
+        Host map = new Host("StrategyMap");
+        Transform camera = map.Find("CameraController").transform;
+        const string Right = "mouse 1905 250\nframes 30\nmouse 960 540\nframes 1";
+        map.Run("frames 2", Right);
+        Assert.Equal(0f, camera.position.x);
+        map.Run("click \"Canvas/New game/Lore/Continue\"", "frames 1", "click \"Canvas/New game/Leader creator/Skip\"", "frames 1",
+            "click \"Canvas/New game/Leader viewer/Buttons/Accept\"", "frames 1", "click \"Canvas/New game/Welcome story/Next\"", "frames 1",
+            "click \"Canvas/New game/Welcome story/Next\"", "frames 190", Right);
+        Assert.Equal(5f, camera.position.x, 1);
+        map.Run("click Canvas/Army", "frames 1", Right, "click \"Canvas/Army album/Close\"", "frames 1");
+        Assert.Equal(5f, camera.position.x, 1);
+        map.Run("mouse 20 250", "frames 30", "mouse 960 540", "frames 1");
+        Assert.Equal(0f, camera.position.x, 1);
     }
 
     // Leaving before the delay and coming back waits the whole delay again.

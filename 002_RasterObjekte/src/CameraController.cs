@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Moves the map camera: to an object (a battle's district) and back, and the intro flight from
-/// its start point to the map view at the start of a new game; scrolls it while a screen edge is held.
+/// its start point to the map view at the start of a new game; scrolls it while a screen edge is held
+/// (left or right).
 /// </summary>
 public class CameraController : MonoBehaviour
 {
@@ -44,7 +45,24 @@ public class CameraController : MonoBehaviour
     /// </summary>
     public void ScrollRight()
     {
-        CameraTransform.position += Vector3.right * edgeScrollSpeed * Time.deltaTime;
+        Scroll(Vector3.right);
+    }
+
+    /// <summary>
+    /// The left screen edge's input: the camera scrolls left.
+    /// </summary>
+    public void ScrollLeft()
+    {
+        Scroll(Vector3.left);
+    }
+
+    /// <summary>
+    /// Nothing moves while a window or a battle locks camera input.
+    /// </summary>
+    private void Scroll(Vector3 direction)
+    {
+        if (InputManager.Instance != null && InputManager.Instance.LockCameraInput) return;
+        CameraTransform.position += direction * edgeScrollSpeed * Time.deltaTime;
     }
 
     private void MoveTo(Vector3 destination, float duration)

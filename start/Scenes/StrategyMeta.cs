@@ -94,8 +94,8 @@ public static class StrategyMeta
     }
 
     // The map's overlay (a screen canvas; x, y from the screen centre): the gold counter with its
-    // tooltip, a holdable card, the right screen edge that scrolls the camera, the first-message hint,
-    // the pause screen with the session name, a journal window and a "quit?" box opened from prefabs.
+    // tooltip, a holdable card, the left and right screen edges that scroll the camera, the first-message
+    // hint, the pause screen with the session name, a journal window and a "quit?" box opened from prefabs.
     public static void Map(GameManager gameManager)
     {
         new GameObject("Persistent Audio Source").AddComponent<AudioSource>();
@@ -121,10 +121,8 @@ public static class StrategyMeta
         Set(Ui<Holdable>("Card", root, -800, 200, 100, 140), "holdDuration", 0.5f);
 
         CameraController camera = Get<CameraController>(gameManager, "cameraController");
-        ScreenSideCameraMover edge = Ui<ScreenSideCameraMover>("Right edge", root, 935, 0, 50, 1080);
-        VirtualInputButton right = edge.gameObject.AddComponent<VirtualInputButton>();
-        right.inputRecieved.AddListener(camera.ScrollRight);
-        Set(edge, "virtualInputButton", right);
+        Edge("Right edge", root, 935, camera.ScrollRight);
+        Edge("Left edge", root, -935, camera.ScrollLeft);
 
         GameObject hint = Go("Hint", root);
         LittleHintKiller killer = Add<LittleHintKiller>("Got it", hint.transform);
@@ -163,6 +161,15 @@ public static class StrategyMeta
         Set(ask, "standartWindowToOpen", quit.gameObject);
         Button("Ask", ask.transform, ask.Open);
         overlay.SetActive(true);
+    }
+
+    // A screen edge: while the pointer rests on it, its virtual button scrolls the camera.
+    static void Edge(string name, Transform root, float x, UnityEngine.Events.UnityAction scroll)
+    {
+        ScreenSideCameraMover edge = Ui<ScreenSideCameraMover>(name, root, x, 0, 50, 1080);
+        VirtualInputButton button = edge.gameObject.AddComponent<VirtualInputButton>();
+        button.inputRecieved.AddListener(scroll);
+        Set(edge, "virtualInputButton", button);
     }
 
     // A UI element with a raycast target, its rect at x, y from the parent's centre.
