@@ -150,5 +150,8 @@ public class StrategyUnitsTests
         string tile = host.Run("show \"Unit info(Clone)/abilityContainer/Ability(Clone)\"");
         Assert.Contains("abilityNameText [on] (0, 0, 0) RectTransform TextMeshProUGUI \"Strike\"", tile);
         Assert.Contains("abilityDescription [on] (0, 0, 0) RectTransform TextMeshProUGUI \"Strike\\n\\nCan be used on:\\nenemies \"", tile);
+        // Issue 20 item 3: the Guard tile's action points, the number filled in.
+        host.Run("frames 1", "click \"Unit info(Clone)/abilityContainer/Ability(Clone)[2]\"");
+        Assert.Contains("\"Will need -1 Action Points\"", host.Run("show \"Unit info(Clone)/abilityContainer/Ability(Clone)[2]\""));
     }
 }

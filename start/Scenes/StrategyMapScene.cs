@@ -169,6 +169,9 @@ public static partial class StrategyMapScene
             Set(abilityItem, "holdable", abilityItem.gameObject.AddComponent<Holdable>());
             Wire(abilityItem);
             Set(abilityItem, "actionPointsSpendingItemPrefab", Add<Image>("Action point").gameObject);
+            // The tooltip's action points: the keys the tile reads, the signed number it passes filled in.
+            LocalizationStore.Set("en", "UI", "Will need -{variable} Action Points", "Will need {variable} Action Points");
+            LocalizationStore.Set("en", "UI", "Will add +{variable} Action Points", "Will add +{variable} Action Points");
             HoverTooltip(abilityItem, abilityItem.ShowTooltip, abilityItem.HideTooltip);
             passiveItem = Add<AbilityPassiveUIitem>("Passive ability");
             Set(passiveItem, "holdable", passiveItem.gameObject.AddComponent<Holdable>());
