@@ -39,6 +39,9 @@ public class StrategyUnitsTests
         host.Run("click \"" + Board + "Left team/Army/Auto placement\"", "frames 1", "click \"" + Board + "Left team/Ready\"", "frames 1");
         UnitOnBattleboard leader = OnPlace(host, "Left team", 0);
         Assert.Equal("The Shadow Leader", leader.unit.GetUnitInfo().UnitName);
+        // Issue 20 item 4: a unit neither shielded nor frozen shows neither hint.
+        Assert.False(host.Find(Board + "Left team/0" + Unit + "/shieldHint").activeSelf);
+        Assert.False(host.Find(Board + "Left team/0" + Unit + "/freezingHint").activeSelf);
 
         // The AI placed its leader and the soldiers it bought; the player's turn: the Shadow Leader
         // freezes the Uniter (third ability, a target, pressed again), which costs an action point.

@@ -161,6 +161,9 @@ public static partial class StrategyMapScene
             Set(boardUnit, "audioSource", boardUnit.gameObject.AddComponent<AudioSource>());
             boardUnit.gameObject.AddComponent<Animator>();
             Wire(boardUnit);
+            // No unit starts shielded or frozen: the hints start off (IsShielded switches its hint only on a change).
+            Get<GameObject>(boardUnit, "shieldHint").SetActive(false);
+            Get<GameObject>(boardUnit, "freezingHint").SetActive(false);
             EffectsTextManager effects = Get<EffectsTextManager>(boardUnit, "effectsTextManager");
             Set(effects, "effectTextPrefab", Prefab(Add<TMPro.TextMeshProUGUI>("Effect text")).gameObject);
             AddEffectSpots(effects);
