@@ -39,6 +39,9 @@ public class StrategyUnitsTests
         host.Run("click \"" + Board + "Left team/Army/Auto placement\"", "frames 1", "click \"" + Board + "Left team/Ready\"", "frames 1");
         UnitOnBattleboard leader = OnPlace(host, "Left team", 0);
         Assert.Equal("The Shadow Leader", leader.unit.GetUnitInfo().UnitName);
+        // Issue 20 item 4: a unit neither shielded nor frozen shows neither hint.
+        Assert.False(host.Find(Board + "Left team/0" + Unit + "/shieldHint").activeSelf);
+        Assert.False(host.Find(Board + "Left team/0" + Unit + "/freezingHint").activeSelf);
 
         // The AI placed its leader and the soldiers it bought; the player's turn: the Shadow Leader
         // freezes the Uniter (third ability, a target, pressed again), which costs an action point.
@@ -150,5 +153,8 @@ public class StrategyUnitsTests
         string tile = host.Run("show \"Unit info(Clone)/abilityContainer/Ability(Clone)\"");
         Assert.Contains("abilityNameText [on] (0, 0, 0) RectTransform TextMeshProUGUI \"Strike\"", tile);
         Assert.Contains("abilityDescription [on] (0, 0, 0) RectTransform TextMeshProUGUI \"Strike\\n\\nCan be used on:\\nenemies \"", tile);
+        // Issue 20 item 3: the Guard tile's action points, the number filled in.
+        host.Run("frames 1", "click \"Unit info(Clone)/abilityContainer/Ability(Clone)[2]\"");
+        Assert.Contains("\"Will need -1 Action Points\"", host.Run("show \"Unit info(Clone)/abilityContainer/Ability(Clone)[2]\""));
     }
 }
