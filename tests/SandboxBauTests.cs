@@ -349,14 +349,18 @@ public class SandboxBauTests
         Assert.False(host.Find(Menues + "UntermenueEtageObjektBearbeiten").activeSelf);
     }
 
+    // The copy tool a second time in a game: a first session moves nothing (its tool is destroyed
+    // at "Fertig"), the second picks the house and moves it.
     [Fact]
-    public void PickedObjectsAreMovedWithTheCopyTool()
+    public void PickedObjectsAreMovedWithTheCopyToolUsedASecondTime()
     {
         Host host = MitHaus();
         Transform haus = host.Find("InstObjekte/Haeuser/Haus1").transform;
         Vector3 vorher = haus.position;
         string aus = "click " + Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/";
         string output = host.Run("axis Mouse Y -1", "frames 2", "axis Mouse Y 0", // a wall stone of the house in sight
+            "click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2", aus + "ButtonVerschieben", "frames 2",
+            "click " + Menues + "MenueKopieren/VerschiebbarerBereich/ButtonFertig", "frames 5",
             "click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2", aus + "ButtonSelect", "frames 2",
             aus + "ButtonVerschieben", "frames 2", "click " + Menues + "MenueKopieren/VerschiebbarerBereich/GruppeVorne/ButtonVorneVerschieben", "frames 2",
             "click " + Menues + "MenueKopieren/VerschiebbarerBereich/ButtonFertig", "frames 5");

@@ -20,10 +20,15 @@ namespace UnityEngine.Events
             listeners.RemoveAll(d => d.Equals(call));
         }
 
-        /// <summary>Listeners as they were when the call started; changes during Invoke apply to the next one.</summary>
-        protected Delegate[] Snapshot()
+        /// <summary>Listeners as they were when the call started; changes during Invoke apply to the next one.
+        /// As in Unity, a listener whose target is a destroyed Object is skipped (checked as its turn comes).</summary>
+        protected IEnumerable<Delegate> Snapshot()
         {
-            return listeners.ToArray();
+            foreach (Delegate d in listeners.ToArray())
+            {
+                UnityEngine.Object target = d.Target as UnityEngine.Object;
+                if (ReferenceEquals(target, null) || target != null) yield return d;
+            }
         }
 
         public void RemoveAllListeners()
