@@ -56,18 +56,23 @@ public class SandboxPhysikTests
     }
 
     // The copy tool picking nothing (its line of sight on the ground), then moved left and done:
-    // nothing is written, and the tool closes.
+    // nothing is written, and the tool closes. Picking nothing again, its "Kopieren" takes no click
+    // (no copy menu opens), and the build menu's "Kopieren" closes the tool.
     [Fact]
     public void CopyToolWithNothingPickedMovesNothingAndCloses()
     {
         Host host = SandboxBauTests.Bauen();
-        string kopieren = Menues + "MenueKopieren/VerschiebbarerBereich/";
-        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2",
-            "click " + Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/ButtonSelect", "frames 2",
-            "click " + Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/ButtonVerschieben", "frames 2",
-            "click " + kopieren + "GruppeLinks/ButtonLinksVerschieben", "click " + kopieren + "ButtonFertig", "frames 5");
-
+        string kopieren = Menues + "MenueKopieren/VerschiebbarerBereich/", aus = "click " + Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/";
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2", aus + "ButtonSelect", "frames 2",
+            aus + "ButtonVerschieben", "frames 2", "click " + kopieren + "GruppeLinks/ButtonLinksVerschieben", "click " + kopieren + "ButtonFertig", "frames 5");
         Assert.DoesNotContain("exception:", output);
         Assert.False(host.Find(Menues + "MenueKopieren").activeSelf);
+
+        output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2", aus + "ButtonSelect", "frames 2", aus + "ButtonKopieren", "frames 2");
+        Assert.Contains("ButtonKopieren' reached no handler", output);
+        Assert.False(host.Find(Menues + "MenueKopieren").activeSelf);
+        output += host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Assert.False(host.Find(Menues + "UntermenueKopierenAuswaehlen").activeSelf);
     }
 }

@@ -324,6 +324,7 @@ public static partial class SzeneMinimiert
         Teile(aus, "VerschiebbarerBereich/", "Auswahltext:A", "ButtonSelect:A", "ButtonBack:A", "ButtonHelp:A", "ButtonAbbruch:A", "ButtonKopieren:A",
             "ButtonVerschieben:A", "ButtonDrehen:A", "ButtonPivot:A", "DropdownList:E", "DropdownList/Label:T");
         Ctl<Dropdown>(aus, "VerschiebbarerBereich/DropdownList");
+        Ctl<Button>(aus, "VerschiebbarerBereich/ButtonKopieren").interactable = false; // the code switches it on at the first pick
         string g = "GruppeKopieren/", w = g + "GruppeKopWiederholen/";
         Teile(Menue("MenueKopieren"), "VerschiebbarerBereich/", "ButtonAllesLoeschen:A", "ButtonBack:A", "ButtonFertig:A", "ButtonMehr:A", "ButtonMehr/Text:T",
             "GruppeDrehen/SliderRotate:A", "GruppeDrehen/SliderRotate/InputField:A", "GruppeGravitationKopieren/ToggleGravAn:A",
