@@ -114,7 +114,8 @@ public class SandboxBauTests
             "set " + wand + "GruppeBreite/InputField 9", "set " + wand + "GruppeHoehe/InputField 6", "set " + wand + "ToggleSenkrecht true",
             "click " + wand + "ButtonFertig", "frames 150");
         System.Linq.IGrouping<float, BoxCollider>[] reihen = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.GroupBy(
-            host.Find("InstObjekte/Wand2/WandRohbau2").GetComponentsInChildren<BoxCollider>(), c => Mathf.Round(c.bounds.center.y)), g => g.Key));
+            System.Linq.Enumerable.Where(host.Find("InstObjekte/Wand2/WandRohbau2").GetComponentsInChildren<BoxCollider>(), c => c.name != "LOD1Wand"), // the stones
+            c => Mathf.Round(c.bounds.center.y)), g => g.Key));
 
         Assert.Equal(new[] { 9, 10, 9, 10, 9, 10 }, System.Array.ConvertAll(reihen, r => System.Linq.Enumerable.Count(r)));
         foreach (var reihe in reihen)

@@ -28,4 +28,14 @@ public class SandboxFehlerTests
         Assert.Contains("Binär =\n02-00-00-00-00-00-00-00", h.Get<MBScriptScroll>("InaktivierbareObjekte/MessageBoxUIScroll").text);
         Assert.Null(h.Find("MenueFehlermeldung(Clone)"));
     }
+
+    // The debug menu's frame supervision toggle starts ticked, as the supervision is on: the first click switches it off.
+    [Fact]
+    public void FirstClickOnFrameSupervisionSwitchesItOff()
+    {
+        Host h = Sandbox.Baumodus();
+        h.Any<Flusssteuerung>().bFrameRateSupervision = true; // the host switches it off
+        h.Run("click " + Sandbox.Bauen + "ButtonTest", "frames 1", "click " + Fehler + "GruppeTest/ToggleFrameSuperv", "frames 1");
+        Assert.False(h.Any<Flusssteuerung>().bFrameRateSupervision);
+    }
 }

@@ -35,6 +35,34 @@ public class SandboxMenueTests
         Assert.Contains("Geschwindigkeit;<Wert ID=\"", steps);
     }
 
+    // At the first opening every section is closed: the speed slider takes no value before "Tasten";
+    // "Licht" shows its slider, which reaches above 1 (the game starts at 1.3).
+    [Fact]
+    public void SettingsOpenWithTheirSectionsClosed()
+    {
+        Host h = Sandbox.Baumodus();
+        string output = h.Run("click " + Sandbox.Bauen + "ButtonEinstellungen", "set " + Tempo + "GruppeTasten/SliderGeschwindigkeit 5");
+        Assert.Contains("error: cannot set", output);
+        foreach (string teil in new[] { "ButtonLicht/SliderLight", "ButtonLautstaerke/SliderSound", "ButtonRaster/SliderRaster", "ButtonGeschwindigkeit/GruppeGeschwindigkeit" })
+            Assert.False(h.Find(Einst + teil).activeSelf);
+
+        output += h.Run("click " + Einst + "ButtonLicht", "set " + Einst + "ButtonLicht/SliderLight 1.7");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal("1.7", Sandbox.Text(h, Einst + "ButtonLicht/SliderLight/Panel/Wert"));
+    }
+
+    // A flower from the build menu stands in the build camera's level look: picked there (right
+    // click at the screen centre, then left), the object menu names it.
+    [Fact]
+    public void FlowerFromTheBuildMenuIsPickedInTheCamerasLook()
+    {
+        Host h = new Host("SzeneMinimiert");
+        string pflanzen = "click InaktivierbareObjekte/UntermenueFertigbau/VerschiebbarerBereich/ButtonPflanzen";
+        h.Run("mouse 960 540", "frames 3000", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 2", "click " + Sandbox.Bauen + "ButtonFertigbau", "frames 2", pflanzen, "frames 1",
+            pflanzen + "/PflanzenUebersicht/VerschiebbarerBereichPflanzen/ButtonBlume1", "frames 300", "mouse 960 540 1", "mouse 960 540 0", "frames 2");
+        Assert.Equal("Blume1", Sandbox.Text(h, "InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/Aufblendgruppe/Rahmen2/AnzeigeAuswahl/Panel/TextAuswahlObjekt"));
+    }
+
     // A tree placed from a plate's edit menu opens the plant's edit menu: turned by its slider, closed by "Fertig".
     [Fact]
     public void TreeOnAPlateOpensItsEditMenu()

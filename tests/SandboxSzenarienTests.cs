@@ -176,7 +176,7 @@ public class SandboxSzenarienTests
     // Job 7: a ball launcher is placed in build mode; its object menu opens the event control,
     // where its event is recorded (select the launcher, "new event", "object", start, close); the
     // Direktsteuerung panel lists the launchers' events and its button fires the event: the
-    // launcher shoots.
+    // launcher shoots. Its lamp list, with no lamps, says there are none.
     [Fact]
     public void DirektsteuerungFiresARecordedLauncherEvent()
     {
@@ -201,6 +201,9 @@ public class SandboxSzenarienTests
         output += h.Run("click " + ev + "Button Event1", "frames 60");
         Assert.DoesNotContain("exception:", output);
         Assert.True(kugeln.childCount > 0);
+        h.Run("set " + panel + "ToggleTypLampe true");
+        Assert.True(h.Find(panel + "GruppeAuswahl/Scroll View/Viewport/Content/TextKeineLampenEv").activeSelf);
+        Assert.Equal("Keine Lampenevents", Sandbox.Text(h, panel + "GruppeAuswahl/Scroll View/Viewport/Content/TextKeineLampenEv"));
         // a new key closes the open panels (their running number starts at 1 again)
         h.Run("click " + e + "ButtonKeyNeu", "frames 1");
         Assert.Null(h.Find("InstObjekte/ObjekteEventsteuerung").GetComponentInChildren<Direktsteuerung>());

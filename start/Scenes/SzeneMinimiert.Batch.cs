@@ -46,6 +46,7 @@ public static partial class SzeneMinimiert
             t + "ToggleFrameSuperv:Toggle", t + "InputFieldCounterMax:InputField", t + "InputFieldCounterMax/Placeholder:Text",
             v + "GruppeInfo:ScrollRect+off", i + "WertVersionSzene:Text", i + "WertPlattform:Text", i + "WertDatumBereitstellung:Text",
             i + "WertVersionUnity:Text", i + "WertVersionBatchdatei:Text", i + "Rahmen").AddComponent<Fehler>();
+        inaktiv.transform.Find("MenueFehler/" + t + "ToggleFrameSuperv").GetComponent<Toggle>().isOn = true; // the supervision starts on (Flusssteuerung)
         GameObject meldung = Menue("MenueFehlermeldung", v + "Scroll View/Viewport/InputField:InputField", v + "Scroll View/Viewport/InputField/Text:Text",
             v + "Scroll View/Scrollbar Vertical:Scrollbar", v + "GruppeFehlerklasse/Dropdown:Dropdown", v + "GruppeFehlerklasse/Dropdown/Label:Text",
             v + "GruppeFehlernummer/TextFehlernummerAusgabe:Text", v + "ButtonAllesLoeschen:Button", v + "ButtonFertig:Button");
@@ -111,6 +112,7 @@ public static partial class SzeneMinimiert
             dc + "GruppeHorizontalTemplateKey/GruppeKey/InputField:InputField", dc + "GruppeHorizontalTemplateKey/GruppeKey/InputField/Text:Text",
             dc + "GruppeHorizontalTemplateKey/GruppeKey/ButtonKeyAusloesen:Button", dc + "GruppeHorizontalTemplateKey/GruppeKey/ButtonKeyAusloesen/Text:Text" })
             Ui(direkt, teil);
+        direkt.transform.Find(dc + "TextKeineLampenEv").GetComponent<Text>().text = "Keine Lampenevents";
         foreach (string art in new[] { "Lampe", "Kugelgenerator", "Signal", "Weiche", "Bombe" })
         {
             Ui(direkt, dv + "ToggleTyp" + art + ":Toggle");

@@ -49,8 +49,11 @@ public static partial class SzeneMinimiert
         GameObject wuerfel = Vorlage("EmptyWuerfel", typeof(Wuerfel));
         wuerfel.tag = "wandwuerfel";
         GameObject lod = Pfad(wuerfel, "LOD1Wand");
-        foreach (System.Type t in new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(UnSichtbar) })
+        foreach (System.Type t in new[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider), typeof(UnSichtbar) })
             if (lod.GetComponent(t) == null) lod.AddComponent(t);
+        // Its box (a unit cube the house scales to the wall) is on at LOD1 and off at LOD0 (UnSichtbar.setLOD);
+        // it starts off, as the wall starts at LOD0, so the wall's stones are laid on the plate below it.
+        lod.GetComponent<BoxCollider>().enabled = false;
         Farbe(lod);
         Vorlage("WandSchablone", typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody));
         // A group: its own folders for what is built (and launchers placed) while it is the active group.
@@ -60,13 +63,17 @@ public static partial class SzeneMinimiert
 
         Vorlage("Hausteile/EmptyContainer", typeof(Container), typeof(MatScript)).tag = "Container";
 
-        // Plants: a trunk or stem with a collider, under their kind's folder.
-        foreach (string[] p in new[] { new[] { "Baeume", "Baum1" }, new[] { "Straeucher", "Busch1" }, new[] { "Blumen", "Blume1" } })
+        // Plants: a trunk or stem with a collider, under their kind's folder, standing on their pivot as tall
+        // as the code takes them (Pflanze.getSizePflanze: 20, 10, 6).
+        foreach (string[] p in new[] { new[] { "Baeume", "Baum1", "20" }, new[] { "Straeucher", "Busch1", "10" }, new[] { "Blumen", "Blume1", "6" } })
         {
             Pfad(vorlagen, "Pflanzen/" + p[0]);
             GameObject pflanze = Vorlage("Pflanzen/" + p[0] + "/" + p[1], typeof(Pflanze), typeof(CapsuleCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(MatScript));
             pflanze.tag = "Pflanze";
             pflanze.GetComponent<Pflanze>().sBaumStrauch = p[0];
+            CapsuleCollider stamm = pflanze.GetComponent<CapsuleCollider>();
+            stamm.height = float.Parse(p[2]);
+            stamm.center = Vector3.up * stamm.height / 2f;
         }
         // A placed plant's edit menu (Pflanze.UntermenueAendernObjektEinhaengen): delete, turn, done, move, grid.
         GameObject aendern = Menue("UntermenueAendernObjekt");

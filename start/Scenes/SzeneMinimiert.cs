@@ -218,6 +218,14 @@ public static partial class SzeneMinimiert
             e + "ButtonLautstaerke/SliderSound/ButtonTest:Button", e + "ButtonRaster/SliderRaster/ButtonShowRaster:Button",
             e + "GruppeGravitation/GrEin:Toggle", e + "GruppeGravitation/GrAus:Toggle");
         einst.transform.Find(e + "GruppeGravitation/GrAus").GetComponent<Toggle>().isOn = true; // gravity starts off
+        // Each section's controls start hidden: its button shows them (DalvoZo.OnEinstellmenue...).
+        foreach (string s in new[] { "ButtonLicht/SliderLight", "ButtonLautstaerke/SliderSound", "ButtonRaster/SliderRaster", "ButtonGeschwindigkeit/GruppeGeschwindigkeit",
+            "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeTasten", "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit" })
+            einst.transform.Find(e + s).gameObject.SetActive(false);
+        // brightness 0..2, as the game's own light slider (DalvoZo.2), standing at the default 1.3
+        Slider licht = einst.transform.Find(e + "ButtonLicht/SliderLight").GetComponent<Slider>();
+        licht.maxValue = 2f;
+        licht.value = 1.3f;
         // The sliders' and test buttons' inspector listeners: volume 0..1, grid and speed in whole steps 1..20.
         einst.transform.Find(e + "ButtonLautstaerke/SliderSound").GetComponent<Slider>().onValueChanged.AddListener(dalvozo.OnValueSoundChanged);
         einst.transform.Find(e + "ButtonLautstaerke/SliderSound/ButtonTest").gameObject.AddComponent<AudioSource>();
