@@ -114,7 +114,8 @@ public class SandboxBauTests
             "set " + wand + "GruppeBreite/InputField 9", "set " + wand + "GruppeHoehe/InputField 6", "set " + wand + "ToggleSenkrecht true",
             "click " + wand + "ButtonFertig", "frames 150");
         System.Linq.IGrouping<float, BoxCollider>[] reihen = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.GroupBy(
-            host.Find("InstObjekte/Wand2/WandRohbau2").GetComponentsInChildren<BoxCollider>(), c => Mathf.Round(c.bounds.center.y)), g => g.Key));
+            System.Linq.Enumerable.Where(host.Find("InstObjekte/Wand2/WandRohbau2").GetComponentsInChildren<BoxCollider>(), c => c.name != "LOD1Wand"), // the stones
+            c => Mathf.Round(c.bounds.center.y)), g => g.Key));
 
         Assert.Equal(new[] { 9, 10, 9, 10, 9, 10 }, System.Array.ConvertAll(reihen, r => System.Linq.Enumerable.Count(r)));
         foreach (var reihe in reihen)
@@ -349,14 +350,18 @@ public class SandboxBauTests
         Assert.False(host.Find(Menues + "UntermenueEtageObjektBearbeiten").activeSelf);
     }
 
+    // The copy tool a second time in a game: a first session moves nothing (its tool is destroyed
+    // at "Fertig"), the second picks the house and moves it.
     [Fact]
-    public void PickedObjectsAreMovedWithTheCopyTool()
+    public void PickedObjectsAreMovedWithTheCopyToolUsedASecondTime()
     {
         Host host = MitHaus();
         Transform haus = host.Find("InstObjekte/Haeuser/Haus1").transform;
         Vector3 vorher = haus.position;
         string aus = "click " + Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/";
         string output = host.Run("axis Mouse Y -1", "frames 2", "axis Mouse Y 0", // a wall stone of the house in sight
+            "click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2", aus + "ButtonVerschieben", "frames 2",
+            "click " + Menues + "MenueKopieren/VerschiebbarerBereich/ButtonFertig", "frames 5",
             "click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2", aus + "ButtonSelect", "frames 2",
             aus + "ButtonVerschieben", "frames 2", "click " + Menues + "MenueKopieren/VerschiebbarerBereich/GruppeVorne/ButtonVorneVerschieben", "frames 2",
             "click " + Menues + "MenueKopieren/VerschiebbarerBereich/ButtonFertig", "frames 5");
