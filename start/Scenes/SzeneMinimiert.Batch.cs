@@ -112,7 +112,10 @@ public static partial class SzeneMinimiert
             dc + "GruppeHorizontalTemplateKey/GruppeKey/InputField:InputField", dc + "GruppeHorizontalTemplateKey/GruppeKey/InputField/Text:Text",
             dc + "GruppeHorizontalTemplateKey/GruppeKey/ButtonKeyAusloesen:Button", dc + "GruppeHorizontalTemplateKey/GruppeKey/ButtonKeyAusloesen/Text:Text" })
             Ui(direkt, teil);
-        direkt.transform.Find(dc + "TextKeineLampenEv").GetComponent<Text>().text = "Keine Lampenevents";
+        // What each list shows while it has nothing to list.
+        foreach (string[] keine in new[] { new[] { "LampenEv", "Lampenevents" }, new[] { "KugelgeneratorEv", "Kugelgeneratorevents" },
+            new[] { "SignalEv", "Signalevents" }, new[] { "WeichenEv", "Weichenevents" }, new[] { "BombenEv", "Bombenevents" }, new[] { "Keys", "Keys" } })
+            direkt.transform.Find(dc + "TextKeine" + keine[0]).GetComponent<Text>().text = "Keine " + keine[1];
         foreach (string art in new[] { "Lampe", "Kugelgenerator", "Signal", "Weiche", "Bombe" })
         {
             Ui(direkt, dv + "ToggleTyp" + art + ":Toggle");
