@@ -1,4 +1,5 @@
-// Issue 14: a plate's fall, coupled wagons on their springs, the copy tool with nothing picked, through the start's commands.
+// Issue 14: a plate's fall, coupled wagons on their springs, the copy tool with nothing picked; issue 19: bodies meeting
+// (a braking train, a plate on a plate); through the start's commands.
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +54,45 @@ public class SandboxPhysikTests
         Assert.Null(wagen.transform.Find("Puffer/PufferVorne").GetComponent<SpringJoint>());
         Assert.False(wagen.gekuppeltVorne);
         Assert.Null(lok.wagenHinten);
+    }
+
+    // Issue 19: Eisenbahn1's train started, then stopped: the loco brakes, the wagon runs onto its
+    // buffers and stays coupled behind it (buffers touching, the centres 20.7 apart).
+    [Fact]
+    public void BrakingTrainKeepsItsWagonCoupledBehindTheLoco()
+    {
+        Host h = SandboxSzenarienTests.Szenario(4, 100);
+        string start = "click Szenarios/Eisenbahn/Eisenbahn1/MenueEisenbahn1/VerschiebbarerBereich/MenueGross/GruppeSteuerung/ButtonStart";
+        h.Run("click Szenarios/Eisenbahn/Eisenbahn1/MenueEisenbahn1/VerschiebbarerBereich/MenueGross/ButtonZugAufsetzen", "frames 1200", start, "frames 150", start);
+        string output = h.Run("frames 600");
+        Transform lok = h.Find("InstObjekte/SchienenNetz1/Zug1/Lok1").transform;
+        Transform wagen = h.Find("InstObjekte/SchienenNetz1/Zug1/Wagen100").transform;
+
+        Assert.DoesNotContain("exception:", output);
+        // the loco runs along its local -x
+        Assert.InRange(lok.InverseTransformPoint(wagen.position).x, 20.5f, 25f);
+        Assert.NotNull(wagen.Find("Puffer/PufferVorne").GetComponent<SpringJoint>());
+    }
+
+    // Issue 19: two plates, the second a floor higher, then gravity on in the settings: both fall to
+    // the ground, and the second comes to rest on the first (the plates are 10 thick).
+    [Fact]
+    public void PlateFallingOntoAFallenPlateRestsOnIt()
+    {
+        Host host = new Host("SzeneMinimiert");
+        string platte = "click " + Menues + "MenueBauen/Verschiebebereich/ButtonBauplatte";
+        string neu = "click " + Menues + "UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu";
+        host.Run("frames 1500", "click " + Menues + "MenueHauptmenue/ButtonBauen", "frames 1", platte, neu, "frames 2",
+            "click " + Platte + "ButtonFertig", "frames 2", platte, "frames 100", neu, "frames 2",
+            "click " + Platte + "GruppeHoch/ButtonHochVerschieben", "frames 2", "click " + Platte + "ButtonFertig", "frames 2",
+            "click " + Menues + "MenueBauen/Verschiebebereich/ButtonEinstellungen", "frames 2",
+            "set " + Menues + "MenueEinstellungen/VerschiebbarerBereich/GruppeGravitation/GrEin true");
+        string output = host.Run("frames 3600");
+        float unten = host.Find("InstObjekte/Bauplatte2").transform.position.y, oben = host.Find("InstObjekte/Bauplatte3").transform.position.y;
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(unten < 10f);
+        Assert.InRange(oben - unten, 9.5f, 10.5f);
     }
 
     // The copy tool picking nothing (its line of sight on the ground), then moved left and done:

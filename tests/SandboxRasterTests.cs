@@ -322,7 +322,8 @@ public class SandboxRasterTests
     }
 
     // Job 8, stone physics: a wall built on a plate in the air; once the plate's gravity is on, the
-    // falling plate gives every stone a body, the stones fall to the ground and, asleep there, lose it.
+    // falling plate gives every stone a body, the stones fall onto the ground, the plate and each
+    // other, rest there (not inside one another) and, asleep, lose it.
     [Fact]
     public void StonesOfAWallOnAFallingPlateFallAndSettle()
     {
@@ -337,7 +338,9 @@ public class SandboxRasterTests
             "set " + Platte + "GravitationEin true", "frames 100");
         Assert.All(steine, x => Assert.NotNull(x.GetComponent<Rigidbody>()));
         host.Run("frames 600");
-        Assert.All(steine, x => Assert.InRange(x.transform.position.y, 9.9f, 40f));
+        Assert.All(steine, x => Assert.InRange(x.transform.position.y, 9.9f, 210f));
+        Bounds[] kisten = System.Array.ConvertAll(steine, x => { Bounds b = x.GetComponent<Collider>().bounds; b.Expand(-0.1f); return b; });
+        Assert.All(kisten, a => Assert.Single(kisten, b => a.Intersects(b)));
         Assert.All(steine, x => Assert.Null(x.GetComponent<Rigidbody>()));
     }
 

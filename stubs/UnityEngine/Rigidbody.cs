@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Rigidbody: moved by velocity, forces and gravity in the fixed step (no solver); sweeps its colliders' shapes.
+// Stand-in for UnityEngine.Rigidbody: moved by velocity, forces and gravity in the fixed step, stopped by colliders and pushing
+// bodies in its way (no solver); sweeps its colliders' shapes.
 using System;
 using System.Collections.Generic;
 using UnityStub;
@@ -30,7 +31,7 @@ namespace UnityEngine
         internal Vector3 movePosition;
         internal bool hasMoveRotation;
         internal Quaternion moveRotation;
-        // The velocity before this step's stop at a static collider (for collision messages).
+        // The velocity before this step's stop at a collider (for collision messages).
         internal Vector3 stepVelocity;
         // Fixed steps in a row spent below sleepThreshold.
         internal int calmSteps;
@@ -210,7 +211,7 @@ namespace UnityEngine
 
         public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float maxDistance, QueryTriggerInteraction queryTriggerInteraction)
         {
-            List<RaycastHit> hits = PhysicsWorld.SweepBody(this, direction, maxDistance, queryTriggerInteraction, false, true);
+            List<RaycastHit> hits = PhysicsWorld.SweepBody(this, direction, maxDistance, queryTriggerInteraction, true);
             hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
             return hits.Count > 0;
         }
@@ -228,7 +229,7 @@ namespace UnityEngine
         /// <summary>Every collider the body's colliders would hit along direction, nearest first; colliders already overlapped are not reported.</summary>
         public RaycastHit[] SweepTestAll(Vector3 direction, float maxDistance, QueryTriggerInteraction queryTriggerInteraction)
         {
-            return PhysicsWorld.SweepBody(this, direction, maxDistance, queryTriggerInteraction, false, false).ToArray();
+            return PhysicsWorld.SweepBody(this, direction, maxDistance, queryTriggerInteraction, false).ToArray();
         }
     }
 }

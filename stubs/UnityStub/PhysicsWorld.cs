@@ -1,5 +1,6 @@
 // Stand-in helper (not Unity API): the registry of live colliders and bodies, the queries over their world shapes,
-// and the fixed step (bodies move by velocity, forces and gravity, stop at immovable colliders; joints; trigger/collision messages).
+// and the fixed step (bodies move by velocity, forces and gravity and stop at the colliders in their way, pushing bodies that
+// give way; joints; trigger/collision messages).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -61,13 +62,14 @@ namespace UnityStub
             }
         }
 
-        /// <summary>Forgets every collider, body, ignored pair and contact (a scene load).</summary>
+        /// <summary>Forgets every collider, body, ignored pair, contact and the last step's entries (a scene load).</summary>
         public static void Clear()
         {
             colliders.Clear(); colliderSet.Clear(); collidersDirty = false;
             bodies.Clear(); bodySet.Clear(); bodiesDirty = false;
             ignored.Clear();
             contacts.Clear();
+            entries.Clear(); grid.Clear(); moved.Clear(); met.Clear();
             JointSolver.Clear();
         }
 
@@ -262,19 +264,10 @@ namespace UnityStub
 
         /// <summary>
         /// Sweeps the body's non-trigger colliders along direction: every other accepted collider they would hit, nearest first
-        /// (one hit per collider). Colliders overlapped at the start are not reported. immovableOnly keeps colliders without a
-        /// Rigidbody or with a kinematic or position-frozen one.
+        /// (one hit per collider). Colliders overlapped at the start are not reported.
         /// </summary>
-        public static List<RaycastHit> SweepBody(Rigidbody body, Vector3 direction, float maxDistance, QueryTriggerInteraction q, bool immovableOnly, bool nearestOnly)
+        public static List<RaycastHit> SweepBody(Rigidbody body, Vector3 direction, float maxDistance, QueryTriggerInteraction q, bool nearestOnly)
         {
-            bool embedded;
-            return SweepBody(body, direction, maxDistance, q, immovableOnly, nearestOnly, out embedded);
-        }
-
-        /// <summary>embedded: the body already overlaps one of the colliders looked at.</summary>
-        static List<RaycastHit> SweepBody(Rigidbody body, Vector3 direction, float maxDistance, QueryTriggerInteraction q, bool immovableOnly, bool nearestOnly, out bool embedded)
-        {
-            embedded = false;
             List<RaycastHit> hits = new List<RaycastHit>();
             if (direction.sqrMagnitude < 1e-12f || maxDistance < 0f || float.IsNaN(maxDistance) || !body || body.gameObject == null) return hits;
             Vector3 dir = direction.normalized;
@@ -296,11 +289,6 @@ namespace UnityStub
                 if (!Accepts(c, Physics.AllLayers, q)) continue;
                 Rigidbody other = c.attachedRigidbody;
                 if (ReferenceEquals(other, body)) continue;
-                if (immovableOnly)
-                {
-                    if (c.isTrigger) continue;
-                    if (other != null && !other.isKinematic && (other.constraints & RigidbodyConstraints.FreezePosition) != RigidbodyConstraints.FreezePosition) continue;
-                }
                 PhysicsShape s = c.WorldShape();
                 if (!swept.Intersects(s.Aabb())) continue;
                 for (int i = 0; i < shapes.Count; i++)
@@ -308,9 +296,7 @@ namespace UnityStub
                     if (ignored.Count > 0 && ignored.Contains(Key(own[i], c))) continue;
                     float t;
                     Vector3 n, p;
-                    int r = PhysicsShape.Sweep(shapes[i], dir, maxDistance, s, immovableOnly, out t, out n, out p);
-                    if (r == 2) embedded = true;
-                    if (r != 1) continue;
+                    if (PhysicsShape.Sweep(shapes[i], dir, maxDistance, s, false, out t, out n, out p) != 1) continue;
                     RaycastHit prev;
                     if (best.TryGetValue(c, out prev))
                     {
@@ -350,18 +336,92 @@ namespace UnityStub
             Physics.queriesHitTriggers = true;
         }
 
+        // The step's live colliders; the solid ones in the broad phase, and by the body whose motion moves them.
+        static readonly List<ColliderEntry> entries = new List<ColliderEntry>();
+        static readonly ColliderGrid grid = new ColliderGrid();
+        static readonly Dictionary<Rigidbody, List<ColliderEntry>> moved = new Dictionary<Rigidbody, List<ColliderEntry>>(ReferenceComparer<Rigidbody>.Instance);
+        static readonly List<ColliderEntry> near = new List<ColliderEntry>();
+        // The solid pairs that met in the step (mover's collider first).
+        static readonly List<KeyValuePair<ColliderEntry, ColliderEntry>> met = new List<KeyValuePair<ColliderEntry, ColliderEntry>>();
+
         public static void Step(float dt)
         {
             if (dt <= 0f) return;
             Compact();
             JointSolver.BeforeStep();
+            TakeEntries();
             foreach (Rigidbody body in bodies.ToArray())
             {
                 if (!IsLive(body) || JointSolver.IsCarried(body)) continue;
                 Integrate(body, dt);
             }
             JointSolver.AfterStep();
+            foreach (ColliderEntry e in entries)
+                if (e.body != null) SetShape(e, e.collider.WorldShape());
             UpdateContacts();
+        }
+
+        static void TakeEntries()
+        {
+            entries.Clear();
+            grid.Clear();
+            moved.Clear();
+            met.Clear();
+            foreach (Collider c in colliders)
+            {
+                if (!IsLive(c)) continue;
+                ColliderEntry e = new ColliderEntry();
+                e.collider = c;
+                e.body = c.attachedRigidbody;
+                if (e.body != null && (!e.body.detectCollisions || !IsLive(e.body))) continue;
+                e.trigger = c.isTrigger;
+                SetShape(e, c.WorldShape());
+                entries.Add(e);
+                if (e.trigger) continue;
+                grid.Add(e);
+                if (e.body == null) continue;
+                e.mover = JointSolver.Mover(e.body);
+                if (e.mover == null) continue;
+                List<ColliderEntry> list;
+                if (!moved.TryGetValue(e.mover, out list)) moved[e.mover] = list = new List<ColliderEntry>();
+                list.Add(e);
+            }
+        }
+
+        static void SetShape(ColliderEntry e, PhysicsShape s)
+        {
+            e.shape = s;
+            Bounds b = s.Aabb();
+            e.lo = b.min;
+            e.hi = b.max;
+        }
+
+        /// <summary>The body's own colliders where its transform is now (after a scripted move or a turn).</summary>
+        static void Reshape(Rigidbody body)
+        {
+            List<ColliderEntry> own;
+            if (!moved.TryGetValue(body, out own)) return;
+            foreach (ColliderEntry e in own)
+            {
+                if (!ReferenceEquals(e.body, body)) continue;
+                SetShape(e, e.collider.WorldShape());
+                grid.Moved(e);
+            }
+        }
+
+        /// <summary>The body and the colliders it moves (its own and those of the bodies its fixed joints carry) go by d.</summary>
+        static void Shift(Transform t, List<ColliderEntry> own, Vector3 d)
+        {
+            t.position += d;
+            foreach (ColliderEntry e in own)
+            {
+                e.shape.center += d;
+                e.shape.p0 += d;
+                e.shape.p1 += d;
+                e.lo += d;
+                e.hi += d;
+                grid.Moved(e);
+            }
         }
 
         static void Integrate(Rigidbody body, float dt)
@@ -374,7 +434,7 @@ namespace UnityStub
             {
                 ClearPending(body);
                 body.stepVelocity = Vector3.zero;
-                ApplyMoves(body, t);
+                if (ApplyMoves(body, t)) Reshape(body);
                 return;
             }
             float invMass = 1f / body.mass;
@@ -405,10 +465,7 @@ namespace UnityStub
             if ((cons & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
 
             body.stepVelocity = v;
-            if (body.hasMovePosition || body.hasMoveRotation)
-            {
-                ApplyMoves(body, t);
-            }
+            if (ApplyMoves(body, t)) Reshape(body);
             Vector3 move = v * dt;
             if (move.sqrMagnitude > 0f)
             {
@@ -419,6 +476,7 @@ namespace UnityStub
             {
                 float angle = w.magnitude * dt * Mathf.Rad2Deg;
                 t.rotation = Quaternion.AngleAxis(angle, w.normalized) * t.rotation;
+                Reshape(body);
             }
             body.velocity = v;
             body.angularVelocity = w;
@@ -435,10 +493,13 @@ namespace UnityStub
 
         static float InvOr0(float x) { return x > 1e-9f ? 1f / x : 0f; }
 
-        static void ApplyMoves(Rigidbody body, Transform t)
+        /// <summary>Returns whether there was a move.</summary>
+        static bool ApplyMoves(Rigidbody body, Transform t)
         {
+            if (!body.hasMovePosition && !body.hasMoveRotation) return false;
             if (body.hasMovePosition) { t.position = body.movePosition; body.hasMovePosition = false; }
             if (body.hasMoveRotation) { t.rotation = body.moveRotation; body.hasMoveRotation = false; }
+            return true;
         }
 
         public static void ClearPending(Rigidbody body)
@@ -454,11 +515,20 @@ namespace UnityStub
         }
 
         /// <summary>
-        /// Moves the body by move, stopping at immovable colliders and sliding along them; returns the velocity left.
-        /// A body already sunk into an immovable collider sinks no further along gravity (it may still move across or up).
+        /// Moves the body by move, stopping at the solid colliders in its way and sliding along them; returns the velocity left.
+        /// A body that gives way is pushed: the two share their momentum along the contact by mass (inelastic, as the engine's
+        /// default material). One that does not (no body, kinematic, frozen in place, carried by the world, or resting along the
+        /// push on one of these) stops the body as a wall. A body already sunk into an immovable collider sinks no further along
+        /// gravity (it may still move across or up); colliders overlapped at the start are passed through.
         /// </summary>
         static Vector3 MoveWithStops(Rigidbody body, Transform t, Vector3 v, Vector3 move)
         {
+            List<ColliderEntry> own;
+            if (!moved.TryGetValue(body, out own))
+            {
+                t.position += move;
+                return v;
+            }
             Vector3 down = Physics.gravity.sqrMagnitude > 0f ? Physics.gravity.normalized : Vector3.down;
             bool unsunk = false;
             for (int iter = 0; iter < 4; iter++)
@@ -466,8 +536,11 @@ namespace UnityStub
                 float dist = move.magnitude;
                 if (dist < 1e-7f) break;
                 Vector3 dir = move / dist;
+                ColliderEntry mine, hit;
+                float at;
+                Vector3 n;
                 bool embedded;
-                List<RaycastHit> hit = SweepBody(body, dir, dist, QueryTriggerInteraction.Ignore, true, true, out embedded);
+                bool any = SweepMoved(body, own, dir, dist, out mine, out hit, out at, out n, out embedded);
                 if (embedded && !unsunk && Vector3.Dot(move, down) > 0f)
                 {
                     unsunk = true;
@@ -476,16 +549,20 @@ namespace UnityStub
                     if (vd > 0f) v -= down * vd;
                     continue;
                 }
-                if (hit.Count == 0)
+                if (!any)
                 {
-                    t.position += move;
+                    Shift(t, own, move);
                     break;
                 }
-                float go = Math.Max(0f, hit[0].distance - StopBackoff);
-                t.position += dir * go;
-                Vector3 n = hit[0].normal;
-                float vn = Vector3.Dot(v, n);
-                if (vn < 0f) v -= n * vn;
+                float go = Math.Max(0f, at - StopBackoff);
+                Shift(t, own, dir * go);
+                met.Add(new KeyValuePair<ColliderEntry, ColliderEntry>(mine, hit));
+                if (GivesWay(hit.mover, -n, 0)) v = Push(body, v, hit.mover, n);
+                else
+                {
+                    float vn = Vector3.Dot(v, n);
+                    if (vn < 0f) v -= n * vn;
+                }
                 move = dir * (dist - go);
                 float mn = Vector3.Dot(move, n);
                 if (mn < 0f) move -= n * mn;
@@ -493,30 +570,97 @@ namespace UnityStub
             return v;
         }
 
+        /// <summary>
+        /// The nearest solid collider (hit) that the colliders moved with the body (mine the one of them) meet along dir within
+        /// dist (at: how far; n: its surface normal facing them). embedded: they overlap an immovable one at the start.
+        /// </summary>
+        static bool SweepMoved(Rigidbody body, List<ColliderEntry> own, Vector3 dir, float dist, out ColliderEntry mine, out ColliderEntry hit, out float at, out Vector3 n, out bool embedded)
+        {
+            mine = null;
+            hit = null;
+            at = float.PositiveInfinity;
+            n = Vector3.zero;
+            embedded = false;
+            Vector3 step = dir * dist, pad = new Vector3(2e-3f, 2e-3f, 2e-3f);
+            Vector3 lo = Vector3.positiveInfinity, hi = Vector3.negativeInfinity;
+            foreach (ColliderEntry e in own)
+            {
+                lo = Vector3.Min(lo, e.lo);
+                hi = Vector3.Max(hi, e.hi);
+            }
+            grid.Query(Vector3.Min(lo, lo + step) - pad, Vector3.Max(hi, hi + step) + pad, near);
+            foreach (ColliderEntry c in near)
+            {
+                if (ReferenceEquals(c.mover, body)) continue;
+                bool immovable = !Movable(c.mover);
+                foreach (ColliderEntry e in own)
+                {
+                    Vector3 elo = Vector3.Min(e.lo, e.lo + step) - pad, ehi = Vector3.Max(e.hi, e.hi + step) + pad;
+                    if (c.lo.x > ehi.x || c.hi.x < elo.x || c.lo.y > ehi.y || c.hi.y < elo.y || c.lo.z > ehi.z || c.hi.z < elo.z) continue;
+                    if (ignored.Count > 0 && ignored.Contains(Key(e.collider, c.collider))) continue;
+                    if (JointSolver.KeptApart(e.body, c.body)) continue;
+                    float d;
+                    Vector3 normal, p;
+                    int r = PhysicsShape.Sweep(e.shape, dir, dist, c.shape, true, out d, out normal, out p);
+                    if (r == 2 && immovable) embedded = true;
+                    if (r != 1 || d >= at) continue;
+                    at = d;
+                    n = normal;
+                    mine = e;
+                    hit = c;
+                }
+            }
+            return hit != null;
+        }
+
+        /// <summary>A body the step moves that is not kept in place.</summary>
+        static bool Movable(Rigidbody body)
+        {
+            return body != null && !body.isKinematic && (body.constraints & RigidbodyConstraints.FreezePosition) != RigidbodyConstraints.FreezePosition
+                && !JointSolver.IsCarried(body);
+        }
+
+        /// <summary>Whether the body can be pushed along d: it is movable and does not rest against something that cannot give way there.</summary>
+        static bool GivesWay(Rigidbody body, Vector3 d, int depth)
+        {
+            List<ColliderEntry> own;
+            if (!Movable(body)) return false;
+            if (depth >= 8 || !moved.TryGetValue(body, out own)) return true;
+            ColliderEntry mine, hit;
+            float at;
+            Vector3 n;
+            bool embedded;
+            bool any = SweepMoved(body, own, d, ContactOffset, out mine, out hit, out at, out n, out embedded);
+            if (embedded && Vector3.Dot(d, Physics.gravity) > 0f) return false;
+            return !any || GivesWay(hit.mover, d, depth + 1);
+        }
+
+        /// <summary>The inelastic push along n (facing the body) between the body moving at v and other; returns the body's velocity after it.</summary>
+        static Vector3 Push(Rigidbody body, Vector3 v, Rigidbody other, Vector3 n)
+        {
+            float closing = Vector3.Dot(v - other.velocity, n);
+            if (closing >= 0f) return v;
+            float invA = 1f / body.mass, invB = 1f / other.mass;
+            float j = -closing / (invA + invB);
+            other.velocity -= n * (j * invB);
+            other.WakeUp();
+            return v + n * (j * invA);
+        }
+
         // ---------------------------------------------------------------- contacts and messages
 
         static void UpdateContacts()
         {
-            List<ColliderEntry> entries = new List<ColliderEntry>(colliders.Count);
             Vector3 lo = Vector3.positiveInfinity, hi = Vector3.negativeInfinity;
-            foreach (Collider c in colliders)
+            foreach (ColliderEntry e in entries)
             {
-                if (!IsLive(c)) continue;
-                ColliderEntry e = new ColliderEntry();
-                e.collider = c;
-                e.body = c.attachedRigidbody;
-                if (e.body != null && (!e.body.detectCollisions || !IsLive(e.body))) continue;
                 e.dynamic = e.body != null && !e.body.isKinematic;
                 e.awake = e.body != null && (e.body.isKinematic || !e.body.IsSleeping());
-                e.trigger = c.isTrigger;
-                e.shape = c.WorldShape();
-                Bounds box = e.shape.Aabb();
-                Vector3 bmin = box.min, bmax = box.max;
-                e.min0 = bmin.x - ContactOffset; e.max0 = bmax.x + ContactOffset;
-                e.min1 = bmin.y - ContactOffset; e.max1 = bmax.y + ContactOffset;
-                e.min2 = bmin.z - ContactOffset; e.max2 = bmax.z + ContactOffset;
-                lo = Vector3.Min(lo, box.center); hi = Vector3.Max(hi, box.center);
-                entries.Add(e);
+                e.min0 = e.lo.x - ContactOffset; e.max0 = e.hi.x + ContactOffset;
+                e.min1 = e.lo.y - ContactOffset; e.max1 = e.hi.y + ContactOffset;
+                e.min2 = e.lo.z - ContactOffset; e.max2 = e.hi.z + ContactOffset;
+                Vector3 center = (e.lo + e.hi) * 0.5f;
+                lo = Vector3.Min(lo, center); hi = Vector3.Max(hi, center);
             }
             // sweep and prune along the axis the colliders spread most on
             Vector3 spread = hi - lo;
@@ -542,6 +686,7 @@ namespace UnityStub
                     if (a.body != null && ReferenceEquals(a.body, b.body)) continue;
                     long key = Key(a.collider, b.collider);
                     if (ignored.Count > 0 && ignored.Contains(key)) continue;
+                    if (JointSolver.KeptApart(a.body, b.body)) continue;
                     if (!a.awake && !b.awake)
                     {
                         // as Unity: pairs of sleeping bodies (and the static colliders they rest on) keep their state, without stay messages
@@ -552,21 +697,17 @@ namespace UnityStub
                     Vector3 n, p;
                     float gap = PhysicsShape.Gap(a.shape, b.shape, out n, out p);
                     if (trigger ? gap >= 0f : gap >= ContactOffset) continue;
-                    ContactState st = new ContactState();
-                    bool aFirst = a.collider.GetInstanceID() < b.collider.GetInstanceID();
-                    ColliderEntry first = aFirst ? a : b, second = aFirst ? b : a;
-                    st.a = first.collider;
-                    st.b = second.collider;
-                    st.bodyA = first.body;
-                    st.bodyB = second.body;
-                    st.trigger = trigger;
-                    st.normal = aFirst ? n : -n;
-                    st.point = p;
-                    st.separation = gap;
-                    st.velocityA = VelocityOf(first.body);
-                    st.velocityB = VelocityOf(second.body);
-                    now[key] = st;
+                    now[key] = Contact(a, b, trigger, gap, n, p);
                 }
+            }
+            // a pair that met in the step touches, though the push may have parted it again by the step's end
+            foreach (KeyValuePair<ColliderEntry, ColliderEntry> m in met)
+            {
+                long key = Key(m.Key.collider, m.Value.collider);
+                if (now.ContainsKey(key)) continue;
+                Vector3 n, p;
+                float gap = PhysicsShape.Gap(m.Key.shape, m.Value.shape, out n, out p);
+                now[key] = Contact(m.Key, m.Value, false, gap, n, p);
             }
             Dictionary<long, ContactState> before = contacts;
             contacts = now;
@@ -593,6 +734,25 @@ namespace UnityStub
                 if (!IsLive(kv.Value.a) || !IsLive(kv.Value.b)) continue;
                 Notify(kv.Value, 2);
             }
+        }
+
+        /// <summary>The pair's state, lower instance id first (n points from b towards a).</summary>
+        static ContactState Contact(ColliderEntry a, ColliderEntry b, bool trigger, float gap, Vector3 n, Vector3 p)
+        {
+            ContactState st = new ContactState();
+            bool aFirst = a.collider.GetInstanceID() < b.collider.GetInstanceID();
+            ColliderEntry first = aFirst ? a : b, second = aFirst ? b : a;
+            st.a = first.collider;
+            st.b = second.collider;
+            st.bodyA = first.body;
+            st.bodyB = second.body;
+            st.trigger = trigger;
+            st.normal = aFirst ? n : -n;
+            st.point = p;
+            st.separation = gap;
+            st.velocityA = VelocityOf(first.body);
+            st.velocityB = VelocityOf(second.body);
+            return st;
         }
 
         static void Wake(Rigidbody body)
