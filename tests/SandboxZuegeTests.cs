@@ -195,6 +195,29 @@ public class SandboxZuegeTests
         Assert.NotNull(host.Find("InstObjekte/SchienenNetz1/Wagengruppe1/Wagen100"));
     }
 
+    // Issue 19: Eisenbahn1's train stopped, uncoupled at the rear and run on: the wagon left behind is
+    // live in its group Wagengruppe1; the loco, driven back from the driving panel, couples it again.
+    [Fact]
+    public void UncoupledWagonStaysLiveAndIsCoupledAgainWhenTheLocoBacksOntoIt()
+    {
+        Host h = SandboxSzenarienTests.Szenario(4, 100);
+        string m = "click Szenarios/Eisenbahn/Eisenbahn1/MenueEisenbahn1/VerschiebbarerBereich/MenueGross/";
+        string start = m + "GruppeSteuerung/ButtonStart";
+        h.Run(m + "ButtonZugAufsetzen", "frames 1200", start, "frames 300", start, "frames 300", m + "GruppeSteuerung/ButtonEntkuppelnHinten", "frames 5",
+            start, "frames 200", start, "frames 300");
+        Lok lok = h.Get<Lok>("InstObjekte/SchienenNetz1/Zug1/Lok1");
+        Assert.True(h.Find("InstObjekte/SchienenNetz1/Wagengruppe1/Wagen100").activeInHierarchy);
+        Assert.Null(lok.wagenHinten);
+
+        string output = h.Run(m + "ButtonMitfahren", "frames 5", "set " + Panel + "AutomatikEin false", "frames 2",
+            "set " + Panel + "GruppeBremseFahrtrichtung/Fahrtrichtung/Rueckwaerts true", "frames 2",
+            "set " + Panel + "GruppeBremseFahrtrichtung/Feststellbremse false", "frames 2", "key UpArrow 40", "frames 800");
+        GameObject wagen = h.Find("InstObjekte/SchienenNetz1/Zug1/Wagen100");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Same(wagen, lok.wagenHinten);
+        Assert.NotNull(wagen.transform.Find("Puffer/PufferVorne").GetComponent<SpringJoint>());
+    }
+
     // Job 3: a route is laid from a track to a track beyond the points (button "Fahrweg
     // starten", then a click on the end), which books the tracks, shows them booked and presets
     // the points; it is highlighted, then deleted again.

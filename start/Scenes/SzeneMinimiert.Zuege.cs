@@ -130,7 +130,8 @@ public static partial class SzeneMinimiert
         wagen.AddComponent<Wagen>().wagenLaenge = 20f;
         ZMarke("WagenMenue", "WagenBild", "WagenNummer");
 
-        Vorlage(vorlagen, "Wagengruppe").AddComponent<Wagengruppe>();
+        // The group of a wagon left behind is cloned and never switched on by the code: its template is on.
+        Child(vorlagen, "Wagengruppe").AddComponent<Wagengruppe>();
 
         GameObject zug = Vorlage(vorlagen, "Zug");
         Child(zug, "Kamera").AddComponent<Camera>().enabled = false;
