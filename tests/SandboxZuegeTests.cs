@@ -169,18 +169,23 @@ public class SandboxZuegeTests
         Assert.True(host.Find(Bilder + "BildLok1").transform.localPosition.y > marke.y + 1f);
     }
 
-    // Job 5: a train of a loco and a wagon is put on the track from the train menu (the loco
-    // pushes off, the wagon is set down, the loco backs onto it and couples); the driving panel
-    // picks the loco from its list, the brake is released and the Up key drives it forward;
-    // Space takes the force off; the wagon is uncoupled.
+    // Job 5: a train of a loco and two wagons is put on a line closed with buffer stops from the
+    // train menu (the loco pushes off, the wagon is set down, the loco backs onto it and couples,
+    // twice); the driving panel picks the loco from its list, the brake is released and the Up key
+    // drives it forward; Space takes the force off; the wagons are uncoupled.
     [Fact]
     public void TrainIsBuiltDrivenAndUncoupled()
     {
         Host host = MitGleisen(8);
+        host.Run(Legen + "ButtonMehr", Mehr + "ButtonAbschliessen", "frames 2", Legen + "ButtonFertig", "frames 5");
         Lok lok = MitLok(host);
         host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonWagen", "frames 900");
         Assert.Equal(100, lok.getWagennummerHinten());
         Assert.NotNull(host.Find("InstObjekte/SchienenNetz1/Zug1/Wagen100/Puffer/PufferVorne").GetComponent<SpringJoint>());
+        host.Run("click InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/ButtonWagen", "frames 1500");
+        Transform wagen101 = host.Find("InstObjekte/SchienenNetz1/Zug1/Wagen101").transform;
+        Assert.NotNull(wagen101.Find("Puffer/PufferVorne").GetComponent<SpringJoint>());
+        Assert.InRange(Vector3.Distance(wagen101.position, lok.transform.position), 39f, 46f);
 
         float z = lok.transform.position.z;
         Fahren(host);

@@ -117,7 +117,9 @@ public static partial class SzeneMinimiert
         GameObject wagen = Vorlage(vorlagen, "Wagen");
         wagen.tag = "Zugteil";
         wagen.transform.SetPositionAndRotation(new Vector3(0f, 1.4f, 2.5f), Quaternion.Euler(0f, 90f, 0f));
-        wagen.AddComponent<Rigidbody>().mass = 10f;
+        Rigidbody wagenRigid = wagen.AddComponent<Rigidbody>();
+        wagenRigid.mass = 10f;
+        wagenRigid.drag = 0.1f; // as the loco, and Wagen.myRigidDragIni before Start reads it
         wagen.AddComponent<BoxCollider>().size = new Vector3(20f, 2f, 2.6f);
         ZPuffer(wagen, 10f);
         wagen.transform.Find("Puffer/PufferVorne").gameObject.AddComponent<PufferVorne>();
