@@ -83,7 +83,7 @@ public class SandboxBombenTests
     }
 
     // Job 7, the wall's level of detail: a narrow wall, moved 120 away (north) out of every other camera's
-    // sight; looked away from it is one joined box, looked at again (near) its stones.
+    // sight; looked away from it is one joined, solid box, looked at again (near) its stones.
     [Fact]
     public void WallShowsItsStonesNearTheCameraAndOneBoxWhenOutOfSight()
     {
@@ -102,9 +102,11 @@ public class SandboxBombenTests
         output += host.Run("axis Mouse X 36", "frames 1", "axis Mouse X 0", "frames 2"); // turned round
         Assert.False(stein.activeSelf);
         Assert.Equal("weiss", box.sharedMaterial.name);
+        Assert.True(box.GetComponent<BoxCollider>().enabled); // the box stands solid for the stones
         output += host.Run("axis Mouse X 36", "frames 1", "axis Mouse X 0", "frames 3"); // and back
         Assert.DoesNotContain("exception:", output);
         Assert.True(stein.activeSelf);
+        Assert.False(box.GetComponent<BoxCollider>().enabled);
     }
 
     // Job 9, scenario Tuerme1 (remembered in Szenario.txt): speed up, go to tower 1, fire its bomb
