@@ -153,6 +153,20 @@ public class DayNightTests
     }
 
     [Fact]
+    public void EndCapOnThePlayerLetsHimWalkAlongItButNotDeeper()
+    {
+        var h = Game("nothing");
+        var player = h.Find("Player").transform;
+        // Onto the south piece at x 1.33: its east end cap (x 1.5 to 2, turned 90° only up to rounding) comes up on him.
+        h.Run("key D 20", "key S 60", "frames 60");
+        Assert.Equal(-4f, player.position.z, 1);
+        h.Run("key W 15");
+        Assert.Equal(-3f, player.position.z, 1);
+        h.Run("key D 15");
+        Assert.Equal(1.33f, player.position.x, 2);
+    }
+
+    [Fact]
     public void PlayerWalksOnlyOnShownPieces()
     {
         var h = Game("nothing");

@@ -21,7 +21,7 @@ public class PlayerMover : MonoBehaviour {
     }
     var body = GetComponent<CapsuleCollider>();
     foreach (var wall in Physics.OverlapSphere(next, body.radius, LayerMask.GetMask("PieceWall", "Obstacles"))) {
-      if (Depth(body, wall, next) > Depth(body, wall, transform.position)) {
+      if (Depth(body, wall, next) > Depth(body, wall, transform.position) + 0.0001f) {
         return;
       }
     }
