@@ -129,6 +129,13 @@ public static class StrategyKit
         return button;
     }
 
+    // An Inventory button under the parent (an army row's, a character dialog's): it opens the inventory
+    // and clears the inventory's red dot, wired to RedDotsManager's one-bool overload as in the editor.
+    public static void InventoryButton(Transform parent, UnityEngine.Events.UnityAction open)
+    {
+        Button("Inventory", parent, open).onClick.AddListener(() => RedDotsManager.Instance.SetInventoryDot(false));
+    }
+
     // What a fresh run of the game starts with: the static state of the strategy game's classes.
     public static void ResetStatics()
     {

@@ -1,7 +1,7 @@
 // Strategy game, issue 15: the map's HUD shows what the session says: the red dots follow the current
 // leader's flags (issue 20: found items light the inventory's, the army and inventory buttons clear
-// them), the gold counter follows a building's cost at once, and the leader art goes to war only with
-// an enemy (the player's own portrait is at peace with its country).
+// them; issue 24: every inventory button does), the gold counter follows a building's cost at once, and
+// the leader art goes to war only with an enemy (the player's own portrait is at peace with its country).
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +32,19 @@ public class StrategyHudTests
         host.Run("click Canvas/Army", "frames 1");
         Assert.False(host.Find("Canvas/Red dots/armyDot").activeSelf);
         host.Run("click \"Canvas/Army album/Army UI/theArmyContentPanel/Army unit(Clone)/Inventory\"", "frames 1");
+        Assert.False(host.Find("Canvas/Red dots/inventoryDot").activeSelf);
+
+        // So do a character dialog's and the army picker's (issue 24 item 5); the dot lit again each time
+        // as found items light it.
+        RedDotsManager.Instance.SetInventoryDot(true);
+        host.Run("click \"Canvas/Inventory/Close\"", "frames 1", "click \"Canvas/Army album/Army UI/theArmyContentPanel/Army unit(Clone)/buttonDialog\"", "frames 1",
+            "click \"Character dialog(Clone)/Inventory\"", "frames 1");
+        Assert.False(host.Find("Canvas/Red dots/inventoryDot").activeSelf);
+        RedDotsManager.Instance.SetInventoryDot(true);
+        host.Run("click \"Canvas/Inventory/Close\"", "frames 1", "click \"Character dialog(Clone)/goodbyeButton\"", "frames 1", "click \"Canvas/Army album/Close\"", "frames 1",
+            "click \"World_map/Lantern Coast\"", "frames 1", "click \"Canvas/District panel/Governor/addCharacterButton\"", "frames 1",
+            "click \"Canvas/Army picker/theArmyContentPanel/Army unit(Clone)/Inventory\"", "frames 1");
+        Assert.True(host.Find("Canvas/Inventory").activeSelf);
         Assert.False(host.Find("Canvas/Red dots/inventoryDot").activeSelf);
     }
 

@@ -56,7 +56,7 @@ public static partial class StrategyMapScene
             Get<TMP_InputField>(dialog, "inputField").textComponent = Get<TMP_Text>(dialog, "option3CustomText");
             Get<Button>(dialog, "goodbyeButton").onClick.AddListener(dialog.Close);
             Button("Send", Get<GameObject>(dialog, "playerInputObject").transform, dialog.SubmitNewPlayerMessage);
-            Button("Inventory", dialog.transform, dialog.OpenInventory);
+            InventoryButton(dialog.transform, dialog.OpenInventory);
         }
         return dialog;
     }

@@ -50,14 +50,12 @@ public static partial class StrategyMapScene
         Button("Toggle WASD", filters.transform, filters.ToggleWASD);
         filters.gameObject.SetActive(true);
 
-        // The army's red dots. The HUD's army button and the album rows' inventory button clear their
-        // dot, their clicks wired to the one-bool overloads as in the editor.
+        // The army's red dots. The HUD's army button clears its dot, its click wired to the one-bool
+        // overload as in the editor; every Inventory button clears the inventory's (InventoryButton).
         RedDotsManager dots = Add<RedDotsManager>("Red dots", canvas, false);
         Wire(dots);
         dots.gameObject.SetActive(true);
         canvas.Find("Army").GetComponent<Button>().onClick.AddListener(() => dots.SetArmyDot(false));
-        GameObject armyRow = Get<GameObject>(canvas.Find("Army album/Army UI").GetComponent<TheArmyUI>(), "armyUnitPrefab");
-        armyRow.transform.Find("Inventory").GetComponent<Button>().onClick.AddListener(() => dots.SetInventoryDot(false));
 
         // The Teen Uniter grows up among the game's events, checked whenever the main info changes.
         IngameEventsManager events = Object.FindAnyObjectByType<IngameEventsManager>(FindObjectsInactive.Include);

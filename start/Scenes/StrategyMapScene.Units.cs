@@ -21,7 +21,7 @@ public static partial class StrategyMapScene
         Get<Button>(storeItem, "button").onClick.AddListener(storeItem.BuyButtonPressed);
         using (Engine.Prefabs())
         {
-            Button("Inventory", armyItem.transform, armyItem.OpenInventory);
+            InventoryButton(armyItem.transform, armyItem.OpenInventory);
             foreach (Component row in new Component[] { armyItem, storeItem })
             {
                 UnitInfoOpener opener = Get<UnitInfoOpener>(row, "unitInfoOpener");

@@ -119,7 +119,7 @@ public static class StrategyWorld
             productionItem.Button.onClick.AddListener(productionItem.ButtonPressed);
             armyItem = Wire(Add<ArmyUnitUI_Item>("Army unit"));
             Get<Button>(armyItem, "buttonPlaceInRegion").onClick.AddListener(armyItem.ChooseForRegionPlacement);
-            Button("Inventory", armyItem.transform, armyItem.OpenInventory);
+            InventoryButton(armyItem.transform, armyItem.OpenInventory);
         }
         Set(districtUI, "productionItemPrefab", productionItem);
 
