@@ -351,7 +351,8 @@ public class SandboxBauTests
     }
 
     // The copy tool a second time in a game: a first session moves nothing (its tool is destroyed
-    // at "Fertig"), the second picks the house and moves it.
+    // at "Fertig"), the second picks the house and moves it. In a third that picks nothing its
+    // "Kopieren" takes no click, and the build menu's "Kopieren" closes the tool.
     [Fact]
     public void PickedObjectsAreMovedWithTheCopyToolUsedASecondTime()
     {
@@ -369,6 +370,13 @@ public class SandboxBauTests
         Assert.DoesNotContain("exception:", output);
         Assert.True(haus.position.z > vorher.z);
         Assert.False(host.Find(Menues + "MenueKopieren").activeSelf);
+
+        output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2", aus + "ButtonKopieren", "frames 2",
+            "click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 5");
+        Assert.Contains("ButtonKopieren' reached no handler", output);
+        Assert.DoesNotContain("exception:", output);
+        Assert.False(host.Find(Menues + "MenueKopieren").activeSelf);
+        Assert.False(host.Find(Menues + "UntermenueKopierenAuswaehlen").activeSelf);
     }
 
     [Fact]

@@ -406,6 +406,7 @@ public class Kopieren : MonoBehaviour
 		myText.text = "keine";
 		
 		myButtonBack.interactable = false;
+		myButtonKopieren.interactable = false;
 
 		
 		myStillstandsScript.bUntermenueKopierenAuswaehlenAktiviert = false;
