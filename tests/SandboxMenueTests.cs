@@ -52,15 +52,27 @@ public class SandboxMenueTests
     }
 
     // A flower from the build menu stands in the build camera's level look: picked there (right
-    // click at the screen centre, then left), the object menu names it.
+    // click at the screen centre, then left), the object menu names it. The camera follows each
+    // plant's height change, so the third flower (the camera only moved sideways) is met at its foot.
     [Fact]
     public void FlowerFromTheBuildMenuIsPickedInTheCamerasLook()
     {
         Host h = new Host("SzeneMinimiert");
         string pflanzen = "click InaktivierbareObjekte/UntermenueFertigbau/VerschiebbarerBereich/ButtonPflanzen";
-        h.Run("mouse 960 540", "frames 3000", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 2", "click " + Sandbox.Bauen + "ButtonFertigbau", "frames 2", pflanzen, "frames 1",
-            pflanzen + "/PflanzenUebersicht/VerschiebbarerBereichPflanzen/ButtonBlume1", "frames 300", "mouse 960 540 1", "mouse 960 540 0", "frames 2");
-        Assert.Equal("Blume1", Sandbox.Text(h, "InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/Aufblendgruppe/Rahmen2/AnzeigeAuswahl/Panel/TextAuswahlObjekt"));
+        string auswahl = "InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/Aufblendgruppe/Rahmen2/AnzeigeAuswahl/Panel/TextAuswahlObjekt";
+        string[] blume = { "click " + Sandbox.Bauen + "ButtonFertigbau", "frames 2", pflanzen, "frames 1",
+            pflanzen + "/PflanzenUebersicht/VerschiebbarerBereichPflanzen/ButtonBlume1", "frames 300", "mouse 960 540 1", "mouse 960 540 0", "frames 2" };
+        h.Run("mouse 960 540", "frames 3000", "click InaktivierbareObjekte/MenueHauptmenue/ButtonBauen", "frames 2");
+        h.Run(blume);
+        Assert.Equal("Blume1", Sandbox.Text(h, auswahl));
+
+        h.Run("key LeftArrow 60", "frames 2");
+        h.Run(blume);
+        h.Run("key LeftArrow 60", "frames 2");
+        string output = h.Run(blume);
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal(0f, h.Find("Stillstandskamera/Cursor").transform.position.y, 3);
+        Assert.Equal("Blume3", Sandbox.Text(h, auswahl));
     }
 
     // A tree placed from a plate's edit menu opens the plant's edit menu: turned by its slider, closed by "Fertig".

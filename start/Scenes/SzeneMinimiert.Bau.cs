@@ -63,8 +63,9 @@ public static partial class SzeneMinimiert
 
         Vorlage("Hausteile/EmptyContainer", typeof(Container), typeof(MatScript)).tag = "Container";
 
-        // Plants: a trunk or stem with a collider, under their kind's folder, standing on their pivot as tall
-        // as the code takes them (Pflanze.getSizePflanze: 20, 10, 6).
+        // Plants: a trunk or stem with a collider, under their kind's folder, as tall as the code takes them
+        // (Pflanze.getSizePflanze: 20, 10, 6). The lower cap's centre is at the pivot, so the straight part starts
+        // at the foot: a level look at the foot's height (the camera follows a plant's height change) finds it.
         foreach (string[] p in new[] { new[] { "Baeume", "Baum1", "20" }, new[] { "Straeucher", "Busch1", "10" }, new[] { "Blumen", "Blume1", "6" } })
         {
             Pfad(vorlagen, "Pflanzen/" + p[0]);
@@ -73,7 +74,7 @@ public static partial class SzeneMinimiert
             pflanze.GetComponent<Pflanze>().sBaumStrauch = p[0];
             CapsuleCollider stamm = pflanze.GetComponent<CapsuleCollider>();
             stamm.height = float.Parse(p[2]);
-            stamm.center = Vector3.up * stamm.height / 2f;
+            stamm.center = Vector3.up * (stamm.height / 2f - stamm.radius);
         }
         // A placed plant's edit menu (Pflanze.UntermenueAendernObjektEinhaengen): delete, turn, done, move, grid.
         GameObject aendern = Menue("UntermenueAendernObjekt");
