@@ -30,8 +30,8 @@ public class SandboxPhysikTests
     }
 
     // Eisenbahn1 with its four signals green: the train put on runs, the wagon pulled on its
-    // spring; at the line's end the loco falls, the spring is torn (OnJointBreak) and the loco
-    // lets the wagon go (ungewollteZugtrennung).
+    // spring; at the line's end, its buffer stop taken away, the loco falls, the spring is torn
+    // (OnJointBreak) and the loco lets the wagon go (ungewollteZugtrennung).
     [Fact]
     public void CoupledWagonIsPulledAndTornOffWhenTheLocoFallsFromTheLine()
     {
@@ -43,6 +43,7 @@ public class SandboxPhysikTests
         Wagen wagen = h.Get<Wagen>("InstObjekte/SchienenNetz1/Zug1/Wagen100");
         Assert.Same(wagen.gameObject, lok.wagenHinten);
         Vector3 p = wagen.transform.position;
+        h.Find("InstObjekte/SchienenNetz1/Schiene117").SetActive(false);
 
         h.Run("click " + m + "GruppeSteuerung/ButtonStart", "frames 300");
         Assert.True(Vector3.Distance(p, wagen.transform.position) > 10f);

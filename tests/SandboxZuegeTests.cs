@@ -214,6 +214,7 @@ public class SandboxZuegeTests
 
     // Issue 19: Eisenbahn1's train stopped, uncoupled at the rear and run on: the wagon left behind is
     // live in its group Wagengruppe1; the loco, driven back from the driving panel, couples it again.
+    // Issue 24: it pushes the wagon on onto the buffer stop Schiene118, which stops it on the line.
     [Fact]
     public void UncoupledWagonStaysLiveAndIsCoupledAgainWhenTheLocoBacksOntoIt()
     {
@@ -233,6 +234,9 @@ public class SandboxZuegeTests
         Assert.DoesNotContain("exception:", output);
         Assert.Same(wagen, lok.wagenHinten);
         Assert.NotNull(wagen.transform.Find("Puffer/PufferVorne").GetComponent<SpringJoint>());
+        Transform prellbock = h.Find("InstObjekte/SchienenNetz1/Schiene118").transform; // laid with its closed end 3 off the line
+        Assert.InRange(Vector3.Dot(wagen.transform.position - prellbock.position, prellbock.forward) + 10.6f, 0f, 3f); // the wagon's rear buffer
+        Assert.Equal(lok.transform.position.y, wagen.transform.position.y, 1);
     }
 
     // Job 3: a route is laid from a track to a track beyond the points (button "Fahrweg
@@ -443,6 +447,7 @@ public class SandboxZuegeTests
 
     // Job 10: in build mode a ball launcher is placed on the ground (build menu, "Aktoren");
     // its menu picks red and shoots a test ball into the launcher's "Kugeln", then moves it east.
+    // Issue 24: at speed slider 10 the ball rises for about 5 s, held, and then is shot and lands on the ground.
     [Fact]
     public void BallLauncherShootsARedTestBall()
     {
@@ -452,7 +457,7 @@ public class SandboxZuegeTests
         host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonAktoren",
             "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonKugelgenerator", "frames 5");
         string menue = "InaktivierbareObjekte/MenueKugelgenerator/VerschiebbarerBereich/";
-        host.Run("set " + menue + "GruppeFarbe/ToggleRot true", "click " + menue + "ButtonTestkugel", "frames 30");
+        host.Run("set " + menue + "SliderGeschwindigkeit 10", "set " + menue + "GruppeFarbe/ToggleRot true", "click " + menue + "ButtonTestkugel", "frames 30");
 
         GameObject kugeln = host.Find("InstObjekte/ObjekteEventsteuerung/Kugelgeneratoren/Kugelgenerator1/Kugeln");
         Assert.Equal(1, kugeln.transform.childCount);
@@ -460,6 +465,10 @@ public class SandboxZuegeTests
         Vector3 ort = kugeln.transform.parent.position;
         host.Run("click " + menue + "ButtonOst");
         Assert.Equal(2.5f, Vector3.Distance(ort, kugeln.transform.parent.position), 3);
+        host.Run("frames 620");
+        Transform kugel = kugeln.transform.GetChild(0);
+        Assert.Equal(0.5f, kugel.position.y, 1);
+        Assert.True(Vector3.Distance(kugel.position, kugeln.transform.parent.position) > 10f);
     }
 
     const string Steuerung = "InaktivierbareObjekte/MenueEventsteuerung/VerschiebbarerBereich/";

@@ -98,6 +98,18 @@ public static partial class SzeneMinimiert
                 : name == "SchieneGeradeV" ? schieneTyp.geradeV : name == "SchieneWeiche" ? schieneTyp.Weiche : schieneTyp.Prellbock;
             schiene.laengeSchiene = name == "SchieneGeradeV" ? 12f : name == "SchienePrellbock" ? 3f : 10f;
         }
+        // A buffer stop is laid at a line's open end, its +z pointing off the line: at its closed end (z 3) a solid
+        // stop at buffer height, which an end wagon's buffer meets (Wagen.KollisionVorne/Hinten), and before it a
+        // trigger in which an automatic loco turns (Lok.OnTriggerEnter); both on the piece, which the code asks for
+        // its tag and Schiene.
+        GameObject prellbock = vorlagen.transform.Find("SchienePrellbock").gameObject;
+        BoxCollider bock = prellbock.AddComponent<BoxCollider>();
+        bock.size = new Vector3(3f, 2.3f, 0.5f);
+        bock.center = new Vector3(0f, 1.35f, 2.75f);
+        BoxCollider wende = prellbock.AddComponent<BoxCollider>();
+        wende.isTrigger = true;
+        wende.size = new Vector3(3f, 2.3f, 2f);
+        wende.center = new Vector3(0f, 1.35f, 1.5f);
         // The switch shows its pivot and arrow canvas when set; at buffer stops a filler cylinder.
         GameObject weiche = vorlagen.transform.Find("SchieneWeiche").gameObject;
         weiche.AddComponent<Weiche>();

@@ -97,7 +97,10 @@ public static partial class SzeneMinimiert
 
         GameObject lok = Vorlage(vorlagen, "Lok");
         lok.tag = "Zugteil";
-        lok.transform.SetPositionAndRotation(new Vector3(0f, 1.4f, 0f), Quaternion.Euler(0f, 90f, 0f));
+        // Zug.aufsetzen sets a wagon down its template's z along the line's first piece, a loco its z plus half its
+        // length and a quarter piece, and pushes the loco 35 on and 25 back onto the wagon (40 on for a later wagon):
+        // at 15 and 17.5 the loco and two wagons come to stand on the line, the second wagon at its buffer stop.
+        lok.transform.SetPositionAndRotation(new Vector3(0f, 1.4f, 15f), Quaternion.Euler(0f, 90f, 0f));
         Rigidbody lokRigid = lok.AddComponent<Rigidbody>();
         lokRigid.mass = 20f;
         lokRigid.drag = 0.1f;
@@ -116,7 +119,7 @@ public static partial class SzeneMinimiert
 
         GameObject wagen = Vorlage(vorlagen, "Wagen");
         wagen.tag = "Zugteil";
-        wagen.transform.SetPositionAndRotation(new Vector3(0f, 1.4f, 2.5f), Quaternion.Euler(0f, 90f, 0f));
+        wagen.transform.SetPositionAndRotation(new Vector3(0f, 1.4f, 17.5f), Quaternion.Euler(0f, 90f, 0f));
         Rigidbody wagenRigid = wagen.AddComponent<Rigidbody>();
         wagenRigid.mass = 10f;
         wagenRigid.drag = 0.1f; // as the loco, and Wagen.myRigidDragIni before Start reads it
@@ -380,7 +383,7 @@ public static partial class SzeneMinimiert
         GameObject kugel = Vorlage(vorlagen, "Kugel");
         kugel.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
         kugel.AddComponent<SphereCollider>().radius = 0.5f;
-        kugel.AddComponent<Rigidbody>();
+        kugel.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll; // held while it rises; Kugelgenerator.starteKugel frees it when it shoots it
         kugel.AddComponent<Light>();
         for (int klang = 0; klang < 4; klang++) kugel.AddComponent<AudioSource>(); // a ball plays one of four sounds
         kugel.AddComponent<KugelScript2>();
