@@ -139,8 +139,9 @@ public class Auswahl : MonoBehaviour
             {
                 selectedListGame.Add(myGame2);
                 myColor = myGame2.GetComponent<Renderer>().material.color;
-                matTyp mtOld = myGameObject.GetComponent<MatScript>().startMatTyp;
+                matTyp mtOld = myGame2.GetComponent<MatScript>().startMatTyp;
                 selectedListMat.Add(mtOld);
+                selectedListColor.Add(myColor);
                 matTyp mt = matTyp.weiss;
                 // For contrast, a bright hit (grayscale above 0.8) gets matTyp.schwarz; otherwise
                 // it gets matTyp.weiss.
@@ -148,7 +149,7 @@ public class Auswahl : MonoBehaviour
                 {
                     mt = matTyp.schwarz;
                 }
-                myGameObject.GetComponent<Renderer>().sharedMaterial = myGameObject.GetComponent<MatScript>().getMaterial(mt);
+                myGame2.GetComponent<Renderer>().sharedMaterial = myGame2.GetComponent<MatScript>().getMaterial(mt);
 
                 // While bWarten is true, EndeWarten returns false until Blinken resets it.
                 bWarten = true;
@@ -375,7 +376,7 @@ public class Auswahl : MonoBehaviour
             return false;
         }
         GameObject myGame = selectedListGame[selectedListGame.Count - 1];
-        if (myGame.GetComponent<Renderer>() != null)
+        if (myGame.GetComponent<Renderer>() != null && !selectedListBlock.Contains(myGame))
         {
             if (selectedListMat[selectedListMat.Count - 1] != matTyp.none)
             {
@@ -388,6 +389,7 @@ public class Auswahl : MonoBehaviour
             selectedListMat.RemoveAt(selectedListMat.Count - 1);
             selectedListColor.RemoveAt(selectedListColor.Count - 1);
         }
+        selectedListBlock.Remove(myGame);
         selectedListGame.RemoveAt(selectedListGame.Count - 1);
         return true;
     }
@@ -429,6 +431,7 @@ public class Auswahl : MonoBehaviour
         {
             return;
         }
+        int k = 0;
         foreach (GameObject myGame in selectedListGame)
         {
             if (!selectedListBlock.Contains(myGame))
@@ -437,14 +440,14 @@ public class Auswahl : MonoBehaviour
                 {
                     if (myGame != null && myGame.GetComponent<Renderer>() != null)
                     {
-                        myGame.GetComponent<Renderer>().sharedMaterial = myGame.GetComponent<MatScript>().getMaterial(selectedListMat[selectedListGame.IndexOf(myGame)]);
+                        myGame.GetComponent<Renderer>().sharedMaterial = myGame.GetComponent<MatScript>().getMaterial(selectedListMat[k++]);
                     }
                 }
                 else
                 {
                     if (myGame != null && myGame.GetComponent<Renderer>() != null)
                     {
-                        myGame.GetComponent<Renderer>().material.color = selectedListColor[selectedListGame.IndexOf(myGame)];
+                        myGame.GetComponent<Renderer>().material.color = selectedListColor[k++];
                     }
                 }
             }
