@@ -519,6 +519,7 @@ public class Autopilot : MonoBehaviour {
                 neigungswinkel = 0;
                 myAnimator.SetBool("Rollen", true);
                 iAnflug = 1;
+                aLandenalt = false;
                 myAnimator.SetBool("Fliegen", false);
                 yield break;
             }
@@ -854,7 +855,10 @@ public class Autopilot : MonoBehaviour {
                         }
                         myStillstandscameraActive = false;
 
-                        MenueHauptmenueEinhaengen();
+                        if (!bHauptmenueEingehaengt)
+                        {
+                            MenueHauptmenueEinhaengen();
+                        }
                         myInactiveScript.activate("Camera2");
                         mCamera2 = true;
                         mCamera0 = false;
