@@ -385,11 +385,16 @@ public partial class Batch : MonoBehaviour
 		int myBasisT = getID (myGame);
 
 		// beginChan runs only when the object's ID differs from the previous call. Otherwise the
-		// earlier myBas2 is reused as the base.
+		// earlier myBas2 is reused as the base, unless the object has no ID.
 		if (myBasisT !=0 && myBasisT !=myBasisTAlt)
 		{
 			myBas2=beginChan (myBasisT, 0, 0, false, true);
 			myBasisTAlt = myBasisT;
+		}
+		else if (myBasisT == 0)
+		{
+			myBas2 = 0;
+			myBasisTAlt = 0;
 		}
 		if (myBas2 != 0)
 		{
@@ -536,7 +541,7 @@ public partial class Batch : MonoBehaviour
 			}
 			// By this point iD[iWP] has been raised and storeIDscript has run, even though no Step
 			// is added.
-			if (idA < 0)
+			if (idA <= 0)
 				return - 1;
 		
 		}
