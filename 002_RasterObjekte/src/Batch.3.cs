@@ -72,6 +72,7 @@ public partial class Batch : MonoBehaviour
         {
             xBasis = xSteps.First ();
             xChan = xBasis;
+            xChan.SetAttributeValue("Status", "chan");
         }
         // Entries already marked "mod" or "del" keep that mark; all other entries are flagged
         // "chan" so a rebuild knows a later step changes them.
