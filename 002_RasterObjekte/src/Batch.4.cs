@@ -297,9 +297,9 @@ public partial class Batch : MonoBehaviour {
 	public string getType(int iD) {
 		xBasis = xdoc[iWP].Element("Batch").Element("Body");
 		// Takes the first descendant whose ID attribute matches and returns the last Type
-		// attribute on it; First throws if the ID is absent, and the Attribute lookup throws for
-		// any descendant that has no ID attribute.
-		return xBasis.Descendants ().Cast<XElement> ().Where(el => el.Attribute("ID").Value == iD.ToString()).First().Attributes().Cast<XAttribute>().Where(at => at.Name == "Type").Last().Value;
+		// attribute on it; First throws if the ID is absent, and descendants that have no ID
+		// attribute are skipped.
+		return xBasis.Descendants ().Cast<XElement> ().Where(el => (string)el.Attribute("ID") == iD.ToString()).First().Attributes().Cast<XAttribute>().Where(at => at.Name == "Type").Last().Value;
 	}
 	public string getName(int iD) {
 		xBasis = xdoc[iWP].Element("Batch").Element("Body");
@@ -504,7 +504,7 @@ public partial class Batch : MonoBehaviour {
 		// bClone/Text ist das einzige überlebende GUIText mit bStop = true, bRepeat = true
 		myInaktivScript = gameObject.GetComponent<Inaktiv> ();
 		// myButtonSchreiben serves as the marker that the menu is attached; the StepOver and
-		// StepBack listeners are not removed here.
+		// StepBack listeners are removed here as well.
 		if (myButtonSchreiben != null) {
 			myButtonSchreiben.onClick.RemoveAllListeners ();
 			myButtonSchreiben = null;
@@ -516,6 +516,12 @@ public partial class Batch : MonoBehaviour {
 			myButtonStepForward = null;
 			myButtonFertig.onClick.RemoveAllListeners ();
 			myButtonFertig = null;
+			if (myButtonStepOver != null) {
+				myButtonStepOver.onClick.RemoveAllListeners ();
+			}
+			if (myButtonStepBack != null) {
+				myButtonStepBack.onClick.RemoveAllListeners ();
+			}
 			myInaktivScript.deActivate ("MenueBatch");
 		}
 		myMenueBatch = null;
