@@ -361,7 +361,7 @@ public partial class Batch : MonoBehaviour
                 bool bKeepOn = true;
                 // The plate named "Bauplatte1" goes through Baupl1Mod, or beginModAlg if that
                 // returns false. Any other plate is only re-registered under the old ID.
-                if (myBauplatte.name == "Bauplatte1")
+                if (objOld.name == "Bauplatte1")
                 {
                     if (!Baupl1Mod())
                         beginModAlg(objNew, 1, "Bauplatte");
@@ -369,9 +369,9 @@ public partial class Batch : MonoBehaviour
                 }
                 else
                 {
-                    iDscript myId = myBauplatte.GetComponent<iDscript>();
+                    iDscript myId = objOld.GetComponent<iDscript>();
                     myId.iDalt = iDalt;
-                    GOSuchenAdd(myBauplatte.gameObject, iDalt, myId.iD);
+                    GOSuchenAdd(objOld, iDalt, myId.iD);
                     bKeepOn = false;
                 }
                 if (bKeepOn)
