@@ -89,11 +89,12 @@ public partial class Batch : MonoBehaviour
             StartCoroutine(WebDateiTesten(myDateiName, WeiterNachSzenarioTest, posDiff));
             return;
         }
-        // If the file is missing, the callback gets false. bAktiv stays true and the cycle counter
-        // has already gone up.
+        // If the file is missing, the reload is marked inactive again and the callback gets false.
         if (!System.IO.File.Exists(myDateiName))   // Die angegebene Datei wird an der angegebenen Stelle gesucht. Findet sie sie wird weiter gearbeitet.
         {
                 myInaktivScript.Blop();
+                bAktiv = false;
+                iNachladezyklusAct = 0;
                 if (myRuecksprung != null)
                 {
                     myRuecksprung(false); // Rücksprungaktionen
@@ -116,6 +117,8 @@ public partial class Batch : MonoBehaviour
         if (!bTest)
         {
             myInaktivScript.Blop();
+            bAktiv = false;
+            iNachladezyklusAct = 0;
             if (myRuecksprungUebergeben != null)
             {
                 myRuecksprungUebergeben(false); // Rücksprungaktionen
@@ -129,8 +132,18 @@ public partial class Batch : MonoBehaviour
     void WeiterNachSzenarioTest2(string text, Vector3 posDiff)
     {
         
-        // An empty text, which the loader produces for error and marker replies, makes Parse
-        // throw.
+        // An empty text, which the loader produces for error and marker replies, is treated as a
+        // failed reload.
+        if (string.IsNullOrEmpty(text))
+        {
+            bAktiv = false;
+            iNachladezyklusAct = 0;
+            if (myRuecksprungUebergeben != null)
+            {
+                myRuecksprungUebergeben(false); // Rücksprungaktionen
+            }
+            return;
+        }
         xdoc[2] = XDocument.Parse(text);
 
         StartCoroutine(BatchdateiNachladenWeiter(dateinameUebergeben, myRuecksprungUebergeben, posDiff));
@@ -628,9 +641,9 @@ public partial class Batch : MonoBehaviour
     {
         XElement xBasisTG = xdoc[iWP].Element("Batch").Element("Body");
         IEnumerable<XElement> myXesuchBas;
-        // Every Descendant must carry an ID attribute, or the lambda dereferences null. The first
-        // match must also carry IdOri, which is parsed below.
-        myXesuchBas = ((xBasisTG).Descendants().Cast<XElement>()).Where(eluu => eluu.Attribute("ID").Value == iDneu.ToString());
+        // Descendants without an ID attribute are skipped. The first match must also carry IdOri,
+        // which is parsed below.
+        myXesuchBas = ((xBasisTG).Descendants().Cast<XElement>()).Where(eluu => eluu.Attribute("ID") != null && eluu.Attribute("ID").Value == iDneu.ToString());
         if (myXesuchBas == null || myXesuchBas.Count() == 0 || iDneu <= 0 || iNumBPL <= 0)
         {
             return 0;
