@@ -217,11 +217,11 @@ public partial class Batch : MonoBehaviour
         // the cap, the element reached is used as it stands.
         for (int i = 0; i < 100; i++)
         {
-            // Every descendant is read for its ID here without a null check, so an element with no
-            // ID attribute throws. With both links set, the first match in document order wins.
+            // Descendants without an ID attribute are skipped. With both links set, the first match
+            // in document order wins.
             IEnumerable<XElement> xListe = from elXX in xBatchV.Descendants().Cast<XElement>()
-                                           where (xElementAct.Attribute("IDchan") != null && elXX.Attribute("ID").Value == xElementAct.Attribute("IDchan").Value) ||
-                                                 (xElementAct.Attribute("IDchanU") != null && elXX.Attribute("ID").Value == xElementAct.Attribute("IDchanU").Value)
+                                           where (xElementAct.Attribute("IDchan") != null && elXX.Attribute("ID") != null && elXX.Attribute("ID").Value == xElementAct.Attribute("IDchan").Value) ||
+                                                 (xElementAct.Attribute("IDchanU") != null && elXX.Attribute("ID") != null && elXX.Attribute("ID").Value == xElementAct.Attribute("IDchanU").Value)
                                            select elXX;
 
             if (xListe.Count() == 0)
@@ -306,8 +306,8 @@ public partial class Batch : MonoBehaviour
         for (int i = 0; i < 100; i++)
         {
             IEnumerable<XElement> xListe = from elXX in xBatchV.Descendants().Cast<XElement>()
-                                           where (xElementAct.Attribute("IDchan") != null && elXX.Attribute("ID").Value == xElementAct.Attribute("IDchan").Value) ||
-                                                 (xElementAct.Attribute("IDchanU") != null && elXX.Attribute("ID").Value == xElementAct.Attribute("IDchanU").Value)
+                                           where (xElementAct.Attribute("IDchan") != null && elXX.Attribute("ID") != null && elXX.Attribute("ID").Value == xElementAct.Attribute("IDchan").Value) ||
+                                                 (xElementAct.Attribute("IDchanU") != null && elXX.Attribute("ID") != null && elXX.Attribute("ID").Value == xElementAct.Attribute("IDchanU").Value)
                                            select elXX;
 
             if (xListe.Count() == 0)
@@ -676,7 +676,7 @@ public partial class Batch : MonoBehaviour
         {
             IEnumerable<XElement> iList = from eluu in xBasisV.Descendants().Cast<XElement>()
                                           where ((eluu.Attribute("ID") != null && myEleGefunden.Attribute("IDchan") != null && eluu.Attribute("ID").Value == myEleGefunden.Attribute("IDchan").Value) ||
-                                          (myEleGefunden.Attribute("IDchanU") != null && eluu.Attribute("ID").Value == myEleGefunden.Attribute("IDchanU").Value))
+                                          (eluu.Attribute("ID") != null && myEleGefunden.Attribute("IDchanU") != null && eluu.Attribute("ID").Value == myEleGefunden.Attribute("IDchanU").Value))
                                           select eluu;
 
             if (iList == null || iList.Count() == 0)
@@ -726,14 +726,13 @@ public partial class Batch : MonoBehaviour
 
     /// <summary>
     /// Returns the value after ';' from the first "KopSchrEtage" child whose value before ';' is 0;
-    /// if several match, the last one wins. Returns -1 if none match. Throws if ID is absent or any
-    /// descendant lacks an ID.
+    /// if several match, the last one wins. Returns -1 if none match. Throws if ID is absent.
     /// </summary>
     public int getKopSchr0(int ID)
     {
         XElement xEleSzenario = xdoc[iWP].Element("Batch").Element("Body");
 
-        IEnumerable<XElement> xListeStep = xEleSzenario.Descendants().Cast<XElement>().Where(elXX => elXX.Attribute("ID").Value == ID.ToString());
+        IEnumerable<XElement> xListeStep = xEleSzenario.Descendants().Cast<XElement>().Where(elXX => elXX.Attribute("ID") != null && elXX.Attribute("ID").Value == ID.ToString());
 
         XElement eleStep = xListeStep.ElementAt(0);
         int myEtage = -1;
