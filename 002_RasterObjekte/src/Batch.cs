@@ -283,8 +283,11 @@ public partial class Batch : MonoBehaviour
             myTempText = PlayerPrefs.GetString("Batch-Datei");     // Den Dateinamen von der vorherigen Szene wird hieraus wiedergewonnen.
             if (myTempText == "")
             {
-                // myInaktivScript is only assigned in initZeiger or the load branch, so this call
-                // needs it to have been set earlier.
+                // myInaktivScript is not yet assigned by initZeiger here, so it is looked up first.
+                if (myInaktivScript == null)
+                {
+                    myInaktivScript = GameObject.Find("InaktivierbareObjekte").GetComponent<Inaktiv>();
+                }
                 if (myInaktivScript.PlatformSwitcher() == 2)
                 {
                     myTempText = PlayerPrefs.GetString("HintergrundBatchdatei.xml");
