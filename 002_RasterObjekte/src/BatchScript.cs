@@ -599,7 +599,7 @@ public partial class Batch : MonoBehaviour
     {
         string[] sSplit = myPath400.Split('/'); // der alte Pfad
         int myZaehlerBplChanged = 0;
-        if (sSplit[sSplit.Length - 1].Substring("Bauplatte".Length) == "Fundament")
+        if (sSplit[sSplit.Length - 1].Length <= "Bauplatte".Length || sSplit[sSplit.Length - 1].Substring("Bauplatte".Length) == "Fundament")
         {
             myZaehlerBplChanged = 0;
         }
