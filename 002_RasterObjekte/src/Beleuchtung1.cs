@@ -261,9 +261,8 @@ public class Beleuchtung1 : MonoBehaviour
     {
         // Für voreingestellte Sekunden: Reset-Coroutine
         yield return new WaitForSeconds(20f);
-        // If the menu was deleted before the 20 seconds end, this button is null and the coroutine
-        // throws before supervision is switched back on.
-        myButtonSichtPlus.interactable = true;
+        // If the menu was deleted before the 20 seconds end, this button is null and is skipped.
+        if (myButtonSichtPlus != null) myButtonSichtPlus.interactable = true;
         // Update der Framerate-Beobachtung einstellen
         myFlusssteuerung.bFrameRateSupervision = true;
     }
