@@ -373,7 +373,7 @@ public class Bombe : MonoBehaviour
     {
         // Closing while creating or changing an event still records the bomb type and the event
         // log entry, rather than throwing them away.
-        if (bCreateEventRunning)
+        if (bCreateEventRunning && myLastEventUebergeben != null)
         {
             myLastEventUebergeben.myDatensatz.nameObjekt = this.gameObject.name;
             myLastEventUebergeben.myDatensatz.pfadName = myBatchScript.getPfadname(this.gameObject);
@@ -528,6 +528,7 @@ public class Bombe : MonoBehaviour
                 {
                     myImageBackground.color = myColorRahmenAlt;
                 }
+                myBatchScript.stepEnd();
             }
             else
             {
