@@ -139,7 +139,7 @@ public class CharacterAIEventManager : MonoBehaviour, IAIAnswerRecievable
         if (!isError)
         {
             CharacterMessage characterMessage = APIManager.GetParsedObject<CharacterMessage>(answer);
-            if (characterMessage != null)
+            if (characterMessage != null && characterMessage.characterConsequences != null)
             {
                 
                 Debug.Log("Character Event AnswerRecieved happening...");
