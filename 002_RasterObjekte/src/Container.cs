@@ -196,8 +196,8 @@ public class Container : MonoBehaviour
                         {
                             // Non-step stair parts get a single lighter body on the first child of
                             // "Drehobjekt".
-                            go = myTreppe.transform.Find("Drehobjekt").GetChild(0).gameObject;
-                            Rigidbody myRigi = go.AddComponent<Rigidbody>();
+                            GameObject myDreh = myTreppe.transform.Find("Drehobjekt").GetChild(0).gameObject;
+                            Rigidbody myRigi = myDreh.AddComponent<Rigidbody>();
                             myRigi.constraints = RigidbodyConstraints.None;
                             myRigi.useGravity = true;
                             myRigi.mass = 20f;
