@@ -1703,7 +1703,7 @@ public class Dach : MonoBehaviour
         float verschiebungRechtsAktuell = 0;
         if (bLaengs)
         {
-            verschiebungRechtsAktuell = (LaengeUnten - xLaengeUnten - BreiteOben - xBreiteOben + verschiebungRechtsSenkAlt) / 2;
+            verschiebungRechtsAktuell = (LaengeUnten + xLaengeUnten - BreiteOben - xBreiteOben + verschiebungRechtsSenkAlt) / 2;
         }
         else
         {
@@ -1717,7 +1717,7 @@ public class Dach : MonoBehaviour
         verschiebungLinksSenk = verschiebungRechtsAktuell - verschiebungLinksSenkAlt;
         if (bLaengs)
         {
-            verschiebungLinksSenkAlt = (LaengeUnten - xLaengeUnten - BreiteOben - xBreiteOben + verschiebungRechtsSenkAlt) / 2;
+            verschiebungLinksSenkAlt = (LaengeUnten + xLaengeUnten - BreiteOben - xBreiteOben + verschiebungRechtsSenkAlt) / 2;
         }
         else
         {
@@ -1748,7 +1748,7 @@ public class Dach : MonoBehaviour
         float verschiebungLinksAktuell = 0;
         if (bLaengs)
         {
-            verschiebungLinksAktuell = (LaengeUnten - xLaengeUnten - BreiteOben - xBreiteOben + verschiebungLinksSenkAlt) / 2;
+            verschiebungLinksAktuell = (LaengeUnten + xLaengeUnten - BreiteOben - xBreiteOben + verschiebungLinksSenkAlt) / 2;
         }
         else
         {
@@ -1761,7 +1761,7 @@ public class Dach : MonoBehaviour
         verschiebungRechtsSenk = verschiebungLinksAktuell - verschiebungRechtsSenkAlt;
         if (bLaengs)
         {
-            verschiebungRechtsSenkAlt = (LaengeUnten - xLaengeUnten - BreiteOben - xBreiteOben + verschiebungLinksSenkAlt) / 2;
+            verschiebungRechtsSenkAlt = (LaengeUnten + xLaengeUnten - BreiteOben - xBreiteOben + verschiebungLinksSenkAlt) / 2;
         }
         else
         {
