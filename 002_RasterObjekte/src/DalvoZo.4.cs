@@ -575,6 +575,8 @@ public partial class DalvoZo : MonoBehaviour
         myButtonNeu.onClick.RemoveAllListeners();
         myButtonAuswahlBlick.onClick.RemoveAllListeners();
         myButtonAuswahlList.onClick.RemoveAllListeners();
+        myButtonMauerRasterPlus.onClick.RemoveListener(OnButtonMauerRasterPlusPressed);
+        myButtonMauerRasterMinus.onClick.RemoveListener(OnButtonMauerRasterMinusPressed);
         myButtonNeu = null;
         myButtonAuswahlBlick = null;
         myButtonAuswahlList = null;
