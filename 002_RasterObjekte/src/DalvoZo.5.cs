@@ -71,7 +71,9 @@ public partial class DalvoZo : MonoBehaviour
             myButtonNeu.onClick.AddListener(OnButtonBauplatteNeuPressed);
             myButtonAuswahlBlick.onClick.AddListener(OnButtonBauplatteAuswahlBlickPressed);
             myButtonAuswahlList.onClick.AddListener(OnButtonBauplatteAuswahlListPressed);
+            myButtonBauplatteRasterPlus.onClick.RemoveListener(OnButtonBauplatteRasterPlusPressed);
             myButtonBauplatteRasterPlus.onClick.AddListener(OnButtonBauplatteRasterPlusPressed);
+            myButtonBauplatteRasterMinus.onClick.RemoveListener(OnButtonBauplatteRasterMinusPressed);
             myButtonBauplatteRasterMinus.onClick.AddListener(OnButtonBauplatteRasterMinusPressed);
 
             //  Bescheibungsbereich verschieben
@@ -330,6 +332,10 @@ public partial class DalvoZo : MonoBehaviour
                 }
                 if (treppeScript == null)
                 {
+                    treppeScript = go.GetComponent<Treppe>();
+                }
+                if (treppeScript == null)
+                {
                     myInactiveScript.MessageBox("Fehler bei Treppenauswahl!");
                 }
                 else
@@ -377,6 +383,13 @@ public partial class DalvoZo : MonoBehaviour
         //  Bauplatte liste anlegen
         myAuswahlListe = myMenueAuswahl.transform.Find("VerschiebbarerBereich/ButtonList/Auswahlliste").gameObject;
         myAuswahlListe.SetActive(true);
+        for (int i = myAuswahlListe.transform.childCount - 1; i >= 0; i--)
+        {
+            if (myAuswahlListe.transform.GetChild(i).name != "ButtonLeer")
+            {
+                Destroy(myAuswahlListe.transform.GetChild(i).gameObject);
+            }
+        }
         myButtonLeer.gameObject.SetActive(true);
         for (int i = 0; i < j; i++)
         {
