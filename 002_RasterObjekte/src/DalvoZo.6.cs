@@ -430,6 +430,7 @@ public partial class DalvoZo : MonoBehaviour {
     public void OnButtonSelect3Pressed()
     {
         // Das Menue muss hier NICHT geloescht werden. Dis geschieht beim wiederholten Aufruf in "Auswahl.cs".
+        bGefunden = false;
         RaycastHit myRaycastHit;
         Ray myRay = new Ray();
         if (myTransform == null)
@@ -462,8 +463,8 @@ public partial class DalvoZo : MonoBehaviour {
                 }
                 else
                 {
-                // bGefunden is reset only on a consistent group. In other branches it keeps its
-                // last value.
+                // bGefunden was reset at the start; it can only become true on a consistent
+                // group.
                 bGefunden = false;
                     switch (myRaycastHit.collider.gameObject.tag)
                     {
