@@ -957,9 +957,8 @@ public partial class DalvoZo : MonoBehaviour
                 {
                     try
                     {
-                        // The renderer comes from the last raycast hit rather than from gLookAct.
-                        // These are the same object only if the last hit was the highlighted one.
-                        rendererNeu = myHit.collider.gameObject.GetComponent<Renderer>();
+                        // The renderer comes from the highlighted object gLookAct.
+                        rendererNeu = gLookAct.GetComponent<Renderer>();
                         myMat = gLookAct.GetComponent<MatScript>();
 
                         if (myMat != null)
@@ -1051,7 +1050,7 @@ public partial class DalvoZo : MonoBehaviour
                 {
                     try
                     {
-                        rendererNeu = myHit.collider.gameObject.GetComponent<Renderer>();
+                        rendererNeu = gLookAct.GetComponent<Renderer>();
                         myMat = gLookAct.GetComponent<MatScript>();
 
                         if (myMat != null)
@@ -1268,6 +1267,7 @@ public partial class DalvoZo : MonoBehaviour
                 }
                 else
                 {
+                    rendererNeu = gLookAct.GetComponent<Renderer>();
                     myMat = gLookAct.GetComponent<MatScript>();
 
                     if (myMat != null)
