@@ -145,6 +145,7 @@ public partial class DalvoZo : MonoBehaviour
                 else
                 {
                     myMat = gLookAct.GetComponent<MatScript>(); // wird zur Zeit nur für Wände verwendet, um noch temporär die Material-Farbe auf die (in der Hierarchie niedrigeren) Subobjekte zu vererben!
+                    myRen = gLookAct.GetComponent<Renderer>();
                     if (myMat != null)
                     {
                         myMat.ChangeMaterialTemp(matTypAlt);
@@ -382,7 +383,7 @@ public partial class DalvoZo : MonoBehaviour
                     // rotation; with b45 false it must also sit on a 90-degree step. Example: 135
                     // degrees passes the 45 test, but 135 % 90 = 45 fails the 90 test.
                     float myFmodulo1 = myOriginalGame.transform.rotation.eulerAngles.y % 45f;
-                    if ((Mathf.Abs(myFmodulo1) < 0.1f) || (Mathf.Abs(myFmodulo1) > 44.9f))
+                    if (b45 && ((Mathf.Abs(myFmodulo1) < 0.1f) || (Mathf.Abs(myFmodulo1) > 44.9f)))
                         break;
                     if (b45 == false)
                     {
@@ -668,7 +669,8 @@ public partial class DalvoZo : MonoBehaviour
     private void OnButtonAuswahlPressed()
     {
         Zug myZug = myListZuege.Find(el => el.name == nameZugAusgewaehlt);
-        myZug.Fortsetzen();
+        if (myZug != null)
+            myZug.Fortsetzen();
         UntermenueZugauswahlLoeschen();
     }
 
@@ -690,12 +692,15 @@ public partial class DalvoZo : MonoBehaviour
     }
 
     /// <summary>
-    /// Enables spawning when the start block is empty. In the other cases the button keeps its
-    /// state, except when no network map exists, which disables it.
+    /// Enables spawning when the start block of the chosen network is empty; otherwise, or when no
+    /// network map exists, spawning is disabled.
     /// </summary>
     private void OnValueDropdownSchienensystemChanged(int Arg0)
     {
         Arg0Schienensystem = Arg0;
+        SchieneEmpty mySchienensystem = mySchienensystemList.Find(el => el.name == "SchienenNetz" + (Arg0Schienensystem + 1).ToString());
+        mySchienenabbild = mySchienensystem != null ? mySchienensystem.GetComponent<Schienenabbild>() : null;
+        myButtonNeuenZug.interactable = false;
         if (mySchienenabbild != null)
         {
             Block myBlockAnfang = mySchienenabbild.getBlock(1);
