@@ -794,15 +794,15 @@ public class Direktsteuerung : MonoBehaviour
         }
 
         // wenn Anlegefenster zu weit rechts ist
-        if (myBody.transform.position.x > Screen.width - 20 + myNavbar.rect.width - myNavbar.anchoredPosition.x)
+        if (myBody.transform.position.x > Screen.width - 20 - myNavbar.rect.width - myNavbar.anchoredPosition.x)
         {
-            myBody.transform.position = new Vector3(Screen.width - 20 + myNavbar.rect.width - myNavbar.anchoredPosition.x, myBody.transform.position.y, myBody.transform.position.z);
+            myBody.transform.position = new Vector3(Screen.width - 20 - myNavbar.rect.width - myNavbar.anchoredPosition.x, myBody.transform.position.y, myBody.transform.position.z);
         }
 
         // wenn Anlegefenster zu weit unten ist
-        if (myBody.transform.position.y < 20f - myNavbar.rect.height - myNavbar.anchoredPosition.y)
+        if (myBody.transform.position.y < 20f + myNavbar.rect.height - myNavbar.anchoredPosition.y)
         {
-            myBody.transform.position = new Vector3(myBody.transform.position.x, 20f - myNavbar.rect.height - myNavbar.anchoredPosition.y, myBody.transform.position.z);
+            myBody.transform.position = new Vector3(myBody.transform.position.x, 20f + myNavbar.rect.height - myNavbar.anchoredPosition.y, myBody.transform.position.z);
         }
         // wenn Anlegefenster zu weit oben ist
         if (myBody.transform.position.y > Screen.height - 20 - myNavbar.anchoredPosition.y)
