@@ -84,7 +84,7 @@ public class CharacterDialogView : MonoBehaviour, IAIAnswerRecievable
     public void SubmitNewPlayerMessage()
     {
         // Input that is blank after trimming is ignored and no request is sent.
-        if(string.IsNullOrEmpty(option3CustomText.text.Trim())){
+        if(string.IsNullOrEmpty(option3CustomText.text.Replace("\u200B", "").Trim())){
             return;
         }
         

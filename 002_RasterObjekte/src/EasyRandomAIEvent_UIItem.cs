@@ -88,7 +88,7 @@ public class EasyRandomAIEvent_UIItem : MonoBehaviour, IAIAnswerRecievable, IFee
     public void CustomOption()
     {
         // A custom option is only sent when text has been entered; otherwise nothing is requested.
-        if (string.IsNullOrEmpty(option3CustomText.text))
+        if (string.IsNullOrEmpty(option3CustomText.text?.Replace("\u200B", "")))
         {
             Debug.LogError("Custom Option Error: Empty. Did not send.");
             return;

@@ -61,7 +61,7 @@ public class PlayerChoiceInput : MonoBehaviour
             // Any index other than 0 or 1 means the custom answer. Empty custom text is ignored
             // with no event raised.
             default:
-                if (string.IsNullOrEmpty(option3CustomText.text))
+                if (string.IsNullOrEmpty(option3CustomText.text?.Replace("\u200B", "")))
                     return;
                 // The blocker is shown before the custom event fires, so input is covered while
                 // handlers run.
