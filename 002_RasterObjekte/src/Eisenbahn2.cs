@@ -230,8 +230,8 @@ public class Eisenbahn2 : MonoBehaviour
                 bZugAufgesetzt = false;
             }
         }
-        else if (!myButtonStart.interactable && !myInaktivScript.GetZugsteuerungStatus()
-            && myButtonStart != null)
+        else if (myButtonStart != null && !myButtonStart.interactable
+            && !myInaktivScript.GetZugsteuerungStatus())
         {
             myButtonStart.interactable = false;
             myToggleLinks.interactable = false;
@@ -251,7 +251,7 @@ public class Eisenbahn2 : MonoBehaviour
             if (myButtonEntkuppelnHinten != null) myButtonEntkuppelnHinten.interactable = false;
         }
         /* ************* Zug aufsetzen **************** */
-        if(mySchienenabbild!=null)
+        if(mySchienenabbild!=null && myButtonZugAufsetzen != null)
         {
             // Placing is only allowed when blocks 1 to 4, the placing area, hold no locomotive and
             // no first or last wagon; a missing block counts as free.
