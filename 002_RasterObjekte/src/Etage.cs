@@ -525,7 +525,7 @@ public class Etage : MonoBehaviour
 			if (gameObject.transform.parent.parent.GetChild (k).name == "Daecher") {
 				for (int l = 0; l < gameObject.transform.parent.parent.GetChild (k).childCount; l++) {
 					Dach myDach = gameObject.transform.parent.parent.GetChild (k).GetChild (l).gameObject.GetComponent<Dach> ();
-					if (!myDach.bHasRigid) {
+					if ((myDach != null) && !myDach.bHasRigid) {
 						myRigidBody = myDach.GetComponent<Rigidbody> ();
 						if (myRigidBody == null) {
 							myRigidBody = myDach.gameObject.AddComponent<Rigidbody> ();
