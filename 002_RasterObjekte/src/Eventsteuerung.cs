@@ -306,7 +306,7 @@ public class Eventsteuerung : MonoBehaviour
                 gameObjectSelektiert = tempLookObj;
                 myGameSelTyp = selectArt.eventX;
                 myObjectText.text = tempLookObj.name;
-                myActualSelection = selectArt.objekt;
+                myActualSelection = selectArt.eventX;
                 myButtonAendern.interactable = true;
                 myButtonLoeschen.interactable = true;
                 return;
@@ -316,7 +316,7 @@ public class Eventsteuerung : MonoBehaviour
                 gameObjectSelektiert = tempLookObj;
                 myGameSelTyp = selectArt.key;
                 myObjectText.text = tempLookObj.name;
-                myActualSelection = selectArt.objekt;
+                myActualSelection = selectArt.key;
                 myButtonAendern.interactable = true;
                 myButtonLoeschen.interactable = true;
                 return;
@@ -976,6 +976,10 @@ public class Eventsteuerung : MonoBehaviour
 
         myButtonKeyNeu.onClick.RemoveAllListeners();
         myButtonKeyNeu = null;
+
+        myButtonAendern.onClick.RemoveAllListeners();
+        myButtonLoeschen.onClick.RemoveAllListeners();
+        myButtonKeyAendernFertig.onClick.RemoveAllListeners();
 
         myDropdownLampenauswahl.onValueChanged.RemoveAllListeners();
         myDropdownLampenauswahl = null;
@@ -1887,6 +1891,7 @@ public class Eventsteuerung : MonoBehaviour
         myDropdownEventHinzufuegen.onValueChanged.RemoveAllListeners();
         myDropdownEventLoeschen.onValueChanged.RemoveAllListeners();
         myGruppeKeyAendern.SetActive(false);
+        myKeyObject = gameObjectSelektiert.GetComponent<Key>();
         myKeyObject.myBeschreibung = myTextKeyBeschreibung.text;
         myGruppeKeyBeschreibung.SetActive(false);
         // The edited description is written to the batch with the key.
