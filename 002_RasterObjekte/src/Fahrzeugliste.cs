@@ -17,7 +17,7 @@ public class Fahrzeugliste
 	public Fahrzeugliste(SerializationInfo info, StreamingContext myContext) 
 	{
 		fahrzeugart = (Fahrzeugart)info.GetValue("fahrzeugart", fahrzeugart.GetType());
-		myGame = (UnityEngine.GameObject)info.GetValue("myGame", myGame.GetType());
+		myGame = (UnityEngine.GameObject)info.GetValue("myGame", typeof(UnityEngine.GameObject));
 	}
 
 	public void GetObjectData(SerializationInfo info, StreamingContext myContext)
