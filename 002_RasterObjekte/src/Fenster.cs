@@ -163,7 +163,7 @@ public class Fenster : MonoBehaviour
             Vector3 myPos= myBatchScript.getPosition();
             // Comparing Vector3 with == uses an approximate equality, and negativeInfinity serves
             // as the "no position" value here.
-            if (myPos != Vector3.negativeInfinity)
+            if (!myPos.Equals(Vector3.negativeInfinity))
                 this.gameObject.transform.position = myPos + pDiffCopy;//kommt aus Batch als relative Koordinaten gegenüber ParentObjekt.
 
             // During replay the window is finalised at once with the stored size and offsets, and
@@ -312,6 +312,13 @@ public class Fenster : MonoBehaviour
             if (bNichtErlaubtGefunden || !bWandwuerfelGefunden)
             {
                 myInactiveScript.MessageBox("Keine passende Position für das Fenster");
+                FenstermenueLoeschen();
+                myUScript.resetLOD0();
+                if (myObjektBedienung != null)
+                {
+                    myObjektBedienung.OnButtonMouseRelPressed();
+                    myObjektBedienung = null;
+                }
                 Destroy(myTestQubi);
                 Destroy(this.gameObject);
                 myTestQubi = null;
