@@ -68,6 +68,7 @@ public class Flusssteuerung : MonoBehaviour
     int myCounterMaxIndexAct = 1;
 
     int frameAlt = 0;
+    float myFrameDeltaTime = 0f;
 
     // der Berechnung von Details
     float fRefreshTime = 500f; // alle ... Millisekunden                     
@@ -162,6 +163,11 @@ public class Flusssteuerung : MonoBehaviour
 		bDelay2Started = false;
 	}
 
+	void Update()
+	{
+		myFrameDeltaTime = Time.unscaledDeltaTime;
+	}
+
 	void FixedUpdate()
 	{
 		// The first step sets both reference times, so the time since scene start does not count
@@ -230,7 +236,7 @@ public class Flusssteuerung : MonoBehaviour
 		}
 
 
-        float myDeltaTime = Time.deltaTime;
+        float myDeltaTime = myFrameDeltaTime;
 
 		// The rigidbody count is taken from a scene search on every step, since no running count
 		// is kept.
