@@ -61,7 +61,9 @@ public class GeminiAIAPIHandlerProxy : AIAPIHandler
 
             GeminiApiResponse response = JsonUtility.FromJson<GeminiApiResponse>(responseText);
 
-            if (response?.candidates != null && response.candidates.Count > 0)
+            if (response?.candidates != null && response.candidates.Count > 0
+                && response.candidates[0]?.content?.parts != null && response.candidates[0].content.parts.Count > 0
+                && response.candidates[0].content.parts[0]?.text != null)
             {
                 // Only the first part of the first candidate is used.
                 answer = response.candidates[0].content.parts[0].text;
