@@ -595,15 +595,11 @@ public class Gruppen : MonoBehaviour
         {
             if (bGravAn != bGravAnAlt)
             {
-                if (bGravAn)
+                if (myToggleGravAn != null)
                 {
-                    myToggleGravAn.isOn = true;
+                    myToggleGravAn.SetIsOnWithoutNotify(bGravAn);
                 }
-                else
-                {
-                    myToggleGravAn.isOn = false;
-                }
-                OnToggleGravAnPressed();
+                myInactiveScript.proceedLevel(bGravAn, gameObject);
             }
         }
         // Closes the replay through the normal finish path with batch=true, so the menu is not
@@ -1166,6 +1162,10 @@ public class Gruppen : MonoBehaviour
         // Child positions are collected only from the temporary clone; with no clone the list
         // stays null.
         KopierpositionenErfassen();
+        if (myPosList == null)
+        {
+            myPosList = new List<HitPos>();
+        }
         for (int i = 0; i < myPosList.Count; i++)
         {
             GameObject myStart = myBatchScript.getGOSuchenNeu(myPosList[i].iDOri);
@@ -1281,9 +1281,8 @@ public class Gruppen : MonoBehaviour
         }
         else
         {
-            // int.Parse throws on empty or non-integer text in the angle field; unlike the
-            // rotation input field, this call is not wrapped in try/catch.
-            fWinkelTemp = int.Parse(myZusWinkel.text);
+            // Empty or unparsable text in the angle field counts as 0.
+            float.TryParse(myZusWinkel.text, out fWinkelTemp);
             Vector3 temp = posDiffWieder + (20f + fAbstandTemp + fAbstandSummiert) * posDiffWieder.normalized;
             // SignedAngle with Vector3.down as axis yields the compass angle of temp measured from
             // north, so east comes out as +90 rather than -90.
@@ -1334,7 +1333,7 @@ public class Gruppen : MonoBehaviour
             myGruppeTemp.transform.rotation = Quaternion.Euler(0f, angle, 0f) * oldQuat;
             oldQuat = myGruppeTemp.transform.rotation;
             myGruppeTemp.transform.rotation = Quaternion.Euler(0f, -fKopierWinkel, 0f) * oldQuat;
-            myNWinkel.text = (myWinkelSummiert + int.Parse(myZusWinkel.text)).ToString();
+            myNWinkel.text = (myWinkelSummiert + fWinkelTemp).ToString();
             // Stored so FertigKopierenWeiter can apply the same net rotation to the group created
             // by the batch copy.
             fAngleMerk = angle - fKopierWinkel;
@@ -1775,9 +1774,8 @@ public class Gruppen : MonoBehaviour
         }
         try
         {
-            // The text is parsed as integer; anything unparsable, including decimals, resets the
-            // rotation to 0.
-            fRotate = int.Parse(text);
+            // The text is parsed as a number; anything unparsable resets the rotation to 0.
+            fRotate = float.Parse(text);
         }
         catch
         {

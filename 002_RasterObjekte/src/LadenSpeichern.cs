@@ -730,9 +730,9 @@ public class LadenSpeichern : MonoBehaviour
     {
         try
         {
-            // Only whole numbers are accepted; any text that fails to parse, including an empty
+            // The text is parsed as a number; any text that fails to parse, including an empty
             // field, turns into 0 degrees.
-            fRotate = Int32.Parse(text);
+            fRotate = float.Parse(text);
         }
         catch
         {
