@@ -747,8 +747,8 @@ public class Haus : MonoBehaviour
 
     /// <summary>
     /// Returns the j-th ball generator whose LLink targets a path containing this house's name, or
-    /// null when there are no more. kKorr and kAct carry state between calls and are valid only
-    /// inside one j = 0.. sequence.
+    /// null when there are no more. kKorr and kAct are recomputed for each generator that is
+    /// scanned.
     /// </summary>
     private GameObject KugelgeneratorFinden(int j)
     {
@@ -771,8 +771,9 @@ public class Haus : MonoBehaviour
             }
             else
             {
-                // On the first call of a sequence, kKorr counts the links that are not ball
+                // For each generator, kKorr counts its links that are not ball
                 // generators, so that j can skip over them.
+                kKorr = -1;
                 if (kKorr == -1)
                 {
                     kKorr = 0;
@@ -1012,7 +1013,7 @@ public class Haus : MonoBehaviour
         KopierenAufraeumen();                    
         myButtonKopieren.interactable = true;
         myButtonAbbrechen.interactable = false;
-        myButtonHausLoeschen.interactable = false;
+        myButtonFertig.interactable = false;
         myButtonMenueSchliessen.interactable = true;
     }
 
@@ -1930,6 +1931,7 @@ public class Haus : MonoBehaviour
         }
         // Once everything is at rest, movement tracking is handed back and distance-based hiding
         // starts.
+        bExplosionInHaus = false;
         bUnsichtbarAktiv = true;
         myInactiveScript.RemoveBewegungsUeberwachung(gameObject);
         StartCoroutine(Unsichtbar());
