@@ -165,10 +165,11 @@ public class Haus1 : MonoBehaviour {
 
 		GameObject myActGruppe = myInaktivScript.GetActGruppe();
 		// The house is not built inside a rotated group, because the walls are placed along world
-		// axes and grid positions. The slab, this object and the batch step are dropped.
+		// axes and grid positions. The slab, the new house, this object and the batch step are dropped.
 		if (myActGruppe != null && myStillstandsScript.getRotation(myActGruppe, false, false)) {
 			myInaktivScript.MessageBox("Haus kann in gedrehter Umgebung nicht angelegt werden. Bitte Drehung der Gruppe zurücksetzten");
 			Destroy(myBauplatte);
+			Destroy(myEmptyHaus);
 			Destroy(gameObject);
 			myBatchScript.setAbbruch();
 			return;
@@ -360,6 +361,7 @@ public class Haus1 : MonoBehaviour {
 			// In batch mode the slab size is set from the parameters at once: x is the length and
 			// z is the width.
 			this.myBauplatte.transform.localScale = new Vector3((float)this.myLaenge, 2.0f, (float)this.myBreite);
+			iEtagenhoehe = myHoehe;
 			StartCoroutine(HausBauen());
 		}
 	}
@@ -524,8 +526,8 @@ public class Haus1 : MonoBehaviour {
     /* Höhe erhöhen*/
     private void OnButtonHoehePlusPressed () {
         myHoehe += iRaster;
-        // This compares only, and myHoehe keeps the raised value. The field is updated only when
-        // the sum is a multiple of the grid.
+        // The raised value is snapped to the grid before the field is updated.
+        myHoehe = checkHoehe(myHoehe);
         if (checkHoehe(myHoehe) == myHoehe) {
             myWertHoehe.text = myHoehe.ToString();
         }
@@ -590,6 +592,7 @@ public class Haus1 : MonoBehaviour {
 	/* Breite erhöhen*/
 	private void OnButtonBreitePlusPressed () {
 		myBreite += iRaster;
+		myBreite = checkBreite(myBreite);
 		if (checkBreite(myBreite) == myBreite) {
 			myWertBreite.text = myBreite.ToString();
 			myBauplatte.transform.localScale = new Vector3((float)myLaenge, 2.0f, (float)myBreite);
@@ -655,6 +658,7 @@ public class Haus1 : MonoBehaviour {
 	/* Länge erhöhen*/
 	private void OnButtonLaengePlusPressed () {
 		myLaenge += iRaster;
+		myLaenge = checkLaenge(myLaenge);
 		if (checkLaenge(myLaenge) == myLaenge) {
 			myWertLaenge.text = myLaenge.ToString();
 			myBauplatte.transform.localScale = new Vector3((float)myLaenge, 2.0f, (float)myBreite);
