@@ -971,7 +971,7 @@ public class Inaktiv : MonoBehaviour
         else
         {
             // Test, ob schon ein Gruppenobjekt existiert
-            GameObject go = GameObject.Find("InstallierteObjekte").transform.Find("Gruppen").gameObject;
+            GameObject go = GameObject.Find("InstObjekte").transform.Find("Gruppen").gameObject;
             Transform found = go.transform.Find(myGame.name);
             if (found != null)
             {
@@ -1355,10 +1355,10 @@ public class Inaktiv : MonoBehaviour
                         {
                             try
                             {
-                                // This walks from this object's transform, not the wall's. If the
+                                // This walks from the wall's transform up to its Etage. If the
                                 // path does not exist the exception takes the catch, which removes
                                 // the body and sets bHasRigids instead.
-                                Etage myEtage = this.transform.parent.parent.gameObject.GetComponent<Etage>();
+                                Etage myEtage = myWand.transform.parent.parent.gameObject.GetComponent<Etage>();
                                 if (myEtage != null)
                                 {
                                     myEtage.bRigidSp = true;
@@ -1495,9 +1495,9 @@ public class Inaktiv : MonoBehaviour
         {
             GameObject child = myDir.transform.GetChild(i).gameObject;
             if (child.name == "Hausteile") continue;
-            // Substring throws if a child name is shorter than the search string. The prefix must
+            // A child name shorter than the search string does not match. The prefix must
             // also match exactly, so "Lokomotive" matches "Lok" as well.
-            if (child.name.Substring(0,searchString.Length) == searchString)
+            if (child.name.StartsWith(searchString, StringComparison.Ordinal))
             {
                 // Only active objects with a Lok component count as locomotives.
                 if (child.activeInHierarchy)
