@@ -166,9 +166,9 @@ public class Key : MonoBehaviour {
         konsolidieren();
         BatchEintragen();
         myBeschreibungAlt = myBeschreibung;
-        // The old list now refers to the same list object, so later edits to myEvents also show in
-        // myEventsAlt until a new list is assigned.
-        myEventsAlt = myEvents;
+        // The old list is now a copy of the current list, so later edits to myEvents do not show
+        // in myEventsAlt.
+        myEventsAlt = new List<evList>(myEvents);
         myBatchScript.stepEnd();
     }
 
@@ -194,7 +194,7 @@ public class Key : MonoBehaviour {
                 i++;
             }
             myBeschreibungAlt = myBeschreibung;
-            myEventsAlt = myEvents;
+            myEventsAlt = new List<evList>(myEvents);
             bErstdurchlauf = false;
             return; 
         }
@@ -262,6 +262,8 @@ public class Key : MonoBehaviour {
                 }
                 if (iAnzEvDel>0) myBatchScript.addParameter("ZahlEventsDel",iAnzEvDel.ToString());
             }
+            myBeschreibungAlt = myBeschreibung;
+            myEventsAlt = new List<evList>(myEvents);
         }
     }
 
