@@ -398,6 +398,8 @@ public class Kopieren : MonoBehaviour
 		myButtonAbbruch.onClick.RemoveAllListeners();
 		myButtonKopieren.onClick.RemoveAllListeners();
 		myButtonHelp.onClick.RemoveAllListeners();
+		myButtonVerschieben.onClick.RemoveAllListeners();
+		myButtonDrehenU.onClick.RemoveAllListeners();
 		
 		myDropdownList.ClearOptions();
 		UnityEngine.UI.Dropdown.OptionData option = new UnityEngine.UI.Dropdown.OptionData();
@@ -484,14 +486,10 @@ public class Kopieren : MonoBehaviour
 		selectedObjectsKop.RemoveAt(myDropdownList.value);
 		myDropdownList.options.RemoveAt(myDropdownList.value);
 		
-		// With a single "keine" option left, nothing more is done; otherwise the count is shown as
+		// With no option left, a "keine" placeholder is added; otherwise the count is shown as
 		// the label.
-		if(myDropdownList.options.Count == 1)
+		if(myDropdownList.options.Count == 0)
 		{
-			if(myDropdownList.options[0].text == "keine")
-			{
-				return;
-			}
 			UnityEngine.UI.Dropdown.OptionData option = new UnityEngine.UI.Dropdown.OptionData();
 			option.text = "keine";
 			myDropdownList.options.Add(option);
@@ -1822,8 +1820,8 @@ public class Kopieren : MonoBehaviour
 		}
 		try
 		{
-			// Only whole numbers are taken; any other text counts as 0.
-			fRotate = int.Parse(text);
+			// The text is taken as a number; any other text counts as 0.
+			fRotate = float.Parse(text);
 		}
 		catch
 		{
@@ -2226,6 +2224,7 @@ public class Kopieren : MonoBehaviour
 		myStillstandsScript.lookSuspend();
 		
 		myKopieTemp = Instantiate(this.gameObject);
+		DestroyImmediate(myKopieTemp.GetComponent<Kopieren>());
 		
 		myStillstandsScript.lookResume();
 		
@@ -2252,8 +2251,11 @@ public class Kopieren : MonoBehaviour
 		else
 		{
 			// Rotated repeat: the extra angle comes from the input field text; text that is not a
-			// whole number throws here.
-			fWinkelTemp = int.Parse(myZusWinkel.text);
+			// number counts as 0.
+			if(!float.TryParse(myZusWinkel.text, out fWinkelTemp))
+			{
+				fWinkelTemp = 0;
+			}
 			Vector3 posDiff = posDiffWieder + (20f + fAbstandTemp + fAbstandSummiert) * posDiffWieder.normalized;
 			// Compass angle of the copy offset measured from north, used as the base for the ring
 			// position around the pivot.
@@ -2305,7 +2307,7 @@ public class Kopieren : MonoBehaviour
 			myQ = myKopieTemp.transform.rotation;
 			myKopieTemp.transform.rotation = Quaternion.Euler(0, -fKopierWinkel, 0) * myQ;
 			
-			myNWinkel.text = (myWinkelSummiert + int.Parse(myZusWinkel.text)).ToString();
+			myNWinkel.text = (myWinkelSummiert + fWinkelTemp).ToString();
 			
 			// Stores the net angle for the next repeat.
 			fAngleMerk = fAngle - fKopierWinkel;
