@@ -98,8 +98,8 @@ public class LLink : MonoBehaviour
                 {
                     case "InstObjekte":
                         isInst = true;
-                        // bDir is a field, so if no root matches it keeps the value from an
-                        // earlier call.
+                        // bDir is a field; if no root matches it is set to the first segment's
+                        // object below.
                         bDir = myInst;
                         zaehler = 2;
                         break;
@@ -127,6 +127,10 @@ public class LLink : MonoBehaviour
         }
         // wurzel im ziel - prüfung besser vorhanden ?
         GameObject leer = GameObject.Find(mySplit[0]);
+        if (zaehler == 1)
+        {
+            bDir = leer;
+        }
         // Rest Pfad zur Wurzel hin im ziel
         string reservePfad = "";
         if (mySplit.Length > 1)
@@ -199,7 +203,7 @@ public class LLink : MonoBehaviour
         myLinkScript.linkCount++;
 
         // Pfad-Richtung besorgen am Ziel Link zurück
-        LLink myTargetScript = GameObject.Find(pfadName).GetComponent<LLink>();
+        LLink myTargetScript = flink.GetComponent<LLink>();
         if (myTargetScript != null)
         {
             // The target creates its own marker pointing back at myPfad. Its reply to us returns
