@@ -856,7 +856,7 @@ public class Lok : MonoBehaviour
                 SetLokAufFahrweg(false);
                 // The straight-ahead reset is sent to the cars only when arriving from a route;
                 // bLokAufFahrwegAlt is set to true only on route blocks.
-                if (bLokAufFahrwegAlt == false)
+                if (bLokAufFahrwegAlt == true)
                 {//nur beim ersten Mal die Geradeausrichtung an den Wagen schicken, danach nur beim Verlassen des Fahrwegs
                     bHandbedienungWeiche = false;
                     ResetGeradeaus();
@@ -1342,6 +1342,7 @@ public class Lok : MonoBehaviour
                 vPosition = Vector3.negativeInfinity;
                 myRigid.drag = myRigidDragIni;
                 bBremsenSignalVerzoegert = false;
+                bBremsenSignalAlt = false;
             }
         }
         else
