@@ -337,7 +337,7 @@ public class MatScript : MonoBehaviour
             return;
         }
 
-        // With an empty path a copy is built from shader, texture and colour but never assigned to
+        // With an empty path a copy is built from shader, texture and colour and assigned to
         // the renderer.
         if (myMatPath == "")
         {
@@ -349,6 +349,7 @@ public class MatScript : MonoBehaviour
             myMat.mainTexture = myMat2.mainTexture;
             myMat.color = myMat2.color;
             myInactivScript.GetActGruppe();
+            myRend.sharedMaterial = myMat;
             return;
         }
         try
