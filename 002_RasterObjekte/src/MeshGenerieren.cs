@@ -1060,11 +1060,11 @@ public class MeshGenerieren : MonoBehaviour
 
         newUV = new Vector2[sumVertices.Length];
 
-        // This fills every UV with negative infinity first. Only the entries set below get usable
-        // values, so the rest stay at that value.
+        // This fills every UV with a planar projection first. The entries set below replace it,
+        // and the rest keep the projected value.
         for (int i = 0; i < sumVertices.Length; i++)
         {
-            newUV[i] = Vector2.negativeInfinity;
+            newUV[i] = new Vector2(sumVertices[i].x + sumVertices[i].z, sumVertices[i].y + sumVertices[i].z);
         }
 
        // The two branches fill different index ranges: 0-13 when bLaengs is true, and 6-13 plus
