@@ -478,7 +478,6 @@ public class ObjektBedienung : MonoBehaviour {
 
         // Each sub-editor whose object type is no longer selected is closed here, before new
         // buttons are made. That way no editor stays attached to the previous object.
-        bToggleWuerfel = false;
         if (myObjectLook == null || myObjectLook.tag != "wandwuerfel")
         {
             if (myWuerfel != null)
@@ -601,6 +600,7 @@ public class ObjektBedienung : MonoBehaviour {
 
         // The order of the checks matters. Steps, railings and lamps are handled as plates before
         // any tag check. Door and window parts fall back to the cube group only if no tag matched.
+        myActModus = oModus.keineAuswahl;
         if (myObjectLook.tag == "Bauplatte" || 
             (myObjectLook.transform.parent != null && myObjectLook.transform.parent.name == "Stufen") || 
             myObjectLook.name.Contains("Gelaender") ||
@@ -627,7 +627,7 @@ public class ObjektBedienung : MonoBehaviour {
             myLokScript = null;
             GameObject myObjectPrc = myObjectLook;
             // Searches upward for the first Lok or Wagen. The root object itself is never checked.
-            // If neither is found, the mode and group from the previous rebuild stay in place.
+            // If neither is found, no mode is set and no type-specific buttons are made.
             while (myObjectPrc.transform.parent != null)
             {
                 myLokScript = myObjectPrc.GetComponent<Lok>();
@@ -1613,7 +1613,7 @@ public class ObjektBedienung : MonoBehaviour {
         // The house script sits on the nearest ancestor with Haus. Without one, the button does
         // nothing.
         GameObject myGameObject = getObjectSel(myObjectLook);
-        if (myGameObject == null) return;
+        if (myGameObject == null || myGameObject.GetComponent<Haus>() == null) return;
         myHausScript = myGameObject.GetComponent<Haus>();
         
         myHausScript.myObjektBedienung = this;
