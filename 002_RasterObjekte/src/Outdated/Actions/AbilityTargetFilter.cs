@@ -66,9 +66,9 @@ namespace Outdated.Actions
 
             if (selectOneAlly) {
                 AddCandidates(candidates, context.Allies);
-                if (!includeSelfAsAlly) {
-                    // The caster is removed only after the allies are added, so a caster already
-                    // added through selectSelf is removed as well; Accepts would still accept it.
+                if (!includeSelfAsAlly && !selectSelf) {
+                    // The caster is removed only after the allies are added; a caster already
+                    // added through selectSelf is kept, matching Accepts.
                     candidates.Remove(context.Caster);
                 }
             }
