@@ -9,8 +9,8 @@ public class Perimeter : MonoBehaviour {
 	public void Align(ProBuilderMesh mesh, Face face) {
 		var pbVertices = mesh.GetVertices(face.indexes);
 
-		var normal = UnityEngine.ProBuilder.Math.Normal(mesh, face);
-		var position = pbVertices[0].position;
+		var normal = mesh.transform.localToWorldMatrix.inverse.transpose.MultiplyVector(UnityEngine.ProBuilder.Math.Normal(mesh, face)).normalized;
+		var position = mesh.transform.TransformPoint(pbVertices[0].position);
 
 		this.transform.position = position;
 		this.transform.rotation = Quaternion.FromToRotation(Vector3.up, normal);
