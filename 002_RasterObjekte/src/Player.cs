@@ -39,16 +39,15 @@ public class Player : MonoBehaviour {
     } 
 
     if (HasThrowable) {
-      throwIndicator.SetActive(true);
-
       if (throwIndicator != null) {
+        throwIndicator.SetActive(true);
         throwIndicator.transform.position = throwPosition;
       }
 
       if (Input.GetMouseButtonDown(0)) {
         Throw();
       }
-    } else {
+    } else if (throwIndicator != null) {
       throwIndicator.SetActive(false);
     }
   }
