@@ -30,5 +30,6 @@ public class PlayerLeaderNameTooltipSetter : MonoBehaviour
     private void OnDestroy()
     {
         GameManager.Instance.playerLeaderNameChanged.RemoveListener(Change);
+        GameManager.Instance.onGameLoaded.RemoveListener(InitialSetup);
     }
 }
