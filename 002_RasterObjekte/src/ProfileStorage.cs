@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 public static class ProfileStorage
 {
@@ -10,8 +11,21 @@ public static class ProfileStorage
 
     private static readonly JsonSerializerSettings JsonSettings = new JsonSerializerSettings
     {
-        TypeNameHandling = TypeNameHandling.All
+        TypeNameHandling = TypeNameHandling.All,
+        SerializationBinder = new ProfileTypesBinder()
     };
+
+    // The file names its types; only the game's own, value types, strings and generic collections of them are created.
+    private class ProfileTypesBinder : DefaultSerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = base.BindToType(assemblyName, typeName);
+            if (!SaveArchiveStorage.IsSessionType(type))
+                throw new JsonSerializationException("Profiles file references unsupported type '" + typeName + "'.");
+            return type;
+        }
+    }
 
     public static string ProfilesFolderPath =>
         Path.Combine(SaveArchiveStorage.PersistentDataPath, ProfilesFolderName);

@@ -662,7 +662,7 @@ public static class SaveArchiveStorage
         return JsonConvert.DeserializeObject<GameSession>(json, JsonSettings);
     }
 
-    private static bool IsSessionType(Type type)
+    internal static bool IsSessionType(Type type)
     {
         if (type == null)
             return false;
