@@ -24,7 +24,7 @@ namespace RasterObjekte
                 }
                 // When the plate has risen off the base plane, its stacking offset is removed. The
                 // follower update is then based on the corrected height.
-                if (gameObject.transform.position.y > -thickness / 2 - 0.001)
+                if (bDiffYGesetzt && gameObject.transform.position.y > -thickness / 2 - 0.001)
                 {
                     Vector3 myKorrek = KorrPosY(false);
                     gameObject.transform.position += myKorrek;
@@ -247,9 +247,10 @@ namespace RasterObjekte
                 {
                     // When one more step would exceed myGroesseMax, the length is set to the
                     // maximum instead.
+                    float myZuwachs = myGroesseMax - gameObject.transform.localScale.x;
                     gameObject.transform.localScale = new Vector3(myGroesseMax, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
 
-                    gameObject.transform.position -= GetRasterBauplatte() * myMultFaktorAct / 2f * (-Vector3.forward * Mathf.Sin(transform.rotation.eulerAngles.y * Mathf.Deg2Rad) +
+                    gameObject.transform.position -= myZuwachs / 2f * (-Vector3.forward * Mathf.Sin(transform.rotation.eulerAngles.y * Mathf.Deg2Rad) +
                             Vector3.right * Mathf.Cos(transform.rotation.eulerAngles.y * Mathf.Deg2Rad));
 
                     myLaenge.text = gameObject.transform.localScale.x.ToString();
