@@ -356,7 +356,11 @@ namespace RasterObjekte
 
       // unterhalb der erlaubten groesse sollten keine Anpassungen stattfinden
       if (!myPosObenMax.Equals (float.MaxValue) && !myPosUntenMin.Equals (float.MinValue) && (myPosObenMax - myPosUntenMin) < thickness)
+      {
+        this.transform.localScale = scaleAlt;
+        this.transform.position = posAlt;
         return false;
+      }
 
       // Without a floor hit, the plate rests on its old y instead, raised by half the thickness.
       if (!myPosUntenMin.Equals (float.MinValue))
