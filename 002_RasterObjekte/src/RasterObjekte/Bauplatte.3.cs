@@ -55,7 +55,7 @@ namespace RasterObjekte
             }
             else
             {
-                if (!isInHaus || transform.parent.name == "Innenausbau")
+                if (!isInHaus || myTransU != null && myTransU.parent.name == "Innenausbau")
                 {
                     myButtonHintenVerschieben.interactable = true;
 
@@ -224,7 +224,7 @@ namespace RasterObjekte
                 case richtung.sueden:
                     myRichtungVector = -Vector3.forward;
                     myCube.transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y - (0.05f), 1);
-                    myCube.transform.position -= myRichtungVector * (transform.localScale.z / 2 - 0.6f);
+                    myCube.transform.position += myRichtungVector * (transform.localScale.z / 2 - 0.6f);
                     break;
                 case richtung.osten:
                     myRichtungVector = Vector3.right;
@@ -234,7 +234,7 @@ namespace RasterObjekte
                 case richtung.westen:
                     myRichtungVector = -Vector3.right;
                     myCube.transform.localScale = new Vector3(1, transform.localScale.y - (0.05f), transform.localScale.z);
-                    myCube.transform.position -= myRichtungVector * (transform.localScale.x / 2 - 0.6f);
+                    myCube.transform.position += myRichtungVector * (transform.localScale.x / 2 - 0.6f);
                     break;
                 default:
                     // An unknown direction counts as occupied.
