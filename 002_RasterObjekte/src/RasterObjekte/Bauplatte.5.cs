@@ -425,7 +425,7 @@ namespace RasterObjekte
 			GameObject empty = new GameObject();
 			Transform Plane = empty.transform;
 
-			if (batch==false) {
+			if (bBatch==false) {
 				Plane.position=transform.position;
                 if (!myStillstandsScript.GetZeiger().Equals(Vector3.negativeInfinity)) {
                     praefab.transform.position=myStillstandsScript.GetZeiger();
@@ -444,7 +444,7 @@ namespace RasterObjekte
 			if (bBatch==false) {
 				myWandScript.myButtonWandObjektG=myButtonWandNeu.gameObject;
 			}
-			myWandScript.batch=batch;
+			myWandScript.batch=bBatch;
 			// The wall gets the ID that the batch script recorded earlier.
 			myWandScript.iDalt2=myBatchScript.getIDalt();
 			myWandScript.bRasterBauplatte=true;
