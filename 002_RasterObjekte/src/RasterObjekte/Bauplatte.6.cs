@@ -486,7 +486,11 @@ namespace RasterObjekte
                         // to "Etage4". A name with no number after "Etage" makes int.Parse throw.
                         int iErEt = int.Parse(tr4c.name.Substring(5));
                         iErEt++;
-                        myObErdgeschoss = tr4c.parent.Find("Etage" + iErEt).GetComponent<Etage>();
+                        Transform trNaechste = tr4c.parent.Find("Etage" + iErEt);
+                        if (trNaechste != null)
+                            {
+                            myObErdgeschoss = trNaechste.GetComponent<Etage>();
+                            }
                     }
                     if (myObErdgeschoss != null)
                         { 
