@@ -277,7 +277,7 @@ namespace RasterObjekte
                 }
                 // Old and new ID fill in for each other, so that if only one is set, both compare
                 // as equal.
-                iIDAlt = myBatchScript.getParameterInt("IdBasis");
+                iIDAlt = IdBasis;
                 if (iIDNeu == int.MaxValue)
                 {
                     iIDNeu = iIDAlt;
