@@ -49,13 +49,13 @@ namespace RasterObjekte
             // This tests the hole against the plate along richtung.right, using xProj. If the hole
             // centre lies further out than half the plate plus half the hole, the two do not
             // overlap and nothing changes.
-            if (Mathf.Abs(xProj) - xHalf - (xL / 2) >= 0) // Aussen der Platte
+            if (Mathf.Abs(xProj) - wHalf - (xW / 2) >= 0) // Aussen der Platte
             {
                 return false;
             }
             // This is the same test along richtung.forward, using zProj. The plate has already
             // been set active at this point even when the method returns false.
-            if (Mathf.Abs(zProj) - wHalf - (xW / 2) >= 0) // Aussen der Platte
+            if (Mathf.Abs(zProj) - xHalf - (xL / 2) >= 0) // Aussen der Platte
             {
                 return false;
             }
@@ -253,7 +253,7 @@ namespace RasterObjekte
                         * (1f - (xHalf - Mathf.Abs(zProj) - (xL) / 2) / (xHalf + xHalf));
                     bauPX.transform.localScale -= kukuXs;
                 }
-                else if (flag4Side < 2)
+                else if (flag4Side >= 2)
                 {
                     float xLeng = xW;
                     float xOff = 0;
@@ -263,7 +263,7 @@ namespace RasterObjekte
                         xLeng -= xProj - wHalf + xW / 2f;
                         xOff = (xLeng - xW) / 2f;
                     }
-                    else if (xProj < wHalf - xW / 2f)
+                    else if (xProj < -wHalf + xW / 2f)
                     {
                         xLeng += xProj + wHalf - xW / 2f;
                         xOff = -(xLeng - xW) / 2f;
@@ -349,12 +349,12 @@ namespace RasterObjekte
                     if (xProj > wHalf - xW / 2f)
                     {
                         xLeng -= xProj - wHalf + xW / 2f;
-                        xOff = -(xLeng - xW) / 2f;
+                        xOff = (xLeng - xW) / 2f;
                     }
                     else if (xProj < -wHalf + xW / 2f)
                     {
                         xLeng += xProj + wHalf - xW / 2f;
-                        xOff = (xLeng - xW) / 2f;
+                        xOff = -(xLeng - xW) / 2f;
                     }
                     bauPXn.transform.position = new Vector3(position.x, transform.position.y, position.z)
                         - richtung.forward * (xHalf / 2 + xL / 4f + zProj / 2) + richtung.right * (xOff);
