@@ -598,7 +598,7 @@ namespace RasterObjekte
         {
             iDurchlaufzaehler = 120;
 
-            // The early yields only wait for one frame. They do not end the coroutine.
+            // The first early yield only waits for one frame. It does not end the coroutine.
             if (bBewegungWirdUeberwacht)
                 yield return 0;
 
@@ -607,7 +607,10 @@ namespace RasterObjekte
             bGefunden = false;
             bBewegungWirdUeberwacht = true;
             if (isBasis || (!isInHaus && isFest))
-                yield return 0;
+            {
+                bBewegungWirdUeberwacht = false;
+                yield break;
+            }
 
 
             if (myFlusssteuerung == null)                               //variablen setzen
@@ -743,9 +746,10 @@ namespace RasterObjekte
                                 continue;
                             }
 
-                            // Wall parts are looked up two levels up the hierarchy. This assumes
-                            // every such collider has a grandparent.
-                            Wand myWand1 = myHits[i].collider.transform.parent.parent.GetComponent<Wand>();
+                            // Wall parts are looked up two levels up the hierarchy. A collider
+                            // without a grandparent is not looked up there.
+                            Transform myParent = myHits[i].collider.transform.parent;
+                            Wand myWand1 = (myParent != null && myParent.parent != null) ? myParent.parent.GetComponent<Wand>() : null;
                             if (myWand1 != null)
                             {
                                 myWand1.BodenFaellt();
@@ -792,9 +796,15 @@ namespace RasterObjekte
             }
 
             myInactiveScript.RemoveBewegungsUeberwachung(this.gameObject);
-            // When the watch ends, BodenFaellt runs again on this plate itself, which starts the
-            // cleanup loop.
+            // When the watch ends, BodenFaellt runs again on this plate itself, and the cleanup
+            // loop is started if it is not running yet.
             BodenFaellt(gameObject);
+            if (!bRigidActive && hasRigid && !(isInHaus && bFundament))
+            {
+                bIsRuhig = false;
+                bRigidActive = true;
+                StartCoroutine(Aufraeumen());
+            }
 
 
         }
