@@ -369,9 +369,9 @@ namespace RasterObjekte
                     }
 
                     // Outside the foundation, a plate in a house without a ceiling object gets a
-                    // fresh "Decke<n>" under its storey. myGOObj must not be null here, because
-                    // its name is read.
-                    if ((sPaths[sPaths.Length - 2] != "Fundament") && (sPaths[sPaths.Length - 3] != "Fundament") && (!myGOObj.name.Contains("Decke")) && isInHaus)
+                    // fresh "Decke<n>" under its storey. This is skipped when no parent object
+                    // was found.
+                    if ((myGOObj != null) && (sPaths[sPaths.Length - 2] != "Fundament") && (sPaths[sPaths.Length - 3] != "Fundament") && (!myGOObj.name.Contains("Decke")) && isInHaus)
                     {
                         isFest = false;
                         GameObject myGOEtage = myGOObj;
@@ -404,7 +404,7 @@ namespace RasterObjekte
                         }
                         myLinkDecken.makeLink("InstObjekte" + s, lTyp.isDecke);
                     }
-                    if (sPaths[sPaths.GetLength(0) - 2].Contains("Container"))
+                    if ((myGOObj != null) && sPaths[sPaths.GetLength(0) - 2].Contains("Container"))
                     {
                         // When the first child is already a container, it is reused. Otherwise a
                         // container is created around the first plate found.
