@@ -343,7 +343,7 @@ public partial class Bauplatte : MonoBehaviour
             myRigidSweep.constraints=RigidbodyConstraints.None;
             
             bRigidActive=true;
-            StartCoroutine(Aufraeumen());
+            StartCoroutine("Aufraeumen");
         }
         else
         {
@@ -357,7 +357,7 @@ public partial class Bauplatte : MonoBehaviour
             }
             
             bBodenFaellt=false;
-            StopCoroutine(Aufraeumen());
+            StopCoroutine("Aufraeumen");
         }
     }
 
@@ -392,7 +392,7 @@ public partial class Bauplatte : MonoBehaviour
         myRigidSweep.constraints=RigidbodyConstraints.None;
         
         bRigidActive=true;
-        StartCoroutine(Aufraeumen());
+        StartCoroutine("Aufraeumen");
     }
 
     private void SweepBoden(Rigidbody myRigidSweep)
@@ -540,6 +540,7 @@ public partial class Bauplatte : MonoBehaviour
                 }
                 
             }
+            myRigidSweep.transform.position+=thickness*Vector3.up;
             if(myHit.Length<128)
             {
                 bFertig=true;
