@@ -602,7 +602,7 @@ namespace RasterObjekte
                     // Without a look target the nearest hit below is used, skipping this plate
                     // itself.
                     hitInfo = myRigid.SweepTestAll(-Vector3.up, 1000f);
-                    if (hitInfo == null)
+                    if (hitInfo == null || hitInfo.Length == 0)
                     { return; }
                     float maxDistance = 1000;
                     hitS = hitInfo[0];
