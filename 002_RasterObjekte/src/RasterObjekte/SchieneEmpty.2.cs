@@ -360,7 +360,7 @@ namespace RasterObjekte
                             j = 0;
                         for (; j < 5; j++)
                         {
-                            if (rb.SweepTest(myLichtraum.transform.forward, out hitInfo2, laenge/5))
+                            if (rb.SweepTest(myLichtraum.transform.forward, out hitInfo2, laenge))
                             {
                                 // The profile advances a fifth of a unit after every hit,
                                 // including hits on the neighbouring track.
@@ -596,9 +596,13 @@ namespace RasterObjekte
                                                 iErgebnis = 5;
                                             else
                                                 iErgebnis = 3;
+                                            break;
                                         }
                                         else
+                                        {
                                             iErgebnis = 1;
+                                            break;
+                                        }
                                     }
                                 }
                                 if (bDebug2)
