@@ -120,8 +120,10 @@ namespace RasterObjekte {
 					if (Physics.Raycast(posTest, rv, out hitInfo2, mySchiene2.GetComponent<Schiene>().laengeSchiene 
 					                    + schieneG.GetComponent<Schiene>().laengeSchiene + 5) ==false)
 						break;
-					if (herkunftsSchiene != null 
+					if ((herkunftsSchiene != null 
 					    && hitInfo2.collider.gameObject == herkunftsSchiene.Schiene as GameObject)
+					    || (herkunftsSchiene == null && folgeSchiene != null
+					    && hitInfo2.collider.gameObject == folgeSchiene.Schiene as GameObject))
 						posTest += rv;
 					else {
 						bGeradeV = true;
@@ -348,6 +350,7 @@ namespace RasterObjekte {
 			// On a change of slope both the end point and the piece are moved by posKorrektur. The
 			// sign depends on whether the grade becomes steeper upwards or downwards, so the joint
 			// sits at the kink.
+			Vector3 posMerker = posLast;
 			if (neigungAlt != myScript2.neigung) {
 				if (myScript2.neigung > neigungAlt) {
 					posLast -= posKorrektur;
@@ -602,10 +605,11 @@ namespace RasterObjekte {
 							
 							// Schienen des eigenen Blocks in den Block der angeschlossenen Schiene übernehmen
 							Block zielBlock = mySchienenStruct.Schiene.GetComponent<Schiene>().myBlock.GetComponent<Block>();
-							// Every piece of the current block is moved into the block of the
-							// track that was hit. The direction flag is inverted on the way. The
+							// When the track that was hit belongs to another block, every piece of
+							// the current block is moved into that block. The direction flag is inverted on the way. The
 							// loop goes backwards, the old block is then destroyed, and the hit
 							// track's block becomes the current block.
+							if (zielBlock != myBlockScript) {
 							for (int iBS = myBlockScript.myBlockSchienen.Count - 1; iBS >= 0; iBS--) {
 								GameObject blockSchiene = myBlockScript.myBlockSchienen[iBS].mySchiene;
 								blockSchiene.GetComponent<Schiene>().myBlock = zielBlock.gameObject;
@@ -618,6 +622,7 @@ namespace RasterObjekte {
 							Destroy(myBlock);
 							myBlock = zielBlock.gameObject;
 							myBlockScript = zielBlock;
+							}
 							
 							bVorlaeufigAbgeschlossen = true ;
 							
@@ -918,6 +923,7 @@ namespace RasterObjekte {
 					Destroy(mySchiene2);
 					Destroy (mySchieneBildInst);
 					winkelLast = winkelmerker;
+					posLast = posMerker;
 					mySchiene2 = null;
 					myScript2 = null;
 					batch = false;
@@ -926,6 +932,7 @@ namespace RasterObjekte {
 				// CheckLichte returned 1 but no track was hit, so something else blocks the space
 				// and the piece is thrown away.
 				myScript.MessageBox("Kein Platz für Schiene, Lichtraumprofil verletzt");
+				posLast = posMerker;
 				Destroy(mySchiene2);
 				Destroy (mySchieneBildInst);
 				mySchiene2 = null;
