@@ -45,10 +45,6 @@ namespace RasterObjekte
             myScript2 = mySchiene2.GetComponent<Schiene>();
             iDscript myID = mySchiene2.GetComponent<iDscript>();
 
-            // The batch script is told about the deletion first, before any link is changed, using
-            // the rail's iD.
-            myBatchScript.deleteStep(myID.iD, "");
-
             if (myScript2.typSchiene == schieneTyp.Weiche)
             {
                 iAkt = 0;
@@ -396,10 +392,10 @@ namespace RasterObjekte
                             }
                             else if (mySchienenStruct2.Herkunftsschiene != null && mySchienenStruct2.Herkunftsschiene == mySchienenStruct)
                             {
-                                // A match on Herkunftsschiene reopens ende2 here, while the branch
-                                // above reopens ende1 for the same link.
+                                // A match on Herkunftsschiene reopens ende1 here, as the branch
+                                // above does for the same link.
                                 mSchiene = iTest;
-                                mySchienenStruct2.ende2 = endeTyp.offen;
+                                mySchienenStruct2.ende1 = endeTyp.offen;
                             }
                             else
                             {
@@ -557,6 +553,7 @@ namespace RasterObjekte
 
                 // evtl. müssen die Blöcke aufgeteilt werden   
                 myBlock = mySchienenStruct.Schiene.GetComponent<Schiene>().myBlock;
+                myBlockScript = myBlock.GetComponent<Block>();
                 // If a far end was reopened, the block may now consist of two separate stretches
                 // and is split. Otherwise only this rail's entry is taken out of its block.
                 if (bOpen)
@@ -591,6 +588,10 @@ namespace RasterObjekte
                 }
             }
 
+
+            // The batch script is told about the deletion once the undo has gone through, using
+            // the rail's iD.
+            myBatchScript.deleteStep(myID.iD, "");
 
             // This repeats the counter update using sNext. For a switch this can lower
             // iNumFolgeschienen a second time, since the earlier block already compared against
