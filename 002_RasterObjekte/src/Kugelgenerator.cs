@@ -1013,7 +1013,7 @@ public class Kugelgenerator : MonoBehaviour {
 				myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.bTuerAuf = bTuerAuf;
 			} else {
                 // Vector3.negativeInfinity is the "no position recorded" marker of getPosition.
-                if (myBatchScript.getPosition() != Vector3.negativeInfinity) {
+                if (!myBatchScript.getPosition().Equals(Vector3.negativeInfinity)) {
 					myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.pos = transform.position;
                 }
                 Quaternion myQuaternion = Quaternion.identity;

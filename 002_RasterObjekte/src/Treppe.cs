@@ -432,12 +432,12 @@ public class Treppe : MonoBehaviour
 			}
 			Vector3 positionStart = myBatchScript.getPosition() + pDiffKop;
 			// Vector3.negativeInfinity marks a position that was not recorded.
-			if (positionStart != Vector3.negativeInfinity)
+			if (!positionStart.Equals(Vector3.negativeInfinity))
 			{
 				transform.position = positionStart;
 			}
 			Vector3 myLochmarkierungPosition = myBatchScript.getParameterVector3("PositionLoch") + pDiffKop;
-			if (myLochmarkierungPosition != Vector3.negativeInfinity)
+			if (!myLochmarkierungPosition.Equals(Vector3.negativeInfinity))
 			{
 				myLochmarkierung.transform.position = myLochmarkierungPosition;
 				// Puts the ramp marker 0.4 cells above the hole marker, undoing the 0.4-cell drop

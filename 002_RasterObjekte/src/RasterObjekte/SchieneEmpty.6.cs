@@ -444,17 +444,29 @@ namespace RasterObjekte {
                     mySignalVorwaertsButton = gogo;
                 }
             }
+            myAbschliessenButton.onClick.RemoveListener(OnButtonAbschließenPressed);
             myAbschliessenButton.onClick.AddListener(OnButtonAbschließenPressed);
+            myAbbruchButton.onClick.RemoveListener(OnButtonAbbruchPressed);
             myAbbruchButton.onClick.AddListener(OnButtonAbbruchPressed);
+            myAuswahlButton.onClick.RemoveListener(OnButtonAuswahlPressed);
             myAuswahlButton.onClick.AddListener(OnButtonAuswahlPressed);
+            myAuswahlButtonGeschlossen.onClick.RemoveListener(OnButtonAuswahlGeschlossenPressed);
             myAuswahlButtonGeschlossen.onClick.AddListener(OnButtonAuswahlGeschlossenPressed);
+            myWeicheLinksButton.onClick.RemoveListener(OnButtonWeicheLinksPressed);
             myWeicheLinksButton.onClick.AddListener(OnButtonWeicheLinksPressed);
+            myWeicheRechtsButton.onClick.RemoveListener(OnButtonWeicheRechtsPressed);
             myWeicheRechtsButton.onClick.AddListener(OnButtonWeicheRechtsPressed);
+            myWeicheLinksRButton.onClick.RemoveListener(OnButtonWeicheLinksRPressed);
             myWeicheLinksRButton.onClick.AddListener(OnButtonWeicheLinksRPressed);
+            myWeicheRechtsRButton.onClick.RemoveListener(OnButtonWeicheRechtsRPressed);
             myWeicheRechtsRButton.onClick.AddListener(OnButtonWeicheRechtsRPressed);
+            myWeicheKLinksButton.onClick.RemoveListener(OnButtonWeicheKLinksPressed);
             myWeicheKLinksButton.onClick.AddListener(OnButtonWeicheKLinksPressed);
+            myWeicheKRechtsButton.onClick.RemoveListener(OnButtonWeicheKRechtsPressed);
             myWeicheKRechtsButton.onClick.AddListener(OnButtonWeicheKRechtsPressed);
+            mySignalRueckwaertsButton.onClick.RemoveListener(OnButtonSignalRueckwaertsPressed);
             mySignalRueckwaertsButton.onClick.AddListener(OnButtonSignalRueckwaertsPressed);
+            mySignalVorwaertsButton.onClick.RemoveListener(OnButtonSignalVorwaertsPressed);
             mySignalVorwaertsButton.onClick.AddListener(OnButtonSignalVorwaertsPressed);
             // Finishing and jumping to open ends are offered only while the network is not yet
             // closed.
@@ -519,7 +531,8 @@ namespace RasterObjekte {
                 {
                     if (mOpenEnd == iNumOffeneEnden)
                     {
-                        mOpenEnd = 1;
+                        myOpenEnd = offeneEnden.OrderBy(el => el.numEnde).First();
+                        mOpenEnd = myOpenEnd.numEnde;
                     }
                     else
                     {
@@ -550,7 +563,7 @@ namespace RasterObjekte {
             else
             {
                 Vector3 batchPosition = myBatchScript.getPosition();
-                if (batchPosition == Vector3.negativeInfinity)
+                if (batchPosition.Equals(Vector3.negativeInfinity))
                 {
                     // Batch mode with no recorded position: mOpenEnd is used as a 0-based list
                     // index here and simply advances cyclically.
@@ -803,7 +816,7 @@ namespace RasterObjekte {
                     myScript.MessageBox("Falscher Prellbockzeiger gemerkt");
                 }
             }
-            for (int count = 0; count < mySchienenliste.Count; count++)
+            for (int count = 0; !bDurchlauf2 && count < mySchienenliste.Count - (geschlosseneEnden.Count > 0 ? startWert : 0); count++)
             {
                 if (count + startWert < mySchienenliste.Count)
                 {
@@ -941,7 +954,7 @@ namespace RasterObjekte {
                 }
                 mySchienenabbild.MenueAktualisieren(mySchienenStruct.SchieneBild);
                 myFocusActive = true;
-                myPrellbockMerker = mySchienenStruct;
+                myPrellbockMerker = null;
                 bSperreZurueck = false;
                 if (!bBatch)
                 {
