@@ -626,12 +626,12 @@ public partial class SchieneEmpty : MonoBehaviour
 		else
 		{
 			// The rear branch passes the direction flags to SchieneSuchen and BlockSpalten in the
-			// reverse order of the other cases.
+			// same order as the other cases.
 			if (myBlockScript.mySignalHinten != null)
 			{
-				if (SchieneSuchen(myBlockSchieneRichtung, mySchieneXG))
+				if (SchieneSuchen(vorwaerts, mySchieneXG))
 				{
-					BlockSpalten(vorwaerts, mySchieneXG);
+					BlockSpalten(myBlockSchieneRichtung, mySchieneXG);
 					myBlockScript.mySignalHinten = mySignal;
 				}
 			}
