@@ -517,14 +517,14 @@ namespace RasterObjekte
                         {
                             // When the closing track is a switch, its three ends are tried in the
                             // order 1, 2, 3, and the first open end that fits wins.
-                            bool bOK = true;
+                            bool bOK = false;
                             mySchienenStruct2 = mySchienenliste.Find(x => x.iNumSchiene == iNumSpitze);
                             myScript3 = mySchienenStruct2.Schiene.GetComponent<Schiene>(); // Schiene Spitze
                             // This closing switch is looked up from hitInfo2's collider, not from
                             // gAbschluss.
                             mySchienenStruct3 = mySchienenliste.Find(x => x.Schiene == hitInfo2.collider.gameObject);
                             myScript4 = mySchienenStruct3.Schiene.GetComponent<Schiene>();  // Schiene rechts
-                            if (bOK)
+                            if (!bOK)
                             {
                                 if (mySchienenStruct3.ende1 == endeTyp.offen)
                                 {
