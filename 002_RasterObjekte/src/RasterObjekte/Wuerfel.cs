@@ -944,7 +944,7 @@ namespace RasterObjekte
                 merkerSkalierungX = true;
             }
             myWuerfelScript.myWuerfelInfo.gerastert = gerastert;
-            myWuerfelScript.myWuerfelInfo.iLin = iLin;
+            myWuerfelScript.myWuerfelInfo.iLin = 0;
             // nCube counts half the width plus the front stone, which is the first cube itself.
             myWuerfelScript.myWuerfelInfo.nCube = numberCubes2 / 2 + 1;                                                      //da Frontwürfel zusätzlich vorhanden ist
             nCubeOri = numberCubes2 / 2 + 1;
@@ -2082,6 +2082,7 @@ namespace RasterObjekte
                                 mCube(0);
                             }
                             myActualObject.transform.position = iPos;
+                            myActualObject.SetActive(true);
                             eckeSpezial(par);
                             return;
 
@@ -2608,6 +2609,17 @@ namespace RasterObjekte
                                 }
                             }
                         }
+                        if ((myArray2 != null) && (myArray2[ii, jj] != null))
+                        {
+                            GameObject myGameObject2 = (GameObject)myArray2[ii, jj];
+                            myRange.wPosx = myGameObject2.transform.position.x;
+                            myRange.wPosy = myGameObject2.transform.position.z;
+                            if (isInRange(myGameObject2, myRange, cMitte))
+                            {
+                                Destroy(myArray2[ii, jj]);
+                                myArray2[ii, jj] = null;
+                            }
+                        }
                     }
                 }
             }
@@ -2914,10 +2926,17 @@ namespace RasterObjekte
             for (int i = 0; i < transform.childCount; i++)
             {
                 Wuerfel2 xx = transform.GetChild(i).GetComponent<Wuerfel2>();
-                if (xx != null)
+                if (xx != null && xx.gameObject != w0)
                 {
                     wuerfelInfo yy = xx.myWuerfelInfo;
-                    myArray[yy.iLin, yy.nCube + 1] = xx.gameObject;
+                    if (yy.bZusatz)
+                    {
+                        if (myArray2 == null)
+                            myArray2 = new Object[numberLines, numberCubes + 4];
+                        myArray2[yy.iLin, yy.nCube + 1] = xx.gameObject;
+                    }
+                    else
+                        myArray[yy.iLin, yy.nCube + 1] = xx.gameObject;
                 }
             }
         }
