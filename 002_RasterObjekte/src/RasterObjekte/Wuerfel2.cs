@@ -75,7 +75,7 @@ public class Wuerfel2 : MonoBehaviour
 
     public Wuerfel2(SerializationInfo info, StreamingContext myContext)
     {
-        this.w0 = (GameObject)info.GetValue("w0", w0.GetType());
+        this.w0 = (GameObject)info.GetValue("w0", typeof(GameObject));
 
         this.myWuerfelInfo = new wuerfelInfo(info, myContext);
     }
