@@ -435,7 +435,9 @@ public static class SaveArchiveStorage
             throw new ArgumentNullException(nameof(session));
 
         EnsureDirectories();
-        if (string.IsNullOrWhiteSpace(session.SessionId))
+        if (string.IsNullOrWhiteSpace(session.SessionId)
+            || session.SessionId.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0
+            || session.SessionId.IndexOfAny(new[] { '/', '\\' }) >= 0)
             session.SessionId = Guid.NewGuid().ToString("N");
 
         return new SaveGameWritePayload
@@ -556,7 +558,17 @@ public static class SaveArchiveStorage
         }
 
         Directory.CreateDirectory(archiveDirectoryPath);
-        SaveGameManifest existingManifest = TryReadManifest(payload.ArchivePath);
+        SaveGameManifest existingManifest = null;
+        try
+        {
+            existingManifest = TryReadManifest(payload.ArchivePath);
+        }
+        catch (InvalidDataException)
+        {
+        }
+        catch (JsonException)
+        {
+        }
         byte[] screenshotBytes = payload.ScreenshotBytes
             ?? TryReadEntryBytes(payload.ArchivePath, existingManifest?.screenshotPath);
 
@@ -645,7 +657,10 @@ public static class SaveArchiveStorage
 
     private static GameSession DeserializeSession(string json)
     {
-        if (JToken.Parse(json) is JContainer container)
+        if (JToken.Parse(
+                json,
+                new JsonLoadSettings { DuplicatePropertyNameHandling = DuplicatePropertyNameHandling.Error })
+            is JContainer container)
         {
             foreach (JToken token in container.DescendantsAndSelf())
             {
