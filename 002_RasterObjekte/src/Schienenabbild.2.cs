@@ -276,6 +276,10 @@ public partial class Schienenabbild : MonoBehaviour {
             bToggleFahrwegAuswahl = false;
         }
         bToggleSchieneAuswahl = false;
+        if (bToggleBlockAuswahl)
+        {
+            BlockBilderWiederherstellen();
+        }
         bToggleBlockAuswahl = false;
     }
 
@@ -327,6 +331,25 @@ public partial class Schienenabbild : MonoBehaviour {
             }
             myFahrwegAusgewaehlt = null;
         }
+    }
+
+    /// <summary>
+    /// Puts back the original sprites saved for the block selection and drops the saved list.
+    /// </summary>
+    private void BlockBilderWiederherstellen()
+    {
+        if (myBildSpeicherListAct == null)
+        {
+            return;
+        }
+        foreach (BildSpeicher myBild in myBildSpeicherListAct)
+        {
+            if ((myBild.mySchieneBild != null) && (myBild.mySprite != null))
+            {
+                myBild.mySchieneBild.sprite = myBild.mySprite;
+            }
+        }
+        myBildSpeicherListAct = null;
     }
 
     /// <summary>
