@@ -218,8 +218,8 @@ public partial class Schienenabbild : MonoBehaviour
             myButtonAllesAufblenden.interactable = true;
         }
 
-        // The total includes layer 0, so iMaxEbene + iMinEbene + 1 counts it.
-        myTextZahlEbenen.text = (iMaxEbene + iMinEbene + 1).ToString();
+        // The total includes layer 0, so iMaxEbene - iMinEbene + 1 counts it.
+        myTextZahlEbenen.text = (iMaxEbene - iMinEbene + 1).ToString();
     }
 
 
