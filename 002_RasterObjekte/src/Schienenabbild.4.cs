@@ -195,7 +195,7 @@ public partial class Schienenabbild : MonoBehaviour
                         // The block runs forward unless the track was reached from its origin
                         // track, and a block track flagged as reversed flips that result; the XOR
                         // combines both, so true with true gives false.
-                        if ((this.mySchienensystem.mySchienenliste.Find(el => el.iNumSchiene == mySchieneKleiner.iNumSchiene).Herkunftsschiene.Schiene == mySchieneAct ^ myBEAct.myBlockSchienen[iIndex].bSchieneBlockRueckwaerts))
+                        if ((this.mySchienensystem.mySchienenliste.Find(el => el.iNumSchiene == mySchieneKleiner.iNumSchiene).Herkunftsschiene.Schiene == mySchieneAct.gameObject ^ myBEAct.myBlockSchienen[iIndex].bSchieneBlockRueckwaerts))
                         {
                             bBFVorwaerts = false;
                         }
