@@ -152,7 +152,7 @@ public partial class Schienenabbild : MonoBehaviour
                         // Herkunftsschiene, and whether this switch is stored reversed in its
                         // block. The block runs backwards on the route when exactly one of them is
                         // true.
-                        if (mySchienensystem.mySchienenliste.Find(el => el.iNumSchiene == mySchieneKleiner.iNumSchiene).Herkunftsschiene.Schiene == mySchiene ^ myBEAct.myBlockSchienen[iIndex].bSchieneBlockRueckwaerts)
+                        if (mySchienensystem.mySchienenliste.Find(el => el.iNumSchiene == mySchieneKleiner.iNumSchiene).Herkunftsschiene.Schiene == mySchiene.gameObject ^ myBEAct.myBlockSchienen[iIndex].bSchieneBlockRueckwaerts)
                         {
                             bFW = false;
                         } else
