@@ -45,7 +45,7 @@ public class Speicherplaetze : ISerializable
         info.AddValue("nName", numName);            
         info.AddValue("lNames", lNames);            
         // Every mySpiele[i] up to numName must hold ten non-null entries before saving. addName
-        // raises numName but creates no row.
+        // raises numName and creates the matching row.
         for (int i=0; i<numName; i++)
         {
             for (int j = 0; j < 10; j++)
@@ -64,6 +64,16 @@ public class Speicherplaetze : ISerializable
             return;
         }
         numName += 1;
+        int row = numName - 1;
+        if (mySpiele == null || mySpiele.Length < numName)
+        {
+            Array.Resize(ref mySpiele, numName);
+        }
+        mySpiele[row] = new Spielklasse[10];
+        for (int j = 0; j < 10; j++)
+        {
+            mySpiele[row][j] = new Spielklasse(row * 10 + j);
+        }
         if (lNames == null)
         {
             lNames = new List<string>();
