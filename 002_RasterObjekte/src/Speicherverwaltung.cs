@@ -32,6 +32,10 @@ public class Speicherverwaltung : MonoBehaviour
     
     public void SpeicherverwaltungAktivieren()
     {
+        if (myMenueSpeicherverwaltung == null)
+        {
+            MenueSpeicherverwaltungEinhaengen();
+        }
         myInaktivScript.activate("MenueSpeicherverwaltung");
     }
 
@@ -72,9 +76,8 @@ public class Speicherverwaltung : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the load-group, save and load-new buttons lose their listeners here. The new-entry
-    /// button, the cancel button and the input field keep theirs. If the menu is hooked in again,
-    /// those keep the old handlers and get a second copy.
+    /// Every button and the input field lose their listeners here, so hooking the menu in again
+    /// starts without old handlers.
     /// </summary>
     public void MenueSpeicherverwaltungAushaengen()
     {
@@ -84,6 +87,10 @@ public class Speicherverwaltung : MonoBehaviour
         myButtonSpeichern = null;
         myButtonLadenNeu.onClick.RemoveAllListeners();
         myButtonLadenNeu = null;
+        myButtonAnlageNeu.onClick.RemoveAllListeners();
+        myButtonAbbruch.onClick.RemoveAllListeners();
+        myIFSpieler.onValueChanged.RemoveAllListeners();
+        myIFSpieler.onEndEdit.RemoveAllListeners();
         myInaktivScript.deActivate("MenueSpeicherverwaltung");
         myMenueSpeicherverwaltung = null;
     }
