@@ -429,6 +429,7 @@ public class Szenarios : MonoBehaviour
             return;
         myButtonMenueSchliessen.onClick.RemoveAllListeners();
         myButtonMenueSchliessen = null;
+        myButtonLaden.onClick.RemoveAllListeners();
 
         myInaktivScript.deActivate("MenueSzenario");
 
@@ -619,14 +620,18 @@ public class Szenarios : MonoBehaviour
             return;
 
         GameObject myObject = data.selectedObject;
+        if (myObject == null)
+            return;
 
         Dropdown dd = myObject.GetComponent<Dropdown>();
         if (dd == null)
         {
-            // When the event comes from an item inside the open list, the Dropdown sits four
-            // levels up the hierarchy.
-            myObject = myObject.transform.parent.parent.parent.parent.gameObject;
-            dd = myObject.GetComponent<Dropdown>();
+            // When the event comes from an item inside the open list, the Dropdown sits further
+            // up the hierarchy.
+            dd = myObject.GetComponentInParent<Dropdown>();
+            if (dd == null)
+                return;
+            myObject = dd.gameObject;
         }
         GameObject dropText = myObject.transform.Find("Label").gameObject;
         Text myDropText = dropText.GetComponent<Text>();
@@ -700,8 +705,8 @@ public class Szenarios : MonoBehaviour
                 {
                     myButtonLaden.interactable = false;
                     myTextBeschreibung.text = "";
+                    MenueNamenAktualisieren();
                 }
-                MenueNamenAktualisieren();
                 break;
         }
     }
