@@ -47,9 +47,9 @@ public class TheDefector_IngameEvent : IngameEvent
         }
         empireRelationships.RemoveAll(item => !item.AtWar);
 
-        // Fires only when the tribe is at war with exactly two countries; the receiving country is
-        // the first peaceful one, whichever side of the relationship the tribe is on.
-        if (empireRelationships.Count == 2)
+        // Fires only when the tribe is at war with exactly two countries and at peace with at least
+        // one; the receiving country is the first peaceful one, whichever side of the relationship the tribe is on.
+        if (empireRelationships.Count == 2 && countriesAtPeace.Count > 0)
         {
             Country ownerCountry;
             // Countries are indexed by id, so this relies on the session list being ordered by
