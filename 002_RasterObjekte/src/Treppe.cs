@@ -227,6 +227,12 @@ public class Treppe : MonoBehaviour
 		if (positionMitte.y < fRaster)
 		{
 			myInactiveScript.MessageBox("Bauplatte zu tief für Treppenbau. Bitte nach oben verschieben.");
+			if (myObjektBedienung != null)
+			{
+				myObjektBedienung.OnButtonMouseRelPressed();
+				myObjektBedienung = null;
+			}
+			Destroy(gameObject);
 			return;
 		}
 		
@@ -572,22 +578,25 @@ public class Treppe : MonoBehaviour
 	/// </summary>
 	private void TreppemenueLoeschen()
 	{
-		myButtonAllesLoeschen.onClick.RemoveAllListeners();
-		myButtonLinksVerschieben.onClick.RemoveAllListeners();
-		myButtonRechtsVerschieben.onClick.RemoveAllListeners();
-		myButtonVorVerschieben.onClick.RemoveAllListeners();
-		myButtonZurueckVerschieben.onClick.RemoveAllListeners();
-		myButtonBreitePlus.onClick.RemoveAllListeners();
-		myButtonBreiteMinus.onClick.RemoveAllListeners();
-		myButtonLaengePlus.onClick.RemoveAllListeners();
-		myButtonLaengeMinus.onClick.RemoveAllListeners();
-		myButtonLaengeLuftPlus.onClick.RemoveAllListeners();
-		myButtonLaengeLuftMinus.onClick.RemoveAllListeners();
-		myButtonFertig.onClick.RemoveAllListeners();
-		ToggleRampenAuswahl.onValueChanged.RemoveAllListeners();
-		ToggleTransparent.onValueChanged.RemoveAllListeners();
-		ToggleObenEinblenden.onValueChanged.RemoveAllListeners();
-		ToggleLuftTreppe.onValueChanged.RemoveAllListeners();
+		if (bCallback)
+		{
+			myButtonAllesLoeschen.onClick.RemoveAllListeners();
+			myButtonLinksVerschieben.onClick.RemoveAllListeners();
+			myButtonRechtsVerschieben.onClick.RemoveAllListeners();
+			myButtonVorVerschieben.onClick.RemoveAllListeners();
+			myButtonZurueckVerschieben.onClick.RemoveAllListeners();
+			myButtonBreitePlus.onClick.RemoveAllListeners();
+			myButtonBreiteMinus.onClick.RemoveAllListeners();
+			myButtonLaengePlus.onClick.RemoveAllListeners();
+			myButtonLaengeMinus.onClick.RemoveAllListeners();
+			myButtonLaengeLuftPlus.onClick.RemoveAllListeners();
+			myButtonLaengeLuftMinus.onClick.RemoveAllListeners();
+			myButtonFertig.onClick.RemoveAllListeners();
+			ToggleRampenAuswahl.onValueChanged.RemoveAllListeners();
+			ToggleTransparent.onValueChanged.RemoveAllListeners();
+			ToggleObenEinblenden.onValueChanged.RemoveAllListeners();
+			ToggleLuftTreppe.onValueChanged.RemoveAllListeners();
+		}
 
 		myInactiveScript.deActivate("MenueTreppe");
 		myMenueTreppe = null;
@@ -2441,6 +2450,7 @@ public class Treppe : MonoBehaviour
 			if (myGO == null || myGO.tag != "Treppe")
 			{
 				myInactiveScript.MessageBox("Kein Treppenteil ausgewählt!");
+				bTreppeAusgewaehlt = false;
 				return;
 			}
 
