@@ -247,11 +247,15 @@ public class Fenster : MonoBehaviour
         // During replay no menu listeners were added, so there is nothing to remove.
         if (!batch) FenstermenueLoeschen();
         this.gameObject.GetComponent<LLink>().clearLinks();
+        if (!bIsAngelaufen && myObjektBedienung != null)
+            myObjektBedienung.OnButtonMouseRelPressed();
         myObjektBedienung = null;
         Destroy(this.gameObject);
         // myUScript is used after Destroy, which is allowed because Destroy takes effect only at
         // the end of the frame.
         myUScript.resetLOD0();
+        if (!bIsAngelaufen)
+            myBatchScript.subStepEnd();
     }
 
     private void FenstermenueLoeschen()

@@ -130,7 +130,7 @@ public class Tuer : UnityEngine.MonoBehaviour
         transform.position = positionFirstUnten;
         // Odd span between the left and right limits flips the brick bond parity; it is one input
         // to the XOR that picks Halbsteine or Ummauern above the opening.
-        c = (limRechts - limLinks) % 2 == 1;
+        c = (limRechts - limLinks) % 2 != 0;
         if (batch == false)
         {
             UnityEngine.GameObject myAnzeigeBreite =
@@ -215,12 +215,16 @@ public class Tuer : UnityEngine.MonoBehaviour
     public void OnButtonDeletePressed()
     {
         gameObject.GetComponent<LLink>().clearLinks();
+        if (!bIsAngelaufen && myObjektBedienung != null)
+            myObjektBedienung.OnButtonMouseRelPressed();
         myObjektBedienung = null;
         // Destroy only takes effect at frame end, so the calls after it still run on this object.
         UnityEngine.Object.Destroy(gameObject);
         myUScript.resetLOD0();
         if (!batch)
             TuermenueLoeschen();
+        if (!bIsAngelaufen)
+            myBatchScript.subStepEnd();
     }
 
     /// <summary>
@@ -257,7 +261,7 @@ public class Tuer : UnityEngine.MonoBehaviour
         {
             UnityEngine.GameObject myQuaderPlatz = UnityEngine.GameObject.CreatePrimitive(UnityEngine.PrimitiveType.Cube);
             myQuaderPlatz.transform.position = transform.position - transform.forward * fRaster +
-                                               UnityEngine.Vector3.up * ((myMeshHeight + xHoehe) * 2 / fRaster + 0.1f);
+                                               UnityEngine.Vector3.up * ((myMeshHeight + xHoehe) * fRaster / 2 + 0.1f);
             myQuaderPlatz.transform.localScale = new UnityEngine.Vector3((myMeshWidth + xBreite) * fRaster - 0.1f,
                 (myMeshHeight + xHoehe) * fRaster - .2f, 0.1f);
             myQuaderPlatz.transform.rotation = transform.rotation;
@@ -293,6 +297,13 @@ public class Tuer : UnityEngine.MonoBehaviour
                 myQuaderPlatz = null;
                 UnityEngine.Object.Destroy(gameObject);
                 TuermenueLoeschen();
+                if (myObjektBedienung != null)
+                {
+                    myObjektBedienung.OnButtonMouseRelPressed();
+                    myObjektBedienung = null;
+                }
+
+                myUScript.resetLOD0();
                 myBatchScript.subStepEnd();
                 return;
             }
