@@ -369,9 +369,9 @@ public class Tuerme1 : MonoBehaviour {
 		Szenarios szenarioSteuerungScript = szenarioSteuerung.GetComponent<Szenarios> ();
 		// Reloads this same scenario through the scenario control.
 		szenarioSteuerungScript.SzenarioLaden (GameObject.Find ("Szenarios/KreativesChaos"), GameObject.Find ("Szenarios/KreativesChaos/Tuerme1"));
-        // Moves all towers to state 1, so the next tower click fires that tower's bomb straight
-        // away. The labels, however, read "go to tower".
-        iToggleTurm1 = 1; iToggleTurm2 = 1; iToggleTurm3 = 1;
+        // Moves all towers back to state 0, so the next tower click first moves the camera there,
+        // as the labels "go to tower" say.
+        iToggleTurm1 = 0; iToggleTurm2 = 0; iToggleTurm3 = 0;
         myTextTurm1.text = "zum Turm 1"; myTextTurm2.text = "zum Turm 2"; myTextTurm3.text = "zum Turm 3";
     }
 
