@@ -19,6 +19,7 @@ public class UnSichtbar : MonoBehaviour
     Flusssteuerung myFlusssteuerung;  // Zum Bearbeiten der Testdaten
     Boolean bIsGesperrt = false;
     Boolean bSperreLOD1 = false;
+    Boolean bIsAbgeschaltet = false;
 
     void Start()
     {
@@ -101,7 +102,7 @@ public class UnSichtbar : MonoBehaviour
     {
         if (!bIsAngelaufen) iniZeiger();  // Dieser Fall kommt bei Unity5.X vor. Bei 2017.3 wird aber die Wand zuerst doch im initalen Zustand (Material sichtbar) geladen.
         // The switch back happens even though Update no longer runs while invisible.
-        if (myBatchScript.bAktiv || !gameObject.activeInHierarchy) return;
+        if (bIsAbgeschaltet || myBatchScript.bAktiv || !gameObject.activeInHierarchy) return;
 
         // Update is switched off while the object is invisible; OnBecameVisible switches it on
         // again.
@@ -114,7 +115,7 @@ public class UnSichtbar : MonoBehaviour
     {
         if (!bIsAngelaufen) iniZeiger();
 
-        if (myBatchScript.bAktiv || !gameObject.activeInHierarchy) return;
+        if (bIsAbgeschaltet || myBatchScript.bAktiv || !gameObject.activeInHierarchy) return;
         this.enabled = true;
 
     }
@@ -204,6 +205,7 @@ public class UnSichtbar : MonoBehaviour
     {
         setLOD(0);
         enabled = false;
+        bIsAbgeschaltet = true;
     }
 
     public Material getMaterialMerk()
