@@ -371,18 +371,22 @@ public class Unit : IInventoryOwner
     public bool CheckHealingFromMenuPossible(Country country)
     {
         UnitInfo unitOnBatllBordInfo = GetUnitInfo();
+        Dictionary<E_Resource, int> totalChanges = new Dictionary<E_Resource, int>();
         for (int i = 0; i < unitOnBatllBordInfo.FixedHealingCost.Count; i++)
         {
-            // Mirrors HealFromMenu: healing is refused if any resource would go below zero after
-            // the change.
-            if (country.Resources[unitOnBatllBordInfo.FixedHealingCost[i].resourceToChange] + unitOnBatllBordInfo.FixedHealingCost[i].changesQuantity < 0)
-            {
-                return false;
-            }
+            totalChanges.TryGetValue(unitOnBatllBordInfo.FixedHealingCost[i].resourceToChange, out int sum);
+            totalChanges[unitOnBatllBordInfo.FixedHealingCost[i].resourceToChange] = sum + unitOnBatllBordInfo.FixedHealingCost[i].changesQuantity;
         }
         for (int i = 0; i < unitOnBatllBordInfo.HealingCostPerDefPoint.Count; i++)
         {
-            if (country.Resources[unitOnBatllBordInfo.HealingCostPerDefPoint[i].resourceToChange] + (int)CurrentDefPointsLost * unitOnBatllBordInfo.HealingCostPerDefPoint[i].changesQuantity < 0)
+            totalChanges.TryGetValue(unitOnBatllBordInfo.HealingCostPerDefPoint[i].resourceToChange, out int sum);
+            totalChanges[unitOnBatllBordInfo.HealingCostPerDefPoint[i].resourceToChange] = sum + (int)CurrentDefPointsLost * unitOnBatllBordInfo.HealingCostPerDefPoint[i].changesQuantity;
+        }
+        foreach (KeyValuePair<E_Resource, int> change in totalChanges)
+        {
+            // Mirrors HealFromMenu: healing is refused if any resource would go below zero after
+            // all its changes are applied.
+            if (country.Resources[change.Key] + change.Value < 0)
             {
                 return false;
             }
