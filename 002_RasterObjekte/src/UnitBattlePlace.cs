@@ -43,6 +43,11 @@ public class UnitBattlePlace : MonoBehaviour, IPointerDownHandler
         expectedUnitChanged.AddListener(ReactToExpectedUnitChange);
     }
 
+    private void OnDestroy()
+    {
+        expectedUnitChanged.RemoveListener(ReactToExpectedUnitChange);
+    }
+
     // Update is called once per frame
     private void Update()
     {
