@@ -217,11 +217,15 @@ public class UnitOnBattleboard : MonoBehaviour
     }
     public void DestroyDuringOngoingBattle()
     {
-        unitBattlePlace.unitOnBattleboard = null;
+        if (unitBattlePlace.unitOnBattleboard == this)
+        {
+            unitBattlePlace.unitOnBattleboard = null;
+        }
         Destroy(gameObject);
     }
     private void OnDestroy()
     {
+        nextTurnUnitEvent.RemoveListener(NextTurn);
     }
     public void UnitClickedAsTarget()
     {
