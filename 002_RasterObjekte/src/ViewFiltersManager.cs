@@ -112,7 +112,7 @@ public class ViewFiltersManager : MonoBehaviour
     {
         for (int filterI = 0; filterI < filterSettings.Count; filterI++)
         {
-            if (filterSettings[filterI].isActive)
+            if (filterSettings[filterI].isActive && filterSettings[filterI].ParentObject.GetComponentsInChildren<FilterItem>().Length == 0)
             {
                 PlaceFilterOnMap(filterI);
             }
