@@ -2303,8 +2303,8 @@ public class Wagen : MonoBehaviour
 					aktWagen.bErsterWagen = false;
 					aktWagen.myBlock = aktWagen.mySchiene.myBlock;
 					aktWagen.myBlockScript = aktWagen.myBlock.GetComponent<Block>();
-					aktWagen.myBlockScript.ErsterWagenSetzen(aktWagen.gameObject);
-					aktWagen.myBlockScript.LetzterWagenSetzen(null);
+					aktWagen.myBlockScript.LetzterWagenSetzen(aktWagen.gameObject);
+					aktWagen.myBlockScript.ErsterWagenSetzen(null);
 					BlockBelegen(aktWagen);
 				}
 				else
@@ -2400,7 +2400,7 @@ public class Wagen : MonoBehaviour
 				{
 					myPufferHintenFeder = puffer.gameObject.GetComponent<SpringJoint>();
 					vorherWagen.FahrzeugHinten = aktWagen.gameObject;
-					startWagen.FahrzeugVorne = vorherWagen.gameObject;
+					aktWagen.FahrzeugVorne = vorherWagen.gameObject;
 					if (myPufferVorneFeder != null)
 					{
 						Object.Destroy(myPufferVorneFeder);
