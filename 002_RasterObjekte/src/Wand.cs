@@ -1694,8 +1694,8 @@ public class Wand : MonoBehaviour
 
     /// <summary>
     /// Re-measures the free width with a one-cell probe and, if a side is blocked, re-centres and
-    /// resizes myTrans. The same cell arithmetic as in GroesseJustieren applies. Only the text
-    /// field and the scale change; the passed width is not written back.
+    /// resizes myTrans. The same cell arithmetic as in GroesseJustieren applies. The text field,
+    /// the scale and the passed width change.
     /// </summary>
     private void CheckBreiteBoden(ref int myBreite)
     {
@@ -1729,8 +1729,8 @@ public class Wand : MonoBehaviour
 
         float fBreit1 = myBreite / 2f * mRasterAlt;
        
-        float fBreit2 = fBreit1 * mRasterAlt / 2;
-        float fBreit3 = fBreit1 * mRasterAlt / 2;
+        float fBreit2 = fBreit1;
+        float fBreit3 = fBreit1;
  
         if (myRigid.SweepTest(myTrans2.right, out myHitInfo, fBreit1))
         {
@@ -1774,6 +1774,7 @@ public class Wand : MonoBehaviour
 
             myWertBreite.text = iBreite2.ToString();
             myTrans.localScale = new Vector3(iBreite2 * mRaster, myTrans.transform.localScale.y, mRaster);
+            myBreite = iBreite2;
         }
 
 
