@@ -264,6 +264,9 @@ public class Zug : MonoBehaviour
         myFertigButton.onClick.RemoveAllListeners(); myFertigButton = null;
         myLokButton.onClick.RemoveAllListeners(); myLokButton = null;
         myWagenButton.onClick.RemoveAllListeners(); myWagenButton = null;
+        myToggleTime.onValueChanged.RemoveListener(OnToggleTimeChanged);
+        myButtonPlus.onClick.RemoveListener(OnButtonPlusPressed);
+        myButtonMinus.onClick.RemoveListener(OnButtonMinusPressed);
         myInactiveScript.deActivate("MenueZug");
         myZugMenue = null;
     } // menueLoeschen
@@ -334,7 +337,7 @@ public class Zug : MonoBehaviour
                 {
                     if ((wagen.myBlockScript != null) && (wagen.myBlockScript.iBlocknummer == 1) && (AbstandBerechnen(myChild.position) < fAbstandMax)) bZugInAenderungsposition = true;
                     myLok = wagen.getLokScript();
-                    if (myLok != null)
+                    if (myLok != null && wagen.myBlockScript != null)
                     {
                         if (wagen.myBlockScript.bIsBelegtVorwaerts && myLok.getRueckwaerts()) bZugrichtungFalsch = true;
                         if (wagen.myBlockScript.bIsBelegtRueckwaerts && !myLok.getRueckwaerts()) bZugrichtungFalsch = true;
