@@ -593,6 +593,7 @@ public class Zugsteuerung : MonoBehaviour
                 if(myLok != null)
                 {
                     myLok.LokAbwaehlen();
+                    myLok.transform.Find("KameraLok").gameObject.SetActive(false);
                 }
 
                 myLok = myLok2;
@@ -689,6 +690,7 @@ public class Zugsteuerung : MonoBehaviour
             eventTriggerLoks.triggers.Clear();
             AddEventTrigger(OnDropdownSelect, EventTriggerType.PointerClick, ref eventTriggerLoks);
 
+            myDropdownLoks.onValueChanged.RemoveListener(OnDropdownLoksChanged);
             myDropdownLoks.onValueChanged.AddListener(OnDropdownLoksChanged);
             myDropdownLoks.gameObject.SetActive(true);
 
