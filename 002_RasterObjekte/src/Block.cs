@@ -208,12 +208,11 @@ public class Block : MonoBehaviour
             this.bSchieneBlockRueckwaerts = false;
         }
         /// <summary>
-        /// Reads fields through GetType() on their current values; mySchiene is still null here, so
-        /// its lookup throws.
+        /// Only whether mySchiene was set is stored, so the object itself is not restored.
         /// </summary>
         public BlockSchiene(SerializationInfo info, StreamingContext myContext)
         {
-            mySchiene = (GameObject)info.GetValue("mySchiene", mySchiene.GetType());
+            mySchiene = null;
             bSchieneBlockRueckwaerts = (bool)info.GetValue("bSchieneBlockRueckwaerts", bSchieneBlockRueckwaerts.GetType());
         }
         public void GetObjectData(SerializationInfo info, StreamingContext myContext)

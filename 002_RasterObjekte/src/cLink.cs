@@ -49,12 +49,12 @@ public class cLink {
         isLinkVorlage = (bool)info.GetValue("isLinkVorlage", isLinkVorlage.GetType());
         isLinkInstanz = (bool)info.GetValue("isLinkInstanz", isLinkInstanz.GetType());
         isLinkInakt = (bool)info.GetValue("isLinkInakt", isLinkInakt.GetType());
-        pfadNameZiel = (string)info.GetValue("pfadNameZiel", pfadNameZiel.GetType());
-        myPfad = (string)info.GetValue("myPfad", myPfad.GetType());
+        pfadNameZiel = info.GetString("pfadNameZiel");
+        myPfad = info.GetString("myPfad");
         myRichtung = (Richtung)info.GetValue("myRichtung", myRichtung.GetType());
         myLTyp = (lTyp)info.GetValue("myLTyp", myLTyp.GetType());
-        myLinkObject = (GameObject)info.GetValue("myLinkObject", myLinkObject.GetType());
-        myGLinkTarget = (GLink)info.GetValue("myGLinkTarget", myGLinkTarget.GetType());
+        myLinkObject = null;
+        myGLinkTarget = null;
     }
     // wird beim Speichern benoetigt
     public void GetObjectData(SerializationInfo info, StreamingContext myContext)
