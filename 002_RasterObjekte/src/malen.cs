@@ -148,20 +148,20 @@ public class malen : MonoBehaviour
 	{	
 		bClicked = false; 
 		// All listeners are removed and the fields cleared, so the next mInitialize wires fresh
-		// listeners. The empty catch ignores a button that never existed.
+		// listeners. A button that never existed is skipped.
 		try
 		{
-			myButtonWeiss.onClick.RemoveAllListeners ();
-			myButtonSchwarz.onClick.RemoveAllListeners ();
-			myButtonBunt.onClick.RemoveAllListeners ();
-			myButtonRot.onClick.RemoveAllListeners ();
-			myButtonBlau.onClick.RemoveAllListeners ();
-			myButtonGruen.onClick.RemoveAllListeners ();
-			myButtonGelb.onClick.RemoveAllListeners ();
-			myButtonHolz.onClick.RemoveAllListeners ();
-			myButtonStein.onClick.RemoveAllListeners ();
-			myButtonRosa.onClick.RemoveAllListeners ();
-			myButtonGras.onClick.RemoveAllListeners ();
+			if (myButtonWeiss != null) myButtonWeiss.onClick.RemoveAllListeners ();
+			if (myButtonSchwarz != null) myButtonSchwarz.onClick.RemoveAllListeners ();
+			if (myButtonBunt != null) myButtonBunt.onClick.RemoveAllListeners ();
+			if (myButtonRot != null) myButtonRot.onClick.RemoveAllListeners ();
+			if (myButtonBlau != null) myButtonBlau.onClick.RemoveAllListeners ();
+			if (myButtonGruen != null) myButtonGruen.onClick.RemoveAllListeners ();
+			if (myButtonGelb != null) myButtonGelb.onClick.RemoveAllListeners ();
+			if (myButtonHolz != null) myButtonHolz.onClick.RemoveAllListeners ();
+			if (myButtonStein != null) myButtonStein.onClick.RemoveAllListeners ();
+			if (myButtonRosa != null) myButtonRosa.onClick.RemoveAllListeners ();
+			if (myButtonGras != null) myButtonGras.onClick.RemoveAllListeners ();
 
 			myButtonWeiss=null;
 			myButtonSchwarz=null;
