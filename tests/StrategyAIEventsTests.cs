@@ -75,6 +75,20 @@ public class StrategyAIEventsTests
         Assert.True(host.Find(StrategyAIEvents.EventWindow + "/consequensesDescriptionContainer").activeSelf);
     }
 
+    // A character's reply without consequences is taken as a parsing error: the error shows, nothing is queued.
+    [Fact]
+    public void ACharacterReplyWithoutConsequencesShowsTheError()
+    {
+        Host host = NewGameWithAI();
+        Unit leader = GameManager.Instance.gameSession.GetSingleplayerPlayerCountry().Army.Units[0];
+        Inspector.Set(CharacterAIEventManager.Instance, "mainCharacterAIEventPromptJsonSchema", "{\"type\":\"object\",\"properties\":{\"characterMessage\":{\"type\":\"string\"}}}");
+        CharacterAIEventManager.Instance.RequestAPI(leader);
+        int pending = leader.CharacterDialog.pendingMessages.Count;
+        Assert.DoesNotContain("exception", host.Run("frames 3"));
+        Assert.Equal(pending, leader.CharacterDialog.pendingMessages.Count);
+        Assert.True(host.Find("Canvas/AI error").activeSelf);
+    }
+
     [Fact]
     public void AFailedRequestShowsTheErrorAndFallsBackToAPreparedEvent()
     {
