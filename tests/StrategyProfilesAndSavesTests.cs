@@ -2,6 +2,7 @@
 // start; the map saves the running game (queued, with its screenshot, and directly); the profile's saves
 // are listed and validated, one is loaded by the menu into the map, renamed and deleted.
 using System.Collections.Generic;
+using System.IO;
 using Xunit;
 
 public class StrategyProfilesAndSavesTests
@@ -42,5 +43,20 @@ public class StrategyProfilesAndSavesTests
         Assert.Equal("Before the war", SaveArchiveStorage.LoadGameSession(saves[0]).SessionName);
         SaveArchiveStorage.DeleteSave(saves[0]);
         Assert.Empty(SaveArchiveStorage.GetSaveDescriptorsForProfile(profileId));
+    }
+
+    // A save whose archive on disk is broken is written anew, not refused.
+    [Fact]
+    public void ABrokenSaveArchiveIsOverwritten()
+    {
+        Host map = new Host("StrategyMap");
+        map.Run("frames 2");
+        SaveArchiveStorage.FlushPendingSaves();
+        GameSession session = GameManager.Instance.gameSession;
+        string profileId = MainMenuManager.currentProfile.ProfileId;
+        File.WriteAllText(SaveArchiveStorage.GetArchivePathForSaveId(session.SessionId), "not a zip");
+        session.CurrentMove = 3;
+        SaveArchiveStorage.SaveGameSession(session, profileId, null);
+        Assert.Equal(3, SaveArchiveStorage.LoadGameSession(SaveArchiveStorage.GetSaveDescriptorsForProfile(profileId)[0]).CurrentMove);
     }
 }
