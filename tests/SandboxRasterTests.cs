@@ -45,6 +45,16 @@ public class SandboxRasterTests
         return platten[platten.Length - 1].transform;
     }
 
+    // The plate submenu opened again after a new plate: one Raster- click steps the grid once (b to a).
+    [Fact]
+    public void ReopenedPlateSubmenuStepsTheGridOnce()
+    {
+        Host host = ImBaumodus();
+        NeuePlatte(host);
+        host.Run("click " + Platte + "ButtonFertig", "frames 2", "click " + Bauen + "ButtonBauplatte", "frames 1", "click " + Auswahl + "ButtonRaster-");
+        Assert.Equal("a", Sandbox.Text(host, Auswahl + "RasterPanel/Wert"));
+    }
+
     // Job 2: a plate made from the build menu becomes a batch step; after a reset the step rebuilds it.
     [Fact]
     public void PlateFromTheBuildMenuIsRebuiltFromTheBatchLog()
