@@ -379,6 +379,21 @@ public class SandboxBauTests
         Assert.False(host.Find(Menues + "UntermenueKopierenAuswaehlen").activeSelf);
     }
 
+    // The copy tool's "Auswahl zurücknehmen" takes back the only picked object: the list shows
+    // "keine" again, and a second press finds nothing to take back.
+    [Fact]
+    public void OnlyPickedObjectIsTakenBackAndTheListShowsNone()
+    {
+        Host host = MitHaus();
+        string aus = "click " + Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/";
+        string output = host.Run("axis Mouse Y -1", "frames 2", "axis Mouse Y 0",
+            "click " + Menues + "MenueBauen/Verschiebebereich/ButtonKopieren", "frames 2", aus + "ButtonSelect", "frames 2",
+            aus + "ButtonBack", "frames 1", aus + "ButtonBack", "frames 1");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal("keine", Sandbox.Text(host, Menues + "UntermenueKopierenAuswaehlen/VerschiebbarerBereich/DropdownList/Label"));
+    }
+
     [Fact]
     public void GravitySwitchGivesLooseSlabsABodyAndTakesItAway()
     {
