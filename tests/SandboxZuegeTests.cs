@@ -239,6 +239,24 @@ public class SandboxZuegeTests
         Assert.Equal(lok.transform.position.y, wagen.transform.position.y, 1);
     }
 
+    // Issue 27: a train finished and opened again from the train choice ("Auswahl") shows the
+    // time step; one press of "+" raises it by one step (0.5), not once per opening of the menu.
+    [Fact]
+    public void ReopenedTrainMenuRaisesTheTimeStepOnce()
+    {
+        Host host = MitGleisen(8);
+        host.Run(Legen + "ButtonMehr", Mehr + "ButtonAbschliessen", "frames 2", Legen + "ButtonFertig", "frames 5");
+        MitLok(host);
+        string zug = "InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/";
+        host.Run("click " + zug + "ButtonFertig", "frames 2", "click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonZugAufsetzen", "frames 1",
+            "click InaktivierbareObjekte/UntermenueZugauswahl/VerschiebbarerBereich/ButtonAuswahl", "frames 2", "set " + zug + "ToggleTime true", "frames 1");
+        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
+        float zeit = kamera.getTimeAct();
+        string output = host.Run("click " + zug + "GruppeZeit/ButtonPlus", "frames 1");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal(zeit + 0.5f, kamera.getTimeAct());
+    }
+
     // Job 3: a route is laid from a track to a track beyond the points (button "Fahrweg
     // starten", then a click on the end), which books the tracks, shows them booked and presets
     // the points; it is highlighted, then deleted again.
