@@ -257,6 +257,23 @@ public class SandboxZuegeTests
         Assert.Equal(zeit + 0.5f, kamera.getTimeAct());
     }
 
+    // Issue 27: the driving panel's loco list opened twice, then the loco picked from it, hides
+    // the loco's own display while it is driven; "Fertig" ends the panel and shows it again.
+    [Fact]
+    public void LocoPickedFromTheListOpenedTwiceGetsItsDisplayBack()
+    {
+        Host host = MitGleisen(8);
+        Lok lok = MitLok(host);
+        GameObject anzeige = lok.transform.Find("Anzeige").gameObject;
+        Assert.True(anzeige.activeSelf);
+        host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonFahren", "frames 2", "click " + Panel + "ButtonList", "frames 1",
+            "click " + Panel + "ButtonList", "frames 1", "set " + Panel + "DropdownLoks 1", "frames 1");
+        Assert.False(anzeige.activeSelf);
+        string output = host.Run("click " + Panel + "ButtonFertig", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(anzeige.activeSelf);
+    }
+
     // Job 3: a route is laid from a track to a track beyond the points (button "Fahrweg
     // starten", then a click on the end), which books the tracks, shows them booked and presets
     // the points; it is highlighted, then deleted again.
