@@ -239,6 +239,41 @@ public class SandboxZuegeTests
         Assert.Equal(lok.transform.position.y, wagen.transform.position.y, 1);
     }
 
+    // Issue 27: a train finished and opened again from the train choice ("Auswahl") shows the
+    // time step; one press of "+" raises it by one step (0.5), not once per opening of the menu.
+    [Fact]
+    public void ReopenedTrainMenuRaisesTheTimeStepOnce()
+    {
+        Host host = MitGleisen(8);
+        host.Run(Legen + "ButtonMehr", Mehr + "ButtonAbschliessen", "frames 2", Legen + "ButtonFertig", "frames 5");
+        MitLok(host);
+        string zug = "InaktivierbareObjekte/MenueZug/VerschiebbarerBereich/";
+        host.Run("click " + zug + "ButtonFertig", "frames 2", "click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonZugAufsetzen", "frames 1",
+            "click InaktivierbareObjekte/UntermenueZugauswahl/VerschiebbarerBereich/ButtonAuswahl", "frames 2", "set " + zug + "ToggleTime true", "frames 1");
+        DalvoZo kamera = host.Get<DalvoZo>("Stillstandskamera");
+        float zeit = kamera.getTimeAct();
+        string output = host.Run("click " + zug + "GruppeZeit/ButtonPlus", "frames 1");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal(zeit + 0.5f, kamera.getTimeAct());
+    }
+
+    // Issue 27: the driving panel's loco list opened twice, then the loco picked from it, hides
+    // the loco's own display while it is driven; "Fertig" ends the panel and shows it again.
+    [Fact]
+    public void LocoPickedFromTheListOpenedTwiceGetsItsDisplayBack()
+    {
+        Host host = MitGleisen(8);
+        Lok lok = MitLok(host);
+        GameObject anzeige = lok.transform.Find("Anzeige").gameObject;
+        Assert.True(anzeige.activeSelf);
+        host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonFahren", "frames 2", "click " + Panel + "ButtonList", "frames 1",
+            "click " + Panel + "ButtonList", "frames 1", "set " + Panel + "DropdownLoks 1", "frames 1");
+        Assert.False(anzeige.activeSelf);
+        string output = host.Run("click " + Panel + "ButtonFertig", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(anzeige.activeSelf);
+    }
+
     // Job 3: a route is laid from a track to a track beyond the points (button "Fahrweg
     // starten", then a click on the end), which books the tracks, shows them booked and presets
     // the points; it is highlighted, then deleted again.

@@ -163,7 +163,7 @@ public class Fenster : MonoBehaviour
             Vector3 myPos= myBatchScript.getPosition();
             // Comparing Vector3 with == uses an approximate equality, and negativeInfinity serves
             // as the "no position" value here.
-            if (myPos != Vector3.negativeInfinity)
+            if (!myPos.Equals(Vector3.negativeInfinity))
                 this.gameObject.transform.position = myPos + pDiffCopy;//kommt aus Batch als relative Koordinaten gegenüber ParentObjekt.
 
             // During replay the window is finalised at once with the stored size and offsets, and
@@ -247,11 +247,15 @@ public class Fenster : MonoBehaviour
         // During replay no menu listeners were added, so there is nothing to remove.
         if (!batch) FenstermenueLoeschen();
         this.gameObject.GetComponent<LLink>().clearLinks();
+        if (!bIsAngelaufen && myObjektBedienung != null)
+            myObjektBedienung.OnButtonMouseRelPressed();
         myObjektBedienung = null;
         Destroy(this.gameObject);
         // myUScript is used after Destroy, which is allowed because Destroy takes effect only at
         // the end of the frame.
         myUScript.resetLOD0();
+        if (!bIsAngelaufen)
+            myBatchScript.subStepEnd();
     }
 
     private void FenstermenueLoeschen()
@@ -312,6 +316,13 @@ public class Fenster : MonoBehaviour
             if (bNichtErlaubtGefunden || !bWandwuerfelGefunden)
             {
                 myInactiveScript.MessageBox("Keine passende Position für das Fenster");
+                FenstermenueLoeschen();
+                myUScript.resetLOD0();
+                if (myObjektBedienung != null)
+                {
+                    myObjektBedienung.OnButtonMouseRelPressed();
+                    myObjektBedienung = null;
+                }
                 Destroy(myTestQubi);
                 Destroy(this.gameObject);
                 myTestQubi = null;
