@@ -222,7 +222,7 @@ public static partial class SzeneMinimiert
         foreach (string s in new[] { "ButtonLicht/SliderLight", "ButtonLautstaerke/SliderSound", "ButtonRaster/SliderRaster", "ButtonGeschwindigkeit/GruppeGeschwindigkeit",
             "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeTasten", "ButtonGeschwindigkeit/GruppeGeschwindigkeit/GruppeZeit" })
             einst.transform.Find(e + s).gameObject.SetActive(false);
-        // brightness 0..2, as the game's own light slider (DalvoZo.2), standing at the default 1.3
+        // brightness 0..2, as the game's own light slider (DalvoZo.getHelligkeit), standing at the default 1.3
         Slider licht = einst.transform.Find(e + "ButtonLicht/SliderLight").GetComponent<Slider>();
         licht.maxValue = 2f;
         licht.value = 1.3f;
