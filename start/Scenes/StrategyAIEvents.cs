@@ -1,4 +1,4 @@
-// The strategy map's AI parts (issue 8): the AI service (the profile's OpenAI-like handler pointed at the
+// The strategy map's AI parts: the AI service (the profile's OpenAI-like handler pointed at the
 // local stand-in, the error popup), the prompt context, the random events every few turns with their
 // window and rating, and the characters' AI messages. Prompts are the game's texts with placeholders.
 using System.Collections.Generic;

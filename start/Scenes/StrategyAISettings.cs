@@ -1,4 +1,4 @@
-// The AI tab of the strategy menu's settings (issue 8): a page per provider with the key field and the
+// The AI tab of the strategy menu's settings: a page per provider with the key field and the
 // "keep the key in the save" toggle, the onboarding's continue button that waits for a ready AI (checked
 // again at each provider button and key change), and the
 // marks shown (when the settings open) while the AI is ready or not.

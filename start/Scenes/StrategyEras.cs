@@ -1,4 +1,4 @@
-// The strategy map's era parts (issue 8): heroes who join (by resources, units and bonuses; the
+// The strategy map's era parts: heroes who join (by resources, units and bonuses; the
 // conqueror's general who defects; a hero waiting in a neutral region), the promo code, the heroes
 // gifted on calendar dates, the map's instructions (on demand and once per profile), a banter on a set
 // turn, and a hint that a timer hides.

@@ -1,4 +1,4 @@
-// The strategy map's part for characters (issue 7): the AI service on the map, the dialog with a
+// The strategy map's part for characters: the AI service on the map, the dialog with a
 // character, the player's leader created through the AI, viewed and edited.
 using System.Collections.Generic;
 using TMPro;

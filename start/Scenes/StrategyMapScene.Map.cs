@@ -1,4 +1,4 @@
-// The strategy map's part for what the map shows of the leaders and characters (issue 7): the
+// The strategy map's part for what the map shows of the leaders and characters: the
 // diplomacy portraits, the overlays, the character-collection status in the store, the red dots,
 // the Teen Uniter's growing up and the leader art at war.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The strategy map's part for units and battles (issue 7): the buttons of the army and store rows,
+// The strategy map's part for units and battles: the buttons of the army and store rows,
 // the unit info window and what the battle board's rows open.
 using System;
 using UnityEngine;

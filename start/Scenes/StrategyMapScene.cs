@@ -15,8 +15,8 @@ public static partial class StrategyMapScene
 {
     public const int DistrictCount = 12;
 
-    // Each part of the strategy game adds what its jobs need before the GameManager wakes (one file each: StrategyMapScene.<Part>.cs).
-    static partial void UnitsAndBattles(GameManager gameManager, BattleManager battleManager, Transform canvas); // issue 7
+    // Each part of the strategy game adds what it needs before the GameManager wakes (one file each: StrategyMapScene.<Part>.cs).
+    static partial void UnitsAndBattles(GameManager gameManager, BattleManager battleManager, Transform canvas);
 
     [Scene("StrategyMap")]
     static void Build()

@@ -1,4 +1,4 @@
-// The strategy scenes' meta layer (issue 9): on the main menu the mod list (with the example mod
+// The strategy scenes' meta layer: on the main menu the mod list (with the example mod
 // installed in the Mods folder), the language, the music and its ambience, analytics, the update
 // check and the links; on the map the pause screen, the hints, tooltips, dialogs and edge scrolling.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The strategy map's story parts (issue 8): the new-game window (lore, the leader made by the AI or
+// The strategy map's story parts: the new-game window (lore, the leader made by the AI or
 // skipped, viewed and edited, the welcome story); in the menu's settings, the button that shows the
 // one-time instructions again.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The strategy map's world parts (issue 8): region bonuses, buildings, items, artifacts and region tags
+// The strategy map's world parts: region bonuses, buildings, items, artifacts and region tags
 // in the resources; the district names read from the shipped text file; the region panel with its
 // buildings and the governor, searcher and hospital slots; the artifact search window and item toast.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The batch, build camera, scenario and event part of the sandbox scene (issue 3): the scenario
+// The batch, build camera, scenario and event part of the sandbox scene: the scenario
 // picker and the scenarios under Szenarios.
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// The sandbox scene, issue 6: houses, walls, windows, doors, roofs, stairs, storeys, plants, groups,
+// The sandbox scene: houses, walls, windows, doors, roofs, stairs, storeys, plants, groups,
 // copies and bombs: their templates under Vorlagen, their folders under InstObjekte and their menus
 // under InaktivierbareObjekte. The main menu, the build camera, the settings and message boxes are
 // the base file's (SzeneMinimiert.cs); menus another part fills too are found, not made twice.

@@ -1,4 +1,4 @@
-// The sandbox scene, issue 6 (second half): the scenario Tuerme1 and the light, sky and speed
+// The sandbox scene, second half of the building part: the scenario Tuerme1 and the light, sky and speed
 // instruments. Plants, bombs and Beleuchtung1 are built with the other building parts
 // (SzeneMinimiert.Bau.cs); what another part already built is only added where it is missing.
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The follow camera's menu (issue 3, job 8; the camera and the menu are built with the batch part):
+// The follow camera's menu (the camera and the menu are built with the batch part):
 // a menu at the bottom left, as Haftkamera places it, and the ranges of its sliders.
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Sandbox scene, part of issue 4 (grid, building plates, track networks, wall stones): the templates
+// Sandbox scene, the part for grid, building plates, track networks and wall stones: the templates
 // under Vorlagen that plates, tracks and stones are cloned from, and the menus their code finds by name.
 // Shared objects another part may already have made are found, not made twice (Ort, Teil).
 using UnityEngine;

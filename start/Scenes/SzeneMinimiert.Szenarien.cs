@@ -1,4 +1,4 @@
-// Issue 5's scenarios in the sandbox scene (Fliegen1, Kugelbahn1, Eisenbahn1 under
+// The scenarios in the sandbox scene (Fliegen1, Kugelbahn1, Eisenbahn1 under
 // Szenarios/<category>/<name>, each script on its scenario's menu) and the Direktsteuerung panel.
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Issue 5's part of the sandbox scene: the plane's instruments, zeppelins, the ball launcher with
+// The trains and flight part of the sandbox scene: the plane's instruments, zeppelins, the ball launcher with
 // its menu, the track diagram, trains, signals and points menus, and the track-laying menus and
 // images (the track pieces and network template are the track part's, SzeneMinimiert.Raster.cs).
 using UnityEngine;
@@ -199,7 +199,7 @@ public static partial class SzeneMinimiert
         Child(dropdown, "Label").AddComponent<Text>();
     }
 
-    // A template under Vorlagen, unless the track part of the scene (issue 4) made it already.
+    // A template under Vorlagen, unless the track part of the scene made it already.
     static GameObject ZVorlage(string name, out bool neu)
     {
         Transform t = vorlagen.transform.Find(name);

@@ -10,14 +10,14 @@ public static partial class SzeneMinimiert
     // The roots, for the parts' builders below (one file each: SzeneMinimiert.<Teil>.cs).
     static GameObject versionen, terrain, instObjekte, vorlagen, szenarios, oberflieger, stillstand, inaktiv;
 
-    // Each part of the sandbox adds what its jobs need before the roots are switched on.
-    static partial void BatchUndKamera();   // issue 3: menus, batch, build camera, scenarios, events
-    static partial void RasterUndPlatten(); // issue 4: grid, plates, tracks, wall stones
-    static partial void ZuegeUndFlug();     // issue 5: trains, track diagram, flight, marble run
-    static partial void HaeuserUndBau();    // issue 6: houses, walls, roofs, groups, bombs
-    static partial void HaftkameraUndFruehe(); // issue 3: follow camera, two-way links, the early camera scripts
-    static partial void BombenUndPflanzen(); // issue 6: plants, bombs, Beleuchtung1/Tuerme1, instruments
-    static partial void DirektUndSzenarien(); // issue 5: Direktsteuerung panel, railway/flight/marble scenarios
+    // Each part of the sandbox adds what it needs before the roots are switched on.
+    static partial void BatchUndKamera();   // menus, batch, build camera, scenarios, events
+    static partial void RasterUndPlatten(); // grid, plates, tracks, wall stones
+    static partial void ZuegeUndFlug();     // trains, track diagram, flight, marble run
+    static partial void HaeuserUndBau();    // houses, walls, roofs, groups, bombs
+    static partial void HaftkameraUndFruehe(); // follow camera, two-way links, the early camera scripts
+    static partial void BombenUndPflanzen(); // plants, bombs, Beleuchtung1/Tuerme1, instruments
+    static partial void DirektUndSzenarien(); // Direktsteuerung panel, railway/flight/marble scenarios
 
     [Scene("SzeneMinimiert")]
     static void Build()
