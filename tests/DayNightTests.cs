@@ -194,7 +194,7 @@ public class DayNightTests
         Assert.DoesNotContain(h.Find("Generator/Origin").transform.Cast<Transform>(), t => t.name == "Perimeter");
     }
 
-    // Faults in the rules the jobs rest on.
+    // Faults in the rules the tests above rest on.
 
     [Fact]
     public void PieceWithEmptySpawnStillRises()

@@ -1,4 +1,4 @@
-// The sandbox's batch log (issue 3, jobs 2 and 3): build actions become steps, the batch menu writes,
+// The sandbox's batch log: build actions become steps, the batch menu writes,
 // resets and replays them; the layout is saved to Test.xml and loaded back.
 using System.IO;
 using UnityEngine.UI;

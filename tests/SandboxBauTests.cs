@@ -1,4 +1,4 @@
-// The sandbox's building part (issue 6): houses, walls, roofs, storeys, plants, groups, bombs and the
+// The sandbox's building part: houses, walls, roofs, storeys, plants, groups, bombs and the
 // Inaktiv registry, each through the build camera's menus as a user works them.
 using UnityEngine;
 using Xunit;
@@ -101,7 +101,7 @@ public class SandboxBauTests
         Assert.True(wand.GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length < steine);
     }
 
-    // Issue 16: a wall 9 wide and 6 high steps in by half a stone a side each row (9, 8 .. 4 stones:
+    // A wall 9 wide and 6 high steps in by half a stone a side each row (9, 8 .. 4 stones:
     // the wall code's stepped wall) unless "Senkrecht" is on: then its rows alternate 9 whole stones
     // and 8 with a half stone at each end, all as wide as the first.
     [Fact]

@@ -1,4 +1,4 @@
-// The sandbox's building part, second half (issue 6): bombs and the clean-up after their explosion,
+// The sandbox's building part, second half: bombs and the clean-up after their explosion,
 // a bomb on an event, the wall's level of detail, the scenario Tuerme1 and the light, sky and speed
 // instruments, through the build camera's menus as a user works them.
 using System.IO;
@@ -9,7 +9,7 @@ public class SandboxBombenTests
 {
     const string Menues = "InaktivierbareObjekte/";
 
-    // Job 7, collapse and clean-up: a bomb at the pointer on a new wall frees the stones near it; once
+    // Collapse and clean-up: a bomb at the pointer on a new wall frees the stones near it; once
     // they rest, the wall's watch takes their bodies away again.
     [Fact]
     public void BombFiredAtAWallBreaksItAndTheRestingStonesLoseTheirBodies()
@@ -34,7 +34,7 @@ public class SandboxBombenTests
         Assert.Empty(rohbau.GetComponentsInChildren<Rigidbody>());
     }
 
-    // Issue 16: a bomb fired now beside a small house also hits its foundation, the house's base,
+    // A bomb fired now beside a small house also hits its foundation, the house's base,
     // which stays; the stones near it get bodies (held between the floor and the stones and ceiling
     // above them, they push up in vain). Build mode's editing lock keeps the house's watch off, so the
     // bodies stay.
@@ -61,7 +61,7 @@ public class SandboxBombenTests
         Assert.NotEqual(0, steineMitKoerper());
     }
 
-    // Job 7, a bomb for later: bound to a new event, which keeps its place, force and type; the bomb
+    // A bomb for later: bound to a new event, which keeps its place, force and type; the bomb
     // waits (fired by the event, see Tuerme1).
     [Fact]
     public void BombBoundToAnEventWaitsAndTheEventKeepsItsData()
@@ -82,7 +82,7 @@ public class SandboxBombenTests
         Assert.False(host.Find(Menues + "MenueBombe").activeSelf);
     }
 
-    // Job 7, the wall's level of detail: a narrow wall, moved 120 away (north) out of every other camera's
+    // The wall's level of detail: a narrow wall, moved 120 away (north) out of every other camera's
     // sight; looked away from it is one joined, solid box, looked at again (near) its stones.
     [Fact]
     public void WallShowsItsStonesNearTheCameraAndOneBoxWhenOutOfSight()
@@ -109,7 +109,7 @@ public class SandboxBombenTests
         Assert.False(box.GetComponent<BoxCollider>().enabled);
     }
 
-    // Job 9, scenario Tuerme1 (remembered in Szenario.txt): speed up, go to tower 1, fire its bomb
+    // Scenario Tuerme1 (remembered in Szenario.txt): speed up, go to tower 1, fire its bomb
     // on its event (a second press only tells it is gone), then let the plate fall.
     [Fact]
     public void Tuerme1FiresTheBombOfATowerOnItsEventAndDropsThePlate()
@@ -138,7 +138,7 @@ public class SandboxBombenTests
         Assert.True(h.Find("InstObjekte/Bauplatte2").GetComponent<Rigidbody>().useGravity);
     }
 
-    // Job 9, the instruments: the plane's speed bar while taking off; the light setting dims the sun
+    // The instruments: the plane's speed bar while taking off; the light setting dims the sun
     // and the area light and picks the night sky.
     [Fact]
     public void LightSettingDimsTheSunAndPicksTheNightSkyAndTheSpeedBarsMove()

@@ -1,4 +1,4 @@
-// The sandbox boot (issue 3, job 1): VersionenSpiel reads Ver.dat, Szenarios starts, Batch.Start opens a fresh log,
+// The sandbox boot: VersionenSpiel reads Ver.dat, Szenarios starts, Batch.Start opens a fresh log,
 // restores the log after a reset, or reads a saved file after a load.
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;

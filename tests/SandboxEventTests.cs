@@ -1,4 +1,4 @@
-// Events and keys (issue 3, job 7) and the two-way links (job 8): a lamp on a plate gets an event
+// Events and keys and the two-way links: a lamp on a plate gets an event
 // ("off") and a key from the event control menu; event and lamp link each other; the direct control
 // fires the key; after a reset the batch replay rebuilds lamp, event and key.
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The debug menu and bug report (issue 3, job 9): the build menu's test button opens the debug menu
+// The debug menu and bug report: the build menu's test button opens the debug menu
 // (versions, report); a report goes with its number and the batch log to the game's web server,
 // which runs on this machine and keeps it in the run's folder "Spielserver".
 using System.IO;

@@ -1,4 +1,4 @@
-// The follow camera (issue 3, job 8): the object menu's camera toggle hands the picked object to the
+// The follow camera: the object menu's camera toggle hands the picked object to the
 // Haftkamera, which orbits it; its keys and menu set the distance, "Fertig" returns to the build camera.
 // The two-way links of a house follow its roof up a storey.
 using UnityEngine;

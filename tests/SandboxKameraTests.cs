@@ -1,4 +1,4 @@
-// The build camera (issue 3, job 6): keys move and zoom it, F1 brings the build menu back, a right click
+// The build camera: keys move and zoom it, F1 brings the build menu back, a right click
 // picks what it looks at and a left click opens the object menu for it; the build menu quits.
 using UnityEngine;
 using UnityStub;

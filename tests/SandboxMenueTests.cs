@@ -1,4 +1,4 @@
-// Issue 13, through the start's commands: the settings' sound, grid and speed, a plant's edit menu on
+// Through the start's commands: the settings' sound, grid and speed, a plant's edit menu on
 // a plate, and the Eisenbahn1 scenario's start/stop while riding along.
 using UnityEngine;
 using UnityEngine.UI;

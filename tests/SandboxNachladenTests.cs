@@ -1,4 +1,4 @@
-// Inserting a saved design (issue 3, job 4): the ready-made menu's design button shows the cursor and
+// Inserting a saved design: the ready-made menu's design button shows the cursor and
 // the placing menu; moved and turned, "Fertig" replays the design file there.
 using UnityEngine;
 using Xunit;

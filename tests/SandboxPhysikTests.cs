@@ -1,4 +1,4 @@
-// Issue 14: a plate's fall, coupled wagons on their springs, the copy tool with nothing picked; issue 19: bodies meeting
+// A plate's fall, coupled wagons on their springs, the copy tool with nothing picked; bodies meeting
 // (a braking train, a plate on a plate); through the start's commands.
 using UnityEngine;
 using Xunit;
@@ -57,7 +57,7 @@ public class SandboxPhysikTests
         Assert.Null(lok.wagenHinten);
     }
 
-    // Issue 19: Eisenbahn1's train started, then stopped: the loco brakes, the wagon runs onto its
+    // Eisenbahn1's train started, then stopped: the loco brakes, the wagon runs onto its
     // buffers and stays coupled behind it (buffers touching, the centres 20.7 apart).
     [Fact]
     public void BrakingTrainKeepsItsWagonCoupledBehindTheLoco()
@@ -75,7 +75,7 @@ public class SandboxPhysikTests
         Assert.NotNull(wagen.Find("Puffer/PufferVorne").GetComponent<SpringJoint>());
     }
 
-    // Issue 19: two plates, the second a floor higher, then gravity on in the settings: both fall to
+    // Two plates, the second a floor higher, then gravity on in the settings: both fall to
     // the ground, and the second comes to rest on the first (the plates are 10 thick).
     [Fact]
     public void PlateFallingOntoAFallenPlateRestsOnIt()

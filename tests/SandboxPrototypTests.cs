@@ -1,4 +1,4 @@
-// The early camera scripts (issue 3, job 10): arrow keys move the prototype's cameras, Escape opens their
+// The early camera scripts: arrow keys move the prototype's cameras, Escape opens their
 // IMGUI menu; the lights read their brightness from MivevoErstesScript on the main camera.
 using UnityEngine;
 using UnityStub;

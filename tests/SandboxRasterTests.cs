@@ -1,4 +1,4 @@
-// The sandbox's grid, building plates, track networks and wall stones (issue 4), through the start's commands.
+// The sandbox's grid, building plates, track networks and wall stones, through the start's commands.
 using UnityEngine;
 using Xunit;
 
@@ -19,7 +19,7 @@ public class SandboxRasterTests
         return host;
     }
 
-    // Job 1: on a grid of 5 a new plate lands on the grid line nearest the camera; it turns in 22.5° steps.
+    // On a grid of 5 a new plate lands on the grid line nearest the camera; it turns in 22.5° steps.
     [Fact]
     public void NewPlateSnapsToTheNearestGridLineAndTurnsInSteps()
     {
@@ -55,7 +55,7 @@ public class SandboxRasterTests
         Assert.Equal("a", Sandbox.Text(host, Auswahl + "RasterPanel/Wert"));
     }
 
-    // Job 2: a plate made from the build menu becomes a batch step; after a reset the step rebuilds it.
+    // A plate made from the build menu becomes a batch step; after a reset the step rebuilds it.
     [Fact]
     public void PlateFromTheBuildMenuIsRebuiltFromTheBatchLog()
     {
@@ -72,7 +72,7 @@ public class SandboxRasterTests
         Assert.Equal(40f, neu.localScale.x, 3);
     }
 
-    // Job 3: a plate picked by look gets a neighbour beside it; the plate menu moves, widens and
+    // A plate picked by look gets a neighbour beside it; the plate menu moves, widens and
     // turns that one and turns the camera onto it; a separate plate docks to another's side.
     [Fact]
     public void PlateGetsANeighbourThatMovesResizesAndTurns()
@@ -122,7 +122,7 @@ public class SandboxRasterTests
 
     const string Einpassen = "click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonBauplatteEinpassen";
 
-    // Job 3, fitting: a plate is fitted onto a picked one at the pointer (grid 2), in full size
+    // Fitting: a plate is fitted onto a picked one at the pointer (grid 2), in full size
     // where nothing is beside it; moved off to the front, a second one fitted behind it fills the
     // gap up to it.
     [Fact]
@@ -146,7 +146,7 @@ public class SandboxRasterTests
         Assert.Equal(erste.position.z - erste.localScale.z / 2f, zweite.position.z + zweite.localScale.z / 2f, 2);
     }
 
-    // Job 4: from the plate's edit menu the castle house file is loaded at the pointer on the
+    // From the plate's edit menu the castle house file is loaded at the pointer on the
     // plate, and (on a fresh plate) a straight rail network is started on the plate's top.
     [Fact]
     public void HouseAndRailNetworkArePlacedOnThePlate()
@@ -197,7 +197,7 @@ public class SandboxRasterTests
         return host.Find("InstObjekte/SchienenNetz1").GetComponentsInChildren<RasterObjekte.Schiene>();
     }
 
-    // Job 5: a plate's edit menu is opened again by look, the plate moved up and the change
+    // A plate's edit menu is opened again by look, the plate moved up and the change
     // committed; a second plate falls once its gravity is on and is deleted; after a reset the log
     // rebuilds the first plate and replays its change, and nothing of the deleted one; a plate is
     // painted red.
@@ -236,7 +236,7 @@ public class SandboxRasterTests
         Assert.Equal(matTyp.rot, platte.GetComponent<MatScript>().getMatAct());
     }
 
-    // Job 5, stair hole: a new stair from the plate's edit menu cuts its hole, the plate split into
+    // Stair hole: a new stair from the plate's edit menu cuts its hole, the plate split into
     // four around it; the stair runs into the plate's own strip in front (no floor), and declining to
     // build anyway closes the hole again.
     [Fact]
@@ -262,7 +262,7 @@ public class SandboxRasterTests
         Assert.Equal(groesse, platte.localScale);
     }
 
-    // Job 6: above a plate the build menu's rail window starts a straight network; pieces follow
+    // Above a plate the build menu's rail window starts a straight network; pieces follow
     // straight, in a curve, up and down; the last is taken back; a switch, a straight and a signal
     // follow; laying jumps to the next open end; it pauses and resumes from the rail window; buffer
     // stops close every open end and the network is finished. A second network is deleted.
@@ -300,7 +300,7 @@ public class SandboxRasterTests
         Assert.Null(host.Find("InstObjekte/SchienenNetz1"));
     }
 
-    // Job 8: a wall from the build menu is stacked of stones on the half-stone grid, seated on the ground; a
+    // A wall from the build menu is stacked of stones on the half-stone grid, seated on the ground; a
     // stone picked by look opens its menu, which paints it red, and again, which deletes it.
     [Fact]
     public void WallStonesSitOnTheGridAndAStoneIsDeletedFromItsMenu()
@@ -331,7 +331,7 @@ public class SandboxRasterTests
         Assert.True(stein == null);
     }
 
-    // Job 8, stone physics: a wall built on a plate in the air; once the plate's gravity is on, the
+    // Stone physics: a wall built on a plate in the air; once the plate's gravity is on, the
     // falling plate gives every stone a body, the stones fall onto the ground, the plate and each
     // other, rest there (not inside one another) and, asleep, lose it.
     [Fact]
@@ -354,7 +354,7 @@ public class SandboxRasterTests
         Assert.All(steine, x => Assert.Null(x.GetComponent<Rigidbody>()));
     }
 
-    // Job 7: a piece of a paused network, picked by look (mouse released, tilted down), opens its
+    // A piece of a paused network, picked by look (mouse released, tilted down), opens its
     // track menu, which puts a signal on it; after a reset the log's steps bring the signal back.
     [Fact]
     public void TrackPieceMenuSetsASignalThatIsReplayed()

@@ -1,5 +1,5 @@
-// Issue 5's scenarios (job 8), picked in the main menu's scenario picker, and the Direktsteuerung
-// panel (job 7), through the start's commands.
+// The scenarios, picked in the main menu's scenario picker, and the Direktsteuerung
+// panel, through the start's commands.
 using UnityEngine;
 using Xunit;
 
@@ -173,7 +173,7 @@ public class SandboxSzenarienTests
         Assert.True(Vector3.Distance(p, lok.transform.position) > 10f);
     }
 
-    // Job 7: a ball launcher is placed in build mode; its object menu opens the event control,
+    // A ball launcher is placed in build mode; its object menu opens the event control,
     // where its event is recorded (select the launcher, "new event", "object", start, close); the
     // Direktsteuerung panel lists the launchers' events and its button fires the event: the
     // launcher shoots. Its lamp list, with no lamps, says there are none.

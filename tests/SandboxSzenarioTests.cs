@@ -1,4 +1,4 @@
-// Scenarios (issue 3, job 5): picked in the scenario menu or remembered in Szenario.txt, a scenario
+// Scenarios: picked in the scenario menu or remembered in Szenario.txt, a scenario
 // replays its file Szenariodateien/<category>/<name>.xml and opens its menu in build mode.
 using System.IO;
 using Xunit;

@@ -1,4 +1,4 @@
-// The sandbox's trains, track diagram, flight and marble run (issue 5), through the start's commands.
+// The sandbox's trains, track diagram, flight and marble run, through the start's commands.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -92,7 +92,7 @@ public class SandboxZuegeTests
         return host.Get<Text>("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/Aufblendgruppe/Rahmen2/AnzeigeAuswahl/Panel/TextAuswahlObjekt").text;
     }
 
-    // Job 6 (issue 16): laying paused, the camera settles above the last track; turned onto the
+    // Laying paused, the camera settles above the last track; turned onto the
     // signal's mast it picks the signal, whose object menu's "Signal" opens its menu: green, red,
     // closed. Raised a little and turned onto the points, it picks them; "Schiene" opens the points'
     // menu: diverging, straight, closed.
@@ -123,7 +123,7 @@ public class SandboxZuegeTests
         Assert.False(host.Find("InaktivierbareObjekte/MenueWeiche").activeSelf);
     }
 
-    // Issue 16: a network laid as a user lays it (a click stops the mouse look, the new base
+    // A network laid as a user lays it (a click stops the mouse look, the new base
     // plate's menu turns the camera down onto it, then tracks, a signal, points to the left with
     // both branches), laying paused: the mouse let go turns the camera onto the points, a right
     // click picks them, the object menu's "Schiene" opens their menu, which switches them.
@@ -150,7 +150,7 @@ public class SandboxZuegeTests
         Assert.Equal(statusWeiche.quer, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene14").myStatus);
     }
 
-    // Job 4: with the live display on, a loco set down colours its block as occupied forwards
+    // With the live display on, a loco set down colours its block as occupied forwards
     // and gets a marker with its number, which follows it as it drives.
     [Fact]
     public void DiagramShowsOccupiedBlockAndFollowsTheLoco()
@@ -169,7 +169,7 @@ public class SandboxZuegeTests
         Assert.True(host.Find(Bilder + "BildLok1").transform.localPosition.y > marke.y + 1f);
     }
 
-    // Job 5: a train of a loco and two wagons is put on a line closed with buffer stops from the
+    // A train of a loco and two wagons is put on a line closed with buffer stops from the
     // train menu (the loco pushes off, the wagon is set down, the loco backs onto it and couples,
     // twice); the driving panel picks the loco from its list, the brake is released and the Up key
     // drives it forward; Space takes the force off; the wagons are uncoupled.
@@ -200,7 +200,7 @@ public class SandboxZuegeTests
         Assert.NotNull(host.Find("InstObjekte/SchienenNetz1/Wagengruppe1/Wagen100"));
     }
 
-    // Issue 19: a loco put on before points and driven (brake off, Up held) runs over them; the
+    // A loco put on before points and driven (brake off, Up held) runs over them; the
     // filler cylinders laid at the points' ends are no box in its way.
     [Fact]
     public void LocoRunsOverPoints()
@@ -212,9 +212,9 @@ public class SandboxZuegeTests
         Assert.True(lok.transform.position.z > host.Find("InstObjekte/SchienenNetz1/Schiene13").transform.position.z + 10f); // past the points' far end
     }
 
-    // Issue 19: Eisenbahn1's train stopped, uncoupled at the rear and run on: the wagon left behind is
+    // Eisenbahn1's train stopped, uncoupled at the rear and run on: the wagon left behind is
     // live in its group Wagengruppe1; the loco, driven back from the driving panel, couples it again.
-    // Issue 24: it pushes the wagon on onto the buffer stop Schiene118, which stops it on the line.
+    // It pushes the wagon on onto the buffer stop Schiene118, which stops it on the line.
     [Fact]
     public void UncoupledWagonStaysLiveAndIsCoupledAgainWhenTheLocoBacksOntoIt()
     {
@@ -239,7 +239,7 @@ public class SandboxZuegeTests
         Assert.Equal(lok.transform.position.y, wagen.transform.position.y, 1);
     }
 
-    // Issue 27: a train finished and opened again from the train choice ("Auswahl") shows the
+    // A train finished and opened again from the train choice ("Auswahl") shows the
     // time step; one press of "+" raises it by one step (0.5), not once per opening of the menu.
     [Fact]
     public void ReopenedTrainMenuRaisesTheTimeStepOnce()
@@ -257,7 +257,7 @@ public class SandboxZuegeTests
         Assert.Equal(zeit + 0.5f, kamera.getTimeAct());
     }
 
-    // Issue 27: the driving panel's loco list opened twice, then the loco picked from it, hides
+    // The driving panel's loco list opened twice, then the loco picked from it, hides
     // the loco's own display while it is driven; "Fertig" ends the panel and shows it again.
     [Fact]
     public void LocoPickedFromTheListOpenedTwiceGetsItsDisplayBack()
@@ -274,7 +274,7 @@ public class SandboxZuegeTests
         Assert.True(anzeige.activeSelf);
     }
 
-    // Job 3: a route is laid from a track to a track beyond the points (button "Fahrweg
+    // A route is laid from a track to a track beyond the points (button "Fahrweg
     // starten", then a click on the end), which books the tracks, shows them booked and presets
     // the points; it is highlighted, then deleted again.
     [Fact]
@@ -300,7 +300,7 @@ public class SandboxZuegeTests
         Assert.Equal(0, host.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene18").iFahrwegnummer);
     }
 
-    // Job 3: a route is extended from its last track over the next points ("Fahrweg fortsetzen",
+    // A route is extended from its last track over the next points ("Fahrweg fortsetzen",
     // then a click on the new end).
     [Fact]
     public void RouteIsExtendedOverTheNextPoints()
@@ -343,7 +343,7 @@ public class SandboxZuegeTests
         Assert.Single(abbild.myFahrwegListe);
     }
 
-    // Job 3: a click on the loco's marker, then on a track, gives the loco a route from its track.
+    // A click on the loco's marker, then on a track, gives the loco a route from its track.
     [Fact]
     public void LocoMarkerClickGivesTheLocoARoute()
     {
@@ -379,7 +379,7 @@ public class SandboxZuegeTests
         Assert.Single(abbild.myFahrwegListe);
     }
 
-    // Job 5: in automatic mode the loco runs up to its block's red exit signal and brakes to a
+    // In automatic mode the loco runs up to its block's red exit signal and brakes to a
     // stop before it; when the signal turns green it runs on.
     [Fact]
     public void AutomaticLocoStopsBeforeRedSignal()
@@ -396,7 +396,7 @@ public class SandboxZuegeTests
         Assert.True(lok.getSpeed() > 1f);
     }
 
-    // Job 5: the driver asks for "next points right"; the loco sets the points it reaches to the
+    // The driver asks for "next points right"; the loco sets the points it reaches to the
     // diverging track and the panel shows the right-hand request.
     [Fact]
     public void LocoSetsNextPointsAsRequested()
@@ -412,7 +412,7 @@ public class SandboxZuegeTests
         Assert.False(host.Get<Image>(Panel + "Queranzeige/PanelLinks").enabled);
     }
 
-    // Job 1: laying track opens the diagram; it is made big, scaled, focused, switched between
+    // Laying track opens the diagram; it is made big, scaled, focused, switched between
     // all and single levels, and closed.
     [Fact]
     public void TrackDiagramOpensBrowsesAndCloses()
@@ -435,7 +435,7 @@ public class SandboxZuegeTests
         Assert.False(host.Find("InstObjekte/SchienenNetz1/MenueSchienensystem").activeSelf);
     }
 
-    // Job 2: a click on a track image marks it red, the next its block orange; a click on the
+    // A click on a track image marks it red, the next its block orange; a click on the
     // signal image turns the signal green.
     [Fact]
     public void DiagramSelectsTrackThenBlockAndTogglesSignal()
@@ -454,7 +454,7 @@ public class SandboxZuegeTests
         Assert.Equal(enumSig.gruen, signal.myStatus);
     }
 
-    // Job 9: the plane takes off by itself (the altimeter shows its height), turns on the arrow keys, P freezes it in build mode
+    // The plane takes off by itself (the altimeter shows its height), turns on the arrow keys, P freezes it in build mode
     // and lets it go again; the main menu hangs in; zeppelins multiply every 10 s.
     [Fact]
     public void PlaneTakesOffTurnsAndPausesToBuildMode()
@@ -480,9 +480,9 @@ public class SandboxZuegeTests
         Assert.True(host.Find("InaktivierbareObjekte/Zeppeline").transform.childCount >= 3);
     }
 
-    // Job 10: in build mode a ball launcher is placed on the ground (build menu, "Aktoren");
+    // In build mode a ball launcher is placed on the ground (build menu, "Aktoren");
     // its menu picks red and shoots a test ball into the launcher's "Kugeln", then moves it east.
-    // Issue 24: at speed slider 10 the ball rises for about 5 s, held, and then is shot and lands on the ground.
+    // At speed slider 10 the ball rises for about 5 s, held, and then is shot and lands on the ground.
     [Fact]
     public void BallLauncherShootsARedTestBall()
     {
@@ -545,7 +545,7 @@ public class SandboxZuegeTests
         host.Run(menue);
     }
 
-    // Job 6: an event on the signal (its menu records green) is changed to "off" - the signal
+    // An event on the signal (its menu records green) is changed to "off" - the signal
     // itself stays red throughout - and the direct control's event button switches it off; after
     // a reset the replay rebuilds the event, linked to the signal, with its changed status.
     [Fact]
@@ -572,7 +572,7 @@ public class SandboxZuegeTests
         Assert.Equal(host.Find(Events + "Signale/Signal1"), wieder.GetComponent<LLink>().getLinkObject(0));
     }
 
-    // Job 6: an event on the points (diverging) is changed to straight - the points themselves
+    // An event on the points (diverging) is changed to straight - the points themselves
     // stay as they were - and a key fires it; after a reset the replay rebuilds the changed event.
     [Fact]
     public void PointsEventIsDefinedChangedFiredAndReplayed()
@@ -611,7 +611,7 @@ public class SandboxZuegeTests
     const string KgMenue = "InaktivierbareObjekte/MenueKugelgenerator/VerschiebbarerBereich/";
     const string Kugeln = Events + "Kugelgeneratoren/Kugelgenerator1/Kugeln";
 
-    // Job 10: turned to shoot east (direction slider 90) with blue balls, the started launcher
+    // Turned to shoot east (direction slider 90) with blue balls, the started launcher
     // shoots ball after ball; stopped, it shoots no more.
     [Fact]
     public void BallLauncherStartsAndStops()
@@ -631,7 +631,7 @@ public class SandboxZuegeTests
         Assert.Equal(zahl, kugeln.childCount);
     }
 
-    // Job 10: an event on the stopped launcher records "start, red", is changed to green (the
+    // An event on the stopped launcher records "start, red", is changed to green (the
     // launcher itself stays stopped and blue) and fired from the direct control, which starts it
     // green; after a reset the replay rebuilds the launcher and the changed event.
     [Fact]
@@ -661,7 +661,7 @@ public class SandboxZuegeTests
         Assert.Equal(Kugelgenerator.KGModus.start, host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1").myModus);
     }
 
-    // Job 3: a closed loop (straight 1Ori, points 11, eight right curves, a straight, points 111,
+    // A closed loop (straight 1Ori, points 11, eight right curves, a straight, points 111,
     // eight right curves meeting 1Ori's open start; each points' diverging branch gets a track).
     // A route from 13 to 113 runs over whole blocks from 12 round to 1Ori; "Fahrweg fortsetzen"
     // from its last track with a click on its first closes the loop over the points 11, set straight.
@@ -688,7 +688,7 @@ public class SandboxZuegeTests
         Assert.Equal(statusWeiche.gerade, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene11").getFahrwegWeicheVorwaerts());
     }
 
-    // Job 9: the heading display and the marker ball follow the plane; the main menu's "Fliegen"
+    // The heading display and the marker ball follow the plane; the main menu's "Fliegen"
     // ends the intro circling, "Ausblenden" hides the menu (F1 brings
     // it back), "Einstellungen" opens the settings; L lands the plane on the runway and S on the
     // ground puts it back to the start of the runway for a new takeoff.
@@ -722,7 +722,7 @@ public class SandboxZuegeTests
         Assert.True(Vector3.Distance(new Vector3(150f, 10f, 0f), plane.position) < 0.1f);
     }
 
-    // Job 9: in build mode the compass stays level while the camera turns and shows its night dial
+    // In build mode the compass stays level while the camera turns and shows its night dial
     // when the light is turned down (settings); the position display
     // shows the cursor's coordinates, then the view distance; the performance governor, finding only a
     // few frames in half a second of wall clock, drops the view distance, and

@@ -1,4 +1,4 @@
-// Strategy game, issue 8 job 3: with the AI provider picked in the menu and the leader made in the
+// Strategy game: with the AI provider picked in the menu and the leader made in the
 // new-game window, a random event comes within a few turns; it is answered and rated; the AI's events
 // and character messages are asked with the game's context (stats, recent events, the leader's lore).
 using System.IO;
@@ -53,7 +53,7 @@ public class StrategyAIEventsTests
         Assert.Contains("is ruled by " + player.Leader.LeaderName, prompt);
     }
 
-    // Issue 15: the player types an answer of his own; with no text nothing is asked, with text the AI
+    // The player types an answer of his own; with no text nothing is asked, with text the AI
     // is asked for its outcome, which is applied under the player's words.
     [Fact]
     public void CustomAnswerIsTypedAndTheAIGivesItsOutcome()

@@ -1,4 +1,4 @@
-// Strategy game, issue 8 job 2: a prompt sent through APIManager to the AI service (the local stand-in
+// Strategy game: a prompt sent through APIManager to the AI service (the local stand-in
 // behind the OpenAI-like handler) comes back parsed; a failing request shows the service's error.
 using Xunit;
 

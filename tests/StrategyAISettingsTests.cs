@@ -1,4 +1,4 @@
-// Strategy game, issue 8 job 1: the AI provider is picked in the settings, its key entered (kept out of
+// Strategy game: the AI provider is picked in the settings, its key entered (kept out of
 // the saved profile when the toggle says so), and the onboarding's continue button waits for a ready AI.
 using System.IO;
 using Xunit;

@@ -1,4 +1,4 @@
-// Strategy game, job 1: a battle over a district (AI against AI settled at once; with the player the
+// Strategy game: a battle over a district (AI against AI settled at once; with the player the
 // preview screen with the sides' roles, then accept or retreat).
 using Xunit;
 

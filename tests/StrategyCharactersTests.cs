@@ -1,4 +1,4 @@
-// Strategy game, issue 7 jobs 6 and 7: talking to a character and creating the player's leader
+// Strategy game: talking to a character and creating the player's leader
 // through the AI service (the local stand-in behind the OpenAI-like provider); the map's portraits,
 // overlays and characters.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Strategy game, issue 8 job 7: era events give heroes (the wanderer to the first who makes a region
+// Strategy game: era events give heroes (the wanderer to the first who makes a region
 // without a bonus produce; the hermit to whoever takes his neutral region), the promo code brings its
 // hero once per game, and a hero is gifted on his calendar date.
 using System;

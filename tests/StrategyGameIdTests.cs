@@ -1,4 +1,4 @@
-// Strategy game, job 8: GameId parsing and its JSON forms.
+// Strategy game: GameId parsing and its JSON forms.
 using System;
 using Newtonsoft.Json;
 using Xunit;

@@ -1,6 +1,6 @@
-// Strategy game, issue 15: the map's HUD shows what the session says: the red dots follow the current
-// leader's flags (issue 20: found items light the inventory's, the army and inventory buttons clear
-// them; issue 24: every inventory button does), the gold counter follows a building's cost at once, and
+// Strategy game: the map's HUD shows what the session says: the red dots follow the current
+// leader's flags (found items light the inventory's, the army and inventory buttons clear
+// them; every inventory button does), the gold counter follows a building's cost at once, and
 // the leader art goes to war only with an enemy (the player's own portrait is at peace with its country).
 using UnityEngine;
 using Xunit;
@@ -16,7 +16,7 @@ public class StrategyHudTests
         Assert.False(host.Find("Canvas/Red dots/inventoryDot").activeSelf);
 
         // The wanderer joins the player's army: its dot lights up; the items the leader's search finds
-        // light the inventory's (issue 20 item 1).
+        // light the inventory's.
         host.Run("click World_map/Ashmoor", "click \"Canvas/District panel/Buildings/Building(Clone)/button\"", "frames 1",
             "click \"Canvas/District panel/Close\"", "click \"World_map/Lantern Coast\"", "frames 1",
             "click \"Canvas/District panel/Searcher/addCharacterButton\"", "frames 1",
@@ -34,7 +34,7 @@ public class StrategyHudTests
         host.Run("click \"Canvas/Army album/Army UI/theArmyContentPanel/Army unit(Clone)/Inventory\"", "frames 1");
         Assert.False(host.Find("Canvas/Red dots/inventoryDot").activeSelf);
 
-        // So do a character dialog's and the army picker's (issue 24 item 5); the dot lit again each time
+        // So do a character dialog's and the army picker's; the dot lit again each time
         // as found items light it.
         RedDotsManager.Instance.SetInventoryDot(true);
         host.Run("click \"Canvas/Inventory/Close\"", "frames 1", "click \"Canvas/Army album/Army UI/theArmyContentPanel/Army unit(Clone)/buttonDialog\"", "frames 1",

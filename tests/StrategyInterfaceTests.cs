@@ -1,5 +1,5 @@
-// Strategy game, issue 9 job 5, on the map's overlay with the mouse: the gold tooltip after its delay,
-// a click and a hold on a card, the screen edges scrolling the camera (issue 20: both ways, not under a
+// Strategy game, on the map's overlay with the mouse: the gold tooltip after its delay,
+// a click and a hold on a card, the screen edges scrolling the camera (both ways, not under a
 // window), the button effects, the pause screen with the session name, a window and a yes/no box opened
 // from prefabs, and the first-message hint that stays hidden once dismissed.
 using UnityEngine;
@@ -48,7 +48,7 @@ public class StrategyInterfaceTests
         Assert.False(again.Find("Overlay/Hint").activeSelf);
     }
 
-    // Issue 20 item 2: the left edge scrolls back what the right one scrolled; neither moves the camera
+    // The left edge scrolls back what the right one scrolled; neither moves the camera
     // while a window locks camera input (the new game's window at the start, the army album).
     [Fact]
     public void EdgesScrollBothWaysUnlessAWindowLocksTheCamera()

@@ -1,7 +1,7 @@
-// Strategy game, issue 8 job 6: items work on their holder (the crown's limit while the country holds
+// Strategy game: items work on their holder (the crown's limit while the country holds
 // it, the purse's gold and the herbs' healing of a unit each turn), show in the inventory window (slot,
 // integrity, selection); the HUD counter shows the gold with its limit and the regions' forecast; the
-// resources keep their limits through JSON. Issue 15 item 5: the window's Give button moves an item found
+// resources keep their limits through JSON. The window's Give button moves an item found
 // in play from the country to the character and back, with its effects on the character.
 using System.Linq;
 using Newtonsoft.Json;

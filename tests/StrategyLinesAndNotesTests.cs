@@ -1,4 +1,4 @@
-// Strategy game, issue 9 job 7: a leader's line picked from its lines when the player talks to it
+// Strategy game: a leader's line picked from its lines when the player talks to it
 // (first meeting, then the everyday line); a note that opens by itself, its transcription, closing it.
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Strategy game, issue 9 job 2: the mod list of the menu shows the installed mod, the chosen one goes
+// Strategy game: the mod list of the menu shows the installed mod, the chosen one goes
 // with the new game (cached, its hero with text, art, voice and ability in the player's army, its
 // banter registered), and the next menu start cleans the cache of what no save names.
 using System.IO;

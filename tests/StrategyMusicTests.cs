@@ -1,4 +1,4 @@
-// Strategy game, issue 9 job 4: the menu asks for its music, the ticking-clock ambience takes over (the
+// Strategy game: the menu asks for its music, the ticking-clock ambience takes over (the
 // theme fades out with its stinger and does not come back by itself) and hands back to the menu music,
 // a theme that ends is followed by another, and a banter's focus lowers the music.
 using System.Linq;

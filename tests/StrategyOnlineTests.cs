@@ -1,4 +1,4 @@
-// Strategy game, issue 9 job 6: the menu starts analytics on the stand-in and the privacy buttons stop
+// Strategy game: the menu starts analytics on the stand-in and the privacy buttons stop
 // it and delete its data; the update check's request fails (no network) and only logs; the news link
 // is handed to the system.
 using Unity.Services.Analytics;

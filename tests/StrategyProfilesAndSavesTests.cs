@@ -1,4 +1,4 @@
-// Strategy game, issue 9 job 1: the profiles are saved when the settings close and read back by the next
+// Strategy game: the profiles are saved when the settings close and read back by the next
 // start; the map saves the running game (queued, with its screenshot, and directly); the profile's saves
 // are listed and validated, one is loaded by the menu into the map, renamed and deleted.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Strategy game, issue 8 job 4: a region of the player's: its panel (bonus text, buildings), a governor
+// Strategy game: a region of the player's: its panel (bonus text, buildings), a governor
 // put in through the army picker, building there, and the turn upkeep that the income forecast foretells.
 using System.Linq;
 using Xunit;

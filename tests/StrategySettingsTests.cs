@@ -1,6 +1,6 @@
-// Strategy game, issue 9 job 3: a new profile's settings (full volumes, the four AI providers with the
+// Strategy game: a new profile's settings (full volumes, the four AI providers with the
 // proxy chosen), the music volume slider reaching the playing music, and the language chosen in the
-// settings, kept in the profiles file and chosen again by the next start (issue 15 item 6).
+// settings, kept in the profiles file and chosen again by the next start.
 using UnityEngine.Localization.Settings;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Strategy game, issue 8 job 7: the new-game flow (lore, the leader skipped then renamed, the welcome
+// Strategy game: the new-game flow (lore, the leader skipped then renamed, the welcome
 // story), instruction slides on demand and the one-time map message per profile; a banter on its turn
 // and the hint its timer hides.
 using Xunit;

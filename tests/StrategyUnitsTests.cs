@@ -1,4 +1,4 @@
-// Strategy game, issue 7 jobs 2-5: placing units and playing turns, the battle's consequences, the
+// Strategy game: placing units and playing turns, the battle's consequences, the
 // army and store album, the unit info window.
 using UnityEngine;
 using UnityStub;
@@ -39,7 +39,7 @@ public class StrategyUnitsTests
         host.Run("click \"" + Board + "Left team/Army/Auto placement\"", "frames 1", "click \"" + Board + "Left team/Ready\"", "frames 1");
         UnitOnBattleboard leader = OnPlace(host, "Left team", 0);
         Assert.Equal("The Shadow Leader", leader.unit.GetUnitInfo().UnitName);
-        // Issue 20 item 4: a unit neither shielded nor frozen shows neither hint.
+        // A unit neither shielded nor frozen shows neither hint.
         Assert.False(host.Find(Board + "Left team/0" + Unit + "/shieldHint").activeSelf);
         Assert.False(host.Find(Board + "Left team/0" + Unit + "/freezingHint").activeSelf);
 
@@ -141,7 +141,7 @@ public class StrategyUnitsTests
         Assert.Null(host.Find("Unit info(Clone)"));
     }
 
-    // Issue 15 item 8: the leader's class tag, and an ability tile's tooltip opened by the pointer.
+    // The leader's class tag, and an ability tile's tooltip opened by the pointer.
     [Fact]
     public void LeaderInfoShowsItsClassAndTheAbilityTooltip()
     {
@@ -153,7 +153,7 @@ public class StrategyUnitsTests
         string tile = host.Run("show \"Unit info(Clone)/abilityContainer/Ability(Clone)\"");
         Assert.Contains("abilityNameText [on] (0, 0, 0) RectTransform TextMeshProUGUI \"Strike\"", tile);
         Assert.Contains("abilityDescription [on] (0, 0, 0) RectTransform TextMeshProUGUI \"Strike\\n\\nCan be used on:\\nenemies \"", tile);
-        // Issue 20 item 3: the Guard tile's action points, the number filled in.
+        // The Guard tile's action points, the number filled in.
         host.Run("frames 1", "click \"Unit info(Clone)/abilityContainer/Ability(Clone)[2]\"");
         Assert.Contains("\"Will need -1 Action Points\"", host.Run("show \"Unit info(Clone)/abilityContainer/Ability(Clone)[2]\""));
     }

@@ -1,4 +1,4 @@
-// Strategy game, issue 8 job 5: a new game names the districts from the shipped text file (blank lines
+// Strategy game: a new game names the districts from the shipped text file (blank lines
 // skipped) and spreads region bonuses, tags, items and artifacts over them by the spawn rules.
 using System.IO;
 using System.Linq;
