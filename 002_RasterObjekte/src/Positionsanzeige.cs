@@ -57,51 +57,51 @@ public class Positionsanzeige : MonoBehaviour
 
         // Transform.Find returns null for a missing path, so the gameObject access throws here
         // rather than later.
-        myObject = ((Component)gameObject.transform.Find("GruppeAuswahl/ToggleKamera")).gameObject;
+        myObject = gameObject.transform.Find("GruppeAuswahl/ToggleKamera").gameObject;
         myToggleKamera = (Toggle)myObject.GetComponent("Toggle");
-        myObject = ((Component)gameObject.transform.Find("GruppeAuswahl/ToggleQuality")).gameObject;
+        myObject = gameObject.transform.Find("GruppeAuswahl/ToggleQuality").gameObject;
         myToggleQuality = (Toggle)myObject.GetComponent("Toggle");
-        myObject = ((Component)gameObject.transform.Find("GruppeAuswahl/ToggleObjekt/Label")).gameObject;
+        myObject = gameObject.transform.Find("GruppeAuswahl/ToggleObjekt/Label").gameObject;
         myNameSelektiertesObjekt = (Text)myObject.GetComponent("Text");
 
-        myObject = ((Component)gameObject.transform.Find("GruppeX/WertX")).gameObject;
+        myObject = gameObject.transform.Find("GruppeX/WertX").gameObject;
         wertX = (Text)myObject.GetComponent("Text");
-        myObject1 = ((Component)gameObject.transform.Find("GruppeY/Kamera/WertY")).gameObject;
+        myObject1 = gameObject.transform.Find("GruppeY/Kamera/WertY").gameObject;
         wertY = (Text)myObject1.GetComponent("Text");
-        myObject2 = ((Component)gameObject.transform.Find("GruppeY/Objekt/WertYo")).gameObject;
+        myObject2 = gameObject.transform.Find("GruppeY/Objekt/WertYo").gameObject;
         wertYo = (Text)myObject2.GetComponent("Text");
-        myObject3 = ((Component)gameObject.transform.Find("GruppeY/Objekt/WertYu")).gameObject;
+        myObject3 = gameObject.transform.Find("GruppeY/Objekt/WertYu").gameObject;
         wertYu = (Text)myObject3.GetComponent("Text");
-        myObject = ((Component)gameObject.transform.Find("GruppeZ/WertZ")).gameObject;
+        myObject = gameObject.transform.Find("GruppeZ/WertZ").gameObject;
         wertZ = (Text)myObject.GetComponent("Text");
-        myObject = ((Component)gameObject.transform.Find("GruppeRichtung/WertRichtung")).gameObject;
+        myObject = gameObject.transform.Find("GruppeRichtung/WertRichtung").gameObject;
         wertRichtung = (Text)myObject.GetComponent("Text");
-        myObject = ((Component)gameObject.transform.Find("GruppeNeigung/WertNeigung")).gameObject;
+        myObject = gameObject.transform.Find("GruppeNeigung/WertNeigung").gameObject;
         wertNeigung = (Text)myObject.GetComponent("Text");
-        myObject = ((Component)gameObject.transform.Find("Gruppenanzeige/NameGruppe")).gameObject;
+        myObject = gameObject.transform.Find("Gruppenanzeige/NameGruppe").gameObject;
         nameGruppe = (Text)myObject.GetComponent("Text");
 
-        myObject = ((Component)gameObject.transform.Find("GruppeAuswahl/ToggleObjekt/Label/TooltipName/Text")).gameObject;
+        myObject = gameObject.transform.Find("GruppeAuswahl/ToggleObjekt/Label/TooltipName/Text").gameObject;
         textObjektname = (Text)myObject.GetComponent("Text");
 
-        myObject = ((Component)gameObject.transform.Find("GruppeQuality/WertQuality")).gameObject;
+        myObject = gameObject.transform.Find("GruppeQuality/WertQuality").gameObject;
         myWertQuality = (Text)myObject.GetComponent("Text");
-        myObject = ((Component)gameObject.transform.Find("GruppeQuality/WertSichtweite")).gameObject;
+        myObject = gameObject.transform.Find("GruppeQuality/WertSichtweite").gameObject;
         myWertSichtweite = (Text)myObject.GetComponent("Text");
-        myObject = ((Component)gameObject.transform.Find("GruppeQuality/WertRigidbodies")).gameObject;
+        myObject = gameObject.transform.Find("GruppeQuality/WertRigidbodies").gameObject;
         myWertRigidbodies = (Text)myObject.GetComponent("Text");
-        myObject = ((Component)gameObject.transform.Find("GruppeQuality/WertKugeln")).gameObject;
+        myObject = gameObject.transform.Find("GruppeQuality/WertKugeln").gameObject;
         myWertKugeln = (Text)myObject.GetComponent("Text");
 
-        myGruppeKamera = ((Component)gameObject.transform.Find("GruppeY/Kamera")).gameObject;
-        myGruppeObjekt = ((Component)gameObject.transform.Find("GruppeY/Objekt")).gameObject;
-        myGruppeNeigung = ((Component)gameObject.transform.Find("GruppeNeigung")).gameObject;
-        myGruppeAnzeige = ((Component)gameObject.transform.Find("Gruppenanzeige")).gameObject;
-        myGruppeX = ((Component)gameObject.transform.Find("GruppeX")).gameObject;
-        myGruppeY = ((Component)gameObject.transform.Find("GruppeY")).gameObject;
-        myGruppeZ = ((Component)gameObject.transform.Find("GruppeZ")).gameObject;
-        myGruppeRichtung = ((Component)gameObject.transform.Find("GruppeRichtung")).gameObject;
-        myGruppeQuality = ((Component)gameObject.transform.Find("GruppeQuality")).gameObject;
+        myGruppeKamera = gameObject.transform.Find("GruppeY/Kamera").gameObject;
+        myGruppeObjekt = gameObject.transform.Find("GruppeY/Objekt").gameObject;
+        myGruppeNeigung = gameObject.transform.Find("GruppeNeigung").gameObject;
+        myGruppeAnzeige = gameObject.transform.Find("Gruppenanzeige").gameObject;
+        myGruppeX = gameObject.transform.Find("GruppeX").gameObject;
+        myGruppeY = gameObject.transform.Find("GruppeY").gameObject;
+        myGruppeZ = gameObject.transform.Find("GruppeZ").gameObject;
+        myGruppeRichtung = gameObject.transform.Find("GruppeRichtung").gameObject;
+        myGruppeQuality = gameObject.transform.Find("GruppeQuality").gameObject;
 
         // Inaktiv and Flusssteuerung must both sit on the one scene object named
         // InaktivierbareObjekte.
@@ -114,7 +114,7 @@ public class Positionsanzeige : MonoBehaviour
 
         // The cursor is looked up under the object returned for Stillstandskamera, so myObject
         // must still hold that object at this point.
-        myObject = ((Component)myObject.transform.Find("Cursor")).gameObject;
+        myObject = myObject.transform.Find("Cursor").gameObject;
         myCursor = myObject;
 
         RectTransform MyRectTransform = gameObject.GetComponent<RectTransform>();
