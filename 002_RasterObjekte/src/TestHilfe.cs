@@ -32,7 +32,7 @@ public class TestHilfe : MonoBehaviour {
     {
         myWürfel2 = (GameObject)Instantiate(myWürfel);
         myWürfel2.transform.parent = instObj.transform;
-        myWürfel2.name = "Würfel" + (iNumWürfelInst++ + ((int)10)).ToString();
+        myWürfel2.name = "Würfel" + (iNumWürfelInst++ + 10).ToString();
 
         myRigid2 = myWürfel2.GetComponent<Rigidbody>();
         myRigid2.transform.position = pos;
@@ -80,7 +80,7 @@ public class TestHilfe : MonoBehaviour {
     {
         myWürfel2 = (GameObject)Instantiate(myWürfel);
         myWürfel2.transform.parent = instObj.transform;
-        myWürfel2.name = "Würfel" + (iNumWürfelInst++ + ((int)10)).ToString();
+        myWürfel2.name = "Würfel" + (iNumWürfelInst++ + 10).ToString();
 
         myRigid2 = myWürfel2.GetComponent<Rigidbody>();
         myRigid2.transform.position = pos;
