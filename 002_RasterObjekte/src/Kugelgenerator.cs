@@ -1263,7 +1263,7 @@ public class Kugelgenerator : MonoBehaviour {
             myMaterial.SetColor("_EmissionColor", myMaterial.color);
             myLight.color = Color.white;
         } else if (myKugelFarbe == KugelFarbe.bunt) {
-            myMaterial.color = (Vector4)new Vector4(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, 1f);
+            myMaterial.color = new Vector4(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, 1f);
             myMaterial.SetColor("_EmissionColor", myMaterial.color);
             myLight.color = myMaterial.color;
         }
