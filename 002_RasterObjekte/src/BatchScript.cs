@@ -513,7 +513,7 @@ public partial class Batch : MonoBehaviour
             }
             string sQ = xElementAct.Attribute("ID").Value;
                 IEnumerable<XElement> queryBasis = from elXX in xBasis.Descendants()
-                    where elXX.Attribute("IdOri") != null && (string)elXX.Attribute("IdOri").Value == (string)sQ
+                    where elXX.Attribute("IdOri") != null && elXX.Attribute("IdOri").Value == sQ
                     && elXX.Element("IdBasisC").Value.Remove(elXX.Element("IdBasisC").Value.Length - 1) == iDCopy.ToString()
                     select elXX;
             int iAnz = queryBasis.Count();
@@ -546,7 +546,7 @@ public partial class Batch : MonoBehaviour
         //else bei neu wird S=""
 
         IEnumerable<XElement> queryBasis = from elXX in xBase.Descendants()
-                where elXX.Attribute("IdOri") != null && (string)elXX.Attribute("IdOri").Value == (string)S
+                where elXX.Attribute("IdOri") != null && elXX.Attribute("IdOri").Value == S
                 && elXX.Element("IdBasisC").Value.Remove(elXX.Element("IdBasisC").Value.Length - 1)
                 == iDCopy.ToString()
                 select elXX;
@@ -567,7 +567,7 @@ public partial class Batch : MonoBehaviour
                     break;
                 }
                 queryBasis = from elXX in xBase.Descendants()
-                        where elXX.Attribute("IdOri") != null && (string)elXX.Attribute("IdOri").Value == iIDchan
+                        where elXX.Attribute("IdOri") != null && elXX.Attribute("IdOri").Value == iIDchan
                         && elXX.Element("IdBasisC").Value.Remove(elXX.Element("IdBasisC").Value.Length - 1)
                         == iDCopy.ToString()
                         select elXX;
