@@ -134,14 +134,12 @@ public class Tuer : UnityEngine.MonoBehaviour
         if (batch == false)
         {
             UnityEngine.GameObject myAnzeigeBreite =
-                myMenueTuer.transform.Find("VerschiebbarerBereich/GruppeAnzeigen/Breite/InputField/Placeholder").gameObject as
-                    UnityEngine.GameObject;
-            tBreite = (UnityEngine.UI.Text)myAnzeigeBreite.GetComponent<UnityEngine.UI.Text>();
+                myMenueTuer.transform.Find("VerschiebbarerBereich/GruppeAnzeigen/Breite/InputField/Placeholder").gameObject;
+            tBreite = myAnzeigeBreite.GetComponent<UnityEngine.UI.Text>();
             tBreite.text = defWidth.ToString();
             UnityEngine.GameObject myAnzeigeHoehe =
-                myMenueTuer.transform.Find("VerschiebbarerBereich/GruppeAnzeigen/Hoehe/InputField/Placeholder").gameObject as
-                    UnityEngine.GameObject;
-            tHoehe = (UnityEngine.UI.Text)myAnzeigeHoehe.GetComponent<UnityEngine.UI.Text>();
+                myMenueTuer.transform.Find("VerschiebbarerBereich/GruppeAnzeigen/Hoehe/InputField/Placeholder").gameObject;
+            tHoehe = myAnzeigeHoehe.GetComponent<UnityEngine.UI.Text>();
             tHoehe.text = defHeight.ToString();
             myInactiveScript.activate("MenueTuer");
             myMesh = myMeshScript.TuerMeshVerwaltung(fRaster, defHeight, defWidth);
@@ -265,9 +263,9 @@ public class Tuer : UnityEngine.MonoBehaviour
             myQuaderPlatz.transform.localScale = new UnityEngine.Vector3((myMeshWidth + xBreite) * fRaster - 0.1f,
                 (myMeshHeight + xHoehe) * fRaster - .2f, 0.1f);
             myQuaderPlatz.transform.rotation = transform.rotation;
-            UnityEngine.Rigidbody myRigid = myQuaderPlatz.AddComponent<UnityEngine.Rigidbody>() as UnityEngine.Rigidbody;
+            UnityEngine.Rigidbody myRigid = myQuaderPlatz.AddComponent<UnityEngine.Rigidbody>();
             myRigid.constraints = UnityEngine.RigidbodyConstraints.FreezeAll;
-            UnityEngine.BoxCollider myColl = myQuaderPlatz.AddComponent<UnityEngine.BoxCollider>() as UnityEngine.BoxCollider;
+            UnityEngine.BoxCollider myColl = myQuaderPlatz.AddComponent<UnityEngine.BoxCollider>();
 
             UnityEngine.RaycastHit[] myHits = myRigid.SweepTestAll(myRigid.transform.forward, fRaster * 2);
             bool bWuerfelgefunden = false;
@@ -743,9 +741,8 @@ public class Tuer : UnityEngine.MonoBehaviour
             if (tBreite == null)
             {
                 UnityEngine.GameObject myAnzeigeBreite =
-                    myMenueTuer.transform.Find("VerschiebbarerBereich/GruppeAnzeigen/Breite/InputField/Placeholder").gameObject as
-                        UnityEngine.GameObject;
-                tBreite = (UnityEngine.UI.Text)myAnzeigeBreite.GetComponent<UnityEngine.UI.Text>();
+                    myMenueTuer.transform.Find("VerschiebbarerBereich/GruppeAnzeigen/Breite/InputField/Placeholder").gameObject;
+                tBreite = myAnzeigeBreite.GetComponent<UnityEngine.UI.Text>();
             }
 
             tBreite.text = (transform.localScale.x * myMeshWidth).ToString();
@@ -763,9 +760,8 @@ public class Tuer : UnityEngine.MonoBehaviour
             if (tBreite == null)
             {
                 UnityEngine.GameObject myAnzeigeBreite =
-                    myMenueTuer.transform.Find("VerschiebbarerBereich/GruppeAnzeigen/Breite/InputField/Placeholder").gameObject as
-                        UnityEngine.GameObject;
-                tBreite = (UnityEngine.UI.Text)myAnzeigeBreite.GetComponent<UnityEngine.UI.Text>();
+                    myMenueTuer.transform.Find("VerschiebbarerBereich/GruppeAnzeigen/Breite/InputField/Placeholder").gameObject;
+                tBreite = myAnzeigeBreite.GetComponent<UnityEngine.UI.Text>();
             }
 
             tBreite.text = (transform.localScale.x * myMeshWidth).ToString();
@@ -783,9 +779,8 @@ public class Tuer : UnityEngine.MonoBehaviour
             if (tHoehe == null)
             {
                 UnityEngine.GameObject myAnzeigeHoehe =
-                    myMenueTuer.transform.Find("VerschiebbarerBereich/GruppeAnzeigen/Hoehe/InputField/Placeholder").gameObject as
-                        UnityEngine.GameObject;
-                tHoehe = (UnityEngine.UI.Text)myAnzeigeHoehe.GetComponent<UnityEngine.UI.Text>();
+                    myMenueTuer.transform.Find("VerschiebbarerBereich/GruppeAnzeigen/Hoehe/InputField/Placeholder").gameObject;
+                tHoehe = myAnzeigeHoehe.GetComponent<UnityEngine.UI.Text>();
             }
 
             tHoehe.text = (transform.localScale.y * myMeshHeight).ToString();
@@ -803,9 +798,8 @@ public class Tuer : UnityEngine.MonoBehaviour
             if (tHoehe == null)
             {
                 UnityEngine.GameObject myAnzeigeHoehe =
-                    myMenueTuer.transform.Find("VerschiebbarerBereich/GruppeAnzeigen/Hoehe/InputField/Placeholder").gameObject as
-                        UnityEngine.GameObject;
-                tHoehe = (UnityEngine.UI.Text)myAnzeigeHoehe.GetComponent<UnityEngine.UI.Text>();
+                    myMenueTuer.transform.Find("VerschiebbarerBereich/GruppeAnzeigen/Hoehe/InputField/Placeholder").gameObject;
+                tHoehe = myAnzeigeHoehe.GetComponent<UnityEngine.UI.Text>();
             }
 
             tHoehe.text = (transform.localScale.y * myMeshHeight).ToString();
