@@ -64,13 +64,13 @@ namespace RasterObjekte {
 					GameObject go = myVorlagen.transform.GetChild(j).gameObject;
 					// When several template children are named "Fuellzylinder", the last one found
 					// wins.
-					if (go.name == "Fuellzylinder") myFuellzylinder = (GameObject)go;
+					if (go.name == "Fuellzylinder") myFuellzylinder = go;
 				}
 				GameObject newFuellzylinder = Instantiate(myFuellzylinder) as GameObject;
 				GameObject parObjekt = null;
 				
-				if (herkunftsSchiene != null) parObjekt = herkunftsSchiene.Schiene as GameObject;
-				else parObjekt = folgeSchiene.Schiene as GameObject;
+				if (herkunftsSchiene != null) parObjekt = herkunftsSchiene.Schiene;
+				else parObjekt = folgeSchiene.Schiene;
 				
 				newFuellzylinder.transform.SetParent(parObjekt.transform, true);
 				newFuellzylinder.transform.position = posLast;
@@ -93,8 +93,8 @@ namespace RasterObjekte {
 				int ii = 0 ;
 				Vector3 posTest;
 				
-				mySchiene2 = myStillstandsKamera.GetMySchieneGerade() as GameObject;
-				schieneG = myStillstandsKamera.GetMySchieneGeradeV() as GameObject;
+				mySchiene2 = myStillstandsKamera.GetMySchieneGerade();
+				schieneG = myStillstandsKamera.GetMySchieneGeradeV();
 				// Direction of travel in the ground plane from the angle in degrees. For example
 				// winkelLast = 90 gives (1, 0, 0) and winkelLast = 0 gives (0, 0, 1).
 				rv1.x = Mathf.Sin (winkelLast*Mathf.PI/180) ;
@@ -121,9 +121,9 @@ namespace RasterObjekte {
 					                    + schieneG.GetComponent<Schiene>().laengeSchiene + 5) ==false)
 						break;
 					if ((herkunftsSchiene != null 
-					    && hitInfo2.collider.gameObject == herkunftsSchiene.Schiene as GameObject)
+					    && hitInfo2.collider.gameObject == herkunftsSchiene.Schiene)
 					    || (herkunftsSchiene == null && folgeSchiene != null
-					    && hitInfo2.collider.gameObject == folgeSchiene.Schiene as GameObject))
+					    && hitInfo2.collider.gameObject == folgeSchiene.Schiene))
 						posTest += rv;
 					else {
 						bGeradeV = true;
@@ -144,7 +144,7 @@ namespace RasterObjekte {
 					typSchiene = schieneTyp.gerade ;
 				}
 
-				mySchieneBild = myStillstandsKamera.GetMySchieneGeradeBild() as GameObject ;
+				mySchieneBild = myStillstandsKamera.GetMySchieneGeradeBild();
 				mySchieneBildInst = Instantiate(mySchieneBild) as GameObject ;
 				mg_es = mySchieneBildInst.GetComponent<GO>();
 				if (mg_es != null) {
@@ -168,7 +168,7 @@ namespace RasterObjekte {
 			case schieneRichtung.runter :
 				mySchiene2 = Instantiate(myStillstandsKamera.GetMySchieneGerade()) as GameObject ;
 				typSchiene = schieneTyp.gerade ;
-				mySchieneBild = myStillstandsKamera.GetMySchieneGeradeBild() as GameObject ;
+				mySchieneBild = myStillstandsKamera.GetMySchieneGeradeBild();
 				mySchieneBildInst = Instantiate(mySchieneBild) as GameObject ;
 				mg_es = mySchieneBildInst.GetComponent<GO>();
 				if (mg_es != null) {
@@ -210,7 +210,7 @@ namespace RasterObjekte {
 			case schieneRichtung.nachRechtsUnten :
 				typSchiene = schieneTyp.gebogen  ;
 				mySchiene2 = Instantiate(myStillstandsKamera.GetMySchieneBogen()) as GameObject ;
-				mySchieneBild = myStillstandsKamera.GetMySchieneBogenBild() as GameObject ;
+				mySchieneBild = myStillstandsKamera.GetMySchieneBogenBild();
 				mySchieneBildInst = Instantiate(mySchieneBild) as GameObject ;
 				mg_es = mySchieneBildInst.GetComponent<GO>();
 				if (mg_es != null) {
@@ -269,7 +269,7 @@ namespace RasterObjekte {
 			case schieneRichtung.nachLinksUnten :
 				typSchiene =  schieneTyp.gebogen ;
 				mySchiene2 = Instantiate(myStillstandsKamera.GetMySchieneBogen()) as GameObject ;
-				mySchieneBild = myStillstandsKamera.GetMySchieneBogenBild() as GameObject ;
+				mySchieneBild = myStillstandsKamera.GetMySchieneBogenBild();
 				mySchieneBildInst = Instantiate(mySchieneBild) as GameObject ;
 				mg_es = mySchieneBildInst.GetComponent<GO>();
 				if (mg_es != null) {
@@ -429,7 +429,7 @@ namespace RasterObjekte {
 				if (gAbschluss != null) {
 					// hitInfo2 is expected to still hold the last ray hit, so the track that was
 					// hit is the one being joined.
-					myScript3 = ((GameObject)hitInfo2.collider.gameObject).GetComponent<Schiene>();
+					myScript3 = hitInfo2.collider.gameObject.GetComponent<Schiene>();
 					// The angle is saved because passts changes it through ref. It is restored if
 					// the join fails.
 					float winkelmerker = winkelLast;
@@ -441,7 +441,7 @@ namespace RasterObjekte {
 					
 						// For ordinary tracks the open ends are tried in the order 1, 2, 3. The
 						// first one whose position and angle fit is used.
-						mySchienenStruct2 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  myScript3.iNumSchiene);}) as SchienenStruct;
+						mySchienenStruct2 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  myScript3.iNumSchiene);});
 					
 						if (mySchienenStruct2.ende1 == endeTyp.offen) {
 							winkeltest = myScript3.winkel1;
@@ -476,13 +476,13 @@ namespace RasterObjekte {
 							SchienenStruct SchieneOri = null;
 							if (oRueckwaerts) {
 								mySchienenStruct.Folgeschiene1 = folgeSchiene ;
-								mySchienenStruct.Herkunftsschiene = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);}) as SchienenStruct;
+								mySchienenStruct.Herkunftsschiene = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);});
 								mySchienenStruct.legerichtung = legerichtung.rueckwaerts;
 								SchieneOri = folgeSchiene;
 							}
 							else {
 								mySchienenStruct.Herkunftsschiene = herkunftsSchiene ;
-								mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);}) as SchienenStruct;
+								mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);});
 								mySchienenStruct.legerichtung = legerichtung.vorwaerts;
 								SchieneOri = herkunftsSchiene ;
 							}
@@ -515,19 +515,19 @@ namespace RasterObjekte {
 							    && (myScript3.ende1 - posLast).sqrMagnitude < 0.5f) {
 								mySchienenStruct.ende1 = endeTyp.anschluss;							
 								mySchienenStruct.Herkunftsschiene = 
-									mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+									mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 							}
 							else if (mySchienenStruct.ende2 == endeTyp.offen 
 							         && (myScript3.ende2 - posLast).sqrMagnitude < 0.5f) {
 								mySchienenStruct.ende2 = endeTyp.anschluss;							
 								mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { 
-									return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+									return (x.iNumSchiene ==  iNumFolgeschienen);});
 							}
 							else if (mySchienenStruct.ende3 == endeTyp.offen 
 							         && (myScript3.ende3 - posLast).sqrMagnitude < 0.5f) {
 								mySchienenStruct.ende3 = endeTyp.anschluss;							
 								mySchienenStruct.Folgeschiene2 = mySchienenliste.Find(delegate (SchienenStruct x) { 
-									return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+									return (x.iNumSchiene ==  iNumFolgeschienen);});
 							}
 							else {
 								myScript.MessageBox("Inkonsistenz Schienenliste");
@@ -535,16 +535,16 @@ namespace RasterObjekte {
 							
 							// Schiene nach Schiene einpassen	
 							
-							mySchienenStruct = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);}) as SchienenStruct;
+							mySchienenStruct = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);});
 							// the end that fitted is joined: a piece's far end, or the open start of a first piece (closing a loop)
 							if (endetest != mySchienenStruct.Schiene.GetComponent<Schiene>().ende1) {
 								mySchienenStruct.ende2 = endeTyp.anschluss; 
-								mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+								mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 							}
 							else {
 								mySchienenStruct.ende1 = endeTyp.anschluss; 
 								mySchienenStruct.Herkunftsschiene = mySchienenliste.Find(
-									delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+									delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 							}
 							
 							
@@ -641,7 +641,7 @@ namespace RasterObjekte {
 					else {
 						// For a switch the matched end number 1 to 3 is kept, because each switch
 						// end needs its own orientation and filler cylinder rule.
-						mySchienenStruct2 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  myScript3.iNumSchiene);}) as SchienenStruct;
+						mySchienenStruct2 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  myScript3.iNumSchiene);});
 						
 						
 						// check ob Weiche Ende2 auf neue Schiene passt					
@@ -703,23 +703,23 @@ namespace RasterObjekte {
 								if (oRueckwaerts) {
 									mySchienenStruct.Folgeschiene1 = herkunftsSchiene ;
 									mySchienenStruct.Herkunftsschiene = 
-										mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);}) as SchienenStruct;
+										mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);});
 								}
 								else {
 									mySchienenStruct.Herkunftsschiene = herkunftsSchiene ;
-									mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);}) as SchienenStruct;
+									mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);});
 								}
 							}
 							else if (folgeSchiene!= null) {
 								SchienenOri = folgeSchiene;
 								if (oRueckwaerts) {
 									mySchienenStruct.Folgeschiene1 = folgeSchiene ;
-									mySchienenStruct.Herkunftsschiene = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);}) as SchienenStruct;
+									mySchienenStruct.Herkunftsschiene = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);});
 									mySchienenStruct.legerichtung = legerichtung.rueckwaerts;
 								}
 								else {
 									mySchienenStruct.Herkunftsschiene = folgeSchiene ;
-									mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);}) as SchienenStruct;
+									mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.Schiene == hitInfo2.collider.gameObject);});
 									mySchienenStruct.legerichtung = legerichtung.vorwaerts;
 								}
 							}
@@ -749,17 +749,17 @@ namespace RasterObjekte {
 							if (mySchienenStruct.ende1 == endeTyp.offen 
 							    && (myScript3.ende1 - posLast).sqrMagnitude < 0.5f) {
 								mySchienenStruct.ende1 = endeTyp.anschluss;							
-								mySchienenStruct.Herkunftsschiene = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+								mySchienenStruct.Herkunftsschiene = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 							}
 							else if (mySchienenStruct.ende2 == endeTyp.offen 
 							         && (myScript3.ende2 - posLast).sqrMagnitude < 0.5f) {
 								mySchienenStruct.ende2 = endeTyp.anschluss;							
-								mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+								mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 							}
 							else if (mySchienenStruct.ende3 == endeTyp.offen 
 							         && (myScript3.ende3 - posLast).sqrMagnitude < 0.5f) {
 								mySchienenStruct.ende3 = endeTyp.anschluss;							
-								mySchienenStruct.Folgeschiene2 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+								mySchienenStruct.Folgeschiene2 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 							}
 							else {
 								myScript.MessageBox("Inkonsistenz Schienenliste");
@@ -779,21 +779,21 @@ namespace RasterObjekte {
 							    && Vector3.SqrMagnitude(myScript3.ende1 - oEnde) < 0.5f) {
 								mySchienenStruct2.ende1 = endeTyp.anschluss; 
 								mySchienenStruct2.Herkunftsschiene = mySchienenliste.Find(
-									delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+									delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 								bgefunden = true;
 							}
 							else if (mySchienenStruct2.ende2 == endeTyp.offen 
 							         && Vector3.SqrMagnitude(myScript3.ende2 - oEnde) < 0.5f) {
 								mySchienenStruct2.ende2 = endeTyp.anschluss; 
 								mySchienenStruct2.Folgeschiene1 = mySchienenliste.Find(
-									delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+									delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 								bgefunden = true;
 							}
 							else if (mySchienenStruct2.ende3 == endeTyp.offen 
 							         && Vector3.SqrMagnitude(myScript3.ende3 - oEnde) < 0.5f) {
 								mySchienenStruct2.ende3 = endeTyp.anschluss; 
 								mySchienenStruct2.Folgeschiene2 = mySchienenliste.Find(
-									delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+									delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 								bgefunden = true;
 							}
 							if (bgefunden == false) myScript.MessageBox("Inkonsistenz Schienenliste");
@@ -1059,7 +1059,7 @@ namespace RasterObjekte {
 					// Without a direct neighbour, the track at the tip (iNumSpitze) is used as the
 					// one to connect to.
 					if (herkunftsSchiene == null) { 
-						mySchienenStruct = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumSpitze);}) as SchienenStruct;
+						mySchienenStruct = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumSpitze);});
 						myScript3 = mySchienenStruct.Schiene.GetComponent<Schiene>();
 					}
 					else {
@@ -1070,17 +1070,17 @@ namespace RasterObjekte {
 					if (mySchienenStruct.ende1 == endeTyp.offen 
 					    && (myScript3.ende1 - posLast).sqrMagnitude < 0.5f) {
 						mySchienenStruct.ende1 = endeTyp.anschluss;							
-						mySchienenStruct.Herkunftsschiene = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+						mySchienenStruct.Herkunftsschiene = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 					}
 					else if (mySchienenStruct.ende2 == endeTyp.offen 
 					         && (myScript3.ende2 - posLast).sqrMagnitude < 0.5f) {
 						mySchienenStruct.ende2 = endeTyp.anschluss;							
-						mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+						mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 					}
 					else if (mySchienenStruct.ende3 == endeTyp.offen 
 					         && (myScript3.ende3 - posLast).sqrMagnitude < 0.5f) {
 						mySchienenStruct.ende3 = endeTyp.anschluss;							
-						mySchienenStruct.Folgeschiene2 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+						mySchienenStruct.Folgeschiene2 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 						// Only a third end, on a switch, is removed from the open-ends list here.
 						CloseEnde (myScript3.ende3);
 					}
@@ -1091,7 +1091,7 @@ namespace RasterObjekte {
 				else {			// oRueckwaerts
 					
 					if (folgeSchiene == null) { 
-						mySchienenStruct = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumSpitze);}) as SchienenStruct;
+						mySchienenStruct = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumSpitze);});
 						myScript3 = mySchienenStruct.Schiene.GetComponent<Schiene>();
 					}
 					else {
@@ -1102,17 +1102,17 @@ namespace RasterObjekte {
 					if (mySchienenStruct.ende1 == endeTyp.offen 
 					    && (myScript3.ende1 - posLast).sqrMagnitude < 0.5f) {
 						mySchienenStruct.ende1 = endeTyp.anschluss;							
-						mySchienenStruct.Herkunftsschiene = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+						mySchienenStruct.Herkunftsschiene = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 					}
 					else if (mySchienenStruct.ende2 == endeTyp.offen 
 					         && (myScript3.ende2 - posLast).sqrMagnitude < 0.5f) {
 						mySchienenStruct.ende2 = endeTyp.anschluss;							
-						mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+						mySchienenStruct.Folgeschiene1 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 					}
 					else if (mySchienenStruct.ende3 == endeTyp.offen 
 					         && (myScript3.ende3 - posLast).sqrMagnitude < 0.5f) {
 						mySchienenStruct.ende3 = endeTyp.anschluss;							
-						mySchienenStruct.Folgeschiene2 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);}) as SchienenStruct;
+						mySchienenStruct.Folgeschiene2 = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumFolgeschienen);});
 						CloseEnde (myScript3.ende3);
 					}
 					else {
@@ -1140,11 +1140,11 @@ namespace RasterObjekte {
 				else posLast = myScript2.ende2 ;
 				
 				if (oRueckwaerts == false) {
-					herkunftsSchiene = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumSpitze);}) as SchienenStruct;
+					herkunftsSchiene = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumSpitze);});
 					folgeSchiene = null ; 
 				}
 				else  {
-					folgeSchiene  = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumSpitze);}) as SchienenStruct;
+					folgeSchiene  = mySchienenliste.Find(delegate (SchienenStruct x) { return (x.iNumSchiene ==  iNumSpitze);});
 					herkunftsSchiene = null;
 				}
 				
