@@ -596,7 +596,7 @@ public class Auswahl : MonoBehaviour
         {
             // The index stays within 0 to length-1. For length 6, a value of 1 gives 5.99, which
             // floors to 5; a value of 0 gives abs(-0.01), which floors to 0.
-            rand = (int)M_Array2[(int)Mathf.Floor(Mathf.Abs(Random.value * M_Array2.Length - 0.01f))];
+            rand = M_Array2[(int)Mathf.Floor(Mathf.Abs(Random.value * M_Array2.Length - 0.01f))];
             b = System.Enum.GetName(typeof(matTyp), rand);
         } while (b == "none" || b == "transparent");
         return (matTyp)rand;
