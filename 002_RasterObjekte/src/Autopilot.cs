@@ -539,7 +539,7 @@ public class Autopilot : MonoBehaviour {
         {
             // Horizontal normal to the previous direction; dotting the new displacement with it
             // gives the sideways drift f.
-            norm = ((Vector3)Vector3.Cross(directionAlt, Vector3.up)).normalized;
+            norm = Vector3.Cross(directionAlt, Vector3.up).normalized;
             normAlt = norm;
         }
         float f = Vector3.Dot(myDistance, norm);
@@ -1502,7 +1502,7 @@ public class Autopilot : MonoBehaviour {
         myStillstandskameraScript.menuAction = false;
         if (!scen)
         {
-            ((Behaviour)myInactiveScript.GetObject("Stillstandskamera").GetComponent<MouseLook2>()).enabled = true;
+            myInactiveScript.GetObject("Stillstandskamera").GetComponent<MouseLook2>().enabled = true;
         }
         // Counts as paused, so the next P resumes flight.
         pauseAlt = true;
