@@ -129,7 +129,7 @@ public class Bombe : MonoBehaviour
         myMenueBombe = myInactiveScript.GetObject("MenueBombe");
         // Buttons are matched by their object name in the hierarchy; renaming one in the menu
         // prefab leaves its field null and the later AddListener call fails.
-        Component[] components = myMenueBombe.GetComponentsInChildren<Button>(true) as Component[];
+        Component[] components = myMenueBombe.GetComponentsInChildren<Button>(true);
 
         foreach (Button b in components)
         {
