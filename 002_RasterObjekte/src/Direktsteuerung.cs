@@ -245,7 +245,7 @@ public class Direktsteuerung : MonoBehaviour
                     {
                         if (myLLink.myLTyp == lTyp.isEvent)
                         {
-                            GameObject myObject = (GameObject)myLLink.myLinkObject;
+                            GameObject myObject = myLLink.myLinkObject;
                             Event myEventAct = myObject.GetComponent<Event>();
                             myCreate = true;
 
@@ -322,7 +322,7 @@ public class Direktsteuerung : MonoBehaviour
                     if (myLLink.myLTyp == lTyp.isEvent)
                     {
                         myEntry = true;
-                        GameObject myObject = (GameObject)myLLink.myLinkObject;
+                        GameObject myObject = myLLink.myLinkObject;
                         Event myEventAct = myObject.GetComponent<Event>();
 
                         // Lege Horizontalgruppe an und Kugelgeneratorbeschriftung
@@ -424,7 +424,7 @@ public class Direktsteuerung : MonoBehaviour
                     if (myLLink.myLTyp == lTyp.isEvent)
                     {
                         myEntry = true;
-                        GameObject myObject = (GameObject)myLLink.myLinkObject;
+                        GameObject myObject = myLLink.myLinkObject;
                         Event myEventAct = myObject.GetComponent<Event>();
 
                         // Lege Horizontalgruppe an und Signalbeschriftung
@@ -513,7 +513,7 @@ public class Direktsteuerung : MonoBehaviour
                     {
                         if (myLLink.myLTyp == lTyp.isEvent)
                         {
-                            GameObject myObject = (GameObject)myLLink.myLinkObject;
+                            GameObject myObject = myLLink.myLinkObject;
                             Event myEventAct = myObject.GetComponent<Event>();
                             myCreate = true;
 
@@ -592,7 +592,7 @@ public class Direktsteuerung : MonoBehaviour
                 {
                     if (myLLink.myLTyp == lTyp.isEvent)
                     {
-                        GameObject myObject = (GameObject)myLLink.myLinkObject;
+                        GameObject myObject = myLLink.myLinkObject;
                         Event myEventAct = myObject.GetComponent<Event>();
                         myCreate = true;
 
