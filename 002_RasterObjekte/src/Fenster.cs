@@ -291,7 +291,7 @@ public class Fenster : MonoBehaviour
             myTestQubi.transform.position = this.transform.position - this.transform.forward * fRaster;
             // Width and height include the pending xBreite and xHoehe. The 0.1 margin keeps the
             // cube from touching bricks next to the opening.
-            myTestQubi.transform.localScale = new Vector3(((float)myMeshWidth + xBreite) * fRaster - 0.1f, ((float)myMeshHeight + xHoehe) * fRaster - 0.1f, 0.1f);
+            myTestQubi.transform.localScale = new Vector3((myMeshWidth + xBreite) * fRaster - 0.1f, (myMeshHeight + xHoehe) * fRaster - 0.1f, 0.1f);
             myTestQubi.transform.rotation = this.transform.rotation;
 
             Rigidbody myRBody = myTestQubi.AddComponent<Rigidbody>();
@@ -815,7 +815,7 @@ public class Fenster : MonoBehaviour
         {
             // Size changes only change the scale by one grid unit relative to the mesh. The mesh
             // is rebuilt in OnButtonFertigPressed.
-            this.transform.localScale = new Vector3(this.transform.localScale.x + 1f / (float)myMeshWidth, this.transform.localScale.y, this.transform.localScale.z);
+            this.transform.localScale = new Vector3(this.transform.localScale.x + 1f / myMeshWidth, this.transform.localScale.y, this.transform.localScale.z);
             xBreite += 1.0f;
             if (tBreite == null)
             {
@@ -830,9 +830,9 @@ public class Fenster : MonoBehaviour
     private void OnButtonBreiteMinusPressed()
     {
         // Width never goes below one grid unit of scale.
-        if (this.transform.localScale.x > 1f / (float)myMeshWidth)
+        if (this.transform.localScale.x > 1f / myMeshWidth)
         {
-            this.transform.localScale = new Vector3(this.transform.localScale.x - 1f / (float)myMeshWidth, this.transform.localScale.y, this.transform.localScale.z);
+            this.transform.localScale = new Vector3(this.transform.localScale.x - 1f / myMeshWidth, this.transform.localScale.y, this.transform.localScale.z);
             xBreite -= 1.0f;
             if (tBreite == null)
             {
@@ -850,7 +850,7 @@ public class Fenster : MonoBehaviour
         if ((yRaster + posyFirst) < (limOben - myMeshHeight / 2 * this.transform.localScale.y)
             && (yRaster + posyFirst) > myMeshHeight * this.transform.localScale.y / 2)
         {
-            this.transform.localScale = new Vector3(this.transform.localScale.x, this.transform.localScale.y + 1f / (float)myMeshHeight, this.transform.localScale.z);
+            this.transform.localScale = new Vector3(this.transform.localScale.x, this.transform.localScale.y + 1f / myMeshHeight, this.transform.localScale.z);
             xHoehe += 1.0f;
             if (tHoehe == null)
             {
@@ -871,7 +871,7 @@ public class Fenster : MonoBehaviour
         // 0.9.
         if (((xHoehe + myMeshHeight) / 2f > 0.9f))
         {
-            this.transform.localScale = new Vector3(this.transform.localScale.x, this.transform.localScale.y - 1f / (float)myMeshHeight, this.transform.localScale.z);
+            this.transform.localScale = new Vector3(this.transform.localScale.x, this.transform.localScale.y - 1f / myMeshHeight, this.transform.localScale.z);
             xHoehe -= 1.0f;
             if (tHoehe == null)
             {
@@ -1057,8 +1057,8 @@ public class Fenster : MonoBehaviour
             myBatchScript.addParameter("IdBasis", myLok);
             myBatchScript.addParameter("Position", this.transform.position+myBatchScript.getNegPos());
             myBatchScript.addParameter("Rotation", this.transform.rotation);
-            myBatchScript.addParameter("height", (float)myMeshHeight);
-            myBatchScript.addParameter("width", (float)myMeshWidth);
+            myBatchScript.addParameter("height", myMeshHeight);
+            myBatchScript.addParameter("width", myMeshWidth);
             myBatchScript.addParameter("xRaster", xRaster);
             myBatchScript.addParameter("yRaster", yRaster);
 
