@@ -1486,7 +1486,7 @@ public class Haus1 : MonoBehaviour {
 
 	private IEnumerator setPos() {
 		yield return new WaitForEndOfFrame ();
-		((RectTransform)myMenueHaus.transform.Find("VerschiebbarerBereichHaus").gameObject.GetComponent<RectTransform>()).position = 
-			((RectTransform)myButtonHausG.GetComponent<RectTransform> ()).position + 341f*Vector3.right - 214f * Vector3.up;
+		myMenueHaus.transform.Find("VerschiebbarerBereichHaus").gameObject.GetComponent<RectTransform>().position = 
+			myButtonHausG.GetComponent<RectTransform> ().position + 341f*Vector3.right - 214f * Vector3.up;
 	}
 }
