@@ -1496,7 +1496,7 @@ public class Kugelgenerator : MonoBehaviour {
     private IEnumerator setPos2() {
         yield return new WaitForEndOfFrame();
         GameObject verschiebBereichGO = myUntermenueKugelgeneratorObjektBearbeiten.transform.Find("VerschiebbarerBereich").gameObject;
-        ((RectTransform)verschiebBereichGO.GetComponent<RectTransform>()).position = ((RectTransform)myButtonKugelgenerator.GetComponent<RectTransform>()).position + 170f*Vector3.right - 13f*Vector3.up;
+        verschiebBereichGO.GetComponent<RectTransform>().position = myButtonKugelgenerator.GetComponent<RectTransform>().position + 170f*Vector3.right - 13f*Vector3.up;
     }
 
     private IEnumerator setPos() {
