@@ -3132,7 +3132,7 @@ public class Kopieren : MonoBehaviour
 		myPosOri = myKopieTemp.transform.position;
 		for(int i = 0; i < myKopieTemp.transform.childCount; i++)
 		{
-			Transform myT = myKopieTemp.transform.GetChild(i) as Transform;
+			Transform myT = myKopieTemp.transform.GetChild(i);
 			Vector3 myPos = myT.position;
 			myPos.y = 0;
 			Vector2 myGr = new Vector2();
