@@ -70,7 +70,7 @@ public class Piece : MonoBehaviour {
     while (activationTimer < activationSpeed) {
       activationTimer += Time.deltaTime;
       
-      float t = EasingFunction.EaseOutQuart(0, 1, activationTimer / (float)activationSpeed);
+      float t = EasingFunction.EaseOutQuart(0, 1, activationTimer / activationSpeed);
       transform.position = Vector3.Lerp(start, end, t);
       yield return null;
     }
