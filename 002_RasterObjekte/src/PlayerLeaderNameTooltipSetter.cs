@@ -18,7 +18,7 @@ public class PlayerLeaderNameTooltipSetter : MonoBehaviour
     {
         // The variable is written into the existing LocalizedString, then passed back in, so
         // Initialize sets a null header.
-        tooltip.ContentText["playerName"] = new StringVariable { Value = newName } as IVariable;
+        tooltip.ContentText["playerName"] = new StringVariable { Value = newName };
         tooltip.Initialize(tooltip.ContentText, null);
     }
     private void InitialSetup()
