@@ -241,7 +241,7 @@ namespace RasterObjekte
             }
 
             //--- Anzahl Würfel wird ermittelt ---
-            grLeft = (int)numberCubes2;           //bei zwei Teilwänden könnte der 1. mit dem 2. Würfel anfangen
+            grLeft = numberCubes2;           //bei zwei Teilwänden könnte der 1. mit dem 2. Würfel anfangen
             grRight = 0;							//Beginn auf null
             Vector3 myScale = myRigid.transform.localScale;
             // The probe cube is shrunk by 0.1 grid units on each axis so the sweeps below do not
