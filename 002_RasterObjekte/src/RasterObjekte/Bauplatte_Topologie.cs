@@ -661,7 +661,7 @@ namespace RasterObjekte
                     Wuerfel2 myWuerfel = hitS.collider.gameObject.GetComponent<Wuerfel2>();
                     // On a wall cube, this plate's underside is set on the cube's top. Half of
                     // fRaster is used as the cube's half height.
-                    this.gameObject.transform.position -= (yNew - hitS.collider.transform.position.y - (float)myWuerfel.myWuerfelInfo.fRaster / 2 - thickness / 2) * Vector3.up;
+                    this.gameObject.transform.position -= (yNew - hitS.collider.transform.position.y - myWuerfel.myWuerfelInfo.fRaster / 2 - thickness / 2) * Vector3.up;
                     positionNachfahren((this.gameObject.transform.position.y - yNew + thickness / 2) * Vector3.up);
                     // A cube three levels below a "Waende" object belongs to a storey, which is
                     // one level higher still. Such a plate becomes part of that storey's ceiling.
@@ -680,7 +680,7 @@ namespace RasterObjekte
                             if (myChild.name.Contains("Decke"))
                             {
                                 this.transform.localScale = myGP.transform.localScale;
-                                this.transform.position = new Vector3(myGP.transform.position.x, (myWuerfel.transform.position.y + (float)myWuerfel.myWuerfelInfo.fRaster / 2 + (float)myGP.mRaster / 2), myGP.transform.position.z);
+                                this.transform.position = new Vector3(myGP.transform.position.x, (myWuerfel.transform.position.y + myWuerfel.myWuerfelInfo.fRaster / 2 + (float)myGP.mRaster / 2), myGP.transform.position.z);
                                 mRaster = myGP.mRaster;
                                 thickness = myGP.thickness;
                                 isBasis = true;
@@ -808,7 +808,7 @@ namespace RasterObjekte
                             }
                         }
                         this.transform.localScale = myGP.transform.localScale;
-                        this.transform.position = new Vector3(myGP.transform.position.x, myWuerfel.transform.position.y + (float)myWuerfel.myWuerfelInfo.fRaster / 2 + (float)myGP.mRaster / 2, myGP.transform.position.z);
+                        this.transform.position = new Vector3(myGP.transform.position.x, myWuerfel.transform.position.y + myWuerfel.myWuerfelInfo.fRaster / 2 + (float)myGP.mRaster / 2, myGP.transform.position.z);
 
 
                         mRaster = myGP.mRaster;
