@@ -418,7 +418,7 @@ public partial class DalvoZo : MonoBehaviour
     private void AddEventTrigger(UnityAction<BaseEventData> action, EventTriggerType triggerType, EventTrigger myEventTrigger)
     {
         var trigger = new EventTrigger.TriggerEvent();
-        trigger.AddListener((eventData) => action((BaseEventData)eventData));
+        trigger.AddListener((eventData) => action(eventData));
         var entry = new EventTrigger.Entry
         {
             callback = trigger,
