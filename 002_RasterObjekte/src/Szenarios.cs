@@ -415,7 +415,7 @@ public class Szenarios : MonoBehaviour
     void AddEventTrigger(UnityEngine.Events.UnityAction<BaseEventData> action, EventTriggerType triggerType, ref EventTrigger myEventTrigger)
     {
         EventTrigger.TriggerEvent trigger = new EventTrigger.TriggerEvent();
-        trigger.AddListener((eventData) => action((BaseEventData)eventData));
+        trigger.AddListener((eventData) => action(eventData));
         EventTrigger.Entry entry = new EventTrigger.Entry() { callback = trigger, eventID = triggerType  };
         myEventTrigger.triggers.Add(entry);
     }
