@@ -363,7 +363,7 @@ public partial class Schienenabbild : MonoBehaviour
     {
         EventTrigger.TriggerEvent trigger = new EventTrigger.TriggerEvent();
         trigger.AddListener((eventData) => {
-            action((BaseEventData)eventData);
+            action(eventData);
         });
 
         EventTrigger.Entry entry = new EventTrigger.Entry
