@@ -25,15 +25,13 @@ public partial class Batch : MonoBehaviour
 			if (xElement != null)
 			{
 				string[] array = xElement.Value.Split(';');
-				Wand.wandart result = (Wand.wandart)Enum.Parse(typeof(Wand.wandart), array[0]);
-				return result;
+				return (Wand.wandart)Enum.Parse(typeof(Wand.wandart), array[0]);
 			}
 			return Wand.wandart.undefined;
 		}
 		catch
 		{
-			Wand.wandart result = Wand.wandart.undefined;
-			return result;
+			return Wand.wandart.undefined;
 		}
 	}
 
@@ -76,16 +74,13 @@ public partial class Batch : MonoBehaviour
 			if (xElement != null)
 			{
 				string[] array = xElement.Value.Split(';');
-				Lampe.StModus result = (Lampe.StModus)Enum.Parse(typeof(Lampe.StModus), array[0]);
-				return result;
+				return (Lampe.StModus)Enum.Parse(typeof(Lampe.StModus), array[0]);
 			}
-			Lampe.StModus result2 = Lampe.StModus.none;
-			return result2;
+			return Lampe.StModus.none;
 		}
 		catch
 		{
-			Lampe.StModus result3 = Lampe.StModus.none;
-			return result3;
+			return Lampe.StModus.none;
 		}
 	}
 
@@ -102,16 +97,13 @@ public partial class Batch : MonoBehaviour
 			if (xElement != null)
 			{
 				string[] array = xElement.Value.Split(';');
-				Kugelgenerator.KGModus result = (Kugelgenerator.KGModus)Enum.Parse(typeof(Kugelgenerator.KGModus), array[0]);
-				return result;
+				return (Kugelgenerator.KGModus)Enum.Parse(typeof(Kugelgenerator.KGModus), array[0]);
 			}
-			Kugelgenerator.KGModus result2 = Kugelgenerator.KGModus.none;
-			return result2;
+			return Kugelgenerator.KGModus.none;
 		}
 		catch
 		{
-			Kugelgenerator.KGModus result3 = Kugelgenerator.KGModus.none;
-			return result3;
+			return Kugelgenerator.KGModus.none;
 		}
 	}
 
@@ -128,16 +120,13 @@ public partial class Batch : MonoBehaviour
 			if (xElement != null)
 			{
 				string[] array = xElement.Value.Split(';');
-				enumSig result = (enumSig)Enum.Parse(typeof(enumSig), array[0]);
-				return result;
+				return (enumSig)Enum.Parse(typeof(enumSig), array[0]);
 			}
-			enumSig result2 = enumSig.none;
-			return result2;
+			return enumSig.none;
 		}
 		catch
 		{
-			enumSig result3 = enumSig.none;
-			return result3;
+			return enumSig.none;
 		}
 	}
 
@@ -154,16 +143,13 @@ public partial class Batch : MonoBehaviour
 			if (xElement != null)
 			{
 				string[] array = xElement.Value.Split(';');
-				statusWeiche result = (statusWeiche)Enum.Parse(typeof(statusWeiche), array[0]);
-				return result;
+				return (statusWeiche)Enum.Parse(typeof(statusWeiche), array[0]);
 			}
-			statusWeiche result2 = statusWeiche.none;
-			return result2;
+			return statusWeiche.none;
 		}
 		catch
 		{
-			statusWeiche result3 = statusWeiche.none;
-			return result3;
+			return statusWeiche.none;
 		}
 	}
 
@@ -180,16 +166,13 @@ public partial class Batch : MonoBehaviour
 			if (xElement != null)
 			{
 				string[] array = xElement.Value.Split(';');
-				Kugelgenerator.KugelFarbe result = (Kugelgenerator.KugelFarbe)Enum.Parse(typeof(Kugelgenerator.KugelFarbe), array[0]);
-				return result;
+				return (Kugelgenerator.KugelFarbe)Enum.Parse(typeof(Kugelgenerator.KugelFarbe), array[0]);
 			}
-			Kugelgenerator.KugelFarbe result2 = Kugelgenerator.KugelFarbe.none;
-			return result2;
+			return Kugelgenerator.KugelFarbe.none;
 		}
 		catch
 		{
-			Kugelgenerator.KugelFarbe result3 = Kugelgenerator.KugelFarbe.none;
-			return result3;
+			return Kugelgenerator.KugelFarbe.none;
 		}
 	}
 
@@ -206,16 +189,13 @@ public partial class Batch : MonoBehaviour
 			if (xElement != null)
 			{
 				string[] array = xElement.Value.Split(';');
-				bombenTyp result = (bombenTyp)Enum.Parse(typeof(bombenTyp), array[0]);
-				return result;
+				return (bombenTyp)Enum.Parse(typeof(bombenTyp), array[0]);
 			}
-			bombenTyp result2 = bombenTyp.none;
-			return result2;
+			return bombenTyp.none;
 		}
 		catch
 		{
-			bombenTyp result3 = bombenTyp.none;
-			return result3;
+			return bombenTyp.none;
 		}
 	}
 
@@ -232,16 +212,13 @@ public partial class Batch : MonoBehaviour
 			if (xElement != null)
 			{
 				string[] array = xElement.Value.Split(';');
-				matTyp result = (matTyp)Enum.Parse(typeof(matTyp), array[0]);
-				return result;
+				return (matTyp)Enum.Parse(typeof(matTyp), array[0]);
 			}
-			matTyp result2 = matTyp.none;
-			return result2;
+			return matTyp.none;
 		}
 		catch
 		{
-			matTyp result3 = matTyp.none;
-			return result3;
+			return matTyp.none;
 		}
 	}
 
@@ -253,16 +230,13 @@ public partial class Batch : MonoBehaviour
 			if (xElement != null)
 			{
 				string[] array = xElement.Value.Split(';');
-				RasterObjekte.schieneRichtung result = (RasterObjekte.schieneRichtung)Enum.Parse(typeof(RasterObjekte.schieneRichtung), array[0]);
-				return result;
+				return (RasterObjekte.schieneRichtung)Enum.Parse(typeof(RasterObjekte.schieneRichtung), array[0]);
 			}
-			RasterObjekte.schieneRichtung result2 = RasterObjekte.schieneRichtung.none;
-			return result2;
+			return RasterObjekte.schieneRichtung.none;
 		}
 		catch
 		{
-			RasterObjekte.schieneRichtung result3 = RasterObjekte.schieneRichtung.none;
-			return result3;
+			return RasterObjekte.schieneRichtung.none;
 		}
 	}
 
