@@ -1263,7 +1263,7 @@ public class Kugelgenerator : MonoBehaviour {
             myMaterial.SetColor("_EmissionColor", myMaterial.color);
             myLight.color = Color.white;
         } else if (myKugelFarbe == KugelFarbe.bunt) {
-            myMaterial.color = (Vector4)new Vector4(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, 1f);
+            myMaterial.color = new Vector4(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, 1f);
             myMaterial.SetColor("_EmissionColor", myMaterial.color);
             myLight.color = myMaterial.color;
         }
@@ -1496,7 +1496,7 @@ public class Kugelgenerator : MonoBehaviour {
     private IEnumerator setPos2() {
         yield return new WaitForEndOfFrame();
         GameObject verschiebBereichGO = myUntermenueKugelgeneratorObjektBearbeiten.transform.Find("VerschiebbarerBereich").gameObject;
-        ((RectTransform)verschiebBereichGO.GetComponent<RectTransform>()).position = ((RectTransform)myButtonKugelgenerator.GetComponent<RectTransform>()).position + 170f*Vector3.right - 13f*Vector3.up;
+        verschiebBereichGO.GetComponent<RectTransform>().position = myButtonKugelgenerator.GetComponent<RectTransform>().position + 170f*Vector3.right - 13f*Vector3.up;
     }
 
     private IEnumerator setPos() {
