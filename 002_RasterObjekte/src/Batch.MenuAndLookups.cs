@@ -455,36 +455,36 @@ public partial class Batch : MonoBehaviour {
 		myInaktivScript.activate ("MenueBatch");
 		myMenueBatch = myInaktivScript.GetObject ("MenueBatch");
 		// die GameObjekte nacheinander suchen und dem Button zuordnen
-		GameObject myParkuint;
+		GameObject myGame;
 		// Every button is found by a fixed child path; a renamed child makes Find return null and
 		// the following .gameObject throw.
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonAnzeigen").gameObject;
-			myButtonAnzeigen = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonAnzeigen").gameObject;
+			myButtonAnzeigen = myGame.GetComponent<Button>();
 			myButtonAnzeigen.onClick.AddListener(OnButtonAnzeigenPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonSchreiben").gameObject;
-			myButtonSchreiben = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonSchreiben").gameObject;
+			myButtonSchreiben = myGame.GetComponent<Button>();
 			myButtonSchreiben.onClick.AddListener(OnButtonSchreibenPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonReset").gameObject;
-			myButtonReset = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonReset").gameObject;
+			myButtonReset = myGame.GetComponent<Button>();
 			myButtonReset.onClick.AddListener(OnButtonResetPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonStepForward").gameObject;
-			myButtonStepForward = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonStepForward").gameObject;
+			myButtonStepForward = myGame.GetComponent<Button>();
 			myButtonStepForward.onClick.AddListener(OnButtonStepForwardPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonStepOver").gameObject;
-			myButtonStepOver = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonStepOver").gameObject;
+			myButtonStepOver = myGame.GetComponent<Button>();
 			myButtonStepOver.onClick.AddListener(OnButtonStepOverPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonStepBack").gameObject;
-			myButtonStepBack = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonStepBack").gameObject;
+			myButtonStepBack = myGame.GetComponent<Button>();
 			myButtonStepBack.onClick.AddListener(OnButtonStepBackPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonFertig").gameObject;
-			myButtonFertig = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonFertig").gameObject;
+			myButtonFertig = myGame.GetComponent<Button>();
 			myButtonFertig.onClick.AddListener(OnButtonFertigPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/GruppeNaechsterSchritt").gameObject;
-			myParkuint = myParkuint.transform.Find ("ScrollX").gameObject;
-			myParkuint = myParkuint.transform.Find ("Viewport").gameObject;
-			myParkuint = myParkuint.transform.Find ("Anzeige").gameObject;
-			myParkuint = myParkuint.transform.Find ("Text").gameObject;
-			myTextNextStep = myParkuint.GetComponent<Text>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/GruppeNaechsterSchritt").gameObject;
+			myGame = myGame.transform.Find ("ScrollX").gameObject;
+			myGame = myGame.transform.Find ("Viewport").gameObject;
+			myGame = myGame.transform.Find ("Anzeige").gameObject;
+			myGame = myGame.transform.Find ("Text").gameObject;
+			myTextNextStep = myGame.GetComponent<Text>();
 		// Step-back always starts disabled; Reset is disabled while the write document's ID
 		// counter is still 0, since nothing has been recorded yet.
 		myButtonStepBack.interactable = false;
