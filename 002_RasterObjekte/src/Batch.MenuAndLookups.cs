@@ -527,10 +527,10 @@ public partial class Batch : MonoBehaviour {
 		myMenueBatch = null;
 	}
 	public void OnButtonAnzeigenPressed() {
-		GameObject neuerParkuint;
-		neuerParkuint = myButtonAnzeigen.gameObject.transform.Find(n:"Anzeigefenster").gameObject;
-		if (neuerParkuint.activeInHierarchy) {
-			neuerParkuint.SetActive (false);
+		GameObject myAnzeigefenster;
+		myAnzeigefenster = myButtonAnzeigen.gameObject.transform.Find(n:"Anzeigefenster").gameObject;
+		if (myAnzeigefenster.activeInHierarchy) {
+			myAnzeigefenster.SetActive (false);
 		} else {
 			// The first press shows the write document; after that each press toggles between
 			// documents 0 and 1, whichever was shown first.
@@ -550,7 +550,7 @@ public partial class Batch : MonoBehaviour {
 				Anzeige = Anzeige.Substring (0, zAnzmax - 100) + " Hier abgebrochen, zu lang!";
 			}
 			myTextDatei.text = Anzeige;
-			neuerParkuint.SetActive (true);
+			myAnzeigefenster.SetActive (true);
 		}
 	}
 	// Wenn die Schaltflaeche geklickt wird.
