@@ -53,7 +53,7 @@ public partial class Batch : MonoBehaviour
     public bool bAktiv = true;
     bool bSzenarioWirdGeladen = true;
     int iDFirstCopy = -1;
-    int iXPles = -1;
+    int iAnzeigeDoc = -1;
 
     DateTime myTimeAnfang = DateTime.Now;
     DateTime myTimeEndeSubSteps = DateTime.Now;

@@ -534,15 +534,15 @@ public partial class Batch : MonoBehaviour {
 		} else {
 			// The first press shows the write document; after that each press toggles between
 			// documents 0 and 1, whichever was shown first.
-			if (iXPles == -1) {
-				iXPles = iWP;
-			} else if (iXPles == 0) {
-				iXPles = 1;
+			if (iAnzeigeDoc == -1) {
+				iAnzeigeDoc = iWP;
+			} else if (iAnzeigeDoc == 0) {
+				iAnzeigeDoc = 1;
 			} else {
-				iXPles = 0;
+				iAnzeigeDoc = 0;
 			}
 			Text myTextDatei = myButtonAnzeigen.gameObject.transform.Find (n:"Anzeigefenster/Text").gameObject.GetComponent<Text>();
-			string Anzeige = xdoc[iXPles].ToString();
+			string Anzeige = xdoc[iAnzeigeDoc].ToString();
 			int zAnzmax = 15000;
 			// Display is capped, e.g. a 20000-character document is cut to 14900 characters plus a
 			// note, to keep the UI text manageable.
