@@ -297,14 +297,14 @@ public partial class Batch : MonoBehaviour
 
 			iD[iWP]++;
 			// Only the text before the first ';' is copied into the Del step.
-			string[] sTenBlaubar = dbEntry.Value.Split (';');
+			string[] sTeile = dbEntry.Value.Split (';');
 		    if (myDelTyp == "")
 			{
 				if (!bMainStep)
 				{
 					iNumStep[iWP]++;
 					xBasis.Add (new XElement ("Step",
-						sTenBlaubar [0],
+						sTeile [0],
 						new XAttribute ("ID", iD[iWP].ToString ()),
 						new XAttribute ("IDdel", dbEntry.Attribute ("ID").Value),
 						new XAttribute ("Type", "Del"),
@@ -317,7 +317,7 @@ public partial class Batch : MonoBehaviour
 				{
 					iNumSubStep[iWP]++;
 					xBasis.Add (new XElement ("Step",
-						sTenBlaubar [0],
+						sTeile [0],
 						new XAttribute ("ID", iD[iWP].ToString ()),
 						new XAttribute ("IDdel", dbEntry.Attribute ("ID").Value),
 						new XAttribute ("Type", "Del"),
@@ -332,7 +332,7 @@ public partial class Batch : MonoBehaviour
 				{
 					iNumStep[iWP]++;
 					xBasis.Add (new XElement ("Step",
-						sTenBlaubar [0],
+						sTeile [0],
 						new XAttribute ("ID", iD[iWP].ToString ()),
 						new XAttribute ("IDdel", dbEntry.Attribute ("ID").Value),
 						new XAttribute ("Type", "Del"),
@@ -350,7 +350,7 @@ public partial class Batch : MonoBehaviour
 					iNumSubStep[iWP]++;
 					
 					xBasis.Add (new XElement ("Step",
-						sTenBlaubar [0],
+						sTeile [0],
 						new XAttribute ("ID", iD[iWP].ToString ()),
 						new XAttribute ("IDdel", dbEntry.Attribute ("ID").Value),
 						new XAttribute ("Type", "Del"),
