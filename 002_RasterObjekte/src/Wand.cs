@@ -3873,12 +3873,12 @@ public class Wand : MonoBehaviour
         // walls above it give way.
         if (myEtageX != null)
         {
-            Container villa = myEtageX.transform.Find("Decke" + myEtageX.EtagenNummer).GetChild(0).GetComponent<Container>();
-            if (villa != null && !villa.bHasRigids)
+            Container myDecke = myEtageX.transform.Find("Decke" + myEtageX.EtagenNummer).GetChild(0).GetComponent<Container>();
+            if (myDecke != null && !myDecke.bHasRigids)
             {
 
                 //libst sich nicht lösen, da in Bewegungsüberwachung schon Objekt mit transform.global verankert wurde und nicht gelöst werden konnte vom Container
-                StartCoroutine(villa.BewegungUeberwachen());
+                StartCoroutine(myDecke.BewegungUeberwachen());
 
             }
             else
@@ -4076,12 +4076,12 @@ public class Wand : MonoBehaviour
 
                 if (myEtageX != null)
                 {
-                    Container villa = myEtageX.transform.Find("Decke" + myEtageX.EtagenNummer).GetChild(0).GetComponent<Container>();
-                    if (villa != null && !villa.bHasRigids)
+                    Container myDecke = myEtageX.transform.Find("Decke" + myEtageX.EtagenNummer).GetChild(0).GetComponent<Container>();
+                    if (myDecke != null && !myDecke.bHasRigids)
                     {
 
                         //libst sich nicht lösen, da in Bewegungsüberwachung schon Objekt mit transform.global verankert wurde und nicht gelöst werden konnte vom Container
-                        StartCoroutine(villa.BewegungUeberwachen());
+                        StartCoroutine(myDecke.BewegungUeberwachen());
 
                     }
                     else
