@@ -2647,15 +2647,15 @@ namespace RasterObjekte
                 //--- Fläche in der Echtheit vorhanden
                 float dWandL = (myRange.fRight - myRange.fLeft) / 2 * myWuerfelInfo.fRaster;
                 float dWandR = (myRange.fLeft - myRange.fRight) / 2 * myWuerfelInfo.fRaster;
-                Vector2 W0Daddy = new Vector2(myRange.wPosx, myRange.wPosy) - cMitte;
+                Vector2 vAbstandMitte = new Vector2(myRange.wPosx, myRange.wPosy) - cMitte;
                 // The sign along the wall decides which half width applies; 5% of a grid step is a
                 // margin so cubes on the edge are kept.
-                if (Vector2.Dot(W0Daddy, richtungMauerNormalisiert) > 0)
+                if (Vector2.Dot(vAbstandMitte, richtungMauerNormalisiert) > 0)
                 {
-                    if (W0Daddy.magnitude < dWandL - (myWuerfelInfo.fRaster * 0.05f))        //tolerance
+                    if (vAbstandMitte.magnitude < dWandL - (myWuerfelInfo.fRaster * 0.05f))        //tolerance
                         return true;
                 }
-                else if (W0Daddy.magnitude < -dWandR - (myWuerfelInfo.fRaster * 0.05f))
+                else if (vAbstandMitte.magnitude < -dWandR - (myWuerfelInfo.fRaster * 0.05f))
                     return true;
             }
             return false;
