@@ -144,12 +144,12 @@ public partial class Schienenabbild : MonoBehaviour {
 			
 		}
 
-		Weiche myWCulprit;
-		myWCulprit=mySchieneAnfangFortsetzen.GetComponent<Weiche>();
+		Weiche myWeiche;
+		myWeiche=mySchieneAnfangFortsetzen.GetComponent<Weiche>();
 		// The joint rail is a point belonging to the old route, so it must be reset for the new
 		// continuation; its saved image is replaced so that clearing the route later shows it
 		// plain.
-		if (myWCulprit != null) {
+		if (myWeiche != null) {
 			int iSchienenAltisFahrweg = myFahrwegAct.schienenFahrweg.FindIndex (el=>el == mySchieneAnfangFortsetzen);
 
 			SchienenStruct myStructAct=mySchienensystem.mySchienenliste.Find(el=>el.iNumSchiene==mySchieneAnfangFortsetzen.iNumSchiene);
@@ -158,16 +158,16 @@ public partial class Schienenabbild : MonoBehaviour {
 			// on: a match means the diverging leg, otherwise the first following rail is checked
 			// for the straight leg.
 			if (mySchieneAnfangFortsetzen.iFahrwegnummer == mySchienePruef.iFahrwegnummer) {
-				myWCulprit.setFahrwegWeicheVorwaerts (statusWeiche.quer);
-				myWCulprit.setFahrwegWeicheRueckwaerts (statusWeiche.gerade);
+				myWeiche.setFahrwegWeicheVorwaerts (statusWeiche.quer);
+				myWeiche.setFahrwegWeicheRueckwaerts (statusWeiche.gerade);
 				Sprite mySpriteAlt= myStructAct.SchieneBild.GetComponent<Image> ().sprite;
 				myFahrwegAct.schienenBildFahrwegAlt[iSchienenAltisFahrweg] = myBilderspeicherG.transform.Find ("SchieneWeicheMenue").GetComponent<Bilderauswahl> ().BildSchwarz;
 				getBild (mySchieneAnfangFortsetzen.gameObject).GetComponent<UnityEngine.UI.Image> ().sprite = myBilderspeicherG.transform.Find ("SchieneWeicheMenue").GetComponent<Bilderauswahl> ().BildBogenGruen;
 			} else {
 				mySchienePruef = myStructAct.Folgeschiene1.Schiene.GetComponent<Schiene> ();
 				if (mySchieneAnfangFortsetzen.iFahrwegnummer == mySchienePruef.iFahrwegnummer) {
-					myWCulprit.setFahrwegWeicheRueckwaerts (statusWeiche.gerade);
-					myWCulprit.setFahrwegWeicheVorwaerts (statusWeiche.quer);
+					myWeiche.setFahrwegWeicheRueckwaerts (statusWeiche.gerade);
+					myWeiche.setFahrwegWeicheVorwaerts (statusWeiche.quer);
 					Sprite mySpriteAlt= myStructAct.SchieneBild.GetComponent<Image> ().sprite;
 					// A point that was already green keeps its earlier saved image instead of
 					// being overwritten with the black one.
