@@ -1498,19 +1498,19 @@ public class Dach : MonoBehaviour
         }
 
 
-        MeshCollider myChamp = null;
+        MeshCollider myMeshCollider = null;
         try
         {
-            myChamp = gameObject.AddComponent<MeshCollider>();
+            myMeshCollider = gameObject.AddComponent<MeshCollider>();
         }
         catch
         {
-            myChamp = gameObject.GetComponent<MeshCollider>();
+            myMeshCollider = gameObject.GetComponent<MeshCollider>();
         }
-        myChamp.sharedMesh = myMesh;
+        myMeshCollider.sharedMesh = myMesh;
         // The collider is made convex so that a Rigidbody can later be added by the collapse code.
         // Unity only simulates non-kinematic Rigidbodies with convex mesh colliders.
-        myChamp.convex = true;
+        myMeshCollider.convex = true;
         if (!batch)
         {
             DachmenueLoeschen();
