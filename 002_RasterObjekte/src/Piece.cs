@@ -162,14 +162,14 @@ public class Piece : MonoBehaviour {
     var pbMesh = GetComponent<ProBuilderMesh>();
     var sides = new List<Face>();
 
-    foreach (var situp in pbMesh.faces) {
+    foreach (var face in pbMesh.faces) {
       // Only faces whose normal is exactly perpendicular to up count as sides; any tilt, however
       // slight, excludes the face.
-      if (Vector3.Dot(UnityEngine.ProBuilder.Math.Normal(pbMesh, situp), Vector3.up) != 0f) {
+      if (Vector3.Dot(UnityEngine.ProBuilder.Math.Normal(pbMesh, face), Vector3.up) != 0f) {
         continue;
       }
 
-      sides.Add(situp);
+      sides.Add(face);
     }
 
     return sides;
