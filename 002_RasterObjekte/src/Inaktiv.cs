@@ -382,10 +382,10 @@ public class Inaktiv : MonoBehaviour
             GameObject group = searchDir.transform.GetChild(k).gameObject;
             // Every group must contain a "Pflanzen/Blumen" child; without it Find returns null and
             // .gameObject throws.
-            GameObject gpsg = group.transform.Find("Pflanzen/Blumen").gameObject;
-            for (int l = 0; l < gpsg.transform.childCount; l++)
+            GameObject pflanzenDir = group.transform.Find("Pflanzen/Blumen").gameObject;
+            for (int l = 0; l < pflanzenDir.transform.childCount; l++)
             {
-                GameObject searchObject = gpsg.transform.GetChild(l).gameObject;
+                GameObject searchObject = pflanzenDir.transform.GetChild(l).gameObject;
                 if (searchObject.tag != "Pflanze") continue;
                 string stuckName = searchObject.name;
                 // Get Number
@@ -417,10 +417,10 @@ public class Inaktiv : MonoBehaviour
         for (int k = 0; k < searchDir.transform.childCount; k++)
         {
             GameObject group = searchDir.transform.GetChild(k).gameObject;
-            GameObject gpsg = group.transform.Find("Pflanzen/Baeume").gameObject;
-            for (int l = 0; l < gpsg.transform.childCount; l++)
+            GameObject pflanzenDir = group.transform.Find("Pflanzen/Baeume").gameObject;
+            for (int l = 0; l < pflanzenDir.transform.childCount; l++)
             {
-                GameObject searchObject = gpsg.transform.GetChild(l).gameObject;
+                GameObject searchObject = pflanzenDir.transform.GetChild(l).gameObject;
                 if (searchObject.tag != "Pflanze") continue;
                 string stuckName = searchObject.name;
                 // Get Number
@@ -452,10 +452,10 @@ public class Inaktiv : MonoBehaviour
         for (int k = 0; k < searchDir.transform.childCount; k++)
         {
             GameObject group = searchDir.transform.GetChild(k).gameObject;
-            GameObject gpsg = group.transform.Find("Pflanzen/Straeucher").gameObject;
-            for (int l = 0; l < gpsg.transform.childCount; l++)
+            GameObject pflanzenDir = group.transform.Find("Pflanzen/Straeucher").gameObject;
+            for (int l = 0; l < pflanzenDir.transform.childCount; l++)
             {
-                GameObject searchObject = gpsg.transform.GetChild(l).gameObject;
+                GameObject searchObject = pflanzenDir.transform.GetChild(l).gameObject;
                 if (searchObject.tag != "Pflanze") continue;
                 string stuckName = searchObject.name;
                 // Get Number
