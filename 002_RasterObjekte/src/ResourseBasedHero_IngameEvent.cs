@@ -47,15 +47,15 @@ public class ResourseBasedHero_IngameEvent : IngameEvent
             }
             if (allNeedToBeSattisfied)
             {
-                List<Unit> allShitsOnMinimap = allCountries[i].Army.Units;
+                List<Unit> countryUnits = allCountries[i].Army.Units;
                 for (int j = 0; j < neededUnits.Count; j++)
                 {
                     int unitFound = 0;
-                    for (int k = 0; k < allShitsOnMinimap.Count; k++)
+                    for (int k = 0; k < countryUnits.Count; k++)
                     {
                         // Units are matched by definition id, so needing 2 of one id requires two
                         // separate units with that id.
-                        if (allShitsOnMinimap[k].DefinitionId == neededUnits[j].id)
+                        if (countryUnits[k].DefinitionId == neededUnits[j].id)
                             unitFound++;
                     }
                     if (unitFound < neededUnits[j].quantity)
