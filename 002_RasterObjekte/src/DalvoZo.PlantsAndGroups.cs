@@ -616,10 +616,10 @@ public partial class DalvoZo : MonoBehaviour
         }
         // Schaltung der Buttons hier sinnvoll, weil sie sonst bei jedem Schritt einzeln geschaltet werden müssten
         // Button wo die Seite weiter verschieben aufhört sichtbar zu sein
-        if (myVerschiebebereich.transform.position.x <= -1150) 
+        if (myVerschiebebereich.transform.position.x <= myVerschiebungRechts) 
         {
             myVerschiebebereich.transform.position =
-                new Vector3(-1150, myVerschiebebereich.transform.position.y,
+                new Vector3(myVerschiebungRechts, myVerschiebebereich.transform.position.y,
                     myVerschiebebereich.transform.position.z);
             myButtonVerschiebenRechts.gameObject.SetActive(false);
         }
@@ -664,10 +664,10 @@ public partial class DalvoZo : MonoBehaviour
             myVerschiebebereich = myMenueBauen1.transform.Find("Verschiebebereich").gameObject;
         }
         myVerschiebebereich.transform.position += 130 * Vector3.right;
-        if (myVerschiebebereich.transform.position.x < -1150)
+        if (myVerschiebebereich.transform.position.x < myVerschiebungRechts)
         {
             myVerschiebebereich.transform.position =
-                new Vector3(-1150, myVerschiebebereich.transform.position.y,
+                new Vector3(myVerschiebungRechts, myVerschiebebereich.transform.position.y,
                     myVerschiebebereich.transform.position.z);
             myButtonVerschiebenLinks.gameObject.SetActive(false);
         }
