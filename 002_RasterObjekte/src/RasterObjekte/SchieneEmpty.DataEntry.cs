@@ -155,7 +155,7 @@ namespace RasterObjekte
                         {
                             myScript2.ende2 = myScript2.ende1
                                 - myScript2.laengeSchiene * mySchiene2.transform.right
-                                + myScript2.laengeSchiene * 0.19891237f * mySchiene2.transform.forward;
+                                + myScript2.laengeSchiene * kQuer * mySchiene2.transform.forward;
                             winkelLast = justWinkel(myScript2.winkel1 + 22.5f);
                             myScript2.winkel2 = justWinkel(myScript2.winkel1 + 22.5f + 180f);
                         }
@@ -163,7 +163,7 @@ namespace RasterObjekte
                         {
                             myScript2.ende2 = myScript2.ende1
                                 - myScript2.laengeSchiene * mySchiene2.transform.right
-                                + myScript2.laengeSchiene * 0.19891237f * mySchiene2.transform.forward;
+                                + myScript2.laengeSchiene * kQuer * mySchiene2.transform.forward;
                             winkelLast = justWinkel(myScript2.winkel1 - 22.5f);
                             myScript2.winkel2 = justWinkel(myScript2.winkel1 - 22.5f + 180f);
                         }
@@ -288,7 +288,7 @@ namespace RasterObjekte
                         {
                             myScript2.ende1 = myScript2.ende2
                                + mySchiene2.GetComponent<Schiene>().laengeSchiene * mySchiene2.transform.right
-                               - mySchiene2.GetComponent<Schiene>().laengeSchiene * 0.19891237f * mySchiene2.transform.forward;
+                               - mySchiene2.GetComponent<Schiene>().laengeSchiene * kQuer * mySchiene2.transform.forward;
                             winkelLast = justWinkel(myScript2.winkel2 + 22.5f);
                             myScript2.winkel1 = justWinkel(myScript2.winkel2 + 22.5f + 180f);
                         }
@@ -296,7 +296,7 @@ namespace RasterObjekte
                         {
                             myScript2.ende1 = myScript2.ende2
                                + mySchiene2.GetComponent<Schiene>().laengeSchiene * mySchiene2.transform.right
-                               - mySchiene2.GetComponent<Schiene>().laengeSchiene * 0.19891237f * mySchiene2.transform.forward;
+                               - mySchiene2.GetComponent<Schiene>().laengeSchiene * kQuer * mySchiene2.transform.forward;
                             winkelLast = justWinkel(myScript2.winkel2 - 22.5f);
                             myScript2.winkel1 = justWinkel(myScript2.winkel2 - 22.5f - 180f);
                         }

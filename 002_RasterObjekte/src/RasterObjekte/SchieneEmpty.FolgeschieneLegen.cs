@@ -382,7 +382,7 @@ namespace RasterObjekte {
 					// times its length along forward, so that its far end meets posLast.
 					mySchiene2.transform.position += mySchiene2.transform.right *
 						mySchiene2.GetComponent<Schiene>().laengeSchiene 
-							- 0.19891237f * mySchiene2.transform.forward * mySchiene2.GetComponent<Schiene>().laengeSchiene;
+							- kQuer * mySchiene2.transform.forward * mySchiene2.GetComponent<Schiene>().laengeSchiene;
 				}
 			}
 			else {

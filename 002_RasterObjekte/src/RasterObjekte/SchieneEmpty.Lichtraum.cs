@@ -237,7 +237,7 @@ namespace RasterObjekte
                         // k/schritte = 0.9, which turns the profile by 20.25 degrees, not the full
                         // 22.5.
                         myLichtraum.transform.position = (myTrans2.position + myTrans2.forward * laenge * (k / schritte)
-                            + quer * 0.19891237f * laenge * (Mathf.Sin(Mathf.PI/8*(k/schritte)) / Mathf.Sin(Mathf.PI / 8)));
+                            + quer * kQuer * laenge * (Mathf.Sin(Mathf.PI/8*(k/schritte)) / Mathf.Sin(Mathf.PI / 8)));
 
                         if (nachRechts)
                             myLichtraum.transform.rotation = myTrans2.rotation * Quaternion.Euler(0, 22.5f * k / schritte, 0);

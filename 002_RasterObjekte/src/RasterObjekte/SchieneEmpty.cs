@@ -453,7 +453,7 @@ namespace RasterObjekte
                     // 0.398 forward of ende1.
                     mySchieneScript.ende2 = mySchieneScript.ende1
                         - mySchieneScript.laengeSchiene * mySchiene.transform.right
-                        + mySchieneScript.laengeSchiene * 0.19891237f * mySchiene.transform.forward;
+                        + mySchieneScript.laengeSchiene * kQuer * mySchiene.transform.forward;
                     winkelLast = mySchieneScript.winkel1 + 22.5f;
                     mySchieneScript.winkel2 = justWinkel(mySchieneScript.winkel1 + 22.5f + 180f);
                     mySchieneBild = myStillstandsKamera.GetMySchieneBogenBild();
