@@ -455,36 +455,36 @@ public partial class Batch : MonoBehaviour {
 		myInaktivScript.activate ("MenueBatch");
 		myMenueBatch = myInaktivScript.GetObject ("MenueBatch");
 		// die GameObjekte nacheinander suchen und dem Button zuordnen
-		GameObject myParkuint;
+		GameObject myGame;
 		// Every button is found by a fixed child path; a renamed child makes Find return null and
 		// the following .gameObject throw.
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonAnzeigen").gameObject;
-			myButtonAnzeigen = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonAnzeigen").gameObject;
+			myButtonAnzeigen = myGame.GetComponent<Button>();
 			myButtonAnzeigen.onClick.AddListener(OnButtonAnzeigenPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonSchreiben").gameObject;
-			myButtonSchreiben = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonSchreiben").gameObject;
+			myButtonSchreiben = myGame.GetComponent<Button>();
 			myButtonSchreiben.onClick.AddListener(OnButtonSchreibenPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonReset").gameObject;
-			myButtonReset = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonReset").gameObject;
+			myButtonReset = myGame.GetComponent<Button>();
 			myButtonReset.onClick.AddListener(OnButtonResetPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonStepForward").gameObject;
-			myButtonStepForward = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonStepForward").gameObject;
+			myButtonStepForward = myGame.GetComponent<Button>();
 			myButtonStepForward.onClick.AddListener(OnButtonStepForwardPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonStepOver").gameObject;
-			myButtonStepOver = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonStepOver").gameObject;
+			myButtonStepOver = myGame.GetComponent<Button>();
 			myButtonStepOver.onClick.AddListener(OnButtonStepOverPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonStepBack").gameObject;
-			myButtonStepBack = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonStepBack").gameObject;
+			myButtonStepBack = myGame.GetComponent<Button>();
 			myButtonStepBack.onClick.AddListener(OnButtonStepBackPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonFertig").gameObject;
-			myButtonFertig = myParkuint.GetComponent<Button>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/ButtonFertig").gameObject;
+			myButtonFertig = myGame.GetComponent<Button>();
 			myButtonFertig.onClick.AddListener(OnButtonFertigPressed);
-		myParkuint = myMenueBatch.transform.Find ("VerschiebbarerBereich/GruppeNaechsterSchritt").gameObject;
-			myParkuint = myParkuint.transform.Find ("ScrollX").gameObject;
-			myParkuint = myParkuint.transform.Find ("Viewport").gameObject;
-			myParkuint = myParkuint.transform.Find ("Anzeige").gameObject;
-			myParkuint = myParkuint.transform.Find ("Text").gameObject;
-			myTextNextStep = myParkuint.GetComponent<Text>();
+		myGame = myMenueBatch.transform.Find ("VerschiebbarerBereich/GruppeNaechsterSchritt").gameObject;
+			myGame = myGame.transform.Find ("ScrollX").gameObject;
+			myGame = myGame.transform.Find ("Viewport").gameObject;
+			myGame = myGame.transform.Find ("Anzeige").gameObject;
+			myGame = myGame.transform.Find ("Text").gameObject;
+			myTextNextStep = myGame.GetComponent<Text>();
 		// Step-back always starts disabled; Reset is disabled while the write document's ID
 		// counter is still 0, since nothing has been recorded yet.
 		myButtonStepBack.interactable = false;
@@ -527,22 +527,22 @@ public partial class Batch : MonoBehaviour {
 		myMenueBatch = null;
 	}
 	public void OnButtonAnzeigenPressed() {
-		GameObject neuerParkuint;
-		neuerParkuint = myButtonAnzeigen.gameObject.transform.Find(n:"Anzeigefenster").gameObject;
-		if (neuerParkuint.activeInHierarchy) {
-			neuerParkuint.SetActive (false);
+		GameObject myAnzeigefenster;
+		myAnzeigefenster = myButtonAnzeigen.gameObject.transform.Find(n:"Anzeigefenster").gameObject;
+		if (myAnzeigefenster.activeInHierarchy) {
+			myAnzeigefenster.SetActive (false);
 		} else {
 			// The first press shows the write document; after that each press toggles between
 			// documents 0 and 1, whichever was shown first.
-			if (iXPles == -1) {
-				iXPles = iWP;
-			} else if (iXPles == 0) {
-				iXPles = 1;
+			if (iAnzeigeDoc == -1) {
+				iAnzeigeDoc = iWP;
+			} else if (iAnzeigeDoc == 0) {
+				iAnzeigeDoc = 1;
 			} else {
-				iXPles = 0;
+				iAnzeigeDoc = 0;
 			}
 			Text myTextDatei = myButtonAnzeigen.gameObject.transform.Find (n:"Anzeigefenster/Text").gameObject.GetComponent<Text>();
-			string Anzeige = xdoc[iXPles].ToString();
+			string Anzeige = xdoc[iAnzeigeDoc].ToString();
 			int zAnzmax = 15000;
 			// Display is capped, e.g. a 20000-character document is cut to 14900 characters plus a
 			// note, to keep the UI text manageable.
@@ -550,7 +550,7 @@ public partial class Batch : MonoBehaviour {
 				Anzeige = Anzeige.Substring (0, zAnzmax - 100) + " Hier abgebrochen, zu lang!";
 			}
 			myTextDatei.text = Anzeige;
-			neuerParkuint.SetActive (true);
+			myAnzeigefenster.SetActive (true);
 		}
 	}
 	// Wenn die Schaltflaeche geklickt wird.
