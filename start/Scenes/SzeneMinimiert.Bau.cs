@@ -105,7 +105,7 @@ public static partial class SzeneMinimiert
         {
             Pfad(vorlagen, "Hausteile/" + art);
             System.Type typ = art == "Fenster" ? typeof(Fenster) : typeof(Tuer);
-            Vorlage("Hausteile/" + art + "/Empty" + (art == "Fenster" ? "Fenster" : "Tuer"), typ, typeof(MeshGenerieren), typeof(MeshFilter),
+            Vorlage("Hausteile/" + art + "/Empty" + (art == "Fenster" ? "Fenster" : "Tuer"), typ, typeof(LLink), typeof(MeshGenerieren), typeof(MeshFilter),
                 typeof(MeshRenderer), typeof(MeshCollider), typeof(BoxCollider), typeof(MatScript));
         }
         Pfad(vorlagen, "Hausteile/Etagen");
