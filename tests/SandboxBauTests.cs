@@ -101,6 +101,30 @@ public class SandboxBauTests
         Assert.True(wand.GetComponentsInChildren<RasterObjekte.Wuerfel2>().Length < steine);
     }
 
+    // "Alles löschen" while the window is still being placed takes it away, closes its menu and gives
+    // the mouse back: the camera turns with it again.
+    [Fact]
+    public void WindowDeletedWhilePlacedGivesTheMouseBack()
+    {
+        Host host = Bauen();
+        string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonMauerBauen", "frames 2",
+            "click " + Menues + "UntermenueAuswahl/VerschiebbarerBereich/ButtonNeu", "frames 5",
+            "click " + Menues + "MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 120");
+        output += Anwaehlen(host, 5);
+        output += host.Run("click " + Menues + "ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonWand", "frames 2",
+            "click " + Menues + "UntermenueWandObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonFenster", "frames 2",
+            "click " + Menues + "MenueFensterUebersicht/VerschiebbarerBereich/RahmenVerschiebebereich/VerschiebbarerBereichFenster/ButtonFenster1", "frames 3",
+            "click " + Menues + "MenueFenster/VerschiebbarerBereich/ButtonAllesLoeschen", "frames 2");
+        Transform kamera = host.Find("Stillstandskamera").transform;
+        float winkel = kamera.eulerAngles.y;
+        output += host.Run("axis Mouse X 36", "frames 1", "axis Mouse X 0", "frames 1");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.Null(host.Find("InstObjekte/Wand2/Fenster/Fenster1"));
+        Assert.False(host.Find(Menues + "MenueFenster").activeSelf);
+        Assert.NotEqual(winkel, kamera.eulerAngles.y, 1);
+    }
+
     // Issue 16: a wall 9 wide and 6 high steps in by half a stone a side each row (9, 8 .. 4 stones:
     // the wall code's stepped wall) unless "Senkrecht" is on: then its rows alternate 9 whole stones
     // and 8 with a half stone at each end, all as wide as the first.
