@@ -1,8 +1,9 @@
 // Strategy game: items work on their holder (the crown's limit while the country holds
 // it, the purse's gold and the herbs' healing of a unit each turn), show in the inventory window (slot,
 // integrity, selection); the HUD counter shows the gold with its limit and the regions' forecast; the
-// resources keep their limits through JSON. The window's Give button moves an item found
-// in play from the country to the character and back, with its effects on the character.
+// resources keep their limits through JSON, and a copy of them changes apart from them. The window's
+// Give button moves an item found in play from the country to the character and back, with its effects
+// on the character.
 using System.Linq;
 using Newtonsoft.Json;
 using Xunit;
@@ -46,6 +47,11 @@ public class StrategyItemsTests
         Assert.Equal(150, copy[E_Resource.Gold].Quantity);
         copy[E_Resource.VictoryPoints] += -5;
         Assert.Equal(0, copy[E_Resource.VictoryPoints].Quantity);
+        int goldBefore = gold.Quantity;
+        ResourcesDictinary copied = new ResourcesDictinary(player.Resources);
+        copied[E_Resource.Gold] -= 1;
+        Assert.Equal(goldBefore - 1, copied[E_Resource.Gold].Quantity);
+        Assert.Equal(goldBefore, gold.Quantity);
     }
 
     [Fact]

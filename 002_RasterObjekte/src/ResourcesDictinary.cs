@@ -59,7 +59,7 @@ public class ResourcesDictinary : IDictionary<E_Resource, Resource>
     }
     public ResourcesDictinary(ResourcesDictinary resources)
     {
-        _backingDictionary = new Dictionary<E_Resource, Resource>(resources);
+        _backingDictionary = resources.ToDictionary(kvp => kvp.Key, kvp => new Resource(kvp.Value.Quantity, kvp.Value.Limit, kvp.Value.IsNegativeAllowed));
     }
     public virtual void Add(E_Resource key, Resource value)
     {
