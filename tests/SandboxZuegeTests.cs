@@ -319,6 +319,18 @@ public class SandboxZuegeTests
         Assert.Equal(statusWeiche.gerade, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene18").getFahrwegWeicheVorwaerts());
     }
 
+    // A route ending on the points 18 is extended from them over their straight branch: the points
+    // are set straight, as the diagram draws them.
+    [Fact]
+    public void RouteExtendedFromItsEndPointsOverTheStraightBranchSetsThemStraight()
+    {
+        Host host = MitZweiWeichen();
+        Fahrweg(host, "11", "18");
+        host.Run("click " + Bilder + "Schiene18Bild", "click " + Bilder + "Schiene18Bild", Auswahl + "ButtonFahrwegFortsetzen", "click " + Bilder + "Schiene110Bild");
+        Assert.Same(host.Get<Bilderauswahl>("Bilderspeicher/SchieneWeicheMenue").BildGeradeGruen, host.Get<Image>(Bilder + "Schiene18Bild").sprite);
+        Assert.Equal(statusWeiche.gerade, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene18").getFahrwegWeicheVorwaerts());
+    }
+
     // A diagram click whose handler fails (a route to a track with an open end) must not lock
     // out the clicks after it.
     [Fact]

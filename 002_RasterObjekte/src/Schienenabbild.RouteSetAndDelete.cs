@@ -167,7 +167,7 @@ public partial class Schienenabbild : MonoBehaviour {
 				mySchienePruef = myStructAct.Folgeschiene1.Schiene.GetComponent<Schiene> ();
 				if (mySchieneAnfangFortsetzen.iFahrwegnummer == mySchienePruef.iFahrwegnummer) {
 					myWeiche.setFahrwegWeicheRueckwaerts (statusWeiche.gerade);
-					myWeiche.setFahrwegWeicheVorwaerts (statusWeiche.quer);
+					myWeiche.setFahrwegWeicheVorwaerts (statusWeiche.gerade);
 					Sprite mySpriteAlt= myStructAct.SchieneBild.GetComponent<Image> ().sprite;
 					// A point that was already green keeps its earlier saved image instead of
 					// being overwritten with the black one.
