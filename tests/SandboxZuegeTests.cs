@@ -391,6 +391,22 @@ public class SandboxZuegeTests
         Assert.Single(abbild.myFahrwegListe);
     }
 
+    // Eisenbahn2's first train, started, runs along its loco route: the block of 130 it leaves
+    // drops out of the route, and the tracks still ahead (131 in the next block first) keep the
+    // route's number.
+    [Fact]
+    public void LocoRouteTracksAheadKeepTheirNumberWhenABlockIsLeft()
+    {
+        Host h = SandboxSzenarienTests.Szenario(4, 100, 2);
+        string m = "click Szenarios/Eisenbahn/Eisenbahn2/MenueEisenbahn2/VerschiebbarerBereich/MenueGross/";
+        h.Run(m + "ButtonZugAufsetzen", "frames 1500", m + "GruppeSteuerung/ButtonStart");
+        Schienenabbild.FahrwegEintrag fahrweg = h.Get<Schienenabbild>("InstObjekte/SchienenNetz1").myFahrwegListe.Find(f => f.bFahrwegFuerLok);
+        Block block = h.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene130").myBlock.GetComponent<Block>();
+        for (int i = 0; i < 50 && fahrweg.bloeckeFahrweg.Contains(block); i++) h.Run("frames 100");
+        Assert.Equal("Schiene131", fahrweg.schienenFahrweg[0].name);
+        Assert.All(fahrweg.schienenFahrweg, t => Assert.Equal(fahrweg.iNummerFahrweg, t.iFahrwegnummer));
+    }
+
     // In automatic mode the loco runs up to its block's red exit signal and brakes to a
     // stop before it; when the signal turns green it runs on.
     [Fact]

@@ -357,8 +357,8 @@ public partial class Schienenabbild : MonoBehaviour {
 			// so each iteration inspects and removes the head of schienenFahrweg rather than
 			// walking the block's own rail list.
 			mySchieneAct = myFahrwegBearb.schienenFahrweg [0];
-			mySchieneAct.iFahrwegnummer = 0;
 			if (myBlockScriptAct.myBlockSchienen.Find (el => el.mySchiene == mySchieneAct.gameObject) != null) {
+				mySchieneAct.iFahrwegnummer = 0;
 				if (!bBlockNichtEinmalig){
 					Weiche myWCulp;
 					myWCulp = mySchieneAct.GetComponent<Weiche> ();
