@@ -563,23 +563,24 @@ public class Weiche : MonoBehaviour
         }
         if (mySchieneVorher.iNumSchiene == mySchiSt.Herkunftsschiene.iNumSchiene)
         {
-            // Alternating routing: the first train arriving from the Herkunftsschiene while
-            // statusWeicheAlt is none gets the diverging route and records quer. The next train
+            // Alternating routing: a train arriving from the Herkunftsschiene while statusWeicheAlt
+            // is not quer (none at first) gets the diverging route and records quer. The next train
             // falls through to the branch below and gets straight, and the two then keep taking
             // turns.
-            if (myStatusWeicheFahrwegVorwaerts == statusWeiche.alternierend && bVorwaerts == true && statusWeicheAlt == statusWeiche.none)
+            if (myStatusWeicheFahrwegVorwaerts == statusWeiche.alternierend && bVorwaerts == true && statusWeicheAlt != statusWeiche.quer)
             {
                 setQuer();                                          // setting from waggon
                 statusWeicheAlt = statusWeiche.quer;
+                return;
             }
-            else if (myStatusWeicheFahrwegRueckwaerts == statusWeiche.alternierend && bVorwaerts == false && statusWeicheAlt == statusWeiche.none)
+            else if (myStatusWeicheFahrwegRueckwaerts == statusWeiche.alternierend && bVorwaerts == false && statusWeicheAlt != statusWeiche.quer)
             {
                 setQuer();                                          // setting from waggon
                 statusWeicheAlt = statusWeiche.quer;
+                return;
             }
 
-            // This check runs right after the block above, so on the very first pass, when
-            // statusWeicheAlt has just become quer, setGerade fires immediately in the same call.
+            // A train arriving after one that got quer goes straight and records gerade.
             // A block can reset the cycle through setStatusAlt or the two-argument setFahrweg
             // methods.
             if (myStatusWeicheFahrwegVorwaerts == statusWeiche.alternierend )
