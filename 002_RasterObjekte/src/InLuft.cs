@@ -14,10 +14,10 @@ public class InLuft : MonoBehaviour {
     /// </summary>
     void OnCollisionStay() {
         if (!bCoroutineStarted) {
+            bCoroutineStarted = true;
             StartCoroutine(ResetInLuft());
         }
         inLuft = false;
-        bCoroutineStarted = true;
     }
 
     IEnumerator ResetInLuft() {
