@@ -20,11 +20,10 @@ public class Zylinderz : MonoBehaviour {
 	{
 		try {
 			Vector3 diff2 = (myInstrument.transform.position - positionAlt) * 0.03f / Time.deltaTime;
-			this.transform.localScale = new Vector3 (1, diff2.magnitude, 1);
-
-			// The instrument position is saved before this object moves and written back
-			// afterwards. The same value becomes the reference for the next step.
+			// The instrument position is saved before this object is scaled and moved and written
+			// back afterwards. The same value becomes the reference for the next step.
 			Vector3 lagemerkerInstrument = myInstrument.transform.position;
+			this.transform.localScale = new Vector3 (1, diff2.magnitude, 1);
 			this.transform.localPosition=new Vector3(0,0,diff2.magnitude);
 			this.transform.rotation = kugel.transform.rotation;
 			// Turns the bar so its local Y axis, which carries the scale, lies along the sphere's
