@@ -319,6 +319,18 @@ public class SandboxZuegeTests
         Assert.Equal(statusWeiche.gerade, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene18").getFahrwegWeicheVorwaerts());
     }
 
+    // A route ending on the points 18 is extended from them over their straight branch: the points
+    // are set straight, as the diagram draws them.
+    [Fact]
+    public void RouteExtendedFromItsEndPointsOverTheStraightBranchSetsThemStraight()
+    {
+        Host host = MitZweiWeichen();
+        Fahrweg(host, "11", "18");
+        host.Run("click " + Bilder + "Schiene18Bild", "click " + Bilder + "Schiene18Bild", Auswahl + "ButtonFahrwegFortsetzen", "click " + Bilder + "Schiene110Bild");
+        Assert.Same(host.Get<Bilderauswahl>("Bilderspeicher/SchieneWeicheMenue").BildGeradeGruen, host.Get<Image>(Bilder + "Schiene18Bild").sprite);
+        Assert.Equal(statusWeiche.gerade, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene18").getFahrwegWeicheVorwaerts());
+    }
+
     // A diagram click whose handler fails (a route to a track with an open end) must not lock
     // out the clicks after it.
     [Fact]
@@ -377,6 +389,22 @@ public class SandboxZuegeTests
         Schienenabbild abbild = Fahrweg(host, "12", "17");
         abbild.FahrwegAnlegenLokBatch(MitLok(host), host.Find("InstObjekte/SchienenNetz1/Schiene15"));
         Assert.Single(abbild.myFahrwegListe);
+    }
+
+    // Eisenbahn2's first train, started, runs along its loco route: the block of 130 it leaves
+    // drops out of the route, and the tracks still ahead (131 in the next block first) keep the
+    // route's number.
+    [Fact]
+    public void LocoRouteTracksAheadKeepTheirNumberWhenABlockIsLeft()
+    {
+        Host h = SandboxSzenarienTests.Szenario(4, 100, 2);
+        string m = "click Szenarios/Eisenbahn/Eisenbahn2/MenueEisenbahn2/VerschiebbarerBereich/MenueGross/";
+        h.Run(m + "ButtonZugAufsetzen", "frames 1500", m + "GruppeSteuerung/ButtonStart");
+        Schienenabbild.FahrwegEintrag fahrweg = h.Get<Schienenabbild>("InstObjekte/SchienenNetz1").myFahrwegListe.Find(f => f.bFahrwegFuerLok);
+        Block block = h.Get<RasterObjekte.Schiene>("InstObjekte/SchienenNetz1/Schiene130").myBlock.GetComponent<Block>();
+        for (int i = 0; i < 50 && fahrweg.bloeckeFahrweg.Contains(block); i++) h.Run("frames 100");
+        Assert.Equal("Schiene131", fahrweg.schienenFahrweg[0].name);
+        Assert.All(fahrweg.schienenFahrweg, t => Assert.Equal(fahrweg.iNummerFahrweg, t.iFahrwegnummer));
     }
 
     // In automatic mode the loco runs up to its block's red exit signal and brakes to a

@@ -167,7 +167,7 @@ public partial class Schienenabbild : MonoBehaviour {
 				mySchienePruef = myStructAct.Folgeschiene1.Schiene.GetComponent<Schiene> ();
 				if (mySchieneAnfangFortsetzen.iFahrwegnummer == mySchienePruef.iFahrwegnummer) {
 					myWeiche.setFahrwegWeicheRueckwaerts (statusWeiche.gerade);
-					myWeiche.setFahrwegWeicheVorwaerts (statusWeiche.quer);
+					myWeiche.setFahrwegWeicheVorwaerts (statusWeiche.gerade);
 					Sprite mySpriteAlt= myStructAct.SchieneBild.GetComponent<Image> ().sprite;
 					// A point that was already green keeps its earlier saved image instead of
 					// being overwritten with the black one.
@@ -357,8 +357,8 @@ public partial class Schienenabbild : MonoBehaviour {
 			// so each iteration inspects and removes the head of schienenFahrweg rather than
 			// walking the block's own rail list.
 			mySchieneAct = myFahrwegBearb.schienenFahrweg [0];
-			mySchieneAct.iFahrwegnummer = 0;
 			if (myBlockScriptAct.myBlockSchienen.Find (el => el.mySchiene == mySchieneAct.gameObject) != null) {
+				mySchieneAct.iFahrwegnummer = 0;
 				if (!bBlockNichtEinmalig){
 					Weiche myWCulp;
 					myWCulp = mySchieneAct.GetComponent<Weiche> ();
