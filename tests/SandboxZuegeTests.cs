@@ -326,7 +326,7 @@ public class SandboxZuegeTests
     {
         Host host = MitZweiWeichen();
         Fahrweg(host, "11", "18");
-        host.Run("click " + Bilder + "Schiene18Bild", "click " + Bilder + "Schiene18Bild", Auswahl + "ButtonFahrwegFortsetzen", "click " + Bilder + "Schiene110Bild");
+        host.Run("click " + Bilder + "Schiene18Bild", "frames 1", "click " + Bilder + "Schiene18Bild", "frames 1", Auswahl + "ButtonFahrwegFortsetzen", "frames 1", "click " + Bilder + "Schiene110Bild");
         Assert.Same(host.Get<Bilderauswahl>("Bilderspeicher/SchieneWeicheMenue").BildGeradeGruen, host.Get<Image>(Bilder + "Schiene18Bild").sprite);
         Assert.Equal(statusWeiche.gerade, host.Get<Weiche>("InstObjekte/SchienenNetz1/Schiene18").getFahrwegWeicheVorwaerts());
     }
