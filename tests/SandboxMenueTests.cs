@@ -35,6 +35,19 @@ public class SandboxMenueTests
         Assert.Contains("Geschwindigkeit;<Wert ID=\"", steps);
     }
 
+    // The build menu's strip scrolls 130 a press: the right button moves it left no further than
+    // -1150, the left button right no further than the screen's width less 30.
+    [Fact]
+    public void BuildMenuStripStopsAtBothEnds()
+    {
+        Host h = Sandbox.Baumodus();
+        Transform streifen = h.Find("InaktivierbareObjekte/MenueBauen/Verschiebebereich").transform;
+        for (int i = 0; i < 10; i++) h.Run("click InaktivierbareObjekte/Verschiebeknoepfe/VerschiebeknopfRechts", "frames 1");
+        Assert.Equal(-1150f, streifen.position.x);
+        for (int i = 0; i < 25; i++) h.Run("click InaktivierbareObjekte/Verschiebeknoepfe/VerschiebeknopfLinks", "frames 1");
+        Assert.Equal(Screen.width - 30f, streifen.position.x);
+    }
+
     // At the first opening every section is closed: the speed slider takes no value before "Tasten";
     // "Licht" shows its slider, which reaches above 1 (the game starts at 1.3).
     [Fact]

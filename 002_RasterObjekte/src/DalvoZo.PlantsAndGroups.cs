@@ -647,10 +647,10 @@ public partial class DalvoZo : MonoBehaviour
         // The right arrow moves the strip 130 units to the left. At a limit the strip snaps to the
         // bound, so repeated presses never overshoot.
         myVerschiebebereich.transform.position -= 130 * Vector3.right;
-        if (myVerschiebebereich.transform.position.x > Screen.width - 30)
+        if (myVerschiebebereich.transform.position.x < myVerschiebungRechts)
         {
             myVerschiebebereich.transform.position =
-                new Vector3((Screen.width - 30), myVerschiebebereich.transform.position.y,
+                new Vector3(myVerschiebungRechts, myVerschiebebereich.transform.position.y,
                     myVerschiebebereich.transform.position.z);
             myButtonVerschiebenRechts.gameObject.SetActive(false);
         }
@@ -664,10 +664,10 @@ public partial class DalvoZo : MonoBehaviour
             myVerschiebebereich = myMenueBauen1.transform.Find("Verschiebebereich").gameObject;
         }
         myVerschiebebereich.transform.position += 130 * Vector3.right;
-        if (myVerschiebebereich.transform.position.x < myVerschiebungRechts)
+        if (myVerschiebebereich.transform.position.x > Screen.width - 30)
         {
             myVerschiebebereich.transform.position =
-                new Vector3(myVerschiebungRechts, myVerschiebebereich.transform.position.y,
+                new Vector3((Screen.width - 30), myVerschiebebereich.transform.position.y,
                     myVerschiebebereich.transform.position.z);
             myButtonVerschiebenLinks.gameObject.SetActive(false);
         }
