@@ -58,6 +58,21 @@ public class SandboxHaftkameraTests
         Assert.Equal(p, bau.position);
     }
 
+    // In Kugelbahn1 the follow camera's menu is the second bottom-left menu, moved up and right:
+    // closed and opened again, it stands where it stood at its first opening.
+    [Fact]
+    public void ReopenedMenuDoesNotDrift()
+    {
+        Host h = SandboxSzenarienTests.Szenario(3, 60);
+        string folgen = "click Szenarios/Kugelbahn/Kugelbahn1/MenueKugelbahn1/VerschiebbarerBereich/MenueGross/ButtonKugelFolgen";
+        h.Run(folgen, "frames 2");
+        Transform menue = h.Find(Haft.TrimEnd('/')).transform;
+        Vector3 p = menue.position;
+        Assert.NotEqual(Vector3.zero, p);
+        h.Run("click " + Haft + "ButtonFertig", "frames 2", folgen, "frames 2");
+        Assert.Equal(p, menue.position);
+    }
+
     [Fact]
     public void LinksStayTwoWayWhenASecondStoreyMovesTheRoofUp()
     {

@@ -36,6 +36,7 @@ public class Haftkamera : MonoBehaviour
     private Button myButtonZielFixieren = null;
     private Slider mySliderGroesse = null;
     private RectTransform myRectVB;
+    private Vector3 myPosVB; // the menu's place before its first shift
     private Color myColoralt = Color.cyan;
     private Image myRahmen;
     private rueckSprungHaftkamera myRuecksprung = null;
@@ -166,11 +167,13 @@ public class Haftkamera : MonoBehaviour
         mySliderGroesse = gocurr.GetComponent<Slider>();
         mySliderGroesse.onValueChanged.AddListener(OnValueSliderGroesseChanged);
         gocurr = myMenueHaftkamera.transform.Find("VerschiebbarerBereich").gameObject;
+        if (myRectVB == null) myPosVB = gocurr.transform.position;
         myRectVB = gocurr.GetComponent<RectTransform>();
         // Shifts the menu right and up by one twentieth of the screen for each menu beyond the
-        // first. The math is integer, so with iNumMenueLinksUnten 3 and a width of 1920 the shift
+        // first, from where it stood before its first opening, so a reopened menu does not drift.
+        // The math is integer, so with iNumMenueLinksUnten 3 and a width of 1920 the shift
         // is 2 * 1920 / 20 = 192 pixels.
-        myRectVB.position = myRectVB.position + ((myInactiveScript.iNumMenueLinksUnten - 1) * Screen.width / 20) * Vector3.right;
+        myRectVB.position = myPosVB + ((myInactiveScript.iNumMenueLinksUnten - 1) * Screen.width / 20) * Vector3.right;
         myRectVB.position = myRectVB.position + ((myInactiveScript.iNumMenueLinksUnten - 1) * Screen.height / 20) * Vector3.up;
         gocurr = myMenueHaftkamera.transform.Find("VerschiebbarerBereich/Rahmen").gameObject;
         myRahmen = gocurr.GetComponent<Image>();
