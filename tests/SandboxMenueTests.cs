@@ -36,15 +36,19 @@ public class SandboxMenueTests
     }
 
     // The build menu's strip scrolls 130 a press: the right button moves it left no further than
-    // -1150, the left button right no further than the screen's width less 30.
+    // -1150, the left button right no further than the screen's width less 30; a button hidden at
+    // an end is back once the strip has left it.
     [Fact]
     public void BuildMenuStripStopsAtBothEnds()
     {
         Host h = Sandbox.Baumodus();
         Transform streifen = h.Find("InaktivierbareObjekte/MenueBauen/Verschiebebereich").transform;
-        for (int i = 0; i < 10; i++) h.Run("click InaktivierbareObjekte/Verschiebeknoepfe/VerschiebeknopfRechts", "frames 1");
+        string knopf = "click InaktivierbareObjekte/Verschiebeknoepfe/Verschiebeknopf";
+        for (int i = 0; i < 10; i++) h.Run(knopf + "Rechts", "frames 1");
         Assert.Equal(-1150f, streifen.position.x);
-        for (int i = 0; i < 25; i++) h.Run("click InaktivierbareObjekte/Verschiebeknoepfe/VerschiebeknopfLinks", "frames 1");
+        h.Run(knopf + "Links", "frames 1", knopf + "Links", "frames 1", knopf + "Rechts", "frames 1");
+        Assert.Equal(-1020f, streifen.position.x);
+        for (int i = 0; i < 25; i++) h.Run(knopf + "Links", "frames 1");
         Assert.Equal(Screen.width - 30f, streifen.position.x);
     }
 

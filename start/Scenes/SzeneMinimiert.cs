@@ -3,6 +3,7 @@
 // Vorlagen, Terrain) with their components and the menus found through Inaktiv.
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEditor.Events;
 using RasterObjekte;
 
 public static partial class SzeneMinimiert
@@ -153,7 +154,10 @@ public static partial class SzeneMinimiert
         Klick(bauen, "Verschiebebereich/ButtonLaden", dalvozo.OnButtonLadenPressed);
         Klick(bauen, "Verschiebebereich/ButtonTest", dalvozo.OnButtonTestPressed);
         Klick(bauen, "Verschiebebereich/ButtonZurueck", autopilot.OnHauptmenueZurueck);
-        Menue("Verschiebeknoepfe", "VerschiebeknopfLinks:Button", "VerschiebeknopfRechts:Button");
+        GameObject knoepfe = Menue("Verschiebeknoepfe", "VerschiebeknopfLinks:Button", "VerschiebeknopfRechts:Button");
+        // Both scroll buttons switch the buttons through OnScrollBauMenue too; the game's own listeners come and go.
+        foreach (string knopf in new[] { "VerschiebeknopfLinks", "VerschiebeknopfRechts" })
+            UnityEventTools.AddPersistentListener(knoepfe.transform.Find(knopf).GetComponent<Button>().onClick, dalvozo.OnScrollBauMenue);
         string p = "VerschiebbarerBereich/";
         Menue("MenuePositionsanzeige", p + "GruppeAuswahl/ToggleKamera:Toggle", p + "GruppeAuswahl/ToggleQuality:Toggle",
             p + "GruppeAuswahl/ToggleObjekt/Label:Text", p + "GruppeAuswahl/ToggleObjekt/Label/TooltipName/Text:Text",

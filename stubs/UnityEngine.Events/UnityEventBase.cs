@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Events.UnityEventBase: the listener list shared by every UnityEvent form.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -8,6 +9,13 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         private readonly List<Delegate> listeners = new List<Delegate>();
+        // Listeners set in the inspector (persistent): called before the runtime ones, kept by RemoveAllListeners.
+        private readonly List<Delegate> persistent = new List<Delegate>();
+
+        internal void AddPersistentDelegate(Delegate call)
+        {
+            if (call != null) persistent.Add(call);
+        }
 
         protected void AddDelegate(Delegate call)
         {
@@ -24,7 +32,7 @@ namespace UnityEngine.Events
         /// As in Unity, a listener whose target is a destroyed Object is skipped (checked as its turn comes).</summary>
         protected IEnumerable<Delegate> Snapshot()
         {
-            foreach (Delegate d in listeners.ToArray())
+            foreach (Delegate d in persistent.Concat(listeners).ToArray())
             {
                 UnityEngine.Object target = d.Target as UnityEngine.Object;
                 if (ReferenceEquals(target, null) || target != null) yield return d;
