@@ -459,7 +459,8 @@ public class Signal : MonoBehaviour
     {
         myBatchScript.setBasis();
         // Only the first call writes the full definition. Later calls change the status parameter
-        // only if it differs from myStatusAlt and an iDscript exists.
+        // only if it differs from myStatusAlt and an iDscript exists; the logged status becomes
+        // the new myStatusAlt.
         if (bErstdurchlauf)
         {
             int iAktStep = myBatchScript.beginStep(gameObject.name, (int)enumSBstep.completeDefine, "Signal");
@@ -485,6 +486,7 @@ public class Signal : MonoBehaviour
             {
                 myBatchScript.changeParameter(myStatus, myIdScript, myBatchScript.getAttributAltInt("ID"));
                 myBatchScript.addParameter("PfadSignal", myBatchScript.getPfadname(gameObject));
+                myStatusAlt = myStatus;
             }
         }
     }
@@ -498,9 +500,9 @@ public class Signal : MonoBehaviour
         myStillstandskamera = myInactiveScript.GetObject("Stillstandskamera").gameObject.GetComponent(typeof(DalvoZo)) as DalvoZo;
         bool bBatchEintragen = false;
         enumSig myStatusLok = myBatchScript.getParameterStatusSignal();
-        // A replayed red status is ignored, as is one equal to the current status. Only a real
-        // change to green or off is applied and logged.
-        if (myStatusLok != enumSig.rot && myStatusLok != myStatus)
+        // A step without a status (none) is ignored, as is one equal to the current status. Only a
+        // real change is applied and logged.
+        if (myStatusLok != enumSig.none && myStatusLok != myStatus)
         {
             myStatus = myStatusLok;
             bBatchEintragen = true;
