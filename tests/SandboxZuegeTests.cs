@@ -123,6 +123,32 @@ public class SandboxZuegeTests
         Assert.False(host.Find("InaktivierbareObjekte/MenueWeiche").activeSelf);
     }
 
+    // The signal's menu, closed after green and again after red, logs both changes: the replay
+    // after a reset shows the signal green, then red again.
+    [Fact]
+    public void SignalMenuChangesAreLoggedAndReplayed()
+    {
+        Host host = MitGleisen(3, signal: true, weiche: true);
+        host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen", Legen + "ButtonUnterbrechen", "frames 300");
+        Assert.Equal("Mast", Anwaehlen(host, "frames 1", 23.5f, -4.9f));
+        string menue = "click InaktivierbareObjekte/MenueSignal/VerschiebbarerBereich/";
+        string oeffnen = "click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonSignal";
+        host.Run(oeffnen, "frames 1", menue + "ButtonGruen", menue + "ButtonSchliessen", "frames 1", oeffnen, "frames 1", menue + "ButtonRot", menue + "ButtonSchliessen", "frames 1");
+
+        host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");
+        System.Collections.Generic.List<enumSig> gezeigt = new System.Collections.Generic.List<enumSig>();
+        // the batch menu closes after the last step
+        for (string o = ""; !o.Contains("error:"); o = host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3"))
+            if (host.Find(Events + "Signale/Signal1") != null) gezeigt.Add(host.Get<Signal>(Events + "Signale/Signal1").myStatus);
+        Assert.Contains(enumSig.gruen, gezeigt);
+        Assert.Equal(enumSig.rot, gezeigt[gezeigt.Count - 1]);
+        // and the replay logs both changes again
+        host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonAnzeigen");
+        string log = Sandbox.Text(host, Sandbox.Batch + "ButtonAnzeigen/Anzeigefenster/Text");
+        System.Text.RegularExpressions.MatchCollection status = System.Text.RegularExpressions.Regex.Matches(log.Substring(log.IndexOf("Type=\"Reset\"")), ">(\\w+);</myStatus>");
+        Assert.Equal(new[] { "rot", "gruen", "rot" }, System.Linq.Enumerable.Select(status, m => m.Groups[1].Value));
+    }
+
     // A network laid as a user lays it (a click stops the mouse look, the new base
     // plate's menu turns the camera down onto it, then tracks, a signal, points to the left with
     // both branches), laying paused: the mouse let go turns the camera onto the points, a right

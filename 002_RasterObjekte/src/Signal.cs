@@ -354,10 +354,9 @@ public class Signal : MonoBehaviour
         }
         else
         {
-            // This is the ordinary close with no event running. The shown status becomes the new
-            // baseline, so BatchEintragen only logs a change when it differs from the previous
-            // close. The inner event check is always false here.
-            myStatusAlt = myStatus;
+            // This is the ordinary close with no event running. BatchEintragen logs the shown
+            // status if it differs from the baseline, which it then becomes, so the next close
+            // logs only a new change. The inner event check is always false here.
             if (bChangeEventRunning || bCreateEventRunning)
             {
                 BatchEintragenEvent();
@@ -366,6 +365,7 @@ public class Signal : MonoBehaviour
             {
                 BatchEintragen();
             }
+            myStatusAlt = myStatus;
             MenueSignalLoeschen();
             myBatchScript.stepEnd();
         }
