@@ -684,6 +684,7 @@ public class SandboxZuegeTests
         for (int i = 0; i < 4; i++) host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
         daten = host.Get<Event>(Events + "Events/Event1").myDatensatz.myEventdatensatz.myKugelgeneratordatensatz;
         Assert.Equal(Kugelgenerator.KugelFarbe.gruen, daten.color);
+        Assert.False(daten.bTuerAuf); // recorded closed
         Assert.Equal(Kugelgenerator.KGModus.start, host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1").myModus);
     }
 

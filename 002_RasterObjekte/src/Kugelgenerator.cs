@@ -993,9 +993,10 @@ public class Kugelgenerator : MonoBehaviour {
                 myDatensatzEventKugelgenerator.fGeschwindigkeit = myBatchScript.getParameterFloat("fGeschwindigkeit");
 		        myDatensatzEventKugelgenerator.fVolume = myBatchScript.getParameterFloat("fLautstaerke");
 		        myDatensatzEventKugelgenerator.fHelligkeit = myBatchScript.getParameterFloat("fHelligkeit");
-		        // The event stores whether the parameter was present, not its value. As a side
-		        // effect, the call overwrites bTuerAuf with the recorded value.
-		        myDatensatzEventKugelgenerator.bTuerAuf = myBatchScript.getParameterBoolRef("bTuerAuf", ref bTuerAuf);
+		        // The recorded door setting is read into bTuerAuf, which BatchEintragenEvent logs, and
+		        // the event takes its value. WerteZurueckstellen then restores bTuerAuf.
+		        myBatchScript.getParameterBoolRef("bTuerAuf", ref bTuerAuf);
+		        myDatensatzEventKugelgenerator.bTuerAuf = bTuerAuf;
 	        }
 	        BatchEintragenEvent();
             StartCoroutine(WerteZurueckstellen());
