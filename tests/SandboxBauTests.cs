@@ -204,7 +204,7 @@ public class SandboxBauTests
     }
 
     // Build menu → groups → new group, then a house: it goes into the new group.
-    static string GruppeMitHaus(Host host)
+    internal static string GruppeMitHaus(Host host)
     {
         string output = host.Run("click " + Menues + "MenueBauen/Verschiebebereich/ButtonGruppen", "frames 2",
             "click " + Menues + "UntermenueGruppenAuswahl/VerschiebbarerBereich/ButtonGRNeu", "frames 5");

@@ -688,6 +688,33 @@ public class SandboxZuegeTests
         Assert.Equal(Kugelgenerator.KGModus.start, host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1").myModus);
     }
 
+    // The launcher's menu closed (blue), the event control opened from its object menu.
+    static Kugelgenerator MitEventsteuerung(Host host, string pfad = Events + "Kugelgeneratoren/Kugelgenerator1")
+    {
+        host.Run("set " + KgMenue + "GruppeFarbe/ToggleBlau true", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
+        host.Get<Eventsteuerung>("InstObjekte/ObjekteEventsteuerung").EventsteuerungAktivierenDeaktivieren(host.Find("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeKugelgenerator/ButtonEventsteuerung"));
+        return host.Get<Kugelgenerator>(pfad);
+    }
+
+    // A group turned a quarter about its house lies off the origin; a launcher placed while it is
+    // the active group keeps its place when an event is defined on it.
+    [Fact]
+    public void BallLauncherInATurnedGroupKeepsItsPlaceWhenAnEventIsDefined()
+    {
+        Host host = SandboxBauTests.Bauen();
+        SandboxBauTests.GruppeMitHaus(host);
+        SandboxBauTests.Anwaehlen(host, 2);
+        string gr = "InaktivierbareObjekte/MenueGruppen/VerschiebbarerBereichGR/";
+        host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonGruppe", "frames 2", "set " + gr + "GruppeDrehen/SliderRotate 90", "frames 2", "click " + gr + "ButtonFertig", "frames 5");
+        host.Find("Stillstandskamera").transform.position = new Vector3(300f, 20f, 300f);
+        host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonAktoren", "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonKugelgenerator", "frames 5");
+        Kugelgenerator generator = MitEventsteuerung(host, "InstObjekte/Gruppen/Gruppe1/Kugelgeneratoren/Kugelgenerator1");
+        Vector3 ort = generator.transform.position;
+        Assert.NotEqual(ort, generator.transform.localPosition);
+        NeuesEvent(host, "DropdownKugelgeneratoren", "click " + KgMenue + "ButtonStart", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
+        Assert.Equal(ort, generator.transform.position);
+    }
+
     // A closed loop (straight 1Ori, points 11, eight right curves, a straight, points 111,
     // eight right curves meeting 1Ori's open start; each points' diverging branch gets a track).
     // A route from 13 to 113 runs over whole blocks from 12 round to 1Ori; "Fahrweg fortsetzen"

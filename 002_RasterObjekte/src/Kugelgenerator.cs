@@ -1106,7 +1106,7 @@ public class Kugelgenerator : MonoBehaviour {
 	/// cancelled.
 	/// </summary>
 	IEnumerator WerteZurueckstellen() {
-        transform.position = posAlt;
+        transform.localPosition = posAlt;
 		transform.localRotation = rotAlt;
 		myModus = myModusAlt;
 		myKugelFarbe = myKugelFarbeAlt;
