@@ -696,6 +696,21 @@ public class SandboxZuegeTests
         return host.Get<Kugelgenerator>(pfad);
     }
 
+    // The launcher's start event, fired again while the launcher shoots, leaves one ball at a time
+    // rising (no "launch not synchronised" error).
+    [Fact]
+    public void StartEventFiredOnTheShootingLauncherKeepsOneStream()
+    {
+        Host host = MitKugelgenerator();
+        MitEventsteuerung(host);
+        NeuesEvent(host, "DropdownKugelgeneratoren", "click " + KgMenue + "ButtonStart", "click " + KgMenue + "ButtonMenueSchliessen", "frames 120");
+        Direkt(host, "Kugelgenerator", "Kugelgenerator1/Kugelgeneratorevent Event1/Button Event1");
+        host.Run("frames 120");
+        Direkt(host, "Kugelgenerator", "Kugelgenerator1/Kugelgeneratorevent Event1/Button Event1");
+        host.Run("frames 240");
+        Assert.Equal("", Sandbox.Text(host, "InaktivierbareObjekte/MessageBoxUI/VerschiebbarerBereich/Infotext"));
+    }
+
     // A group turned a quarter about its house lies off the origin; a launcher placed while it is
     // the active group keeps its place when an event is defined on it.
     [Fact]

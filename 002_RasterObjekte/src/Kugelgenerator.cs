@@ -810,11 +810,12 @@ public class Kugelgenerator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// bKugelsperre blocks a new ball while the previous one is still rising. A plain button press
-	/// is ignored when the launcher already runs.
+	/// bKugelsperre blocks a new ball while the previous one is still rising, and bSchleife a
+	/// second shooting loop while one runs. A plain button press is ignored when the launcher
+	/// already runs.
 	/// </summary>
 	public void OnButtonStartPressed(bool batch) {
-        if (bKugelsperre) {
+        if (bKugelsperre || bSchleife) {
             return;
         }
 		if (myModus == KGModus.start && !batch && !bStartX) {
