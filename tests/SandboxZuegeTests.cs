@@ -696,6 +696,23 @@ public class SandboxZuegeTests
         return host.Get<Kugelgenerator>(pfad);
     }
 
+    // An event that moves the stopped launcher one step east and starts it red is fired, which
+    // takes the launcher there, shooting; editing the event (to green) leaves the launcher so.
+    [Fact]
+    public void BallLauncherMovedByItsEventStaysWhenTheEventIsEdited()
+    {
+        Host host = MitKugelgenerator();
+        Kugelgenerator generator = MitEventsteuerung(host);
+        NeuesEvent(host, "DropdownKugelgeneratoren", "click " + KgMenue + "ButtonOst", "set " + KgMenue + "GruppeFarbe/ToggleRot true", "click " + KgMenue + "ButtonStart", "click " + KgMenue + "ButtonMenueSchliessen", "frames 120");
+        Direkt(host, "Kugelgenerator", "Kugelgenerator1/Kugelgeneratorevent Event1/Button Event1");
+        Vector3 osten = generator.transform.position;
+        EventAendern(host, "set " + KgMenue + "GruppeFarbe/ToggleGruen true", "click " + KgMenue + "ButtonMenueSchliessen", "frames 240");
+        Assert.Equal(osten, generator.transform.position);
+        Assert.Equal(Kugelgenerator.KGModus.start, generator.myModus);
+        Assert.Equal(Kugelgenerator.KugelFarbe.rot, generator.myKugelFarbe);
+        Assert.Equal("", Sandbox.Text(host, "InaktivierbareObjekte/MessageBoxUI/VerschiebbarerBereich/Infotext"));
+    }
+
     // The launcher's start event, fired again while the launcher shoots, leaves one ball at a time
     // rising (no "launch not synchronised" error).
     [Fact]

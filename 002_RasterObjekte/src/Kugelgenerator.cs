@@ -1596,8 +1596,9 @@ public class Kugelgenerator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Loads an existing event's data into the launcher for editing. The Ev snapshot is the
-	/// baseline for detecting which event parameters changed.
+	/// Loads an existing event's data into the launcher for editing. The launcher's own state is
+	/// saved first, as in defineEvent, so it can be restored after the menu closes. The Ev
+	/// snapshot is the baseline for detecting which event parameters changed.
 	/// </summary>
 	public void changeEvent(Event myEventAct, bool bBatch) {
 		batch = bBatch;
@@ -1611,6 +1612,16 @@ public class Kugelgenerator : MonoBehaviour {
         myVorlagen = GameObject.Find("Vorlagen");
         myStillstandskamera = myInactiveScript.GetObject("Stillstandskamera").gameObject.GetComponent<DalvoZo>();
         myEventsteuerung = myInstObj.transform.Find("ObjekteEventsteuerung").gameObject.GetComponent<Eventsteuerung>();
+		posAlt = transform.localPosition;
+		rotAlt = transform.localRotation;
+		myModusAlt = myModus;
+		myKugelFarbeAlt = myKugelFarbe;
+		fRichtungAlt = fRichtung;
+		fWinkelAlt = fWinkel;
+		fGeschwindigkeitAlt = fGeschwindigkeit;
+		fVolumeAlt = fVolume;
+		fHelligkeitAlt = fHelligkeit;
+		bTuerAufAlt = bTuerAuf;
 		transform.position = myEventAct.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.pos;
 		myModus = myEventAct.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.KGModus;
 		myKugelFarbe = myEventAct.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.color;
