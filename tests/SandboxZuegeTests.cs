@@ -675,6 +675,8 @@ public class SandboxZuegeTests
         Assert.Equal(Kugelgenerator.KugelFarbe.gruen, daten.color);
         Assert.Equal(Kugelgenerator.KGModus.stop, generator.myModus);
         Assert.Equal(Kugelgenerator.KugelFarbe.blau, generator.myKugelFarbe);
+        host.Run("frames 150"); // and it does not start by itself once the editing is over
+        Assert.Equal(Kugelgenerator.KGModus.stop, generator.myModus);
 
         Direkt(host, "Kugelgenerator", "Kugelgenerator1/Kugelgeneratorevent Event1/Button Event1");
         Assert.Equal(Kugelgenerator.KGModus.start, generator.myModus);

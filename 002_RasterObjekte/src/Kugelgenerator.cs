@@ -1640,7 +1640,8 @@ public class Kugelgenerator : MonoBehaviour {
 		fVolumeEvAlt = fVolume;
 		fHelligkeitEvAlt = fHelligkeit;
 		bTuerAufEvAlt = bTuerAuf;
-		// A running launcher is stopped and restarted after 2 s with the event's settings.
+		// A running launcher is stopped and restarted after 2 s with the event's settings, if the
+		// event is still being changed then.
 		if (myModus == KGModus.start) {
 			bSchleife = false;
 			bAbbruch = true;
@@ -1658,11 +1659,15 @@ public class Kugelgenerator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The parameter is not used. The restart always goes through the forced start.
+	/// The parameter is not used. The restart goes through the forced start, and only while the
+	/// event is still being changed; once the menu is closed, WerteZurueckstellen has put the
+	/// launcher back.
 	/// </summary>
 	IEnumerator startKGdelayed(bool batch) {
 		yield return new WaitForSeconds(2f);
-		OnButtonStartXPressed();
+		if (bChangeEventRunning) {
+			OnButtonStartXPressed();
+		}
 	}
 
 	/// <summary>
