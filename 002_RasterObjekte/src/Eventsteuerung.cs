@@ -2134,7 +2134,7 @@ public class Eventsteuerung : MonoBehaviour
 
                 if(gameObject.transform.rotation != rotAlt)
                 {
-                    myBatchScript.changeParameter("Rotation", gameObject.transform.position, myIdScript, myBatchScript.getAttributAltInt("ID"));
+                    myBatchScript.changeParameter("Rotation", gameObject.transform.rotation, myIdScript, myBatchScript.getAttributAltInt("ID"));
                     if (!myParameter)
                     {
                         myBatchScript.addParameter("PfadLampe", myBatchScript.getPfadname(gameObject));
