@@ -123,6 +123,32 @@ public class SandboxZuegeTests
         Assert.False(host.Find("InaktivierbareObjekte/MenueWeiche").activeSelf);
     }
 
+    // The signal's menu, closed after green and again after red, logs both changes: the replay
+    // after a reset shows the signal green, then red again.
+    [Fact]
+    public void SignalMenuChangesAreLoggedAndReplayed()
+    {
+        Host host = MitGleisen(3, signal: true, weiche: true);
+        host.Run("click " + Abbild + "ButtonGrossKlein", "click " + Abbild + "GruppeGross/ButtonMenueSchliessen", Legen + "ButtonUnterbrechen", "frames 300");
+        Assert.Equal("Mast", Anwaehlen(host, "frames 1", 23.5f, -4.9f));
+        string menue = "click InaktivierbareObjekte/MenueSignal/VerschiebbarerBereich/";
+        string oeffnen = "click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonSignal";
+        host.Run(oeffnen, "frames 1", menue + "ButtonGruen", menue + "ButtonSchliessen", "frames 1", oeffnen, "frames 1", menue + "ButtonRot", menue + "ButtonSchliessen", "frames 1");
+
+        host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");
+        System.Collections.Generic.List<enumSig> gezeigt = new System.Collections.Generic.List<enumSig>();
+        // the batch menu closes after the last step
+        for (string o = ""; !o.Contains("error:"); o = host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3"))
+            if (host.Find(Events + "Signale/Signal1") != null) gezeigt.Add(host.Get<Signal>(Events + "Signale/Signal1").myStatus);
+        Assert.Contains(enumSig.gruen, gezeigt);
+        Assert.Equal(enumSig.rot, gezeigt[gezeigt.Count - 1]);
+        // and the replay logs both changes again
+        host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonAnzeigen");
+        string log = Sandbox.Text(host, Sandbox.Batch + "ButtonAnzeigen/Anzeigefenster/Text");
+        System.Text.RegularExpressions.MatchCollection status = System.Text.RegularExpressions.Regex.Matches(log.Substring(log.IndexOf("Type=\"Reset\"")), ">(\\w+);</myStatus>");
+        Assert.Equal(new[] { "rot", "gruen", "rot" }, System.Linq.Enumerable.Select(status, m => m.Groups[1].Value));
+    }
+
     // A network laid as a user lays it (a click stops the mouse look, the new base
     // plate's menu turns the camera down onto it, then tracks, a signal, points to the left with
     // both branches), laying paused: the mouse let go turns the camera onto the points, a right
@@ -677,6 +703,8 @@ public class SandboxZuegeTests
         Assert.Equal(Kugelgenerator.KugelFarbe.gruen, daten.color);
         Assert.Equal(Kugelgenerator.KGModus.stop, generator.myModus);
         Assert.Equal(Kugelgenerator.KugelFarbe.blau, generator.myKugelFarbe);
+        host.Run("frames 150"); // and it does not start by itself once the editing is over
+        Assert.Equal(Kugelgenerator.KGModus.stop, generator.myModus);
 
         Direkt(host, "Kugelgenerator", "Kugelgenerator1/Kugelgeneratorevent Event1/Button Event1");
         Assert.Equal(Kugelgenerator.KGModus.start, generator.myModus);
@@ -686,7 +714,67 @@ public class SandboxZuegeTests
         for (int i = 0; i < 4; i++) host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
         daten = host.Get<Event>(Events + "Events/Event1").myDatensatz.myEventdatensatz.myKugelgeneratordatensatz;
         Assert.Equal(Kugelgenerator.KugelFarbe.gruen, daten.color);
+        Assert.False(daten.bTuerAuf); // recorded closed
         Assert.Equal(Kugelgenerator.KGModus.start, host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1").myModus);
+    }
+
+    // The launcher's menu closed (blue), the event control opened from its object menu.
+    static Kugelgenerator MitEventsteuerung(Host host, string pfad = Events + "Kugelgeneratoren/Kugelgenerator1")
+    {
+        host.Run("set " + KgMenue + "GruppeFarbe/ToggleBlau true", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
+        host.Get<Eventsteuerung>("InstObjekte/ObjekteEventsteuerung").EventsteuerungAktivierenDeaktivieren(host.Find("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeKugelgenerator/ButtonEventsteuerung"));
+        return host.Get<Kugelgenerator>(pfad);
+    }
+
+    // An event that moves the stopped launcher one step east and starts it red is fired, which
+    // takes the launcher there, shooting; editing the event (to green) leaves the launcher so.
+    [Fact]
+    public void BallLauncherMovedByItsEventStaysWhenTheEventIsEdited()
+    {
+        Host host = MitKugelgenerator();
+        Kugelgenerator generator = MitEventsteuerung(host);
+        NeuesEvent(host, "DropdownKugelgeneratoren", "click " + KgMenue + "ButtonOst", "set " + KgMenue + "GruppeFarbe/ToggleRot true", "click " + KgMenue + "ButtonStart", "click " + KgMenue + "ButtonMenueSchliessen", "frames 120");
+        Direkt(host, "Kugelgenerator", "Kugelgenerator1/Kugelgeneratorevent Event1/Button Event1");
+        Vector3 osten = generator.transform.position;
+        EventAendern(host, "set " + KgMenue + "GruppeFarbe/ToggleGruen true", "click " + KgMenue + "ButtonMenueSchliessen", "frames 240");
+        Assert.Equal(osten, generator.transform.position);
+        Assert.Equal(Kugelgenerator.KGModus.start, generator.myModus);
+        Assert.Equal(Kugelgenerator.KugelFarbe.rot, generator.myKugelFarbe);
+        Assert.Equal("", Sandbox.Text(host, "InaktivierbareObjekte/MessageBoxUI/VerschiebbarerBereich/Infotext"));
+    }
+
+    // The launcher's start event, fired again while the launcher shoots, leaves one ball at a time
+    // rising (no "launch not synchronised" error).
+    [Fact]
+    public void StartEventFiredOnTheShootingLauncherKeepsOneStream()
+    {
+        Host host = MitKugelgenerator();
+        MitEventsteuerung(host);
+        NeuesEvent(host, "DropdownKugelgeneratoren", "click " + KgMenue + "ButtonStart", "click " + KgMenue + "ButtonMenueSchliessen", "frames 120");
+        Direkt(host, "Kugelgenerator", "Kugelgenerator1/Kugelgeneratorevent Event1/Button Event1");
+        host.Run("frames 120");
+        Direkt(host, "Kugelgenerator", "Kugelgenerator1/Kugelgeneratorevent Event1/Button Event1");
+        host.Run("frames 240");
+        Assert.Equal("", Sandbox.Text(host, "InaktivierbareObjekte/MessageBoxUI/VerschiebbarerBereich/Infotext"));
+    }
+
+    // A group turned a quarter about its house lies off the origin; a launcher placed while it is
+    // the active group keeps its place when an event is defined on it.
+    [Fact]
+    public void BallLauncherInATurnedGroupKeepsItsPlaceWhenAnEventIsDefined()
+    {
+        Host host = SandboxBauTests.Bauen();
+        SandboxBauTests.GruppeMitHaus(host);
+        SandboxBauTests.Anwaehlen(host, 2);
+        string gr = "InaktivierbareObjekte/MenueGruppen/VerschiebbarerBereichGR/";
+        host.Run("click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonGruppe", "frames 2", "set " + gr + "GruppeDrehen/SliderRotate 90", "frames 2", "click " + gr + "ButtonFertig", "frames 5");
+        host.Find("Stillstandskamera").transform.position = new Vector3(300f, 20f, 300f);
+        host.Run("click InaktivierbareObjekte/MenueBauen/Verschiebebereich/ButtonAktoren", "click InaktivierbareObjekte/UntermenueAktoren/VerschiebbarerBereich/ButtonKugelgenerator", "frames 5");
+        Kugelgenerator generator = MitEventsteuerung(host, "InstObjekte/Gruppen/Gruppe1/Kugelgeneratoren/Kugelgenerator1");
+        Vector3 ort = generator.transform.position;
+        Assert.NotEqual(ort, generator.transform.localPosition);
+        NeuesEvent(host, "DropdownKugelgeneratoren", "click " + KgMenue + "ButtonStart", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
+        Assert.Equal(ort, generator.transform.position);
     }
 
     // A closed loop (straight 1Ori, points 11, eight right curves, a straight, points 111,

@@ -810,11 +810,12 @@ public class Kugelgenerator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// bKugelsperre blocks a new ball while the previous one is still rising. A plain button press
-	/// is ignored when the launcher already runs.
+	/// bKugelsperre blocks a new ball while the previous one is still rising, and bSchleife a
+	/// second shooting loop while one runs. A plain button press is ignored when the launcher
+	/// already runs.
 	/// </summary>
 	public void OnButtonStartPressed(bool batch) {
-        if (bKugelsperre) {
+        if (bKugelsperre || bSchleife) {
             return;
         }
 		if (myModus == KGModus.start && !batch && !bStartX) {
@@ -993,9 +994,10 @@ public class Kugelgenerator : MonoBehaviour {
                 myDatensatzEventKugelgenerator.fGeschwindigkeit = myBatchScript.getParameterFloat("fGeschwindigkeit");
 		        myDatensatzEventKugelgenerator.fVolume = myBatchScript.getParameterFloat("fLautstaerke");
 		        myDatensatzEventKugelgenerator.fHelligkeit = myBatchScript.getParameterFloat("fHelligkeit");
-		        // The event stores whether the parameter was present, not its value. As a side
-		        // effect, the call overwrites bTuerAuf with the recorded value.
-		        myDatensatzEventKugelgenerator.bTuerAuf = myBatchScript.getParameterBoolRef("bTuerAuf", ref bTuerAuf);
+		        // The recorded door setting is read into bTuerAuf, which BatchEintragenEvent logs, and
+		        // the event takes its value. WerteZurueckstellen then restores bTuerAuf.
+		        myBatchScript.getParameterBoolRef("bTuerAuf", ref bTuerAuf);
+		        myDatensatzEventKugelgenerator.bTuerAuf = bTuerAuf;
 	        }
 	        BatchEintragenEvent();
             StartCoroutine(WerteZurueckstellen());
@@ -1105,7 +1107,7 @@ public class Kugelgenerator : MonoBehaviour {
 	/// cancelled.
 	/// </summary>
 	IEnumerator WerteZurueckstellen() {
-        transform.position = posAlt;
+        transform.localPosition = posAlt;
 		transform.localRotation = rotAlt;
 		myModus = myModusAlt;
 		myKugelFarbe = myKugelFarbeAlt;
@@ -1594,8 +1596,9 @@ public class Kugelgenerator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Loads an existing event's data into the launcher for editing. The Ev snapshot is the
-	/// baseline for detecting which event parameters changed.
+	/// Loads an existing event's data into the launcher for editing. The launcher's own state is
+	/// saved first, as in defineEvent, so it can be restored after the menu closes. The Ev
+	/// snapshot is the baseline for detecting which event parameters changed.
 	/// </summary>
 	public void changeEvent(Event myEventAct, bool bBatch) {
 		batch = bBatch;
@@ -1609,6 +1612,16 @@ public class Kugelgenerator : MonoBehaviour {
         myVorlagen = GameObject.Find("Vorlagen");
         myStillstandskamera = myInactiveScript.GetObject("Stillstandskamera").gameObject.GetComponent<DalvoZo>();
         myEventsteuerung = myInstObj.transform.Find("ObjekteEventsteuerung").gameObject.GetComponent<Eventsteuerung>();
+		posAlt = transform.localPosition;
+		rotAlt = transform.localRotation;
+		myModusAlt = myModus;
+		myKugelFarbeAlt = myKugelFarbe;
+		fRichtungAlt = fRichtung;
+		fWinkelAlt = fWinkel;
+		fGeschwindigkeitAlt = fGeschwindigkeit;
+		fVolumeAlt = fVolume;
+		fHelligkeitAlt = fHelligkeit;
+		bTuerAufAlt = bTuerAuf;
 		transform.position = myEventAct.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.pos;
 		myModus = myEventAct.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.KGModus;
 		myKugelFarbe = myEventAct.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.color;
@@ -1627,7 +1640,8 @@ public class Kugelgenerator : MonoBehaviour {
 		fVolumeEvAlt = fVolume;
 		fHelligkeitEvAlt = fHelligkeit;
 		bTuerAufEvAlt = bTuerAuf;
-		// A running launcher is stopped and restarted after 2 s with the event's settings.
+		// A running launcher is stopped and restarted after 2 s with the event's settings, if the
+		// event is still being changed then.
 		if (myModus == KGModus.start) {
 			bSchleife = false;
 			bAbbruch = true;
@@ -1645,11 +1659,15 @@ public class Kugelgenerator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The parameter is not used. The restart always goes through the forced start.
+	/// The parameter is not used. The restart goes through the forced start, and only while the
+	/// event is still being changed; once the menu is closed, WerteZurueckstellen has put the
+	/// launcher back.
 	/// </summary>
 	IEnumerator startKGdelayed(bool batch) {
 		yield return new WaitForSeconds(2f);
-		OnButtonStartXPressed();
+		if (bChangeEventRunning) {
+			OnButtonStartXPressed();
+		}
 	}
 
 	/// <summary>
