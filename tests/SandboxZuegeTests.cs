@@ -692,9 +692,7 @@ public class SandboxZuegeTests
     public void BallLauncherEventIsDefinedChangedFiredAndReplayed()
     {
         Host host = MitKugelgenerator();
-        host.Run("set " + KgMenue + "GruppeFarbe/ToggleBlau true", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
-        Kugelgenerator generator = host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1");
-        host.Get<Eventsteuerung>("InstObjekte/ObjekteEventsteuerung").EventsteuerungAktivierenDeaktivieren(host.Find("InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeKugelgenerator/ButtonEventsteuerung"));
+        Kugelgenerator generator = MitEventsteuerung(host);
         Event ereignis = NeuesEvent(host, "DropdownKugelgeneratoren", "set " + KgMenue + "GruppeFarbe/ToggleRot true", "click " + KgMenue + "ButtonStart", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
         DatensatzEventKugelgenerator daten = ereignis.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz;
         Assert.Equal(Kugelgenerator.KGModus.start, daten.KGModus);
