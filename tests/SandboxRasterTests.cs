@@ -109,6 +109,30 @@ public class SandboxRasterTests
         Assert.Equal(platte.position.z, zweite.position.z, 3);
     }
 
+    // A house's ceiling shrunk at the front leaves the front wall's top free; a new plate moved over
+    // that wall, picked itself (no plate in view), docks down into the ceiling with the floor's size.
+    [Fact]
+    public void PlateDockedOntoAWallBesideTheCeilingJoinsIt()
+    {
+        Host host = SandboxBauTests.MitHaus();
+        string output = SandboxBauTests.Anwaehlen(host, 1); // the roof, taken off
+        output += host.Run("click " + Objekt + "GruppeVertikal/ButtonDach", "frames 2",
+            "click InaktivierbareObjekte/MenueDachBearbeiten/VerschiebbarerBereich/ButtonAllesLoeschen", "frames 5", "key UpArrow 30");
+        output += SandboxBauTests.Anwaehlen(host, 1); // the ceiling
+        output += host.Run("click " + Objekt + "GruppeVertikal/ButtonBauplatte", "frames 130",
+            "click " + Bearbeiten + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonMenue", "frames 2");
+        for (int i = 0; i < 6; i++) output += host.Run("click " + Platte + "GruppeVorne/ButtonVorne-", "frames 1");
+        output += host.Run("click " + Platte + "GruppeRunter/ButtonRunterKameraDrehen", "frames 1", "click " + Platte + "ButtonFertig", "frames 2",
+            "click " + Bauen + "ButtonBauplatte", "frames 1");
+        Transform platte = NeuePlatte(host);
+        output += host.Run("frames 100", "click " + Platte + "GruppeVorne/ButtonVorneVerschieben", "frames 1", "click " + Platte + "GruppeVorne/ButtonVorneVerschieben", "frames 1",
+            "click " + Platte + "GruppeRunter/ButtonRunterKameraDrehen", "frames 2", "mouse 0 0 1", "frames 100", "click " + Platte + "GruppeRunter/ButtonRunterAndocken", "frames 2");
+
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal("Decke1", platte.parent.parent.name); // in the ceiling's new container
+        Assert.Equal(host.Find("InstObjekte/Haeuser/Haus1/Fundament/BauplatteFundament").transform.localScale, platte.localScale);
+    }
+
     // A new plate, done, picked with the right mouse button from in front and a little above, the
     // pointer set on its top, and its edit menu opened from the object menu.
     static Transform PlatteImObjektmenue(Host host)

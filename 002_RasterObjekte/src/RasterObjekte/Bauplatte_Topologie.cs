@@ -672,11 +672,59 @@ namespace RasterObjekte
                         bool bDeckeVorhanden = false;
                         isInHaus = true;
                         isFest = false;
+                        // Without a look target the reference plate is taken from below. Storeys
+                        // above 1 use the ceiling of the storey below; storey 1 uses the plate
+                        // "BauplatteFundament" in "Fundament". Either may sit directly or inside a
+                        // container.
+                        if (!lookInd)
+                        {
+                            //myGP des refObjektes (Unterseite) bestimmen
+                            Etage myEG = myWuerfel.transform.parent.parent.parent.parent.GetComponent<Etage>();
+                            Container myCont = null;
+                            if (myEG.EtagenNummer > 1)
+                            {
+                                GameObject myRefEtage = myEG.transform.parent.Find("Etage" + (myEG.EtagenNummer - 1).ToString()).Find("Decke" + (myEG.EtagenNummer - 1).ToString()).gameObject;
+                                try
+                                {
+                                    myCont = myRefEtage.transform.GetChild(0).GetComponent<Container>();
+                                }
+                                catch { }
+                                if (myCont == null)
+                                {
+                                    myGP = myRefEtage.transform.GetChild(0).GetComponent<Bauplatte>();
+                                }
+                                else
+                                {
+                                    myGP = myCont.transform.GetChild(0).GetComponent<Bauplatte>();
+                                }
+
+
+                            }
+                            else
+                            {
+                                GameObject myRefFundament = myEG.transform.parent.parent.Find("Fundament").gameObject;
+                                try
+                                {
+                                    myCont = myRefFundament.transform.GetChild(0).GetComponent<Container>();
+                                }
+                                catch { }
+                                if (myCont == null)
+                                {
+                                    myGP = myRefFundament.transform.Find("BauplatteFundament").GetComponent<Bauplatte>();
+                                }
+                                else
+                                {
+                                    myGP = myCont.transform.Find("BauplatteFundament").GetComponent<Bauplatte>();
+                                }
+
+
+                            }
+                        }
                         for (int i = 0; i < myEtage.transform.childCount; i++)
                         {
                             GameObject myChild = myEtage.transform.GetChild(i).gameObject;
                             // Any child whose name contains "Decke" is taken as the existing
-                            // ceiling, and the plate copies the size and grid of the look target.
+                            // ceiling, and the plate copies the reference plate's size and grid.
                             if (myChild.name.Contains("Decke"))
                             {
                                 this.transform.localScale = myGP.transform.localScale;
@@ -759,54 +807,6 @@ namespace RasterObjekte
                         }
 
 
-                        // Without a look target the reference plate is taken from below. Storeys
-                        // above 1 use the ceiling of the storey below; storey 1 uses the plate
-                        // "BauplatteFundament" in "Fundament". Either may sit directly or inside a
-                        // container.
-                        if (!lookInd)
-                        {
-                            //myGP des refObjektes (Unterseite) bestimmen
-                            Etage myEG = myWuerfel.transform.parent.parent.parent.parent.GetComponent<Etage>();
-                            Container myCont = null;
-                            if (myEG.EtagenNummer > 1)
-                            {
-                                GameObject myRefEtage = myEG.transform.parent.Find("Etage" + (myEG.EtagenNummer - 1).ToString()).Find("Decke" + (myEG.EtagenNummer - 1).ToString()).gameObject;
-                                try
-                                {
-                                    myCont = myRefEtage.transform.GetChild(0).GetComponent<Container>();
-                                }
-                                catch { }
-                                if (myCont == null)
-                                {
-                                    myGP = myRefEtage.transform.GetChild(0).GetComponent<Bauplatte>();
-                                }
-                                else
-                                {
-                                    myGP = myCont.transform.GetChild(0).GetComponent<Bauplatte>();
-                                }
-
-
-                            }
-                            else
-                            {
-                                GameObject myRefFundament = myEG.transform.parent.parent.Find("Fundament").gameObject;
-                                try
-                                {
-                                    myCont = myRefFundament.transform.GetChild(0).GetComponent<Container>();
-                                }
-                                catch { }
-                                if (myCont == null)
-                                {
-                                    myGP = myRefFundament.transform.Find("BauplatteFundament").GetComponent<Bauplatte>();
-                                }
-                                else
-                                {
-                                    myGP = myCont.transform.Find("BauplatteFundament").GetComponent<Bauplatte>();
-                                }
-
-
-                            }
-                        }
                         this.transform.localScale = myGP.transform.localScale;
                         this.transform.position = new Vector3(myGP.transform.position.x, myWuerfel.transform.position.y + myWuerfel.myWuerfelInfo.fRaster / 2 + (float)myGP.mRaster / 2, myGP.transform.position.z);
 
