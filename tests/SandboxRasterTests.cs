@@ -111,8 +111,10 @@ public class SandboxRasterTests
 
     // A house's ceiling shrunk at the front leaves the front wall's top free; a new plate moved over
     // that wall, picked itself (no plate in view), docks down into the ceiling with the floor's size.
+    // A wall then built on that ceiling (now a container) opens storey 2, and a plate docked onto it
+    // the same way takes the size of a ceiling plate below.
     [Fact]
-    public void PlateDockedOntoAWallBesideTheCeilingJoinsIt()
+    public void PlatesDockedOntoStoreyWallsTakeTheSizeFromBelow()
     {
         Host host = SandboxBauTests.MitHaus();
         string output = SandboxBauTests.Anwaehlen(host, 1); // the roof, taken off
@@ -131,6 +133,16 @@ public class SandboxRasterTests
         Assert.DoesNotContain("exception:", output);
         Assert.Equal("Decke1", platte.parent.parent.name); // in the ceiling's new container
         Assert.Equal(host.Find("InstObjekte/Haeuser/Haus1/Fundament/BauplatteFundament").transform.localScale, platte.localScale);
+
+        output += host.Run("click " + Platte + "ButtonFertig", "frames 2", "mouse 0 0 0", "click " + Bauen + "ButtonMauerBauen", "frames 2", "click " + Auswahl + "ButtonNeu", "frames 5",
+            "set InaktivierbareObjekte/MenueWand/VerschiebbarerBereichWand/GruppeBreite/InputField 4",
+            "click InaktivierbareObjekte/MenueWand/VerschiebbarerBereichWand/ButtonFertig", "frames 150", "click " + Bauen + "ButtonBauplatte", "frames 1");
+        Transform zweite = NeuePlatte(host);
+        output += host.Run("frames 100", "click " + Platte + "GruppeVorne/ButtonVorneVerschieben", "frames 1",
+            "click " + Platte + "GruppeRunter/ButtonRunterKameraDrehen", "frames 2", "mouse 0 0 1", "frames 100", "click " + Platte + "GruppeRunter/ButtonRunterAndocken", "frames 2");
+        Assert.DoesNotContain("exception:", output);
+        Assert.Equal("Decke2", zweite.parent.name);
+        Assert.Equal(host.Find("InstObjekte/Haeuser/Haus1/Etagen/Etage1/Decke1/Container1/BauplatteDecke1").transform.localScale, zweite.localScale);
     }
 
     // A new plate, done, picked with the right mouse button from in front and a little above, the

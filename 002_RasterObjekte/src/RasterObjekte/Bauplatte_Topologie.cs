@@ -675,7 +675,8 @@ namespace RasterObjekte
                         // Without a look target the reference plate is taken from below. Storeys
                         // above 1 use the ceiling of the storey below; storey 1 uses the plate
                         // "BauplatteFundament" in "Fundament". Either may sit directly or inside a
-                        // container.
+                        // container; in a container the first active plate is taken, past the
+                        // hidden backup "SicherungUrsprung".
                         if (!lookInd)
                         {
                             //myGP des refObjektes (Unterseite) bestimmen
@@ -695,7 +696,7 @@ namespace RasterObjekte
                                 }
                                 else
                                 {
-                                    myGP = myCont.transform.GetChild(0).GetComponent<Bauplatte>();
+                                    myGP = myCont.GetComponentInChildren<Bauplatte>();
                                 }
 
 
