@@ -714,6 +714,10 @@ public class SandboxZuegeTests
         Assert.Equal(Kugelgenerator.KugelFarbe.gruen, daten.color);
         Assert.False(daten.bTuerAuf); // recorded closed
         Assert.Equal(Kugelgenerator.KGModus.start, host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1").myModus);
+        // and the replay logs the event's own settings again, not the stopped launcher's
+        host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonAnzeigen");
+        string log = Sandbox.Text(host, Sandbox.Batch + "ButtonAnzeigen/Anzeigefenster/Text");
+        Assert.Equal("start", System.Text.RegularExpressions.Regex.Match(log.Substring(log.IndexOf("Type=\"Reset\"")), "Type=\"Evt\".*?>(\\w+);</KGModus>", System.Text.RegularExpressions.RegexOptions.Singleline).Groups[1].Value);
     }
 
     // The launcher's menu closed (blue), the event control opened from its object menu.

@@ -994,8 +994,8 @@ public class Kugelgenerator : MonoBehaviour {
                 myDatensatzEventKugelgenerator.fGeschwindigkeit = myBatchScript.getParameterFloat("fGeschwindigkeit");
 		        myDatensatzEventKugelgenerator.fVolume = myBatchScript.getParameterFloat("fLautstaerke");
 		        myDatensatzEventKugelgenerator.fHelligkeit = myBatchScript.getParameterFloat("fHelligkeit");
-		        // The recorded door setting is read into bTuerAuf, which BatchEintragenEvent logs, and
-		        // the event takes its value. WerteZurueckstellen then restores bTuerAuf.
+		        // The recorded door setting is read into bTuerAuf, and the event takes its value.
+		        // WerteZurueckstellen then restores bTuerAuf.
 		        myBatchScript.getParameterBoolRef("bTuerAuf", ref bTuerAuf);
 		        myDatensatzEventKugelgenerator.bTuerAuf = bTuerAuf;
 	        }
@@ -1915,19 +1915,19 @@ public class Kugelgenerator : MonoBehaviour {
 			int Aint = myBatchScript.getIDalt();
 			myBatchScript.storeIDscript(myLastEventUebergeben.gameObject, Bint, Aint);
 			myBatchScript.addParameter("EventArt", (int)myLastEventUebergeben.mySelectArt);
-			myBatchScript.addParameter("Position", gameObject.transform.position + myBatchScript.getNegPos());
+			myBatchScript.addParameter("Position", myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.pos + myBatchScript.getNegPos());
 			myBatchScript.addParameter("Pfad", myBatchScript.getPfadname(gameObject));
 			iDscript myIDscript = gameObject.GetComponent<iDscript>();
 			myBatchScript.addAttribute("IdObj", myIDscript.iD);
 
 			myBatchScript.addParameter(myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.color);
-			myBatchScript.addParameter(myModus);
-			myBatchScript.addParameter("fRichtung", fRichtung);
-			myBatchScript.addParameter("fWinkel", fWinkel);
-			myBatchScript.addParameter("fLautstaerke", fVolume);
-			myBatchScript.addParameter("fGeschwindigkeit", fGeschwindigkeit);
-			myBatchScript.addParameter("fHelligkeit", fHelligkeit);
-			myBatchScript.addParameter("bTuerAuf", bTuerAuf);
+			myBatchScript.addParameter(myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.KGModus);
+			myBatchScript.addParameter("fRichtung", myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.fRichtung);
+			myBatchScript.addParameter("fWinkel", myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.fWinkel);
+			myBatchScript.addParameter("fLautstaerke", myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.fVolume);
+			myBatchScript.addParameter("fGeschwindigkeit", myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.fGeschwindigkeit);
+			myBatchScript.addParameter("fHelligkeit", myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.fHelligkeit);
+			myBatchScript.addParameter("bTuerAuf", myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.bTuerAuf);
 		} else {
 			// An edited event writes only the values that differ from the snapshot taken in
 			// changeEvent.
