@@ -685,7 +685,7 @@ public class SandboxZuegeTests
         Assert.Equal(zahl, kugeln.childCount);
     }
 
-    // An event on the stopped launcher records "start, red", is changed to green (the
+    // An event on the stopped launcher records "start, red", is changed to green one step east (the
     // launcher itself stays stopped and blue) and fired from the direct control, which starts it
     // green; after a reset the replay rebuilds the launcher and the changed event.
     [Fact]
@@ -697,8 +697,9 @@ public class SandboxZuegeTests
         DatensatzEventKugelgenerator daten = ereignis.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz;
         Assert.Equal(Kugelgenerator.KGModus.start, daten.KGModus);
         Assert.Equal(Kugelgenerator.KugelFarbe.rot, daten.color);
-        EventAendern(host, "set " + KgMenue + "GruppeFarbe/ToggleGruen true", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
+        EventAendern(host, "set " + KgMenue + "GruppeFarbe/ToggleGruen true", "frames 1", "click " + KgMenue + "ButtonOst", "frames 1", "click " + KgMenue + "ButtonMenueSchliessen", "frames 2");
         Assert.Equal(Kugelgenerator.KugelFarbe.gruen, daten.color);
+        Vector3 osten = daten.pos;
         Assert.Equal(Kugelgenerator.KGModus.stop, generator.myModus);
         Assert.Equal(Kugelgenerator.KugelFarbe.blau, generator.myKugelFarbe);
         host.Run("frames 150"); // and it does not start by itself once the editing is over
@@ -709,15 +710,17 @@ public class SandboxZuegeTests
         Assert.Equal(Kugelgenerator.KugelFarbe.gruen, generator.myKugelFarbe);
 
         host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonReset", "frames 10");
-        for (int i = 0; i < 4; i++) host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
+        for (int i = 0; i < 5; i++) host.Run("click " + Sandbox.Batch + "ButtonStepForward", "frames 3");
         daten = host.Get<Event>(Events + "Events/Event1").myDatensatz.myEventdatensatz.myKugelgeneratordatensatz;
         Assert.Equal(Kugelgenerator.KugelFarbe.gruen, daten.color);
+        Assert.Equal(osten, daten.pos);
         Assert.False(daten.bTuerAuf); // recorded closed
         Assert.Equal(Kugelgenerator.KGModus.start, host.Get<Kugelgenerator>(Events + "Kugelgeneratoren/Kugelgenerator1").myModus);
         // and the replay logs the event's own settings again, not the stopped launcher's
         host.Run("click " + Sandbox.Bauen + "ButtonBatch", "click " + Sandbox.Batch + "ButtonAnzeigen");
         string log = Sandbox.Text(host, Sandbox.Batch + "ButtonAnzeigen/Anzeigefenster/Text");
         Assert.Equal("start", System.Text.RegularExpressions.Regex.Match(log.Substring(log.IndexOf("Type=\"Reset\"")), "Type=\"Evt\".*?>(\\w+);</KGModus>", System.Text.RegularExpressions.RegexOptions.Singleline).Groups[1].Value);
+        Assert.DoesNotContain(">none;</KGModus>", log);
     }
 
     // The launcher's menu closed (blue), the event control opened from its object menu.

@@ -1016,7 +1016,7 @@ public class Kugelgenerator : MonoBehaviour {
 			} else {
                 // Vector3.negativeInfinity is the "no position recorded" marker of getPosition.
                 if (!myBatchScript.getPosition().Equals(Vector3.negativeInfinity)) {
-					myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.pos = transform.position;
+					myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.pos = myBatchScript.getPosition();
                 }
                 Quaternion myQuaternion = Quaternion.identity;
                 if (myBatchScript.getRotation(ref myQuaternion)) {
@@ -1933,11 +1933,11 @@ public class Kugelgenerator : MonoBehaviour {
 			// changeEvent.
 			myIdScript = myLastEventUebergeben.GetComponent<iDscript>();
 			if (myIdScript != null) {
-				if (transform.position != posEvAlt) {
-					myBatchScript.changeParameter("Position", transform.position + myBatchScript.getNegPos(), myIdScript, myBatchScript.getAttributAltInt("ID"));
+				if (myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.pos != posEvAlt) {
+					myBatchScript.changeParameter("Position", myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.pos + myBatchScript.getNegPos(), myIdScript, myBatchScript.getAttributAltInt("ID"));
 				}
-				if (myModus != modEvAlt) {
-					myBatchScript.changeParameter(myModus, myIdScript, myBatchScript.getAttributAltInt("ID"));
+				if (myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.KGModus != modEvAlt) {
+					myBatchScript.changeParameter(myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.KGModus, myIdScript, myBatchScript.getAttributAltInt("ID"));
 				}
 				if (myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.color != colEvAlt) {
 					myBatchScript.changeParameter(myLastEventUebergeben.myDatensatz.myEventdatensatz.myKugelgeneratordatensatz.color, myIdScript, myBatchScript.getAttributAltInt("ID"));
