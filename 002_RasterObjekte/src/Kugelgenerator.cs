@@ -791,6 +791,7 @@ public class Kugelgenerator : MonoBehaviour {
 		myToggleGruen = null;
 		myToggleBunt.onValueChanged.RemoveAllListeners();
 		myToggleBunt = null;
+		myToggleTuerAuf.onValueChanged.RemoveAllListeners();
         myInactiveScript.deActivate("MenueKugelgenerator");
         myMenueKugelgenerator = null;
 	}
