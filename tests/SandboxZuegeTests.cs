@@ -775,6 +775,35 @@ public class SandboxZuegeTests
         Assert.Equal(ort, generator.transform.position);
     }
 
+    // Two houses, a launcher placed on each ceiling (the camera, level with it outside, picks it; its
+    // object menu places the launcher, whose menu opens with the doors open). Every launcher's menu
+    // is the same object: doors closed in the second launcher's menu are only the second house's.
+    [Fact]
+    public void DoorsSwitchedInABallLaunchersMenuAreOnlyItsOwnHouses()
+    {
+        Host host = SandboxBauTests.Bauen();
+        Transform kamera = host.Find("Stillstandskamera").transform;
+        string platte = "click InaktivierbareObjekte/UntermenueBauplatteObjektBearbeiten/VerschiebbarerBereich/";
+        foreach (float x in new[] { 0f, 100f })
+        {
+            kamera.position += x * Vector3.right;
+            SandboxBauTests.HausAnfangen(host);
+            host.Run("click InaktivierbareObjekte/MenueHaus/VerschiebbarerBereichHaus/ButtonFertig", "frames 120");
+        }
+        host.Run("mouse 0 0 0", "frames 1"); // a left click ends the mouse look
+        foreach (string haus in new[] { "Haus1", "Haus2" })
+        {
+            kamera.SetPositionAndRotation(host.Find("InstObjekte/Haeuser/" + haus).transform.position + new Vector3(60f, 22f, 0f), Quaternion.Euler(0f, 270f, 0f));
+            host.Run("mouse 0 0 1", "frames 1", "mouse 0 0 0", "frames 1",
+                "click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonBauplatte", "frames 1", platte + "GruppeOben/Bedienungselemente/VerschiebbarerBereich/ButtonNeu", "frames 1",
+                platte + "GruppeNeu/Bedienungselemente/VerschiebbarerBereich/ButtonKugelgeneratorNeu", "frames 5");
+            if (haus == "Haus2") host.Run("click " + KgMenue + "GruppeTueren/TuerenZu", "frames 1");
+            host.Run("click " + KgMenue + "ButtonMenueSchliessen", "frames 1");
+        }
+        Assert.False(host.Get<Haus>("InstObjekte/Haeuser/Haus2").bTuerenAuf);
+        Assert.True(host.Get<Haus>("InstObjekte/Haeuser/Haus1").bTuerenAuf, "the first house's doors were closed from the second launcher's menu");
+    }
+
     // A closed loop (straight 1Ori, points 11, eight right curves, a straight, points 111,
     // eight right curves meeting 1Ori's open start; each points' diverging branch gets a track).
     // A route from 13 to 113 runs over whole blocks from 12 round to 1Ori; "Fahrweg fortsetzen"
