@@ -778,6 +778,8 @@ public class SandboxZuegeTests
     // Two houses, a launcher placed on each ceiling (the camera, level with it outside, picks it; its
     // object menu places the launcher, whose menu opens with the doors open). Every launcher's menu
     // is the same object: doors closed in the second launcher's menu are only the second house's.
+    // Launcher 1 picked again, its object menu's "Kugelgenerator" then the edit submenu's "Menü"
+    // reopen its menu, doors open.
     [Fact]
     public void DoorsSwitchedInABallLaunchersMenuAreOnlyItsOwnHouses()
     {
@@ -802,6 +804,13 @@ public class SandboxZuegeTests
         }
         Assert.False(host.Get<Haus>("InstObjekte/Haeuser/Haus2").bTuerenAuf);
         Assert.True(host.Get<Haus>("InstObjekte/Haeuser/Haus1").bTuerenAuf, "the first house's doors were closed from the second launcher's menu");
+
+        kamera.position = host.Find(Events + "Kugelgeneratoren/Kugelgenerator1/RigidObjekt/Sphere").transform.position + 10f * Vector3.right;
+        string output = host.Run("mouse 0 0 1", "frames 1", "mouse 0 0 0", "frames 1", "click InaktivierbareObjekte/ObjektMenue/VerschiebbarerBereich/GruppeVertikal/ButtonKugelgenerator", "frames 1",
+            "click InaktivierbareObjekte/UntermenueKugelgeneratorObjektBearbeiten/VerschiebbarerBereich/Bedienungselemente/VerschiebbarerBereich/ButtonMenue", "frames 1");
+        Assert.DoesNotContain("exception:", output);
+        Assert.True(host.Find("InaktivierbareObjekte/MenueKugelgenerator").activeSelf);
+        Assert.True(host.Get<Toggle>(KgMenue + "GruppeTueren/TuerenAuf").isOn, "launcher 1's reopened menu shows its doors closed");
     }
 
     // A closed loop (straight 1Ori, points 11, eight right curves, a straight, points 111,

@@ -420,6 +420,7 @@ public static partial class SzeneMinimiert
         GameObject unter = Menue("UntermenueKugelgeneratorObjektBearbeiten");
         GameObject uvb = Ort(unter, "VerschiebbarerBereich");
         uvb.AddComponent<RectTransform>();
+        Child(uvb, "Objekttext").AddComponent<Text>();
         GameObject bed = Ort(uvb, "Bedienungselemente/VerschiebbarerBereich");
         ZKnopf(bed, "ButtonMenue", "Menü");
         ZKnopf(bed, "ButtonMalen", "Malen");
